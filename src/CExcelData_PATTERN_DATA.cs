@@ -1,0 +1,359 @@
+using System;
+using System.Resources;
+using System.IO;
+using UnityEngine;
+using MemFunction;
+
+/// <summary>
+/// Typed reader for the enemy action pattern table. Create must run before any field getter, and
+/// MEMORYTEXT_Create before any getter that returns text.
+/// </summary>
+public class CExcelData_PATTERN_DATA
+{
+	private byte [] EXCELDATA_pData;
+	private byte[] MEMORYTEXT_pData = null;
+	private ushort MEMORYTEXT_nRecordCount = 0;
+
+	private string strTextFileName;
+	private string strDataFileName;
+
+	private MemFunction.CMemFunc memFunc = null;
+
+	// Security
+
+	private byte[] byBitmask = null;
+	private bool bValid = true;
+
+	// PATTERN_DATABASE
+
+	public ushort PATTERN_DATABASE_nRecordCount;
+	public ushort PATTERN_DATABASE_nRecordSize;
+	private byte[] PATTERN_DATABASE_pData = null;
+
+	private uint PATTERN_DATABASE_nMAC = 0;
+
+	private static CExcelData_PATTERN_DATA m_Instance = null;
+
+	public CExcelData_PATTERN_DATA(){
+		EXCELDATA_pData = null;
+		memFunc = new MemFunction.CMemFunc();
+
+		strTextFileName = "text_PATTERN_DATA";
+		strDataFileName = "gamedata_PATTERN_DATA";
+	}
+
+	public bool IsValid(){
+		return bValid;
+	}
+
+	private bool CheckDataValid(byte[ ] data, int len, uint nMAC, byte[] key){
+		// Compound AND: once any check fails, bValid stays false for the life of this instance,
+		// even if later checks pass.
+		return bValid &= (memFunc.MakeMAC(data,len,key) == nMAC);
+	}
+
+	public bool CheckAllData(){
+		PATTERN_DATABASE_CheckValid ();
+		return bValid;
+	}
+
+	public bool PATTERN_DATABASE_CheckValid(){
+		// Re-hashes the record block with the same byBitmask used at load, so any change to the
+		// bytes after Create makes bValid false.
+		return CheckDataValid(PATTERN_DATABASE_pData, PATTERN_DATABASE_nRecordCount*PATTERN_DATABASE_nRecordSize, PATTERN_DATABASE_nMAC, byBitmask);
+	}
+
+
+	public uint PATTERN_DATABASE_GetINDEX(int nIndex){
+		// Record i starts at i * nRecordSize. Fields are packed without alignment; for example,
+		// REPEAT_TIME sits at 21, right after the 1-byte REPEAT_TYPE at 20.
+		return memFunc.MEM_ReadUint32(PATTERN_DATABASE_pData, nIndex*PATTERN_DATABASE_nRecordSize + 0);
+	}
+
+	public uint PATTERN_DATABASE_GetPAGE_INDEX(int nIndex){
+		return memFunc.MEM_ReadUint32(PATTERN_DATABASE_pData, nIndex*PATTERN_DATABASE_nRecordSize + 4);
+	}
+
+	public uint PATTERN_DATABASE_GetEND_CONDITION(int nIndex){
+		return memFunc.MEM_ReadUint32(PATTERN_DATABASE_pData, nIndex*PATTERN_DATABASE_nRecordSize + 8);
+	}
+
+	public byte PATTERN_DATABASE_GetCONDITION_VALUE(int nIndex){
+		return memFunc.MEM_ReadUint8(PATTERN_DATABASE_pData, nIndex*PATTERN_DATABASE_nRecordSize + 12);
+	}
+
+	public byte PATTERN_DATABASE_GetPATTERN_TYPE(int nIndex){
+		return memFunc.MEM_ReadUint8(PATTERN_DATABASE_pData, nIndex*PATTERN_DATABASE_nRecordSize + 13);
+	}
+
+	public byte PATTERN_DATABASE_GetACTION_INDEX(int nIndex){
+		return memFunc.MEM_ReadUint8(PATTERN_DATABASE_pData, nIndex*PATTERN_DATABASE_nRecordSize + 14);
+	}
+
+	public byte PATTERN_DATABASE_GetACTION_RATE(int nIndex){
+		return memFunc.MEM_ReadUint8(PATTERN_DATABASE_pData, nIndex*PATTERN_DATABASE_nRecordSize + 15);
+	}
+
+	public float PATTERN_DATABASE_GetCOOL_TIME(int nIndex){
+		// Reads a 4-byte float at an unaligned offset within the record.
+		return (float)memFunc.MEM_ReadFloat32(PATTERN_DATABASE_pData, nIndex*PATTERN_DATABASE_nRecordSize + 16);
+	}
+
+	public byte PATTERN_DATABASE_GetREPEAT_TYPE(int nIndex){
+		return memFunc.MEM_ReadUint8(PATTERN_DATABASE_pData, nIndex*PATTERN_DATABASE_nRecordSize + 20);
+	}
+
+	public float PATTERN_DATABASE_GetREPEAT_TIME(int nIndex){
+		return (float)memFunc.MEM_ReadFloat32(PATTERN_DATABASE_pData, nIndex*PATTERN_DATABASE_nRecordSize + 21);
+	}
+
+	public string PATTERN_DATABASE_GetACTION_TYPE(int nIndex){
+		// A text field stores a 16-bit index into the text file, not the string itself. The getter
+		// returns null when that index is beyond the text record count.
+		return MEMORYTEXT_GetText(memFunc.MEM_ReadUint16(PATTERN_DATABASE_pData, nIndex*PATTERN_DATABASE_nRecordSize + 25));
+	}
+
+	public string PATTERN_DATABASE_GetACTION_INFO(int nIndex){
+		return MEMORYTEXT_GetText(memFunc.MEM_ReadUint16(PATTERN_DATABASE_pData, nIndex*PATTERN_DATABASE_nRecordSize + 27));
+	}
+
+	public string PATTERN_DATABASE_GetTARGET_TYPE(int nIndex){
+		return MEMORYTEXT_GetText(memFunc.MEM_ReadUint16(PATTERN_DATABASE_pData, nIndex*PATTERN_DATABASE_nRecordSize + 29));
+	}
+
+	public string PATTERN_DATABASE_GetTARGET_INFO(int nIndex){
+		return MEMORYTEXT_GetText(memFunc.MEM_ReadUint16(PATTERN_DATABASE_pData, nIndex*PATTERN_DATABASE_nRecordSize + 31));
+	}
+
+	public string PATTERN_DATABASE_GetWARNING_ID(int nIndex){
+		return MEMORYTEXT_GetText(memFunc.MEM_ReadUint16(PATTERN_DATABASE_pData, nIndex*PATTERN_DATABASE_nRecordSize + 33));
+	}
+
+	public byte PATTERN_DATABASE_GetPATTERN_SKIP(int nIndex){
+		return memFunc.MEM_ReadUint8(PATTERN_DATABASE_pData, nIndex*PATTERN_DATABASE_nRecordSize + 35);
+	}
+
+	public byte PATTERN_DATABASE_GetPATTERN_CANCEL(int nIndex){
+		return memFunc.MEM_ReadUint8(PATTERN_DATABASE_pData, nIndex*PATTERN_DATABASE_nRecordSize + 36);
+	}
+
+
+	/// <summary>
+	/// Lazily created and not locked, so the first access should happen from one thread.
+	/// </summary>
+	public static CExcelData_PATTERN_DATA instance
+	{
+		get{
+			if(m_Instance == null)
+			{
+				m_Instance = new CExcelData_PATTERN_DATA();
+			}
+			return m_Instance;
+		}
+	}
+
+	#region Basic
+	public bool Create(){
+		if( !LoadGameData() ) {
+			return false;
+		}
+
+		if( false == CreateGameData( 0, out PATTERN_DATABASE_pData, ref PATTERN_DATABASE_nRecordCount,
+                                                           ref PATTERN_DATABASE_nRecordSize, ref PATTERN_DATABASE_nMAC ) ) {
+			return false;
+		}
+
+		return true;
+	}
+
+	private bool LoadGameData() {
+		byte [] FullData = null;
+
+		// ------ DATA
+		EXCELDATA_LoadFullFile(strDataFileName, out FullData);
+
+		// MAC
+		byte [] MAC = new byte[4];
+		uint nMAC;
+		for (int i = 0; i < 4 ; i++){
+			// The file ends with an 8-byte trailer: a 4-byte MAC, then the 4-byte key it was made
+			// with. Files shorter than 8 bytes throw here.
+			MAC[i] = FullData[FullData.Length-8+i];
+		}
+
+		nMAC = BitConverter.ToUInt32(MAC, 0);
+
+		for (int i = 0; i < 4 ; i++){
+			MAC[i] = FullData[FullData.Length-4+i];
+		}
+
+		// The result only feeds bValid; loading carries on even when the check fails.
+		CheckDataValid(FullData, FullData.Length-8, nMAC, MAC);
+
+		// BitMask
+		for (int i = 0; i < 4 ; i++){
+			// Derives a per-run key from the file key and random bytes. Per-table MACs are
+			// therefore only comparable within this run, and byBitmask must not be replaced after
+			// CreateGameData.
+			MAC[i] = (byte)(MAC[i] ^ MAC[(i+1)%4] ^ UnityEngine.Random.Range(0,255));
+		}
+
+		byBitmask = MAC;
+
+		EXCELDATA_pData = FullData;
+
+		return true;
+	}
+
+	private bool CreateGameData( int nSheetIndex, out byte [] ppGameData, ref ushort pRecordCount,
+                                         ref ushort pRecordSize, ref uint pMAC )
+	{
+		uint SheetCount;
+		uint DXLRecordSize, TextLen;
+		byte[] pData;
+		byte[] pGameData;
+		int nLen = 0;
+
+		ppGameData = null;
+
+		if( ( nSheetIndex < 0 ) ||
+		    ( null == EXCELDATA_pData ) ) {
+			return false;
+		}
+
+		pData = EXCELDATA_pData;
+		pGameData = pData;
+
+		// SheetCount
+		SheetCount = memFunc.MEM_ReadUint16_S(pGameData, ref nLen);
+
+		if( nSheetIndex >= SheetCount ) {
+			return false;
+		}
+
+		// DXL Record Size
+		memFunc.MEM_Skip_S( pGameData, ref nLen, nSheetIndex * 3 );
+		DXLRecordSize = memFunc.MEM_ReadUint24_S(pGameData, ref nLen);
+
+		// Text Length
+		TextLen = memFunc.MEM_ReadUint24_S(pGameData, ref nLen) - DXLRecordSize;
+
+		// Record Count
+		nLen = 0;
+		// Jumps to the sheet body. For example, with 1 sheet and offset 0, the skip is 2 + 3 * 2 +
+		// 0 = 8 bytes.
+		memFunc.MEM_Skip_S( pGameData, ref nLen, 2 + 3 * ( (int)(SheetCount+1) ) + (int)DXLRecordSize );
+		// The count is stored as 32 bits but truncated to ushort, so tables with more than 65535
+		// records would wrap.
+		pRecordCount = (ushort) memFunc.MEM_ReadUint32_S(pGameData, ref nLen);
+
+		// Record Size
+		pRecordSize = memFunc.MEM_ReadUint16_S(pGameData, ref nLen);
+
+		// Game Data
+		ppGameData = new byte [ pRecordCount * pRecordSize ];
+		System.Buffer.BlockCopy( pGameData, nLen, ppGameData, 0, pRecordCount * pRecordSize );
+		
+		// The MAC is taken over the private copy, which PATTERN_DATABASE_CheckValid later
+		// recomputes.
+		pMAC = memFunc.MakeMAC( ppGameData, pRecordCount * pRecordSize, byBitmask );
+
+		return true;
+	}
+	#endregion
+
+	//-------- MEMORYTEXT - ABOUT NAME READ ONLY ------------
+	public bool MEMORYTEXT_Create() {
+		if( false == EXCELDATA_LoadMemoryText( strTextFileName, out MEMORYTEXT_pData, ref MEMORYTEXT_nRecordCount ) ) {
+			return false;
+		}
+		return true;
+	}
+
+	public string MEMORYTEXT_GetText(int nIndex) {
+		if( nIndex < MEMORYTEXT_nRecordCount ) {
+			return EXCELDATA_GetMemoryText( MEMORYTEXT_pData, nIndex );
+		}
+		return null;
+	}
+
+	private string EXCELDATA_GetMemoryText( byte[] pData, int nIndex ) {
+		// Text file layout: a 4-byte record count, then one 3-byte start offset per entry. Entry n
+		// ends where entry n + 1 starts, so the table holds count + 1 offsets.
+		int	nStartPos = 4 + ( nIndex * 3 );
+		int nEndPos = 4 + ( (nIndex + 1) * 3 );
+		int nGap = 0;
+		int nLen;
+
+		int nTextStartPos = (int)memFunc.MEM_ReadUint24( pData, nStartPos );
+		int nTextEndPos = (int)memFunc.MEM_ReadUint24( pData, nEndPos );
+		
+		// Entry 0 skips 2 extra bytes at the front of the text area.
+		if( nIndex == 0 ) nTextStartPos = nTextStartPos + 2;
+		
+		nGap = nTextEndPos - nTextStartPos;
+		char[] pValue = new char[nGap];
+		
+		// Copies raw bytes into chars, so the text is UTF-16 in platform byte order and nGap must
+		// be even. For example, 6 bytes give 3 chars.
+		System.Buffer.BlockCopy( pData, nTextStartPos, pValue, 0, nGap );
+		
+		// clear suffix
+		nLen = 0;
+		// Keeps only the text before the first carriage return, dropping the line-ending suffix
+		// from each entry.
+		for( nLen=0; nLen<pValue.Length; nLen++ ) { if( pValue[nLen] == '\r' ) break; }
+		char[] pValue2 = new char[ nLen ];
+		System.Buffer.BlockCopy( pValue, 0, pValue2, 0, pValue2.Length*2 );
+		
+		string strValue = new string( pValue2 );
+		return strValue;
+	}
+
+	private bool EXCELDATA_LoadMemoryText( string pName,  out byte[] ppData, ref ushort pRecordCount ) {
+		int nLen, nPos;
+		byte[] pFullData = null;
+
+		ppData = null;
+
+		nPos = 0;
+		nLen = 0;
+
+		nLen = EXCELDATA_LoadFullFile( pName, out pFullData );
+		if( nLen < 0 ) {
+			return false;
+		}
+
+		ppData = new byte[nLen];
+		System.Buffer.BlockCopy( pFullData, 0, ppData, 0, nLen );
+
+		nPos = 0;
+		// Record count is stored as 32 bits and truncated to ushort.
+		pRecordCount = (ushort) memFunc.MEM_ReadUint32_S( pFullData, ref nPos );
+
+		return true;
+	}
+
+	// FullFile Load from AssetBundle
+	private int EXCELDATA_LoadFullFile( string pName, out byte[] ppData ) {
+		int nLen, nRdPos;
+
+		// Assets are looked up under the "Data/" prefix. A missing or non-TextAsset asset makes
+		// textData null, which throws on the next line rather than returning a negative length.
+		TextAsset textData = AssetBundleManager.instance.GetObjectInAssetbundle("Data/" + pName) as TextAsset;
+		Stream mappingProjectStream = new MemoryStream(textData.bytes);
+
+		ppData = null;
+		nLen = (int)mappingProjectStream.Length;
+		ppData = new byte[ nLen ];
+		nRdPos = 0;
+		
+		while (mappingProjectStream.Position != mappingProjectStream.Length ) {
+			ppData[nRdPos++] =  (byte)mappingProjectStream.ReadByte();
+		}
+
+		mappingProjectStream.Close();
+
+		return nLen;
+	}
+}

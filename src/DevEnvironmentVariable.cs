@@ -1,0 +1,19 @@
+using UnityEngine;
+
+public enum EDSDServer
+{
+    DEV_199,
+    DEV_198,
+    DEV_197,
+    LIVE,
+}
+
+public static class DevEnvironmentVariable
+{
+    /// <summary>
+    /// 서버 주소 바꾸기
+    /// </summary>
+    public static EDSDServer CONNECTION_SERVER = EDSDServer.DEV_199;
+
+    public static string CONNECTION_ID = "tester01";
+}

@@ -1,0 +1,190 @@
+[ObjectDefine]
+public enum EBlacksmithShopObject
+{
+    [ToStringPath("UI_MainMenu")]
+    UI_MAIN_MENU,
+    [ToStringPath("UI_MainMenu/Bt_Menu_Enchant")]
+    BT_MAIN_ENCHANT,
+    [ToStringPath("UI_MainMenu/Bt_Menu_Decomposition")]
+    BT_MAIN_DECOMPOSITION,
+    [ToStringPath("UI_MainMenu/UI_Title/Bt_Back")]
+    BT_MAIN_MENU_BACK,
+    [ToStringPath("UI_MainMenu/UI_NPC/Lb_Name")]
+    LB_MAIN_MENU_NPC_NAME,
+    [ToStringPath("UI_MainMenu/UI_NPC/Lb_Talk")]
+    LB_MAIN_MENU_TALK,
+
+    [ToStringPath("UI_Enchant")]
+    UI_ENCHANT,
+    [ToStringPath("UI_Enchant/UI_Enchant_Menu/Bt_Enchant")]
+    BT_ENCHANT,
+    [ToStringPath("UI_Enchant/UI_Enchant_Menu/Lb_NotEnoughGold")]
+    LB_ENCHANT_NOT_ENOUGH_GOLD,
+    [ToStringPath("UI_Enchant/UI_Enchant_Menu/Bt_Enchant/Sp_Disable")]
+    SP_ENCHANT_DISABLE,
+    [ToStringPath("UI_Enchant/UI_TopInfo/UI_Gold/Label")]
+    LB_TOPINFO_GOLD,
+
+    [ToStringPath("UI_Enchant/UI_Orichalcon/Bt_Orichalcon_Bottom")]
+    BT_ORICHALCON_BOTTOM,
+    [ToStringPath("UI_Enchant/UI_Orichalcon/Bt_Orichalcon_Bottom/Lb_Count")]
+    LB_ORICHALCON_BOTTOM_COUNT,
+    [ToStringPath("UI_Enchant/UI_Orichalcon/Bt_Orichalcon_Bottom/Lb_Cost")]
+    LB_ORICHALCON_BOTTOM_COST,
+    [ToStringPath("UI_Enchant/UI_Orichalcon/Bt_Orichalcon_Bottom/Lb_Rate")]
+    LB_ORICHALCON_BOTTOM_RATE,
+    [ToStringPath("UI_Enchant/UI_Orichalcon/Bt_Orichalcon_Bottom/Sp_Disable")]
+    BT_ORICHALCON_BOTTOM_DISABLE,
+    
+    [ToStringPath("UI_Enchant/UI_Orichalcon/Bt_Orichalcon_Middle")]
+    BT_ORICHALCON_MIDDLE,
+    [ToStringPath("UI_Enchant/UI_Orichalcon/Bt_Orichalcon_Middle/Lb_Count")]
+    LB_ORICHALCON_MIDDLE_COUNT,
+    [ToStringPath("UI_Enchant/UI_Orichalcon/Bt_Orichalcon_Middle/Lb_Cost")]
+    LB_ORICHALCON_MIDDLE_COST,
+    [ToStringPath("UI_Enchant/UI_Orichalcon/Bt_Orichalcon_Middle/Lb_Rate")]
+    LB_ORICHALCON_MIDDLE_RATE,
+    [ToStringPath("UI_Enchant/UI_Orichalcon/Bt_Orichalcon_Middle/Sp_Disable")]
+    BT_ORICHALCON_MIDDLE_DISABLE,
+    
+    [ToStringPath("UI_Enchant/UI_Orichalcon/Bt_Orichalcon_High")]
+    BT_ORICHALCON_HIGH,
+    [ToStringPath("UI_Enchant/UI_Orichalcon/Bt_Orichalcon_High/Lb_Count")]
+    LB_ORICHALCON_HIGH_COUNT,
+    [ToStringPath("UI_Enchant/UI_Orichalcon/Bt_Orichalcon_High/Lb_Cost")]
+    LB_ORICHALCON_HIGH_COST,
+    [ToStringPath("UI_Enchant/UI_Orichalcon/Bt_Orichalcon_High/Lb_Rate")]
+    LB_ORICHALCON_HIGH_RATE,
+    [ToStringPath("UI_Enchant/UI_Orichalcon/Bt_Orichalcon_High/Sp_Disable")]
+    BT_ORICHALCON_HIGH_DISABLE,
+    
+    [ToStringPath("UI_Enchant/UI_Orichalcon/Bt_Orichalcon_Highest")]
+    BT_ORICHALCON_HIGHEST,
+    [ToStringPath("UI_Enchant/UI_Orichalcon/Bt_Orichalcon_Highest/Lb_Count")]
+    LB_ORICHALCON_HIGHEST_COUNT,
+    [ToStringPath("UI_Enchant/UI_Orichalcon/Bt_Orichalcon_Highest/Lb_Cost")]
+    LB_ORICHALCON_HIGHEST_COST,
+    [ToStringPath("UI_Enchant/UI_Orichalcon/Bt_Orichalcon_Highest/Lb_Rate")]
+    LB_ORICHALCON_HIGHEST_RATE,
+    [ToStringPath("UI_Enchant/UI_Orichalcon/Bt_Orichalcon_Highest/Sp_Disable")]
+    BT_ORICHALCON_HIGHEST_DISABLE,
+
+    [ToStringPath("UI_Enchant/UI_Enchant_Menu/UI_Item/UI_Icon/Sp_Item")]
+    SP_ENCHANT_ITEM,
+    [ToStringPath("UI_Enchant/UI_Enchant_Menu/UI_Item/UI_Icon/Lb_Name")]
+    LB_ENCHANT_ITEM_NAME,
+    [ToStringPath("UI_Enchant/UI_Enchant_Menu/UI_Item/UI_Icon/Lb_EnchantCount")]
+    LB_ENCHANT_ITEM_LEVEL,    
+    [ToStringPath("UI_Enchant/UI_Enchant_Menu/UI_Item/UI_Status/UI_Att")]
+    UI_ENCHANT_ITEM_ATT,
+    [ToStringPath("UI_Enchant/UI_Enchant_Menu/UI_Item/UI_Status/UI_Att/Lb_Value")]
+    LB_ENCHANT_ITEM_ATT_VALUE,
+    [ToStringPath("UI_Enchant/UI_Enchant_Menu/UI_Item/UI_Status/UI_Att/Lb_Value_After")]
+    LB_ENCHANT_ITEM_ATT_AFTER,
+    [ToStringPath("UI_Enchant/UI_Enchant_Menu/UI_Item/UI_Status/UI_Def")]
+    UI_ENCHANT_ITEM_DEF,
+    [ToStringPath("UI_Enchant/UI_Enchant_Menu/UI_Item/UI_Status/UI_Def/Lb_Value")]
+    LB_ENCHANT_ITEM_DEF_VALUE,
+    [ToStringPath("UI_Enchant/UI_Enchant_Menu/UI_Item/UI_Status/UI_Def/Lb_Value_After")]
+    LB_ENCHANT_ITEM_DEF_AFTER,
+    [ToStringPath("UI_Enchant/UI_Enchant_Menu/UI_Item/UI_Status/UI_Hp")]
+    UI_ENCHANT_ITEM_HP,
+    [ToStringPath("UI_Enchant/UI_Enchant_Menu/UI_Item/UI_Status/UI_Hp/Lb_Value")]
+    LB_ENCHANT_ITEM_HP_VALUE,
+    [ToStringPath("UI_Enchant/UI_Enchant_Menu/UI_Item/UI_Status/UI_Hp/Lb_Value_After")]
+    LB_ENCHANT_ITEM_HP_AFTER,
+    
+    [ToStringPath("UI_Enchant/UI_Enchant_Menu/UI_Rate/Lb_Text")]
+    LB_ENCHANT_RATE_TEXT,
+    [ToStringPath("UI_Enchant/UI_Enchant_Menu/UI_Rate/Lb_Rate")]
+    LB_ENCHANT_RATE,
+
+    [ToStringPath("UI_Decomposition")]
+    UI_DECOMPOSITION,
+    [ToStringPath("UI_Decomposition/UI_Decomposition_Menu/Bt_Decomposition")]
+    BT_DECOMPOSITION,
+    [ToStringPath("UI_Decomposition/UI_Decomposition_Menu/Sp_Decomposition")]
+    SP_DECOMPOSITION,
+    [ToStringPath("UI_Decomposition/UI_Decomposition_Menu/UI_Item/Bt_Icon/Sp_Item")]
+    SP_DECOMPOSITION_ITEM,
+    [ToStringPath("UI_Decomposition/UI_Decomposition_Menu/UI_Item/Bt_Icon/Lb_Name")]
+    LB_DECOMPOSITION_ITEM_NAME,
+    [ToStringPath("UI_Decomposition/UI_Title/Bt_Back")]
+    BT_DECOMPOSITION_BACK,
+    [ToStringPath("UI_Decomposition/UI_Decomposition_Menu")]
+    UI_DECOMPOSITION_MENU,
+    [ToStringPath("UI_Decomposition/UI_Decomposition_Menu/Lb_Notice")]
+    LB_DECOMPOSITION_NOTICE,
+    [ToStringPath("UI_Decomposition/UI_Decomposition_Menu/UI_Result")]
+    UI_DECOMP_RESULT,    
+    [ToStringPath("UI_Decomposition/UI_Decomposition_Menu/UI_Result/UI_Materials/UI_Slot/Bt_Item/Sp_Item")]
+    SP_DECOMP_RESULT_ITEM_ICON,
+    [ToStringPath("UI_Decomposition/UI_Decomposition_Menu/UI_Result/UI_Materials/UI_Slot/Lb_MatName")]
+    LB_DECOMP_RESULT_ITEM_NAME,
+    [ToStringPath("UI_Decomposition/UI_Decomposition_Menu/UI_Result/UI_Materials/UI_Slot/Bt_Item/Lb_Number")]
+    LB_DECOMP_RESULT_ITEM_COUNT,
+    [ToStringPath("UI_Decomposition/UI_Decomposition_Menu/UI_Gainable")]
+    UI_DECOMP_GAINABLE,
+    [ToStringPath("UI_Decomposition/UI_Decomposition_Menu/UI_Gainable/Lb_Gainable")]
+    LB_DECOMP_GAINABLE,
+    [ToStringPath("UI_Decomposition/UI_Decomposition_Menu/UI_Gainable/Lb_Warn")]
+    LB_DECOMP_GAINABLE_WARN,
+
+    [ToStringPath("Effect/FX_Decomposition")]
+    FX_DECOMPOSITION,
+
+    [ToStringPath("UI_Blacksmith_Equipments")]
+    UI_EQUIPMENTS,
+    [ToStringPath("UI_Blacksmith_Equipments/UI_Blacksmith_PartySlots")]
+    UI_EQUIPMENTS_PARTY_SLOT,
+    [ToStringPath("UI_Blacksmith_Equipments/UI_Blacksmith_InventoryItems")]
+    UI_EQUIPMENTS_INVENTORYITEMS,
+    [ToStringPath("UI_Blacksmith_Equipments/UI_Blacksmith_PartySlots/UI_Equipments")]
+    UI_EQUIPMENTS_PARTY_SLOT_EQUIPMENTS,
+    [ToStringPath("UI_Blacksmith_Equipments/UI_SubMenu/Bt_Equipments")]
+    BT_EQUIPMENTS_SUBMENU_EQUIPMENTS,
+    [ToStringPath("UI_Blacksmith_Equipments/UI_SubMenu/Bt_InventoryItems")]
+    BT_EQUIPMENTS_SUBMENU_INVENTORYITEMS,
+
+    //////////////////////////////////////////////////////////////////////////
+    // 강화 결과 표시 UI
+    [ToStringPath("UI_Enchant/UI_Result")]
+    UI_ENCHANT_RESULT,
+    [ToStringPath("UI_Enchant/UI_Result/Sp_Background")]
+    SP_ENCHANT_RESULT_BG,
+    [ToStringPath("UI_Enchant/UI_Result/UI_Item/UI_Status")]
+    UI_ENCHANT_RESULT_ITEM_STATUS,
+    [ToStringPath("UI_Enchant/UI_Result/UI_Item/UI_Icon/Sp_Item")]
+    SP_ENCHANT_RESULT_ITEM,
+    [ToStringPath("UI_Enchant/UI_Result/UI_Item/UI_Icon/Lb_Name")]
+    LB_ENCHANT_RESULT_ITEM_NAME,
+    [ToStringPath("UI_Enchant/UI_Result/UI_Item/UI_Icon/Lb_EnchantCount")]
+    LB_ENCHANT_RESULT_ITEM_LEVEL,    
+    [ToStringPath("UI_Enchant/UI_Result/UI_Item/UI_Status/UI_Att")]
+    UI_ENCHANT_RESULT_ITEM_ATT,
+    [ToStringPath("UI_Enchant/UI_Result/UI_Item/UI_Status/UI_Att/Lb_Value")]
+    LB_ENCHANT_RESULT_ITEM_ATT_VALUE,
+    [ToStringPath("UI_Enchant/UI_Result/UI_Item/UI_Status/UI_Def")]
+    UI_ENCHANT_RESULT_ITEM_DEF,
+    [ToStringPath("UI_Enchant/UI_Result/UI_Item/UI_Status/UI_Def/Lb_Value")]
+    LB_ENCHANT_RESULT_ITEM_DEF_VALUE,
+    [ToStringPath("UI_Enchant/UI_Result/UI_Item/UI_Status/UI_Hp")]
+    UI_ENCHANT_RESULT_ITEM_HP,
+    [ToStringPath("UI_Enchant/UI_Result/UI_Item/UI_Status/UI_Hp/Lb_Value")]
+    LB_ENCHANT_RESULT_ITEM_HP_VALUE,
+    [ToStringPath("UI_Enchant/UI_Result/Lb_Text")]
+    LB_ENCHANT_RESULT_TEXT,
+    [ToStringPath("UI_Enchant/UI_Result/Sp_Light")]
+    SP_ENCHANT_RESULT_LIGHT,
+    [ToStringPath("UI_Enchant/UI_Result/Bt_Confirm")]
+    BT_ENCHANT_RESULT_CONFIRM,
+
+    [ToStringPath("UI_Enchant/UI_Title/Bt_Back")]
+    BT_ENCHANT_BACK,
+
+    [ToStringPath("UI_Blacksmith_Equipments/UI_Blacksmith_InventoryItems/Bt_DecompositionAll")]
+    BT_DECOMPOSITION_ALL,
+
+    [ToStringPath("Effect/FX_Enchant")]
+    FX_ENCHANT,
+}

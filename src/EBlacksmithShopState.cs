@@ -1,0 +1,9 @@
+public enum EBlacksmithShopState
+{
+    NONE,
+    OPEN,
+	MAIN_MENU,
+	ENCHANT,
+	DECOMPOSITION,
+	CLOSE,
+}

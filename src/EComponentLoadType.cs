@@ -1,0 +1,5 @@
+public enum EComponentLoadType
+{
+    FULL_LOAD,
+    ONLY_LOAD,
+}

@@ -1,0 +1,5 @@
+public enum EEnchantSubMenuType
+{
+    EQUIPMENTS,
+    INVENTORYITEMS,
+}

@@ -1,0 +1,5 @@
+public enum ELowEnergyMode
+{
+	ON = 0,
+	OFF,
+}

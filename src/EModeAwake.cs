@@ -1,0 +1,5 @@
+public enum EModeAwake
+{
+	NORMAL = 0,	//정상
+	FORCE		//강제
+}

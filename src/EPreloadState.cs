@@ -1,0 +1,5 @@
+public enum EPreloadState
+{
+    EMPTY,
+    LOADED
+}

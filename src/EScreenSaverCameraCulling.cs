@@ -1,0 +1,5 @@
+public enum EScreenSaverCameraCulling
+{
+	IGNORE = 0,
+	RESTORE,
+}

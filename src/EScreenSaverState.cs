@@ -1,0 +1,6 @@
+public enum EScreenSaverState
+{
+	NONE = 0,
+	ON,
+	OFF,
+}

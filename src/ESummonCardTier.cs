@@ -1,0 +1,5 @@
+public enum ESummonCardTier
+{
+    NORMAL = 0,
+    RARE = 1,
+}

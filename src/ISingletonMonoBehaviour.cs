@@ -1,0 +1,7 @@
+internal interface ISingletonMonoBehaviour
+{
+	bool isSingletonObject
+	{
+		get;
+	}
+}

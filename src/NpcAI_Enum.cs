@@ -1,0 +1,11 @@
+using UnityEngine;
+
+using blame.Stat;
+using blame.Table;
+
+/// <summary>
+/// Empty component with no members; adding behaviour here changes nothing else in these files.
+/// </summary>
+public class NpcAI_Enum : MonoBehaviour
+{
+}

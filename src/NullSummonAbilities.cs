@@ -1,0 +1,6 @@
+public class NullSummonAbilities : SummonAbilities
+{
+    public NullSummonAbilities()
+    {
+    }
+}

@@ -1,0 +1,17 @@
+using UnityEngine;
+
+
+public static class RandomBoxTier
+{
+    /// <summary>
+    /// Every tier loads the same prefab; the argument is not used.
+    /// </summary>
+    public static GameObject GetPrefab(this ERandomBoxTier eRandomBox)
+    {
+        GameObject kPrefab;
+
+        kPrefab = (GameObject)Resources.Load("Gacha/Prefabs/RandomBox", typeof(GameObject));
+
+        return kPrefab;
+    }
+}

@@ -1,0 +1,4 @@
+public static class SummonValues
+{
+	public const int SUMMON_GRADE_MAX = 5;
+}

@@ -1,0 +1,119 @@
+using System;
+using System.Collections.Generic;
+using UnityEngine;
+using MessageCommonData;
+
+public class UI_DecompositionResultItem : BaseUIComponent
+{
+	private const float IMAGE_GAP = 26f;
+
+	private const float UI_ICONBOX_MAX_COUNT = 4f;
+
+	private float m_fImageWidth;
+
+	private Dictionary<EOrichalconClass, UI_DecompositionResultItem.ResultInfo> m_dicResultInfo;
+
+	private void Awake()
+	{
+		this.m_dicResultInfo = new Dictionary<EOrichalconClass, UI_DecompositionResultItem.ResultInfo>();
+		UILabel component = base.transform.FindChild("Panel/RewardPopup/Lb_Result").GetComponent<UILabel>();
+		Transform transform = null;
+		// Every box starts hidden; only the classes that get filled in are shown again.
+		for (int i = 0; (float)i < 4f; i++)
+		{
+			transform = base.transform.FindChild("Panel/RewardPopup/UI_IconBox" + i);
+			transform.gameObject.SetActive(false);
+		}
+		// The width is read from the last box, so all boxes are assumed equally wide.
+		UISprite component2 = transform.FindChild("Sp_IconBox").GetComponent<UISprite>();
+		this.m_fImageWidth = (float)component2.width;
+		UIButton component3 = base.transform.FindChild("Panel/RewardPopup/Bt_OK").GetComponent<UIButton>();
+		EventDelegate.Set(component3.onClick, delegate
+		{
+			SceneManager.instance.DeleteUIComponent(SceneManager.eCOMPONENT.DecompositionResultItem);
+		});
+	}
+
+	public void SetResult(List<ItemData> items)
+	{
+		int count = items.Count;
+		int num = 0;
+		UI_DecompositionResultItem.ResultInfo resultInfo = null;
+		EOrichalconClass eorichalconClass = EOrichalconClass.ORICHALCON_BOTTOM;
+		for (int i = 0; i < count; i++)
+		{
+			ItemData itemData = items[i];
+			// The item code is read directly as the class; items sharing a code fold into one box.
+			eorichalconClass = (EOrichalconClass)itemData.ItemCode;
+			bool flag = this.m_dicResultInfo.ContainsKey(eorichalconClass);
+			if (!flag)
+			{
+				resultInfo = new UI_DecompositionResultItem.ResultInfo();
+				this.m_dicResultInfo.Add(eorichalconClass, resultInfo);
+				// Slots are taken in order of first sight, so more distinct classes than the four
+				// IconBox children makes FindChild return null.
+				resultInfo.m_kResultObject = base.transform.FindChild("Panel/RewardPopup/UI_IconBox" + num).gameObject;
+				Transform transform = resultInfo.m_kResultObject.transform;
+				resultInfo.m_kIconSprite = transform.FindChild("Sp_IconBox/Sp_Icon").GetComponent<UISprite>();
+				resultInfo.m_kNameLabel = transform.FindChild("Sp_IconBox/Lb_Name").GetComponent<UILabel>();
+				resultInfo.m_kCountLabel = transform.FindChild("Sp_IconBox/Lb_Count").GetComponent<UILabel>();
+				UISprite kIconSprite = resultInfo.m_kIconSprite;
+				kIconSprite.atlas = ResourceManager.instance.GetAtlas(itemData.AtlasName);
+				kIconSprite.spriteName = itemData.SpriteName;
+				resultInfo.m_kNameLabel.text = itemData.ItemNameId;
+				num++;
+			}
+			else
+			{
+				resultInfo = this.m_dicResultInfo[eorichalconClass];
+			}
+			// Counts add up across calls too, because the dictionary is never cleared.
+			resultInfo.m_lCount += (long)itemData.m_nAddStackCount;
+			resultInfo.m_kCountLabel.text = string.Format("x{0}", UI_Menu.NumToUnitStr((float)resultInfo.m_lCount));
+		}
+		// Row width is boxes times box width plus one gap fewer than boxes; with 3 boxes of width
+		// 100 it is 3*100 + 2*26 = 352.
+		float num2 = (float)this.m_dicResultInfo.Count * this.m_fImageWidth + (float)(this.m_dicResultInfo.Count - 1) * 26f;
+		// The first centre sits half a row left of zero plus half a box, so the row is centred:
+		// -176 + 50 = -126.
+		float num3 = -(num2 * 0.5f) + this.m_fImageWidth * 0.5f;
+		// Placement walks enum order, not arrival order, so boxes appear sorted by class while
+		// slot numbers follow first arrival.
+		foreach (EOrichalconClass eorichalconClass2 in Enum.GetValues(typeof(EOrichalconClass)))
+		{
+			bool flag2 = !this.m_dicResultInfo.ContainsKey(eorichalconClass2);
+			if (!flag2)
+			{
+				resultInfo = this.m_dicResultInfo[eorichalconClass2];
+				resultInfo.SetPotisionX(num3);
+				resultInfo.m_kResultObject.SetActive(true);
+				num3 += this.m_fImageWidth + 26f;
+			}
+		}
+	}
+
+	public class ResultInfo
+	{
+		public GameObject m_kResultObject;
+
+		public UISprite m_kIconSprite;
+
+		public UILabel m_kNameLabel;
+
+		public UILabel m_kCountLabel;
+
+		public long m_lCount;
+
+		public void SetPotisionX(float fX)
+		{
+			Transform transform = this.m_kResultObject.transform;
+			Vector3 localPosition = transform.localPosition;
+			transform.localPosition = new Vector3(fX, localPosition.y, localPosition.z);
+		}
+
+		public void SetActive(bool bActive)
+		{
+			this.m_kResultObject.SetActive(bActive);
+		}
+	}
+}

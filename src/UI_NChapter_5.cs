@@ -1,0 +1,6 @@
+/// <summary>
+/// Uses UI_NChapter unchanged; it exists as its own component type.
+/// </summary>
+public class UI_NChapter_5 : UI_NChapter
+{
+}

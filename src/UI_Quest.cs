@@ -1,0 +1,25 @@
+using UnityEngine;
+using System.Collections.Generic;
+
+public class UI_Quest : BaseUIComponent {
+
+    List<UI_QuestContent> m_questContents;
+
+    void Awake()
+    {
+        // m_questContents is never assigned in this class, so index 0 must already exist before
+        // Reset runs.
+        Reset();
+    }
+
+    public void Reset()
+    {
+        ScenarioData curScenarioData = QuestManager.instance.CurrentQuest;
+        // With no current quest, the content slots keep their existing active state.
+        if (curScenarioData != null)
+        {
+            m_questContents[0].gameObject.SetActive(true);
+            m_questContents[0].Init(curScenarioData);
+        }
+    }
+}

@@ -1,0 +1,46 @@
+using UnityEngine;
+
+/// <summary>
+/// Debug screen that picks a test server.
+/// </summary>
+public class UI_SetServer : BaseUIComponent
+{
+    #region member variables
+
+    private bool            m_bConnected;
+
+    #endregion
+
+    //. setup methods.
+    private void	Awake()
+    {
+        UIButton        Example0    = transform.Find("Sprite0").GetComponent<UIButton>();
+        EventDelegate.Set(Example0.onClick, () => { Click("192.168.1.6"); });
+        
+        Example0    = transform.Find("Sprite1").GetComponent<UIButton>();
+        EventDelegate.Set(Example0.onClick, () => { Click("192.168.1.99"); });
+
+        Example0    = transform.Find("Sprite2").GetComponent<UIButton>();
+        EventDelegate.Set(Example0.onClick, () => { Click("game-dev.example"); });
+    }
+
+    /// <summary>
+    /// Runs on every frame, so the screen moves to the title flow on the first frame, whether or
+    /// not a server was picked.
+    /// </summary>
+    private void Update()
+    {
+        m_bConnected = true;
+        LoadingManager.instance.ChanageMainFlow(eMAIN_FLOW.eTITLE);
+    }
+
+    /// <summary>
+    /// strIp is only logged; Initialize is called without it.
+    /// </summary>
+    private void    Click(string strIp)
+    {
+        Debug.Log("selected " + strIp);
+        NetworkManager.instance.Initialize();
+
+    }
+}
