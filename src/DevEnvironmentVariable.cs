@@ -1,13 +1,5 @@
 using UnityEngine;
 
-public enum EDSDServer
-{
-    DEV_199,
-    DEV_198,
-    DEV_197,
-    LIVE,
-}
-
 public static class DevEnvironmentVariable
 {
     /// <summary>

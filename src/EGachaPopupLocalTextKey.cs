@@ -2,6 +2,7 @@
 /// gachaPopupTitle         : 상세보기 제목
 /// gachaPopupDesc          : 기본 스탯
 /// gachaPopupDescUpgrade   : 성장 스탯
+/// Upgrade keys must stay contiguous and directly after gachaPopupDescUpgrade; MakeContents derives star counts from their positions.
 public enum EGachaPopupLocalTextKey
 {
     gachaPopupTitle,

@@ -1,32 +1,6 @@
 // 다국어 지원 로컬 텍스트 키값 알아보기 쉽게 정의해둠.
 using UnityEngine;
 
-public enum EGachaLocalTextKey
-{
-    Button_Open = 0,
-    Button_Retry,
-    Button_SummonMenu,
-    Button_Close,
-    length
-}
-
-/// <summary>
-/// Upgrade keys must stay contiguous and directly after gachaPopupDescUpgrade; MakeContents derives
-/// star counts from their positions.
-/// </summary>
-public enum EGachaPopupLocalTextKey
-{
-    gachaPopupTitle = 0,
-    gachaPopupDesc,
-    gachaPopupDescUpgrade,
-    gachaPopupDescUpgrade1,
-    gachaPopupDescUpgrade2,
-    gachaPopupDescUpgrade3,
-    gachaPopupDescUpgrade4,
-    gachaPopupDescUpgrade5,
-    length
-}
-
 public static class GachaLocalTextKey
 {
     static string[] m_arrayGachaObject =

@@ -9,7 +9,7 @@ using Fun;
 /// Receives server replies by message type. Each handler parses the body, switches on error_code,
 /// and then updates the managers or shows a one-button popup.
 /// </summary>
-public class NetworkReceiver
+public partial class NetworkReceiver
 {
     //---------------------[ CHEAT ]--------------------
     public void ReceiveCheatItemRepl(string strMessageType, object body)

@@ -1,6 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
-using SkillDataInfo;
+using static SkillDataInfo;
 /// <summary>
 /// @file	ProjectileSacrificeField.cs
 /// @brief %ProjectileSacrificeField 제물-마녀의 대지

@@ -1,6 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
-using SkillDataInfo;
+using static SkillDataInfo;
 /// <summary>
 /// @file	ProjectileShadowBlade.cs
 /// @brief %ProjectileShadowBlade 그림자 칼날

@@ -1,5 +1,5 @@
 using UnityEngine;
-using SkillDataInfo;
+using static SkillDataInfo;
 using Common.Skill;
 using Common.DamageCommon;
 using SNetwork;

@@ -1,6 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
-using SkillDataInfo;
+using static SkillDataInfo;
 using System.Linq;
 
 public class SkillDataManager : ObteVex.IxbeTra

@@ -24,10 +24,8 @@ namespace syraVex
 	/// handler, which reads and changes the saved account the way a server would, then applies the
 	/// reply to the game's managers and UI.
 	/// </summary>
-	public class DsLocalMachine : NetworkSender
+	public partial class DsLocalMachine : NetworkSender
 	{
-
-		protected DsSchema				m_kSchema;
 
 		#region 서버와 연결 해주는 클라 메소드
 

@@ -4,9 +4,8 @@ using syraVex.JalvaLor;
 
 namespace syraVex
 {
-	public class DsLocalMachine : NetworkSender
+	public partial class DsLocalMachine : NetworkSender
 	{
-		protected DsSchema		m_kSchema;
 
 		bool		ItemCreates(Dictionary<int, DsItem> Items, int lItemIndex, ItemStatus eItemStatus, int lCount, List<int> UidVec, Dictionary<MissionType, Dictionary<int, int>> MissionMap)
 		{

@@ -1,0 +1,64 @@
+using System.Collections.Generic;
+
+namespace blame_messages
+{
+	public class ItemInfo
+	{
+		public long uid;
+		public long id;
+		public int level;
+		public long exp;
+		public int enchant_level;
+		public ItemStatus status;
+		public long gettime;
+		public bool isNew;
+		public bool islock;
+		public long socket_change_count;
+		public long owner;
+		public List<StatInfo> stats = new List<StatInfo>();
+		public List<StatInfo> options = new List<StatInfo>();
+		public List<JewelInfo> jewels = new List<JewelInfo>();
+		public List<SocketProp> socketProps = new List<SocketProp>();
+	}
+
+	public class StatInfo
+	{
+		public int type;
+		public double value;
+	}
+
+	public class JewelInfo
+	{
+		public int socket;
+		public long id;
+		public long inputTime;
+		public StatInfo option;
+	}
+
+	public class SocketProp
+	{
+		public int index;
+		public int grade;
+	}
+
+	public class BaseMaterialInfo
+	{
+		public long uid;
+		public long item_index;
+		public long value;
+		public long remain;
+		public bool is_new;
+	}
+
+	public class MaterialInfo
+	{
+	}
+
+	public class ClintItemDBInfo
+	{
+	}
+
+	public class MessageCommonData
+	{
+	}
+}
