@@ -1,3 +1,6 @@
-public class AutoAI
+using System.Collections.Generic;
+using UnityEngine;
+
+public class AutoAI : AI
 {
 }

@@ -800,6 +800,7 @@ public static class CDataManager
 
     private static void LoadTextData()
     {
+        TextDatas = TextData.LoadAll();
     }
 
     private static void LoadRestrictionData()

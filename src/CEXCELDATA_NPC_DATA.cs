@@ -3,19 +3,12 @@ using System;
 using System.Security.Cryptography;
 
 using System.IO;
-using XUnity.ResourceConverter;
 
-using CRestore;
 
-using XUnity.TimeUtility;
 
-using CharacterControlDefine;
 
-using BiologyDefine;
 
-using MapDefine;
 
-using ProtocolDefine;
 
 public class CExcelData_NPC_DATA
 {

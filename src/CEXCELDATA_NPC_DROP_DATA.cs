@@ -3,19 +3,12 @@ using System;
 using System.Security.Cryptography;
 
 using System.IO;
-using XUnity.ResourceConverter;
 
-using CRestore;
 
-using XUnity.TimeUtility;
 
-using CharacterControlDefine;
 
-using BiologyDefine;
 
-using MapDefine;
 
-using ProtocolDefine;
 
 /// <summary>
 /// Same file format, trailer check and per-run key scheme as CExcelData_NPC_DATA, applied to the

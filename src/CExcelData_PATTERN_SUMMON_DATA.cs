@@ -1,8 +1,6 @@
 using UnityEngine;
 using System.IO;
-using MemMagConv;
 using MemFunction;
-using ExcelMemout;
 
 public class CExcelData_PATTERN_SUMMON_DATA
 {

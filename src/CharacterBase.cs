@@ -1,3 +1,7 @@
-public class CharacterBase
+using System.Collections.Generic;
+using UnityEngine;
+using ObteVex;
+
+public class CharacterBase : KSMono
 {
 }

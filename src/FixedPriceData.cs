@@ -1,5 +1,4 @@
 using UnityEngine;
-using blame;
 using blame_messages;
 
 /// <summary>

@@ -1,3 +1,6 @@
-public class HeroNpcAI
+using System.Collections.Generic;
+using UnityEngine;
+
+public class HeroNpcAI : AI
 {
 }

@@ -1,3 +1,616 @@
-public class InGameManager
+using System.Collections.Generic;
+using UnityEngine;
+using ObteVex;
+using blame_messages;
+
+/// <summary>
+/// 인게임 흐름 매니저 (eMAIN_FLOW.eINGAME). 인게임 UI와 층/보상/모드 상태를 가집니다.
+/// </summary>
+public class InGameManager : IxbeTra
 {
+    public enum eSTATUS { ePREPARE, ePLAY, eEND }
+    public enum eGAME_FLOW_STATE { NONE, PLAY, GOOUT_GAME }
+    public enum eGAME_SAVE_STATE { NONE, LEVELUP, DIE, NPCGROUP_ALL_DIE, REBIRTH }
+    public enum ePVP_STATUS { NORMAL, MATCHING, MATCHED, BATTLEPLAY }
+
+    private const float INVEN_CLOSE_DELAY = 0.2f;
+    private const float SLOW_TIME_SCALE = 0.2f;
+    private static InGameManager m_Instance = null;
+
+    public eSTATUS m_eStatus = eSTATUS.ePREPARE;
+    public eGAME_FLOW_STATE m_GameFlowState;
+    public eGAME_SAVE_STATE m_GameSaveState;
+    private ePVP_STATUS m_ePvpStatus = ePVP_STATUS.NORMAL;
+    private float m_fPrevTimeScale = 1.0f;
+    private bool m_bAutoSave;
+    private bool m_bHideUI;
+
+    #region UI
+    public UI_BlacksmithShop m_uiBlacksmithShop;
+    public UI_BossDungeonFail m_uiBossDGFail;
+    public UI_BossDG_HP m_uiBossDGHP;
+    public UI_BossDungeonLobby m_uiBossDGLobby;
+    public UI_ResultBossDungeon m_uiBossDGResult;
+    public UI_BossHP m_uiBossHP;
+    public UI_CameraViewChange m_uiCamViewChange;
+    public UI_Combo m_uiCombo;
+    public UI_DPad m_uiDPad;
+    public UI_DungeonsLobby m_uiDungeonsLobby;
+    public UI_Event m_uiEvent;
+    public UI_FreeGiftButton m_uiFreeGiftButton;
+    public UI_FreeGiftPopup m_uiFreeGiftPopup;
+    public UI_FreePotionPopup m_uiFreePotionPopup;
+    public UI_GoldShopButton m_uiGoldShopButton;
+    public UI_GoldShopPopup m_uiGoldShopPopup;
+    public UI_GotoMarket m_uiGotoMarket;
+    public UI_HotTimePopup m_uiHotTimePopup;
+    public UI_ImmortalityShop m_uiImmortalityShop;
+    public UI_InGameButtons m_uiIngameButtons;
+    public UI_InGameCharacterInfo m_uiIngameCharInfo;
+    public UI_InGameFloor m_uiIngameFloor;
+    public UI_InGameHotTime m_uiInGameHotTime;
+    public UI_InGameInfo m_uiInGameInfo;
+    public UI_InGameMenu m_uiIngameMenu;
+    public UI_IngamePvpTimeCount m_uiInGamePvPTimeCount;
+    public UI_InGameSummonInfo m_uiIngameSummonInfo;
+    public UI_InGameTopInfo m_uiInGameTopInfo;
+    public UI_Inventory m_uiInven;
+    public UI_MaintenancePopup m_uiMainTenancePopup;
+    public UI_Menu m_uiMenu;
+    public UI_Notice m_uiNotice;
+    public UI_PotionButtons m_uiPotionButtons;
+    public UI_PurchasePopup m_uiPurchasePopup;
+    public UI_PurchasePopupTwoButton m_uiPurchasePopupTwoButton;
+    public UI_PvpEnd m_uiPvpEnd;
+    public UI_PvpSpeedChange m_uiPvpGameSpeedChange;
+    public UI_PvpLobby m_uiPvpLobby;
+    public UI_PvpRanking m_uiPvpRanking;
+    public UI_Rebirth m_uiRebirth;
+    public UI_RebirthLevelAttribute m_uiRebirthLevelAttribute;
+    public UI_RebirthNotice m_uiRebirthNotice;
+    public UI_Shop m_uiShop;
+    public UI_Skill m_uiSkill;
+    public UI_StageClear m_uiStageClear;
+    public UI_Summon m_uiSummon;
+    public UI_Loading m_Loading;
+    public CameraManager m_MainCam;
+    public GameObject m_PlayerAllItemRoot;
+    public bool IsShowing = true;
+    #endregion
+
+    #region state
+    public EventTriggerData bossEvtTriggerData;
+    public ItemData dropItem;
+    public ItemData m_BossDropItem;
+    public SummonData m_BossDropPet;
+    public eDROP_TYPE m_BossDropType;
+    public bool IsAutoBossCheck;
+    public bool isCinema;
+    public bool m_bAutoClearSingleMode;
+    public bool m_bAutoNextFloor;
+    public bool m_bCheckTime;
+    public bool m_bEnterEnchantDGFree;
+    public bool m_bEnterRebirthDGFree;
+    public bool m_bEnterPvpByCash;
+    public bool m_bFinish4v4Pvp;
+    public bool m_bFinishFloor;
+    public bool m_bHostPlay = true;
+    public bool m_bIngameFail;
+    public bool m_bLastAttackEffect;
+    public bool m_bLevelUp;
+    public bool m_bNonPvpLoadComplete;
+    public bool m_bNpcSpawnSeq;
+    public bool m_bOffLine;
+    public bool m_bPauseAll;
+    public bool m_bRebirthStart;
+    public bool m_bRibirthPopup;
+    public bool m_bRisenPopup;
+    public bool m_bStartCheckLoadTime;
+    public bool m_lastAtkEvent;
+    public bool m_MailNew;
+    public bool m_ResetEvent;
+    public bool m_SlowTimeScale_Flag;
+    public bool m_StopTimer;
+    public bool m_TutoialStart_Popup;
+    public bool m_WarpInFinish;
+    public bool m_bCheck4v4PvpTicketTime;
+    public bool[] m_MailBoxTapNew = new bool[8];
+    public int m_CurTheme;
+    public int m_PreThemeIdx;
+    public int m_fadeOutStep;
+    public int m_fDelayStart;
+    public float m_fDelay;
+    public int m_fGameDurationTime;
+    public float[] m_fSummonHP = new float[4];
+    public int m_nCurretnGainExp;
+    public long m_nTotalGainExp;
+    public int m_NpcSpawnGrpID;
+    public float m_NpcSpnedSeqTime;
+    public int m_TotalGainCash;
+    public int m_TotalGainCoin;
+    public double m_TotalGainGold;
+    public float m_TrialDungeonPTime;
+    public float m_RisenTimer;
+    public float m_RebirthCoinReward;
+    public float m_RebirthExpReward;
+    public int m_nNextStageIdx;
+    public NextStageState m_eNextStageState;
+    public DungeonType m_DailyDG_type;
+    public long m_EnchantDGWaveCount;
+    public long m_EnteredDailyDG_Index;
+    public uint m_EnterCount_EnchantDG;
+    public uint m_EnterCount_RebirthDG;
+    public RebirthRewardRepl m_RebirthFinishInfo;
+    public LeaderBoardInfo m_MyPvpRanking;
+    public List<LeaderBoardInfo> m_PvpRanking = new List<LeaderBoardInfo>();
+    public RankerInfo m_MyRankers;
+    public List<RankerInfo> m_CurGroupRankers = new List<RankerInfo>();
+    public List<RankGradeInfo> m_GroupRankers = new List<RankGradeInfo>();
+    public List<int> m_myPartys = new List<int>();
+    public List<int> m_otherPartys = new List<int>();
+    #endregion
+
+    public static InGameManager instance
+    {
+        get
+        {
+            if (m_Instance == null)
+            {
+                if (MainManager.instance != null)
+                    m_Instance = IxbeTra.CreateManager(typeof(InGameManager).Name).AddComponent<InGameManager>();
+                else
+                    m_Instance = new InGameManager();
+            }
+            return m_Instance;
+        }
+    }
+
+    #region flow
+    public override void Initialize()
+    {
+        m_eStatus = eSTATUS.ePREPARE;
+        m_GameFlowState = eGAME_FLOW_STATE.NONE;
+        InitInGameDatas();
+    }
+
+    public override void Process()
+    {
+        switch (m_eStatus)
+        {
+            case eSTATUS.ePREPARE:
+                SceneManager.instance.SetCurMapCreateType(SceneManager.eMAP_CREATE_TYPE.IN_GAME);
+                if (SceneManager.instance.GetCurGameMode() == SceneManager.eGAMEMODE.eMODE_NONE)
+                    SceneManager.instance.SetCurGameMode(SceneManager.eGAMEMODE.eMODE_CHAPTER);
+                m_GameFlowState = eGAME_FLOW_STATE.PLAY;
+                m_eStatus = eSTATUS.ePLAY;
+                break;
+            case eSTATUS.ePLAY:
+                if (m_bPauseAll || m_StopTimer)
+                    break;
+                m_fGameDurationTime = (int)(m_fGameDurationTime + Time.deltaTime);
+                if (m_RisenTimer > 0.0f)
+                    m_RisenTimer = Mathf.Max(0.0f, m_RisenTimer - Time.deltaTime);
+                if (m_bCheckTime)
+                    m_TrialDungeonPTime += Time.deltaTime;
+                break;
+        }
+    }
+
+    public override void Destroy()
+    {
+        m_eStatus = eSTATUS.eEND;
+        if (m_SlowTimeScale_Flag)
+            SlowTimeScale(false);
+    }
+
+    public void InitInGameDatas()
+    {
+        m_bFinishFloor = m_bLevelUp = m_bIngameFail = m_bPauseAll = false;
+        m_GameSaveState = eGAME_SAVE_STATE.NONE;
+        m_nCurretnGainExp = 0;
+        m_nTotalGainExp = 0;
+        m_TotalGainGold = 0;
+        m_TotalGainCoin = m_TotalGainCash = 0;
+        m_fGameDurationTime = 0;
+        m_TrialDungeonPTime = 0.0f;
+        dropItem = m_BossDropItem = null;
+        m_BossDropPet = null;
+    }
+
+    public bool CanAccessState()
+    {
+        return m_eStatus == eSTATUS.ePLAY && !m_bPauseAll && m_GameFlowState != eGAME_FLOW_STATE.GOOUT_GAME;
+    }
+
+    public bool DontMoveEveryOne()
+    {
+        return m_bPauseAll || isCinema || m_bFinishFloor || m_eStatus != eSTATUS.ePLAY;
+    }
+
+    public bool TutorialClickPass()
+    {
+        return !m_TutoialStart_Popup;
+    }
+
+    public void TutorialSkip(bool bSkip)
+    {
+        m_TutoialStart_Popup = !bSkip;
+        if (bSkip)
+            SetActiveAllUI(true);
+    }
+
+    public void PauseGame()
+    {
+        m_bPauseAll = true;
+        NpcManager.instance.SetNpcActionStop();
+    }
+
+    public void ResumeGame()
+    {
+        m_bPauseAll = false;
+    }
+
+    public void NetworkPause(bool bPause)
+    {
+        if (bPause) PauseGame(); else ResumeGame();
+    }
+
+    public void SlowTimeScale(bool bSlow)
+    {
+        if (bSlow == m_SlowTimeScale_Flag)
+            return;
+        m_SlowTimeScale_Flag = bSlow;
+        if (bSlow)
+        {
+            m_fPrevTimeScale = Time.timeScale;
+            Time.timeScale = SLOW_TIME_SCALE;
+        }
+        else
+            Time.timeScale = m_fPrevTimeScale;
+    }
+
+    public void SetAutoSave(bool bAuto)
+    {
+        m_bAutoSave = bAuto;
+    }
+
+    public float GetInvenCloseDelayTime()
+    {
+        return INVEN_CLOSE_DELAY;
+    }
+    #endregion
+
+    #region floor
+    private PlayerInfo MyPlayer
+    {
+        get
+        {
+            if (PlayerManager.instance.m_PlayerInfo == null || PlayerManager.instance.m_PlayerInfo.Count == 0)
+                return null;
+            return PlayerManager.instance.m_PlayerInfo[0];
+        }
+    }
+
+    public int GetModefiedCurrentFloor()
+    {
+        PlayerInfo pInfo = MyPlayer;
+        return pInfo == null || pInfo.m_CurFloor < 1 ? 1 : pInfo.m_CurFloor;
+    }
+
+    public void SetNextStageDatas(int nStageIdx)
+    {
+        m_nNextStageIdx = nStageIdx;
+        PlayerInfo pInfo = MyPlayer;
+        if (pInfo != null && nStageIdx > 10000)
+            pInfo.m_CurFloor = nStageIdx - 10000;
+        MapData kMap;
+        if (MapManager.instance.DicMapDatasByStageIndex != null && MapManager.instance.DicMapDatasByStageIndex.TryGetValue(nStageIdx, out kMap))
+            m_CurTheme = kMap.ThemeIndex;
+    }
+
+    public void SetNextFloorInfos(int nStageIdx, NextStageState eState)
+    {
+        m_eNextStageState = eState;
+        SetNextStageDatas(nStageIdx);
+    }
+
+    public void SetNextStageForLoad(NextStageState eState)
+    {
+        m_eNextStageState = eState;
+        m_bFinishFloor = true;
+    }
+
+    public void SetNextFloor()
+    {
+        SetNextStageDatas(10000 + GetModefiedCurrentFloor() + 1);
+    }
+
+    public void NextFloor()
+    {
+        SetNextFloor();
+        CleanUpFloor(false);
+        m_bFinishFloor = false;
+    }
+
+    public void SetClearNextTheme()
+    {
+        m_PreThemeIdx = m_CurTheme;
+    }
+
+    public void CleanUpFloor(bool bAll = false)
+    {
+        NpcManager.instance.SetNpcActionStop();
+        m_bNpcSpawnSeq = false;
+        m_bFinishFloor = false;
+        if (bAll)
+            InitInGameDatas();
+    }
+
+    public void ClearBossStage()
+    {
+        m_bFinishFloor = true;
+        m_GameSaveState = eGAME_SAVE_STATE.NPCGROUP_ALL_DIE;
+    }
+
+    public void SetEndSceneEvent()
+    {
+        isCinema = false;
+        SetActiveAllUI(true);
+    }
+
+    public void SetActiveNpcGroupSpawn(bool bActive, int nGroupID)
+    {
+        m_NpcSpawnGrpID = nGroupID;
+        m_bNpcSpawnSeq = bActive;
+        m_NpcSpnedSeqTime = Time.time;
+    }
+
+    public void SetRebirth(bool bRebirth)
+    {
+        m_bRebirthStart = bRebirth;
+        if (bRebirth)
+            m_GameSaveState = eGAME_SAVE_STATE.REBIRTH;
+    }
+
+    public void SetRebirthGoodsReward()
+    {
+        if (m_RebirthFinishInfo == null)
+            return;
+        m_RebirthExpReward = (float)m_RebirthFinishInfo.reward_exp;
+        m_RebirthCoinReward = (float)m_RebirthFinishInfo.reward_coin;
+    }
+
+    public void SetDropItem(ItemData kItem)
+    {
+        dropItem = kItem;
+    }
+
+    public void SetSimpleCharacterInfo(eGAME_SAVE_STATE eState)
+    {
+        m_GameSaveState = eState;
+        SetPutInCharacterInfoForSend(NextStageState.NextStage_Next);
+    }
+
+    public void SetPutInCharacterInfoForSend(NextStageState eState)
+    {
+        m_eNextStageState = eState;
+    }
+
+    public void SetCharacterChangeDatas()
+    {
+        InitInGameDatas();
+        SetActiveAllUI(true);
+    }
+
+    public void ContentsRenewal()
+    {
+        if (m_uiInGameTopInfo != null)
+            m_uiInGameTopInfo.RefleshAll();
+    }
+    #endregion
+
+    #region mode
+    public void SetMoveToDungeons(SceneManager.eGAMEMODE eMode, RaidManager.SelectedMode eSelected, int nStageIdx)
+    {
+        RaidManager.instance.m_SelectedMode = eSelected;
+        SceneManager.instance.SetCurGameMode(eMode);
+        SetNextStageDatas(nStageIdx);
+        CleanUpFloor(true);
+        LoadingManager.instance.ChanageMainFlow(eMAIN_FLOW.eINGAME);
+    }
+
+    public void SetEnterBossDungeon(BaseUIComponent kUI)
+    {
+        SceneManager.instance.SetCurGameMode(SceneManager.eGAMEMODE.eMODE_BOSS);
+        SetHideUI(false);
+        if (kUI != null)
+            kUI.gameObject.SetActive(true);
+    }
+
+    public void SetExitBossDungeon(BaseUIComponent kUI)
+    {
+        if (kUI != null)
+            kUI.gameObject.SetActive(false);
+        SetExitMode();
+    }
+
+    public void SetExitMode()
+    {
+        SceneManager.instance.SetCurGameMode(SceneManager.eGAMEMODE.eMODE_CHAPTER);
+        SetHideUI(true);
+    }
+
+    public void SetOpenMode()
+    {
+        SetHideUI(false);
+    }
+
+    public void SetPvpMode()
+    {
+        SceneManager.instance.SetCurGameMode(SceneManager.eGAMEMODE.eMODE_PVP);
+        m_ePvpStatus = ePVP_STATUS.BATTLEPLAY;
+    }
+
+    public ePVP_STATUS GetPvpStatus() { return m_ePvpStatus; }
+    public void SetPvpStatus(ePVP_STATUS eStatus) { m_ePvpStatus = eStatus; }
+
+    public void BeginCheck4v4PvpTicketTime() { m_bCheck4v4PvpTicketTime = true; }
+    public void StopCheck4v4PvpTicketTime() { m_bCheck4v4PvpTicketTime = false; }
+
+    public void CouponServerDisconnect()
+    {
+        m_bOffLine = true;
+    }
+
+    public bool SetCheckActiveEventNewMark()
+    {
+        return m_ResetEvent;
+    }
+
+    public void SetSimResultUI()
+    {
+        if (!MainManager.instance.m_bSimReward)
+            return;
+        SceneManager.instance.SetUIComponent(SceneManager.eCOMPONENT.SimulResult);
+    }
+    #endregion
+
+    #region characters
+    public CharacterBase FindCharacterBase(long nObjectID)
+    {
+        if (PlayerManager.instance.m_PlayerInfo != null)
+        {
+            for (int i = 0; i < PlayerManager.instance.m_PlayerInfo.Count; ++i)
+            {
+                CharacterBase kChar = PlayerManager.instance.m_PlayerInfo[i].playerCharBase;
+                if (kChar != null && kChar.m_ObjectID == nObjectID)
+                    return kChar;
+            }
+        }
+        return NpcManager.instance.FindCharacterBase(nObjectID);
+    }
+
+    public void LoadPlayerAllItems(PlayerInfo pInfo)
+    {
+        if (m_PlayerAllItemRoot == null)
+            m_PlayerAllItemRoot = new GameObject("PlayerAllItemRoot");
+        if (pInfo == null || pInfo.equipItems == null)
+            return;
+        foreach (var item in pInfo.equipItems.GetEquipedItems())
+            CDataManager.SetItemModelObjectData(item.Value, pInfo.jobType, m_PlayerAllItemRoot.transform);
+    }
+
+    public void LoadAllOtherPlayerItems()
+    {
+        if (PlayerManager.instance.m_PlayerInfo == null)
+            return;
+        for (int i = 1; i < PlayerManager.instance.m_PlayerInfo.Count; ++i)
+            LoadPlayerAllItems(PlayerManager.instance.m_PlayerInfo[i]);
+    }
+
+    public void LoadPvpPlayerItems()
+    {
+        LoadAllOtherPlayerItems();
+    }
+
+    public void AddSummonAllPartyAffect()
+    {
+        List<CharacterBase> kList = SummonManager.instance.GetEquipedPetCharacterBase();
+        for (int i = 0; i < kList.Count; ++i)
+            PartyMemberAbilities.instance.SetEquipSummonPartyAbility(kList[i], 0);
+    }
+
+    public void RemoveSummonAllPartyAffect()
+    {
+        List<CharacterBase> kList = SummonManager.instance.GetEquipedPetCharacterBase();
+        for (int i = 0; i < kList.Count; ++i)
+            PartyMemberAbilities.instance.RemoveSummonPartyAbility(kList[i], 0);
+    }
+
+    public void SetHideSummon(bool bHide)
+    {
+        List<CharacterBase> kList = SummonManager.instance.GetEquipedPetCharacterBase();
+        for (int i = 0; i < kList.Count; ++i)
+            kList[i].gameObject.SetActive(!bHide);
+    }
+
+    public void UiEquipSummonHpRefresh(CharacterBase kSummon)
+    {
+        if (m_uiIngameSummonInfo != null)
+            m_uiIngameSummonInfo.RefreshHp(kSummon);
+    }
+
+    public void UiSetEquipSummon(NpcInfo.NpcProp kProp, int nSlot)
+    {
+        if (m_uiIngameSummonInfo != null)
+            m_uiIngameSummonInfo.SetEquipSummon(kProp, nSlot);
+    }
+
+    public void UISetEquipSummonDie(NpcInfo.NpcProp kProp, bool bDie)
+    {
+        if (m_uiIngameSummonInfo != null)
+            m_uiIngameSummonInfo.SetEquipSummonDie(kProp, bDie);
+    }
+
+    public void UiIngameSummonSetActive(bool bActive)
+    {
+        if (m_uiIngameSummonInfo != null)
+            m_uiIngameSummonInfo.gameObject.SetActive(bActive);
+    }
+
+    public void SetActiveAllSummonHpBar(bool bActive)
+    {
+        List<CharacterBase> kList = SummonManager.instance.GetEquipedPetCharacterBase();
+        for (int i = 0; i < kList.Count; ++i)
+        {
+            HPbar kBar = kList[i].GetComponent<HPbar>();
+            if (kBar != null)
+                kBar.enabled = bActive;
+        }
+    }
+    #endregion
+
+    #region ui
+    private static void SetActive(Component kUI, bool bActive)
+    {
+        if (kUI != null)
+            kUI.gameObject.SetActive(bActive);
+    }
+
+    public void SetHideUI(bool bShow)
+    {
+        m_bHideUI = !bShow;
+        SetActiveIngameUI(bShow);
+    }
+
+    public void HideUI()
+    {
+        SetHideUI(false);
+    }
+
+    public void SetActiveIngameUI(bool bActive)
+    {
+        IsShowing = bActive;
+        SetActive(m_uiIngameButtons, bActive);
+        SetActive(m_uiDPad, bActive);
+        SetActive(m_uiIngameCharInfo, bActive);
+        SetActive(m_uiIngameSummonInfo, bActive);
+        SetActive(m_uiPotionButtons, bActive);
+        SetActive(m_uiIngameFloor, bActive);
+        SetActive(m_uiInGameTopInfo, bActive);
+        SetActive(m_uiIngameMenu, bActive);
+    }
+
+    public void SetActiveAllUI(bool bActive)
+    {
+        SetActiveIngameUI(bActive);
+        SetActive(m_uiInGameInfo, bActive);
+        SetActive(m_uiCombo, bActive);
+    }
+
+    public void SetActiveInGameCharInfo(bool bActive) { SetActive(m_uiIngameCharInfo, bActive); }
+    public void SetActiveInGameMenu(bool bActive) { SetActive(m_uiIngameMenu, bActive); }
+    public void SetActiveUiMenu(bool bActive) { SetActive(m_uiMenu, bActive); }
+    public void SetMenuUIActive(bool bActive) { SetActive(m_uiMenu, bActive); SetActive(m_uiIngameMenu, bActive); }
+    #endregion
 }

@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections.Generic;
-using protocol.login;
 
 public class ItemManager : ObteVex.IxbeTra
 {

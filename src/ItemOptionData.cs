@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections.Generic;
-using Blade;
 
 /// <summary>
 /// Holds the item-derived bonuses of one character: per-affect option values plus fixed stat totals

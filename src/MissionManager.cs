@@ -615,7 +615,7 @@ public class MissionManager : IxbeTra
 
 		// 서버에서 stateSpecifed 를 true로 주면, 서버가 준 state로 미션 체크.. false일 경우는 목표치로 미션 체크
 		if (missionInfo.stateSpecified) {
-			newMission.missionState = missionInfo.state;
+			newMission.missionState = (eMISSION_CLEAR_STATE)missionInfo.state;
 		} else {
 			newMission.missionState = eMISSION_CLEAR_STATE.eNOT_CLEAR;
 

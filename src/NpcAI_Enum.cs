@@ -1,7 +1,5 @@
 using UnityEngine;
 
-using blame.Stat;
-using blame.Table;
 
 /// <summary>
 /// Empty component with no members; adding behaviour here changes nothing else in these files.

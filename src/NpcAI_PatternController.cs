@@ -1,7 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
 
-using blame.Stat;
 
 /// <summary>
 /// One page of NPC behaviour patterns sharing a page index, started by the first entry's end

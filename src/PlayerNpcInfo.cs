@@ -1,9 +1,5 @@
-using blame;
-using blame.Component;
-using blame.Data;
 using UnityEngine;
 using System.Collections.Generic;
-using TABLE;
 using System;
 
 /// <summary>

@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using Server;
 
 /// <summary>
 /// Base for pooled objects. bAlloc marks an item as handed out, and bUsePool marks one obtained

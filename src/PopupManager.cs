@@ -1,5 +1,4 @@
 using UnityEngine;
-using Server;
 using System;
 using ObteVex;
 

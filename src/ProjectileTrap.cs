@@ -1,9 +1,5 @@
 using UnityEngine;
 using static SkillDataInfo;
-using Common.Skill;
-using Common.DamageCommon;
-using SNetwork;
-using Common.ResultCode;
 
 /// <summary>
 /// @file	ProjectileTrap.cs

@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using syraVex.JalvaLor;
 
-using blame;
 using blame_messages;
 using UnityEngine;
 

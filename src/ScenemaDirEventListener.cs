@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections;
-using TABLE;
 
 public class ScenemaDirEventListener : MonoBehaviour 
 {

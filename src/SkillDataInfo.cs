@@ -2,11 +2,6 @@ using UnityEngine;
 using System.Collections.Generic;
 
 using syraVex.JalvaLor;
-using blame;
-using blame.Component;
-using blame.Data;
-using blame.Table;
-using TABLE;
 
 public class SkillDataInfo
 {

@@ -1,5 +1,4 @@
 using UnityEngine;
-using blame;
 
 public static class SummonAbilityCode
 {

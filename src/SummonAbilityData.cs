@@ -2,7 +2,6 @@ using UnityEngine;
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using blame;
 
 // 소환수 능력치 저장 데이터
 public class SummonAbilityData

@@ -1,5 +1,4 @@
 using ObteVex;
-using ObteVex.KSTcp;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 

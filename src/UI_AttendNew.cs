@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections.Generic;
-using UI;
 using DoozyUI;
 
 public class UI_AttendNew : BaseScene {

@@ -67,11 +67,11 @@ public class UI_BlacksmithShop_InventoryItems : BaseUIComponent
 
         if (m_tgWeapon.value)
         {
-            SetTable(UI_InventoryItems.eTAB.WEAPON, InventoryManager.eSORT.GRADE, ObteVex.KSPopupList.eVECTOR.UP);
+            SetTable(UI_InventoryItems.eTAB.WEAPON, InventoryManager.eSORT.GRADE, KSPopupList.eVECTOR.UP);
         }
         else if (m_tgDefence.value)
         {
-            SetTable(UI_InventoryItems.eTAB.DEFENCE, InventoryManager.eSORT.GRADE, ObteVex.KSPopupList.eVECTOR.UP);
+            SetTable(UI_InventoryItems.eTAB.DEFENCE, InventoryManager.eSORT.GRADE, KSPopupList.eVECTOR.UP);
         }
     }
 
@@ -130,7 +130,7 @@ public class UI_BlacksmithShop_InventoryItems : BaseUIComponent
         }
     }
 
-    private void SetTable(UI_InventoryItems.eTAB eState, InventoryManager.eSORT eSort, ObteVex.KSPopupList.eVECTOR eVector)
+    private void SetTable(UI_InventoryItems.eTAB eState, InventoryManager.eSORT eSort, KSPopupList.eVECTOR eVector)
     {
         List<ItemData> items = null;
 
@@ -178,7 +178,7 @@ public class UI_BlacksmithShop_InventoryItems : BaseUIComponent
 
     void ClickTab(UI_InventoryItems.eTAB eState)
     {
-        SetTable(eState, InventoryManager.eSORT.GRADE, ObteVex.KSPopupList.eVECTOR.UP);
+        SetTable(eState, InventoryManager.eSORT.GRADE, KSPopupList.eVECTOR.UP);
         SetTablePosition();
         SoundManager.instance.PlayFx("Button_Positive_1");
     }

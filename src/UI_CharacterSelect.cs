@@ -2,7 +2,6 @@ using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
 
-using blame_data;
 using blame_messages;
 
 /// <summary>

@@ -2,7 +2,6 @@ using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
 using blame_messages;
-using blame_common;
 
 /// <summary>
 /// Composition screen with two input slots; the Compose button sends both slot items to the server,

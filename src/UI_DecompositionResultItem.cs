@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using UnityEngine;
-using MessageCommonData;
 
 public class UI_DecompositionResultItem : BaseUIComponent
 {

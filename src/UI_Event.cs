@@ -2,8 +2,6 @@ using UnityEngine;
 using System.Collections.Generic;
 
 using blame_messages;
-using blame_data.item;
-using blame_data.reward;
 
 /// <summary>
 /// Attendance rewards page with two tabs: a 7-day running streak and a 28-slot daily attendance

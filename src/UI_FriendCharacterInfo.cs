@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections.Generic;
-using Server;
 
 /// <summary>
 /// Shows a friend's model, level, stats and nine equipped items; reads the friend from

@@ -3,7 +3,6 @@ using System.Collections;
 using System.Collections.Generic;
 using blame_messages;
 using Facebook.Unity;
-using Server;
 using System;
 
 public class UI_Friend_GameFriend : MonoBehaviour

@@ -1,7 +1,6 @@
 using UnityEngine;
 using blame_messages;
 using Facebook.Unity;
-using Server;
 
 /// <summary>
 /// Only the row template and the table are looked up here; the template is hidden because it is

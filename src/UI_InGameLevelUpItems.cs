@@ -1,12 +1,9 @@
 using UnityEngine;
 
-using CsProtocol;
 using ProtoBuf;
 using ProtoBuf.Meta;
 using LitJson;
 
-using Common.Value;
-using Common.Define;
 
 
 

@@ -2,8 +2,6 @@ using System.Collections.Generic;
 using UnityEngine;
 using ObteVex;
 using System;
-using blame;
-using blame.Table;
 
 public class UI_InventoryItems : BaseUIComponent {
     public delegate void Callback_ClickInvenItem(ItemData itemdata);  //인벤창 아이템 클릭시 콜백

@@ -1,7 +1,4 @@
 using UnityEngine;
-using blame_client;
-using blame_client.Manager;
-using blame_client.UI;
 
 public class UI_ItemIconSetter : MonoBehaviour
 {

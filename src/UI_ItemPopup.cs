@@ -2,10 +2,6 @@ using UnityEngine;
 using System.Collections.Generic;
 
 
-using blame_client;
-using blame_client.Manager;
-using blame_client.UI;
-using blame_client.Util;
 
 using blame_messages;
 

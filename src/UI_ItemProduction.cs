@@ -2,8 +2,6 @@ using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
 using System;
-using Protocol;
-using Protocol.Data;
 using ObteVex;
 
 public class UI_ItemProduction : BaseUIComponent {

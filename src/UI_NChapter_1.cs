@@ -1,6 +1,4 @@
 using UnityEngine;
-using MainLib;
-using common;
 using System.Collections.Generic;
 
 /// <summary>

@@ -152,7 +152,7 @@ public class UI_PurchasePopup : UI_Shop
 			);
 		}
 
-		UserShopData user_shop_data = UI_Menu.GetUserShopData( (int)shop_datas[0].Index );
+		ShopData user_shop_data = UI_Menu.GetUserShopData( (int)shop_datas[0].Index );
 		// A nonzero StartTime on the first row counts as already bought or active, so the popup is
 		// not shown again.
 		if( user_shop_data.StartTime > 0 )

@@ -1,5 +1,4 @@
 using UnityEngine;
-using prisaren;
 using blame_messages;
 
 /// <summary>

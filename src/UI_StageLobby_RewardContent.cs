@@ -1,5 +1,4 @@
 using UnityEngine;
-using NorveBex.Pattern;
 using System;
 
 /// <summary>

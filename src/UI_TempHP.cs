@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections.Generic;
-using prisaren;
 
 /// <summary>
 /// Test panel that keeps a boss walking to a fixed point and shows its hit points, applying a

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using ObteVex;
 using System;
 using System.Linq;
-using prisaren;
 using blame_messages;
 using System.Text;
 

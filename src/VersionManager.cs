@@ -2,8 +2,6 @@ using UnityEngine;
 using System.Collections.Generic;
 using System.IO;
 using System.Security.Cryptography;
-using Server;
-using Common;
 using ObteVex;
 using LitJson;
 

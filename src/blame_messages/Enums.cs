@@ -1,3 +1,7 @@
+// Namespaces that DsLocalMachine.7.cs and UI_DecompositionResultItem.cs import.
+namespace HeroData { }
+namespace MessageCommonData { }
+
 namespace blame_messages
 {
 	public interface IWrapMessage<T> where T : ProtoBuf.IExtensible, new()

@@ -13,8 +13,10 @@ namespace blame_messages
 		public long playtime;
 		public int max_rebirthtimes;
 		public int max_floor;
-		public double coin;
-		public double gold;
+		double _coin; public bool coinSpecified;
+		public double coin { get { return _coin; } set { _coin = value; coinSpecified = true; } }
+		double _gold; public bool goldSpecified;
+		public double gold { get { return _gold; } set { _gold = value; goldSpecified = true; } }
 		public long total_playtime;
 		public int savedversion;
 		public int rebirth_floor;
@@ -57,6 +59,8 @@ namespace blame_messages
 		public double immotal_stone;
 		public List<ItemInfo> items = new List<ItemInfo>();
 		public List<BaseMaterialInfo> materials = new List<BaseMaterialInfo>();
+		public List<WorldMapInfo> maps = new List<WorldMapInfo>();
+		public List<PurchaseShopItemInfo> purchaseShopInfo = new List<PurchaseShopItemInfo>();
 		public List<DungeonBossInfo> dungeon_boss_info = new List<DungeonBossInfo>();
 	}
 
@@ -121,15 +125,17 @@ namespace blame_messages
 		public bool is_complete;
 	}
 
-	public class HeroData
-	{
-	}
-
 	public class Vec3
 	{
+		public float x;
+		public float y;
+		public float z;
 	}
 
 	public class Node
 	{
+		public int active;
+		public int complete;
+		public int action_number;
 	}
 }

@@ -13,6 +13,8 @@ namespace blame_messages
 
 	public class WalletInfo
 	{
+		public RewardType type;
+		public long remain;
 	}
 
 	public class MissionInfo
@@ -20,7 +22,8 @@ namespace blame_messages
 		public long index;
 		public long count;
 		public bool is_reward;
-		public MISSION_CLEAR_STATE state;
+		MISSION_CLEAR_STATE _state; public bool stateSpecified;
+		public MISSION_CLEAR_STATE state { get { return _state; } set { _state = value; stateSpecified = true; } }
 	}
 
 	public class BingoMissionInfo
@@ -59,10 +62,19 @@ namespace blame_messages
 
 	public class HotTimeInfo
 	{
+		public HotTimeType type;
+		public int state;
+		public long value;
+		public long start_time;
+		public long finish_time;
+		public long remain_time;
 	}
 
 	public class ScenarioInfo
 	{
+		public long id;
+		public bool isclear;
+		public bool isreward;
 	}
 
 	public class DungeonRewardInfo
@@ -74,6 +86,9 @@ namespace blame_messages
 
 	public class InDungeonRewardInfo
 	{
+		public long npc_index;
+		public DropType type;
+		public long value;
 	}
 
 	public class WorldMapInfo
@@ -82,6 +97,7 @@ namespace blame_messages
 
 	public class SoulStoneInfo
 	{
+		public long index;
 	}
 
 	public class NewInfo
@@ -90,5 +106,7 @@ namespace blame_messages
 
 	public class ChapterCount
 	{
+		public long chapter_id;
+		public long count;
 	}
 }

@@ -52,13 +52,19 @@ namespace blame_messages
 
 	public class MaterialInfo
 	{
+		public long value;
 	}
 
 	public class ClintItemDBInfo
 	{
+		public long code;
+		public long level;
+		public long uids;
+		public ItemStatus equipState;
+		public List<ItemRandomOption> rand_option = new List<ItemRandomOption>();
+		public List<ItemSocketProperty> socket_prop = new List<ItemSocketProperty>();
+		public List<JewelInfo> jewels = new List<JewelInfo>();
+		public List<StatInfo> statInfo = new List<StatInfo>();
 	}
 
-	public class MessageCommonData
-	{
-	}
 }

@@ -4,48 +4,278 @@ using ProtoBuf;
 
 namespace blame_messages
 {
-	public class AttendanceRewardRepl : Extensible { }
-	public class AttendanceRewardReq : Extensible { }
-	public class BroadCastBannedUserLogOutRepl : Extensible { }
+	public class AttendanceRewardRepl : Extensible
+	{
+		public AttendInfo attend_info;
+		public ErrorCode error_code;
+		public bool mailbox_tab_new_0;
+		public bool mailbox_tab_new_1;
+		public bool mailbox_tab_new_2;
+	}
+	public class AttendanceRewardReq : Extensible
+	{
+		public long attend_index;
+	}
+	public class BroadCastBannedUserLogOutRepl : Extensible
+	{
+		public ErrorCode error_code;
+	}
 	public class BroadCastChangePublicRepl : Extensible { }
-	public class BroadCastDuplicatedLogInRepl : Extensible { }
+	public class BroadCastDuplicatedLogInRepl : Extensible
+	{
+		public ErrorCode error_code;
+	}
 	public class BroadCastMaintenanceRepl : Extensible { }
 	public class BroadCastPcIntroSkipRepl : Extensible { }
-	public class BroadCastRestApiCashRepl : Extensible { }
-	public class BroadCastRestApiCoinRepl : Extensible { }
-	public class ChangePublicRepl : Extensible { }
-	public class ChangePublicReq : Extensible { }
-	public class ChangeStanceRepl : Extensible { }
-	public class ChangeStanceReq : Extensible { }
-	public class CheatEraseIDRepl : Extensible { }
-	public class CheatExpRepl : Extensible { }
-	public class CheckAttendanceRepl : Extensible { }
+	public class BroadCastRestApiCashRepl : Extensible
+	{
+		public long total_cash;
+		public bool total_cashSpecified;
+	}
+	public class BroadCastRestApiCoinRepl : Extensible
+	{
+		public long total_coin;
+		public bool total_coinSpecified;
+	}
+	public class ChangePublicRepl : Extensible
+	{
+		public ErrorCode error_code;
+	}
+	public class ChangePublicReq : Extensible
+	{
+		public bool is_public;
+	}
+	public class ChangeStanceRepl : Extensible
+	{
+		public ErrorCode error_code;
+	}
+	public class ChangeStanceReq : Extensible
+	{
+		public StanceType stancetype;
+	}
+	public class CheatEraseIDRepl : Extensible
+	{
+		public ErrorCode error_code;
+	}
+	public class CheatExpRepl : Extensible
+	{
+		public ErrorCode error_code;
+	}
+	public class CheckAttendanceRepl : Extensible
+	{
+		public List<BingoMissionInfo> bingomissions = new List<BingoMissionInfo>();
+		public ErrorCode error_code;
+		public List<MissionInfo> missions = new List<MissionInfo>();
+		public long reward_count;
+		public AttendanceStatus status;
+	}
 	public class CheckAttendanceReq : Extensible { }
-	public class CheckUserModulatedDataReq : Extensible { }
-	public class CreateCharacterRepl : Extensible { }
-	public class CreateCharacterReq : Extensible { }
-	public class DeleteCharacterRepl : Extensible { }
-	public class DeleteCharacterReq : Extensible { }
-	public class GetUserInfoRepl : Extensible { }
-	public class GetUserInfoReq : Extensible { }
-	public class HeartBeatRepl : Extensible { }
+	public class CheckUserModulatedDataReq : Extensible
+	{
+		public double data_value;
+	}
+	public class CreateCharacterRepl : Extensible
+	{
+		public CharacterInfo character;
+		public ErrorCode error_code;
+		public long first_pet_index;
+		public List<PotionInfo> potions = new List<PotionInfo>();
+		public long start_cash;
+		public bool start_cashSpecified;
+	}
+	public class CreateCharacterReq : Extensible
+	{
+		public CharacterClass attrclass;
+		public string name;
+	}
+	public class DeleteCharacterRepl : Extensible
+	{
+		public ErrorCode error_code;
+	}
+	public class DeleteCharacterReq : Extensible
+	{
+		public long character_uid;
+	}
+	public class GetUserInfoRepl : Extensible
+	{
+		public ErrorCode error_code;
+	}
+	public class GetUserInfoReq : Extensible
+	{
+		public string name;
+	}
+	public class HeartBeatRepl : Extensible
+	{
+		public List<AttendInfo> attend_infos = new List<AttendInfo>();
+		public bool attend_new;
+		public bool attend_newSpecified;
+		public long enchantdg_enter_count;
+		public bool enchantdg_enter_countSpecified;
+		public ErrorCode error_code;
+		public bool has_entered_enchant_dungeon;
+		public bool has_entered_rebirth_dungeon;
+		public long rebirthdg_enter_count;
+		public bool rebirthdg_enter_countSpecified;
+	}
 	public class HeartBeatReq : Extensible { }
-	public class LogOutRepl : Extensible { }
+	public class LogOutRepl : Extensible
+	{
+		public ErrorCode error_code;
+	}
 	public class LogOutReq : Extensible { }
-	public class LoginRepl : Extensible { }
-	public class LoginReq : Extensible { }
-	public class PlayerLevelUpRepl : Extensible { }
-	public class PlayerLevelUpReq : Extensible { }
-	public class PutInCharacterInfoRepl : Extensible { }
-	public class PutInCharacterInfoReq : Extensible { }
-	public class SelectCharacterRepl : Extensible { }
-	public class SelectCharacterReq : Extensible { }
-	public class SetFinishTutorialRepl : Extensible { }
-	public class SetFinishTutorialReq : Extensible { }
-	public class SetTutorialRepl : Extensible { }
-	public class SetTutorialReq : Extensible { }
-	public class SimpleCharacterInfoRepl : Extensible { }
-	public class SimpleCharacterInfoReq : Extensible { }
-	public class SkipTutorialRepl : Extensible { }
-	public class SkipTutorialReq : Extensible { }
+	public class LoginRepl : Extensible
+	{
+		public long cash;
+		public bool cashSpecified;
+		public List<CharacterInfo> characters = new List<CharacterInfo>();
+		public long current_time;
+		public bool current_timeSpecified;
+		public ErrorCode error_code;
+		public long select_character;
+		public bool select_characterSpecified;
+	}
+	public class LoginReq : Extensible
+	{
+		public string changed_id;
+		public string client_version;
+		public string id;
+		public string market_type;
+		public string user_mail;
+	}
+	public class PlayerLevelUpRepl : Extensible
+	{
+		public ErrorCode error_code;
+		public long exp;
+		public bool expSpecified;
+		public long level;
+		public long my_skill_point;
+		public long remain_skill_point;
+		public bool remain_skill_pointSpecified;
+		public long total_skill_point;
+	}
+	public class PlayerLevelUpReq : Extensible
+	{
+		public long character_uid;
+		public float gain_exp;
+	}
+	public class PutInCharacterInfoRepl : Extensible
+	{
+		public long current_stage;
+		public bool current_stageSpecified;
+		public ErrorCode error_code;
+		public long max_stage;
+		public bool max_stageSpecified;
+		public NextStageState stage_select_state;
+	}
+	public class PutInCharacterInfoReq : Extensible
+	{
+		public long character_exp;
+		public long character_uid;
+		public double gold;
+		public List<MissionInfo> missions = new List<MissionInfo>();
+		public double pi_gaingold;
+		public long pi_killmonster;
+		public int pi_max_floor;
+		public double pi_max_gaingold;
+		public uint pi_max_rebirthtimes;
+		public float pi_playtime;
+		public long pi_total_killmonster;
+		public float pi_total_playtime;
+		public double pvp_attack_power;
+		public uint rebirthtimes;
+		public NextStageState stage_select_state;
+	}
+	public class SelectCharacterRepl : Extensible
+	{
+		public List<AttendInfo> attend_infos = new List<AttendInfo>();
+		public bool can_enter_enchant_dungeon;
+		public bool can_enter_enchant_dungeonSpecified;
+		public bool can_enter_rebirth_dungeon;
+		public bool can_enter_rebirth_dungeonSpecified;
+		public long current_stance;
+		public long enter_count_enchant_dg;
+		public bool enter_count_enchant_dgSpecified;
+		public long enter_count_rebirth_dg;
+		public bool enter_count_rebirth_dgSpecified;
+		public ErrorCode error_code;
+		public bool finish_pvp_ticket_charge;
+		public HotTimeInfo hottime_info;
+		public bool is_new_day;
+		public bool is_new_daySpecified;
+		public bool mailbox_tab_new_0;
+		public bool mailbox_tab_new_1;
+		public bool mailbox_tab_new_2;
+		public List<MissionInfo> missions = new List<MissionInfo>();
+		public long my_total_skillpoint;
+		public List<PetInfo> mypets = new List<PetInfo>();
+		public List<MyShopInfo> myshop = new List<MyShopInfo>();
+		public List<PetSlotInfo> pet_slot_infos = new List<PetSlotInfo>();
+		public List<PotionInfo> potions = new List<PotionInfo>();
+		public List<ShopPurchasedInfo> purchased_shop_timeinfo = new List<ShopPurchasedInfo>();
+		public long pvp_ticket_charge_finish_time;
+		public long remain_cash;
+		public long remain_pvp_ticket_count;
+		public bool remain_pvp_ticket_countSpecified;
+		public CharacterInfo select_character;
+		public List<SkillInfo> skills = new List<SkillInfo>();
+		public bool tutorial_is_complete;
+		public List<TutorialInfo> tutorials = new List<TutorialInfo>();
+	}
+	public class SelectCharacterReq : Extensible
+	{
+		public long character_uid;
+	}
+	public class SetFinishTutorialRepl : Extensible
+	{
+		public double add_gold;
+		public bool add_goldSpecified;
+		public ErrorCode error_code;
+		public List<BaseMaterialInfo> materials = new List<BaseMaterialInfo>();
+		public List<TutorialInfo> tutorial_result_info = new List<TutorialInfo>();
+	}
+	public class SetFinishTutorialReq : Extensible
+	{
+		public TutorialType type;
+	}
+	public class SetTutorialRepl : Extensible
+	{
+		public ErrorCode error_code;
+		public List<TutorialInfo> tutorial_result_info = new List<TutorialInfo>();
+	}
+	public class SetTutorialReq : Extensible
+	{
+		public TutorialInfo tutorial_req;
+	}
+	public class SimpleCharacterInfoRepl : Extensible
+	{
+		public ErrorCode error_code;
+		public List<ShopPurchasedInfo> shop_init_info = new List<ShopPurchasedInfo>();
+	}
+	public class SimpleCharacterInfoReq : Extensible
+	{
+		public long character_exp;
+		public long character_level;
+		public long character_uid;
+		public List<PetInfo> petinfo = new List<PetInfo>();
+		public double pi_gaingold;
+		public long pi_killmonster;
+		public double pi_max_gaingold;
+		public double pi_playtime;
+		public long pi_total_killmonster;
+		public double pi_total_playtime;
+		public int skillpoint_1;
+		public double total_gold;
+		public List<PotionInfo> using_potion_info = new List<PotionInfo>();
+	}
+	public class SkipTutorialRepl : Extensible
+	{
+		public ErrorCode error_code;
+		public bool result_skip;
+		public bool result_skipSpecified;
+		public List<TutorialInfo> tutorials = new List<TutorialInfo>();
+	}
+	public class SkipTutorialReq : Extensible
+	{
+		public bool is_skip;
+	}
 }

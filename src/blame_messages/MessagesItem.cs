@@ -4,63 +4,318 @@ using ProtoBuf;
 
 namespace blame_messages
 {
-	public class AdvanceItemRepl : Extensible { }
-	public class AdvanceItemReq : Extensible { }
-	public class BroadCastRestApiGoldRepl : Extensible { }
-	public class ChangeItemSocketRepl : Extensible { }
-	public class ChangeItemSocketReq : Extensible { }
-	public class CheatItemRepl : Extensible { }
-	public class CheatItemReq : Extensible { }
-	public class ClearGoldDungeonRepl : Extensible { }
-	public class ClearGoldDungeonReq : Extensible { }
-	public class ComposeItemRepl : Extensible { }
-	public class ComposeItemReq : Extensible { }
-	public class ComposeJewelRepl : Extensible { }
-	public class ComposeJewelReq : Extensible { }
-	public class DismantleItemRepl : Extensible { }
-	public class DismantleItemReq : Extensible { }
-	public class DropItemRepl : Extensible { }
-	public class DropItemReq : Extensible { }
-	public class EnchantItemRepl : Extensible { }
-	public class EnchantItemReq : Extensible { }
-	public class EnterGoldDungeonRepl : Extensible { }
-	public class EnterGoldDungeonReq : Extensible { }
-	public class EquipItemRepl : Extensible { }
-	public class EquipItemReq : Extensible { }
-	public class EquipJewelRepl : Extensible { }
-	public class EquipJewelReq : Extensible { }
-	public class ExtendInvenSlotRepl : Extensible { }
+	public class AdvanceItemRepl : Extensible
+	{
+		public ErrorCode error_code;
+	}
+	public class AdvanceItemReq : Extensible
+	{
+		public long item_uid;
+	}
+	public class BroadCastRestApiGoldRepl : Extensible
+	{
+		public long add_gold;
+		public bool add_goldSpecified;
+	}
+	public class ChangeItemSocketRepl : Extensible
+	{
+		public ErrorCode error_code;
+		public ItemInfo item;
+		public long remain_cash;
+		public bool remain_cashSpecified;
+	}
+	public class ChangeItemSocketReq : Extensible
+	{
+		public List<int> change_socket_index = new List<int>();
+		public long item_uid;
+	}
+	public class CheatItemRepl : Extensible
+	{
+		public ErrorCode error_code;
+		public ItemInfo getitem;
+		public BaseMaterialInfo getmaterial;
+	}
+	public class CheatItemReq : Extensible
+	{
+		public int item_index;
+	}
+	public class ClearGoldDungeonRepl : Extensible
+	{
+		public ErrorCode error_code;
+	}
+	public class ClearGoldDungeonReq : Extensible
+	{
+		public bool is_clear;
+		public long reward_gold;
+	}
+	public class ComposeItemRepl : Extensible
+	{
+		public ErrorCode error_code;
+		public ItemInfo new_item;
+	}
+	public class ComposeItemReq : Extensible
+	{
+		public long first_item_uid;
+		public long second_item_uid;
+	}
+	public class ComposeJewelRepl : Extensible
+	{
+		public ErrorCode @error_code;
+		public ErrorCode error_code;
+	}
+	public class ComposeJewelReq : Extensible
+	{
+		public long first_jewel_uid;
+		public long second_jewel_uid;
+	}
+	public class DismantleItemRepl : Extensible
+	{
+		public ErrorCode error_code;
+		public List<BaseMaterialInfo> material = new List<BaseMaterialInfo>();
+		public List<int> removed_items_uid = new List<int>();
+	}
+	public class DismantleItemReq : Extensible
+	{
+		public List<long> item_uid = new List<long>();
+	}
+	public class DropItemRepl : Extensible
+	{
+		public ItemInfo dropitem;
+		public PetInfo droppet;
+		public ErrorCode error_code;
+		public bool is_boss;
+	}
+	public class DropItemReq : Extensible
+	{
+		public int drop_reward_group_id;
+		public DropType drop_type;
+		public bool is_boss;
+	}
+	public class EnchantItemRepl : Extensible
+	{
+		public List<BaseMaterialInfo> discount_material = new List<BaseMaterialInfo>();
+		public ErrorCode error_code;
+		public bool is_success;
+		public bool is_successSpecified;
+		public ItemInfo item;
+		public List<int> remove_material_uids = new List<int>();
+		public double total_gold;
+	}
+	public class EnchantItemReq : Extensible
+	{
+		public long item_uid;
+		public List<BaseMaterialInfo> materials = new List<BaseMaterialInfo>();
+	}
+	public class EnterGoldDungeonRepl : Extensible
+	{
+		public ErrorCode error_code;
+	}
+	public class EnterGoldDungeonReq : Extensible
+	{
+		public bool buff_1;
+		public bool buff_2;
+		public bool buff_3;
+		public int buff_wallet;
+		public int dungeon_id;
+		public bool is_auto;
+	}
+	public class EquipItemRepl : Extensible
+	{
+		public ErrorCode error_code;
+		public ItemInfo item_info;
+	}
+	public class EquipItemReq : Extensible
+	{
+		public long item_uid;
+		public int owner;
+		public ItemStatus want_status;
+	}
+	public class EquipJewelRepl : Extensible
+	{
+		public ErrorCode error_code;
+		public ItemInfo iteminfo;
+	}
+	public class EquipJewelReq : Extensible
+	{
+		public long item_uid;
+		public long jewel_uid;
+		public int slot;
+	}
+	public class ExtendInvenSlotRepl : Extensible
+	{
+		public ErrorCode error_code;
+		public long extended_count;
+		public long extended_slot_count;
+		public long remain_cash;
+		public bool remain_cashSpecified;
+	}
 	public class ExtendInvenSlotReq : Extensible { }
-	public class ExtendSoulPageReq : Extensible { }
-	public class FinishPotionRepl : Extensible { }
-	public class FinishPotionReq : Extensible { }
-	public class InitItemSocketChangeCountRepl : Extensible { }
-	public class InitItemSocketChangeCountReq : Extensible { }
-	public class ItemGoldUpgradeRepl : Extensible { }
-	public class ItemGoldUpgradeReq : Extensible { }
-	public class LockItemRepl : Extensible { }
-	public class LockItemReq : Extensible { }
-	public class MakeItemRepl : Extensible { }
-	public class MakeItemReq : Extensible { }
-	public class ReNameSoulPageReq : Extensible { }
-	public class RemoveItemNewMarkRepl : Extensible { }
-	public class RemoveItemNewMarkReq : Extensible { }
-	public class RemoveSoulStoneReq : Extensible { }
-	public class SelectSoulPageReq : Extensible { }
-	public class SellItemRepl : Extensible { }
-	public class SellItemReq : Extensible { }
-	public class SyncGoldRepl : Extensible { }
-	public class SyncGoldReq : Extensible { }
-	public class UnEquipJewelRepl : Extensible { }
-	public class UnEquipJewelReq : Extensible { }
-	public class UnLockItemRepl : Extensible { }
-	public class UnLockItemReq : Extensible { }
-	public class UpgradeItemRepl : Extensible { }
-	public class UpgradeItemReq : Extensible { }
-	public class UseGoodsRepl : Extensible { }
-	public class UseGoodsReq : Extensible { }
-	public class UsePotionRepl : Extensible { }
-	public class UsePotionReq : Extensible { }
-	public class WorkSealReq : Extensible { }
-	public class WorkSoulstoneReq : Extensible { }
+	public class ExtendSoulPageReq : Extensible
+	{
+		public int wallet;
+	}
+	public class FinishPotionRepl : Extensible
+	{
+		public ErrorCode error_code;
+		public PotionInfo potion;
+	}
+	public class FinishPotionReq : Extensible
+	{
+		public PotionInfo potion_info;
+	}
+	public class InitItemSocketChangeCountRepl : Extensible
+	{
+		public ErrorCode error_code;
+		public ItemInfo item;
+		public long remain_enchant_stone;
+		public bool remain_enchant_stoneSpecified;
+	}
+	public class InitItemSocketChangeCountReq : Extensible
+	{
+		public long item_uid;
+	}
+	public class ItemGoldUpgradeRepl : Extensible
+	{
+		public ErrorCode error_code;
+		public ItemInfo upgraded_item;
+	}
+	public class ItemGoldUpgradeReq : Extensible
+	{
+		public long item_gold_level;
+		public long item_uid;
+		public double total_gold;
+	}
+	public class LockItemRepl : Extensible
+	{
+		public ErrorCode error_code;
+		public int item_uid;
+	}
+	public class LockItemReq : Extensible
+	{
+		public long item_uid;
+	}
+	public class MakeItemRepl : Extensible
+	{
+		public ErrorCode error_code;
+		public ItemInfo Getitem;
+	}
+	public class MakeItemReq : Extensible
+	{
+		public int item_index;
+		public int wallet;
+	}
+	public class ReNameSoulPageReq : Extensible
+	{
+		public string rename;
+		public int soulpage;
+	}
+	public class RemoveItemNewMarkRepl : Extensible
+	{
+		public ErrorCode error_code;
+		public List<long> uids = new List<long>();
+	}
+	public class RemoveItemNewMarkReq : Extensible
+	{
+		public InventoryTapType type;
+		public List<long> uids = new List<long>();
+	}
+	public class RemoveSoulStoneReq : Extensible
+	{
+		public int slot;
+		public int soulpage;
+	}
+	public class SelectSoulPageReq : Extensible
+	{
+		public int soulpage;
+	}
+	public class SellItemRepl : Extensible
+	{
+		public ErrorCode error_code;
+		public double gain_gold;
+		public List<int> remove_item_uids = new List<int>();
+		public List<int> remove_material_uid = new List<int>();
+		public double total_gold;
+	}
+	public class SellItemReq : Extensible
+	{
+		public List<long> offeritem_uids = new List<long>();
+		public List<long> offermaterial_uid = new List<long>();
+	}
+	public class SyncGoldRepl : Extensible
+	{
+		public ErrorCode error_code;
+		public List<BaseMaterialInfo> materials = new List<BaseMaterialInfo>();
+	}
+	public class SyncGoldReq : Extensible
+	{
+		public double gold;
+	}
+	public class UnEquipJewelRepl : Extensible
+	{
+		public ErrorCode error_code;
+		public ItemInfo iteminfo;
+		public long slot;
+	}
+	public class UnEquipJewelReq : Extensible
+	{
+		public long item_uid;
+		public int slot;
+	}
+	public class UnLockItemRepl : Extensible
+	{
+		public ErrorCode error_code;
+		public int item_uid;
+	}
+	public class UnLockItemReq : Extensible
+	{
+		public long item_uid;
+	}
+	public class UpgradeItemRepl : Extensible
+	{
+		public ErrorCode error_code;
+		public bool is_add_upgrade_chance;
+		public bool is_add_upgrade_chanceSpecified;
+		public ItemInfo item;
+	}
+	public class UpgradeItemReq : Extensible
+	{
+		public long item_uid;
+		public List<int> offeritem_uids = new List<int>();
+		public int wallet;
+	}
+	public class UseGoodsRepl : Extensible
+	{
+		public CostType cost_type;
+		public ErrorCode error_code;
+		public double max_gain_total;
+		public bool max_gain_totalSpecified;
+		public double remain_total;
+		public bool remain_totalSpecified;
+	}
+	public class UseGoodsReq : Extensible
+	{
+		public CostType cost_type;
+		public double value;
+	}
+	public class UsePotionRepl : Extensible
+	{
+		public ErrorCode error_code;
+		public PotionInfo potion;
+	}
+	public class UsePotionReq : Extensible
+	{
+		public PotionInfo potion_info;
+	}
+	public class WorkSealReq : Extensible
+	{
+		public int base_skill_index;
+		public long item_uid;
+		public int seal_slot;
+	}
+	public class WorkSoulstoneReq : Extensible
+	{
+		public int base_soulpage;
+		public long item_uid;
+		public int slot;
+	}
 }

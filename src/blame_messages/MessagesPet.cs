@@ -4,22 +4,102 @@ using ProtoBuf;
 
 namespace blame_messages
 {
-	public class EquipPetSlotRepl : Extensible { }
-	public class EquipPetSlotReq : Extensible { }
-	public class PetEnchantLevelRepl : Extensible { }
-	public class PetEnchantLevelReq : Extensible { }
-	public class PetExpLevelUpRepl : Extensible { }
-	public class PetExpLevelUpReq : Extensible { }
-	public class PetGradeUpRepl : Extensible { }
-	public class PetGradeUpReq : Extensible { }
-	public class PetSlotLevelUpRepl : Extensible { }
-	public class PetSlotLevelUpReq : Extensible { }
-	public class PutInPetRepl : Extensible { }
-	public class PutInPetReq : Extensible { }
-	public class SwapPetSlotSetRepl : Extensible { }
+	public class EquipPetSlotRepl : Extensible
+	{
+		public ErrorCode error_code;
+		public List<PetSlotInfo> pet_slot_infos = new List<PetSlotInfo>();
+	}
+	public class EquipPetSlotReq : Extensible
+	{
+		public int pet_index;
+		public int slot_index;
+		public PetSlotType slot_type;
+	}
+	public class PetEnchantLevelRepl : Extensible
+	{
+		public ErrorCode error_code;
+		public PetInfo petinfo;
+		public double remain_enchant_stone;
+		public bool remain_enchant_stoneSpecified;
+		public double remain_gold;
+		public bool remain_goldSpecified;
+	}
+	public class PetEnchantLevelReq : Extensible
+	{
+		public long pet_index;
+		public double total_gold;
+	}
+	public class PetExpLevelUpRepl : Extensible
+	{
+		public ErrorCode error_code;
+		public List<PetInfo> petinfos = new List<PetInfo>();
+	}
+	public class PetExpLevelUpReq : Extensible
+	{
+		public List<PetInfo> mypets = new List<PetInfo>();
+	}
+	public class PetGradeUpRepl : Extensible
+	{
+		public ErrorCode error_code;
+		public PetInfo petinfo;
+	}
+	public class PetGradeUpReq : Extensible
+	{
+		public PetInfo petinfo;
+	}
+	public class PetSlotLevelUpRepl : Extensible
+	{
+		public ErrorCode error_code;
+		public long remain_cash;
+		public bool remain_cashSpecified;
+		public int slot_index;
+		public long slot_level;
+		public int slot_type;
+	}
+	public class PetSlotLevelUpReq : Extensible
+	{
+		public int slot_index;
+		public PetSlotType slot_type;
+	}
+	public class PutInPetRepl : Extensible
+	{
+		public ErrorCode error_code;
+	}
+	public class PutInPetReq : Extensible
+	{
+		public long character_uid;
+		public List<PetInfo> mypets = new List<PetInfo>();
+		public double pvp_attack_power;
+		public double total_gold;
+	}
+	public class SwapPetSlotSetRepl : Extensible
+	{
+		public ErrorCode error_code;
+		public List<PetSlotInfo> pet_slot_infos = new List<PetSlotInfo>();
+	}
 	public class SwapPetSlotSetReq : Extensible { }
-	public class UnEquipPetSlotRepl : Extensible { }
-	public class UnEquipPetSlotReq : Extensible { }
-	public class UsePetRandomBoxRepl : Extensible { }
-	public class UsePetRandomBoxReq : Extensible { }
+	public class UnEquipPetSlotRepl : Extensible
+	{
+		public ErrorCode error_code;
+		public List<PetSlotInfo> pet_slot_infos = new List<PetSlotInfo>();
+	}
+	public class UnEquipPetSlotReq : Extensible
+	{
+		public int pet_index;
+		public int slot_index;
+		public PetSlotType slot_type;
+	}
+	public class UsePetRandomBoxRepl : Extensible
+	{
+		public ErrorCode error_code;
+		public List<PetInfo> pets = new List<PetInfo>();
+		public double total_cash;
+		public bool total_cashSpecified;
+		public double total_coin;
+		public bool total_coinSpecified;
+	}
+	public class UsePetRandomBoxReq : Extensible
+	{
+		public long shop_index;
+	}
 }

@@ -4,15 +4,68 @@ using ProtoBuf;
 
 namespace blame_messages
 {
-	public class BroadcastActiveSkillRepl : Extensible { }
-	public class ChangeSkillSlotRepl : Extensible { }
-	public class ChangeSkillSlotReq : Extensible { }
-	public class PcActiveSkillRepl : Extensible { }
-	public class PcActiveSkillReq : Extensible { }
-	public class ResetSkillRepl : Extensible { }
-	public class ResetSkillReq : Extensible { }
-	public class UpdateSkillRepl : Extensible { }
-	public class UpdateSkillReq : Extensible { }
-	public class UpgradeSkillRepl : Extensible { }
-	public class UpgradeSkillReq : Extensible { }
+	public class BroadcastActiveSkillRepl : Extensible
+	{
+		public Vec3 area;
+		public bool isdamage;
+		public Vec3 new_pos;
+		public long normal_attack_type;
+		public Vec3 pos;
+		public int remain_fury_gauge;
+		public bool remain_fury_gaugeSpecified;
+		public int skill_code;
+	}
+	public class ChangeSkillSlotRepl : Extensible
+	{
+		public ErrorCode error_code;
+	}
+	public class ChangeSkillSlotReq : Extensible
+	{
+		public long skill_code1;
+		public long skill_code2;
+	}
+	public class PcActiveSkillRepl : Extensible
+	{
+		public ErrorCode @error_code;
+	}
+	public class PcActiveSkillReq : Extensible
+	{
+		public List<AffectedTargetInfo> affected_targets = new List<AffectedTargetInfo>();
+		public Vec3 area;
+		public bool isdamage;
+		public Vec3 new_pos;
+		public int normal_attack_type;
+		public long object_id;
+		public Vec3 pos;
+		public int skill_code;
+	}
+	public class ResetSkillRepl : Extensible
+	{
+		public ErrorCode error_code;
+	}
+	public class ResetSkillReq : Extensible
+	{
+		public StanceType stancetype;
+	}
+	public class UpdateSkillRepl : Extensible
+	{
+		public ErrorCode error_code;
+		public long remain_skill_point;
+		public bool remain_skill_pointSpecified;
+		public List<SkillInfo> skills = new List<SkillInfo>();
+		public long total_skill_point;
+	}
+	public class UpdateSkillReq : Extensible
+	{
+		public List<SkillInfo> skills = new List<SkillInfo>();
+	}
+	public class UpgradeSkillRepl : Extensible
+	{
+		public ErrorCode error_code;
+	}
+	public class UpgradeSkillReq : Extensible
+	{
+		public long skill_code;
+		public long slot;
+	}
 }

@@ -4,30 +4,139 @@ using ProtoBuf;
 
 namespace blame_messages
 {
-	public class AcceptFriendMailRepl : Extensible { }
-	public class AcceptFriendMailReq : Extensible { }
+	public class AcceptFriendMailRepl : Extensible
+	{
+		public ErrorCode error_code;
+		public long friendmailuid;
+	}
+	public class AcceptFriendMailReq : Extensible
+	{
+		public long friendmailuid;
+		public bool is_accept;
+	}
 	public class BroadCastRestApiMailRepl : Extensible { }
-	public class CheatMailRepl : Extensible { }
-	public class CheatMailReq : Extensible { }
-	public class DeleteFriendRepl : Extensible { }
-	public class DeleteFriendReq : Extensible { }
-	public class DeleteMailRepl : Extensible { }
-	public class DeleteMailReq : Extensible { }
-	public class FindFriendRepl : Extensible { }
-	public class FindFriendReq : Extensible { }
-	public class FriendListRepl : Extensible { }
+	public class CheatMailRepl : Extensible
+	{
+		public ErrorCode error_code;
+	}
+	public class CheatMailReq : Extensible
+	{
+		public int character_uid;
+		public string reason;
+		public RewardType rewardtype;
+		public string send_name;
+		public int value;
+	}
+	public class DeleteFriendRepl : Extensible
+	{
+		public ErrorCode error_code;
+		public long frienduid;
+	}
+	public class DeleteFriendReq : Extensible
+	{
+		public long frienduid;
+	}
+	public class DeleteMailRepl : Extensible
+	{
+		public ErrorCode error_code;
+		public long mailuid;
+	}
+	public class DeleteMailReq : Extensible
+	{
+		public long mailuid;
+	}
+	public class FindFriendRepl : Extensible
+	{
+		public ErrorCode error_code;
+		public FriendMailInfo friend;
+	}
+	public class FindFriendReq : Extensible
+	{
+		public string cname;
+	}
+	public class FriendListRepl : Extensible
+	{
+		public ErrorCode error_code;
+		public List<FriendInfo> friends = new List<FriendInfo>();
+	}
 	public class FriendListReq : Extensible { }
-	public class FriendMailListRepl : Extensible { }
-	public class MailBoxNewRepl : Extensible { }
-	public class MailBoxNewReq : Extensible { }
-	public class MailListRepl : Extensible { }
+	public class FriendMailListRepl : Extensible
+	{
+		public ErrorCode error_code;
+	}
+	public class MailBoxNewRepl : Extensible
+	{
+		public ErrorCode error_code;
+	}
+	public class MailBoxNewReq : Extensible
+	{
+		public bool mailbox_tap_new_0;
+		public bool mailbox_tap_new_1;
+		public bool mailbox_tap_new_2;
+	}
+	public class MailListRepl : Extensible
+	{
+		public ErrorCode error_code;
+		public List<MailBoxInfo> mails = new List<MailBoxInfo>();
+	}
 	public class MailListReq : Extensible { }
-	public class ReceiveMailRepl : Extensible { }
-	public class ReceiveMailReq : Extensible { }
-	public class SendFriendMailRepl : Extensible { }
-	public class SendFriendMailReq : Extensible { }
-	public class SendFriendShipMailRepl : Extensible { }
-	public class SendFriendShipMailReq : Extensible { }
-	public class ShowFriendInfoRepl : Extensible { }
-	public class ShowFriendInfoReq : Extensible { }
+	public class ReceiveMailRepl : Extensible
+	{
+		public long add_cash;
+		public long add_coin;
+		public double add_enchant_stone;
+		public bool add_enchant_stoneSpecified;
+		public long add_gold;
+		public bool add_goldSpecified;
+		public double add_immotal_stone;
+		public bool add_immotal_stoneSpecified;
+		public long add_material_count;
+		public double add_rebirth_stone;
+		public bool add_rebirth_stoneSpecified;
+		public double add_ticket_boss_dg;
+		public bool add_ticket_boss_dgSpecified;
+		public ErrorCode error_code;
+		public List<BaseMaterialInfo> get_material = new List<BaseMaterialInfo>();
+		public ItemInfo getitem;
+		public List<long> mailuids = new List<long>();
+		public PetInfo pet_info;
+		public long pet_star_count;
+		public long remain_cash;
+		public bool remain_cashSpecified;
+		public long remain_coin;
+		public bool remain_coinSpecified;
+		public double remain_enchant_stone;
+		public double remain_immotal_stone;
+		public double remain_rebirth_stone;
+		public double remain_ticket_boss_dg;
+	}
+	public class ReceiveMailReq : Extensible
+	{
+		public List<long> mailuids = new List<long>();
+	}
+	public class SendFriendMailRepl : Extensible
+	{
+		public ErrorCode error_code;
+	}
+	public class SendFriendMailReq : Extensible
+	{
+		public string cname;
+	}
+	public class SendFriendShipMailRepl : Extensible
+	{
+		public ErrorCode error_code;
+		public List<long> frienduids = new List<long>();
+	}
+	public class SendFriendShipMailReq : Extensible
+	{
+		public List<long> frienduids = new List<long>();
+	}
+	public class ShowFriendInfoRepl : Extensible
+	{
+		public ErrorCode error_code;
+	}
+	public class ShowFriendInfoReq : Extensible
+	{
+		public string cname;
+	}
 }

@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using syraVex;
 using System;
-using syraVex.DsDb;
 
 namespace syraVex {
 

@@ -1,6 +1,5 @@
 using syraVex;
 using System;
-using syraVex.DsDb;
 
 namespace syraVex {
 	/// <summary>

@@ -4,10 +4,7 @@ using System.Collections.Generic;
 using System.Net.Sockets;
 using blame_messages;
 using System.IO;
-using blame.ProtobufWrapping;
-using blame.Sharing;
 using DataSchema;
-using DataContract;
 using syraVex;
 
 namespace syraVex

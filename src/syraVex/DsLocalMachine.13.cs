@@ -13,7 +13,6 @@ using System.Collections.Generic;
 using blame_messages;
 using syraVex;
 using syraVex.JalvaLor;
-using Server;
 
 using LitJson;
 

@@ -4,7 +4,6 @@ using System.Text;
 using UnityEngine;
 using System.Security.Cryptography;
 using System.Xml.Serialization;
-using Server;
 
 namespace syraVex
 {

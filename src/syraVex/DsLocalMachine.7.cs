@@ -2,7 +2,6 @@ using UnityEngine;
 using System.Collections.Generic;
 using System.Security.Cryptography;
 using syraVex;
-using HeroData;
 using LitJson;
 using System;
 using blame_messages;

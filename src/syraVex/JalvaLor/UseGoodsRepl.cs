@@ -1,4 +1,3 @@
-using syraVex.DsComponent;
 
 namespace syraVex.JalvaLor
 {

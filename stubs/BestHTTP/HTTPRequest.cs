@@ -1,0 +1,5 @@
+// Stand-in for Best HTTP (BestHTTP): syraVex/DsLocalMachine.10.cs imports the namespace and sends no request through it.
+namespace BestHTTP
+{
+    public class HTTPRequest { }
+}

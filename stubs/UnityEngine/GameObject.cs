@@ -1,0 +1,208 @@
+// Stand-in for the Unity engine (UnityEngine): GameObject, the node of the object tree that holds components.
+using System;
+using System.Collections.Generic;
+using UnityEngine.SceneManagement;
+
+namespace UnityEngine
+{
+    public enum SendMessageOptions { RequireReceiver, DontRequireReceiver }
+    public enum PrimitiveType { Sphere, Capsule, Cylinder, Cube, Plane, Quad }
+
+    public sealed class GameObject : Object
+    {
+        internal readonly List<Component> m_components = new List<Component>();
+        internal bool m_active = true, m_dontDestroy, m_asset;
+        internal string m_scene;
+        readonly Transform m_transform;
+
+        public GameObject() : this("New Game Object") { }
+        public GameObject(string name) : this(name, true) { }
+        public GameObject(string name, params Type[] components) : this(name, true) { foreach (Type t in components) AddComponent(t); }
+        internal GameObject(string name, bool refresh)
+        {
+            this.name = name;
+            m_asset = EngineLoop.s_buildingAsset;
+            m_scene = SceneManager.s_active.name;
+            m_transform = (Transform)AddComponentRaw(typeof(Transform));
+            if (!m_asset) EngineLoop.s_objects.Add(this);
+        }
+
+        public Transform transform => m_transform;
+        public GameObject gameObject => this;
+        public string tag { get; set; } = "Untagged";
+        public int layer { get; set; }
+        public bool isStatic { get; set; }
+        public bool activeSelf => m_active;
+        public bool active { get => activeInHierarchy; set => SetActive(value); }
+        public bool activeInHierarchy => !m_destroyed && !m_asset && m_active && (m_transform.m_parent == null || m_transform.m_parent.gameObject.activeInHierarchy);
+        public Scene scene => new Scene(m_dontDestroy ? "DontDestroyOnLoad" : transform.root.gameObject.m_scene);
+
+        public void SetActive(bool value)
+        {
+            if (m_active == value) return;
+            m_active = value;
+            EngineLoop.Refresh(this);
+        }
+        public void SetActiveRecursively(bool state) { SetActive(state); foreach (Transform c in m_transform.m_children.ToArray()) c.gameObject.SetActiveRecursively(state); }
+        public bool CompareTag(string t) => tag == t;
+
+        internal Component AddComponentRaw(Type t)
+        {
+            Component.s_pending = this;
+            var c = (Component)Activator.CreateInstance(t, true);
+            Component.s_pending = null;
+            c.m_gameObject = this;
+            m_components.Add(c);
+            if (c is MonoBehaviour mb) EngineLoop.s_behaviours.Add(mb);
+            return c;
+        }
+        public Component AddComponent(Type t)
+        {
+            if (t == typeof(Transform)) return m_transform;
+            Component c = AddComponentRaw(t);
+            if (c is MonoBehaviour mb) EngineLoop.UpdateState(mb);
+            return c;
+        }
+        public T AddComponent<T>() where T : Component => (T)AddComponent(typeof(T));
+
+        public Component GetComponent(Type t) { foreach (Component c in m_components) if (t.IsInstanceOfType(c) && !c.m_destroyed) return c; return null; }
+        public T GetComponent<T>() { foreach (Component c in m_components) if (c is T r && !c.m_destroyed) return r; return default; }
+        public Component GetComponent(string type) { foreach (Component c in m_components) if (c.GetType().Name == type && !c.m_destroyed) return c; return null; }
+        public bool TryGetComponent<T>(out T component) { component = GetComponent<T>(); return component != null; }
+        public T[] GetComponents<T>() { var l = new List<T>(); foreach (Component c in m_components) if (c is T r && !c.m_destroyed) l.Add(r); return l.ToArray(); }
+        public Component[] GetComponents(Type t) { var l = new List<Component>(); foreach (Component c in m_components) if (t.IsInstanceOfType(c) && !c.m_destroyed) l.Add(c); return l.ToArray(); }
+        public void GetComponents<T>(List<T> results) { results.Clear(); results.AddRange(GetComponents<T>()); }
+
+        internal void Collect<T>(List<T> l, bool inactive, bool children)
+        {
+            if (!inactive && !activeInHierarchy) return;
+            l.AddRange(GetComponents<T>());
+            if (children) foreach (Transform c in m_transform.m_children) c.gameObject.Collect(l, inactive, true);
+            else if (m_transform.m_parent != null) m_transform.m_parent.gameObject.Collect(l, inactive, false);
+        }
+        public T GetComponentInChildren<T>() => GetComponentInChildren<T>(false);
+        public T GetComponentInChildren<T>(bool includeInactive) { var l = new List<T>(); Collect(l, includeInactive, true); return l.Count > 0 ? l[0] : default; }
+        public Component GetComponentInChildren(Type t) => GetComponentInChildren(t, false);
+        public Component GetComponentInChildren(Type t, bool includeInactive) { var l = new List<Component>(); Collect(l, includeInactive, true); return l.Find(t.IsInstanceOfType); }
+        public T[] GetComponentsInChildren<T>() => GetComponentsInChildren<T>(false);
+        public T[] GetComponentsInChildren<T>(bool includeInactive) { var l = new List<T>(); Collect(l, includeInactive, true); return l.ToArray(); }
+        public void GetComponentsInChildren<T>(bool includeInactive, List<T> results) { results.Clear(); Collect(results, includeInactive, true); }
+        public void GetComponentsInChildren<T>(List<T> results) => GetComponentsInChildren(false, results);
+        public Component[] GetComponentsInChildren(Type t, bool includeInactive = false) { var l = new List<Component>(); Collect(l, includeInactive, true); return l.FindAll(t.IsInstanceOfType).ToArray(); }
+        public T GetComponentInParent<T>() { var l = new List<T>(); Collect(l, false, false); return l.Count > 0 ? l[0] : default; }
+        public T[] GetComponentsInParent<T>(bool includeInactive = false) { var l = new List<T>(); Collect(l, includeInactive, false); return l.ToArray(); }
+        public Component GetComponentInParent(Type t) { var l = new List<Component>(); Collect(l, false, false); return l.Find(t.IsInstanceOfType); }
+
+        public void SendMessage(string methodName) => SendMessage(methodName, null, SendMessageOptions.RequireReceiver);
+        public void SendMessage(string methodName, object value) => SendMessage(methodName, value, SendMessageOptions.RequireReceiver);
+        public void SendMessage(string methodName, SendMessageOptions options) => SendMessage(methodName, null, options);
+        public void SendMessage(string methodName, object value, SendMessageOptions options)
+        {
+            if (!EngineLoop.Send(this, methodName, value) && options == SendMessageOptions.RequireReceiver)
+                Debug.LogError("SendMessage " + methodName + " has no receiver!");
+        }
+        public void SendMessageUpwards(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
+        {
+            bool any = false;
+            for (Transform t = m_transform; t != null; t = t.m_parent) any |= EngineLoop.Send(t.gameObject, methodName, value);
+            if (!any && options == SendMessageOptions.RequireReceiver) Debug.LogError("SendMessage " + methodName + " has no receiver!");
+        }
+        public void BroadcastMessage(string methodName) => BroadcastMessage(methodName, null, SendMessageOptions.RequireReceiver);
+        public void BroadcastMessage(string methodName, object value) => BroadcastMessage(methodName, value, SendMessageOptions.RequireReceiver);
+        public void BroadcastMessage(string methodName, SendMessageOptions options) => BroadcastMessage(methodName, null, options);
+        public void BroadcastMessage(string methodName, object value, SendMessageOptions options)
+        {
+            if (!Broadcast(methodName, value) && options == SendMessageOptions.RequireReceiver) Debug.LogError("BroadcastMessage " + methodName + " has no receiver!");
+        }
+        bool Broadcast(string m, object v)
+        {
+            if (!activeInHierarchy) return false;
+            bool any = EngineLoop.Send(this, m, v);
+            foreach (Transform c in m_transform.m_children.ToArray()) any |= c.gameObject.Broadcast(m, v);
+            return any;
+        }
+
+        // A name with '/' is a path from a root object; otherwise any active object of that name.
+        public static GameObject Find(string name)
+        {
+            if (name == null) return null;
+            if (name.Contains("/"))
+            {
+                string p = name.TrimStart('/'); int i = p.IndexOf('/');
+                string first = i < 0 ? p : p.Substring(0, i);
+                foreach (GameObject g in EngineLoop.s_objects.ToArray())
+                {
+                    if (g.m_transform.m_parent != null || g.name != first || !g.activeInHierarchy) continue;
+                    Transform t = i < 0 ? g.m_transform : g.m_transform.Find(p.Substring(i + 1));
+                    if (t != null && t.gameObject.activeInHierarchy) return t.gameObject;
+                }
+                return null;
+            }
+            foreach (GameObject g in EngineLoop.s_objects) if (g.name == name && g.activeInHierarchy) return g;
+            return null;
+        }
+        public static GameObject FindWithTag(string tag) => FindGameObjectWithTag(tag);
+        public static GameObject FindGameObjectWithTag(string tag) { foreach (GameObject g in EngineLoop.s_objects) if (g.tag == tag && g.activeInHierarchy) return g; return null; }
+        public static GameObject[] FindGameObjectsWithTag(string tag) => EngineLoop.s_objects.FindAll(g => g.tag == tag && g.activeInHierarchy).ToArray();
+        public static GameObject CreatePrimitive(PrimitiveType type)
+        {
+            var go = new GameObject(type.ToString());
+            go.AddComponent<MeshFilter>().mesh = new Mesh { name = type.ToString() };
+            go.AddComponent<MeshRenderer>();
+            if (type == PrimitiveType.Sphere) go.AddComponent<SphereCollider>();
+            else if (type == PrimitiveType.Capsule || type == PrimitiveType.Cylinder) go.AddComponent<CapsuleCollider>();
+            else go.AddComponent<BoxCollider>();
+            return go;
+        }
+    }
+
+    public class Component : Object
+    {
+        [ThreadStatic] internal static GameObject s_pending;
+        internal GameObject m_gameObject;
+        protected Component() { m_gameObject = s_pending; }
+        public GameObject gameObject => m_gameObject;
+        public Transform transform => m_gameObject?.transform;
+        public override string name { get => m_gameObject?.name; set { if (m_gameObject != null) m_gameObject.name = value; } }
+        public string tag { get => m_gameObject.tag; set => m_gameObject.tag = value; }
+        public bool CompareTag(string t) => m_gameObject.tag == t;
+        public Component GetComponent(Type t) => m_gameObject.GetComponent(t);
+        public T GetComponent<T>() => m_gameObject.GetComponent<T>();
+        public Component GetComponent(string type) => m_gameObject.GetComponent(type);
+        public bool TryGetComponent<T>(out T component) => m_gameObject.TryGetComponent(out component);
+        public T[] GetComponents<T>() => m_gameObject.GetComponents<T>();
+        public Component[] GetComponents(Type t) => m_gameObject.GetComponents(t);
+        public void GetComponents<T>(List<T> results) => m_gameObject.GetComponents(results);
+        public T GetComponentInChildren<T>() => m_gameObject.GetComponentInChildren<T>(false);
+        public T GetComponentInChildren<T>(bool includeInactive) => m_gameObject.GetComponentInChildren<T>(includeInactive);
+        public Component GetComponentInChildren(Type t) => m_gameObject.GetComponentInChildren(t);
+        public T[] GetComponentsInChildren<T>() => m_gameObject.GetComponentsInChildren<T>(false);
+        public T[] GetComponentsInChildren<T>(bool includeInactive) => m_gameObject.GetComponentsInChildren<T>(includeInactive);
+        public void GetComponentsInChildren<T>(bool includeInactive, List<T> results) => m_gameObject.GetComponentsInChildren(includeInactive, results);
+        public void GetComponentsInChildren<T>(List<T> results) => m_gameObject.GetComponentsInChildren(false, results);
+        public Component[] GetComponentsInChildren(Type t, bool includeInactive = false) => m_gameObject.GetComponentsInChildren(t, includeInactive);
+        public T GetComponentInParent<T>() => m_gameObject.GetComponentInParent<T>();
+        public Component GetComponentInParent(Type t) => m_gameObject.GetComponentInParent(t);
+        public T[] GetComponentsInParent<T>(bool includeInactive = false) => m_gameObject.GetComponentsInParent<T>(includeInactive);
+        public void SendMessage(string methodName) => m_gameObject.SendMessage(methodName);
+        public void SendMessage(string methodName, object value) => m_gameObject.SendMessage(methodName, value);
+        public void SendMessage(string methodName, SendMessageOptions options) => m_gameObject.SendMessage(methodName, options);
+        public void SendMessage(string methodName, object value, SendMessageOptions options) => m_gameObject.SendMessage(methodName, value, options);
+        public void SendMessageUpwards(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver) => m_gameObject.SendMessageUpwards(methodName, value, options);
+        public void BroadcastMessage(string methodName) => m_gameObject.BroadcastMessage(methodName);
+        public void BroadcastMessage(string methodName, object value) => m_gameObject.BroadcastMessage(methodName, value);
+        public void BroadcastMessage(string methodName, SendMessageOptions options) => m_gameObject.BroadcastMessage(methodName, options);
+        public void BroadcastMessage(string methodName, object value, SendMessageOptions options) => m_gameObject.BroadcastMessage(methodName, value, options);
+    }
+
+    public class Behaviour : Component
+    {
+        internal bool m_enabled = true;
+        public bool enabled
+        {
+            get => m_enabled;
+            set { if (m_enabled == value) return; m_enabled = value; if (this is MonoBehaviour mb) EngineLoop.UpdateState(mb); }
+        }
+        public bool isActiveAndEnabled => m_enabled && m_gameObject != null && m_gameObject.activeInHierarchy;
+    }
+}

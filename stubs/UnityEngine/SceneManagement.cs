@@ -1,0 +1,98 @@
+// Stand-in for the Unity engine (UnityEngine.SceneManagement): scenes are built by the host's EngineLoop.sceneBuilder hook.
+using System;
+using System.Collections.Generic;
+
+namespace UnityEngine.SceneManagement
+{
+    public enum LoadSceneMode { Single, Additive }
+
+    public struct Scene
+    {
+        readonly string m_name;
+        internal Scene(string name) { m_name = name; }
+        public string name => m_name;
+        public string path => m_name == null ? null : "Assets/Scenes/" + m_name + ".unity";
+        public int buildIndex => EngineLoop.scenesInBuild.IndexOf(m_name);
+        public bool isLoaded => m_name != null && (SceneManager.s_loaded.Contains(m_name) || m_name == "DontDestroyOnLoad");
+        public bool IsValid() => m_name != null;
+        public int rootCount => GetRootGameObjects().Length;
+        public GameObject[] GetRootGameObjects() { string n = m_name; return EngineLoop.s_objects.FindAll(g => g.transform.parent == null && g.scene.name == n).ToArray(); }
+        public static bool operator ==(Scene a, Scene b) => a.m_name == b.m_name;
+        public static bool operator !=(Scene a, Scene b) => a.m_name != b.m_name;
+        public override bool Equals(object o) => o is Scene s && s == this;
+        public override int GetHashCode() => m_name?.GetHashCode() ?? 0;
+    }
+
+    public static class SceneManager
+    {
+        internal static Scene s_active = new Scene("Main");
+        internal static readonly List<string> s_loaded = new List<string> { "Main" };
+        static readonly List<(string name, LoadSceneMode mode, AsyncOperation op)> s_pending = new List<(string, LoadSceneMode, AsyncOperation)>();
+        public static event Action<Scene, LoadSceneMode> sceneLoaded;
+        public static event Action<Scene> sceneUnloaded;
+        public static event Action<Scene, Scene> activeSceneChanged;
+        public static int sceneCount => s_loaded.Count;
+        public static int sceneCountInBuildSettings => EngineLoop.scenesInBuild.Count;
+        public static Scene GetActiveScene() => s_active;
+        public static Scene GetSceneByName(string name) => s_loaded.Contains(name) ? new Scene(name) : default;
+        public static Scene GetSceneAt(int index) => new Scene(s_loaded[index]);
+        public static bool SetActiveScene(Scene scene) { if (!scene.isLoaded) return false; Scene old = s_active; s_active = scene; activeSceneChanged?.Invoke(old, scene); return true; }
+
+        static string NameOf(int index) => index >= 0 && index < EngineLoop.scenesInBuild.Count ? EngineLoop.scenesInBuild[index] : throw new ArgumentException("Scene index " + index + " is not in the build.");
+        public static void LoadScene(int sceneBuildIndex) => LoadScene(NameOf(sceneBuildIndex), LoadSceneMode.Single);
+        public static void LoadScene(int sceneBuildIndex, LoadSceneMode mode) => LoadScene(NameOf(sceneBuildIndex), mode);
+        public static void LoadScene(string sceneName) => LoadScene(sceneName, LoadSceneMode.Single);
+        public static void LoadScene(string sceneName, LoadSceneMode mode)
+        {
+            if (EngineLoop.s_inFrame) s_pending.Add((sceneName, mode, null)); else Load(sceneName, mode);
+        }
+        public static AsyncOperation LoadSceneAsync(int sceneBuildIndex) => LoadSceneAsync(NameOf(sceneBuildIndex), LoadSceneMode.Single);
+        public static AsyncOperation LoadSceneAsync(string sceneName) => LoadSceneAsync(sceneName, LoadSceneMode.Single);
+        public static AsyncOperation LoadSceneAsync(string sceneName, LoadSceneMode mode)
+        {
+            var op = new AsyncOperation();
+            s_pending.Add((sceneName, mode, op));
+            return op;
+        }
+        public static AsyncOperation UnloadSceneAsync(string sceneName)
+        {
+            foreach (GameObject g in new Scene(sceneName).GetRootGameObjects()) EngineLoop.DestroyNow(g);
+            s_loaded.Remove(sceneName);
+            sceneUnloaded?.Invoke(new Scene(sceneName));
+            var op = new AsyncOperation(); op.Finish(); return op;
+        }
+
+        // Loads what was asked during the last frame; an async load waits while allowSceneActivation is false.
+        internal static void ProcessPending()
+        {
+            foreach (var p in s_pending.ToArray())
+            {
+                if (p.op != null && !p.op.allowSceneActivation) { p.op.progress = 0.9f; continue; }
+                s_pending.Remove(p);
+                Load(p.name, p.mode);
+                p.op?.Finish();
+            }
+        }
+
+        static void Load(string name, LoadSceneMode mode)
+        {
+            if (mode == LoadSceneMode.Single)
+            {
+                foreach (GameObject g in EngineLoop.s_objects.ToArray())
+                    if (!g.m_destroyed && g.transform.parent == null && !g.m_dontDestroy) EngineLoop.DestroyNow(g);
+                foreach (string old in s_loaded.ToArray()) sceneUnloaded?.Invoke(new Scene(old));
+                s_loaded.Clear();
+            }
+            if (!s_loaded.Contains(name)) s_loaded.Add(name);
+            Scene prev = s_active, scene = new Scene(name);
+            if (mode == LoadSceneMode.Single) { s_active = scene; EngineLoop.s_levelLoadTime = Time.time; }
+            else if (!s_active.IsValid()) s_active = scene;
+            Scene cur = s_active;
+            s_active = scene;
+            EngineLoop.sceneBuilder?.Invoke(name);
+            s_active = mode == LoadSceneMode.Single ? scene : cur;
+            if (mode == LoadSceneMode.Single) { activeSceneChanged?.Invoke(prev, scene); EngineLoop.SendAll("OnLevelWasLoaded", EngineLoop.scenesInBuild.IndexOf(name)); }
+            sceneLoaded?.Invoke(scene, mode);
+        }
+    }
+}
