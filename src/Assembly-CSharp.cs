@@ -99,6 +99,8 @@ public enum CHAR_STATE : byte
 {
 	ALIVE,
 	DEATH,
+	IDLE = ALIVE,
+	NORMAL = ALIVE,
 }
 
 public enum COMMON_STATE : byte

@@ -332,7 +332,7 @@ public class DPadMovePlayer : MonoBehaviour {
 		{
             // Heartbeats are sent only while alive and with auto play in the ready state. The send
             // type is heartbeat when the stick moved this frame and check otherwise.
-            if (((AutoAI)m_charObject.m_CharAi).m_eAutoPlayState == AutoAI.eAutoProcessState.eReady && m_charObject.m_CharState == CHARACTYER_STATE.ALIVE)
+            if (((AutoAI)m_charObject.m_CharAi).m_eAutoPlayState == AutoAI.eAutoProcessState.eReady && m_charObject.m_CharState == CHAR_STATE.ALIVE)
             {
                 m_HeartBeatMove -= Time.deltaTime;
                 if (m_HeartBeatMove < 0.0f)
@@ -350,7 +350,7 @@ public class DPadMovePlayer : MonoBehaviour {
         if (!InGameManager.instance.m_bOffLine)
         {
             NetworkManager.instance.networkSender.SendPcMoveReq(m_charObject.m_IngameObjectID, m_charObject.m_MyObj.transform.forward, m_charObject.m_MyObj.transform.position,
-                (m_charObject.m_CharState == CHARACTYER_STATE.DEAD) ? 0 : (m_charObject.damageCalculationData.fMOVE_SPEED + m_charObject.damageCalculationData.fCOMBOMOVE_SPEED), (int)p_MoveType);
+                (m_charObject.m_CharState == CHAR_STATE.DEATH) ? 0 : (m_charObject.damageCalculationData.fMOVE_SPEED + m_charObject.damageCalculationData.fCOMBOMOVE_SPEED), (int)p_MoveType);
             // Resetting the timer to 0 makes the next movement frame send, because the timer drops
             // below zero after one decrement.
             m_flastSendMove = 0.0f;

@@ -494,9 +494,9 @@ public class InGameManager : IxbeTra
     {
         if (m_PlayerAllItemRoot == null)
             m_PlayerAllItemRoot = new GameObject("PlayerAllItemRoot");
-        if (pInfo == null || pInfo.equipItems == null)
+        if (pInfo == null || pInfo.curEquipItems == null)
             return;
-        foreach (var item in pInfo.equipItems.GetEquipedItems())
+        foreach (var item in pInfo.curEquipItems.GetEquipedItems())
             CDataManager.SetItemModelObjectData(item.Value, pInfo.jobType, m_PlayerAllItemRoot.transform);
     }
 
@@ -517,14 +517,14 @@ public class InGameManager : IxbeTra
     {
         List<CharacterBase> kList = SummonManager.instance.GetEquipedPetCharacterBase();
         for (int i = 0; i < kList.Count; ++i)
-            PartyMemberAbilities.instance.SetEquipSummonPartyAbility(kList[i], 0);
+            PlayerManager.instance.GetPartyMemberAbilities().SetEquipSummonPartyAbility(kList[i], 0);
     }
 
     public void RemoveSummonAllPartyAffect()
     {
         List<CharacterBase> kList = SummonManager.instance.GetEquipedPetCharacterBase();
         for (int i = 0; i < kList.Count; ++i)
-            PartyMemberAbilities.instance.RemoveSummonPartyAbility(kList[i], 0);
+            PlayerManager.instance.GetPartyMemberAbilities().RemoveSummonPartyAbility(kList[i], 0);
     }
 
     public void SetHideSummon(bool bHide)
@@ -536,20 +536,23 @@ public class InGameManager : IxbeTra
 
     public void UiEquipSummonHpRefresh(CharacterBase kSummon)
     {
-        if (m_uiIngameSummonInfo != null)
-            m_uiIngameSummonInfo.RefreshHp(kSummon);
+        NpcInfo.NpcProp kProp = kSummon.m_CharAi.GetNpcProp();
+        if (m_uiIngameSummonInfo != null && kProp != null && kProp.Summon_EquipIndex >= 0)
+            m_uiIngameSummonInfo.Set_HPBar(kProp.Summon_EquipIndex, kSummon.damageCalculationData.fMAX_HIT_POINT, kSummon.damageCalculationData.fCURRENT_HIT_POINT, false);
     }
 
     public void UiSetEquipSummon(NpcInfo.NpcProp kProp, int nSlot)
     {
         if (m_uiIngameSummonInfo != null)
-            m_uiIngameSummonInfo.SetEquipSummon(kProp, nSlot);
+            m_uiIngameSummonInfo.SetSummonSlot(kProp, nSlot);
     }
 
     public void UISetEquipSummonDie(NpcInfo.NpcProp kProp, bool bDie)
     {
-        if (m_uiIngameSummonInfo != null)
-            m_uiIngameSummonInfo.SetEquipSummonDie(kProp, bDie);
+        if (kProp != null)
+            kProp.Summon_Check_Die = bDie;
+        if (m_uiIngameSummonInfo != null && kProp != null && kProp.Summon_EquipIndex >= 0)
+            m_uiIngameSummonInfo.Set_PlSummonSlot(kProp.Summon_EquipIndex, !bDie);
     }
 
     public void UiIngameSummonSetActive(bool bActive)

@@ -31,7 +31,7 @@ public class InstanceDungeonManager : ObteVex.IxbeTra
             if (m_Instance == null)
             {
                 if (MainManager.instance != null)
-                    m_Instance = IxbeTra.CreateManager(typeof(InstanceDungeonManager).Name).AddComponent<InstanceDungeonManager>();
+                    m_Instance = ObteVex.IxbeTra.CreateManager(typeof(InstanceDungeonManager).Name).AddComponent<InstanceDungeonManager>();
                 else
                     m_Instance = new InstanceDungeonManager();
             }

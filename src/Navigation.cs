@@ -134,7 +134,7 @@ public class Navigation : MonoBehaviour
 			{
 				// Only enabled, alive, active, hostile NPCs count. Zone walls and destroyable
 				// objects are never targeted.
-				if (targets[i].enabled && targets[i].m_CharState == CHARSTATE.STS_ALIVE && targets[i].m_MotionState != MOTION_STATE.eMOTION_DIE
+				if (targets[i].enabled && targets[i].m_CharState == CHAR_STATE.ALIVE && targets[i].m_MotionState != MOTION_STATE.eMOTION_DIE
 					&& targets[i].gameObject.activeSelf == true
 					&& targets[i].m_CharAi.GetNpcProp().Npc_Type != eNPC_TYPE.eZONEWALL_OBJ
 					&& targets[i].m_CharAi.GetNpcProp().Npc_Type != eNPC_TYPE.eDESTROYABLE_OBJ
@@ -213,7 +213,7 @@ public class Navigation : MonoBehaviour
 		else
 		{
 			//Target 데드로 체크시키기
-			if (m_target.m_CharAi != null && m_CharacterBase.m_CharState == CHARSTATE.STS_ALIVE && m_CharacterBase.m_CharAi.GetCollisionDetection() == false)
+			if (m_target.m_CharAi != null && m_CharacterBase.m_CharState == CHAR_STATE.ALIVE && m_CharacterBase.m_CharAi.GetCollisionDetection() == false)
 			{
 				NpcInfo.NpcProp pNpcProp = m_target.m_CharAi.GetNpcProp();
 
@@ -262,7 +262,7 @@ public class Navigation : MonoBehaviour
 		if (info.playerObj != null &&
 			info.playerObj.activeSelf == true &&
 			info.Team != PlayerManager.instance.m_PlayerInfo[0].Team &&
-			info.playerCharBase.chrState == CHARSTATE.STS_ALIVE &&
+			info.playerCharBase.chrState == CHAR_STATE.ALIVE &&
 		    info.playerCharBase.m_IngameObjectID != PlayerManager.instance.m_PlayerInfo[(int)eSYNC_USERTYPE.eMINE].playerCharBase.m_IngameObjectID)
 		{
 			if (trTarget == null)
@@ -379,7 +379,7 @@ public class Navigation : MonoBehaviour
 			for (int i = 0; i < RaidManager.instance.m_NonSyncPvpPlayerPets.Count; i++)
 			{
 				if (RaidManager.instance.m_NonSyncPvpPlayerPets[i].summonCBase != null 
-				    && RaidManager.instance.m_NonSyncPvpPlayerPets[i].summonCBase.m_CharState == CHARSTATE.STS_ALIVE)
+				    && RaidManager.instance.m_NonSyncPvpPlayerPets[i].summonCBase.m_CharState == CHAR_STATE.ALIVE)
 				{
 					if (trTarget == null)
 					{
@@ -415,7 +415,7 @@ public class Navigation : MonoBehaviour
 		Vector3 vCharBasePosition = m_trCharacter.position;
 
 		//보스 죽으면 취소..
-		if (NpcManager.instance.NpcBoss != null && NpcManager.instance.NpcBoss.m_CharState == CHARSTATE.STS_ALIVE)
+		if (NpcManager.instance.NpcBoss != null && NpcManager.instance.NpcBoss.m_CharState == CHAR_STATE.ALIVE)
 		{
 			vCharBasePosition = NpcManager.instance.NpcBoss.gameObject.transform.position;
 		}

@@ -1,6 +1,7 @@
 using UnityEngine;
 using funapi.network.fun_message;
 using Fun;
+using MessageType = Fun.MessageType;
 using blame_messages;
 
 public partial class NetworkReceiver

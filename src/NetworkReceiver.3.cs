@@ -2,6 +2,7 @@ using Facebook.Unity;
 using UnityEngine;
 using UnityEngine.UI;
 using Fun;
+using MessageType = Fun.MessageType;
 using funapi.network.fun_message;
 using blame_messages;
 

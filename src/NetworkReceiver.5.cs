@@ -5,6 +5,7 @@ using System;
 using System.Collections.Generic;
 
 using Fun;
+using MessageType = Fun.MessageType;
 using fun_message = funapi.network.fun_message;
 using fun_deque = System.Collections.Generic.Queue<funapi.network.fun_message.FunMessage>;
 

@@ -644,7 +644,7 @@ public partial class NetworkReceiver {
 					}
 
 					// Extra reactions are only applied when the target's state is eDEAD_NORMAL.
-					if((eCharState)destbase.m_CharState ==eCharState.eDEAD_NORMAL)
+					if(destbase.m_CharState == CHAR_STATE.DEATH)
 					{
 						if(msg.affected_targets[i].extra_affected_code !=0)
 						{

@@ -3,6 +3,7 @@ using UnityEngine;
 using System;
 using System.Collections.Generic;
 using Fun;
+using MessageType = Fun.MessageType;
 using funapi;
 using funapi.network.tcp;
 using funapi.network.http;

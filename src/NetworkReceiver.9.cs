@@ -528,7 +528,7 @@ public partial class NetworkReceiver
 
         // The attendance state and missions are loaded before the error code is checked, so they
         // update on every reply.
-        UserManager.instance.m_attendState = receiveMessage.status;
+        UserManager.instance.m_attendState = (eATTEND_STATE)receiveMessage.status;
         // Mission 초기화 여부 체크
         MissionManager.instance.LoadMission(receiveMessage.missions);
         MissionManager.instance.SetNewMarkOnEachMission();

@@ -2,6 +2,7 @@ using UnityEngine;
 using System.Collections.Generic;
 using blame_messages;
 using Fun;
+using MessageType = Fun.MessageType;
 
 public class NetworkSender
 {

@@ -1120,7 +1120,7 @@ public class SkillDataManager : ObteVex.IxbeTra
             // Squared distance is enough for comparing which target is nearest and avoids a square
             // root.
             CurrentTargetDist = (kListTarget[iTarget].m_MyObj.position - myCharacter.m_MyObj.position).sqrMagnitude;
-            if (kListTarget[iTarget].m_CharState == eCharState.eCHARSTATE_ALIVE && NearDist > CurrentTargetDist)
+            if (kListTarget[iTarget].m_CharState == CHAR_STATE.ALIVE && NearDist > CurrentTargetDist)
             {
                 NearDist = CurrentTargetDist;
                 ResetTarget = iTarget;
@@ -1154,7 +1154,7 @@ public class SkillDataManager : ObteVex.IxbeTra
             DamageCalculationData cDamagecal = kListTarget[iTarget].damageCalculationData;
 
             double cCheckInt = (cAverageHp / (double)100f) * cDamagecal.fMAX_HIT_POINT;
-            if (kListTarget[iTarget].m_CharState == eCharState.eCHARSTATE_ALIVE)
+            if (kListTarget[iTarget].m_CharState == CHAR_STATE.ALIVE)
             {
                 CurrentTargetHp = (cDamagecal.fCURRENT_HIT_POINT / cDamagecal.fMAX_HIT_POINT) * (double)100f;
                 if (CurrentTargetHp > cCheckInt)

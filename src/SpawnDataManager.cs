@@ -29,7 +29,7 @@ public class SpawnDataManager : ObteVex.IxbeTra
                 // is created instead; Initialize is not called on that path, so the lists stay
                 // null until it is.
                 if (MainManager.instance != null)
-                    m_Instance = IxbeTra.CreateManager(typeof(SpawnDataManager).Name).AddComponent<SpawnDataManager>();
+                    m_Instance = ObteVex.IxbeTra.CreateManager(typeof(SpawnDataManager).Name).AddComponent<SpawnDataManager>();
                 else
                     m_Instance = new SpawnDataManager();
             }

@@ -321,7 +321,7 @@ public class SummonTutorial
 		// and 14 run only if something else calls ChangeStep.
 		if(m_TutorialStep == 13)
 		{
-			NetworkManager.instance.networkSender.SendSetTutorial(TutorialManager.instance.m_TutorialType, true);
+			NetworkManager.instance.networkSender.SendSetTutorial((blame_messages.TutorialType)TutorialManager.instance.m_TutorialType, true);
 		}
 		else
 			ChangeStep(m_TutorialStep);

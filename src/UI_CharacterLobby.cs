@@ -2,6 +2,7 @@ using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
 using System;
+using ObteVex;
 
 /// <summary>
 /// Character select scene. It shows five slots, with filled slots for existing characters and

@@ -401,7 +401,7 @@ public class UI_CharacterSelect : BaseUIComponent
             m_PInfo = UI_Menu.GetCurrPlayerInfo();
             // The class of the character being played is preselected. m_goCharacter0 is passed for
             // either class, and the magician branch only reads its Animation.
-            SelectCharacter(m_PInfo.jobType, m_goCharacter0, true);
+            SelectCharacter((CharacterClass)m_PInfo.jobType, m_goCharacter0, true);
 
             LoadCharacter();
 
@@ -757,7 +757,7 @@ public class UI_CharacterSelect : BaseUIComponent
         {
             for (int i = 0; i < UserManager.instance.m_CharacterInfos.Count; ++i)
             {
-                CharacterClass selected_class = UserManager.instance.m_CharacterInfos[i].playerInfo.jobType;
+                CharacterClass selected_class = (CharacterClass)UserManager.instance.m_CharacterInfos[i].playerInfo.jobType;
 
                 switch (selected_class)
                 {

@@ -322,7 +322,7 @@ public class UI_Tutorial_1Floor : BaseUIComponent
 				SceneManager.instance.DeleteUIComponent(SceneManager.eCOMPONENT.Talk);
 				TutorialManager.instance.m_TutorialFlag_Proc = false;
 				// The tutorial is marked complete on the server with the current m_TutorialType.
-				NetworkManager.instance.networkSender.SendSetTutorial(TutorialManager.instance.m_TutorialType,true);
+				NetworkManager.instance.networkSender.SendSetTutorial((blame_messages.TutorialType)TutorialManager.instance.m_TutorialType,true);
 			}
 			break;
 		}
@@ -420,7 +420,7 @@ public void SetChangeStep_1_1Floor(int StepIndex)
 				TutorialManager.instance.m_TutorialFlag_Proc = false;
 				TutorialManager.instance.SetInGameProc_Pause(false);
 				// Play resumes before completion is sent, unlike on floor 10.
-				NetworkManager.instance.networkSender.SendSetTutorial(TutorialManager.instance.m_TutorialType,true);
+				NetworkManager.instance.networkSender.SendSetTutorial((blame_messages.TutorialType)TutorialManager.instance.m_TutorialType,true);
 			}
 			break;
 		}

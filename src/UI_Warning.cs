@@ -24,7 +24,7 @@ public class UI_Warning : BaseUIComponent
 			// runs.
 			m_Player = PlayerManager.instance.m_PlayerInfo[0].playerCharBase;
 		}
-		else if( m_Player.m_CharState == CharacterBase.eCHARSTATE.Alive && m_Effect != null )
+		else if( m_Player.m_CharState == CHAR_STATE.ALIVE && m_Effect != null )
 		{
 			if( m_Effect.gameObject.activeSelf == true )
 			{

@@ -29,7 +29,7 @@ public sealed class LogoManager : ObteVex.IxbeTra
             if (m_Instance == null)
             {
                 if (MainManager.instance != null)
-                    m_Instance = IxbeTra.CreateManager(typeof(LogoManager).Name).AddComponent<LogoManager>();
+                    m_Instance = ObteVex.IxbeTra.CreateManager(typeof(LogoManager).Name).AddComponent<LogoManager>();
                 else
                     m_Instance = new LogoManager();
             }

@@ -9,39 +9,502 @@ namespace blame_messages
 		void set_error_code(ErrorCode eValue);
 	}
 
-	public enum ErrorCode { NONE = 0 }
-	public enum CharacterClass { WARRIOR = 0 }
-	public enum StanceType { NORMAL = 0 }
-	public enum RewardType { GOLD = 0 }
-	public enum PetSlotType { MAIN = 0 }
-	public enum DungeonType { DG_DEFAULT = 0 }
+	public enum ErrorCode
+	{
+		NONE = 0, OK = 0, Ok = 0, kOk = 0, SUCCESS = 0, NoError = 0, NO_ERROR = 0, ERROR_NONE = 0, ERROR_SUCCESS = 0, ERROR_CODE_NONE = 0, ERR_NONE = 0, ERR_OK = 0, EC_SUCCESS = 0, E_ERROR_SUCCESS = 0, BLAME_SUCCESS = 0, blame_NoError = 0,
+		NOT_ENOUGH_CASH = 1, NotEnoughCash = 1, kNotEnoughCash = 1, CASH_SHORTAGE = 1, ERR_NO_CASH = 1, EC_NOTENOUGHCASH = 1, BLAME_NOT_ENOUGH_CASH = 1, blame_NotEnoughCash = 1, ERROR_PURCHASE_SHORTCASH = 1,
+		ALREADY_DAILY_REWARD = 2,
+		ALREADY_FRIEND = 3,
+		ALREADY_POSSESSION_SKILL = 4,
+		ALREADY_SENT = 5,
+		ATTENDANCE_INDEX_INVALID = 6,
+		ATTENDANCE_REWARD_TABLE_INVALID = 7,
+		BEYOND_MAX_COUNT = 8,
+		BLAME_CANNT_CHANGE_TUTORIAL_STATE = 9,
+		BLAME_EXCEED_LIMIT_COUNT_TO_JUMP_FLOOR = 10,
+		BLAME_EXEED_CAN_JUMP_FLOOR = 11,
+		BLAME_MATCH_COST_IS_NOT_ENOUGH = 12,
+		BLAME_MILLISECONDS_RESULT_TIMEOUT = 13,
+		BLAME_NOT_ENOUGH_HOLY_STONE_TO_JUMP = 14,
+		BLAME_NOT_ENOUGH_PVP_TICKET = 15,
+		BLAME_NOT_FINISHED_MISSION = 16,
+		BLAME_RATE_SERVER_NOT_INITIALIZED = 17,
+		BOSS_DUNGEON_INDEX_INVALID = 18,
+		CANT_ADD_FRIEND = 19,
+		CANT_ADD_INVENTORY = 20,
+		CANT_MAKE_FRIEND = 21,
+		CANT_RECEIVE_FRIEND = 22,
+		CANT_REWARD_DAILY_MISSION = 23,
+		CHANGE_WARNING_MAXCOUNT = 24,
+		CHARACTER_NAME_DUPLICATED = 25,
+		CHARACTER_NAME_INVALID = 26,
+		CHARACTER_NAME_LENGTH_TOO_LONG = 27,
+		CHARACTER_NAME_LENGTH_TOO_SHORT = 28,
+		COIN_SHORTAGE = 29,
+		CONFIRM = 30,
+		DOES_NOT_FINISH_TIME = 31,
+		EC_CHARACTER_PET_NOT_FOUND = 32,
+		EC_CHARACTER_POTION_NOT_FOUND = 33,
+		EC_ITEM_NO_OFFERED = 34,
+		EC_NPC_NOT_EQUIPMENT_INDEX_NOT_FOUND = 35,
+		EC_PET_RANDOM_BOX_ERROR_1 = 36,
+		EC_SERVER_ITEM_NOT_FOUND = 37,
+		EC_WRONG_DATA_TABLE_NUMBER = 38,
+		ERROR_BUFFER_COPY = 39,
+		ERROR_CANCEL_INVITE_PVP_ALREADY_START = 40,
+		ERROR_CANCEL_INVITE_PVP_NOT_EXIST_PVP = 41,
+		ERROR_CHARACTER_NOT_EXIST = 42,
+		ERROR_CLIENT_VERSION_IS_NOT_THE_SAME = 43,
+		ERROR_CODE_IMMORTAL_STONE_IS_NOT_ENOUGH = 44,
+		ERROR_EXCEPTION_BANNED_USER_LOG_OUT = 45,
+		ERROR_EXCEPTION_DUPLICATED_LOG_IN = 46,
+		ERROR_EXIST_NICKNAME = 47,
+		ERROR_ID_BANNED = 48,
+		ERROR_INITIALIZE_DATATABLE = 49,
+		ERROR_INVALID_NICKNAME = 50,
+		ERROR_INVITE_PVP_ALREADY_MULTI = 51,
+		ERROR_INVITE_PVP_SECOND_PLAYER_ALREADY_PVP = 52,
+		ERROR_INVITE_PVP_SECOND_PLAYER_ALREADY_READY_PVP = 53,
+		ERROR_INVITE_PVP_WRONG_OBJID = 54,
+		ERROR_INVITE_RESULT_PVP_ALREADY_EXIST = 55,
+		ERROR_INVITE_RESULT_PVP_NOT_EXIST_OTHER_PVP = 56,
+		ERROR_INVITE_RESULT_PVP_NOT_EXIST_OTHER_SESSION = 57,
+		ERROR_INVITE_RESULT_PVP_WRONG_OBJID = 58,
+		ERROR_LACK_EXP = 59,
+		ERROR_NOT_ENOUGH_SKILL_POINT = 60,
+		ERROR_NO_SELECTED_CHARACTER = 61,
+		ERROR_OVER_MAX_LEVEL = 62,
+		ERROR_PURCHASE_ALREADY_ONCE = 63,
+		ERROR_PURCHASE_GOOGLE_RESPONSE_FAIL = 64,
+		ERROR_PURCHASE_NOT_EXISTINFO = 65,
+		ERROR_PURCHASE_SHORTCOIN = 66,
+		ERROR_PURCHASE_SHORT_GOLD = 67,
+		ERROR_PURCHASE_SHORT_IMMORTALSTONE = 68,
+		ERROR_REBIRTH_NOT_ENOUGH_GEM = 69,
+		ERROR_REBIRTH_NOT_ENOUGH_STONE = 70,
+		ERROR_STAT_CAN_NOT_BUY = 71,
+		ERR_ALREADY_GET_REWARD = 72,
+		ERR_DATA_TABLE = 73,
+		ERR_EQUIPED_ITEM = 74,
+		ERR_EXPIRED_KEY = 75,
+		ERR_INVALID_ITEM = 76,
+		ERR_INVEN_ITEM_FULL = 77,
+		ERR_ITEM_IN_USE = 78,
+		ERR_NOT_FOUND_ITEM = 79,
+		ERR_NO_DROP_ITEM = 80,
+		ERR_NO_EXIST_DATA = 81,
+		EXCEED_MAX_EXTEND_INVEN_COUNT = 82,
+		EXPIRED_MAX_COUNT = 83,
+		E_ERROR_ABNORMAL = 84,
+		E_ERROR_ACCESS_TABLE = 85,
+		E_ERROR_FIELD_GOLD = 86,
+		E_ERROR_INVALID_DROP_ITEM = 87,
+		E_ERROR_INVALID_INVENTORY = 88,
+		E_ERROR_INVALID_ITEM = 89,
+		E_ERROR_INVALID_ITEM_INVENTORY = 90,
+		E_ERROR_INVALID_ITEM_UID = 91,
+		E_ERROR_INVALID_MERCENARY_PET = 92,
+		E_ERROR_ITEM_CANNOT_EQUIP = 93,
+		E_ERROR_ITEM_NOT_EXIST = 94,
+		E_ERROR_NOT_ENOUGH_BASE_MATERIAL = 95,
+		E_ERROR_NOT_EQUIP_PART = 96,
+		FAIL = 97,
+		FAIL_PVP_SEASON_END = 98,
+		FULL_INVENTORY = 99,
+		IMPOSSIBLE_DEL_MAIL = 100,
+		INVALID_ARG = 101,
+		INVALID_TABLE_INDEX = 102,
+		ITEM_INDEX_ERROR = 103,
+		ITEM_NOT_FOUND_EQUIPMENT = 104,
+		InvalidIndex = 105,
+		InvalidItemId = 106,
+		InvalidItemSlot = 107,
+		InvalidItemType = 108,
+		InvalidJewelType = 109,
+		InvalidPetSlotIndex = 110,
+		InvalidPetSlotType = 111,
+		InvalidSkillPoint = 112,
+		InvenMaxError = 113,
+		ItemDataTableError = 114,
+		JEWEL_SOCKET_CHANGE_DOES_NOT_EXIST = 115,
+		JEWEL_SOCKET_MAX_COUNT = 116,
+		Limit = 117,
+		LoginFail_Ban = 118,
+		MAINTENANCE = 119,
+		MAP_DOES_NOT_EXIST = 120,
+		MAX_COUNT = 121,
+		MAX_ENCHANT_LEVEL = 122,
+		MAX_LEVEL = 123,
+		MONEY_MAIL_NOT_DELETED = 124,
+		MaxEnchantCount = 125,
+		MaxEnchantLevel = 126,
+		NOT_ATTENDANCE_CHECK = 127,
+		NOT_ENOUGH_COST = 128,
+		NOT_ENOUGH_ENCHANT_STONE = 129,
+		NOT_ENOUGH_GEM = 130,
+		NOT_ENOUGH_GOLD = 131,
+		NOT_ENOUGH_ITEM = 132,
+		NOT_ENOUGH_POINT = 133,
+		NOT_ENOUGH_POTION = 134,
+		NOT_ENOUGH_TICKET = 135,
+		NOT_ENOUGH_TRIAL_POINT = 136,
+		NOT_EXISTED = 137,
+		NOT_EXISTED_GAIN_PET = 138,
+		NOT_EXISTED_PET_SLOT_INDEX = 139,
+		NOT_EXISTED_PET_SLOT_TYPE = 140,
+		NOT_FIND_ITEM = 141,
+		NOT_FOUND = 142,
+		NOT_FOUND_FRIEND = 143,
+		NO_DATA = 144,
+		NULL_MAIL_BOX = 145,
+		NotEnoughRebirthStone = 146,
+		NotExistPackage = 147,
+		NotGainPetBefore = 148,
+		OPEN_BEFORE_MAP_FIRST = 149,
+		OverJumpFloor = 150,
+		OverSocketIndex = 151,
+		PetNotFound = 152,
+		REQUEST_TOO_FREQUENTLY = 153,
+		REWARDING_NOT_YET = 154,
+		RebirthStoneNotEnough = 155,
+		SHOP_PURCHASED_DB_WRITE_FAILED = 156,
+		SHOP_PURCHASED_DUPLICATE = 157,
+		SHOP_PURCHASED_FAILED = 158,
+		SHOP_PURCHASED_ITEM_WITH_LIMIT = 159,
+		SHOP_PURCHASED_NOT_ENOUGH_COIN = 160,
+		SHOP_PURCHASED_SAME_ITEM = 161,
+		SHORT_OF_BUY_GOLD = 162,
+		SHORT_OF_STAMINA = 163,
+		STAT_MAX_LEVEL = 164,
+		TABLE_INDEX_ERROR = 165,
+		TARGET_DATA_NOT_EXIST = 166,
+		TOO_FEW_TIME_PASSED = 167,
+		TodayJumpFloorOver = 168,
+		TutorialAlreadyComplete = 169,
+		TutorialNotFound = 170,
+		UNKNOWN_POTION_CODE = 171,
+		USE_MAIL_INDEX_UNAVILABLE = 172,
+		VersionCheckFail_AppUpdate = 173,
+		WRONG_JOB = 174,
+		WRONG_REQUEST = 175,
+		blame_AlreadyExist = 176,
+		blame_AlreadyExistByPurchase = 177,
+		blame_AlreadyExistByReceiptConflict = 178,
+		blame_AlreadyReceivedReward = 179,
+		blame_AttendAlreadyExist = 180,
+		blame_AttendNoMoreReward = 181,
+		blame_FixedPriceNotPurchased = 182,
+		blame_InvalidRequest = 183,
+		blame_NotEnoughCoin = 184,
+		blame_PetRandomBoxLack = 185,
+		blame_PurchaseLimitExceed = 186,
+		blame_ServerError = 187,
+		blame_StatMax = 188,
+		blame_WrongReceipt = 189,
+		kForbiddenItemSocketChangeMaxCount = 190,
+		kInvalidItemType = 191,
+		kNotEnoughAp = 192,
+		kNotEnoughEnchantStone = 193,
+		kNotFoundItem = 194,
+		kNotFoundParty = 195,
+	}
+
+	public enum CharacterClass
+	{
+		CHARACTER_CLASS_NONE = 0,
+		WARRIOR = 1, Warrior = 1, CHARACTERCLASS_WARRIOR = 1, eWarrior = 1, kWarrior = 1, kCharacterClassKnight = 1, CHARACTER_CLASS_NOBLE_MALE = 1, CLASS_B = 1,
+		WIZARD = 2, MAGE = 2, Mage = 2, MAGICIAN = 2, CHARACTERCLASS_MAGE = 2, eWizard = 2, kWizard = 2, kCharacterClassWizzard = 2,
+		ARCHER = 3, CHARACTERCLASS_ARCHER = 3, eArcher = 3, kArcher = 3,
+		eTitan = 4,
+		eWithc = 5,
+	}
+
+	public enum StanceType
+	{
+		NORMAL = 0,
+		PLAYER_STANCE1 = 1, eST_Melee = 1, STANCE_TYPE_WARRIOR = 1, STANCE_PLAYER = 1,
+	}
+
+	public enum RewardType
+	{
+		REWARD_NONE = 0,
+		GOLD = 1, Gold = 1, RT_GOLD = 1, eRT_GOLD = 1, REWARD_CURSEOR = 1, REWARDTYPE_GOLD = 1, RewardType_GOLD = 1, REWARD_TYPE_GOLD = 1, Item_Coin = 1, ITEM_GOLD = 1,
+		CASH = 2, Cash = 2, RT_CASH = 2, blame_CASH = 2, R_CASH = 2, GEM = 2, REWARD_GEMS = 2, REWARD_CASH = 2, REWARDTYPE_CASH = 2, RewardType_CASH = 2, RewardTypeCash = 2, GIVEN_CASH = 2, GIVEN_DIAMOND = 2, ITEM_DIA = 2,
+		COIN = 3, Coin = 3, RT_COIN = 3, blame_COIN = 3, eRT_COIN = 3, REWARD_GOLD = 3, GIVEN_COIN = 3, R_CASH_PAID = 3,
+		FRIENDSHIP = 4, REWARD_FRIENDPOINT = 4, REWARD_FRIEND_POINT = 4, ITEM_FRIENDSHIP = 4,
+		REWARD_AP = 5,
+		REBIRTH_STONE = 6, RebirthStone = 6, RT_RB_STONE = 6, REWARD_REBIRTH_STONE = 6, REWARDTYPE_REBIRTH_STONE = 6, ITEM_STONE_STRONG = 6,
+		ENCHANT_STONE = 7, EnchantStone = 7, RT_EN_STONE = 7, REWARD_BASE_STONE = 7, ITEM_STONE_NORMAL = 7,
+		ImmotalStone = 8, RT_IMM_STONE = 8, REWARD_FOREVER_STONE = 8, ITEM_STONE_IMMORTAL = 8,
+		BossStageTicket = 9, RT_SMB_TICKET = 9,
+		REWARD_ITEM = 10, TYPE_ITEM = 10, REWARD_TYPE_ITEM = 10, RewardTypeItem = 10, ITEM_ITEM = 10,
+		RewardTypeEquipment = 11,
+		Material = 12, RT_SOUL = 12, RewardTypeMaterial = 12, TYPE_SOUL_STONE = 12, REWARD_ITEM_COUNT = 12,
+		EXP_WEAPON = 13,
+		ITEM_DEADBOOK = 14,
+		REWARD_RANDOM_BOX = 20, TYPE_RANDOMBOX = 20,
+		PetBox = 21,
+		Normalbox = 22,
+		Rarebox = 23,
+		Heroesbox = 24,
+		Eliteboz = 25,
+		WEAPONBOX_GOAL = 26, WEAPONBOX_GAOL = 26,
+		WEAPONBOX_TIER4 = 27,
+		PIT_BOSS = 28,
+		ITEM_MAGICBOX = 29,
+		ITEM_MYSTERYBOX = 30,
+		REWARD_TICKET = 30,
+		SUMMON_HERO_ITEM_OF_D = 31,
+		REWARDTYPE_SUMMON_EGG_3_STAR = 32,
+		TICKET_FF = 33,
+		ITEM_GOLD_CHAOS = 40,
+		ITEM_GOLDPACK_RAIN = 41,
+		ITEM_DIA_RAIN = 42,
+		ITEM_DIAMONDROOT = 43,
+		BLESSING_CORE = 44,
+		REWARD_CAKE_PIECE = 45,
+		REWARD_PHONE_REGISTED_REWARD = 46,
+		REWARD_TYPE_MONSTER = 47,
+		AD = 48,
+	}
+
+	public enum PetSlotType
+	{
+		MAIN = 1, PetSlotType_First = 1, PARTY_SLOT = 1,
+		SLAVE = 2, PetSlotType_Second = 2, SUMMON_SLOT = 2,
+	}
+
+	public enum DungeonType
+	{
+		DG_DEFAULT = 0, REBIRTH_DG = 0, RESURRECTION = 0, STONE = 0,
+		DG_ENCHANT = 1, ENCHANT_DG = 1, ENCHANTMENT = 1, ENCHANTSTONE = 1, EnchantDungeon = 1,
+	}
+
 	public enum DungeonLevel { }
-	public enum DayoftheWeek { DW_SUNDAY = 0 }
-	public enum NextStageState { CONTINUE = 0 }
-	public enum MissionType { }
-	public enum TutorialType { }
-	public enum DropType { }
-	public enum CostType { }
-	public enum RankType { }
-	public enum MultiMode { }
+
+	public enum DayoftheWeek
+	{
+		DW_SUNDAY = 0,
+		DW_MONDAY = 1,
+		DW_TUESDAY = 2,
+		DW_WEDNESDAY = 3,
+		DW_THURSDAY = 4,
+		DW_FRIDAY = 5,
+		DW_SATURDAY = 6,
+	}
+
+	public enum NextStageState
+	{
+		NextStage_Next = 0, NEXT_STAGE = 0, NextStageMove = 0, CONTINUE = 0,
+		NextStage_Loop = 1, RETRY_CURRENT_STAGE = 1,
+		NextStage_REBIRTH_INITIALIZE_NEW = 2, REBIRTH_RETRY = 2,
+		JUMP_UNLOCK_CHECK = 3,
+	}
+
+	public enum MissionType
+	{
+		WEEK_BOSS = 1,
+	}
+
+	public enum TutorialType
+	{
+		TUTORIAL_REBIRTH_DG = 0,
+		BASIC = 1, Newbie = 1, TUTORIAL_BOSSBATTLE = 1,
+		SUMMON = 2, SummonSell = 2, TUTORIAL_STORY = 2,
+		ITEM_ENCHANT = 3, EnchantStart = 3, TUTORIAL_BLACKSMITHSHOP = 3,
+		TUTORIAL_ENCHANT_DG = 4,
+		TUTORIAL_MAX = 5,
+	}
+
+	public enum DropType
+	{
+		ITEM = 1, Item = 1, DROP_TYPE_EQUIP = 1,
+		PET = 2, DROP_TYPE_PET = 2,
+		Gold = 3,
+	}
+
+	public enum CostType
+	{
+		CASH = 1, cash = 1, Cost_CashPrimary = 1,
+		COIN = 2,
+		Cost_Gold = 3,
+	}
+
+	public enum RankType
+	{
+		P_VP = 1,
+		RANK_TYPE_FREEFIGHT = 2,
+	}
+
+	public enum MultiMode
+	{
+		P_VP = 1, MultiPlayPvP = 1,
+		MULTIMODE_FREE = 2,
+		MULTI_RAID = 3, MULTIMODE_THREE = 3,
+	}
+
 	public enum RisenMode { }
-	public enum MailExpiryType { }
-	public enum MailBoxSource { }
-	public enum MailBoxOwn { }
-	public enum MailBoxType { }
-	public enum MailSource { }
-	public enum HotTimeType { }
-	public enum ItemStatus { }
-	public enum ItemOwner { }
-	public enum AttendanceStatus { }
-	public enum AttendanceType { }
-	public enum MISSION_CLEAR_STATE { }
-	public enum StatusEffect { }
-	public enum InventoryTapType { }
-	public enum ItemMainKind { }
-	public enum ItemClassKind { }
-	public enum ItemSubKind { }
-	public enum ItemKind { }
-	public enum Grade { }
-	public enum MessageType { }
+
+	public enum MailExpiryType
+	{
+		MailExpiryTypeDate = 0, DEFAULT = 0, EXPIRY_30DAY = 0, MAIL_31DAY = 0, MET_WEEK = 0, ADGIFT = 0,
+		MailExpiryTypeForever = 1, LONG_TERM = 1,
+	}
+
+	public enum MailBoxSource
+	{
+		MailBoxSourceEvent = 0,
+		MAIL_BOX_SOURCE_PURCHANSE_CASH = 1,
+		MAIL_BOX_SOURCE_PURCHASE_CASH_ITEM = 2,
+		MAIL_BOX_SOURCE_PURCHASE_PIT_BOSS = 3,
+		MAIL_BOX_SOURCE_PURCHASE_WEAPONBOX_GOAL = 4, MAIL_BOX_SOURCE_PURCHASE_WEAPONBOX_GAOL = 4,
+	}
+
+	public enum MailBoxOwn
+	{
+		ALL = 0, All = 0, ACCOUNT = 0, MAIL_BOX_ALL_CHAR = 0, OWN_TOTAL = 0, MOB_SERVER = 0, MailBoxOwnReward = 0,
+		WARRIOR = 1, Attack = 1, CLASS_1 = 1, MAIL_BOX_WARRIOR = 1, OWN_FIGHTER = 1,
+		MAGICIAN = 2, WIZARD = 2, Defence = 2, CLASS_2 = 2, MAIL_BOX_MAGICIAN = 2, OWN_MAGICIAN = 2,
+		ARCHER = 3,
+	}
+
+	public enum MailBoxType
+	{
+		Alert_Admin = 0, MAILBOX_1 = 0, MBT_MAIL = 0, ITEM = 0,
+		Alert_INGame = 1, MAILBOX_2 = 1, ETC = 1,
+		Restrictions = 2, MAILBOX_3 = 2, R_BOX = 2,
+	}
+
+	public enum MailSource
+	{
+		MS_ALL_TYPE_GIVEN = 0,
+	}
+
+	public enum HotTimeType
+	{
+		HOTTIME_GOLD = 1, GOLD = 1,
+		HOTTIME_EXP = 2, EXP = 2,
+	}
+
+	public enum ItemStatus
+	{
+		NORMAL = 0, kItemStatusNormal = 0, ITEM_STATUS_NONE = 0, IS_INVEN = 0, ITEM_INVENTORY = 0, ACT_ST_INVENTORY = 0, ITEM_STATE_UN_EQUIP = 0,
+		EQUIP = 1, Equip = 1, EQUIPED = 1, EQUIPMENT = 1, IS_EQUIP = 1, ITEM_STATE_EQUIP = 1, ITEM_STATUS_EQUIPMET = 1, ITEM_WEAR = 1, STATUS_EQUIPED = 1, kWear = 1, ACT_ST_EQUIPMENT = 1, GRID_PARTY_EQUIP = 1, ACTIVE = 1,
+		LOCK = 2,
+		ENCHANT = 3,
+	}
+
+	public enum ItemOwner
+	{
+		OWNER_NULL = 0, kItemOwnerNone = 0, IO_NOT_HAVING = 0,
+		INVEN = 1, IO_PLAYER = 1, kItemOwnerInvenNormal1 = 1,
+		BASIC_BUFF = 2,
+		ITEM_OWNER_ELYSION = 3,
+		SLOT_000 = 10,
+	}
+
+	public enum AttendanceStatus
+	{
+		NOT_YET = 1,
+		REWARD = 2, AS_REWARD_COMPLETE = 2,
+	}
+
+	public enum AttendanceType
+	{
+		DAILY = 0,
+		SEVEN_DAYS = 1,
+	}
+
+	public enum MISSION_CLEAR_STATE
+	{
+		MISSION_CLEAR_STATE_SUCCESE = 0,
+		MISSION_CLEAR_STATE_NONE = 1,
+		MISSION_CLEAR_STATE_REWARD = 2,
+	}
+
+	public enum StatusEffect
+	{
+		GUARDBREAK = 1,
+	}
+
+	public enum InventoryTapType
+	{
+		MaterialTap = 1,
+	}
+
+	public enum ItemMainKind
+	{
+		ITEM_MAIN_KIND_TIER = 1,
+	}
+
+	public enum ItemClassKind
+	{
+		ITEM_CLASS_KIND_ALL = 0,
+	}
+
+	public enum ItemSubKind
+	{
+		ITEM_SUB_KIND_ARMOR = 1,
+		ITEM_SUB_KIND_WEAPON = 2,
+		ITEM_SUB_KIND_WEAPON_ARMOR = 3,
+		ITEM_SUB_KIND_PET_COLLECT = 4,
+	}
+
+	public enum ItemKind
+	{
+		ITEM_KIND_EQUIP = 1,
+		EQUIP_WEAPON = 2,
+		EQUIP_ARMLET = 3,
+	}
+
+	public enum Grade
+	{
+		Grade_05 = 5,
+	}
+
+	public enum MessageType
+	{
+		CheatItemReq = 1,
+		cs_CheatExpRepl = 2,
+		COMPOSE_ITEM_REPL = 3,
+		ENTER_DUNGEON_REPL = 4,
+		KILL_MONSTER_REPL = 5,
+		CLEAR_DUNGEON_REPL = 6,
+		SELL_ITEM_REPL = 7,
+		OPEN_SCENARIO_REPL = 8,
+		COMPLETE_SCENARIO_REPL = 9,
+		REWARD_SCENARIO_REPL = 10,
+		GET_USER_INFO_REPL = 11,
+		PVP_INFO_REPL = 12,
+		INVITE_PVP_REPL = 13,
+		INVITE_RESULT_PVP_REPL = 14,
+		CANCEL_INVITE_PVP_REPL = 15,
+		RECEIVE_INVITE_PVP_REPL = 16,
+		RECEIVE_INVITE_CANCEL_PVP_REPL = 17,
+		COMPLETE_MULTI_LOAD_REPL = 18,
+		BROADCAST_COMPLETE_MULTI_LOAD_REPL = 19,
+		BROADCAST_PC_INTRO_REPL = 20,
+		BROADCAST_REVIVE_REPL = 21,
+		BROADCAST_RAID_RESULT_REPL = 22,
+		BROADCAST_FREE_FIGHT_KILL_REPL = 23,
+		FREE_FIGHT_INFO_REPL = 24,
+		FREE_FIGHT_RESULT_REPL = 25,
+		blame_HeartBeatRepl = 26,
+		blame_CheckAttendanceRepl = 27,
+		blame_AttendanceRewardRepl = 28,
+		blame_ChangeStanceRepl = 29,
+		blame_ChangeSkillSlotRepl = 30,
+		blame_PurchaseSkillPointRepl = 31,
+		blame_ExtendInvenSlotRepl = 32,
+		blame_PurchaseShopItemRepl = 33,
+		blame_UsePetRandomBoxRepl = 34,
+		blame_ReceiveChapterRewardRepl = 35,
+		blame_ReceiveWeekRewardRepl = 36,
+		blame_ReceiveMultiDayRewardRepl = 37,
+		blame_ShowFriendInfoRepl = 38,
+		blame_InviteRaidRepl = 39,
+		blame_InviteRaidMessageRepl = 40,
+		blame_InviteRaidMessageResultRepl = 41,
+		blame_ConfirmRaidMessageRepl = 42,
+	}
 }

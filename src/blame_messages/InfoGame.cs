@@ -15,12 +15,13 @@ namespace blame_messages
 	{
 		public RewardType type;
 		public long remain;
+		public long value;
 	}
 
 	public class MissionInfo
 	{
 		public long index;
-		public long count;
+		public double count;
 		public bool is_reward;
 		MISSION_CLEAR_STATE _state; public bool stateSpecified;
 		public MISSION_CLEAR_STATE state { get { return _state; } set { _state = value; stateSpecified = true; } }
@@ -44,7 +45,7 @@ namespace blame_messages
 	public class FreeGiftInfo
 	{
 		public long drop_type;
-		public long drop_value;
+		public double drop_value;
 	}
 
 	public class ShopPurchasedInfo

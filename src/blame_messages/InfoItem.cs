@@ -23,7 +23,7 @@ namespace blame_messages
 
 	public class StatInfo
 	{
-		public int type;
+		public long type;
 		public double value;
 	}
 
@@ -45,6 +45,7 @@ namespace blame_messages
 	{
 		public long uid;
 		public long item_index;
+		public long material_index;
 		public long value;
 		public long remain;
 		public bool is_new;

@@ -79,6 +79,7 @@ namespace blame_messages
 		public long rank;
 		public string name;
 		public long floor;
+		public string grade_name;
 		public long grade_number;
 		public long total_rankers_count;
 	}

@@ -20,7 +20,10 @@ namespace blame_messages
 	{
 		public ErrorCode error_code;
 	}
-	public class BroadCastChangePublicRepl : Extensible { }
+	public class BroadCastChangePublicRepl : Extensible
+	{
+		public bool is_public;
+	}
 	public class BroadCastDuplicatedLogInRepl : Extensible
 	{
 		public ErrorCode error_code;
@@ -29,13 +32,13 @@ namespace blame_messages
 	public class BroadCastPcIntroSkipRepl : Extensible { }
 	public class BroadCastRestApiCashRepl : Extensible
 	{
-		public long total_cash;
-		public bool total_cashSpecified;
+		long _total_cash; public bool total_cashSpecified;
+		public long total_cash { get { return _total_cash; } set { _total_cash = value; total_cashSpecified = true; } }
 	}
 	public class BroadCastRestApiCoinRepl : Extensible
 	{
-		public long total_coin;
-		public bool total_coinSpecified;
+		long _total_coin; public bool total_coinSpecified;
+		public long total_coin { get { return _total_coin; } set { _total_coin = value; total_coinSpecified = true; } }
 	}
 	public class ChangePublicRepl : Extensible
 	{
@@ -80,8 +83,8 @@ namespace blame_messages
 		public ErrorCode error_code;
 		public long first_pet_index;
 		public List<PotionInfo> potions = new List<PotionInfo>();
-		public long start_cash;
-		public bool start_cashSpecified;
+		long _start_cash; public bool start_cashSpecified;
+		public long start_cash { get { return _start_cash; } set { _start_cash = value; start_cashSpecified = true; } }
 	}
 	public class CreateCharacterReq : Extensible
 	{
@@ -99,6 +102,7 @@ namespace blame_messages
 	public class GetUserInfoRepl : Extensible
 	{
 		public ErrorCode error_code;
+		public CharacterInfo userinfo;
 	}
 	public class GetUserInfoReq : Extensible
 	{
@@ -107,15 +111,15 @@ namespace blame_messages
 	public class HeartBeatRepl : Extensible
 	{
 		public List<AttendInfo> attend_infos = new List<AttendInfo>();
-		public bool attend_new;
-		public bool attend_newSpecified;
-		public long enchantdg_enter_count;
-		public bool enchantdg_enter_countSpecified;
+		bool _attend_new; public bool attend_newSpecified;
+		public bool attend_new { get { return _attend_new; } set { _attend_new = value; attend_newSpecified = true; } }
+		long _enchantdg_enter_count; public bool enchantdg_enter_countSpecified;
+		public long enchantdg_enter_count { get { return _enchantdg_enter_count; } set { _enchantdg_enter_count = value; enchantdg_enter_countSpecified = true; } }
 		public ErrorCode error_code;
 		public bool has_entered_enchant_dungeon;
 		public bool has_entered_rebirth_dungeon;
-		public long rebirthdg_enter_count;
-		public bool rebirthdg_enter_countSpecified;
+		long _rebirthdg_enter_count; public bool rebirthdg_enter_countSpecified;
+		public long rebirthdg_enter_count { get { return _rebirthdg_enter_count; } set { _rebirthdg_enter_count = value; rebirthdg_enter_countSpecified = true; } }
 	}
 	public class HeartBeatReq : Extensible { }
 	public class LogOutRepl : Extensible
@@ -125,14 +129,14 @@ namespace blame_messages
 	public class LogOutReq : Extensible { }
 	public class LoginRepl : Extensible
 	{
-		public long cash;
-		public bool cashSpecified;
+		long _cash; public bool cashSpecified;
+		public long cash { get { return _cash; } set { _cash = value; cashSpecified = true; } }
 		public List<CharacterInfo> characters = new List<CharacterInfo>();
-		public long current_time;
-		public bool current_timeSpecified;
+		long _current_time; public bool current_timeSpecified;
+		public long current_time { get { return _current_time; } set { _current_time = value; current_timeSpecified = true; } }
 		public ErrorCode error_code;
-		public long select_character;
-		public bool select_characterSpecified;
+		long _select_character; public bool select_characterSpecified;
+		public long select_character { get { return _select_character; } set { _select_character = value; select_characterSpecified = true; } }
 	}
 	public class LoginReq : Extensible
 	{
@@ -145,12 +149,12 @@ namespace blame_messages
 	public class PlayerLevelUpRepl : Extensible
 	{
 		public ErrorCode error_code;
-		public long exp;
-		public bool expSpecified;
+		long _exp; public bool expSpecified;
+		public long exp { get { return _exp; } set { _exp = value; expSpecified = true; } }
 		public long level;
 		public long my_skill_point;
-		public long remain_skill_point;
-		public bool remain_skill_pointSpecified;
+		long _remain_skill_point; public bool remain_skill_pointSpecified;
+		public long remain_skill_point { get { return _remain_skill_point; } set { _remain_skill_point = value; remain_skill_pointSpecified = true; } }
 		public long total_skill_point;
 	}
 	public class PlayerLevelUpReq : Extensible
@@ -160,11 +164,11 @@ namespace blame_messages
 	}
 	public class PutInCharacterInfoRepl : Extensible
 	{
-		public long current_stage;
-		public bool current_stageSpecified;
+		long _current_stage; public bool current_stageSpecified;
+		public long current_stage { get { return _current_stage; } set { _current_stage = value; current_stageSpecified = true; } }
 		public ErrorCode error_code;
-		public long max_stage;
-		public bool max_stageSpecified;
+		long _max_stage; public bool max_stageSpecified;
+		public long max_stage { get { return _max_stage; } set { _max_stage = value; max_stageSpecified = true; } }
 		public NextStageState stage_select_state;
 	}
 	public class PutInCharacterInfoReq : Extensible
@@ -188,20 +192,20 @@ namespace blame_messages
 	public class SelectCharacterRepl : Extensible
 	{
 		public List<AttendInfo> attend_infos = new List<AttendInfo>();
-		public bool can_enter_enchant_dungeon;
-		public bool can_enter_enchant_dungeonSpecified;
-		public bool can_enter_rebirth_dungeon;
-		public bool can_enter_rebirth_dungeonSpecified;
+		bool _can_enter_enchant_dungeon; public bool can_enter_enchant_dungeonSpecified;
+		public bool can_enter_enchant_dungeon { get { return _can_enter_enchant_dungeon; } set { _can_enter_enchant_dungeon = value; can_enter_enchant_dungeonSpecified = true; } }
+		bool _can_enter_rebirth_dungeon; public bool can_enter_rebirth_dungeonSpecified;
+		public bool can_enter_rebirth_dungeon { get { return _can_enter_rebirth_dungeon; } set { _can_enter_rebirth_dungeon = value; can_enter_rebirth_dungeonSpecified = true; } }
 		public long current_stance;
-		public long enter_count_enchant_dg;
-		public bool enter_count_enchant_dgSpecified;
-		public long enter_count_rebirth_dg;
-		public bool enter_count_rebirth_dgSpecified;
+		long _enter_count_enchant_dg; public bool enter_count_enchant_dgSpecified;
+		public long enter_count_enchant_dg { get { return _enter_count_enchant_dg; } set { _enter_count_enchant_dg = value; enter_count_enchant_dgSpecified = true; } }
+		long _enter_count_rebirth_dg; public bool enter_count_rebirth_dgSpecified;
+		public long enter_count_rebirth_dg { get { return _enter_count_rebirth_dg; } set { _enter_count_rebirth_dg = value; enter_count_rebirth_dgSpecified = true; } }
 		public ErrorCode error_code;
 		public bool finish_pvp_ticket_charge;
 		public HotTimeInfo hottime_info;
-		public bool is_new_day;
-		public bool is_new_daySpecified;
+		bool _is_new_day; public bool is_new_daySpecified;
+		public bool is_new_day { get { return _is_new_day; } set { _is_new_day = value; is_new_daySpecified = true; } }
 		public bool mailbox_tab_new_0;
 		public bool mailbox_tab_new_1;
 		public bool mailbox_tab_new_2;
@@ -214,8 +218,8 @@ namespace blame_messages
 		public List<ShopPurchasedInfo> purchased_shop_timeinfo = new List<ShopPurchasedInfo>();
 		public long pvp_ticket_charge_finish_time;
 		public long remain_cash;
-		public long remain_pvp_ticket_count;
-		public bool remain_pvp_ticket_countSpecified;
+		long _remain_pvp_ticket_count; public bool remain_pvp_ticket_countSpecified;
+		public long remain_pvp_ticket_count { get { return _remain_pvp_ticket_count; } set { _remain_pvp_ticket_count = value; remain_pvp_ticket_countSpecified = true; } }
 		public CharacterInfo select_character;
 		public List<SkillInfo> skills = new List<SkillInfo>();
 		public bool tutorial_is_complete;
@@ -227,8 +231,8 @@ namespace blame_messages
 	}
 	public class SetFinishTutorialRepl : Extensible
 	{
-		public double add_gold;
-		public bool add_goldSpecified;
+		double _add_gold; public bool add_goldSpecified;
+		public double add_gold { get { return _add_gold; } set { _add_gold = value; add_goldSpecified = true; } }
 		public ErrorCode error_code;
 		public List<BaseMaterialInfo> materials = new List<BaseMaterialInfo>();
 		public List<TutorialInfo> tutorial_result_info = new List<TutorialInfo>();
@@ -270,8 +274,8 @@ namespace blame_messages
 	public class SkipTutorialRepl : Extensible
 	{
 		public ErrorCode error_code;
-		public bool result_skip;
-		public bool result_skipSpecified;
+		bool _result_skip; public bool result_skipSpecified;
+		public bool result_skip { get { return _result_skip; } set { _result_skip = value; result_skipSpecified = true; } }
 		public List<TutorialInfo> tutorials = new List<TutorialInfo>();
 	}
 	public class SkipTutorialReq : Extensible

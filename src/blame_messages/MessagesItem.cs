@@ -14,20 +14,20 @@ namespace blame_messages
 	}
 	public class BroadCastRestApiGoldRepl : Extensible
 	{
-		public long add_gold;
-		public bool add_goldSpecified;
+		long _add_gold; public bool add_goldSpecified;
+		public long add_gold { get { return _add_gold; } set { _add_gold = value; add_goldSpecified = true; } }
 	}
 	public class ChangeItemSocketRepl : Extensible
 	{
 		public ErrorCode error_code;
 		public ItemInfo item;
-		public long remain_cash;
-		public bool remain_cashSpecified;
+		long _remain_cash; public bool remain_cashSpecified;
+		public long remain_cash { get { return _remain_cash; } set { _remain_cash = value; remain_cashSpecified = true; } }
 	}
 	public class ChangeItemSocketReq : Extensible
 	{
-		public List<int> change_socket_index = new List<int>();
 		public long item_uid;
+		public List<long> change_socket_index = new List<long>();
 	}
 	public class CheatItemRepl : Extensible
 	{
@@ -42,6 +42,7 @@ namespace blame_messages
 	public class ClearGoldDungeonRepl : Extensible
 	{
 		public ErrorCode error_code;
+		public WalletInfo wallet;
 	}
 	public class ClearGoldDungeonReq : Extensible
 	{
@@ -58,11 +59,7 @@ namespace blame_messages
 		public long first_item_uid;
 		public long second_item_uid;
 	}
-	public class ComposeJewelRepl : Extensible
-	{
-		public ErrorCode @error_code;
-		public ErrorCode error_code;
-	}
+	public class ComposeJewelRepl : Extensible { }
 	public class ComposeJewelReq : Extensible
 	{
 		public long first_jewel_uid;
@@ -72,7 +69,7 @@ namespace blame_messages
 	{
 		public ErrorCode error_code;
 		public List<BaseMaterialInfo> material = new List<BaseMaterialInfo>();
-		public List<int> removed_items_uid = new List<int>();
+		public List<long> removed_items_uid = new List<long>();
 	}
 	public class DismantleItemReq : Extensible
 	{
@@ -95,10 +92,10 @@ namespace blame_messages
 	{
 		public List<BaseMaterialInfo> discount_material = new List<BaseMaterialInfo>();
 		public ErrorCode error_code;
-		public bool is_success;
-		public bool is_successSpecified;
+		bool _is_success; public bool is_successSpecified;
+		public bool is_success { get { return _is_success; } set { _is_success = value; is_successSpecified = true; } }
 		public ItemInfo item;
-		public List<int> remove_material_uids = new List<int>();
+		public List<long> remove_material_uids = new List<long>();
 		public double total_gold;
 	}
 	public class EnchantItemReq : Extensible
@@ -109,6 +106,7 @@ namespace blame_messages
 	public class EnterGoldDungeonRepl : Extensible
 	{
 		public ErrorCode error_code;
+		public List<WalletInfo> wallets = new List<WalletInfo>();
 	}
 	public class EnterGoldDungeonReq : Extensible
 	{
@@ -146,8 +144,8 @@ namespace blame_messages
 		public ErrorCode error_code;
 		public long extended_count;
 		public long extended_slot_count;
-		public long remain_cash;
-		public bool remain_cashSpecified;
+		long _remain_cash; public bool remain_cashSpecified;
+		public long remain_cash { get { return _remain_cash; } set { _remain_cash = value; remain_cashSpecified = true; } }
 	}
 	public class ExtendInvenSlotReq : Extensible { }
 	public class ExtendSoulPageReq : Extensible
@@ -167,8 +165,8 @@ namespace blame_messages
 	{
 		public ErrorCode error_code;
 		public ItemInfo item;
-		public long remain_enchant_stone;
-		public bool remain_enchant_stoneSpecified;
+		long _remain_enchant_stone; public bool remain_enchant_stoneSpecified;
+		public long remain_enchant_stone { get { return _remain_enchant_stone; } set { _remain_enchant_stone = value; remain_enchant_stoneSpecified = true; } }
 	}
 	public class InitItemSocketChangeCountReq : Extensible
 	{
@@ -198,6 +196,7 @@ namespace blame_messages
 	{
 		public ErrorCode error_code;
 		public ItemInfo Getitem;
+		public WalletInfo wallet;
 	}
 	public class MakeItemReq : Extensible
 	{
@@ -213,6 +212,7 @@ namespace blame_messages
 	{
 		public ErrorCode error_code;
 		public List<long> uids = new List<long>();
+		public InventoryTapType type;
 	}
 	public class RemoveItemNewMarkReq : Extensible
 	{
@@ -232,8 +232,8 @@ namespace blame_messages
 	{
 		public ErrorCode error_code;
 		public double gain_gold;
-		public List<int> remove_item_uids = new List<int>();
-		public List<int> remove_material_uid = new List<int>();
+		public List<long> remove_item_uids = new List<long>();
+		public List<long> remove_material_uid = new List<long>();
 		public double total_gold;
 	}
 	public class SellItemReq : Extensible
@@ -273,9 +273,10 @@ namespace blame_messages
 	public class UpgradeItemRepl : Extensible
 	{
 		public ErrorCode error_code;
-		public bool is_add_upgrade_chance;
-		public bool is_add_upgrade_chanceSpecified;
+		bool _is_add_upgrade_chance; public bool is_add_upgrade_chanceSpecified;
+		public bool is_add_upgrade_chance { get { return _is_add_upgrade_chance; } set { _is_add_upgrade_chance = value; is_add_upgrade_chanceSpecified = true; } }
 		public ItemInfo item;
+		public WalletInfo wallet;
 	}
 	public class UpgradeItemReq : Extensible
 	{
@@ -287,10 +288,10 @@ namespace blame_messages
 	{
 		public CostType cost_type;
 		public ErrorCode error_code;
-		public double max_gain_total;
-		public bool max_gain_totalSpecified;
-		public double remain_total;
-		public bool remain_totalSpecified;
+		double _max_gain_total; public bool max_gain_totalSpecified;
+		public double max_gain_total { get { return _max_gain_total; } set { _max_gain_total = value; max_gain_totalSpecified = true; } }
+		double _remain_total; public bool remain_totalSpecified;
+		public double remain_total { get { return _remain_total; } set { _remain_total = value; remain_totalSpecified = true; } }
 	}
 	public class UseGoodsReq : Extensible
 	{

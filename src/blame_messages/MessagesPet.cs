@@ -19,10 +19,10 @@ namespace blame_messages
 	{
 		public ErrorCode error_code;
 		public PetInfo petinfo;
-		public double remain_enchant_stone;
-		public bool remain_enchant_stoneSpecified;
-		public double remain_gold;
-		public bool remain_goldSpecified;
+		double _remain_enchant_stone; public bool remain_enchant_stoneSpecified;
+		public double remain_enchant_stone { get { return _remain_enchant_stone; } set { _remain_enchant_stone = value; remain_enchant_stoneSpecified = true; } }
+		double _remain_gold; public bool remain_goldSpecified;
+		public double remain_gold { get { return _remain_gold; } set { _remain_gold = value; remain_goldSpecified = true; } }
 	}
 	public class PetEnchantLevelReq : Extensible
 	{
@@ -50,8 +50,8 @@ namespace blame_messages
 	public class PetSlotLevelUpRepl : Extensible
 	{
 		public ErrorCode error_code;
-		public long remain_cash;
-		public bool remain_cashSpecified;
+		long _remain_cash; public bool remain_cashSpecified;
+		public long remain_cash { get { return _remain_cash; } set { _remain_cash = value; remain_cashSpecified = true; } }
 		public int slot_index;
 		public long slot_level;
 		public int slot_type;
@@ -93,10 +93,10 @@ namespace blame_messages
 	{
 		public ErrorCode error_code;
 		public List<PetInfo> pets = new List<PetInfo>();
-		public double total_cash;
-		public bool total_cashSpecified;
-		public double total_coin;
-		public bool total_coinSpecified;
+		double _total_cash; public bool total_cashSpecified;
+		public double total_cash { get { return _total_cash; } set { _total_cash = value; total_cashSpecified = true; } }
+		double _total_coin; public bool total_coinSpecified;
+		public double total_coin { get { return _total_coin; } set { _total_coin = value; total_coinSpecified = true; } }
 	}
 	public class UsePetRandomBoxReq : Extensible
 	{

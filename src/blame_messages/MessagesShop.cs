@@ -7,12 +7,12 @@ namespace blame_messages
 	public class Check4v4PvpTicketTimeRepl : Extensible
 	{
 		public ErrorCode error_code;
-		public bool finish_charge;
-		public bool finish_chargeSpecified;
-		public int remain_pvp_ticket;
-		public bool remain_pvp_ticketSpecified;
-		public long ticket_charge_finish_time;
-		public bool ticket_charge_finish_timeSpecified;
+		bool _finish_charge; public bool finish_chargeSpecified;
+		public bool finish_charge { get { return _finish_charge; } set { _finish_charge = value; finish_chargeSpecified = true; } }
+		int _remain_pvp_ticket; public bool remain_pvp_ticketSpecified;
+		public int remain_pvp_ticket { get { return _remain_pvp_ticket; } set { _remain_pvp_ticket = value; remain_pvp_ticketSpecified = true; } }
+		long _ticket_charge_finish_time; public bool ticket_charge_finish_timeSpecified;
+		public long ticket_charge_finish_time { get { return _ticket_charge_finish_time; } set { _ticket_charge_finish_time = value; ticket_charge_finish_timeSpecified = true; } }
 	}
 	public class Check4v4PvpTicketTimeReq : Extensible { }
 	public class FinishFlatRateShopItemRepl : Extensible
@@ -33,21 +33,21 @@ namespace blame_messages
 	public class PurchaseCoinBoxRepl : Extensible
 	{
 		public ErrorCode error_code;
-		public double max_coin;
-		public bool max_coinSpecified;
-		public double remain_cash;
-		public bool remain_cashSpecified;
-		public double remain_coin;
-		public bool remain_coinSpecified;
+		double _max_coin; public bool max_coinSpecified;
+		public double max_coin { get { return _max_coin; } set { _max_coin = value; max_coinSpecified = true; } }
+		double _remain_cash; public bool remain_cashSpecified;
+		public double remain_cash { get { return _remain_cash; } set { _remain_cash = value; remain_cashSpecified = true; } }
+		double _remain_coin; public bool remain_coinSpecified;
+		public double remain_coin { get { return _remain_coin; } set { _remain_coin = value; remain_coinSpecified = true; } }
 	}
 	public class PurchaseCoinBoxReq : Extensible { }
 	public class PurchaseGoldBoxRepl : Extensible
 	{
-		public double add_gold;
-		public bool add_goldSpecified;
+		double _add_gold; public bool add_goldSpecified;
+		public double add_gold { get { return _add_gold; } set { _add_gold = value; add_goldSpecified = true; } }
 		public ErrorCode error_code;
-		public double remain_cash;
-		public bool remain_cashSpecified;
+		double _remain_cash; public bool remain_cashSpecified;
+		public double remain_cash { get { return _remain_cash; } set { _remain_cash = value; remain_cashSpecified = true; } }
 	}
 	public class PurchaseGoldBoxReq : Extensible
 	{
@@ -67,23 +67,23 @@ namespace blame_messages
 		public ErrorCode error_code;
 		public List<ShopPurchasedInfo> flat_rate_info = new List<ShopPurchasedInfo>();
 		public long immortality_stone;
-		public bool is_receipt_validate;
-		public bool is_receipt_validateSpecified;
-		public bool mailbox_tap_new_0;
-		public bool mailbox_tap_new_0Specified;
-		public bool mailbox_tap_new_1;
-		public bool mailbox_tap_new_1Specified;
-		public bool mailbox_tap_new_2;
-		public bool mailbox_tap_new_2Specified;
-		public long max_coin;
-		public bool max_coinSpecified;
+		bool _is_receipt_validate; public bool is_receipt_validateSpecified;
+		public bool is_receipt_validate { get { return _is_receipt_validate; } set { _is_receipt_validate = value; is_receipt_validateSpecified = true; } }
+		bool _mailbox_tap_new_0; public bool mailbox_tap_new_0Specified;
+		public bool mailbox_tap_new_0 { get { return _mailbox_tap_new_0; } set { _mailbox_tap_new_0 = value; mailbox_tap_new_0Specified = true; } }
+		bool _mailbox_tap_new_1; public bool mailbox_tap_new_1Specified;
+		public bool mailbox_tap_new_1 { get { return _mailbox_tap_new_1; } set { _mailbox_tap_new_1 = value; mailbox_tap_new_1Specified = true; } }
+		bool _mailbox_tap_new_2; public bool mailbox_tap_new_2Specified;
+		public bool mailbox_tap_new_2 { get { return _mailbox_tap_new_2; } set { _mailbox_tap_new_2 = value; mailbox_tap_new_2Specified = true; } }
+		long _max_coin; public bool max_coinSpecified;
+		public long max_coin { get { return _max_coin; } set { _max_coin = value; max_coinSpecified = true; } }
 		public long p_cash;
 		public long p_coin;
-		public int p_petcode;
-		public bool p_petcodeSpecified;
+		int _p_petcode; public bool p_petcodeSpecified;
+		public int p_petcode { get { return _p_petcode; } set { _p_petcode = value; p_petcodeSpecified = true; } }
 		public List<PotionInfo> p_potion = new List<PotionInfo>();
-		public int p_skillpoint;
-		public bool p_skillpointSpecified;
+		int _p_skillpoint; public bool p_skillpointSpecified;
+		public int p_skillpoint { get { return _p_skillpoint; } set { _p_skillpoint = value; p_skillpointSpecified = true; } }
 		public List<MyShopInfo> p_stats = new List<MyShopInfo>();
 		public long purchase_time;
 		public long shopindex;
@@ -105,6 +105,7 @@ namespace blame_messages
 	{
 		public ErrorCode error_code;
 		public long purchase_skillpoint;
+		public WalletInfo wallet;
 	}
 	public class PurchaseSkillPointReq : Extensible
 	{

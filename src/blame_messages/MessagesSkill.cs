@@ -10,10 +10,13 @@ namespace blame_messages
 		public bool isdamage;
 		public Vec3 new_pos;
 		public long normal_attack_type;
+		public long object_id;
 		public Vec3 pos;
-		public int remain_fury_gauge;
-		public bool remain_fury_gaugeSpecified;
+		int _remain_fury_gauge; public bool remain_fury_gaugeSpecified;
+		public int remain_fury_gauge { get { return _remain_fury_gauge; } set { _remain_fury_gauge = value; remain_fury_gaugeSpecified = true; } }
 		public int skill_code;
+		public List<AffectedTargetInfo> affected_targets = new List<AffectedTargetInfo>();
+		public double remain_hp;
 	}
 	public class ChangeSkillSlotRepl : Extensible
 	{
@@ -26,7 +29,7 @@ namespace blame_messages
 	}
 	public class PcActiveSkillRepl : Extensible
 	{
-		public ErrorCode @error_code;
+		public ErrorCode error_code;
 	}
 	public class PcActiveSkillReq : Extensible
 	{
@@ -42,6 +45,8 @@ namespace blame_messages
 	public class ResetSkillRepl : Extensible
 	{
 		public ErrorCode error_code;
+		public long remain_skillpoint;
+		public long total_skillpoint;
 	}
 	public class ResetSkillReq : Extensible
 	{
@@ -50,8 +55,8 @@ namespace blame_messages
 	public class UpdateSkillRepl : Extensible
 	{
 		public ErrorCode error_code;
-		public long remain_skill_point;
-		public bool remain_skill_pointSpecified;
+		long _remain_skill_point; public bool remain_skill_pointSpecified;
+		public long remain_skill_point { get { return _remain_skill_point; } set { _remain_skill_point = value; remain_skill_pointSpecified = true; } }
 		public List<SkillInfo> skills = new List<SkillInfo>();
 		public long total_skill_point;
 	}

@@ -14,7 +14,12 @@ namespace blame_messages
 		public long friendmailuid;
 		public bool is_accept;
 	}
-	public class BroadCastRestApiMailRepl : Extensible { }
+	public class BroadCastRestApiMailRepl : Extensible
+	{
+		public bool mailbox_tap_new_0;
+		public bool mailbox_tap_new_1;
+		public bool mailbox_tap_new_2;
+	}
 	public class CheatMailRepl : Extensible
 	{
 		public ErrorCode error_code;
@@ -84,27 +89,27 @@ namespace blame_messages
 	{
 		public long add_cash;
 		public long add_coin;
-		public double add_enchant_stone;
-		public bool add_enchant_stoneSpecified;
-		public long add_gold;
-		public bool add_goldSpecified;
-		public double add_immotal_stone;
-		public bool add_immotal_stoneSpecified;
+		double _add_enchant_stone; public bool add_enchant_stoneSpecified;
+		public double add_enchant_stone { get { return _add_enchant_stone; } set { _add_enchant_stone = value; add_enchant_stoneSpecified = true; } }
+		long _add_gold; public bool add_goldSpecified;
+		public long add_gold { get { return _add_gold; } set { _add_gold = value; add_goldSpecified = true; } }
+		double _add_immotal_stone; public bool add_immotal_stoneSpecified;
+		public double add_immotal_stone { get { return _add_immotal_stone; } set { _add_immotal_stone = value; add_immotal_stoneSpecified = true; } }
 		public long add_material_count;
-		public double add_rebirth_stone;
-		public bool add_rebirth_stoneSpecified;
-		public double add_ticket_boss_dg;
-		public bool add_ticket_boss_dgSpecified;
+		double _add_rebirth_stone; public bool add_rebirth_stoneSpecified;
+		public double add_rebirth_stone { get { return _add_rebirth_stone; } set { _add_rebirth_stone = value; add_rebirth_stoneSpecified = true; } }
+		double _add_ticket_boss_dg; public bool add_ticket_boss_dgSpecified;
+		public double add_ticket_boss_dg { get { return _add_ticket_boss_dg; } set { _add_ticket_boss_dg = value; add_ticket_boss_dgSpecified = true; } }
 		public ErrorCode error_code;
 		public List<BaseMaterialInfo> get_material = new List<BaseMaterialInfo>();
 		public ItemInfo getitem;
 		public List<long> mailuids = new List<long>();
 		public PetInfo pet_info;
 		public long pet_star_count;
-		public long remain_cash;
-		public bool remain_cashSpecified;
-		public long remain_coin;
-		public bool remain_coinSpecified;
+		long _remain_cash; public bool remain_cashSpecified;
+		public long remain_cash { get { return _remain_cash; } set { _remain_cash = value; remain_cashSpecified = true; } }
+		long _remain_coin; public bool remain_coinSpecified;
+		public long remain_coin { get { return _remain_coin; } set { _remain_coin = value; remain_coinSpecified = true; } }
 		public double remain_enchant_stone;
 		public double remain_immotal_stone;
 		public double remain_rebirth_stone;
@@ -126,6 +131,7 @@ namespace blame_messages
 	{
 		public ErrorCode error_code;
 		public List<long> frienduids = new List<long>();
+		public WalletInfo wallet;
 	}
 	public class SendFriendShipMailReq : Extensible
 	{

@@ -6,10 +6,10 @@ using ProtoBuf;
 using System.Collections.Generic;
 using System.Collections;
 using blame_messages;
-using syraVex.JalvaLor;
 
 namespace syraVex
 {
+    using syraVex.JalvaLor;
     public partial class DsLocalMachine : NetworkSender
     {
         public void SendPutInCharacterInfoReq(NextStageState stageSelect)

@@ -1,9 +1,9 @@
 using System.Collections.Generic;
 using blame_messages;
-using syraVex.JalvaLor;
 
 namespace syraVex
 {
+    using syraVex.JalvaLor;
 	public partial class DsLocalMachine : NetworkSender
 	{
 

@@ -2,9 +2,9 @@ using UnityEngine;
 
 using System.Collections.Generic;
 using blame_messages;
-using syraVex.JalvaLor;
 
 namespace syraVex {
+    using syraVex.JalvaLor;
     public partial class DsLocalMachine : NetworkSender {
 
         /// <summary>

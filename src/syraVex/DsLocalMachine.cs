@@ -1,8 +1,8 @@
+using blame_messages;
 namespace syraVex
 {
     using System;
     using System.Collections.Generic;
-    using blame_messages;
     using syraVex.JalvaLor;
     using UnityEngine;
     public partial class DsLocalMachine : NetworkSender
@@ -95,7 +95,7 @@ namespace syraVex
             CheckAttendanceRepl _repl = null;
             _repl = this.OnCheckAttendance(_requset);
 
-            UserManager.instance.m_attendState = _repl.status;
+            UserManager.instance.m_attendState = (eATTEND_STATE)_repl.status;
             MissionManager.instance.LoadMission(_repl.missions);
             MissionManager.instance.SetNewMarkOnEachMission();
 

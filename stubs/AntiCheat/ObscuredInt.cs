@@ -7,6 +7,5 @@ namespace CodeStage.AntiCheat.ObscuredTypes
         ObscuredInt(int value) { m_value = value; }
         public static implicit operator ObscuredInt(int value) => new ObscuredInt(value);
         public static implicit operator int(ObscuredInt value) => value.m_value;
-        public override string ToString() => m_value.ToString();
     }
 }

@@ -1,6 +1,7 @@
 // Stand-in for NGUI (Tasharen): the drawn widgets (UIRect, UIWidget, UILabel, UISprite, UITexture), UIAtlas, UIPanel and NGUIText.
 // Nothing is drawn; each widget keeps the values it is given.
 using System;
+using System.Collections.Generic;
 using System.Text;
 using UnityEngine;
 
@@ -74,7 +75,15 @@ public class UITexture : UIWidget
     public Rect uvRect = new Rect(0f, 0f, 1f, 1f);
 }
 
-public class UIAtlas : MonoBehaviour { }
+public class UIAtlas : MonoBehaviour
+{
+    public List<UISpriteData> spriteList = new List<UISpriteData>();
+}
+
+public class UISpriteData
+{
+    public string name;
+}
 
 public class UIPanel : UIRect
 {

@@ -27,6 +27,5 @@ namespace SimpleJSON
         public string Value => m_token is JValue v ? (v.Type == JTokenType.String ? (string)v.Value : v.ToString(Formatting.None)) : "";
         public int AsInt => double.TryParse(Value, NumberStyles.Float, CultureInfo.InvariantCulture, out double d) ? (int)d : 0;
         public static implicit operator string(JSONNode d) => d?.m_token == null ? null : d.Value;
-        public override string ToString() => m_token?.ToString(Formatting.None) ?? "";
     }
 }

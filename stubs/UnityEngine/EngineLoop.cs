@@ -34,6 +34,8 @@ namespace UnityEngine
         static readonly List<(Object obj, float at)> s_destroys = new List<(Object, float)>();
         internal static bool s_buildingAsset, s_inFrame;
         internal static float s_levelLoadTime;
+        internal static readonly List<Component> s_ticking = new List<Component>();
+        internal interface ITick { void Tick(); }
         internal class Invocation { public MonoBehaviour owner; public string method; public float at, repeat; }
 
         // Builds the objects of a scene by name when SceneManager loads it (registered by the host).
@@ -68,6 +70,8 @@ namespace UnityEngine
             RunStarts();
             foreach (MonoBehaviour mb in s_behaviours.ToArray()) if (mb.m_started && mb.isActiveAndEnabled) Call(mb, "Update");
             foreach (MonoBehaviour mb in s_behaviours.ToArray()) if (mb.m_started && mb.isActiveAndEnabled) Call(mb, "FixedUpdate");
+            s_ticking.RemoveAll(c => c.m_destroyed);
+            foreach (Component c in s_ticking.ToArray()) if (c.gameObject != null && (c.gameObject.activeInHierarchy || c is ParticleSystem)) ((ITick)c).Tick();
             RunInvokes();
             StepCoroutines(false);
             RunStarts();

@@ -60,7 +60,7 @@ namespace UnityEngine
     public class WWW : CustomYieldInstruction, IDisposable
     {
         readonly Task<Http.Result> m_task;
-        public WWW(string url) : this(url, null, null) { }
+        public WWW(string url) : this(url, (HttpContent)null, null) { }
         public WWW(string url, WWWForm form) : this(url, form?.Content(), null) { }
         public WWW(string url, byte[] postData) : this(url, postData == null ? null : new ByteArrayContent(postData), null) { }
         public WWW(string url, byte[] postData, Dictionary<string, string> headers) : this(url, postData == null ? null : new ByteArrayContent(postData), headers) { }
