@@ -2,12 +2,15 @@ using UnityEngine;
 using syraVex.JalvaLor;
 using System.Collections.Generic;
 using blame_messages;
+using WorldMapInfo = blame_messages.WorldMapInfo;
+using PurchaseShopItemInfo = blame_messages.PurchaseShopItemInfo;
 using System.Linq;
 using System.Text;
 
 
 public class CharacterLobbyInfo
 {
+	public enum eMINISHOP { ITEM_HP_UP, ITEM_AP_UP, ITEM_RECOVERY, ITEM_SKILL, MAX }	// bMiniShopBuy 인덱스
 	public class ShopPurchaseInfo
 	{
 		public int LastCount;
@@ -418,7 +421,7 @@ public class CharacterLobbyInfo
             {
                 if (itemOwner >= ItemOwner.SLOT_000)
                 {
-                    if (characterInfo.items[i].status == ItemStatus.EQUIP)
+                    if (characterInfo.items[i].status == blame_messages.ItemStatus.EQUIP)
                     {
                         // An equipped item is placed only if its sub-kind already has an empty
                         // slot from AddEmptyItems. Otherwise a popup is shown, and the item still
@@ -437,7 +440,7 @@ public class CharacterLobbyInfo
                 }
                 else
                 {
-                    if (characterInfo.items[i].status == ItemStatus.EQUIP)
+                    if (characterInfo.items[i].status == blame_messages.ItemStatus.EQUIP)
                     {
                         // The owner value itself is the summon slot index. SetSummonEquipItems is
                         // called before the list is indexed with it.
@@ -475,7 +478,7 @@ public class CharacterLobbyInfo
             {
                 if (itemOwner >= ItemOwner.SLOT_000)
                 {
-                    if (characterInfo.items[i].status == ItemStatus.EQUIP)
+                    if (characterInfo.items[i].status == blame_messages.ItemStatus.EQUIP)
                     {
                         if (playerInfo.curEquipItems.m_dicItems.ContainsKey(newItem.ItemSubKind))
                         {
@@ -491,7 +494,7 @@ public class CharacterLobbyInfo
                 }
                 else
                 {
-                    if (characterInfo.items[i].status == ItemStatus.EQUIP)
+                    if (characterInfo.items[i].status == blame_messages.ItemStatus.EQUIP)
                     {
                         int PetSlot = (int)characterInfo.items[i].owner;
 

@@ -169,7 +169,7 @@ public class CommandObject : DebugObject
                 else if( p_strOption[1].Equals("all") )
                 {
                     CharacterBase player = PlayerManager.instance.m_PlayerInfo[0].playerObj.GetComponent<CharacterBase>();
-                    List<CharacterBase> listTargets = player.m_CharAi.FindTarget( eTargetState.eFRIENDLY , null , TARGET_LAYER.PLAYER );
+                    List<CharacterBase> listTargets = player.m_CharAi.FindTarget( eTargetState.eFRIENDLY , null , 0 );
                     if(null != listTargets && 0<listTargets.Count)
                     {
                         cbList.AddRange( listTargets);

@@ -379,7 +379,7 @@ public class DPadMovePlayer : MonoBehaviour {
         }
 
         // Runs every frame once the D-pad exists, re-binding it to the player-0 hero object.
-        m_DPad.SetHero(PlayerManager.instance.m_PlayerInfo[(int)ePLAYER_INDEX.PlayerPos_0].playerObj);
+        m_DPad.SetHero(PlayerManager.instance.m_PlayerInfo[PlayerManager.MYPLAYER_INDEX].playerObj);
 
         if (m_CharacterController == null)
         {

@@ -30,7 +30,7 @@ public class EquipedItems{
 	
 	public void SetEquip(ItemData item)
 	{
-        item.m_eState = ItemStatus.ITEM_WEAR;
+        item.m_eState = blame_messages.ItemStatus.ITEM_WEAR;
 
         // A different item already in the slot is unequipped first; re-equipping the same server
         // id keeps it in place.
@@ -45,7 +45,7 @@ public class EquipedItems{
 	
 	public void SetUnEquip(ItemData item)
 	{
-        item.m_eState = ItemStatus.ITEM_INVENTORY;
+        item.m_eState = blame_messages.ItemStatus.ITEM_INVENTORY;
         item.m_ItemOwner = (ItemOwner)(-1);
         // Clears the slot of the item's sub-kind even if another item sits there.
         m_dicItems[item.ItemSubKind] = null;

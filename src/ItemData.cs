@@ -147,7 +147,7 @@ public class ItemData
     public long m_nCurrentStackCount;                                   // (옵티). 이 아이템 인벤토리에 있는 갯수
     public int m_lLevel;                                                // 레벨
     public float m_fExp;                                                // 경험치
-    public ItemStatus m_eState;                                         // 상태
+    public blame_messages.ItemStatus m_eState;                                         // 상태
     public ItemData[] m_jewels;                                         // 보석
 	public long m_lGetTime;												// 획득 시간
     #endregion ***************************************************************************************

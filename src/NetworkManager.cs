@@ -798,7 +798,7 @@ public class NetworkManager : IxbeTra {
         {
             ItemData tempItem = ParseItemInfo(memberInfo.items[ii]);
 
-            if (memberInfo.items[ii].status == ItemStatus.kWear)
+            if (memberInfo.items[ii].status == blame_messages.ItemStatus.kWear)
             {
                 tempMemberInfo.rMemInfo.curEquipItems.SetEquip(tempItem);
             }

@@ -196,7 +196,7 @@ public partial class NetworkReceiver
                             {
                                 // p_potion is read with no null check, so a type 11 reply has to
                                 // include it.
-                                PlayerManager.instance.AddPotion((int)replMessage.p_potion.code, replMessage.p_potion.count);
+                                PlayerManager.instance.AddPotion((int)replMessage.p_potion.code, (uint)replMessage.p_potion.count);
                                 break;
                             }
                     }
@@ -445,7 +445,7 @@ public partial class NetworkReceiver
                     // Potion rewards set a total rather than add to it, unlike AddPotion in the
                     // free-gift and PvP handlers.
                     if (replMessage.reward_potion != null)
-                        PlayerManager.instance.SetTotalPotion((int)replMessage.reward_potion.code, replMessage.reward_potion.count);
+                        PlayerManager.instance.SetTotalPotion((int)replMessage.reward_potion.code, (uint)replMessage.reward_potion.count);
 
                     if (UI_Menu.Instance.STATE == UI_Menu.eSTATE.MISSION && UI_Menu.Instance.m_uiMission != null)
                     {
@@ -968,7 +968,7 @@ public partial class NetworkReceiver
                     // reward_potion is iterated with no null check, so a success reply has to
                     // include the list, even if empty.
                     for (int i = 0; i < replMessage.reward_potion.Count; i++)
-                        PlayerManager.instance.AddPotion((int)replMessage.reward_potion[i].code, replMessage.reward_potion[i].count);
+                        PlayerManager.instance.AddPotion((int)replMessage.reward_potion[i].code, (uint)replMessage.reward_potion[i].count);
                     break;
                 }
             // A result timeout is silent: no popup appears and the result screen is not shown.

@@ -143,7 +143,7 @@ public partial class NetworkReceiver
                 {
                     // The clear result UI is created first, then all other in-game UI is hidden
                     // behind it.
-                    UIComponent comp = SceneManager.instance.SetUIComponent(SceneManager.eCOMPONENT.DailyDGClear);
+                    BaseUIComponent comp = SceneManager.instance.SetUIComponent(SceneManager.eCOMPONENT.DailyDGClear);
 
 
                     UI_DailyDGClear dailyDGClear = (UI_DailyDGClear)comp;
@@ -936,7 +936,7 @@ public partial class NetworkReceiver
                             blackSmithShopState_Decomposition.SetDecompositionResult(items[0]);
                         else
                         {
-                            UIComponent uiComponet = SceneManager.instance.SetUIComponent(SceneManager.eCOMPONENT.DecompositionResultItem);
+                            BaseUIComponent uiComponet = SceneManager.instance.SetUIComponent(SceneManager.eCOMPONENT.DecompositionResultItem);
                             UI_DecompositionResultItem panel = (UI_DecompositionResultItem)uiComponet;
 
                             panel.SetResult(items);

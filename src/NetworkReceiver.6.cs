@@ -123,7 +123,7 @@ public partial class NetworkReceiver {
 						BuffData_ReAction pSpecialBuff = charbase.m_BuffController.FindFrontReActionBuff();
 						// A move from the server breaks a crowd-control reaction still playing on
 						// this copy, so the character is not stuck in the CC animation.
-						if (pSpecialBuff != null && pSpecialBuff.m_iReActionType == (int)BuffData.eReActionType.CC) 
+						if (pSpecialBuff != null && (int)pSpecialBuff.m_iReActionType == (int)BuffData.eReActionType.CC) 
 						{
 							charbase.m_BuffController.BuffEnd(pSpecialBuff);
 							NpcActionController ac = charbase.m_CharAi.GetAIController ();
@@ -137,7 +137,7 @@ public partial class NetworkReceiver {
 					else
 					{
 						BuffData_ReAction pSpecialBuff = charbase.m_BuffController.FindFrontReActionBuff();
-						if (pSpecialBuff != null && pSpecialBuff.m_iReActionType == (int)BuffData.eReActionType.CC)
+						if (pSpecialBuff != null && (int)pSpecialBuff.m_iReActionType == (int)BuffData.eReActionType.CC)
 						{
 							
 							//LookAtTween 떄문에 stop에서 방향을 제어하면 않된다.
@@ -415,7 +415,7 @@ public partial class NetworkReceiver {
 						if(pTemp != null)
 						{
 							BuffData_ReAction pSpecialBuff = destbase.m_BuffController.FindFrontReActionBuff();
-							if (pSpecialBuff != null && pSpecialBuff.m_iReActionType == (int)BuffData.eReActionType.CC) 
+							if (pSpecialBuff != null && (int)pSpecialBuff.m_iReActionType == (int)BuffData.eReActionType.CC) 
 							{
 								destbase.m_BuffController.BuffEnd(pSpecialBuff);
 								NpcActionController ac = destbase.m_CharAi.GetAIController ();
@@ -677,7 +677,7 @@ public partial class NetworkReceiver {
 							if(pTemp != null)
 							{
 								BuffData_ReAction pSpecialBuff = destbase.m_BuffController.FindFrontReActionBuff();
-								if (pSpecialBuff != null && pSpecialBuff.m_iReActionType == (int)BuffData.eReActionType.CC) 
+								if (pSpecialBuff != null && (int)pSpecialBuff.m_iReActionType == (int)BuffData.eReActionType.CC) 
 								{
 									destbase.m_BuffController.BuffEnd(pSpecialBuff);
 									NpcActionController ac = destbase.m_CharAi.GetAIController ();

@@ -362,7 +362,7 @@ public partial class NetworkReceiver
 
 				// Only equipped items are kept. Other items are parsed but not stored on this
 				// PlayerInfo.
-				if( repl.userinfo.items[ i ].status == ItemStatus.STATUS_EQUIPED )
+				if( repl.userinfo.items[ i ].status == blame_messages.ItemStatus.STATUS_EQUIPED )
 					pi.curEquipItems.SetEquip( itemData );
 			}
 

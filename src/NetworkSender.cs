@@ -802,7 +802,7 @@ public class NetworkSender
         NetworkManager.instance.SendMessageToNetwork(pkt, MessageType.MSG_UPGRADE_SKILL_REQ);
     }
 
-    public void SendEquipItem(long nUniqueID, ItemStatus itemStatus, int itemOwner)
+    public void SendEquipItem(long nUniqueID, blame_messages.ItemStatus itemStatus, int itemOwner)
     {
         SceneManager.instance.SetUIComponent(SceneManager.eCOMPONENT.Indicator);
         EquipItemReq pkt = new EquipItemReq();

@@ -1056,7 +1056,7 @@ public class NpcAI : AI
 
 		// With Hit_Ani 1, plain damage plays no reaction. The pooled action is returned, and the
 		// state stays as it was.
-		if( m_NpcProp.Hit_Ani == 1 && ( byte )type == ( byte )REACTION_TYPE.DAMAGE )
+		if( m_NpcProp.Hit_Ani == 1 && type == eREACTION_TYPE.ePHYGICAL_DAMAGE )
 		{
 			m_Ai_ActionPool.ObjectDelete( action );
 			return false;
@@ -2085,7 +2085,7 @@ public class NpcAI : AI
 				SetPeaceState();
 			}
 		}
-		else if( m_CharBaseScr.m_spwanTime > ObjectState_SpwaneStanby.NpcspwanTime )
+		else if( m_CharBaseScr.m_spwanTime > m_CharBaseScr.m_CharacterDamageEffect.NpcspwanTime )
 		{
 			m_CharBaseScr.SetChangeMotionState( MOTION_STATE.eMOTION_IDLE );
 			SetPeaceState();

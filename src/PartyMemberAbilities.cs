@@ -87,7 +87,7 @@ public class PartyMemberAbilities
         eAffectCode code = kAffectData.affectCode;
         CharacterBase myPlayerCharacterBase = GetPlayerCharacterBase(nPlayerIndex);
         List<CharacterBase> mySummonCharacterBase = GetSummonCharacterBase(nPlayerIndex);
-        PlayerInfo player = PlayerManager.instance.m_PlayerInfo[(int)ePLAYER_INDEX.PlayerPos_0];
+        PlayerInfo player = PlayerManager.instance.m_PlayerInfo[PlayerManager.MYPLAYER_INDEX];
 
         Dictionary<eAffectCode, AffectData> dtempDic = new Dictionary<eAffectCode, AffectData>();
 
@@ -138,7 +138,7 @@ public class PartyMemberAbilities
     // 펫의 어빌리티 셋팅 함수
     public void SetEquipSummonPartyAbility(CharacterBase kCharacterBase, int nPlayerIndex)
     {
-        ItemStatus pItemInfo = PlayerManager.instance.m_PlayerInfo[(int)ePLAYER_INDEX.PlayerPos_0].m_ItemStatus;
+        ItemStatus pItemInfo = PlayerManager.instance.m_PlayerInfo[PlayerManager.MYPLAYER_INDEX].m_ItemStatus;
         NpcInfo.NpcProp pNpcData = kCharacterBase.m_CharAi.GetNpcProp();
         DamageCalculationData dData;
 
@@ -154,7 +154,7 @@ public class PartyMemberAbilities
     // 펫의 어빌리티 셋팅 함수
     public void RemoveSummonPartyAbility(CharacterBase kCharacterBase, int nPlayerIndex)
     {
-        ItemStatus pItemInfo = PlayerManager.instance.m_PlayerInfo[(int)ePLAYER_INDEX.PlayerPos_0].m_ItemStatus;
+        ItemStatus pItemInfo = PlayerManager.instance.m_PlayerInfo[PlayerManager.MYPLAYER_INDEX].m_ItemStatus;
         NpcInfo.NpcProp pNpcData = kCharacterBase.m_CharAi.GetNpcProp();
 
         Dictionary<eAffectCode, AffectData> dtempDic = new Dictionary<eAffectCode, AffectData>();

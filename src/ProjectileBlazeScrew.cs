@@ -231,7 +231,7 @@ public class ProjectileBlazeScrew : ObteVex.KSMono
 			}
 
 			if(dicDragedChar.Count > 0)
-				NetworkManager.instance.networkSender.SendPcActiveSkillReq(m_charObject.m_IngameObjectID, 0,  false, m_charObject.m_MyObj.transform.position, m_charObject.m_MyObj.transform.forward, Vector3.zero , dicDragedChar, 0, (int)eOpCode.PC_AA_ENEMY_BT_HIT );			
+				NetworkManager.instance.networkSender.SendPcActiveSkillReq(m_charObject.m_IngameObjectID, 0,  false, m_charObject.m_MyObj.transform.position, m_charObject.m_MyObj.transform.forward, Vector3.zero , dicDragedChar, 0, (int)eAffectCode.eAIRBORNE_N );			
 		}
 
 
@@ -360,13 +360,13 @@ public class ProjectileBlazeScrew : ObteVex.KSMono
 
 							// The centre is sent as integers in thousandths of a unit, e.g. x =
 							// 12.3456 is sent as 12345.
-							NetworkManager.instance.networkSender.SendPcActiveSkillReq(m_charObject.m_IngameObjectID, m_skillInfo.skill_Code,  false, m_charObject.m_MyObj.transform.position, m_charObject.m_MyObj.transform.forward, this.transform.position , dicDragedChar, 0, (int)eOpCode.PC_AA_ENEMY_CO_SetTrap, (int)(m_targetPosition.x * 1000), (int)(m_targetPosition.z * 1000) );
+							NetworkManager.instance.networkSender.SendPcActiveSkillReq(m_charObject.m_IngameObjectID, m_skillInfo.skill_Code,  false, m_charObject.m_MyObj.transform.position, m_charObject.m_MyObj.transform.forward, this.transform.position , dicDragedChar, 0, (int)eAffectCode.eSCREW, (int)(m_targetPosition.x * 1000), (int)(m_targetPosition.z * 1000) );
 
 						}
 
 						// Sent once for each living target, carrying the list built so far, so one
 						// tick can send several requests.
-						NetworkManager.instance.networkSender.SendPcActiveSkillReq(m_charObject.m_IngameObjectID, p_SkillInfo.skill_Code,  false, m_charObject.m_MyObj.transform.position, m_charObject.m_MyObj.transform.forward, this.transform.position , dicDragedChar, 0, (int)eOpCode.PC_AA_NONE );
+						NetworkManager.instance.networkSender.SendPcActiveSkillReq(m_charObject.m_IngameObjectID, p_SkillInfo.skill_Code,  false, m_charObject.m_MyObj.transform.position, m_charObject.m_MyObj.transform.forward, this.transform.position , dicDragedChar, 0, (int)eAffectCode.eNONE );
 					}
 				}
 			}

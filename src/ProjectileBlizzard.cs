@@ -126,7 +126,7 @@ public class ProjectileBlizzard : ObteVex.KSMono
 			{				
 				dicDragedChar.AddRange(targetsInRange);	
 			}
-			NetworkManager.instance.networkSender.SendPcActiveSkillReq(m_charObject.m_IngameObjectID, m_charObject.m_UseSkillIndex,  false, m_charObject.m_MyObj.transform.position, m_charObject.m_MyObj.transform.forward, this.transform.position , dicDragedChar, 0, (int)eOpCode.PC_AA_NONE );			
+			NetworkManager.instance.networkSender.SendPcActiveSkillReq(m_charObject.m_IngameObjectID, m_charObject.m_UseSkillIndex,  false, m_charObject.m_MyObj.transform.position, m_charObject.m_MyObj.transform.forward, this.transform.position , dicDragedChar, 0, (int)eAffectCode.eNONE );			
 		}
 	}
 

@@ -164,7 +164,7 @@ public class ProjectileFreezingBlaze : ObteVex.MelveLin
         {
             // Only non-tracking skills move here; for any other chase mode the projectile stays
             // put.
-            if (m_skillInfo.target_Chase == eTargetChase.eNONETRACE)
+            if (m_skillInfo.target_Chase == (int)eTargetChase.eNONETRACE)
             {
                 GoToTarget(m_targetPosition);
 
@@ -389,7 +389,7 @@ public class ProjectileFreezingBlaze : ObteVex.MelveLin
         }
         else
         {
-            if (InGameManager.instance.m_bOffLine == false && m_charObject.charUniqID == (ulong)eCharKindID.eCHAR_PC)
+            if (InGameManager.instance.m_bOffLine == false && m_charObject.charUniqID == 0)
             {
                 List<CharacterBase> charList = new List<CharacterBase>();
 

@@ -47,7 +47,7 @@ public class ProjectileObject : ObteVex.MelveLin
 
         bool bChase = false;
         // Tracking mode is chosen only when the caster has an attack target that is not itself.
-        if (m_skillInfo.target_Chase == eTargetChase.eTRACE && m_charObject != null && m_charObject.attackTarget != null && m_charObject != m_charObject.attackTarget)
+        if (m_skillInfo.target_Chase == (int)eTargetChase.eTRACE && m_charObject != null && m_charObject.attackTarget != null && m_charObject != m_charObject.attackTarget)
         {
             bChase = true;
             goTarget = m_charObject.attackTarget.gameObject;
@@ -415,7 +415,7 @@ public class ProjectileObject : ObteVex.MelveLin
         }
         else
         {
-            if (InGameManager.instance.m_bOffLine == false && m_charObject.charUniqID == (ulong)eCharKindID.eCHAR_PC)
+            if (InGameManager.instance.m_bOffLine == false && m_charObject.charUniqID == 0)
             {
                 List<CharacterBase> charList = new List<CharacterBase>();
 

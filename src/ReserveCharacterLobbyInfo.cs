@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using syraVex.JalvaLor;
 
 using blame_messages;
+using ItemInfo = blame_messages.ItemInfo;
 using UnityEngine;
 
 /// <summary>
@@ -70,7 +71,7 @@ public class ReserveCharacterLobbyInfo : CharacterLobbyInfo
 		{
 			kItemInfo = kCharacterInfo.items[i];
 			enOwner = (ItemOwner)kItemInfo.owner;
-			isCollectItemFlag = (kItemInfo.status == ItemStatus.kItemStatusNormal);
+			isCollectItemFlag = (kItemInfo.status == blame_messages.ItemStatus.kItemStatusNormal);
 
 			// Skips items that are not in normal status, and owners whose value is below
 			// kItemOwnerInvenNormal1.

@@ -33,7 +33,7 @@ public class SceneManager : IxbeTra
         PromotionResult, Option, NpcTestTool, MyCharacterItemInfo, MissionReward, Mission, JumpFloor, Jewel_CenterPopup,
         ItemProduction, InGameMenu, InGameInfo, GoldDungeonResult, GameStart, FriendInfo, FreeFightEnd, Decomposition,
         DayOfTheWeekFail, DailyDGFail, Coupon, ChangeItemSocket, BattleEnd, Achievement,
-        NChapter_1, NChapter_2, NChapter_3, NChapter_4, NChapter_5,
+        NChapter_1, NChapter_2, NChapter_3, NChapter_4, NChapter_5, TrialDungeonClear, TrialDungeonFail,
     }
 
     // PlayerManager.m_bCheckAutoInMpde 는 모드 값을 인덱스로 씁니다 (13개).

@@ -62,7 +62,7 @@ public sealed class SummonManager : ObteVex.IxbeTra
 
             // The null check comes after the member accesses above, so a null argument has already
             // thrown by this point.
-            if (kSummonCharacterBase != null && nslotIndex == (int)ESummonSlotCode.GROUP_INDEX_2)
+            if (kSummonCharacterBase != null && nslotIndex == (int)PetSlotType.SLAVE)
                 kSummonCharacterBase.gameObject.SetActive(false);
         }
 
@@ -132,7 +132,7 @@ public sealed class SummonManager : ObteVex.IxbeTra
                         nSummonIndex = item.Value[i].m_SlotSummonIndex;
                         if (NpcManager.instance.m_PlayerSummonProp[nSummonIndex].Summon_Check_Die == true) continue;
 
-                        if (nGroupIndex == (int)ESummonSlotCode.GROUP_INDEX_1) dGroupExp = dGroupOneExp;
+                        if (nGroupIndex == (int)PetSlotType.MAIN) dGroupExp = dGroupOneExp;
                         else dGroupExp = SlaveSlotGainExp(dGroupTwoExp, item.Value[i]);
 
                         Summonprop = GetSummonProp(nSummonIndex);
@@ -222,7 +222,7 @@ public sealed class SummonManager : ObteVex.IxbeTra
             UI_InGameSummonInfo kUISummonInfo = null;
             kUISummonInfo = InGameManager.instance.m_uiIngameSummonInfo;
             if (kUISummonInfo == null || kUISummonInfo.gameObject.activeSelf == false
-                || nSlotGroupIndex == (int)ESummonSlotCode.GROUP_INDEX_2) return;
+                || nSlotGroupIndex == (int)PetSlotType.SLAVE) return;
 
             kUISummonInfo.Set_ExpBar(kSummonProp.Summon_EquipIndex, kSummonProp.SummonLevelMaxExp, kSummonProp.SummonExp, bInitExp);
         }
@@ -238,7 +238,7 @@ public sealed class SummonManager : ObteVex.IxbeTra
 
             kNpcProp = NpcManager.instance.m_PlayerSummonProp[(int)kPetInfos.index];
             kSummonData = NpcManager.instance.m_PlayerSummonList[(int)kPetInfos.index];
-            if (kNpcProp.Summon_EquipSlotGroupIndex == (int)ESummonSlotCode.GROUP_INDEX_2) return;
+            if (kNpcProp.Summon_EquipSlotGroupIndex == (int)PetSlotType.SLAVE) return;
             nIndex = kNpcProp.Summon_EquipIndex;
 
             kCharacterBase = NpcManager.instance.m_PlayerSummonObjs[kNpcProp.Summon_EquipObjIndex];
@@ -286,7 +286,7 @@ public sealed class SummonManager : ObteVex.IxbeTra
             // Full heal on level-up; it comes after the stat recalculation so it uses the new
             // maximum HP.
             kCharcterBase.damageCalculationData.fCURRENT_HIT_POINT = kCharcterBase.damageCalculationData.fMAX_HIT_POINT;
-            if (nGroupIndex == (int)ESummonSlotCode.GROUP_INDEX_1)
+            if (nGroupIndex == (int)PetSlotType.MAIN)
             {
                 kCharcterBase.m_hpBar.SetHPBarValue();
                 // The level-up effect and HP bar are only shown for the first group.
@@ -368,7 +368,7 @@ public sealed class SummonManager : ObteVex.IxbeTra
             List<SummonSlotData> kList = new List<SummonSlotData>();
             UI_SummonInfo kSummonInfo = InGameManager.instance.m_uiSummon.m_SummonInfo;
 
-            kPlayerInfo.m_SummonSlotGroup.TryGetValue((int)ESummonSlotCode.GROUP_INDEX_2, out kList);
+            kPlayerInfo.m_SummonSlotGroup.TryGetValue((int)PetSlotType.SLAVE, out kList);
 
             int nSlotIndex = -1;
             int nSlotLevel = -1;
@@ -380,13 +380,13 @@ public sealed class SummonManager : ObteVex.IxbeTra
             nSlotLevel = (int)kConfirmSlotLevelUp.slot_level;
             // The server's slot index is trusted as an index into the group; an out-of-range value
             // throws.
-            kPlayerInfo.m_SummonSlotGroup[(int)ESummonSlotCode.GROUP_INDEX_2][nSlotIndex].m_SlotLavel = nSlotLevel;
+            kPlayerInfo.m_SummonSlotGroup[(int)PetSlotType.SLAVE][nSlotIndex].m_SlotLavel = nSlotLevel;
 
             // Level 1 or below means the slot has just been unlocked, so the unlock UI and team
             // swap state are refreshed instead of the level label.
             if (nSlotLevel <= 1)
             {
-                kSummonInfo.m_dicTeamSlotGroup[(int)ESummonSlotCode.GROUP_INDEX_2][nSlotIndex].ConfirmSlotLevelUp();
+                kSummonInfo.m_dicTeamSlotGroup[(int)PetSlotType.SLAVE][nSlotIndex].ConfirmSlotLevelUp();
                 kSummonInfo.SetTeamSwapBlock();
                 kSummonInfo.SetTeamSlaveSlotLevelUpButton();
             }
@@ -424,7 +424,7 @@ public sealed class SummonManager : ObteVex.IxbeTra
                 }
 
                 // If group one is missing, kList becomes null and the loop throws.
-                info.m_SummonSlotGroup.TryGetValue( ( int)ESummonSlotCode.GROUP_INDEX_1, out kList );
+                info.m_SummonSlotGroup.TryGetValue( ( int)PetSlotType.MAIN, out kList );
 
                 for( int i = 0; i < kList.Count; i++ )
                 {
@@ -451,7 +451,7 @@ public sealed class SummonManager : ObteVex.IxbeTra
                     return kReturnList;
                 }
 
-                info.m_SummonSlotGroup.TryGetValue( ( int)ESummonSlotCode.GROUP_INDEX_1, out kList );
+                info.m_SummonSlotGroup.TryGetValue( ( int)PetSlotType.MAIN, out kList );
 
                 int nSummonIndex = -1;
                 int nCalcIndex = -1;
@@ -495,7 +495,7 @@ public sealed class SummonManager : ObteVex.IxbeTra
                 NpcInfo.NpcProp temNpcProp = null;
                 temNpcProp = m_listCheckSlaveSlotCharacterBase[i].m_CharAi.GetNpcProp();
                 if (m_listCheckSlaveSlotCharacterBase[i] != null
-                    && temNpcProp.Summon_EquipSlotGroupIndex == (int)ESummonSlotCode.GROUP_INDEX_2)
+                    && temNpcProp.Summon_EquipSlotGroupIndex == (int)PetSlotType.SLAVE)
                 {
                     NpcManager.instance.SetActiveGameObject(m_listCheckSlaveSlotCharacterBase[i].gameObject, false);
                 }

@@ -145,10 +145,10 @@ public class UI_BlacksmithShop_InventoryContent : MonoBehaviour {
             SetToughen(itemData, m_lbToughen);
 
             //강화시 보유량에 따라 강화 Ui 동작
-            if(itemData.m_eState == ItemStatus.ENCHANT) {
+            if(itemData.m_eState == blame_messages.ItemStatus.ENCHANT) {
                 // When gold drops below the level-up price during a held enchant, the repeat
                 // coroutine is stopped and the press flag cleared.
-                if(PlayerManager.instance.m_PlayerInfo[(int)PLAYER_INFO.HUMAN].gold < iNeedGold) {
+                if(PlayerManager.instance.m_PlayerInfo[PlayerManager.MYPLAYER_INDEX].gold < iNeedGold) {
                     //다른상황에서 비활성화를 할때
                     if(m_itemUpgrade_PressBool == true) {
                         base.StopAllCoroutines();

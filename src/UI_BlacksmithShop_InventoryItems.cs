@@ -272,7 +272,7 @@ public class UI_BlacksmithShop_InventoryItems : BaseUIComponent
         {
             if (m_currentSortedItems[i].itemIsLock == false &&
                 m_currentSortedItems[i].m_eState == blame_messages.ItemStatus.NORMAL &&
-                m_currentSortedItems[i].m_ItemOwner == eITEM_OWNER.NONE &&
+                (int)m_currentSortedItems[i].m_ItemOwner == -1 &&
                 m_currentSortedItems[i].itemIsLock == false)
             {
                 InventoryManager.instance.m_selectedItems.Add(m_currentSortedItems[i]);

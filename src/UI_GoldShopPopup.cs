@@ -206,8 +206,8 @@ public class UI_GoldShopPopup : BaseUIComponent {
 
         uint costPrice = 0;
         uint showShopId = (uint)SHOP_PURCHASE_DATA.eINDEX.ATTACK_RATIO;
-        uint price1 = (uint)SpellBookLvUpFactorData.GetLvupPrice_AttackRatio( _playerInfo.myShopPurchaseDic[(uint)SHOP_PURCHASE_DATA.eINDEX.ATTACK_RATIO].Level + 1 );
-        uint price2 = (uint)SpellBookLvUpFactorData.GetLvupPrice_AttackRatio( _playerInfo.myShopPurchaseDic[(uint)SHOP_PURCHASE_DATA.eINDEX.SKILL_DAMAGE].Level + 1 );
+        uint price1 = (uint)SpellBookLvUpFactorData.GetLvupPrice_AttackRatio( _playerInfo.myShopPurchaseDic[(int)SHOP_PURCHASE_DATA.eINDEX.ATTACK_RATIO].Level + 1 );
+        uint price2 = (uint)SpellBookLvUpFactorData.GetLvupPrice_AttackRatio( _playerInfo.myShopPurchaseDic[(int)SHOP_PURCHASE_DATA.eINDEX.SKILL_DAMAGE].Level + 1 );
 
         if(price1 <= price2) {
             costPrice = price1;
@@ -220,7 +220,7 @@ public class UI_GoldShopPopup : BaseUIComponent {
 
         // Cash cost rises 7% per purchased level: level 10 gives 150 * 1.07^10 ≈ 295.1, rounded to
         // 295.
-        float fSpellCost = 150 * UtilManager.instance.CalcPow(1.07f, _playerInfo.myShopPurchaseDic[showShopId].Level); // 150 * pow(1.07, 구매레벨)
+        float fSpellCost = 150 * UtilManager.instance.CalcPow(1.07f, _playerInfo.myShopPurchaseDic[(int)showShopId].Level); // 150 * pow(1.07, 구매레벨)
         m_CostValue = (uint)Mathf.Round( fSpellCost );
         m_CoinValue = (uint)costPrice;
     }

@@ -146,7 +146,7 @@ public class UI_ItemPopup : UI_Inventory_ItemPopup {
         {
             transform.localPosition = vec3P0;
         }
-        else if (itemdata.m_eState == ItemStatus.NORMAL && GetEquipedItem(itemdata) != null)
+        else if (itemdata.m_eState == blame_messages.ItemStatus.NORMAL && GetEquipedItem(itemdata) != null)
         {
             transform.localPosition = vec3P0;
         }
@@ -417,7 +417,7 @@ public class UI_ItemPopup : UI_Inventory_ItemPopup {
 		UIButton btUnEquip 			= transform.Find("UI_Buttons/Bt_UnEquip").GetComponent<UIButton>();
 
         // A NORMAL item is not equipped: it can be sold but not unequipped.
-        if (itemdata.m_eState == ItemStatus.NORMAL)
+        if (itemdata.m_eState == blame_messages.ItemStatus.NORMAL)
         {
             btUnEquip.gameObject.SetActive(false);
 
@@ -562,7 +562,7 @@ public class UI_ItemPopup : UI_Inventory_ItemPopup {
 	{
 		// The compare panel opens only for an unequipped item, and only when an item of the same
 		// kind is already equipped.
-		if(eCompare == eCOMPARE.ON && itemdata.m_eState == ItemStatus.NORMAL)
+		if(eCompare == eCOMPARE.ON && itemdata.m_eState == blame_messages.ItemStatus.NORMAL)
 		{
 			equipedSameTypeItem = GetEquipedItem(itemdata);
 

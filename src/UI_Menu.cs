@@ -10,6 +10,8 @@ using TapjoyUnity;
 
 public class UI_Menu : BaseUIComponent
 {
+    public static T GetTweener<T>(UnityEngine.Transform tf) where T : UITweener { return tf.GetComponent<T>(); }
+    public static T[] GetTweeners<T>(UnityEngine.Transform tf) where T : UITweener { return tf.GetComponents<T>(); }
 //#whole menu
 	static public int normalLayerMask =  1<<UnityEngine.LayerMask.NameToLayer ("Default")|1<<UnityEngine.LayerMask.NameToLayer ("UI")| 1<<UnityEngine.LayerMask.NameToLayer("UITutorial");
 	static public int pvpLobbyLayerMask =  1<<UnityEngine.LayerMask.NameToLayer("UIPvpLobby");

@@ -412,7 +412,7 @@ public class UI_MyLobby : BaseScene
         // values.
         if (sceneState == SceneManager.eSCENE_STATE.Inventory)
         {
-            PlayerData pData = PlayerManager.instance.m_PlayerInfo[0];
+            PlayerInfo pData = PlayerManager.instance.m_PlayerInfo[0];
             ItemData wItem = pData.curEquipItems.m_dicItems[ItemData.eITEM_SUB_KIND.HAND_RIGHT];
 
             if(wItem != null)

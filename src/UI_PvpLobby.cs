@@ -448,7 +448,7 @@ public class UI_PvpLobby : BaseUIComponent
 			{
 				ItemData item = NetworkManager.instance.ParseItemInfo(topRankerInfo.items[i]);
 
-				if(topRankerInfo.items[i].status == ItemStatus.EQUIPED)
+				if(topRankerInfo.items[i].status == blame_messages.ItemStatus.EQUIPED)
 				{
 					k_PlayerInfo.curEquipItems.SetEquip(item);
 				}

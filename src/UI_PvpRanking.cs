@@ -73,7 +73,7 @@ public class UI_PvpRanking : BaseUIComponent
         Transform panel = transform.FindChild("Panel");
         Transform trans;
 
-        m_TweenScale = panel.GetTweener<TweenScale>();
+        m_TweenScale = UI_Menu.GetTweener<TweenScale>(panel);
         UIButton button = panel.Find("Bt_Close").GetComponent<UIButton>();
 
         EventDelegate.Set(button.onClick, new EventDelegate.Callback(() => ClickClose()));

@@ -36,7 +36,7 @@ public class UI_RankingRewardInfo_Contents : MonoBehaviour
         for (int i = 0; i < nRewardCount; i++)
         {
             // A None reward hides its whole slot, icon and count together.
-            if (_rinfo.RewardType[i] == ePvPReward_Type.None)
+            if (_rinfo.RewardType[i] == ePVP_REWARD_TYPE.eNONE)
             {
                 m_spRewardIcons[i].transform.parent.gameObject.SetActive(false);
                 continue;

@@ -141,7 +141,7 @@ public class UI_Skill_Equip : BaseUIComponent
 		// 스킬 슬롯 셋팅
 		SkillDataManager.instance.SetSortCurrentSkillSlot (stanceInfo);
 		// 게임 버튼 스킬 아이콘 셋팅
-		PlayerState player = PlayerManager.instance.m_PlayerInfo[0].playerCharBase;
+		CharacterBase player = PlayerManager.instance.m_PlayerInfo[0].playerCharBase;
 		PlayerManager.instance.m_inGameButtons.m_ButtonGroup.SetSkill(player, true);
 
 		for (int index = 0; index < m_contentsSkill.Count; index++) 

@@ -735,7 +735,7 @@ public class UI_SummonInfo : BaseUIComponent
 
                 // Swapping groups: current main summons are stopped and given the sub group, and
                 // their in-game slot icons are cleared.
-                if (summonEquipSlotGroup.Key == (int)MAINSLOTGROUP.MainGroup)
+                if (summonEquipSlotGroup.Key == (int)blame_messages.PetSlotType.MAIN)
                 {
                     kEquipedSummonPropIndex = summonEquipSlotGroup.Value[i].m_SlotSummonIndex;
 
@@ -745,7 +745,7 @@ public class UI_SummonInfo : BaseUIComponent
 
                         kEquipedSummonObjIndex = kSummonProp.Summon_EquipObjIndex;
 
-                        kSummonProp.Summon_EquipSlotGroupIndex = (int)SUBSLOTGROUP.SubGroup;
+                        kSummonProp.Summon_EquipSlotGroupIndex = (int)blame_messages.PetSlotType.SLAVE;
 
                         NpcManager.instance.SetSummonStop(NpcManager.instance.m_PlayerSummonObjs[kEquipedSummonObjIndex]);
                     }
@@ -760,7 +760,7 @@ public class UI_SummonInfo : BaseUIComponent
                         kSummonProp = NpcManager.instance.m_PlayerSummonProp[kEquipedSummonPropIndex];
 
 
-                        kSummonProp.Summon_EquipSlotGroupIndex = (int)MAINSLOTGROUP.MainGroup;
+                        kSummonProp.Summon_EquipSlotGroupIndex = (int)blame_messages.PetSlotType.MAIN;
 
                         kEquipedSummonObjIndex = kSummonProp.Summon_EquipObjIndex;
 
@@ -2563,7 +2563,7 @@ public class UI_SummonInfo : BaseUIComponent
         summonAbilitys.EquipSummon(m_CharacterBase, true);
 
         // Reserve-group summons are also added to the slave-slot check list on SummonManager.
-        if (m_CharacterBase != null && kTeamSlotGroupIndex == (int)SUBSLOTGROUP.SubGroup)
+        if (m_CharacterBase != null && kTeamSlotGroupIndex == (int)blame_messages.PetSlotType.SLAVE)
         {
             SummonManager.instance.m_listCheckSlaveSlotCharacterBase.Add(m_CharacterBase);
         }

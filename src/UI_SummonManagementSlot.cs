@@ -123,7 +123,7 @@ public class UI_SummonManagementSlot : BaseUIComponent
     /// </summary>
     private void CheckSlotLock( int kSlotLevel, int kSlotGroupIndex )
     {
-        if ( kSlotGroupIndex == (int)eTeamGroupType.MainTeam)
+        if ( kSlotGroupIndex == (int)PetSlotType.MAIN)
         {
             return;
         }

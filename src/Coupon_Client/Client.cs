@@ -14,6 +14,9 @@ namespace Coupon_Client
 		private string m_strGameID = string.Empty;
 		public string GameID { get { return m_strGameID; } set { m_strGameID = value; } }
 
+		// Sent to the coupon server as the first argument of a coupon request.
+		public enum COUPON_VALIDATION_TYPE : byte { CUPON_VALIDATION_CHECK_COUPON_NUMBER = 1, CUPON_VALIDATION_CHECK_PROMOTION_CODE, CUPON_VALIDATION_CHECK_ALPHANUMERIC_CODE }
+
         protected static string DEBUG_TAG = "*** Client ***";
         protected static bool m_bFlagLog = true;
 

@@ -1,4 +1,6 @@
+using System;
 using System.Collections;
+using System.Reflection;
 using UnityEngine;
 
 namespace ObteVex
@@ -16,14 +18,29 @@ namespace ObteVex
 		}
 
 		/// <summary>
-		/// 참조를 놓는다. 목록은 비워 두어 다른 곳에서 쥐고 있어도 내용이 남지 않게 한다.
+		/// 관리자(IxbeTra)를 놓는다: 하나든 목록이든 각각 Destroy()를 부른다. 그 밖의 참조는 할 일이 없다.
 		/// </summary>
 		protected void SafeRelease(object obj)
 		{
-			IList list = obj as IList;
-			if (list != null && !list.IsReadOnly && !list.IsFixedSize) list.Clear();
-			IDictionary dic = obj as IDictionary;
-			if (dic != null && !dic.IsReadOnly) dic.Clear();
+			IxbeTra manager = obj as IxbeTra;
+			if (manager != null) manager.Destroy();
+			IEnumerable list = obj as IEnumerable;
+			if (list == null || obj is string) return;
+			foreach (object item in list)
+			{
+				manager = item as IxbeTra;
+				if (manager != null) manager.Destroy();
+			}
+		}
+
+		/// <summary>
+		/// 목록, 사전, 큐 같은 모음을 비운다. null 이면 아무 일도 하지 않는다.
+		/// </summary>
+		protected void SafeClear(object obj)
+		{
+			if (obj == null) return;
+			MethodInfo clear = obj.GetType().GetMethod("Clear", Type.EmptyTypes);
+			if (clear != null) clear.Invoke(obj, null);
 		}
 	}
 

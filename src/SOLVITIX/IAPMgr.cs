@@ -94,7 +94,7 @@ namespace SOLVITIX
 			GoogleIAB.purchaseProduct( _pid );
 		}
 		
-		public void		ConsumeProduct( string _pid, System.Action< string > _onSuccess, System.Action< string > _onError )
+		public void		ConsumeProduct( string _pid, System.Action< string > _onSuccess = null, System.Action< string > _onError = null )
 		{
 			if( !IsEnable )
 			{

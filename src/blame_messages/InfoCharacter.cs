@@ -1,3 +1,4 @@
+// Info types of the game's protocol: characters, skills, pets, potions, tutorials and positions.
 using System.Collections.Generic;
 
 namespace blame_messages

@@ -1,5 +1,4 @@
-using System.Collections.Generic;
-
+// Info types of the game's protocol: attendance, wallet, missions, shop, hot time, scenarios, dungeons and maps.
 namespace blame_messages
 {
 	public class AttendInfo
@@ -59,6 +58,8 @@ namespace blame_messages
 
 	public class PurchaseShopItemInfo
 	{
+		public long index;
+		public bool is_reset_count;
 	}
 
 	public class HotTimeInfo
@@ -94,6 +95,8 @@ namespace blame_messages
 
 	public class WorldMapInfo
 	{
+		public long dungeon_id;
+		public long rank;
 	}
 
 	public class SoulStoneInfo

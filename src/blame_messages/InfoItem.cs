@@ -1,3 +1,4 @@
+// Info types of the game's protocol: items, stats, jewels, sockets and materials.
 using System.Collections.Generic;
 
 namespace blame_messages

@@ -1,3 +1,4 @@
+// Info types of the game's protocol: mail, friends, multiplay members and rankings.
 using System.Collections.Generic;
 
 namespace blame_messages

@@ -141,9 +141,9 @@ namespace blame_messages
 	public class EnterTrialDungeonRepl : Extensible
 	{
 		public ErrorCode error_code;
-		public List<WalletInfo> wallets = new List<WalletInfo>();
 		public bool is_gauge_use;
 		public long remain_gauge;
+		public List<WalletInfo> wallets = new List<WalletInfo>();
 	}
 	public class EnterTrialDungeonReq : Extensible
 	{
@@ -252,8 +252,8 @@ namespace blame_messages
 	public class RewardMissionRepl : Extensible
 	{
 		public ErrorCode error_code;
-		public bool mission_reward;
 		public long missionIndex;
+		public bool mission_reward;
 		long _reward_cash; public bool reward_cashSpecified;
 		public long reward_cash { get { return _reward_cash; } set { _reward_cash = value; reward_cashSpecified = true; } }
 		long _reward_gold; public bool reward_goldSpecified;

@@ -26,8 +26,8 @@ namespace blame_messages
 	}
 	public class ChangeItemSocketReq : Extensible
 	{
-		public long item_uid;
 		public List<long> change_socket_index = new List<long>();
+		public long item_uid;
 	}
 	public class CheatItemRepl : Extensible
 	{
@@ -59,7 +59,10 @@ namespace blame_messages
 		public long first_item_uid;
 		public long second_item_uid;
 	}
-	public class ComposeJewelRepl : Extensible { }
+	public class ComposeJewelRepl : Extensible
+	{
+		public ErrorCode error_code;
+	}
 	public class ComposeJewelReq : Extensible
 	{
 		public long first_jewel_uid;
@@ -186,7 +189,7 @@ namespace blame_messages
 	public class LockItemRepl : Extensible
 	{
 		public ErrorCode error_code;
-		public int item_uid;
+		public long item_uid;
 	}
 	public class LockItemReq : Extensible
 	{
@@ -194,8 +197,8 @@ namespace blame_messages
 	}
 	public class MakeItemRepl : Extensible
 	{
-		public ErrorCode error_code;
 		public ItemInfo Getitem;
+		public ErrorCode error_code;
 		public WalletInfo wallet;
 	}
 	public class MakeItemReq : Extensible
@@ -211,8 +214,8 @@ namespace blame_messages
 	public class RemoveItemNewMarkRepl : Extensible
 	{
 		public ErrorCode error_code;
-		public List<long> uids = new List<long>();
 		public InventoryTapType type;
+		public List<long> uids = new List<long>();
 	}
 	public class RemoveItemNewMarkReq : Extensible
 	{
@@ -264,7 +267,7 @@ namespace blame_messages
 	public class UnLockItemRepl : Extensible
 	{
 		public ErrorCode error_code;
-		public int item_uid;
+		public long item_uid;
 	}
 	public class UnLockItemReq : Extensible
 	{

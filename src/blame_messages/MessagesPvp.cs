@@ -23,27 +23,28 @@ namespace blame_messages
 		public long lose_stack_point;
 		public long lose_streak;
 		public long lose_win_count;
+		public string loser;
 		public long win_lose_count;
 		public long win_stack_point;
 		public long win_streak;
 		public long win_win_count;
-		public string loser;
 	}
 	public class BroadCastRaidResultRepl : Extensible
 	{
 		public ItemInfo getitem;
-		public WalletInfo wallet;
 		public BaseMaterialInfo getmaterial;
 		public List<ObjectDamageInfo> rdi = new List<ObjectDamageInfo>();
+		public WalletInfo wallet;
 	}
 	public class BroadCastReviveRepl : Extensible
 	{
 		public long object_id;
+		public Vec3 pos;
 	}
 	public class BroadCastUpdateMultiPartyRepl : Extensible
 	{
-		public List<MultiMemberInfo> new_members = new List<MultiMemberInfo>();
 		public List<string> deleted_member_name = new List<string>();
+		public List<MultiMemberInfo> new_members = new List<MultiMemberInfo>();
 	}
 	public class BroadcastAttackRepl : Extensible
 	{
@@ -53,9 +54,9 @@ namespace blame_messages
 		public Vec3 pos;
 		int _remain_fury_gauge; public bool remain_fury_gaugeSpecified;
 		public int remain_fury_gauge { get { return _remain_fury_gauge; } set { _remain_fury_gauge = value; remain_fury_gaugeSpecified = true; } }
+		public double remain_hp;
 		public long skill_code;
 		public int special_attack_type;
-		public double remain_hp;
 		public List<AffectedTargetInfo> targets = new List<AffectedTargetInfo>();
 	}
 	public class BroadcastCompleteMultiLoadRepl : Extensible { }
@@ -257,11 +258,11 @@ namespace blame_messages
 	{
 		public ErrorCode error_code;
 		public List<PetInfo> my_pets = new List<PetInfo>();
-		public List<MyShopInfo> pvp_player_stats = new List<MyShopInfo>();
 		public List<PetSlotInfo> pet_slot_infos = new List<PetSlotInfo>();
 		public List<PetSlotInfo> pvp_player_pet_slot_infos = new List<PetSlotInfo>();
 		public List<PetInfo> pvp_player_pets = new List<PetInfo>();
 		public List<SkillInfo> pvp_player_skills = new List<SkillInfo>();
+		public List<MyShopInfo> pvp_player_stats = new List<MyShopInfo>();
 	}
 	public class Pick4v4PvpPlayerReq : Extensible
 	{
@@ -308,18 +309,18 @@ namespace blame_messages
 	}
 	public class Result4v4PvpRepl : Extensible
 	{
-		public ErrorCode error_code;
-		public string other_name;
 		public long draw_count;
+		public ErrorCode error_code;
 		public long lose_count;
-		public long win_count;
 		public long my_pvp_point;
 		public long my_pvp_score;
 		public long my_rank;
 		public double my_rank_percentage;
 		public double other_attack_power;
+		public string other_name;
 		public long other_pvp_score;
 		public List<PotionInfo> reward_potion = new List<PotionInfo>();
+		public long win_count;
 		public PvpResultState win_state;
 	}
 	public class Result4v4PvpReq : Extensible

@@ -6,6 +6,7 @@ namespace blame_messages
 {
 	public class BroadcastActiveSkillRepl : Extensible
 	{
+		public List<AffectedTargetInfo> affected_targets = new List<AffectedTargetInfo>();
 		public Vec3 area;
 		public bool isdamage;
 		public Vec3 new_pos;
@@ -14,9 +15,8 @@ namespace blame_messages
 		public Vec3 pos;
 		int _remain_fury_gauge; public bool remain_fury_gaugeSpecified;
 		public int remain_fury_gauge { get { return _remain_fury_gauge; } set { _remain_fury_gauge = value; remain_fury_gaugeSpecified = true; } }
-		public int skill_code;
-		public List<AffectedTargetInfo> affected_targets = new List<AffectedTargetInfo>();
 		public double remain_hp;
+		public int skill_code;
 	}
 	public class ChangeSkillSlotRepl : Extensible
 	{

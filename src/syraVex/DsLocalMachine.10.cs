@@ -727,7 +727,7 @@ namespace syraVex
                         NetworkManager.instance.networkSender.m_bSendStopCoroutineMsg = false;
 
                         CharacterLobbyInfo character = new CharacterLobbyInfo();
-                        character.Initialize(pRepl.select_character);
+                        character.Initialize((syraVex.JalvaLor.CharacterInfo)pRepl.select_character);
                         UserManager.instance.InsertCharacterLobbyInfo(UserManager.instance.m_CurPlayingCharIdx, character);
                         UserManager.instance.SetCurrentPlayingCharacterInfo(UserManager.instance.m_CurPlayingCharIdx);
 

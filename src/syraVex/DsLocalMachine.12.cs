@@ -397,7 +397,7 @@ namespace syraVex
 							int nPetIndex = ( int)pRepl.pets [k].index;
 							// The pet index is used directly as a key into the client summon list
 							// and as an index into the UI contents.
-							PetProperty ncProperty = NpcManager.instance.m_PlayerSummonList[nPetIndex];
+							SummonData ncProperty = NpcManager.instance.m_PlayerSummonList[nPetIndex];
 							if (ncProperty.Acquire == true) {
 								ncProperty.nCount += (int)pRepl.pets[k].count;
 								NpcManager.instance.m_PlayerSummonProp [nPetIndex].Summon_nCount = ncProperty.nCount;

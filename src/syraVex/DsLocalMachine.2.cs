@@ -420,7 +420,7 @@ namespace syraVex
               UI_CharacterSelect _UI = (UI_CharacterSelect)SceneManager.instance.GetUIComponent(SceneManager.eCOMPONENT.CharacterSelect);
 
               _UI.m_Select_CharacterInfo = new CharacterLobbyInfo();
-              _UI.m_Select_CharacterInfo.Initialize(pReply.character);
+              _UI.m_Select_CharacterInfo.Initialize((syraVex.JalvaLor.CharacterInfo)pReply.character);
 
               // Potions are filled in only when Initialize left the dictionary null, so an
               // existing dictionary is not added to twice.
@@ -709,7 +709,7 @@ namespace syraVex
         {
           List<int> lUidVec = new List<int>();
           blame_messages.CharacterClass curCharClass = (blame_messages.CharacterClass)pCharacter.GetAttrClass();
-          CreateCharacterDefaultItems(pMyItems, iEquipID, ItemStatus.ITEM_STATUS_EQUIPMET, 1, ref lUidVec, pMissionMap, curCharClass);
+          CreateCharacterDefaultItems(pMyItems, iEquipID, blame_messages.ItemStatus.ITEM_STATUS_EQUIPMET, 1, ref lUidVec, pMissionMap, curCharClass);
         }
       }
 
@@ -720,7 +720,7 @@ namespace syraVex
         if (iItemID != 0)
         {
           List<int> lUidVec = new List<int>();
-          ItemCreates(pMyItems, iItemID, ItemStatus.ITEM_STATUS_NONE, pCharClassTemplate.m_StartItemCountVec[i], lUidVec, pMissionMap);
+          ItemCreates(pMyItems, iItemID, blame_messages.ItemStatus.ITEM_STATUS_NONE, pCharClassTemplate.m_StartItemCountVec[i], lUidVec, pMissionMap);
         }
       }
 
@@ -731,7 +731,7 @@ namespace syraVex
 
       // Stance ids from Base to Spear are walked inclusively, and each is combined with the class
       // to form the table key.
-      for (int iStance = (int)StanceName.Base; iStance <= (int)StanceName.Spear; iStance++)
+      for (int iStance = (int)StanceType.NORMAL; iStance <= (int)StanceType.PLAYER_STANCE1; iStance++)
       {
         DsDataTable.StanceTable pStanceTemplate = DsDataTable.GetStanceTable(DsDataTable.CalcDoubleKeyDataIndex((int)eCharClass, iStance));
 
@@ -847,7 +847,7 @@ namespace syraVex
       _pPet.SetCount(count);
     }
 
-    private bool CreateCharacterDefaultItems(Dictionary<int, DsItem> Items, int lItemIndex, ItemStatus eItemStatus, int lCount, ref List<int> UidVec, Dictionary<MissionType, Dictionary<int, int>> MissionMap, blame_messages.CharacterClass job)
+    private bool CreateCharacterDefaultItems(Dictionary<int, DsItem> Items, int lItemIndex, blame_messages.ItemStatus eItemStatus, int lCount, ref List<int> UidVec, Dictionary<MissionType, Dictionary<int, int>> MissionMap, blame_messages.CharacterClass job)
     {
       DsDataTable.ItemDataTable itemInfo = DsDataTable.GetItemDataTable(lItemIndex);
       if (itemInfo == null)

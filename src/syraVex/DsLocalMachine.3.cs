@@ -7,7 +7,7 @@ namespace syraVex
 	public partial class DsLocalMachine : NetworkSender
 	{
 
-		bool		ItemCreates(Dictionary<int, DsItem> Items, int lItemIndex, ItemStatus eItemStatus, int lCount, List<int> UidVec, Dictionary<MissionType, Dictionary<int, int>> MissionMap)
+		bool		ItemCreates(Dictionary<int, DsItem> Items, int lItemIndex, blame_messages.ItemStatus eItemStatus, int lCount, List<int> UidVec, Dictionary<MissionType, Dictionary<int, int>> MissionMap)
 		{
 			// Chance out of 10000 that a grade-0 item gets four sockets instead of three; 2500
 			// means one roll in four.
@@ -770,7 +770,7 @@ namespace syraVex
 					return	pResponse;
 				}
 
-				if (pItem.GetStatus() == (int)ItemStatus.EQUIPED)
+				if (pItem.GetStatus() == (int)blame_messages.ItemStatus.EQUIPED)
 				{
 					pResponse.set_error_code(ErrorCode.ERR_EQUIPED_ITEM);
 

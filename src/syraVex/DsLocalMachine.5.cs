@@ -150,7 +150,7 @@ namespace syraVex {
                 return repl;
             }
 
-            if(targetItemDataTable.m_lItemKind != (int)eItemKind.EQUIP)
+            if(targetItemDataTable.m_lItemKind != (int)ItemData.eITEM_KIND.EQUIP)
             {
                 repl.error_code = ErrorCode.InvalidItemType;
                 return repl;
@@ -175,7 +175,7 @@ namespace syraVex {
                 return repl;
             }
 
-            if (equipJewelDataTable.m_lItemKind != (int)eItemKind.JEWELRY)
+            if (equipJewelDataTable.m_lItemKind != (int)ItemData.eITEM_KIND.JEWEL)
             {
                 repl.error_code = ErrorCode.InvalidJewelType;
                 return repl;
@@ -277,7 +277,7 @@ namespace syraVex {
                             summonInfo.SetEquipSummon();
                             InGameManager.instance.AddSummonAllPartyAffect();
 
-                            partyAbilties.SetPartyAffectOption(eMAIN_CATEGORY.PET); // 펫 보석 재설정   
+                            partyAbilties.SetPartyAffectOption(0); // 펫 보석 재설정   
                             
                             NpcManager.instance.SelectFocusInit(); // 포커스 초기화 
                         }
@@ -863,11 +863,11 @@ namespace syraVex {
                 Dictionary<int, DsMailABox> mailBoxMap = ptAccount.FetchMailABoxes();
                 MailBoxOwn mailBoxOwn = MailBoxOwn.WARRIOR;
 
-                if (ptCharacter.GetAttrClass() == (int)ATTR_TYPE.ARCHER)
+                if (ptCharacter.GetAttrClass() == (int)CharacterClass.ARCHER)
                 {
                     mailBoxOwn = MailBoxOwn.ARCHER;
                 }
-                else if (ptCharacter.GetAttrClass() == (int)ATTR_TYPE.WIZARD)
+                else if (ptCharacter.GetAttrClass() == (int)CharacterClass.WIZARD)
                 {
                     mailBoxOwn = MailBoxOwn.WIZARD;
                 }

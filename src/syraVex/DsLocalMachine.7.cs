@@ -633,7 +633,7 @@ namespace syraVex
                                         return pRepl;
                                     }
 
-                                    if (item.GetStatus() == (int)ItemStatus.Equip)
+                                    if (item.GetStatus() == (int)blame_messages.ItemStatus.Equip)
                                     {
                                         DsDataTable.ItemDataTable pSrcItem = DsDataTable.GetItemDataTable((int)item.GetID());
                                         if (pSrcItem == null)

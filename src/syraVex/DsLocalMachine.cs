@@ -434,11 +434,11 @@ namespace syraVex
             {
                 subject = "일일 출석보상";
             }
-            if (character.GetAttrClass() == (long)AttrClass.CLASS1)
+            if (character.GetAttrClass() == (long)CharacterClass.WARRIOR)
             {
                 boxowner = MailBoxOwn.CLASS_1;
             }
-            else if (character.GetAttrClass() == (long)AttrClass.CLASS2)
+            else if (character.GetAttrClass() == (long)CharacterClass.WIZARD)
             {
                 boxowner = MailBoxOwn.CLASS_2;
             }
@@ -672,11 +672,11 @@ namespace syraVex
 			double beforeTicket = character.GetTicketBossDungeon();
 
 			MailBoxOwn boxowner = MailBoxOwn.ACCOUNT;
-			if(character.GetAttrClass() == (long)AttrClass.CLASS1)
+			if(character.GetAttrClass() == (long)CharacterClass.WARRIOR)
 			{
 				boxowner = MailBoxOwn.CLASS_1;
 			}
-			else if(character.GetAttrClass() == (long)AttrClass.CLASS2)
+			else if(character.GetAttrClass() == (long)CharacterClass.WIZARD)
 			{
 				boxowner = MailBoxOwn.CLASS_2;
 			}

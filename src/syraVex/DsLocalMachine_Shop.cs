@@ -910,7 +910,7 @@ namespace syraVex
             int l_iSendItemMailIndex = pAccount.GetMailBoxOrder() + 1;
             int l_iClass = pCharacter.GetAttrClass();
             MailBoxOwn l_eMailBoxOwn;
-            if (l_iClass == (int)MemberAttributeDiv.MEM_ATTR_MALE)
+            if (l_iClass == (int)CharacterClass.WARRIOR)
                 l_eMailBoxOwn = MailBoxOwn.MAIL_BOX_WARRIOR;
             else
                 l_eMailBoxOwn = MailBoxOwn.MAIL_BOX_MAGICIAN;

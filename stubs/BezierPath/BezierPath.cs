@@ -16,20 +16,15 @@ public class BezierPath
         List<Vector3> drawingPoints = new List<Vector3>();
         for (int c = 0; c < (controlPoints.Count - 1) / 3; c++)
         {
-            List<Vector3> points = new List<Vector3> { CalculateBezierPoint(c, 0f) };
-            List<float> ts = new List<float> { 0f };
-            FindDrawingPoints(c, 0f, 1f, points, ts, 1);
-            points.Insert(1, CalculateBezierPoint(c, 1f));
-            ts.Insert(1, 1f);
-            int[] order = new int[points.Count];
-            for (int i = 0; i < order.Length; i++) order[i] = i;
-            System.Array.Sort(ts.ToArray(), order);
-            for (int i = c == 0 ? 0 : 1; i < order.Length; i++) drawingPoints.Add(points[order[i]]);
+            List<Vector3> points = new List<Vector3> { CalculateBezierPoint(c, 0f), CalculateBezierPoint(c, 1f) };
+            FindDrawingPoints(c, 0f, 1f, points, 1);
+            if (c != 0) points.RemoveAt(0);
+            drawingPoints.AddRange(points);
         }
         return drawingPoints;
     }
 
-    int FindDrawingPoints(int curveIndex, float t0, float t1, List<Vector3> points, List<float> ts, int insertionIndex)
+    int FindDrawingPoints(int curveIndex, float t0, float t1, List<Vector3> points, int insertionIndex)
     {
         Vector3 left = CalculateBezierPoint(curveIndex, t0), right = CalculateBezierPoint(curveIndex, t1);
         if ((left - right).sqrMagnitude < MINIMUM_SQR_DISTANCE) return 0;
@@ -38,11 +33,10 @@ public class BezierPath
         Vector3 leftDirection = (left - mid).normalized, rightDirection = (right - mid).normalized;
         if (Vector3.Dot(leftDirection, rightDirection) > DIVISION_THRESHOLD || Mathf.Abs(tMid - 0.5f) < 0.0001f)
         {
-            int pointsAddedCount = FindDrawingPoints(curveIndex, t0, tMid, points, ts, insertionIndex);
+            int pointsAddedCount = FindDrawingPoints(curveIndex, t0, tMid, points, insertionIndex);
             points.Insert(insertionIndex + pointsAddedCount, mid);
-            ts.Insert(insertionIndex + pointsAddedCount, tMid);
             pointsAddedCount++;
-            pointsAddedCount += FindDrawingPoints(curveIndex, tMid, t1, points, ts, insertionIndex + pointsAddedCount);
+            pointsAddedCount += FindDrawingPoints(curveIndex, tMid, t1, points, insertionIndex + pointsAddedCount);
             return pointsAddedCount;
         }
         return 0;

@@ -316,21 +316,18 @@ public class TypewriterEffect : MonoBehaviour
 
 public class UICamera : MonoBehaviour
 {
-    // One touch or the mouse, as NGUI tracks it while an event is sent.
+    // The mouse or a touch, as NGUI tracks it while an event is sent.
     public class MouseOrTouch
     {
-        public Vector2 pos, lastPos, delta, totalDelta;
-        public GameObject current, pressed, dragged;
-        public float clickTime;
+        public Vector2 pos, delta;
+        public GameObject current, pressed;
     }
 
     public static UICamera current;
-    public static Camera currentCamera;
     public static MouseOrTouch currentTouch;
     public static int currentTouchID = -100;
     public static GameObject hoveredObject;
     public static Vector3 lastWorldPosition;
-    public static Vector2 lastTouchPosition;
 
     // Sends the event to every script on the object (as SendMessage does) when the object is active.
     public static void Notify(GameObject go, string funcName, object obj)

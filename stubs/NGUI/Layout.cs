@@ -26,10 +26,17 @@ public static class NGUITools
         return null;
     }
 
-    internal static Vector2 Size(Transform t)
+    // The bounds of the widgets under t, in t's space.
+    internal static Bounds WidgetBounds(Transform t)
     {
-        UIWidget w = t.GetComponent<UIWidget>();
-        return w != null ? new Vector2(w.width * t.localScale.x, w.height * t.localScale.y) : Vector2.zero;
+        Bounds b = new Bounds();
+        bool any = false;
+        foreach (UIWidget w in t.GetComponentsInChildren<UIWidget>())
+        {
+            Bounds wb = new Bounds(t.InverseTransformPoint(w.transform.position), new Vector3(w.width, w.height, 0f));
+            if (any) b.Encapsulate(wb); else { b = wb; any = true; }
+        }
+        return b;
     }
 
     // The active children in hierarchy order.
@@ -41,7 +48,8 @@ public static class NGUITools
     }
 }
 
-// Lays out its active children in rows of `columns` cells (all in one row when 0), each cell as big as its widget.
+// Lays out its active children in rows of `columns` cells (all in one row when 0), top-left aligned, each column
+// as wide and each row as high as the largest widget bounds in it.
 public class UITable : UIWidgetContainer
 {
     public int columns;
@@ -58,25 +66,21 @@ public class UITable : UIWidgetContainer
         repositionNow = false;
         List<Transform> list = GetChildList();
         int cols = columns > 0 ? columns : Mathf.Max(1, list.Count);
-        int rows = (list.Count + cols - 1) / cols;
-        float[] colW = new float[cols], rowH = new float[rows];
+        Bounds[] b = new Bounds[list.Count];
+        float[] colW = new float[cols], rowH = new float[(list.Count + cols - 1) / cols];
         for (int i = 0; i < list.Count; ++i)
         {
-            Vector2 s = NGUITools.Size(list[i]);
-            colW[i % cols] = Mathf.Max(colW[i % cols], s.x);
-            rowH[i / cols] = Mathf.Max(rowH[i / cols], s.y);
+            b[i] = NGUITools.WidgetBounds(list[i]);
+            colW[i % cols] = Mathf.Max(colW[i % cols], b[i].size.x);
+            rowH[i / cols] = Mathf.Max(rowH[i / cols], b[i].size.y);
         }
-        float y = 0f;
-        for (int r = 0; r < rows; ++r)
+        float x = 0f, y = 0f;
+        for (int i = 0; i < list.Count; ++i)
         {
-            float x = 0f;
-            for (int c = 0; c < cols && r * cols + c < list.Count; ++c)
-            {
-                Transform t = list[r * cols + c];
-                t.localPosition = new Vector3(x + padding.x + colW[c] * 0.5f, y - padding.y - rowH[r] * 0.5f, t.localPosition.z);
-                x += colW[c] + padding.x * 2f;
-            }
-            y -= rowH[r] + padding.y * 2f;
+            Transform t = list[i];
+            t.localPosition = new Vector3(x + padding.x + b[i].extents.x - b[i].center.x, -y - padding.y - b[i].extents.y - b[i].center.y, t.localPosition.z);
+            x += colW[i % cols] + padding.x * 2f;
+            if ((i + 1) % cols == 0) { x = 0f; y += rowH[i / cols] + padding.y * 2f; }
         }
     }
 }
@@ -107,6 +111,8 @@ public class UIGrid : UIWidgetContainer
 // Scrolling moves the panel's transform and shifts its clip offset the other way; ResetPosition goes back to the start.
 public class UIScrollView : MonoBehaviour
 {
+    public enum Movement { Horizontal, Vertical, Unrestricted }
+    public Movement movement = Movement.Horizontal;
     Vector3 mStartPos;
     Vector2 mStartClip;
     bool mInit;
@@ -129,6 +135,37 @@ public class UIScrollView : MonoBehaviour
         transform.localPosition = mStartPos;
         UIPanel p = GetComponent<UIPanel>();
         if (p != null) p.clipOffset = mStartClip;
+    }
+
+    // Scrolls so that the clipped area sits at (x, y) of the content's scrollable range (0 = left/top, 1 = right/bottom).
+    public void SetDragAmount(float x, float y, bool updateScrollbars)
+    {
+        UIPanel panel = GetComponent<UIPanel>();
+        if (panel == null) return;
+        Bounds b = new Bounds();
+        bool any = false;
+        foreach (UIWidget w in GetComponentsInChildren<UIWidget>())
+        {
+            Vector3 c = transform.InverseTransformPoint(w.transform.position);
+            Bounds wb = new Bounds(c, new Vector3(w.width, w.height, 0f));
+            if (any) b.Encapsulate(wb); else { b = wb; any = true; }
+        }
+        if (!any || b.min.x == b.max.x || b.min.y == b.max.y) return;
+        Vector4 cr = panel.baseClipRegion;
+        Vector2 clip = new Vector2(cr.x + panel.clipOffset.x, cr.y + panel.clipOffset.y);
+        float hx = cr.z * 0.5f, hy = cr.w * 0.5f;
+        float ox = Mathf.Lerp(b.min.x + hx, b.max.x - hx, x), oy = Mathf.Lerp(b.max.y - hy, b.min.y + hy, y);
+        bool h = movement != Movement.Vertical, v = movement != Movement.Horizontal;
+        if (!updateScrollbars)
+        {
+            Vector3 pos = transform.localPosition;
+            if (h) pos.x += clip.x - ox;
+            if (v) pos.y += clip.y - oy;
+            transform.localPosition = pos;
+        }
+        if (h) clip.x = ox;
+        if (v) clip.y = oy;
+        panel.clipOffset = new Vector2(clip.x - cr.x, clip.y - cr.y);
     }
 }
 
@@ -179,17 +216,84 @@ public class UICenterOnChild : MonoBehaviour
         UIPanel panel = NGUITools.FindInParents<UIPanel>(transform);
         if (panel == null || target == null) return;
         Transform pt = panel.transform;
-        Vector3 offset = pt.InverseTransformPoint(target.position) - new Vector3(panel.clipOffset.x, panel.clipOffset.y, 0f);
+        Vector4 cr = panel.baseClipRegion;
+        Vector3 offset = pt.InverseTransformPoint(target.position) - new Vector3(cr.x + panel.clipOffset.x, cr.y + panel.clipOffset.y, 0f);
+        UIScrollView sv = panel.GetComponent<UIScrollView>();
+        if (sv != null && sv.movement == UIScrollView.Movement.Vertical) offset.x = 0f;
+        if (sv != null && sv.movement == UIScrollView.Movement.Horizontal) offset.y = 0f;
         offset.z = 0f;
         SpringPanel.Begin(panel.gameObject, pt.localPosition - offset, springStrength);
     }
 }
 
+// Reuses a few rows for a long list: rows that leave the clipped area move to the other end and are refilled
+// through onInitializeItem(row, rowIndex, dataIndex); dataIndex counts along x, or down along -y.
 public class UIWrapContent : MonoBehaviour
 {
     public delegate void OnInitializeItem(GameObject go, int wrapIndex, int realIndex);
+    public int itemSize = 100;
     public int minIndex, maxIndex;
     public OnInitializeItem onInitializeItem;
+    List<Transform> mChildren = new List<Transform>();
+    UIPanel mPanel;
+    bool mHorizontal;
+    Vector2 mLastClip;
+
+    void Start() { SortBasedOnScrollMovement(); WrapContent(); }
+    void LateUpdate() { if (mPanel != null && mPanel.clipOffset != mLastClip) WrapContent(); }
+
+    bool CacheScrollView()
+    {
+        UIScrollView sv = NGUITools.FindInParents<UIScrollView>(transform);
+        if (sv == null) return false;
+        mPanel = sv.GetComponent<UIPanel>();
+        mHorizontal = sv.movement == UIScrollView.Movement.Horizontal;
+        return mPanel != null;
+    }
+
+    public void SortBasedOnScrollMovement()
+    {
+        if (!CacheScrollView()) return;
+        mChildren = NGUITools.ActiveChildren(transform);
+        if (mHorizontal) mChildren.Sort((a, b) => a.localPosition.x.CompareTo(b.localPosition.x));
+        else mChildren.Sort((a, b) => b.localPosition.y.CompareTo(a.localPosition.y));
+        SetInitPosition();
+        InitChild();
+    }
+
+    public void SetInitPosition()
+    {
+        for (int i = 0; i < mChildren.Count; ++i)
+            mChildren[i].localPosition = mHorizontal ? new Vector3(i * itemSize, 0f, 0f) : new Vector3(0f, -i * itemSize, 0f);
+    }
+
+    public void InitChild() { for (int i = 0; i < mChildren.Count; ++i) UpdateItem(mChildren[i], i); }
+
+    public void WrapContent()
+    {
+        if (mPanel == null && !CacheScrollView()) return;
+        mLastClip = mPanel.clipOffset;
+        Vector4 cr = mPanel.baseClipRegion;
+        Vector3 center = transform.InverseTransformPoint(mPanel.transform.TransformPoint(new Vector3(cr.x + mLastClip.x, cr.y + mLastClip.y, 0f)));
+        float extents = itemSize * mChildren.Count * 0.5f;
+        for (int i = 0; i < mChildren.Count; ++i)
+        {
+            Transform t = mChildren[i];
+            Vector3 pos = t.localPosition;
+            float distance = mHorizontal ? pos.x - center.x : pos.y - center.y;
+            if (distance >= -extents && distance <= extents) continue;
+            float step = distance < -extents ? extents * 2f : -extents * 2f;
+            if (mHorizontal) pos.x += step; else pos.y += step;
+            int realIndex = RealIndex(pos);
+            if (minIndex != maxIndex && (realIndex < minIndex || realIndex > maxIndex)) continue;
+            t.localPosition = pos;
+            UpdateItem(t, i);
+        }
+    }
+
+    int RealIndex(Vector3 pos) { return mHorizontal ? Mathf.RoundToInt(pos.x / itemSize) : Mathf.RoundToInt(-pos.y / itemSize); }
+
+    void UpdateItem(Transform item, int index) { if (onInitializeItem != null) onInitializeItem(item.gameObject, index, RealIndex(item.localPosition)); }
 }
 
 // Steps its UISprite through the atlas sprites whose names start with namePrefix, in name order.

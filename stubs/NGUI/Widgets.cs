@@ -91,6 +91,7 @@ public class UIPanel : UIRect
     public override float alpha { get { return mAlpha; } set { mAlpha = Mathf.Clamp01(value); } }
     public int depth;
     public Vector2 clipOffset;
+    public Vector4 baseClipRegion;
 }
 
 public static class NGUIText

@@ -18,7 +18,7 @@ namespace UnityEngine.SocialPlatforms
     }
 
     // The platform Social starts with: no account service answers, so sign-in and reports fail.
-    public class AbsentSocialPlatform : ISocialPlatform, ILocalUser
+    internal class AbsentSocialPlatform : ISocialPlatform, ILocalUser
     {
         public ILocalUser localUser => this;
         public bool authenticated => false;

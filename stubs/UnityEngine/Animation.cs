@@ -60,6 +60,7 @@ namespace UnityEngine
         public int AddKey(float time, float value) => AddKey(new Keyframe(time, value));
         public int AddKey(Keyframe k) { var l = new List<Keyframe>(m_keys) { k }; l.Sort((a, b) => a.time.CompareTo(b.time)); m_keys = l.ToArray(); return l.IndexOf(k); }
         public void MoveKey(int index, Keyframe k) { m_keys[index] = k; }
+        public void SmoothTangents(int index, float weight) { }
         public void RemoveKey(int index) { var l = new List<Keyframe>(m_keys); l.RemoveAt(index); m_keys = l.ToArray(); }
         // Cubic Hermite between keys, with the keys' tangents.
         public float Evaluate(float t)

@@ -157,7 +157,7 @@ namespace UnityEngine
     // Plays for its clip's length (until stopped when looping).
     public class AudioSource : Behaviour, EngineLoop.ITick
     {
-        bool m_playing, m_paused;
+        bool m_playing, m_paused, m_wasOn;
         public AudioSource() { EngineLoop.s_ticking.Add(this); }
         public AudioClip clip { get; set; }
         public float volume { get; set; } = 1f;
@@ -188,7 +188,10 @@ namespace UnityEngine
         public static void PlayClipAtPoint(AudioClip clip, Vector3 position, float volume) { }
         void EngineLoop.ITick.Tick()
         {
-            if (!isActiveAndEnabled) { m_playing = false; return; }
+            bool on = isActiveAndEnabled;
+            if (on && !m_wasOn && playOnAwake) Play();
+            m_wasOn = on;
+            if (!on) { m_playing = false; return; }
             if (!m_playing || m_paused || AudioListener.pause && !ignoreListenerPause) return;
             time += Time.deltaTime * pitch;
             float len = clip?.length ?? 0f;

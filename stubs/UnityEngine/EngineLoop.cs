@@ -3,7 +3,6 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Reflection;
-using UnityEngine.SceneManagement;
 
 namespace UnityEngine
 {
@@ -43,6 +42,7 @@ namespace UnityEngine
         // Scene names in build order, for SceneManager.LoadScene(int).
         public static List<string> scenesInBuild = new List<string>();
         public static bool logToConsole = true;
+        public static readonly List<string> openedUrls = new List<string>();
         public static bool quitRequested { get; internal set; }
         public static string persistentDataPath { get => Application.s_persistentDataPath; set { Application.s_persistentDataPath = value; PlayerPrefs.s_data = null; } }
         public static RuntimePlatform platform { get => Application.s_platform; set => Application.s_platform = value; }
@@ -66,12 +66,12 @@ namespace UnityEngine
             Time.time += Time.deltaTime;
             Time.unscaledTime += deltaTime;
             Time.realtimeSinceStartup += deltaTime;
-            SceneManager.ProcessPending();
+            UnityEngine.SceneManagement.SceneManager.ProcessPending();
             RunStarts();
-            foreach (MonoBehaviour mb in s_behaviours.ToArray()) if (mb.m_started && mb.isActiveAndEnabled) Call(mb, "Update");
             foreach (MonoBehaviour mb in s_behaviours.ToArray()) if (mb.m_started && mb.isActiveAndEnabled) Call(mb, "FixedUpdate");
+            foreach (MonoBehaviour mb in s_behaviours.ToArray()) if (mb.m_started && mb.isActiveAndEnabled) Call(mb, "Update");
             s_ticking.RemoveAll(c => c.m_destroyed);
-            foreach (Component c in s_ticking.ToArray()) if (c.gameObject != null && (c.gameObject.activeInHierarchy || c is ParticleSystem)) ((ITick)c).Tick();
+            foreach (Component c in s_ticking.ToArray()) if (c.gameObject != null) ((ITick)c).Tick();
             RunInvokes();
             StepCoroutines(false);
             RunStarts();
@@ -119,7 +119,7 @@ namespace UnityEngine
         {
             if (mb.m_destroyed) return;
             bool active = mb.gameObject.activeInHierarchy;
-            if (active && !mb.m_awoken) { mb.m_awoken = true; Call(mb, "Awake"); if (mb.m_destroyed) return; }
+            if (active && !mb.m_awoken) { mb.m_awoken = true; Call(mb, "Awake"); if (mb.m_destroyed) return; active = mb.gameObject.activeInHierarchy; }
             bool on = active && mb.m_enabled;
             if (on && !mb.m_onEnabled) { mb.m_onEnabled = true; Call(mb, "OnEnable"); }
             else if (!on && mb.m_onEnabled) { mb.m_onEnabled = false; Call(mb, "OnDisable"); }
@@ -169,7 +169,7 @@ namespace UnityEngine
                 if (!go.activeInHierarchy) continue;
                 if (type.IsInstanceOfType(go)) yield return go;
                 foreach (Component c in go.m_components.ToArray())
-                    if (type.IsInstanceOfType(c) && !c.m_destroyed && (!(c is Behaviour b) || b.enabled)) yield return c;
+                    if (type.IsInstanceOfType(c) && !c.m_destroyed) yield return c;
             }
         }
 
@@ -212,7 +212,7 @@ namespace UnityEngine
                 if (c is MonoBehaviour mb && !mb.m_destroyed) any |= Invoke(mb, FindMethod(mb.GetType(), name, value != null ? 1 : -1), value);
             return any;
         }
-        internal static void SendAll(string name, object value)
+        public static void Broadcast(string name, object value = null)
         {
             foreach (MonoBehaviour mb in s_behaviours.ToArray()) if (!mb.m_destroyed && mb.m_awoken) Invoke(mb, FindMethod(mb.GetType(), name, value != null ? 1 : -1), value);
         }

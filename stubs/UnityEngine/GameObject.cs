@@ -1,7 +1,6 @@
 // Stand-in for the Unity engine (UnityEngine): GameObject, the node of the object tree that holds components.
 using System;
 using System.Collections.Generic;
-using UnityEngine.SceneManagement;
 
 namespace UnityEngine
 {
@@ -22,7 +21,7 @@ namespace UnityEngine
         {
             this.name = name;
             m_asset = EngineLoop.s_buildingAsset;
-            m_scene = SceneManager.s_active.name;
+            m_scene = UnityEngine.SceneManagement.SceneManager.s_active.name;
             m_transform = (Transform)AddComponentRaw(typeof(Transform));
             if (!m_asset) EngineLoop.s_objects.Add(this);
         }
@@ -35,7 +34,7 @@ namespace UnityEngine
         public bool activeSelf => m_active;
         public bool active { get => activeInHierarchy; set => SetActive(value); }
         public bool activeInHierarchy => !m_destroyed && !m_asset && m_active && (m_transform.m_parent == null || m_transform.m_parent.gameObject.activeInHierarchy);
-        public Scene scene => new Scene(m_dontDestroy ? "DontDestroyOnLoad" : transform.root.gameObject.m_scene);
+        public UnityEngine.SceneManagement.Scene scene => new UnityEngine.SceneManagement.Scene(m_dontDestroy ? "DontDestroyOnLoad" : transform.root.gameObject.m_scene);
 
         public void SetActive(bool value)
         {

@@ -170,3 +170,28 @@ namespace UnityEngine.UI
     }
     public class RawImage : MaskableGraphic { public Texture texture { get; set; } public Rect uvRect { get; set; } = new Rect(0f, 0f, 1f, 1f); }
 }
+
+namespace UnityEngine.Events
+{
+    public delegate void UnityAction();
+    public delegate void UnityAction<T0>(T0 arg0);
+    public delegate void UnityAction<T0, T1>(T0 arg0, T1 arg1);
+    public delegate void UnityAction<T0, T1, T2>(T0 arg0, T1 arg1, T2 arg2);
+
+    public class UnityEvent
+    {
+        event UnityAction m_calls;
+        public void AddListener(UnityAction call) => m_calls += call;
+        public void RemoveListener(UnityAction call) => m_calls -= call;
+        public void RemoveAllListeners() => m_calls = null;
+        public void Invoke() => m_calls?.Invoke();
+    }
+    public class UnityEvent<T0>
+    {
+        event UnityAction<T0> m_calls;
+        public void AddListener(UnityAction<T0> call) => m_calls += call;
+        public void RemoveListener(UnityAction<T0> call) => m_calls -= call;
+        public void RemoveAllListeners() => m_calls = null;
+        public void Invoke(T0 arg0) => m_calls?.Invoke(arg0);
+    }
+}

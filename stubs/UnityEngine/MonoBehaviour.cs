@@ -82,7 +82,7 @@ namespace UnityEngine
         internal float m_until;
         internal bool m_done, m_endOfFrame;
         internal int m_frame = -1;
-        internal Coroutine m_child;
+        internal Coroutine m_child, m_parent;
         internal Coroutine(MonoBehaviour owner, IEnumerator routine, string method) { m_owner = owner; m_routine = routine; m_method = method; }
 
         internal void Stop() { m_done = true; m_child?.Stop(); }
@@ -105,15 +105,16 @@ namespace UnityEngine
             bool more;
             try { more = m_routine.MoveNext(); }
             catch (Exception e) { Debug.LogException(e); more = false; }
-            if (!more) { m_done = true; return; }
+            if (!more) { m_done = true; if (m_parent != null && !m_parent.m_done && m_parent.m_wait == this) m_parent.Step(); return; }
             object w = m_routine.Current;
             if (w is IEnumerator ie && !(w is CustomYieldInstruction))
             {
-                m_child = new Coroutine(m_owner, ie, null);
+                m_child = new Coroutine(m_owner, ie, null) { m_parent = this };
                 EngineLoop.s_coroutines.Add(m_child);
                 m_child.Step();
                 w = m_child;
             }
+            if (w is Coroutine started && started.m_parent == null) started.m_parent = this;
             m_wait = w;
             if (w is WaitForSeconds ws) m_until = Time.time + ws.m_Seconds;
             m_endOfFrame = w is WaitForEndOfFrame;

@@ -74,7 +74,8 @@ namespace UnityEngine
             root.name = src.name + "(Clone)";
             foreach (var kv in new List<KeyValuePair<object, object>>(map))
                 if (kv.Key is Component c && !(c is Transform)) CopyFields(c, kv.Value, c.GetType(), map);
-            Transform t = root.transform;
+            Transform t = root.transform, st = src.transform;
+            if (st.m_parent != null && at == null && (parent == null || worldStays)) { t.m_localPosition = st.position; t.m_localRotation = st.rotation; t.m_localScale = st.lossyScale; }
             if (parent != null) t.SetParentRaw(parent, worldStays && at == null);
             if (at != null) { t.position = at.Value.p; t.rotation = at.Value.r; }
             EngineLoop.Refresh(root);
@@ -104,7 +105,7 @@ namespace UnityEngine
                 bool stub = t.Assembly == s_stubs;
                 foreach (FieldInfo f in t.GetFields(AllFields))
                 {
-                    if (f.IsLiteral || f.IsNotSerialized || typeof(Delegate).IsAssignableFrom(f.FieldType)) continue;
+                    if (f.IsLiteral || (f.Attributes & FieldAttributes.NotSerialized) != 0 || typeof(Delegate).IsAssignableFrom(f.FieldType)) continue;
                     if (!stub && (f.IsInitOnly || !(f.IsPublic || f.IsDefined(typeof(SerializeField), false)))) continue;
                     if (t == typeof(MonoBehaviour) || (t == typeof(Behaviour) && f.Name != "m_enabled")) continue;
                     if (CopyValue(f.GetValue(from), stub, map, out object v)) f.SetValue(to, v);
@@ -132,7 +133,8 @@ namespace UnityEngine
                 foreach (object e in (IList)v) nl.Add(CopyValue(e, stub, map, out object ce) ? ce : null);
                 r = nl; return true;
             }
-            if (t.IsSerializable || t.Assembly == s_stubs)
+            if (t.Namespace != null && t.Namespace.StartsWith("System")) return false;
+            if ((t.Attributes & TypeAttributes.Serializable) != 0 || t.Assembly == s_stubs)
             {
                 object n = t.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null) != null
                     ? Activator.CreateInstance(t, true) : System.Runtime.CompilerServices.RuntimeHelpers.GetUninitializedObject(t);

@@ -187,6 +187,7 @@ namespace UnityEngine
         public int avoidancePriority { get; set; } = 50;
         public ObstacleAvoidanceType obstacleAvoidanceType { get; set; } = ObstacleAvoidanceType.HighQualityObstacleAvoidance;
         public bool autoBraking { get; set; } = true;
+        public bool autoTraverseOffMeshLink { get; set; } = true;
         public bool autoRepath { get; set; } = true;
         public bool updatePosition { get; set; } = true;
         public bool updateRotation { get; set; } = true;

@@ -58,13 +58,12 @@ namespace UnityEngine
         public static SystemLanguage systemLanguage { get; set; } = SystemLanguage.Korean;
         public static bool genuine => true;
         public static bool genuineCheckAvailable => false;
-        public static readonly List<string> s_openedUrls = new List<string>();
-        public static void OpenURL(string url) { s_openedUrls.Add(url); Debug.Log("OpenURL: " + url); }
+        public static void OpenURL(string url) { EngineLoop.openedUrls.Add(url); Debug.Log("OpenURL: " + url); }
         public static void Quit()
         {
             if (EngineLoop.quitRequested) return;
             EngineLoop.quitRequested = true;
-            EngineLoop.SendAll("OnApplicationQuit", null);
+            EngineLoop.Broadcast("OnApplicationQuit", null);
         }
         public static void CaptureScreenshot(string filename) { }
     }

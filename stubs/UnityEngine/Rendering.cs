@@ -176,6 +176,8 @@ namespace UnityEngine
         public Color[] GetPixels() => (Color[])m_pixels.Clone();
         public Color[] GetPixels(int x, int y, int w, int h) { var r = new Color[w * h]; for (int j = 0; j < h; j++) for (int i = 0; i < w; i++) r[j * w + i] = GetPixel(x + i, y + j); return r; }
         public void SetPixels(Color[] colors) => Array.Copy(colors, m_pixels, Math.Min(colors.Length, m_pixels.Length));
+        public void SetPixels(Color[] colors, int miplevel) => SetPixels(colors);
+        public Color[] GetPixels(int miplevel) => GetPixels();
         public void SetPixels(int x, int y, int w, int h, Color[] colors) { for (int j = 0; j < h; j++) for (int i = 0; i < w; i++) SetPixel(x + i, y + j, colors[j * w + i]); }
         public Color32[] GetPixels32() => Array.ConvertAll(m_pixels, c => (Color32)c);
         public void SetPixels32(Color32[] colors) { for (int i = 0; i < colors.Length && i < m_pixels.Length; i++) m_pixels[i] = colors[i]; }
@@ -254,6 +256,7 @@ namespace UnityEngine
         }
         public void RecalculateNormals() { }
         public void MarkDynamic() { }
+        public void Optimize() { }
         public void CombineMeshes(CombineInstance[] combine) => CombineMeshes(combine, true, true);
         public void CombineMeshes(CombineInstance[] combine, bool mergeSubMeshes, bool useMatrices)
         {
@@ -389,6 +392,12 @@ namespace UnityEngine
         public static void SetQualityLevel(int index, bool applyExpensiveChanges) => s_level = index;
         static int s_level;
         public static string[] names => new[] { "Fastest", "Fast", "Simple", "Good", "Beautiful", "Fantastic" };
+    }
+
+    public static class StaticBatchingUtility
+    {
+        public static void Combine(GameObject staticBatchRoot) { }
+        public static void Combine(GameObject[] gos, GameObject staticBatchRoot) { }
     }
 
     public static class Graphics

@@ -1,6 +1,7 @@
 // Stand-in for the Unity engine (UnityEngine.SceneManagement): scenes are built by the host's EngineLoop.sceneBuilder hook.
 using System;
 using System.Collections.Generic;
+using UnityEngine.Events;
 
 namespace UnityEngine.SceneManagement
 {
@@ -28,9 +29,9 @@ namespace UnityEngine.SceneManagement
         internal static Scene s_active = new Scene("Main");
         internal static readonly List<string> s_loaded = new List<string> { "Main" };
         static readonly List<(string name, LoadSceneMode mode, AsyncOperation op)> s_pending = new List<(string, LoadSceneMode, AsyncOperation)>();
-        public static event Action<Scene, LoadSceneMode> sceneLoaded;
-        public static event Action<Scene> sceneUnloaded;
-        public static event Action<Scene, Scene> activeSceneChanged;
+        public static event UnityAction<Scene, LoadSceneMode> sceneLoaded;
+        public static event UnityAction<Scene> sceneUnloaded;
+        public static event UnityAction<Scene, Scene> activeSceneChanged;
         public static int sceneCount => s_loaded.Count;
         public static int sceneCountInBuildSettings => EngineLoop.scenesInBuild.Count;
         public static Scene GetActiveScene() => s_active;
@@ -91,7 +92,7 @@ namespace UnityEngine.SceneManagement
             s_active = scene;
             EngineLoop.sceneBuilder?.Invoke(name);
             s_active = mode == LoadSceneMode.Single ? scene : cur;
-            if (mode == LoadSceneMode.Single) { activeSceneChanged?.Invoke(prev, scene); EngineLoop.SendAll("OnLevelWasLoaded", EngineLoop.scenesInBuild.IndexOf(name)); }
+            if (mode == LoadSceneMode.Single) { activeSceneChanged?.Invoke(prev, scene); EngineLoop.Broadcast("OnLevelWasLoaded", EngineLoop.scenesInBuild.IndexOf(name)); }
             sceneLoaded?.Invoke(scene, mode);
         }
     }

@@ -78,6 +78,7 @@ namespace UnityEngine
         public byte[] bytes => m_task.Result.bytes;
         public int bytesDownloaded => bytes.Length;
         public string text => Encoding.UTF8.GetString(bytes);
+        public string data => text;
         public Dictionary<string, string> responseHeaders => m_task.Result.headers;
         public Texture2D texture { get { var t = new Texture2D(2, 2); t.LoadImage(bytes); return t; } }
         public AssetBundle assetBundle => null;

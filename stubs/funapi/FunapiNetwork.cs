@@ -101,7 +101,7 @@ namespace Fun
     {
         public static FunMessage CreateFunMessage(object msg, MessageType msg_type)
         {
-            var message = new FunMessage();
+            var message = new FunMessage { msgtype = msg_type.ToString() };
             message.m_extensions[(int)msg_type] = msg;
             return message;
         }
@@ -122,8 +122,11 @@ namespace Fun
         }
 
         public event Action<string, string> JoinedCallback;
+        public string sender { get; set; }
+        public bool Connected => m_network.Connected;
 
         // Channels are joined and written over a connection; there is none.
+        public bool InChannel(string channel_id) => false;
         public bool JoinChannel(string channel_id, Action<string, string, string> handler) => false;
         public bool LeaveChannel(string channel_id) => false;
         public bool SendText(string channel_id, string text) => false;
@@ -134,6 +137,7 @@ namespace funapi.network.fun_message
 {
     public class FunMessage
     {
+        public string msgtype { get; set; }
         // The messages it carries, by message type (protobuf extension number).
         internal readonly Dictionary<int, object> m_extensions = new Dictionary<int, object>();
     }

@@ -1,0 +1,69 @@
+using System.Collections.Generic;
+using UnityEngine;
+
+/// <summary>
+/// 플레이어 캐릭터 모델을 만들고 장비 파츠(아이템 모델)를 붙인다.
+/// UI용 모델은 PlayerInfo.equipedItems를 건드리지 않는다 (게임 중 모델의 파츠를 지우지 않도록).
+/// </summary>
+public static class CharacterFactory
+{
+	private const string CHARACTER_PATH = "Character/";
+
+	public static GameObject CreateCharacter(PlayerInfo kInfo, SceneManager.eMAP_CREATE_TYPE eType)
+	{
+		GameObject kPrefab = Resources.Load(CHARACTER_PATH + kInfo.jobType, typeof(GameObject)) as GameObject;
+		GameObject kObj = kPrefab != null ? Object.Instantiate(kPrefab) as GameObject : new GameObject(kInfo.jobType.ToString());
+		if (kObj.GetComponent<KSAnimation>() == null)
+			kObj.AddComponent<KSAnimation>();
+		CharacterBase kChar = kObj.GetComponent<CharacterBase>();
+		if (kChar == null)
+			kChar = kObj.AddComponent<CharacterBase>();
+		kChar.SetCharType(kInfo.jobType);
+		if (eType == SceneManager.eMAP_CREATE_TYPE.UI && kObj.GetComponent<CharacterDragRolling>() == null)
+			kObj.AddComponent<CharacterDragRolling>();
+		if (kInfo.equipedItems == null)
+			kInfo.equipedItems = new Dictionary<ItemData.eITEM_SUB_KIND, GameObject>();
+		EquipAllParts(kObj, kInfo, eType);
+		return kObj;
+	}
+
+	public static void EquipAllParts(GameObject kObj, PlayerInfo kInfo, SceneManager.eMAP_CREATE_TYPE eType)
+	{
+		if (kObj == null || kInfo.curEquipItems == null || kInfo.curEquipItems.m_dicItems == null)
+			return;
+		foreach (KeyValuePair<ItemData.eITEM_SUB_KIND, ItemData> kPair in new List<KeyValuePair<ItemData.eITEM_SUB_KIND, ItemData>>(kInfo.curEquipItems.m_dicItems))
+			if (kPair.Value != null)
+				EquipParts(kInfo, kObj, kPair.Value, kPair.Key, eType);
+	}
+
+	// 같은 부위의 이전 파츠는 지우고 새 아이템 모델을 붙인다.
+	public static void EquipParts(PlayerInfo kInfo, GameObject kObj, ItemData kItem, ItemData.eITEM_SUB_KIND eSubKind, SceneManager.eMAP_CREATE_TYPE eType)
+	{
+		if (kObj == null || kItem == null)
+			return;
+		bool bKeep = eType != SceneManager.eMAP_CREATE_TYPE.UI && kInfo.equipedItems != null;
+		GameObject kOld;
+		if (bKeep && kInfo.equipedItems.TryGetValue(eSubKind, out kOld) && kOld != null && kOld.transform.parent == kObj.transform)
+			Object.Destroy(kOld);
+		if (string.IsNullOrEmpty(kItem.ModelFileName))
+			return;
+		GameObject kPrefab = Resources.Load(kItem.ModelFileName, typeof(GameObject)) as GameObject;
+		GameObject kPart = kPrefab != null ? Object.Instantiate(kPrefab) as GameObject : new GameObject(kItem.ModelFileName);
+		kPart.transform.parent = kObj.transform;
+		kPart.transform.localPosition = Vector3.zero;
+		kPart.transform.localRotation = Quaternion.identity;
+		if (bKeep)
+			kInfo.equipedItems[eSubKind] = kPart;
+	}
+
+	// 내 캐릭터의 장비 파츠를 숨기거나 보인다.
+	public static void SetHideEquipParts(bool bHide)
+	{
+		PlayerInfo kInfo = PlayerManager.instance.m_PlayerInfo[PlayerManager.MYPLAYER_INDEX];
+		if (kInfo.equipedItems == null)
+			return;
+		foreach (GameObject kPart in kInfo.equipedItems.Values)
+			if (kPart != null)
+				kPart.SetActive(!bHide);
+	}
+}
