@@ -203,7 +203,7 @@ public class BlacksmithShopState_Enchant : BlacksmithShopState
 				break;
 
 			case EBlacksmithShopEnchantState.RESULT:
-				BlacksmithShopEnchantResult.EEnchantResult eEchantResult = (bEnchantSuccess == false) ? BlacksmithShopEnchantResult.EEnchantResult.FAIL : BlacksmithShopEnchantResult.EEnchantResult.SUCCESS;
+				BlacksmithShopEnchantResult.EEnchantResult eEchantResult = (bEnchantSuccess == false) ? BlacksmithShopEnchantResult.EEnchantResult.FAILED : BlacksmithShopEnchantResult.EEnchantResult.SUCCESS;
 				
 				m_kResult.Result(eEchantResult, m_kSelectedItem);
 				break;
@@ -244,7 +244,7 @@ public class BlacksmithShopState_Enchant : BlacksmithShopState
 		string kAlertMessage = string.Empty;
 		// The 1-star low enchant rate value is used as the minimum gold needed to register any
 		// item.
-		int iMinLowRate = (int)CExcelData_ITEM_ENCHANT_DATA.instance.ITEM_ENCHANT_DATABASE_GetLOW_ENCHANT_RATE(ItemData.eITEM_GRADE.GRADE_1STAR);
+		int iMinLowRate = (int)CExcelData_ITEM_ENCHANT_DATA.instance.ITEM_ENCHANT_DATABASE_GetLOW_ENCHANT_RATE(0);
 		bool bIsEqualItemData = m_kEnchant.IsEqualItemData(kItemData);
 
         if(kItemData != null && kItemData.ItemSubKind == ItemData.eITEM_SUB_KIND.HAND_LEFT)

@@ -871,7 +871,7 @@ public class BuffController
 		return false;
 	}
 	
-    public static BuffData CreateBuffFactory( CharacterBase p_SourceChar, BuffController p_Controller, SkillDataInfo.SkillInfo p_kBuffInfo, int p_iHitIndex )
+    public static BuffData CreateBuffFactory( CharacterBase p_SourceChar, BuffController p_Controller, SkillDataInfo.SkillInfo p_kBuffInfo, int p_iHitIndex = 0 )
     {
         BuffData Data = null;
         // An out-of-range hit index gives null. Codes not listed also give null, so callers must

@@ -1039,7 +1039,7 @@ public static class CDataManager
             }
             info.RewardAtlas = new List<string>();
             info.RewardSprite = new List<string>();
-            strAtlasSpriteList = UtilManager.instance.GetDataValuesArr(CExcelData_PVP_COLOSSEUM_WEEKLY_REWARD_DATA.instance.PVP_COLOSSEUM_WEEKLY_REWARD_DATABASE_GetREWARD_IMG(i));
+            strAtlasSpriteList = UtilManager.instance.GetDataValueArr(CExcelData_PVP_COLOSSEUM_WEEKLY_REWARD_DATA.instance.PVP_COLOSSEUM_WEEKLY_REWARD_DATABASE_GetREWARD_IMG(i));
             for (int j = 0; j < info.RewardType.Count; j++)
             {
                 info.RewardAtlas.Add(strAtlasSpriteList[j][0]);

@@ -29,6 +29,7 @@ public class CameraManager : MonoBehaviour
         eTARGETLOCK,
         eQUATERVIEW,
         eLOOKAT,
+        eFIXVIEW,
         eMAX,
     }
 

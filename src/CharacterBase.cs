@@ -129,13 +129,13 @@ public class CharacterBase : KSMono
         if (m_BuffController == null)
             m_BuffController = new BuffController(this);
         if (m_skSender == null)
-            m_skSender = new SkillSender();
+            m_skSender = GetComponent<SkillSender>() ?? gameObject.AddComponent<SkillSender>();
         if (ksAnimation == null)
             ksAnimation = GetComponent<KSAnimation>();
         if (m_CharAi == null)
             m_CharAi = GetComponent<AI>();
         if (m_EffectSkillManager == null)
-            m_EffectSkillManager = new EffectSkillManager();
+            m_EffectSkillManager = GetComponent<EffectSkillManager>() ?? gameObject.AddComponent<EffectSkillManager>();
     }
 
     protected virtual void Update()

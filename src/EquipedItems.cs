@@ -28,6 +28,15 @@ public class EquipedItems{
         m_dicItems.Add(ItemData.eITEM_SUB_KIND.EARRING , null);
     }
 	
+    // 장착된 칸만 (빈 칸 제외)
+    public Dictionary<ItemData.eITEM_SUB_KIND, ItemData> GetEquipedItems()
+    {
+        Dictionary<ItemData.eITEM_SUB_KIND, ItemData> kItems = new Dictionary<ItemData.eITEM_SUB_KIND, ItemData>();
+        foreach (KeyValuePair<ItemData.eITEM_SUB_KIND, ItemData> kPair in m_dicItems)
+            if (kPair.Value != null) kItems.Add(kPair.Key, kPair.Value);
+        return kItems;
+    }
+
 	public void SetEquip(ItemData item)
 	{
         item.m_eState = blame_messages.ItemStatus.ITEM_WEAR;

@@ -72,6 +72,7 @@ public enum eATTEND_STATE : int
 	NONE = 0,
 	NOT_YET = 1,
 	DONE = 2,
+	ATTEND_NONE = NONE,
 }
 
 public enum eActionTargetType : byte
@@ -207,6 +208,8 @@ public enum eAffectCode : byte
 	/// eMAX is 102, one above the highest code declared before it.
 	/// </summary>
 	eMAX = 102,
+	eDEAD_1 = eRESURRECTION_N, ATTACK_RATIO_UP = ePHYSICAL_ATTACK_UP_RATIO, DEFENSE_RATIO_UP = ePHYSICAL_DEFENSE_UP_RATIO, RUNSPEED_RATIO_UP = eMOVE_SPEED_UP_RATIO, eMOVE_SPD_VARIABLE_PER = eMOVE_SPEED_UP_RATIO,
+	MEMBER_ATTACK = ATTACK_UP_ALL_RATIO, MEMBER_DEFENCE = MOVE_SPEED_UP_ALL_RATIO,	// 파티 효과 범위
 }
 
 public enum eAttackCombo_Key : int
@@ -295,6 +298,7 @@ public enum eBuff_Trait : byte
 	eSCREW = 202,
 	eGUARDBREAK = 203,
 	eATTACKED = 204,
+	eCOUNTERATTACK = 205,
 }
 
 public enum eCastingType : byte
@@ -347,6 +351,8 @@ public enum eDROP_TYPE : byte
 	POTION_ATTACK = 12,
 	POTION_GAME_SPD = 13,
 	PET = 20,
+	POINT_ALAM_WIN_REWARD = RANDOMBOX_ALL, POINT_ALAM_LOSE_REWARD = PET, POINT_CASH_REWARD = CASH_AD,
+	POINT_POTION_HP_REWARD = POTION_HEAL, POINT_POTION_SP_REWARD = POTION_ATTACK, POINT_POTION_SV_REWARD = POTION_GAME_SPD,
 }
 
 public enum eDUNGEONPOINT_TYPE : int
@@ -511,6 +517,7 @@ public enum eMISSION_KIND : int
 	eVIEW_VIDEO_ADS_20 = 47,
 	eVIEW_VIDEO_ADS_30 = 48,
 	eVIEW_VIDEO_ADS_40 = 49,
+	eVIDEO_AD_Daily = eVIEW_VIDEO_ADS_5,	// 광고 시청 미션의 시작
 }
 
 public enum eMISSION_REWARD_TYPE : int
@@ -557,6 +564,7 @@ public enum eMoveType : int
 	eWARP = 4,
 	eCHECK = 5,
 	eHEARTBEAT = 6,
+	eJUMP = 7, eSTOP = 8, eTELEPORT = eWARP, eMAX = 9,
 }
 
 public enum eNET_PROTOCOL : byte
@@ -753,6 +761,7 @@ public enum eTOGGLESTATE : int
 	NONE = 0,
 	PLAYABLE = 1,
 	NOTUSE = 2,
+	ON = PLAYABLE, OFF = NOTUSE, DISABLE = NOTUSE,
 }
 
 /// <summary>
@@ -819,6 +828,7 @@ public enum eTargetState : byte
 	eFARFRIENDLY = 13,
 	eALLMYTEAM = 14,
 	eHOSTILECURRENT = 15,
+	eALL = 16,
 }
 
 public enum eTargetType : byte

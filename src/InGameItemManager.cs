@@ -1375,7 +1375,7 @@ public class InGameItemManager : ObteVex.IxbeTra
         DamageCalculationData damageData = charBase.damageCalculationData;
         ItemStatus itemStat = partySlot.GetItemStatus();
 
-        if (item.m_eState == blame_messages.ItemStatus.EQUIPMENT || item.m_ItemOwner != ItemData.eOWNER.SHOP)
+        if (item.m_eState == blame_messages.ItemStatus.EQUIPMENT || (int)item.m_ItemOwner != (int)ItemData.eOWNER.SHOP)
         {
             itemStat.AddAffectValueList(jewel.m_randomOptions);
             damageData.SetAffectOptions(itemStat, jewel.m_randomOptions[0].affectCode);

@@ -44,6 +44,7 @@ public class ItemData
     public List<int> SocketJewelKind = new List<int>();
 
 
+    public enum eOWNER { SHOP = -2 }	// 상점 진열품 (ItemOwner 밖의 값)
     public enum eGRADE
     {
         NONE = -1,

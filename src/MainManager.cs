@@ -349,7 +349,7 @@ public sealed class MainManager : KSMono
                             UI_Menu uiComponent = (SceneManager.instance.GetUIComponent( SceneManager.eCOMPONENT.Menu ) as UI_Menu);
                             // The quit prompt only appears on the main menu state, or when no menu
                             // component exists. Any other menu state ignores the press.
-                            if ( uiComponent == null || (uiComponent != null && uiComponent.STATE == UI_Menu.eSTATE.MAIN))
+                            if ( uiComponent == null || (uiComponent != null && uiComponent.STATE == UI_Menu.eSTATE.NONE))
                             {
                                 UI_Menu.ShowPopupTwoButton(string.Empty, CDataManager.m_LocalText["exit_confirm"], CDataManager.m_LocalText["cancel"], CDataManager.m_LocalText["ok"], null, () => 
                                                            {

@@ -45,7 +45,7 @@ public class NpcManager : IxbeTra
     public List<CharacterBase> m_monsterCharObjects = new List<CharacterBase>();
     public Dictionary<int, NpcSpawnGroupInfo> m_NpcSpawnGroupInfos = new Dictionary<int, NpcSpawnGroupInfo>();
     public Dictionary<long, long> m_DungeonBossInfo = new Dictionary<long, long>();
-    public Dictionary<int, uint> m_NpcDataIndexs = new Dictionary<int, uint>();
+    public Dictionary<uint, uint> m_NpcDataIndexs = new Dictionary<uint, uint>();
     public Dictionary<uint, uint> m_SummonDataIndexs = new Dictionary<uint, uint>();
     public Dictionary<int, SummonSlotPrice> m_SummonSlavePriceData = new Dictionary<int, SummonSlotPrice>();
     public List<SummonData> m_PlayerSummonList = new List<SummonData>();

@@ -9,6 +9,7 @@ using blame_messages;
 /// </summary>
 public class PlayerInfo
 {
+	public const int eMAX_MODE_BUFF_COUNT = 4;	// 미니샵 버프 칸 수 (bMiniShopBuy)
 	public string strName = string.Empty;
 
 	public double dNextExp;

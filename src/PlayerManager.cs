@@ -299,7 +299,7 @@ public sealed class PlayerManager : IxbeTra
 			m_PlayerItemOwner = blame_messages.ItemOwner.BASIC_BUFF;
 	}
 
-	public void LoadPlayerInfo(PlayerInfo info, int p_iTeam)
+	public void LoadPlayerInfo(PlayerInfo info, int p_iTeam = MYPLAYER_INDEX)
 	{
 		// 기존서버 로직 : 씬넘어가면서 플레이어 인포를 가지고 있음, 싸우다가 씬 넘어가도 정상작동함
 		// 신서버 로직   : 씬넘어가면 정보를 다시 받으므로 초기화 안해줌, 그래서 차후 초기화 필요함
@@ -1145,7 +1145,7 @@ public sealed class PlayerManager : IxbeTra
         }
     }
 
-    public void SetMyShop(List<blame_messages.MyShopInfo> myShop, int playerIndex)
+    public void SetMyShop(List<blame_messages.MyShopInfo> myShop, int playerIndex = MYPLAYER_INDEX)
     {
         if(m_PlayerInfo[playerIndex].myShopPurchaseDic == null)
         {

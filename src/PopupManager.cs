@@ -95,7 +95,7 @@ public class PopupManager : IxbeTra
         }
     }
 
-    public void ShowPopupOneButton(string p_strMessage, string p_strCenter, EventDelegate.Callback p_Func, bool bPopAction)
+    public void ShowPopupOneButton(string p_strMessage, string p_strCenter, EventDelegate.Callback p_Func = null, bool bPopAction = false)
     {
         if (m_PopupOneButton == null)
             m_PopupOneButton = KSUIManager.CreateUI("UI/Prefabs/UI_PopupOneButton").gameObject.AddComponent<UI_PopupOneButton>();

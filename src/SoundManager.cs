@@ -47,7 +47,7 @@ public class SoundManager : IxbeTra
         }
     }
 
-    public void PlayFx(string sndID, Vector3 pos)
+    public void PlayFx(string sndID, Vector3 pos = default(Vector3))
     {
         if (MainManager.instance.m_FxMuteState == eTOGGLESTATE.PLAYABLE)
         {

@@ -10,6 +10,7 @@ public class SummonData
     public int Grade;
     public int ExpLevel = 1;
     public double Exp;
+    public double SummonLevelMaxExp;
     public int EnchantLevel;
     public bool Equip;
     public int EquipIdx = -1;

@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections.Generic;
-using blame;
 using blame_messages;
 
 public sealed class SummonManager : ObteVex.IxbeTra

@@ -263,7 +263,7 @@ public class UI_Inventory : BaseUIComponent, IEquipmentAvailable
                 }
             case InventoryManager.eINVEN_MODE.SELLING:
                 {
-                    if (itemData.m_eState == (blame_messages.ItemStatus)ItemData.eITEM_STATE.NORMAL)
+                    if (itemData.m_eState == blame_messages.ItemStatus.NORMAL)
                     {
                         if (itemData.itemIsLock == true)
                         {

@@ -185,7 +185,7 @@ public class UI_Inventory_Content : MonoBehaviour
             SetItemLockButton(itemData);
         }
 
-        if (InventoryManager.instance.m_InvenMode == InventoryManager.eINVENTORY_MODE.NORMAL)
+        if (InventoryManager.instance.m_InvenMode == InventoryManager.eINVEN_MODE.NORMAL)
         {
             m_spCheck.gameObject.SetActive(false);
         }

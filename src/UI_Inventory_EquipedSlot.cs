@@ -36,7 +36,7 @@ public class UI_Inventory_EquipedSlot : MonoBehaviour {
 		}
 	}
 
-	public void Init( ItemData item, EventDelegate.Callback callBack, eSET eSet = eSET.NONE )
+	public void Init( ItemData item = null, EventDelegate.Callback callBack = null, eSET eSet = eSET.NONE )
 	{
 		
 		m_item = item;

@@ -10,6 +10,7 @@ using TapjoyUnity;
 
 public class UI_Menu : BaseUIComponent
 {
+    public enum eUIBuffButtonType { eHUD = 8 }	// UI_Buff 칸 수
     public static T GetTweener<T>(UnityEngine.Transform tf) where T : UITweener { return tf.GetComponent<T>(); }
     public static T[] GetTweeners<T>(UnityEngine.Transform tf) where T : UITweener { return tf.GetComponents<T>(); }
 //#whole menu
@@ -536,7 +537,7 @@ public class UI_Menu : BaseUIComponent
             int RankCount = jsonTuple["ranklist"].Count;
             for (int i = 0 ; i < RankCount; ++i)
             {
-                Debug.Log("N[" + i + "][rank] = " + (string)jsonTuple["ranklist"][i]["rank"] + ",  N[" + i + "][name] = " + (string)jsonTuple["ranklist"][i]["name"] + ",  N[" + i + "][floor] = " + (string)jsonTuple["ranklist"][i]["floor"]);
+                UnityEngine.Debug.Log("N[" + i + "][rank] = " + (string)jsonTuple["ranklist"][i]["rank"] + ",  N[" + i + "][name] = " + (string)jsonTuple["ranklist"][i]["name"] + ",  N[" + i + "][floor] = " + (string)jsonTuple["ranklist"][i]["floor"]);
                     InGameManager.instance.m_CurGroupRankers.Add(new RankerInfo()
                     {
                         rank = (long)jsonTuple["ranklist"][i]["rank"].AsInt,
@@ -1480,7 +1481,7 @@ public class UI_Menu : BaseUIComponent
         }
         catch (Exception)
         {
-            Debug.Log("1");
+            UnityEngine.Debug.Log("1");
         }
         sd.StartTime = inven.StartTime;
         {
@@ -1619,13 +1620,13 @@ public class UI_Menu : BaseUIComponent
     public static bool IsOverDay(long _tick1, long _tick2)
     {
         //룰: tick1이 작아야 하며 일 단위가 달라야 TRUE
-        Debug.Log ("called IsOverDay() tick1 = " + _tick1 + "/ tick2 = " + _tick2);
+        UnityEngine.Debug.Log ("called IsOverDay() tick1 = " + _tick1 + "/ tick2 = " + _tick2);
         if (_tick1 < _tick2)
         {
             DateTime date1 = new DateTime(_tick1);
             DateTime date2 = new DateTime(_tick2);
 
-            Debug.Log("date1 = " + date1.Day + "/ date2 = " + date2.Day);
+            UnityEngine.Debug.Log("date1 = " + date1.Day + "/ date2 = " + date2.Day);
 
             if (date2.Year > date1.Year)
                 return true;
@@ -1642,8 +1643,8 @@ public class UI_Menu : BaseUIComponent
     public static double GetEquipUpgradePriceMax()
     {
         PlayerInfo playerinfo = GetCurrPlayerInfo();
-        int start = (int)ItemData.eITEM_SUB_KIND.HEADGEAR;
-        int end = (int)ItemData.eITEM_SUB_KIND.RING2;
+        int start = (int)ItemData.eITEM_SUB_KIND.HELMET;
+        int end = (int)ItemData.eITEM_SUB_KIND.EARRING;
         double max = 0;
         double price = 0;
         for(int i=start; i<=end; ++i)

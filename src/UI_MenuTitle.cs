@@ -23,7 +23,7 @@ public class UI_MenuTitle : MonoBehaviour
 	/// right of the English label's end. The line spans both labels plus 70, e.g. widths 100 and 60
 	/// give 115 + 60 + 70 = 245.
 	/// </summary>
-	public void Set(string _en, string _kr, bool _repos, bool _reline)
+	public void Set(string _en, string _kr, bool _repos = true, bool _reline = true)
 	{
 		if (!string.IsNullOrEmpty(_en)) m_lbEn.text = _en;
 		if (!string.IsNullOrEmpty(_kr)) m_lbKr.text = _kr;

@@ -1,6 +1,4 @@
 using UnityEngine;
-using common;
-using MainLib;
 
 
 /// <summary>

@@ -591,12 +591,12 @@ public class UI_Shop : BaseUIComponent
         if (kPackData.StartTime > 0)
         {
             // 이미 구입했으면, 이미 구매 확인. 목록 결제에 들어간면 안됨.
-            m_ShopContentFirstPurchaseEvent.SetButtonState(UI_ShopContent.eNET_STATE.WAITING);
+            m_ShopContentFirstPurchaseEvent.SetButtonState((int)UI_ShopContent.eNET_STATE.WAITING);
         }
         else
         {
             // 이벤트 테이블@ 초기화 
-            m_ShopContentFirstPurchaseEvent.SetButtonState(UI_ShopContent.eNET_STATE.READY);
+            m_ShopContentFirstPurchaseEvent.SetButtonState((int)UI_ShopContent.eNET_STATE.READY);
         }
     }
 

@@ -13,6 +13,7 @@ using System.Collections.Generic;
 /// between buyable, locked with a countdown, purchased, and stat-cap blocked.
 /// </summary>
 public class UI_ShopContent : MonoBehaviour {
+    public enum eNET_STATE { READY, WAITING }  // SetButtonState: 0 구매 가능, 1 잠김
 
     // UI
     private UILabel     m_lbName;

@@ -1,7 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
 using ObteVex;
-using server;
 
 public class UI_SummonInfo : BaseUIComponent
 {

@@ -215,7 +215,7 @@ public class UserManager : ObteVex.IxbeTra
         return WWW.EscapeURL(_url).Replace("+", "%20");
     }
 
-    public void SetAttendInfos(List<AttendInfo> attendInfos, bool bRefresh) {
+    public void SetAttendInfos(List<AttendInfo> attendInfos, bool bRefresh = false) {
         m_AttendInfo = null;
         m_AttendInfo = new List<AttendInfo>();
         // Keeps the caller's list itself; later changes to it are seen here.

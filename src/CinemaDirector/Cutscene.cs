@@ -25,26 +25,21 @@ namespace CinemaDirector
         public enum CutsceneState { Inactive, Playing, PreviewPlaying, Scrubbing, Paused }
 
         [SerializeField] float duration = 30f;
-        [SerializeField] float playbackSpeed = 1f;
         float runningTime;
         CutsceneState state = CutsceneState.Inactive;
 
         public event CutsceneHandler CutsceneFinished;
 
         public float Duration { get { return duration; } set { duration = Mathf.Max(value, 0f); } }
-        public float RunningTime { get { return runningTime; } }
         public CutsceneState State { get { return state; } }
 
         public void Play()
         {
-            if (state == CutsceneState.Paused) { state = CutsceneState.Playing; return; }
-            if (state == CutsceneState.Playing) return;
+            if (state != CutsceneState.Inactive) return;
             runningTime = 0f;
             state = CutsceneState.Playing;
             StartCoroutine(updateCoroutine());
         }
-
-        public void Pause() { if (state == CutsceneState.Playing) state = CutsceneState.Paused; }
 
         public void Stop()
         {
@@ -60,7 +55,7 @@ namespace CinemaDirector
             {
                 yield return null;
                 if (state != CutsceneState.Playing) continue;
-                runningTime += Time.deltaTime * playbackSpeed;
+                runningTime += Time.deltaTime;
                 if (runningTime >= duration) Stop();
             }
         }

@@ -12,8 +12,7 @@ namespace ObteVex
 
 		private static Object Load(string strPath)
 		{
-			Object obj = g_ExternResourceLoader != null ? g_ExternResourceLoader(strPath) : null;
-			if (obj == null) obj = Resources.Load(strPath);
+			Object obj = g_ExternResourceLoader != null ? g_ExternResourceLoader(strPath) : Resources.Load(strPath);
 			if (obj == null) Debug.LogError("KSResource: not found " + strPath);
 			return obj;
 		}

@@ -323,20 +323,20 @@ namespace syraVex
             if (Attends.Count == 0)
             {
                 DsAttend normalAttend = DsAttend.Create();
-                normalAttend.SetType((int)DsAccount.SpecialDayType.AttendTypeNormal);
-                normalAttend.SetStatus((int)DsAccount.SpecialDayStatus.AttendCountinueCount);
+                normalAttend.SetType((int)blame_messages.AttendanceType.DAILY);
+                normalAttend.SetStatus((int)blame_messages.AttendanceStatus.NOT_YET);
                 normalAttend.SetDayCount(0);
                 normalAttend.SetRewardReceiveTime(0);
                 // Attendance keys are type * 100 + 1. Both entries are added only when the
                 // dictionary is empty, so the keys cannot collide.
-                Attends.Add((int)DsAccount.SpecialDayType.AttendTypeNormal * 100 + 1, normalAttend);
+                Attends.Add((int)blame_messages.AttendanceType.DAILY * 100 + 1, normalAttend);
 
                 DsAttend advanceAttend = DsAttend.Create();
-                advanceAttend.SetType((int)DsAccount.SpecialDayType.AttendTypeAdvance);
-                advanceAttend.SetStatus((int)DsAccount.SpecialDayStatus.AttendCountinueCount);
+                advanceAttend.SetType((int)blame_messages.AttendanceType.SEVEN_DAYS);
+                advanceAttend.SetStatus((int)blame_messages.AttendanceStatus.NOT_YET);
                 advanceAttend.SetDayCount(0);
                 advanceAttend.SetRewardReceiveTime(0);
-                Attends.Add((int)DsAccount.SpecialDayType.AttendTypeAdvance * 100 + 1, advanceAttend);
+                Attends.Add((int)blame_messages.AttendanceType.SEVEN_DAYS * 100 + 1, advanceAttend);
             }
             else
             {
@@ -737,7 +737,7 @@ namespace syraVex
             }
         }
         
-        void MakeBaseMaterialInfo(int uid, JalvaLor.BaseMaterialInfo pBaseMaterialInfo, DsBaseMaterial mat, int value)
+        void MakeBaseMaterialInfo(int uid, JalvaLor.BaseMaterialInfo pBaseMaterialInfo, DsBaseMaterial mat, int value = 0)
         {
             pBaseMaterialInfo.set_uid(uid);
             pBaseMaterialInfo.set_item_index(mat.GetIndex());

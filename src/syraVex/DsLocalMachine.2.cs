@@ -1,8 +1,6 @@
 using System;
 using blame_messages;
 using UnityEngine;
-using protocol;
-using ds_Automation;
 using System.Collections.Generic;
 using Hash = System.Collections.Hashtable;
 using SOLVITIX;

@@ -21,7 +21,7 @@ namespace syraVex
         /// Returns whole seconds of the local wall clock since 1970-01-01. DateTime.Now is local
         /// and the epoch has no kind, so no time-zone shift is applied.
         /// </summary>
-        public static long CurrentTime(int nAddTime)
+        public static long CurrentTime(int nAddTime = 0)
         {
             long lSecond = ToUnixtime(DateTime.Now);
             return lSecond;

@@ -38,10 +38,12 @@ namespace HeadLookController
             for (int i = 0; i < kept.Length; ++i) if (m_nonAffected[i] != null) m_nonAffected[i].rotation = kept[i];
         }
 
-        // Eases the segment's extra rotation towards the target (or back to none when disabled) and applies it to its first bone.
+        // Takes back last frame's extra rotation of the first bone, eases it towards the target (or back to none when
+        // disabled) and applies it again.
         void Bend(SegmentData seg)
         {
             if (seg == null || seg.p_Bone1 == null || seg.p_Bone2 == null) return;
+            seg.p_Bone1.rotation = Quaternion.Inverse(seg.m_offset) * seg.p_Bone1.rotation;
             Quaternion want = Quaternion.identity;
             if (m_bEnalbe && TargetNode != null)
             {

@@ -21,6 +21,8 @@ public class UIButtonColor : UIWidgetContainer
     public State state { get { return mState; } set { SetState(value, false); } }
     public Color defaultColor { get { Init(); return mDefaultColor; } set { Init(); mDefaultColor = value; if (mState == State.Normal) ApplyState(); } }
 
+    void Awake() { Init(); }
+
     protected virtual void Init()
     {
         if (mInitDone) return;

@@ -308,8 +308,6 @@ public class UISpriteAnimation : MonoBehaviour
     int mIndex;
     bool mActive = true;
 
-    public bool isPlaying { get { return mActive; } }
-
     public void Play() { mActive = true; }
 
     public void ResetToBeginning()
