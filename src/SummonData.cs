@@ -24,7 +24,8 @@ public class SummonData
     public SummonData(int nExcelIndex)
     {
         CExcelData_SUMMON_DATA t = CExcelData_SUMMON_DATA.instance;
-        nContentIndex = nExcelIndex;
+        // 소환 인덱스 = (등급 - 1) * 1000 + 펫 인덱스 + 1
+        nContentIndex = (int)(t.SUMMON_DATABASE_GetSUMMON_INDEX(nExcelIndex) % 1000) - 1;
         m_PlayerSummonName = t.SUMMON_DATABASE_GetNPC_NAME_ID(nExcelIndex);
         m_PlayerSummonIconName = t.SUMMON_DATABASE_GetSUMMON_ICON(nExcelIndex);
         m_PlayerSummonScale = t.SUMMON_DATABASE_GetSUMMON_SCALE(nExcelIndex);

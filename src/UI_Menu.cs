@@ -1601,13 +1601,13 @@ public class UI_Menu : BaseUIComponent
                 if (_stat_type == ShopData.eSTAT_TYPE.ATTACK_VALUE)
                     f += (SpellBookLvUpFactorData.GetAttackRatio((int)List[i].Level, false));
                 else if (_stat_type == ShopData.eSTAT_TYPE.DEFENSE_VALUE)
-                    f += (SpellBookLvUpFactorData.GetDefenseRatio((int)List[i].Level, false));
+                    f += (SpellBookLvUpFactorData.GetDefenseRatio(List[i].Level, false));
                 else if (_stat_type == ShopData.eSTAT_TYPE.RATE_GAINGOLD)
-                    f += (SpellBookLvUpFactorData.GetGoldBonus((int)List[i].Level, false));
+                    f += (SpellBookLvUpFactorData.GetGoldBonus(List[i].Level, false));
                 else if (_stat_type == ShopData.eSTAT_TYPE.RATE_GAINCOIN)
-                    f += (SpellBookLvUpFactorData.GetMedalBonus((int)List[i].Level, false));
+                    f += (SpellBookLvUpFactorData.GetMedalBonus(List[i].Level, false));
                 else if (_stat_type == ShopData.eSTAT_TYPE.HP_VALUE)
-                    f += (SpellBookLvUpFactorData.GetHPRatio((int)List[i].Level, false));
+                    f += (SpellBookLvUpFactorData.GetHPRatio(List[i].Level, false));
             }
         }
         

@@ -201,14 +201,18 @@ namespace syraVex
 		public static List<int> GetAcvMissionVec() { return m_AcvMissionVec; }
 		public static List<int> GetDayMissionVec() { return m_DayMissionVec; }
 
-		//! 펫 상자 보상: 그 등급의 펫 가운데 하나 (펫 인덱스는 0부터), 그 등급이 없으면 아무 펫
+		//! 펫 상자 보상: 그 등급의 펫 가운데 하나, 그 등급이 없으면 아무 펫.
+		//! 소환 인덱스 = (등급 - 1) * 1000 + 펫 인덱스 + 1 이고, 돌려주는 펫 인덱스는 0부터
 		public static int GetPetRandomBoxReward(int lGrade)
 		{
-			List<int> candidates = new List<int>();
+			List<int> candidates = new List<int>(), all = new List<int>();
 			foreach (KeyValuePair<long, SummonDataTable> pair in m_SummonDataTable)
-				if (pair.Value.m_lGrade == lGrade) candidates.Add((int)pair.Key - 1);
-			if (candidates.Count == 0)
-				foreach (long key in m_SummonDataTable.Keys) candidates.Add((int)key - 1);
+			{
+				int nPetIndex = (int)(pair.Key % 1000) - 1;
+				if (pair.Value.m_lGrade == lGrade && !candidates.Contains(nPetIndex)) candidates.Add(nPetIndex);
+				if (!all.Contains(nPetIndex)) all.Add(nPetIndex);
+			}
+			if (candidates.Count == 0) candidates = all;
 			return candidates.Count == 0 ? 0 : candidates[m_Random.Next(candidates.Count)];
 		}
 

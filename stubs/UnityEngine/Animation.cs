@@ -19,21 +19,14 @@ namespace UnityEngine
         public float time { get; set; }
         public string stringParameter { get; set; }
         public float floatParameter { get; set; }
-        public int intParameter { get; set; }
-        public Object objectReferenceParameter { get; set; }
     }
 
     public class AnimationClip : Object
     {
         internal readonly List<AnimationEvent> m_events = new List<AnimationEvent>();
         public float length { get; set; }
-        public float frameRate { get; set; } = 30f;
         public WrapMode wrapMode { get; set; }
-        public bool legacy { get; set; } = true;
         public AnimationEvent[] events { get => m_events.ToArray(); set { m_events.Clear(); m_events.AddRange(value); } }
-        public void AddEvent(AnimationEvent e) => m_events.Add(e);
-        public void SampleAnimation(GameObject go, float time) { }
-        public void SetCurve(string relativePath, Type type, string propertyName, AnimationCurve curve) { }
     }
 
     public struct Keyframe
@@ -52,16 +45,8 @@ namespace UnityEngine
         Keyframe[] m_keys;
         public AnimationCurve() { m_keys = new Keyframe[0]; }
         public AnimationCurve(params Keyframe[] keys) { m_keys = keys ?? new Keyframe[0]; Array.Sort(m_keys, (a, b) => a.time.CompareTo(b.time)); }
-        public Keyframe[] keys { get => (Keyframe[])m_keys.Clone(); set => m_keys = value; }
-        public int length => m_keys.Length;
-        public Keyframe this[int i] => m_keys[i];
-        public WrapMode preWrapMode { get; set; }
-        public WrapMode postWrapMode { get; set; }
-        public int AddKey(float time, float value) => AddKey(new Keyframe(time, value));
         public int AddKey(Keyframe k) { var l = new List<Keyframe>(m_keys) { k }; l.Sort((a, b) => a.time.CompareTo(b.time)); m_keys = l.ToArray(); return l.IndexOf(k); }
-        public void MoveKey(int index, Keyframe k) { m_keys[index] = k; }
         public void SmoothTangents(int index, float weight) { }
-        public void RemoveKey(int index) { var l = new List<Keyframe>(m_keys); l.RemoveAt(index); m_keys = l.ToArray(); }
         // Cubic Hermite between keys, with the keys' tangents.
         public float Evaluate(float t)
         {
@@ -75,9 +60,6 @@ namespace UnityEngine
             if (float.IsInfinity(a.outTangent) || float.IsInfinity(b.inTangent)) return a.value;
             return (2f * s3 - 3f * s2 + 1f) * a.value + (s3 - 2f * s2 + s) * dt * a.outTangent + (-2f * s3 + 3f * s2) * b.value + (s3 - s2) * dt * b.inTangent;
         }
-        public static AnimationCurve Linear(float ts, float vs, float te, float ve) { float k = (ve - vs) / (te - ts); return new AnimationCurve(new Keyframe(ts, vs, 0f, k), new Keyframe(te, ve, k, 0f)); }
-        public static AnimationCurve EaseInOut(float ts, float vs, float te, float ve) => new AnimationCurve(new Keyframe(ts, vs, 0f, 0f), new Keyframe(te, ve, 0f, 0f));
-        public static AnimationCurve Constant(float ts, float te, float v) => new AnimationCurve(new Keyframe(ts, v), new Keyframe(te, v));
     }
 
     public class AnimationState
@@ -93,10 +75,7 @@ namespace UnityEngine
         public float speed { get; set; } = 1f;
         public float length => clip?.length ?? 0f;
         public float normalizedTime { get => length > 0f ? time / length : 0f; set => time = value * length; }
-        public float normalizedSpeed { get => length > 0f ? speed / length : 0f; set => speed = value * length; }
         public int layer { get; set; }
-        public AnimationBlendMode blendMode { get; set; }
-        public void AddMixingTransform(Transform mix, bool recursive = true) { }
     }
 
     // Legacy animation: states by name; a playing state's time runs each frame and a non-looping one stops at its clip's end.
@@ -105,20 +84,14 @@ namespace UnityEngine
         readonly List<AnimationState> m_states = new List<AnimationState>();
         public Animation() { EngineLoop.s_ticking.Add(this); }
         public AnimationClip clip { get; set; }
-        public bool playAutomatically { get; set; } = true;
         public WrapMode wrapMode { get; set; }
-        public bool animatePhysics { get; set; }
-        public AnimationCullingType cullingType { get; set; }
-        public Bounds localBounds { get; set; }
         public AnimationState this[string name] => m_states.Find(s => s.name == name);
         public bool isPlaying => m_states.Exists(s => s.m_playing);
         public IEnumerator GetEnumerator() => m_states.ToArray().GetEnumerator();
         public int GetClipCount() => m_states.Count;
         public AnimationClip GetClip(string name) => this[name]?.clip;
         public void AddClip(AnimationClip clip, string newName) { RemoveClip(newName); m_states.Add(new AnimationState(clip, newName)); }
-        public void AddClip(AnimationClip clip, string newName, int firstFrame, int lastFrame, bool addLoopFrame = false) => AddClip(clip, newName);
         public void RemoveClip(string clipName) => m_states.RemoveAll(s => s.name == clipName);
-        public void RemoveClip(AnimationClip clip) => m_states.RemoveAll(s => s.clip == clip);
         public bool IsPlaying(string name) => this[name]?.m_playing ?? false;
         AnimationState State(string name)
         {
@@ -126,8 +99,6 @@ namespace UnityEngine
             if (s == null && name == null && clip != null) { s = new AnimationState(clip, clip.name); m_states.Add(s); }
             return s;
         }
-        public bool Play() => Play(null, PlayMode.StopSameLayer);
-        public bool Play(PlayMode mode) => Play(null, mode);
         public bool Play(string animation) => Play(animation, PlayMode.StopSameLayer);
         public bool Play(string animation, PlayMode mode)
         {
@@ -139,16 +110,8 @@ namespace UnityEngine
         }
         public void CrossFade(string animation) => Play(animation);
         public void CrossFade(string animation, float fadeLength) => Play(animation);
-        public void CrossFade(string animation, float fadeLength, PlayMode mode) => Play(animation, mode);
         public AnimationState PlayQueued(string animation) => PlayQueued(animation, QueueMode.CompleteOthers);
         public AnimationState PlayQueued(string animation, QueueMode queue) { if (!isPlaying || queue == QueueMode.PlayNow) Play(animation); return this[animation]; }
-        public AnimationState CrossFadeQueued(string animation) => PlayQueued(animation);
-        public AnimationState CrossFadeQueued(string animation, float fadeLength, QueueMode queue = QueueMode.CompleteOthers) => PlayQueued(animation, queue);
-        public void Blend(string animation, float targetWeight = 1f, float fadeLength = 0.3f) { AnimationState s = this[animation]; if (s != null) { s.weight = targetWeight; s.m_playing = true; } }
-        public void Stop() { foreach (AnimationState s in m_states) { s.m_playing = false; s.time = 0f; } }
-        public void Stop(string name) { AnimationState s = this[name]; if (s != null) { s.m_playing = false; s.time = 0f; } }
-        public void Rewind() { foreach (AnimationState s in m_states) s.time = 0f; }
-        public void Rewind(string name) { AnimationState s = this[name]; if (s != null) s.time = 0f; }
         public void Sample() { }
         void EngineLoop.ITick.Tick()
         {
@@ -167,26 +130,14 @@ namespace UnityEngine
     }
 
     public class RuntimeAnimatorController : Object { public AnimationClip[] animationClips { get; set; } = new AnimationClip[0]; }
-    public class AnimatorOverrideController : RuntimeAnimatorController { public RuntimeAnimatorController runtimeAnimatorController { get; set; } }
     public class Avatar : Object { }
 
     public struct AnimatorStateInfo
     {
         internal int m_hash; internal string m_name; internal float m_time, m_length, m_speed; internal bool m_loop;
-        public bool IsName(string name) => m_name == name || m_name != null && m_name.EndsWith("." + name) || Animator.StringToHash(name) == m_hash;
-        public int fullPathHash => m_hash;
-        public int nameHash => m_hash;
-        public int shortNameHash => m_hash;
         public float normalizedTime => m_length > 0f ? m_time / m_length : m_time;
-        public float length => m_length;
-        public float speed => m_speed;
-        public float speedMultiplier => 1f;
-        public int tagHash => 0;
-        public bool IsTag(string tag) => false;
-        public bool loop => m_loop;
     }
     public struct AnimatorClipInfo { public AnimationClip clip { get; set; } public float weight { get; set; } }
-    public enum AnimatorControllerParameterType { Float = 1, Int = 3, Bool = 4, Trigger = 9 }
 
     // Keeps parameters and the state it was told to play; the state's time runs with the frames (1 s long unless a clip of that name says otherwise).
     public class Animator : Behaviour, EngineLoop.ITick
@@ -196,48 +147,20 @@ namespace UnityEngine
         public Animator() { EngineLoop.s_ticking.Add(this); }
         public static int StringToHash(string name) { unchecked { int h = 23; foreach (char c in name ?? "") h = h * 31 + c; return h; } }
         public RuntimeAnimatorController runtimeAnimatorController { get; set; }
-        public Avatar avatar { get; set; }
         public float speed { get; set; } = 1f;
         public bool applyRootMotion { get; set; }
-        public AnimatorCullingMode cullingMode { get; set; }
         public AnimatorUpdateMode updateMode { get; set; }
-        public bool isInitialized => runtimeAnimatorController != null;
-        public int layerCount => 1;
-        public bool hasBoundPlayables => runtimeAnimatorController != null;
         T Get<T>(int id) => m_params.TryGetValue(id, out object v) && v is T t ? t : default;
         public void SetFloat(string name, float value) => m_params[StringToHash(name)] = value;
-        public void SetFloat(int id, float value) => m_params[id] = value;
-        public void SetFloat(string name, float value, float dampTime, float deltaTime) => SetFloat(name, value);
-        public float GetFloat(string name) => Get<float>(StringToHash(name));
-        public float GetFloat(int id) => Get<float>(id);
-        public void SetInteger(string name, int value) => m_params[StringToHash(name)] = value;
-        public void SetInteger(int id, int value) => m_params[id] = value;
-        public int GetInteger(string name) => Get<int>(StringToHash(name));
-        public int GetInteger(int id) => Get<int>(id);
-        public void SetBool(string name, bool value) => m_params[StringToHash(name)] = value;
-        public void SetBool(int id, bool value) => m_params[id] = value;
-        public bool GetBool(string name) => Get<bool>(StringToHash(name));
-        public bool GetBool(int id) => Get<bool>(id);
         public void SetTrigger(string name) => m_params[StringToHash(name)] = true;
-        public void SetTrigger(int id) => m_params[id] = true;
-        public void ResetTrigger(string name) => m_params.Remove(StringToHash(name));
-        public void ResetTrigger(int id) => m_params.Remove(id);
         public void Play(string stateName, int layer = -1, float normalizedTime = float.NegativeInfinity)
         {
             AnimationClip c = runtimeAnimatorController == null ? null : Array.Find(runtimeAnimatorController.animationClips, x => x != null && x.name == stateName);
             float len = c != null && c.length > 0f ? c.length : 1f;
             m_layers[Math.Max(0, layer)] = new AnimatorStateInfo { m_name = stateName, m_hash = StringToHash(stateName), m_length = len, m_speed = 1f, m_loop = c != null && c.wrapMode == WrapMode.Loop, m_time = float.IsInfinity(normalizedTime) ? 0f : normalizedTime * len };
         }
-        public void Play(int stateNameHash, int layer = -1, float normalizedTime = float.NegativeInfinity) => m_layers[Math.Max(0, layer)] = new AnimatorStateInfo { m_hash = stateNameHash, m_length = 1f, m_speed = 1f, m_time = float.IsInfinity(normalizedTime) ? 0f : normalizedTime };
         public void CrossFade(string stateName, float transitionDuration, int layer = -1, float normalizedTime = float.NegativeInfinity) => Play(stateName, layer, normalizedTime);
-        public void CrossFadeInFixedTime(string stateName, float transitionDuration, int layer = -1) => Play(stateName, layer);
         public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex) => m_layers.TryGetValue(layerIndex, out AnimatorStateInfo s) ? s : default;
-        public AnimatorStateInfo GetNextAnimatorStateInfo(int layerIndex) => default;
-        public AnimatorClipInfo[] GetCurrentAnimatorClipInfo(int layerIndex) => new AnimatorClipInfo[0];
-        public bool IsInTransition(int layerIndex) => false;
-        public void SetLayerWeight(int layerIndex, float weight) { }
-        public float GetLayerWeight(int layerIndex) => 1f;
-        public void Rebind() { m_layers.Clear(); }
         public void Update(float deltaTime) { foreach (int k in new List<int>(m_layers.Keys)) { AnimatorStateInfo s = m_layers[k]; s.m_time += deltaTime * speed; m_layers[k] = s; } }
         void EngineLoop.ITick.Tick() { if (isActiveAndEnabled) Update(updateMode == AnimatorUpdateMode.UnscaledTime ? Time.unscaledDeltaTime : Time.deltaTime); }
     }

@@ -16,7 +16,6 @@ namespace UnityEngine
 
         public GameObject() : this("New Game Object") { }
         public GameObject(string name) : this(name, true) { }
-        public GameObject(string name, params Type[] components) : this(name, true) { foreach (Type t in components) AddComponent(t); }
         internal GameObject(string name, bool refresh)
         {
             this.name = name;
@@ -30,9 +29,7 @@ namespace UnityEngine
         public GameObject gameObject => this;
         public string tag { get; set; } = "Untagged";
         public int layer { get; set; }
-        public bool isStatic { get; set; }
         public bool activeSelf => m_active;
-        public bool active { get => activeInHierarchy; set => SetActive(value); }
         public bool activeInHierarchy => !m_destroyed && !m_asset && m_active && (m_transform.m_parent == null || m_transform.m_parent.gameObject.activeInHierarchy);
         public UnityEngine.SceneManagement.Scene scene => new UnityEngine.SceneManagement.Scene(m_dontDestroy ? "DontDestroyOnLoad" : transform.root.gameObject.m_scene);
 
@@ -79,14 +76,12 @@ namespace UnityEngine
             if (children) foreach (Transform c in m_transform.m_children) c.gameObject.Collect(l, inactive, true);
             else if (m_transform.m_parent != null) m_transform.m_parent.gameObject.Collect(l, inactive, false);
         }
-        public T GetComponentInChildren<T>() => GetComponentInChildren<T>(false);
         public T GetComponentInChildren<T>(bool includeInactive) { var l = new List<T>(); Collect(l, includeInactive, true); return l.Count > 0 ? l[0] : default; }
         public Component GetComponentInChildren(Type t) => GetComponentInChildren(t, false);
         public Component GetComponentInChildren(Type t, bool includeInactive) { var l = new List<Component>(); Collect(l, includeInactive, true); return l.Find(t.IsInstanceOfType); }
         public T[] GetComponentsInChildren<T>() => GetComponentsInChildren<T>(false);
         public T[] GetComponentsInChildren<T>(bool includeInactive) { var l = new List<T>(); Collect(l, includeInactive, true); return l.ToArray(); }
         public void GetComponentsInChildren<T>(bool includeInactive, List<T> results) { results.Clear(); Collect(results, includeInactive, true); }
-        public void GetComponentsInChildren<T>(List<T> results) => GetComponentsInChildren(false, results);
         public Component[] GetComponentsInChildren(Type t, bool includeInactive = false) { var l = new List<Component>(); Collect(l, includeInactive, true); return l.FindAll(t.IsInstanceOfType).ToArray(); }
         public T GetComponentInParent<T>() { var l = new List<T>(); Collect(l, false, false); return l.Count > 0 ? l[0] : default; }
         public T[] GetComponentsInParent<T>(bool includeInactive = false) { var l = new List<T>(); Collect(l, includeInactive, false); return l.ToArray(); }
@@ -165,33 +160,13 @@ namespace UnityEngine
         public override string name { get => m_gameObject?.name; set { if (m_gameObject != null) m_gameObject.name = value; } }
         public string tag { get => m_gameObject.tag; set => m_gameObject.tag = value; }
         public bool CompareTag(string t) => m_gameObject.tag == t;
-        public Component GetComponent(Type t) => m_gameObject.GetComponent(t);
         public T GetComponent<T>() => m_gameObject.GetComponent<T>();
-        public Component GetComponent(string type) => m_gameObject.GetComponent(type);
-        public bool TryGetComponent<T>(out T component) => m_gameObject.TryGetComponent(out component);
         public T[] GetComponents<T>() => m_gameObject.GetComponents<T>();
-        public Component[] GetComponents(Type t) => m_gameObject.GetComponents(t);
-        public void GetComponents<T>(List<T> results) => m_gameObject.GetComponents(results);
         public T GetComponentInChildren<T>() => m_gameObject.GetComponentInChildren<T>(false);
         public T GetComponentInChildren<T>(bool includeInactive) => m_gameObject.GetComponentInChildren<T>(includeInactive);
-        public Component GetComponentInChildren(Type t) => m_gameObject.GetComponentInChildren(t);
         public T[] GetComponentsInChildren<T>() => m_gameObject.GetComponentsInChildren<T>(false);
         public T[] GetComponentsInChildren<T>(bool includeInactive) => m_gameObject.GetComponentsInChildren<T>(includeInactive);
-        public void GetComponentsInChildren<T>(bool includeInactive, List<T> results) => m_gameObject.GetComponentsInChildren(includeInactive, results);
-        public void GetComponentsInChildren<T>(List<T> results) => m_gameObject.GetComponentsInChildren(false, results);
-        public Component[] GetComponentsInChildren(Type t, bool includeInactive = false) => m_gameObject.GetComponentsInChildren(t, includeInactive);
         public T GetComponentInParent<T>() => m_gameObject.GetComponentInParent<T>();
-        public Component GetComponentInParent(Type t) => m_gameObject.GetComponentInParent(t);
-        public T[] GetComponentsInParent<T>(bool includeInactive = false) => m_gameObject.GetComponentsInParent<T>(includeInactive);
-        public void SendMessage(string methodName) => m_gameObject.SendMessage(methodName);
-        public void SendMessage(string methodName, object value) => m_gameObject.SendMessage(methodName, value);
-        public void SendMessage(string methodName, SendMessageOptions options) => m_gameObject.SendMessage(methodName, options);
-        public void SendMessage(string methodName, object value, SendMessageOptions options) => m_gameObject.SendMessage(methodName, value, options);
-        public void SendMessageUpwards(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver) => m_gameObject.SendMessageUpwards(methodName, value, options);
-        public void BroadcastMessage(string methodName) => m_gameObject.BroadcastMessage(methodName);
-        public void BroadcastMessage(string methodName, object value) => m_gameObject.BroadcastMessage(methodName, value);
-        public void BroadcastMessage(string methodName, SendMessageOptions options) => m_gameObject.BroadcastMessage(methodName, options);
-        public void BroadcastMessage(string methodName, object value, SendMessageOptions options) => m_gameObject.BroadcastMessage(methodName, value, options);
     }
 
     public class Behaviour : Component

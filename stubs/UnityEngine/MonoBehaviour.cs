@@ -8,8 +8,6 @@ namespace UnityEngine
     public class MonoBehaviour : Behaviour
     {
         internal bool m_awoken, m_started, m_onEnabled;
-        public bool useGUILayout { get; set; } = true;
-        public static void print(object message) => Debug.Log(message);
 
         public Coroutine StartCoroutine(IEnumerator routine) => StartCoroutine(routine, null);
         public Coroutine StartCoroutine(string methodName) => StartCoroutine(methodName, null);
@@ -20,7 +18,6 @@ namespace UnityEngine
             object r = m.Invoke(this, m.GetParameters().Length == 1 ? new[] { value } : null);
             return StartCoroutine(r as IEnumerator, methodName);
         }
-        public Coroutine StartCoroutine_Auto(IEnumerator routine) => StartCoroutine(routine, null);
         internal Coroutine StartCoroutine(IEnumerator routine, string methodName)
         {
             if (routine == null) return null;
@@ -34,7 +31,6 @@ namespace UnityEngine
             co.Step();
             return co;
         }
-        public void StopCoroutine(IEnumerator routine) { foreach (Coroutine c in EngineLoop.s_coroutines) if (c.m_owner == this && c.m_routine == routine) c.Stop(); }
         public void StopCoroutine(Coroutine routine) { if (routine != null && routine.m_owner == this) routine.Stop(); }
         public void StopCoroutine(string methodName) { foreach (Coroutine c in EngineLoop.s_coroutines) if (c.m_owner == this && c.m_method == methodName) c.Stop(); }
         public void StopAllCoroutines() { foreach (Coroutine c in EngineLoop.s_coroutines) if (c.m_owner == this) c.Stop(); }
@@ -43,13 +39,11 @@ namespace UnityEngine
         public void InvokeRepeating(string methodName, float time, float repeatRate) => EngineLoop.s_invokes.Add(new EngineLoop.Invocation { owner = this, method = methodName, at = Time.time + time, repeat = repeatRate });
         public void CancelInvoke() => EngineLoop.s_invokes.RemoveAll(i => i.owner == this);
         public void CancelInvoke(string methodName) => EngineLoop.s_invokes.RemoveAll(i => i.owner == this && i.method == methodName);
-        public bool IsInvoking() => EngineLoop.s_invokes.Exists(i => i.owner == this);
         public bool IsInvoking(string methodName) => EngineLoop.s_invokes.Exists(i => i.owner == this && i.method == methodName);
     }
 
     public class YieldInstruction { }
     public sealed class WaitForEndOfFrame : YieldInstruction { }
-    public sealed class WaitForFixedUpdate : YieldInstruction { }
     public sealed class WaitForSeconds : YieldInstruction { internal float m_Seconds; public WaitForSeconds(float seconds) { m_Seconds = seconds; } }
 
     public abstract class CustomYieldInstruction : IEnumerator

@@ -38,26 +38,13 @@ namespace UnityEngine
                 return s_persistentDataPath;
             }
         }
-        public static string temporaryCachePath => Path.Combine(persistentDataPath, "cache");
         public static string dataPath => AppContext.BaseDirectory;
-        public static string streamingAssetsPath => Path.Combine(AppContext.BaseDirectory, "StreamingAssets");
         public static RuntimePlatform platform => s_platform;
         public static bool isEditor => s_platform == RuntimePlatform.WindowsEditor || s_platform == RuntimePlatform.OSXEditor || s_platform == RuntimePlatform.LinuxEditor;
-        public static bool isMobilePlatform => s_platform == RuntimePlatform.Android || s_platform == RuntimePlatform.IPhonePlayer;
         public static bool isPlaying => true;
-        public static bool isFocused => true;
-        public static bool runInBackground { get; set; }
         public static int targetFrameRate { get; set; } = -1;
         public static NetworkReachability internetReachability { get; set; } = NetworkReachability.ReachableViaLocalAreaNetwork;
-        public static string version { get; set; } = "1.0";
         public static string identifier { get; set; } = "com.game.client";
-        public static string bundleIdentifier => identifier;
-        public static string productName { get; set; } = "Game";
-        public static string companyName { get; set; } = "";
-        public static string unityVersion => "5.6.0f3";
-        public static SystemLanguage systemLanguage { get; set; } = SystemLanguage.Korean;
-        public static bool genuine => true;
-        public static bool genuineCheckAvailable => false;
         public static void OpenURL(string url) { EngineLoop.openedUrls.Add(url); Debug.Log("OpenURL: " + url); }
         public static void Quit()
         {
@@ -65,7 +52,6 @@ namespace UnityEngine
             EngineLoop.quitRequested = true;
             EngineLoop.Broadcast("OnApplicationQuit", null);
         }
-        public static void CaptureScreenshot(string filename) { }
     }
 
     public sealed class SleepTimeout { public const int NeverSleep = -1, SystemSetting = -2; }
@@ -75,30 +61,18 @@ namespace UnityEngine
     {
         public static int width { get; internal set; } = 1280;
         public static int height { get; internal set; } = 720;
-        public static float dpi { get; set; } = 320f;
         public static int sleepTimeout { get; set; } = SleepTimeout.SystemSetting;
         public static bool fullScreen { get; set; } = true;
-        public static ScreenOrientation orientation { get; set; } = ScreenOrientation.LandscapeLeft;
-        public static bool autorotateToPortrait { get; set; }
-        public static bool autorotateToPortraitUpsideDown { get; set; }
-        public static bool autorotateToLandscapeLeft { get; set; } = true;
-        public static bool autorotateToLandscapeRight { get; set; } = true;
         public static Resolution currentResolution => new Resolution { width = width, height = height, refreshRate = 60 };
         public static Resolution[] resolutions => new[] { currentResolution };
         public static void SetResolution(int w, int h, bool full) { width = w; height = h; fullScreen = full; }
-        public static void SetResolution(int w, int h, bool full, int refreshRate) => SetResolution(w, h, full);
     }
 
     public struct Touch
     {
-        public int fingerId { get; set; }
         public Vector2 position { get; set; }
-        public Vector2 rawPosition { get; set; }
         public Vector2 deltaPosition { get; set; }
-        public float deltaTime { get; set; }
-        public int tapCount { get; set; }
         public TouchPhase phase { get; set; }
-        public float pressure { get; set; }
     }
 
     // Keys, mouse buttons and touches come from the host (EngineLoop.KeyDown/KeyUp/SetMousePosition/SetTouches).
@@ -121,36 +95,17 @@ namespace UnityEngine
         public static bool GetKey(KeyCode k) => s_held.Contains(k);
         public static bool GetKeyDown(KeyCode k) => s_down.Contains(k);
         public static bool GetKeyUp(KeyCode k) => s_up.Contains(k);
-        public static bool GetKey(string name) => GetKey(Parse(name));
-        public static bool GetKeyDown(string name) => GetKeyDown(Parse(name));
-        public static bool GetKeyUp(string name) => GetKeyUp(Parse(name));
-        public static bool GetMouseButton(int b) => GetKey(KeyCode.Mouse0 + b);
         public static bool GetMouseButtonDown(int b) => GetKeyDown(KeyCode.Mouse0 + b);
         public static bool GetMouseButtonUp(int b) => GetKeyUp(KeyCode.Mouse0 + b);
-        public static bool GetButton(string name) => false;
-        public static bool GetButtonDown(string name) => false;
-        public static bool GetButtonUp(string name) => false;
         public static float GetAxis(string name) => name == "Horizontal" ? (GetKey(KeyCode.RightArrow) ? 1f : 0f) - (GetKey(KeyCode.LeftArrow) ? 1f : 0f) : name == "Vertical" ? (GetKey(KeyCode.UpArrow) ? 1f : 0f) - (GetKey(KeyCode.DownArrow) ? 1f : 0f) : 0f;
-        public static float GetAxisRaw(string name) => GetAxis(name);
-        public static bool anyKey => s_held.Count > 0 || s_touches.Count > 0;
-        public static bool anyKeyDown => s_down.Count > 0;
         public static Vector3 mousePosition { get; internal set; }
-        public static Vector2 mouseScrollDelta => Vector2.zero;
         public static int touchCount => s_touches.Count;
         public static Touch[] touches => s_touches.ToArray();
         public static Touch GetTouch(int index) => s_touches[index];
-        public static bool touchSupported => true;
-        public static bool multiTouchEnabled { get; set; } = true;
-        public static bool simulateMouseWithTouches { get; set; } = true;
-        public static Vector3 acceleration => Vector3.zero;
-        public static string inputString => "";
-        public static bool imeIsSelected => false;
-        public static string compositionString => "";
     }
 
     public static class Debug
     {
-        public static bool isDebugBuild => true;
         static void Write(LogType type, object message)
         {
             string s = message == null ? "Null" : message.ToString();
@@ -158,21 +113,8 @@ namespace UnityEngine
             Application.Log(s, type == LogType.Exception ? s : "", type);
         }
         public static void Log(object message) => Write(LogType.Log, message);
-        public static void Log(object message, Object context) => Write(LogType.Log, message);
-        public static void LogFormat(string format, params object[] args) => Write(LogType.Log, string.Format(format, args));
-        public static void LogWarning(object message) => Write(LogType.Warning, message);
-        public static void LogWarning(object message, Object context) => Write(LogType.Warning, message);
-        public static void LogWarningFormat(string format, params object[] args) => Write(LogType.Warning, string.Format(format, args));
         public static void LogError(object message) => Write(LogType.Error, message);
-        public static void LogError(object message, Object context) => Write(LogType.Error, message);
-        public static void LogErrorFormat(string format, params object[] args) => Write(LogType.Error, string.Format(format, args));
         public static void LogException(Exception exception) => Write(LogType.Exception, exception);
-        public static void LogException(Exception exception, Object context) => Write(LogType.Exception, exception);
-        public static void Assert(bool condition) { if (!condition) Write(LogType.Assert, "Assertion failed"); }
-        public static void Assert(bool condition, object message) { if (!condition) Write(LogType.Assert, message); }
-        public static void DrawLine(Vector3 start, Vector3 end, Color color = default, float duration = 0f, bool depthTest = true) { }
-        public static void DrawRay(Vector3 start, Vector3 dir, Color color = default, float duration = 0f, bool depthTest = true) { }
-        public static void Break() { }
     }
 
     // Values live in a JSON file playerprefs.json under Application.persistentDataPath, written on every change.
@@ -208,24 +150,14 @@ namespace UnityEngine
     public static class SystemInfo
     {
         public static string deviceModel => "PC";
-        public static string deviceName => Environment.MachineName;
         public static string deviceUniqueIdentifier { get; } = Guid.NewGuid().ToString("N");
-        public static DeviceType deviceType => DeviceType.Desktop;
         public static string operatingSystem => Environment.OSVersion.ToString();
-        public static int systemMemorySize => (int)(GC.GetGCMemoryInfo().TotalAvailableMemoryBytes >> 20);
-        public static int graphicsMemorySize => 0;
-        public static string graphicsDeviceName => "Null Device";
-        public static int processorCount => Environment.ProcessorCount;
-        public static bool supportsVibration => false;
     }
 
     public static class Handheld
     {
         public static void Vibrate() { }
-        public static bool PlayFullScreenMovie(string path) => false;
-        public static bool PlayFullScreenMovie(string path, Color bgColor) => false;
         public static bool PlayFullScreenMovie(string path, Color bgColor, FullScreenMovieControlMode controlMode) => false;
-        public static bool PlayFullScreenMovie(string path, Color bgColor, FullScreenMovieControlMode controlMode, FullScreenMovieScalingMode scalingMode) => false;
     }
     public enum FullScreenMovieControlMode { Full, Minimal, CancelOnInput, Hidden }
     public enum FullScreenMovieScalingMode { None, AspectFit, AspectFill, Fill }

@@ -7,7 +7,6 @@ namespace UnityEngine.Rendering
     public enum ShadowCastingMode { Off, On, TwoSided, ShadowsOnly }
     public enum ReflectionProbeUsage { Off, BlendProbes, BlendProbesAndSkybox, Simple }
     public enum LightProbeUsage { Off, BlendProbes, UseProxyVolume = 2 }
-    public enum BlendMode { Zero, One, DstColor, SrcColor, OneMinusDstColor, SrcAlpha, OneMinusSrcColor, DstAlpha, OneMinusDstAlpha, SrcAlphaSaturate, OneMinusSrcAlpha }
 }
 
 namespace UnityEngine
@@ -29,10 +28,8 @@ namespace UnityEngine
         public Camera() { s_all.Add(this); }
         static List<Camera> Live() { s_all.RemoveAll(c => c.m_destroyed); return s_all.FindAll(c => c.isActiveAndEnabled); }
         public static Camera main => Live().Find(c => c.tag == "MainCamera");
-        public static Camera current => main;
         public static Camera[] allCameras => Live().ToArray();
         public static int allCamerasCount => Live().Count;
-        public static int GetAllCameras(Camera[] cameras) { var l = Live(); int n = Math.Min(l.Count, cameras.Length); l.CopyTo(0, cameras, 0, n); return n; }
         public float fieldOfView { get; set; } = 60f;
         public bool orthographic { get; set; }
         public float orthographicSize { get; set; } = 5f;
@@ -40,30 +37,20 @@ namespace UnityEngine
         public float farClipPlane { get; set; } = 1000f;
         public float depth { get; set; }
         public int cullingMask { get; set; } = -1;
-        public int eventMask { get; set; } = -1;
         public CameraClearFlags clearFlags { get; set; } = CameraClearFlags.Skybox;
         public Color backgroundColor { get; set; } = new Color(0.19f, 0.3f, 0.47f, 0f);
         public Rect rect { get; set; } = new Rect(0f, 0f, 1f, 1f);
         public Rect pixelRect { get => new Rect(rect.x * Screen.width, rect.y * Screen.height, rect.width * Screen.width, rect.height * Screen.height); set => rect = new Rect(value.x / Screen.width, value.y / Screen.height, value.width / Screen.width, value.height / Screen.height); }
-        public int pixelWidth => (int)pixelRect.width;
-        public int pixelHeight => (int)pixelRect.height;
         public float aspect { get => m_aspect > 0f ? m_aspect : pixelRect.height > 0f ? pixelRect.width / pixelRect.height : 1f; set => m_aspect = value; }
         float m_aspect;
-        public RenderTexture targetTexture { get; set; }
         public bool useOcclusionCulling { get; set; } = true;
-        public bool allowHDR { get; set; }
-        public bool hdr { get; set; }
-        public DepthTextureMode depthTextureMode { get; set; }
         public Matrix4x4 worldToCameraMatrix => Matrix4x4.Scale(new Vector3(1f, 1f, -1f)) * transform.worldToLocalMatrix;
-        public Matrix4x4 cameraToWorldMatrix => worldToCameraMatrix.inverse;
         public Matrix4x4 projectionMatrix
         {
             get => m_proj ?? (orthographic ? Matrix4x4.Ortho(-orthographicSize * aspect, orthographicSize * aspect, -orthographicSize, orthographicSize, nearClipPlane, farClipPlane) : Matrix4x4.Perspective(fieldOfView, aspect, nearClipPlane, farClipPlane));
             set => m_proj = value;
         }
         Matrix4x4? m_proj;
-        public void ResetProjectionMatrix() => m_proj = null;
-        public void ResetAspect() => m_aspect = 0f;
 
         public Vector3 WorldToViewportPoint(Vector3 p)
         {
@@ -81,8 +68,6 @@ namespace UnityEngine
             Vector3 dir = (n - eye).normalized; float cos = Vector3.Dot(dir, fwd);
             return eye + dir * (cos > 0f ? v.z / cos : v.z);
         }
-        public Vector3 WorldToScreenPoint(Vector3 p) => ViewportToScreenPoint(WorldToViewportPoint(p));
-        public Vector3 ScreenToWorldPoint(Vector3 p) => ViewportToWorldPoint(ScreenToViewportPoint(p));
         public Vector3 ViewportToScreenPoint(Vector3 v) { Rect r = pixelRect; return new Vector3(r.x + v.x * r.width, r.y + v.y * r.height, v.z); }
         public Vector3 ScreenToViewportPoint(Vector3 p) { Rect r = pixelRect; return new Vector3((p.x - r.x) / r.width, (p.y - r.y) / r.height, p.z); }
         public Ray ViewportPointToRay(Vector3 v)
@@ -91,8 +76,6 @@ namespace UnityEngine
             return new Ray(a, b - a);
         }
         public Ray ScreenPointToRay(Vector3 p) => ViewportPointToRay(ScreenToViewportPoint(p));
-        public void Render() { }
-        public void CopyFrom(Camera other) { fieldOfView = other.fieldOfView; orthographic = other.orthographic; orthographicSize = other.orthographicSize; nearClipPlane = other.nearClipPlane; farClipPlane = other.farClipPlane; depth = other.depth; cullingMask = other.cullingMask; clearFlags = other.clearFlags; backgroundColor = other.backgroundColor; rect = other.rect; }
     }
     [Flags] public enum DepthTextureMode { None = 0, Depth = 1, DepthNormals = 2, MotionVectors = 4 }
 
@@ -101,62 +84,34 @@ namespace UnityEngine
         static readonly Dictionary<string, Shader> s_shaders = new Dictionary<string, Shader>();
         static readonly Dictionary<string, object> s_globals = new Dictionary<string, object>();
         public static Shader Find(string name) { if (!s_shaders.TryGetValue(name, out Shader s)) s_shaders[name] = s = new Shader { name = name }; return s; }
-        public static int PropertyToID(string name) => name.GetHashCode();
-        public bool isSupported => true;
-        public int maximumLOD { get; set; }
         public static void SetGlobalVector(string name, Vector4 v) => s_globals[name] = v;
-        public static void SetGlobalColor(string name, Color v) => s_globals[name] = v;
-        public static void SetGlobalFloat(string name, float v) => s_globals[name] = v;
-        public static void SetGlobalTexture(string name, Texture v) => s_globals[name] = v;
-        public static Vector4 GetGlobalVector(string name) => s_globals.TryGetValue(name, out object v) ? (Vector4)v : default;
-        public static float GetGlobalFloat(string name) => s_globals.TryGetValue(name, out object v) ? (float)v : 0f;
     }
 
     public class Material : Object
     {
         readonly Dictionary<string, object> m_props = new Dictionary<string, object>();
         public Material(Shader shader) { this.shader = shader; name = shader?.name ?? ""; }
-        public Material(Material source) { shader = source.shader; name = source.name; renderQueue = source.renderQueue; m_props = new Dictionary<string, object>(source.m_props); }
-        public Material(string contents) { name = contents; }
         public Shader shader { get; set; }
         public int renderQueue { get; set; } = -1;
-        public string[] shaderKeywords { get; set; } = new string[0];
-        public Color color { get => GetColor("_Color"); set => SetColor("_Color", value); }
-        public Texture mainTexture { get => GetTexture("_MainTex"); set => SetTexture("_MainTex", value); }
-        public Vector2 mainTextureOffset { get => GetTextureOffset("_MainTex"); set => SetTextureOffset("_MainTex", value); }
         public Vector2 mainTextureScale { get => GetTextureScale("_MainTex"); set => SetTextureScale("_MainTex", value); }
         T Get<T>(string n, T d) => m_props.TryGetValue(n, out object v) && v is T t ? t : d;
-        public bool HasProperty(string n) => true;
         public void SetColor(string n, Color c) => m_props[n] = c;
         public Color GetColor(string n) => Get(n, Color.white);
         public void SetFloat(string n, float f) => m_props[n] = f;
         public float GetFloat(string n) => Get(n, 0f);
-        public void SetInt(string n, int i) => m_props[n] = (float)i;
-        public int GetInt(string n) => (int)Get(n, 0f);
-        public void SetVector(string n, Vector4 v) => m_props[n] = v;
-        public Vector4 GetVector(string n) => Get(n, Vector4.zero);
         public void SetTexture(string n, Texture t) => m_props[n] = t;
         public Texture GetTexture(string n) => Get<Texture>(n, null);
-        public void SetMatrix(string n, Matrix4x4 m) => m_props[n] = m;
         public void SetTextureOffset(string n, Vector2 v) => m_props[n + "_ST_o"] = v;
         public Vector2 GetTextureOffset(string n) => Get(n + "_ST_o", Vector2.zero);
         public void SetTextureScale(string n, Vector2 v) => m_props[n + "_ST_s"] = v;
         public Vector2 GetTextureScale(string n) => Get(n + "_ST_s", Vector2.one);
-        public void EnableKeyword(string k) { }
-        public void DisableKeyword(string k) { }
         public void CopyPropertiesFromMaterial(Material m) { foreach (var kv in m.m_props) m_props[kv.Key] = kv.Value; }
-        public bool SetPass(int pass) => true;
     }
 
     public class Texture : Object
     {
         public virtual int width { get; set; }
         public virtual int height { get; set; }
-        public FilterMode filterMode { get; set; } = FilterMode.Bilinear;
-        public TextureWrapMode wrapMode { get; set; }
-        public int anisoLevel { get; set; } = 1;
-        public float mipMapBias { get; set; }
-        public Vector2 texelSize => new Vector2(width > 0 ? 1f / width : 0f, height > 0 ? 1f / height : 0f);
     }
 
     public class Texture2D : Texture
@@ -165,11 +120,7 @@ namespace UnityEngine
         public TextureFormat format { get; private set; } = TextureFormat.RGBA32;
         public Texture2D(int width, int height) : this(width, height, TextureFormat.RGBA32, true) { }
         public Texture2D(int width, int height, TextureFormat format, bool mipmap) { Resize(width, height); this.format = format; }
-        public Texture2D(int width, int height, TextureFormat format, bool mipmap, bool linear) : this(width, height, format, mipmap) { }
-        public static Texture2D whiteTexture { get { var t = new Texture2D(4, 4); t.SetPixels(Array.ConvertAll(new Color[16], c => Color.white)); return t; } }
-        public static Texture2D blackTexture => new Texture2D(4, 4);
         public bool Resize(int w, int h) { width = w; height = h; m_pixels = new Color[Math.Max(0, w * h)]; return true; }
-        public bool Resize(int w, int h, TextureFormat f, bool mip) { format = f; return Resize(w, h); }
         public Color GetPixel(int x, int y) => m_pixels.Length == 0 ? Color.clear : m_pixels[Mathf.Clamp(y, 0, height - 1) * width + Mathf.Clamp(x, 0, width - 1)];
         public Color GetPixelBilinear(float u, float v) => GetPixel((int)(u * width), (int)(v * height));
         public void SetPixel(int x, int y, Color c) { if (x >= 0 && y >= 0 && x < width && y < height) m_pixels[y * width + x] = c; }
@@ -178,17 +129,10 @@ namespace UnityEngine
         public void SetPixels(Color[] colors) => Array.Copy(colors, m_pixels, Math.Min(colors.Length, m_pixels.Length));
         public void SetPixels(Color[] colors, int miplevel) => SetPixels(colors);
         public Color[] GetPixels(int miplevel) => GetPixels();
-        public void SetPixels(int x, int y, int w, int h, Color[] colors) { for (int j = 0; j < h; j++) for (int i = 0; i < w; i++) SetPixel(x + i, y + j, colors[j * w + i]); }
-        public Color32[] GetPixels32() => Array.ConvertAll(m_pixels, c => (Color32)c);
-        public void SetPixels32(Color32[] colors) { for (int i = 0; i < colors.Length && i < m_pixels.Length; i++) m_pixels[i] = colors[i]; }
         public void Apply() { }
-        public void Apply(bool updateMipmaps) { }
-        public void Apply(bool updateMipmaps, bool makeNoLongerReadable) { }
         public bool LoadImage(byte[] data) => data != null && data.Length > 0;
         public void ReadPixels(Rect source, int destX, int destY) { }
-        public void ReadPixels(Rect source, int destX, int destY, bool recalculateMipMaps) { }
         public byte[] EncodeToPNG() => new byte[0];
-        public byte[] EncodeToJPG() => new byte[0];
         public Rect[] PackTextures(Texture2D[] textures, int padding, int maximumAtlasSize) => Array.ConvertAll(textures, t => new Rect(0f, 0f, 1f, 1f));
     }
 
@@ -198,25 +142,14 @@ namespace UnityEngine
         public RenderTexture(int width, int height, int depth, RenderTextureFormat format) : this(width, height, depth) { this.format = format; }
         public int depth { get; set; }
         public RenderTextureFormat format { get; set; }
-        public static RenderTexture active { get; set; }
-        public static RenderTexture GetTemporary(int width, int height, int depth = 0) => new RenderTexture(width, height, depth);
-        public static RenderTexture GetTemporary(int width, int height, int depth, RenderTextureFormat format) => new RenderTexture(width, height, depth, format);
-        public static void ReleaseTemporary(RenderTexture temp) { }
-        public bool Create() => true;
-        public void Release() { }
-        public bool IsCreated() => true;
-        public void DiscardContents() { }
     }
 
     public class Sprite : Object
     {
         public Texture2D texture { get; internal set; }
         public Rect rect { get; internal set; }
-        public Rect textureRect => rect;
         public Vector2 pivot { get; internal set; }
-        public Bounds bounds => new Bounds(Vector3.zero, new Vector3(rect.width / pixelsPerUnit, rect.height / pixelsPerUnit, 0f));
         public float pixelsPerUnit { get; internal set; } = 100f;
-        public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot) => Create(texture, rect, pivot, 100f);
         public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot, float pixelsPerUnit) => new Sprite { texture = texture, rect = rect, pivot = pivot, pixelsPerUnit = pixelsPerUnit };
     }
 
@@ -233,9 +166,7 @@ namespace UnityEngine
         List<int[]> m_sub = new List<int[]> { new int[0] };
         public Vector3[] vertices { get; set; } = new Vector3[0];
         public Vector3[] normals { get; set; } = new Vector3[0];
-        public Vector4[] tangents { get; set; } = new Vector4[0];
         public Vector2[] uv { get; set; } = new Vector2[0];
-        public Vector2[] uv2 { get; set; } = new Vector2[0];
         public Color[] colors { get; set; } = new Color[0];
         public Color32[] colors32 { get; set; } = new Color32[0];
         public BoneWeight[] boneWeights { get; set; } = new BoneWeight[0];
@@ -246,18 +177,13 @@ namespace UnityEngine
         public Bounds bounds { get; set; }
         public void SetTriangles(int[] t, int submesh) { subMeshCount = Math.Max(subMeshCount, submesh + 1); m_sub[submesh] = t; }
         public int[] GetTriangles(int submesh) => m_sub[submesh];
-        public void SetIndices(int[] indices, MeshTopology topology, int submesh) => SetTriangles(indices, submesh);
         public void Clear() { vertices = new Vector3[0]; normals = new Vector3[0]; uv = new Vector2[0]; colors = new Color[0]; colors32 = new Color32[0]; m_sub = new List<int[]> { new int[0] }; }
-        public void Clear(bool keepVertexLayout) => Clear();
         public void RecalculateBounds()
         {
             if (vertices.Length == 0) { bounds = default; return; }
             var b = new Bounds(vertices[0], Vector3.zero); foreach (Vector3 v in vertices) b.Encapsulate(v); bounds = b;
         }
-        public void RecalculateNormals() { }
-        public void MarkDynamic() { }
         public void Optimize() { }
-        public void CombineMeshes(CombineInstance[] combine) => CombineMeshes(combine, true, true);
         public void CombineMeshes(CombineInstance[] combine, bool mergeSubMeshes, bool useMatrices)
         {
             var vs = new List<Vector3>(); var uvs = new List<Vector2>(); var tris = new List<int[]>(); var all = new List<int>();
@@ -286,146 +212,63 @@ namespace UnityEngine
     {
         Material[] m_materials = new Material[0];
         public bool enabled { get; set; } = true;
-        public bool isVisible => enabled && gameObject.activeInHierarchy;
         public Material material { get => m_materials.Length > 0 ? m_materials[0] : null; set => m_materials = new[] { value }; }
         public Material sharedMaterial { get => material; set => material = value; }
         public Material[] materials { get => m_materials; set => m_materials = value ?? new Material[0]; }
         public Material[] sharedMaterials { get => materials; set => materials = value; }
-        public Bounds bounds => new Bounds(transform.position, Vector3.zero);
-        public int sortingOrder { get; set; }
-        public string sortingLayerName { get; set; } = "Default";
-        public int sortingLayerID { get; set; }
         public ShadowCastingMode shadowCastingMode { get; set; } = ShadowCastingMode.On;
-        public bool castShadows { get => shadowCastingMode != ShadowCastingMode.Off; set => shadowCastingMode = value ? ShadowCastingMode.On : ShadowCastingMode.Off; }
         public bool receiveShadows { get; set; } = true;
         public ReflectionProbeUsage reflectionProbeUsage { get; set; }
-        public LightProbeUsage lightProbeUsage { get; set; }
         public bool useLightProbes { get; set; }
-        public int lightmapIndex { get; set; } = -1;
     }
     public class MeshRenderer : Renderer { }
     public class SkinnedMeshRenderer : Renderer
     {
         public Mesh sharedMesh { get; set; }
         public Transform[] bones { get; set; } = new Transform[0];
-        public Transform rootBone { get; set; }
-        public bool updateWhenOffscreen { get; set; }
-        public Bounds localBounds { get; set; }
-        public void BakeMesh(Mesh mesh) { if (sharedMesh != null) { mesh.vertices = sharedMesh.vertices; mesh.triangles = sharedMesh.triangles; mesh.uv = sharedMesh.uv; } }
-    }
-    public class SpriteRenderer : Renderer
-    {
-        public Sprite sprite { get; set; }
-        public Color color { get; set; } = Color.white;
-        public bool flipX { get; set; }
-        public bool flipY { get; set; }
     }
     public class LineRenderer : Renderer
     {
         Vector3[] m_positions = new Vector3[0];
         public int positionCount { get => m_positions.Length; set => Array.Resize(ref m_positions, value); }
-        public int numPositions { get => positionCount; set => positionCount = value; }
         public void SetVertexCount(int count) => positionCount = count;
         public void SetPosition(int index, Vector3 position) => m_positions[index] = position;
-        public Vector3 GetPosition(int index) => m_positions[index];
-        public void SetPositions(Vector3[] positions) => m_positions = (Vector3[])positions.Clone();
         public void SetWidth(float start, float end) { startWidth = start; endWidth = end; }
-        public void SetColors(Color start, Color end) { startColor = start; endColor = end; }
         public float startWidth { get; set; } = 1f;
         public float endWidth { get; set; } = 1f;
         public Color startColor { get; set; } = Color.white;
         public Color endColor { get; set; } = Color.white;
-        public bool useWorldSpace { get; set; } = true;
-    }
-    public class TrailRenderer : Renderer
-    {
-        public float time { get; set; } = 5f;
-        public float startWidth { get; set; } = 1f;
-        public float endWidth { get; set; } = 1f;
-        public void Clear() { }
     }
 
-    public class Light : Behaviour
-    {
-        public LightType type { get; set; } = LightType.Point;
-        public Color color { get; set; } = Color.white;
-        public float intensity { get; set; } = 1f;
-        public float range { get; set; } = 10f;
-        public float spotAngle { get; set; } = 30f;
-        public LightShadows shadows { get; set; }
-        public int cullingMask { get; set; } = -1;
-    }
 
-    public class Projector : Behaviour
-    {
-        public Material material { get; set; }
-        public float fieldOfView { get; set; } = 60f;
-        public float orthographicSize { get; set; } = 10f;
-        public bool orthographic { get; set; }
-    }
 
     public static class RenderSettings
     {
         public static bool fog { get; set; }
         public static Color fogColor { get; set; } = Color.gray;
-        public static float fogDensity { get; set; } = 0.01f;
-        public static float fogStartDistance { get; set; }
-        public static float fogEndDistance { get; set; } = 300f;
-        public static FogMode fogMode { get; set; } = FogMode.ExponentialSquared;
         public static Color ambientLight { get; set; } = new Color(0.2f, 0.2f, 0.2f);
         public static Color ambientSkyColor { get => ambientLight; set => ambientLight = value; }
-        public static Color ambientEquatorColor { get; set; }
-        public static Color ambientGroundColor { get; set; }
-        public static float ambientIntensity { get; set; } = 1f;
-        public static Material skybox { get; set; }
     }
 
     public static class QualitySettings
     {
-        public static int vSyncCount { get; set; } = 1;
-        public static int antiAliasing { get; set; }
-        public static int masterTextureLimit { get; set; }
-        public static float shadowDistance { get; set; } = 150f;
-        public static int pixelLightCount { get; set; } = 4;
-        public static int GetQualityLevel() => s_level;
-        public static void SetQualityLevel(int index) => s_level = index;
-        public static void SetQualityLevel(int index, bool applyExpensiveChanges) => s_level = index;
         static int s_level;
-        public static string[] names => new[] { "Fastest", "Fast", "Simple", "Good", "Beautiful", "Fantastic" };
     }
 
     public static class StaticBatchingUtility
     {
         public static void Combine(GameObject staticBatchRoot) { }
-        public static void Combine(GameObject[] gos, GameObject staticBatchRoot) { }
     }
 
     public static class Graphics
     {
-        public static void Blit(Texture source, RenderTexture dest) { }
         public static void Blit(Texture source, RenderTexture dest, Material mat) { }
-        public static void Blit(Texture source, RenderTexture dest, Material mat, int pass) { }
-        public static void DrawMeshNow(Mesh mesh, Matrix4x4 matrix) { }
     }
 
-    public static class GL
-    {
-        public static void PushMatrix() { }
-        public static void PopMatrix() { }
-        public static void LoadOrtho() { }
-        public static void Clear(bool clearDepth, bool clearColor, Color backgroundColor) { }
-    }
 
 
     public class Font : Object
     {
-        public Material material { get; set; }
-        public int fontSize { get; set; }
-        public bool dynamic => true;
-        public string[] fontNames { get; set; } = new string[0];
-        public static event Action<Font> textureRebuilt;
-        public void RequestCharactersInTexture(string characters, int size = 0, FontStyle style = FontStyle.Normal) { }
-        public bool HasCharacter(char c) => true;
     }
     public enum FontStyle { Normal, Bold, Italic, BoldAndItalic }
 
@@ -434,7 +277,6 @@ namespace UnityEngine
         int m_Mask;
         static readonly string[] s_names = { "Default", "TransparentFX", "Ignore Raycast", "", "Water", "UI" };
         static readonly Dictionary<string, int> s_custom = new Dictionary<string, int>();
-        public int value { get => m_Mask; set => m_Mask = value; }
         public static implicit operator int(LayerMask m) => m.m_Mask;
         public static implicit operator LayerMask(int i) => new LayerMask { m_Mask = i };
         // Built-in layers keep Unity's numbers; any other name gets the next free user layer (8..31) on first use.
@@ -446,7 +288,6 @@ namespace UnityEngine
             lock (s_custom) { if (!s_custom.TryGetValue(name, out i)) { if (s_custom.Count >= 24) return -1; s_custom[name] = i = 8 + s_custom.Count; } }
             return i;
         }
-        public static string LayerToName(int layer) { if (layer >= 0 && layer < s_names.Length) return s_names[layer]; foreach (var kv in s_custom) if (kv.Value == layer) return kv.Key; return ""; }
         public static int GetMask(params string[] names) { int m = 0; foreach (string n in names) { int l = NameToLayer(n); if (l >= 0) m |= 1 << l; } return m; }
     }
 }

@@ -12,11 +12,8 @@ namespace UnityEngine.SceneManagement
         readonly string m_name;
         internal Scene(string name) { m_name = name; }
         public string name => m_name;
-        public string path => m_name == null ? null : "Assets/Scenes/" + m_name + ".unity";
-        public int buildIndex => EngineLoop.scenesInBuild.IndexOf(m_name);
         public bool isLoaded => m_name != null && (SceneManager.s_loaded.Contains(m_name) || m_name == "DontDestroyOnLoad");
         public bool IsValid() => m_name != null;
-        public int rootCount => GetRootGameObjects().Length;
         public GameObject[] GetRootGameObjects() { string n = m_name; return EngineLoop.s_objects.FindAll(g => g.transform.parent == null && g.scene.name == n).ToArray(); }
         public static bool operator ==(Scene a, Scene b) => a.m_name == b.m_name;
         public static bool operator !=(Scene a, Scene b) => a.m_name != b.m_name;
@@ -32,35 +29,19 @@ namespace UnityEngine.SceneManagement
         public static event UnityAction<Scene, LoadSceneMode> sceneLoaded;
         public static event UnityAction<Scene> sceneUnloaded;
         public static event UnityAction<Scene, Scene> activeSceneChanged;
-        public static int sceneCount => s_loaded.Count;
-        public static int sceneCountInBuildSettings => EngineLoop.scenesInBuild.Count;
-        public static Scene GetActiveScene() => s_active;
-        public static Scene GetSceneByName(string name) => s_loaded.Contains(name) ? new Scene(name) : default;
-        public static Scene GetSceneAt(int index) => new Scene(s_loaded[index]);
-        public static bool SetActiveScene(Scene scene) { if (!scene.isLoaded) return false; Scene old = s_active; s_active = scene; activeSceneChanged?.Invoke(old, scene); return true; }
 
         static string NameOf(int index) => index >= 0 && index < EngineLoop.scenesInBuild.Count ? EngineLoop.scenesInBuild[index] : throw new ArgumentException("Scene index " + index + " is not in the build.");
-        public static void LoadScene(int sceneBuildIndex) => LoadScene(NameOf(sceneBuildIndex), LoadSceneMode.Single);
-        public static void LoadScene(int sceneBuildIndex, LoadSceneMode mode) => LoadScene(NameOf(sceneBuildIndex), mode);
         public static void LoadScene(string sceneName) => LoadScene(sceneName, LoadSceneMode.Single);
         public static void LoadScene(string sceneName, LoadSceneMode mode)
         {
             if (EngineLoop.s_inFrame) s_pending.Add((sceneName, mode, null)); else Load(sceneName, mode);
         }
-        public static AsyncOperation LoadSceneAsync(int sceneBuildIndex) => LoadSceneAsync(NameOf(sceneBuildIndex), LoadSceneMode.Single);
         public static AsyncOperation LoadSceneAsync(string sceneName) => LoadSceneAsync(sceneName, LoadSceneMode.Single);
         public static AsyncOperation LoadSceneAsync(string sceneName, LoadSceneMode mode)
         {
             var op = new AsyncOperation();
             s_pending.Add((sceneName, mode, op));
             return op;
-        }
-        public static AsyncOperation UnloadSceneAsync(string sceneName)
-        {
-            foreach (GameObject g in new Scene(sceneName).GetRootGameObjects()) EngineLoop.DestroyNow(g);
-            s_loaded.Remove(sceneName);
-            sceneUnloaded?.Invoke(new Scene(sceneName));
-            var op = new AsyncOperation(); op.Finish(); return op;
         }
 
         // Loads what was asked during the last frame; an async load waits while allowSceneActivation is false.

@@ -13,10 +13,8 @@ namespace UnityEngine
         internal readonly List<(string name, byte[] data, string file, string mime)> m_fields = new List<(string, byte[], string, string)>();
         public void AddField(string fieldName, string value) => m_fields.Add((fieldName, Encoding.UTF8.GetBytes(value ?? ""), null, null));
         public void AddField(string fieldName, int i) => AddField(fieldName, i.ToString());
-        public void AddBinaryData(string fieldName, byte[] contents) => AddBinaryData(fieldName, contents, "file.dat", "application/octet-stream");
         public void AddBinaryData(string fieldName, byte[] contents, string fileName) => AddBinaryData(fieldName, contents, fileName, "application/octet-stream");
         public void AddBinaryData(string fieldName, byte[] contents, string fileName, string mimeType) => m_fields.Add((fieldName, contents, fileName ?? "file.dat", mimeType));
-        public Dictionary<string, string> headers => new Dictionary<string, string>();
         internal HttpContent Content()
         {
             if (!m_fields.Exists(f => f.file != null))
@@ -29,7 +27,6 @@ namespace UnityEngine
             foreach (var f in m_fields) { if (f.file != null) mp.Add(new ByteArrayContent(f.data), f.name, f.file); else mp.Add(new ByteArrayContent(f.data), f.name); }
             return mp;
         }
-        public byte[] data => Content().ReadAsByteArrayAsync().Result;
     }
 
     internal static class Http
@@ -62,8 +59,6 @@ namespace UnityEngine
         readonly Task<Http.Result> m_task;
         public WWW(string url) : this(url, (HttpContent)null, null) { }
         public WWW(string url, WWWForm form) : this(url, form?.Content(), null) { }
-        public WWW(string url, byte[] postData) : this(url, postData == null ? null : new ByteArrayContent(postData), null) { }
-        public WWW(string url, byte[] postData, Dictionary<string, string> headers) : this(url, postData == null ? null : new ByteArrayContent(postData), headers) { }
         WWW(string url, HttpContent content, Dictionary<string, string> headers)
         {
             this.url = url;
@@ -72,20 +67,13 @@ namespace UnityEngine
         public string url { get; }
         public bool isDone => m_task.IsCompleted;
         public override bool keepWaiting => !isDone;
-        public float progress => isDone ? 1f : 0f;
-        public float uploadProgress => isDone ? 1f : 0f;
         public string error => m_task.Result.error;
         public byte[] bytes => m_task.Result.bytes;
-        public int bytesDownloaded => bytes.Length;
         public string text => Encoding.UTF8.GetString(bytes);
         public string data => text;
-        public Dictionary<string, string> responseHeaders => m_task.Result.headers;
         public Texture2D texture { get { var t = new Texture2D(2, 2); t.LoadImage(bytes); return t; } }
-        public AssetBundle assetBundle => null;
         public void Dispose() { }
         public static string EscapeURL(string s) => Uri.EscapeDataString(s ?? "").Replace("%20", "+");
-        public static string UnEscapeURL(string s) => Uri.UnescapeDataString((s ?? "").Replace("+", " "));
-        public static WWW LoadFromCacheOrDownload(string url, int version) => new WWW(url);
     }
 }
 
@@ -94,7 +82,6 @@ namespace UnityEngine.Networking
     public class DownloadHandler : IDisposable
     {
         internal byte[] m_data = new byte[0];
-        public byte[] data => m_data;
         public string text => Encoding.UTF8.GetString(m_data);
         public bool isDone { get; internal set; }
         public void Dispose() { }
@@ -111,20 +98,12 @@ namespace UnityEngine.Networking
         HttpContent m_content;
         readonly Dictionary<string, string> m_headers = new Dictionary<string, string>();
         public UnityWebRequest() { }
-        public UnityWebRequest(string url) { this.url = url; }
         public UnityWebRequest(string url, string method) { this.url = url; this.method = method; }
-        public UnityWebRequest(string url, string method, DownloadHandler downloadHandler, UploadHandler uploadHandler) { this.url = url; this.method = method; this.downloadHandler = downloadHandler; this.uploadHandler = uploadHandler; }
         public string url { get; set; }
         public string method { get; set; } = kHttpVerbGET;
-        public int timeout { get; set; }
         public DownloadHandler downloadHandler { get; set; } = new DownloadHandlerBuffer();
         public UploadHandler uploadHandler { get; set; }
-        public bool chunkedTransfer { get; set; }
         public static UnityWebRequest Get(string uri) => new UnityWebRequest(uri, kHttpVerbGET);
-        public static UnityWebRequest Post(string uri, WWWForm formData) => new UnityWebRequest(uri, kHttpVerbPOST) { m_content = formData.Content() };
-        public static UnityWebRequest Post(string uri, string postData) => new UnityWebRequest(uri, kHttpVerbPOST) { m_content = new StringContent(postData ?? "", Encoding.UTF8, "application/x-www-form-urlencoded") };
-        public void SetRequestHeader(string name, string value) => m_headers[name] = value;
-        public string GetResponseHeader(string name) => m_task != null && m_task.IsCompleted && m_task.Result.headers.TryGetValue(name.ToUpperInvariant(), out string v) ? v : null;
         public UnityWebRequestAsyncOperation SendWebRequest()
         {
             HttpContent c = m_content ?? (uploadHandler?.data != null ? new ByteArrayContent(uploadHandler.data) : null);
@@ -135,12 +114,6 @@ namespace UnityEngine.Networking
         public bool isDone => m_task != null && m_task.IsCompleted;
         public string error => isDone ? m_task.Result.error : null;
         public bool isError => error != null;
-        public bool isNetworkError => isDone && m_task.Result.error != null && m_task.Result.code == 0;
-        public bool isHttpError => isDone && m_task.Result.code >= 400;
-        public long responseCode => isDone ? m_task.Result.code : 0;
-        public float downloadProgress => isDone ? 1f : 0f;
-        public void Abort() { }
         public void Dispose() { }
-        public static string EscapeURL(string s) => WWW.EscapeURL(s);
     }
 }
