@@ -20,8 +20,8 @@ namespace syraVex
 		}
 		public class CharacterDataTable
 		{
-			public List<int> m_EquipItemVec = new List<int>(), m_StartItemVec = new List<int>(), m_StartItemCountVec = new List<int>();
-			public List<int> m_StartPotionVec = new List<int>(), m_StartPotionCountVec = new List<int>();
+			public List<int> m_EquipItemVec = new(), m_StartItemVec = new List<int>(), m_StartItemCountVec = new List<int>();
+			public List<int> m_StartPotionVec = new(), m_StartPotionCountVec = new List<int>();
 		}
 		public class MissionDataTable
 		{
@@ -79,7 +79,7 @@ namespace syraVex
 		}
 		public class StanceTable
 		{
-			public List<int> m_ActiveSkillVec = new List<int>();
+			public List<int> m_ActiveSkillVec = new();
 		}
 		public class PvpDataTable
 		{
@@ -95,7 +95,7 @@ namespace syraVex
 		}
 		public class MapRewardInfoTable
 		{
-			public List<int> m_RewardTypeVec = new List<int>(), m_RewardValueVec = new List<int>();
+			public List<int> m_RewardTypeVec = new(), m_RewardValueVec = new List<int>();
 		}
 		public class RewardInfo
 		{
@@ -104,7 +104,7 @@ namespace syraVex
 		public class MapBossInfoTable
 		{
 			public double m_EnterTicketValue;
-			public List<RewardInfo> m_RewardInfo = new List<RewardInfo>();
+			public List<RewardInfo> m_RewardInfo = new();
 		}
 		public class JewelSocketChangeDataTable
 		{
@@ -123,40 +123,40 @@ namespace syraVex
 		{
 			public float m_lPercentage;
 			public int m_DisItem;
-			public List<int> m_lMaterialCountVec = new List<int>();
+			public List<int> m_lMaterialCountVec = new();
 		}
 		public class PetOpenLevelUpPerPriceTable
 		{
 			public int m_PriceOfLevelUp_1stSlot, m_PriceOfLevelUp_2ndSlot, m_PriceOfLevelUp_3rdSlot;
 		}
 
-		static Dictionary<long, ItemDataTable> m_ItemDataTable = new Dictionary<long, ItemDataTable>();
-		static Dictionary<long, CharacterDataTable> m_CharacterDataTable = new Dictionary<long, CharacterDataTable>();
-		static Dictionary<long, MissionDataTable> m_MissionDataTable = new Dictionary<long, MissionDataTable>();
-		static Dictionary<long, ShopDataTable> m_ShopDataTable = new Dictionary<long, ShopDataTable>();
-		static Dictionary<long, RandomBoxDataTable> m_RandomBoxDataTable = new Dictionary<long, RandomBoxDataTable>();
-		static Dictionary<long, LevelUpDataTable> m_LevelUpDataTable = new Dictionary<long, LevelUpDataTable>();
-		static Dictionary<long, LevelUpRebornDataTable> m_LevelUpRebornDataTable = new Dictionary<long, LevelUpRebornDataTable>();
-		static Dictionary<long, SummonDataTable> m_SummonDataTable = new Dictionary<long, SummonDataTable>();
-		static Dictionary<long, MapDataTable> m_MapDataTable = new Dictionary<long, MapDataTable>();
-		static Dictionary<long, NpcDropDataTable> m_NpcDropDataTable = new Dictionary<long, NpcDropDataTable>();
-		static Dictionary<long, AttendRewardTable> m_AttendRewardTable = new Dictionary<long, AttendRewardTable>();
-		static Dictionary<long, StanceTable> m_StanceTable = new Dictionary<long, StanceTable>();
-		static Dictionary<long, SetItemDataTable> m_SetItemDataTable = new Dictionary<long, SetItemDataTable>();
-		static Dictionary<long, MapRewardInfoTable> m_MapRewardInfoTable = new Dictionary<long, MapRewardInfoTable>();
-		static Dictionary<long, MapBossInfoTable> m_MapBossInfoTable = new Dictionary<long, MapBossInfoTable>();
-		static Dictionary<long, JewelSocketChangeDataTable> m_JewelSocketChangeDataTable = new Dictionary<long, JewelSocketChangeDataTable>();
-		static Dictionary<long, ItemOptionDataTable> m_ItemOptionDataTable = new Dictionary<long, ItemOptionDataTable>();
-		static Dictionary<long, ItemEnchantDataTable> m_ItemEnchantDataTable = new Dictionary<long, ItemEnchantDataTable>();
-		static Dictionary<long, ItemDismantleDataTable> m_ItemDismantleDataTable = new Dictionary<long, ItemDismantleDataTable>();
-		static Dictionary<long, PetOpenLevelUpPerPriceTable> m_PetOpenLevelUpPerPriceTable = new Dictionary<long, PetOpenLevelUpPerPriceTable>();
+		static Dictionary<long, ItemDataTable> m_ItemDataTable = new();
+		static Dictionary<long, CharacterDataTable> m_CharacterDataTable = new();
+		static Dictionary<long, MissionDataTable> m_MissionDataTable = new();
+		static Dictionary<long, ShopDataTable> m_ShopDataTable = new();
+		static Dictionary<long, RandomBoxDataTable> m_RandomBoxDataTable = new();
+		static Dictionary<long, LevelUpDataTable> m_LevelUpDataTable = new();
+		static Dictionary<long, LevelUpRebornDataTable> m_LevelUpRebornDataTable = new();
+		static Dictionary<long, SummonDataTable> m_SummonDataTable = new();
+		static Dictionary<long, MapDataTable> m_MapDataTable = new();
+		static Dictionary<long, NpcDropDataTable> m_NpcDropDataTable = new();
+		static Dictionary<long, AttendRewardTable> m_AttendRewardTable = new();
+		static Dictionary<long, StanceTable> m_StanceTable = new();
+		static Dictionary<long, SetItemDataTable> m_SetItemDataTable = new();
+		static Dictionary<long, MapRewardInfoTable> m_MapRewardInfoTable = new();
+		static Dictionary<long, MapBossInfoTable> m_MapBossInfoTable = new();
+		static Dictionary<long, JewelSocketChangeDataTable> m_JewelSocketChangeDataTable = new();
+		static Dictionary<long, ItemOptionDataTable> m_ItemOptionDataTable = new();
+		static Dictionary<long, ItemEnchantDataTable> m_ItemEnchantDataTable = new();
+		static Dictionary<long, ItemDismantleDataTable> m_ItemDismantleDataTable = new();
+		static Dictionary<long, PetOpenLevelUpPerPriceTable> m_PetOpenLevelUpPerPriceTable = new();
 		static ShopFactorDataTable m_ShopFactorDataTable;
 		static RestrictionDataTable m_RestrictionDataTable;
 		static MapFactorDataTable m_MapFactorDataTable;
 		static PvpDataTable m_PvpDataTable;
 		static NpcFactorDataTable m_NpcFactorDataTable;
-		static List<int> m_JewelSubkind = new List<int>();
-		static List<int> m_MissionVec = new List<int>(), m_AcvMissionVec = new List<int>(), m_DayMissionVec = new List<int>();
+		static List<int> m_JewelSubkind = new();
+		static List<int> m_MissionVec = new(), m_AcvMissionVec = new List<int>(), m_DayMissionVec = new List<int>();
 		static System.Random m_Random = new System.Random();
 
 		public static long CalcDoubleKeyDataIndex(long lKey1, long lKey2)
@@ -169,37 +169,37 @@ namespace syraVex
 			T value;
 			return dic.TryGetValue(key, out value) ? value : null;
 		}
-		public static ItemDataTable GetItemDataTable(long key) { return Find(m_ItemDataTable, key); }
-		public static CharacterDataTable GetCharacterDataTable(long key) { return Find(m_CharacterDataTable, key); }
-		public static MissionDataTable GetMissionDataTable(long key) { return Find(m_MissionDataTable, key); }
-		public static ShopDataTable GetShopDataTable(long key) { return Find(m_ShopDataTable, key); }
-		public static RandomBoxDataTable GetRandomBoxDataTable(long key) { return Find(m_RandomBoxDataTable, key); }
-		public static LevelUpDataTable GetLevelUpDataTable(long key) { return Find(m_LevelUpDataTable, key); }
-		public static LevelUpRebornDataTable GetLevelUpRebornDataTable(long key) { return Find(m_LevelUpRebornDataTable, key); }
-		public static SummonDataTable GetSummonDataTable(long key) { return Find(m_SummonDataTable, key); }
-		public static MapDataTable GetMapDataTable(long key) { return Find(m_MapDataTable, key); }
-		public static NpcDropDataTable GetNpcDropDataTable(long key) { return Find(m_NpcDropDataTable, key); }
-		public static AttendRewardTable GetAttendRewardTable(long key) { return Find(m_AttendRewardTable, key); }
-		public static StanceTable GetStanceTable(long key) { return Find(m_StanceTable, key); }
-		public static SetItemDataTable GetSetItemDataTable(long key) { return Find(m_SetItemDataTable, key); }
-		public static MapRewardInfoTable GetMapRewardInfoTable(long key) { return Find(m_MapRewardInfoTable, key); }
-		public static MapBossInfoTable GetMapBossInfoTable(long key) { return Find(m_MapBossInfoTable, key); }
-		public static JewelSocketChangeDataTable GetJewelSocketChangeDataTable(long key) { return Find(m_JewelSocketChangeDataTable, key); }
-		public static ItemOptionDataTable GetItemOptionDataTable(long key) { return Find(m_ItemOptionDataTable, key); }
-		public static ItemEnchantDataTable GetItemEnchantDataTable(long key) { return Find(m_ItemEnchantDataTable, key); }
-		public static ItemDismantleDataTable GetItemDismantleDataTable(long key) { return Find(m_ItemDismantleDataTable, key); }
-		public static PetOpenLevelUpPerPriceTable GetPetOpenLevelUpPerPriceTable(long key) { return Find(m_PetOpenLevelUpPerPriceTable, key); }
-		public static ShopFactorDataTable GetShopFactorDataTable() { return m_ShopFactorDataTable; }
-		public static RestrictionDataTable GetRestrictionDataTable() { return m_RestrictionDataTable; }
-		public static MapFactorDataTable GetMapFactorDataTable() { return m_MapFactorDataTable; }
-		public static PvpDataTable GetPvpDataTable() { return m_PvpDataTable; }
-		public static NpcFactorDataTable GetNpcFactorDataTable() { return m_NpcFactorDataTable; }
+		public static ItemDataTable GetItemDataTable(long key) => Find(m_ItemDataTable, key);
+		public static CharacterDataTable GetCharacterDataTable(long key) => Find(m_CharacterDataTable, key);
+		public static MissionDataTable GetMissionDataTable(long key) => Find(m_MissionDataTable, key);
+		public static ShopDataTable GetShopDataTable(long key) => Find(m_ShopDataTable, key);
+		public static RandomBoxDataTable GetRandomBoxDataTable(long key) => Find(m_RandomBoxDataTable, key);
+		public static LevelUpDataTable GetLevelUpDataTable(long key) => Find(m_LevelUpDataTable, key);
+		public static LevelUpRebornDataTable GetLevelUpRebornDataTable(long key) => Find(m_LevelUpRebornDataTable, key);
+		public static SummonDataTable GetSummonDataTable(long key) => Find(m_SummonDataTable, key);
+		public static MapDataTable GetMapDataTable(long key) => Find(m_MapDataTable, key);
+		public static NpcDropDataTable GetNpcDropDataTable(long key) => Find(m_NpcDropDataTable, key);
+		public static AttendRewardTable GetAttendRewardTable(long key) => Find(m_AttendRewardTable, key);
+		public static StanceTable GetStanceTable(long key) => Find(m_StanceTable, key);
+		public static SetItemDataTable GetSetItemDataTable(long key) => Find(m_SetItemDataTable, key);
+		public static MapRewardInfoTable GetMapRewardInfoTable(long key) => Find(m_MapRewardInfoTable, key);
+		public static MapBossInfoTable GetMapBossInfoTable(long key) => Find(m_MapBossInfoTable, key);
+		public static JewelSocketChangeDataTable GetJewelSocketChangeDataTable(long key) => Find(m_JewelSocketChangeDataTable, key);
+		public static ItemOptionDataTable GetItemOptionDataTable(long key) => Find(m_ItemOptionDataTable, key);
+		public static ItemEnchantDataTable GetItemEnchantDataTable(long key) => Find(m_ItemEnchantDataTable, key);
+		public static ItemDismantleDataTable GetItemDismantleDataTable(long key) => Find(m_ItemDismantleDataTable, key);
+		public static PetOpenLevelUpPerPriceTable GetPetOpenLevelUpPerPriceTable(long key) => Find(m_PetOpenLevelUpPerPriceTable, key);
+		public static ShopFactorDataTable GetShopFactorDataTable() => m_ShopFactorDataTable;
+		public static RestrictionDataTable GetRestrictionDataTable() => m_RestrictionDataTable;
+		public static MapFactorDataTable GetMapFactorDataTable() => m_MapFactorDataTable;
+		public static PvpDataTable GetPvpDataTable() => m_PvpDataTable;
+		public static NpcFactorDataTable GetNpcFactorDataTable() => m_NpcFactorDataTable;
 		//! 보석 아이템의 하위 종류(오름차순)
-		public static List<int> GetJewelSubkind() { return m_JewelSubkind; }
+		public static List<int> GetJewelSubkind() => m_JewelSubkind;
 		//! 미션별 첫 단계 인덱스 (미션키 * 100 + 단계)
-		public static List<int> GetMissionVec() { return m_MissionVec; }
-		public static List<int> GetAcvMissionVec() { return m_AcvMissionVec; }
-		public static List<int> GetDayMissionVec() { return m_DayMissionVec; }
+		public static List<int> GetMissionVec() => m_MissionVec;
+		public static List<int> GetAcvMissionVec() => m_AcvMissionVec;
+		public static List<int> GetDayMissionVec() => m_DayMissionVec;
 
 		//! 펫 상자 보상: 그 등급의 펫 가운데 하나, 그 등급이 없으면 아무 펫.
 		//! 소환 인덱스 = (등급 - 1) * 1000 + 펫 인덱스 + 1 이고, 돌려주는 펫 인덱스는 0부터
@@ -450,13 +450,15 @@ namespace syraVex
 			m_RestrictionDataTable = null;
 			if (rs.RESTRICTION_DATABASE_nRecordCount > 0)
 			{
-				m_RestrictionDataTable = new RestrictionDataTable();
-				m_RestrictionDataTable.m_lCharMaxLevel = rs.RESTRICTION_DATABASE_GetCHAR_MAX_LV(0);
-				m_RestrictionDataTable.m_lAddInvenSlot = rs.RESTRICTION_DATABASE_GetADD_INVEN_SLOT(0);
-				m_RestrictionDataTable.m_lAddInvenCountLimit = rs.RESTRICTION_DATABASE_GetADD_INVEN_COUNT_LIMIT(0);
-				m_RestrictionDataTable.m_IAddInvenCash = rs.RESTRICTION_DATABASE_GetADD_INVEN_CASH(0);
-				m_RestrictionDataTable.m_lRsAddCash = rs.RESTRICTION_DATABASE_GetRS_ADD_CASH(0);
-				m_RestrictionDataTable.m_lUsAddCash = rs.RESTRICTION_DATABASE_GetUS_ADD_CASH(0);
+				m_RestrictionDataTable = new RestrictionDataTable
+				{
+					m_lCharMaxLevel = rs.RESTRICTION_DATABASE_GetCHAR_MAX_LV(0),
+					m_lAddInvenSlot = rs.RESTRICTION_DATABASE_GetADD_INVEN_SLOT(0),
+					m_lAddInvenCountLimit = rs.RESTRICTION_DATABASE_GetADD_INVEN_COUNT_LIMIT(0),
+					m_IAddInvenCash = rs.RESTRICTION_DATABASE_GetADD_INVEN_CASH(0),
+					m_lRsAddCash = rs.RESTRICTION_DATABASE_GetRS_ADD_CASH(0),
+					m_lUsAddCash = rs.RESTRICTION_DATABASE_GetUS_ADD_CASH(0),
+				};
 			}
 
 			CExcelData_MAP_FACTOR_DATA mf = CExcelData_MAP_FACTOR_DATA.instance;
@@ -465,12 +467,14 @@ namespace syraVex
 			m_MapFactorDataTable = null;
 			if (mf.MAP_FACTOR_DATABASE_nRecordCount > 0)
 			{
-				m_MapFactorDataTable = new MapFactorDataTable();
-				m_MapFactorDataTable.m_StageReborn_ExpQuot = mf.MAP_FACTOR_DATABASE_GetSTAGE_REBORN_EXP_QUOT(0);
-				m_MapFactorDataTable.m_StageReborn_ExpCoef = mf.MAP_FACTOR_DATABASE_GetSTAGE_REBORN_EXP_COEF(0);
-				m_MapFactorDataTable.m_CoinQuot = mf.MAP_FACTOR_DATABASE_GetMEDAL_QUOT(0);
-				m_MapFactorDataTable.m_CoinNorm = mf.MAP_FACTOR_DATABASE_GetMEDAL_NORM(0);
-				m_MapFactorDataTable.m_CoinValue = mf.MAP_FACTOR_DATABASE_GetBASE_MEDAL_VALUE(0);
+				m_MapFactorDataTable = new MapFactorDataTable
+				{
+					m_StageReborn_ExpQuot = mf.MAP_FACTOR_DATABASE_GetSTAGE_REBORN_EXP_QUOT(0),
+					m_StageReborn_ExpCoef = mf.MAP_FACTOR_DATABASE_GetSTAGE_REBORN_EXP_COEF(0),
+					m_CoinQuot = mf.MAP_FACTOR_DATABASE_GetMEDAL_QUOT(0),
+					m_CoinNorm = mf.MAP_FACTOR_DATABASE_GetMEDAL_NORM(0),
+					m_CoinValue = mf.MAP_FACTOR_DATABASE_GetBASE_MEDAL_VALUE(0),
+				};
 			}
 
 			CExcelData_PVP_DATA pvp = CExcelData_PVP_DATA.instance;
@@ -479,9 +483,11 @@ namespace syraVex
 			m_PvpDataTable = null;
 			if (pvp.PVP_DATABASE_nRecordCount > 0)
 			{
-				m_PvpDataTable = new PvpDataTable();
-				m_PvpDataTable.m_ticketMax = pvp.PVP_DATABASE_GetPVP_TICKET_MAX(0);
-				m_PvpDataTable.m_recoverySec = pvp.PVP_DATABASE_GetPVP_RECOVERY_SEC(0);
+				m_PvpDataTable = new PvpDataTable
+				{
+					m_ticketMax = pvp.PVP_DATABASE_GetPVP_TICKET_MAX(0),
+					m_recoverySec = pvp.PVP_DATABASE_GetPVP_RECOVERY_SEC(0),
+				};
 			}
 
 			CExcelData_NPC_FACTOR_DATA nf = CExcelData_NPC_FACTOR_DATA.instance;
@@ -490,14 +496,16 @@ namespace syraVex
 			m_NpcFactorDataTable = null;
 			if (nf.NPC_FACTOR_DATABASE_nRecordCount > 0)
 			{
-				m_NpcFactorDataTable = new NpcFactorDataTable();
-				m_NpcFactorDataTable.m_PetGoldStart = nf.NPC_FACTOR_DATABASE_GetPET_GOLD_START(0);
-				m_NpcFactorDataTable.m_PetGoldNorm = nf.NPC_FACTOR_DATABASE_GetPET_GOLD_NORM(0);
-				m_NpcFactorDataTable.m_PetGoldQuot = nf.NPC_FACTOR_DATABASE_GetPET_GOLD_QUOT(0);
-				m_NpcFactorDataTable.m_PetExpNorm = nf.NPC_FACTOR_DATABASE_GetPET_EXP_NORM(0);
-				m_NpcFactorDataTable.m_PetExpQuot = nf.NPC_FACTOR_DATABASE_GetPET_EXP_QUOT(0);
-				m_NpcFactorDataTable.m_PetEnchantStoneStart = nf.NPC_FACTOR_DATABASE_GetUPGRADE_STONE_START(0);
-				m_NpcFactorDataTable.m_PetEnchantStoneNorm = nf.NPC_FACTOR_DATABASE_GetUPGRADE_STONE_NORM(0);
+				m_NpcFactorDataTable = new NpcFactorDataTable
+				{
+					m_PetGoldStart = nf.NPC_FACTOR_DATABASE_GetPET_GOLD_START(0),
+					m_PetGoldNorm = nf.NPC_FACTOR_DATABASE_GetPET_GOLD_NORM(0),
+					m_PetGoldQuot = nf.NPC_FACTOR_DATABASE_GetPET_GOLD_QUOT(0),
+					m_PetExpNorm = nf.NPC_FACTOR_DATABASE_GetPET_EXP_NORM(0),
+					m_PetExpQuot = nf.NPC_FACTOR_DATABASE_GetPET_EXP_QUOT(0),
+					m_PetEnchantStoneStart = nf.NPC_FACTOR_DATABASE_GetUPGRADE_STONE_START(0),
+					m_PetEnchantStoneNorm = nf.NPC_FACTOR_DATABASE_GetUPGRADE_STONE_NORM(0),
+				};
 			}
 		}
 

@@ -14,7 +14,6 @@ namespace Unity.IO.Compression
         {
             m_inner = new System.IO.Compression.DeflateStream(stream, mode == CompressionMode.Compress ? System.IO.Compression.CompressionMode.Compress : System.IO.Compression.CompressionMode.Decompress, leaveOpen);
         }
-        public Stream BaseStream => m_inner.BaseStream;
         public override bool CanRead => m_inner.CanRead;
         public override bool CanWrite => m_inner.CanWrite;
         public override bool CanSeek => false;
@@ -45,7 +44,6 @@ namespace Unity.IO.Compression
         uint m_bitBuf;
         int m_bitCount;
         public void UpdateBuffer(byte[] output) { m_out = output; m_pos = 0; }
-        public int BytesWritten => m_pos;
         public int FreeBytes => m_out.Length - m_pos;
         public int BitsInBuffer => m_bitCount / 8 + 1;
         public void WriteUInt16(ushort value) { m_out[m_pos++] = (byte)value; m_out[m_pos++] = (byte)(value >> 8); }

@@ -137,7 +137,6 @@ namespace UnityEngine
         internal int m_hash; internal string m_name; internal float m_time, m_length, m_speed; internal bool m_loop;
         public float normalizedTime => m_length > 0f ? m_time / m_length : m_time;
     }
-    public struct AnimatorClipInfo { public AnimationClip clip { get; set; } public float weight { get; set; } }
 
     // Keeps parameters and the state it was told to play; the state's time runs with the frames (1 s long unless a clip of that name says otherwise).
     public class Animator : Behaviour, EngineLoop.ITick

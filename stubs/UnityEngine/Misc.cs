@@ -10,13 +10,11 @@ namespace UnityEngine
         public GUIContent() { }
         public GUIContent(string text) { this.text = text; }
     }
-    public class GUIStyleState { public Color textColor { get; set; } = Color.black; public Texture2D background { get; set; } }
     public enum TextAnchor { UpperLeft, UpperCenter, UpperRight, MiddleLeft, MiddleCenter, MiddleRight, LowerLeft, LowerCenter, LowerRight }
     public class GUIStyle
     {
         public GUIStyle() { }
-        public GUIStyle(GUIStyle other) { fontSize = other.fontSize; alignment = other.alignment; wordWrap = other.wordWrap; normal = other.normal; fontStyle = other.fontStyle; }
-        public GUIStyleState normal { get; set; } = new GUIStyleState();
+        public GUIStyle(GUIStyle other) { fontSize = other.fontSize; alignment = other.alignment; wordWrap = other.wordWrap; fontStyle = other.fontStyle; }
         public int fontSize { get; set; }
         public FontStyle fontStyle { get; set; }
         public TextAnchor alignment { get; set; }
@@ -45,7 +43,6 @@ namespace UnityEngine
     public enum CursorLockMode { None, Locked, Confined }
 
 
-    public sealed class AndroidJavaException : Exception { public AndroidJavaException(string message) : base(message) { } }
 
     // No Android device: every call does nothing and every answer is empty.
     public class AndroidJavaObject : IDisposable
@@ -75,7 +72,7 @@ namespace UnityEngine.UI
     {
         public Color color { get; set; } = Color.white;
     }
-    public abstract class MaskableGraphic : Graphic { public bool maskable { get; set; } = true; }
+    public abstract class MaskableGraphic : Graphic { }
     public class Text : MaskableGraphic
     {
         public string text { get; set; } = "";

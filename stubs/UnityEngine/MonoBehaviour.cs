@@ -63,8 +63,6 @@ namespace UnityEngine
             get { if (m_until < 0f) m_until = Time.realtimeSinceStartup + waitTime; if (Time.realtimeSinceStartup < m_until) return true; m_until = -1f; return false; }
         }
     }
-    public sealed class WaitUntil : CustomYieldInstruction { readonly Func<bool> m_p; public WaitUntil(Func<bool> predicate) { m_p = predicate; } public override bool keepWaiting => !m_p(); }
-    public sealed class WaitWhile : CustomYieldInstruction { readonly Func<bool> m_p; public WaitWhile(Func<bool> predicate) { m_p = predicate; } public override bool keepWaiting => m_p(); }
 
     // A running coroutine: steps its IEnumerator once per frame, waiting on what it yields.
     public sealed class Coroutine : YieldInstruction

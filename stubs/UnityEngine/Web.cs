@@ -88,7 +88,6 @@ namespace UnityEngine.Networking
     }
     public sealed class DownloadHandlerBuffer : DownloadHandler { }
     public class UploadHandler : IDisposable { internal byte[] m_data; public byte[] data => m_data; public void Dispose() { } }
-    public sealed class UploadHandlerRaw : UploadHandler { public UploadHandlerRaw(byte[] data) { m_data = data; } }
     public class UnityWebRequestAsyncOperation : AsyncOperation { public UnityWebRequest webRequest { get; internal set; } }
 
     public class UnityWebRequest : IDisposable
