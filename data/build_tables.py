@@ -32,9 +32,11 @@ def readers():
             sheets = {p: int(i) for i, p in re.findall(r"CreateGameData\s*\(\s*(\d+)\s*,\s*out\s+(?:this\.)?(\w+)_pData", cls)}
             fields = {}
             for prefix, name, body in re.findall(r"\b(\w+)_Get(\w+)\s*\(\s*int nIndex\s*\)[^{;]*\{(.*?)\}", cls, re.S):
-                read = re.search(r"MEM_Read(\w+?)\s*\(.*?\+\s*(0x[0-9a-fA-F]+|\d+)\s*\)", body, re.S)
+                body = re.sub(r"//[^\n]*", "", body)
+                read = re.search(r"MEM_Read(\w+?)\s*\(([^;]*?)\)\s*;", body, re.S)
                 if prefix in sheets and read and read.group(1) in SIZE:
-                    fields[prefix + "_" + name] = (prefix, read.group(1), int(read.group(2), 0), "MEMORYTEXT_GetText" in body)
+                    off = re.search(r"\+\s*(0x[0-9a-fA-F]+|\d+)[\s)]*$", read.group(2))
+                    fields[prefix + "_" + name] = (prefix, read.group(1), int(off.group(1), 0) if off else 0, "MEMORYTEXT_GetText" in body)
             yield data.group(1), txt.group(1) if txt else None, sheets, fields
 
 def pack(kind, value):
@@ -56,7 +58,7 @@ def build(data_name, text_name, sheets, fields):
         layout = [(f, k, o, t) for f, (p, k, o, t) in fields.items() if p == prefix]
         size = max([o + SIZE[k] for _, k, o, _ in layout] or [0])
         body = bytearray()
-        mine = [r for r in rows if any(f in r for f, _, _, _ in layout)]
+        mine = [r for r in rows if any(r.get(f) for f, _, _, _ in layout)]
         for row in mine:
             rec = bytearray(size)
             for f, k, o, t in layout:

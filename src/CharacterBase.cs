@@ -44,7 +44,7 @@ public class CharacterBase : KSMono
     {
         public long m_iDamage;
         public long m_iReactionStatus;
-        public int m_statusEffect;
+        public StatusEffect m_statusEffect;
         public List<long> m_iApplyBuffListSend = new List<long>();
         public List<BuffData> m_NetBuffData = new List<BuffData>();
     }
@@ -64,7 +64,7 @@ public class CharacterBase : KSMono
     #endregion
 
     #region members
-    public GameObject m_MyObj;
+    public Transform m_MyObj;
     public AI m_CharAi;
     public eCharacter m_CharacterType;
     public CHAR_STATE m_CharState = CHAR_STATE.ALIVE;
@@ -84,7 +84,7 @@ public class CharacterBase : KSMono
     public CharacterDamageEffect m_CharacterDamageEffect;
     public HPbar m_hpBar;
     public DamageUI m_damageUI;
-    public ISummonAbilities SummonAbilities;
+    public ISummonAbilities SummonAbilities = new NullSummonAbilities();
     public List<Renderer> m_preFabRenderer = new List<Renderer>();
     public ChannelingState m_ChannelingState = new ChannelingState();
     public TauntMove m_TauntMove = new TauntMove();
@@ -102,7 +102,8 @@ public class CharacterBase : KSMono
     public int m_currSkillIndex;
     public int m_UseSkillIndex;
     public int m_ComboCount;
-    public float m_atkMovingDir = 1.0f;
+    public Vector3 m_atkMovingDir;
+    public int m_SummonSlotIndex = -1;
     public float m_spwanTime;
     public float m_fRadius = 0.5f;
     public bool m_bAttackMove;
@@ -124,7 +125,7 @@ public class CharacterBase : KSMono
 
     protected virtual void Awake()
     {
-        m_MyObj = gameObject;
+        m_MyObj = transform;
         m_spwanTime = 0.0f;
         if (m_BuffController == null)
             m_BuffController = new BuffController(this);
@@ -161,8 +162,9 @@ public class CharacterBase : KSMono
     public float GetRadius() { return m_fRadius * m_MyObj.transform.localScale.x; }
     public void SetMoveEndCallBack(Action kCallBack) { m_MoveEndCallBack = kCallBack; }
 
-    public void OnAiEventEnd()
+    public void OnAiEventEnd(ref NpcAction p_Action)
     {
+        p_Action = null;
         if (m_MoveEndCallBack != null)
         {
             Action kCall = m_MoveEndCallBack;
@@ -193,7 +195,7 @@ public class CharacterBase : KSMono
             kRenderer.enabled = bShow;
     }
 
-    public bool IsEnemy(CharacterBase kA, CharacterBase kB)
+    public static bool IsEnemy(CharacterBase kA, CharacterBase kB)
     {
         if (kA == null || kB == null)
             return false;
@@ -251,6 +253,12 @@ public class CharacterBase : KSMono
         bool bCri = false;
         double dDamage = DamageManager.instance.DamageProcess(kAttacker, this, kSkill, nHitIndex, ref bCri, bDot);
         m_HitSkillNetData.m_iDamage = (long)dDamage;
+        if (damageCalculationData != null)
+            damageCalculationData.fCURRENT_HIT_POINT = System.Math.Max(0.0, damageCalculationData.fCURRENT_HIT_POINT - dDamage);
+        if (m_damageUI != null)
+            m_damageUI.ShowDamageUI(dDamage, bCri);
+        if (m_hpBar != null)
+            m_hpBar.SetHPBarValue();
         if (m_AttackTarget == null)
             SetAttackTarget(kAttacker, false);
     }
@@ -280,6 +288,35 @@ public class CharacterBase : KSMono
     {
         if (damageCalculationData != null)
             damageCalculationData.SetDamageCalculationData();
+    }
+
+    // 소환수 스킬 정보를 소환수 데이터에서 다시 채웁니다.
+    public void InitAttackInfo_Summon(ref EffectSkillManager kEffectSkillManager)
+    {
+        m_AttackInfos.Clear();
+        m_EffectSkillManager = kEffectSkillManager ?? m_EffectSkillManager;
+        NpcInfo.NpcProp kProp = m_CharAi != null ? m_CharAi.GetNpcProp() : null;
+        if (kProp == null || kProp.m_NewPatternSkillId == null)
+            return;
+        for (int i = 0; i < kProp.m_NewPatternSkillId.Count; ++i)
+            GetAttackInfo(kProp.m_NewPatternSkillId[i]);
+    }
+
+    public void ShowDropGold(double dGold)
+    {
+        if (m_damageUI != null)
+            m_damageUI.ShowDropGoldUI(dGold);
+    }
+
+    // 황금 던전 보너스: E 는 공격력 두 배, Q 는 체력 회복.
+    public void Cheat(KeyCode eKey)
+    {
+        if (damageCalculationData == null)
+            return;
+        if (eKey == KeyCode.E)
+            damageCalculationData.AttackUp(damageCalculationData.nCHAR_BASE_PHYSICAL_ATTACK);
+        else if (eKey == KeyCode.Q)
+            damageCalculationData.fCURRENT_HIT_POINT = damageCalculationData.fMAX_HIT_POINT;
     }
 
     public void ShieldGuard_Unlock()
@@ -333,11 +370,13 @@ public class CharacterBase : KSMono
         return true;
     }
 
-    public void Move(Vector3 vOffset, eAffectCode eCode, eSkillActionType eAction)
+    public bool Move(Vector3 vOffset, eAffectCode eCode, eSkillActionType eAction)
     {
         Vector3 vDest;
-        if (CheckCanMove(vOffset, eCode, out vDest, eAction))
-            m_MyObj.transform.position = vDest;
+        if (!CheckCanMove(vOffset, eCode, out vDest, eAction))
+            return false;
+        m_MyObj.position = vDest;
+        return true;
     }
 
     public void CharRevivalPosition(BroadCastReviveRepl kRepl, bool bMe)
@@ -360,10 +399,12 @@ public class CharacterBase : KSMono
         m_fsm.m_CurrentState = eState;
     }
 
-    public void SetETCMotion(string strAni)
+    // 기타 동작: 동작 상태를 ETC 로 두고 상태 이름의 애니메이션을 재생합니다.
+    public void SetETCMotion(ObjectState_ETC.eSTATE eState)
     {
+        SetChangeMotionState(MOTION_STATE.eMOTION_ETC);
         if (ksAnimation != null)
-            ksAnimation.PlayAnim(strAni, 0.15f, 1f);
+            ksAnimation.PlayAnim(eState.ToString(), 0.15f, 1f);
     }
 
     public void CameraAnimatorInit()

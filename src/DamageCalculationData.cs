@@ -17,7 +17,7 @@ public class DamageCalculationData
     public double fINC_HP;
     public double fMAX_HIT_POINT;
     public double fPHYSICAL_MAXHP_UP_ADD;
-    public double fPVP_DEFENSE_VALUE;
+    public float fPVP_DEFENSE_VALUE;
     public double fTOTAL_ATTACKSPEED_RATIO;
     public double fTOTAL_HP_ADD;
     public double nCHAR_BASE_PHYSICAL_DEFENSE;
@@ -67,9 +67,9 @@ public class DamageCalculationData
     public float nSKILL_PHYSICAL_DAMAGE_ADD;
     public float nSKILL_PHYSICAL_DAMAGE_RATIO;
     public int fITEM_ATTACK;
-    public int fPHYSICAL_ATTACK_MULTI;
-    public int fPHYSICAL_DEFENCE_MULTI;
-    public double fTOTAL_DEFENSE;
+    public float fPHYSICAL_ATTACK_MULTI;
+    public float fPHYSICAL_DEFENCE_MULTI;
+    public float fTOTAL_DEFENSE;
 
     public DamageCalculationData(CharacterBase p_Owner)
     {
@@ -137,7 +137,7 @@ public class DamageCalculationData
     public void SetDefenseValues()
     {
         fINC_DEFENSE = fTOTAL_DEFENSE_ADD + m_fDefenceUp;
-        fTOTAL_DEFENSE = (nCHAR_BASE_PHYSICAL_DEFENSE + fINC_DEFENSE) * (1.0 + fTOTAL_DEFENSE_RATIO / 100.0);
+        fTOTAL_DEFENSE = (float)((nCHAR_BASE_PHYSICAL_DEFENSE + fINC_DEFENSE) * (1.0 + fTOTAL_DEFENSE_RATIO / 100.0));
     }
 
     public void SetHpAddValues() { fTOTAL_HP_ADD = ItemAffect(eAffectCode.eMAX_HP_ADD); }

@@ -420,7 +420,7 @@ public class EventTriggerManager : ObteVex.IxbeTra
                     Run_StartSceneEvent(checker.EventData, Cutscene_Boss);
                     if (PlayerManager.instance.playerInfoList[0].playerObj != null)
                     {
-                        AI pAI = PlayerManager.instance.playerInfoList[0].playerObj.GetComponent<AI>();
+                        AutoAI pAI = PlayerManager.instance.playerInfoList[0].playerObj.GetComponent<AutoAI>();
                         if (pAI.CheckMontionStateChange())
                         {
                             pAI.SetAutoPlayState(AutoAI.eAutoProcessState.eEnding);
@@ -846,7 +846,7 @@ public class EventTriggerManager : ObteVex.IxbeTra
 
                             if (PlayerManager.instance.playerInfoList[0].playerObj != null)
                             {
-                                AI pAI = PlayerManager.instance.playerInfoList[0].playerObj.GetComponent<AI>();
+                                AutoAI pAI = PlayerManager.instance.playerInfoList[0].playerObj.GetComponent<AutoAI>();
                                 // Auto-play resumes after the talk only when auto was switched on
                                 // for the current game mode. The mode value is used as a byte
                                 // index.
@@ -1199,7 +1199,7 @@ public class EventTriggerManager : ObteVex.IxbeTra
 
         if (SceneManager.instance.GetCurGameMode() == SceneManager.eGAMEMODE.eMODE_CHAPTER)
         {
-            AI pAI = PlayerManager.instance.playerInfoList[0].playerObj.GetComponent<AI>();
+            AutoAI pAI = PlayerManager.instance.playerInfoList[0].playerObj.GetComponent<AutoAI>();
             pAI.SetAutoPlayState(AutoAI.eAutoProcessState.eNone);
             InGameManager.instance.HideUI();
             InGameManager.instance.SetActiveAllUI(false);

@@ -410,39 +410,57 @@ public class InGameManager : IxbeTra
     #endregion
 
     #region mode
+    // 던전으로: 던전 맵을 마지막 플레이 맵으로 두고 그 모드로 인게임을 다시 불러옵니다.
     public void SetMoveToDungeons(SceneManager.eGAMEMODE eMode, RaidManager.SelectedMode eSelected, int nStageIdx)
     {
         RaidManager.instance.m_SelectedMode = eSelected;
-        SceneManager.instance.SetCurGameMode(eMode);
-        SetNextStageDatas(nStageIdx);
-        CleanUpFloor(true);
-        LoadingManager.instance.ChanageMainFlow(eMAIN_FLOW.eINGAME);
+        MapData kMap = MapManager.instance.GetMapDataByStageIndex(nStageIdx);
+        if (kMap != null)
+            MapManager.instance.LastPlayMapData = kMap;
+        CleanUpFloor(false);
+        InGameItemManager.instance.GoInGame(eMode);
     }
 
+    // 보스 던전 다시 도전: 결과 창을 닫고 같은 난이도로 입장을 요청합니다.
     public void SetEnterBossDungeon(BaseUIComponent kUI)
     {
-        SceneManager.instance.SetCurGameMode(SceneManager.eGAMEMODE.eMODE_BOSS);
-        SetHideUI(false);
         if (kUI != null)
-            kUI.gameObject.SetActive(true);
+            kUI.gameObject.SetActive(false);
+        NetworkManager.instance.networkSender.SendEnterBossDungeon(NpcManager.instance.m_SelectedBossDGLevel);
     }
 
     public void SetExitBossDungeon(BaseUIComponent kUI)
     {
         if (kUI != null)
             kUI.gameObject.SetActive(false);
-        SetExitMode();
     }
 
+    // 던전에서 나와 현재 층(챕터)으로 돌아갑니다.
     public void SetExitMode()
     {
-        SceneManager.instance.SetCurGameMode(SceneManager.eGAMEMODE.eMODE_CHAPTER);
-        SetHideUI(true);
+        RaidManager.instance.m_SelectedMode = RaidManager.SelectedMode.NONE;
+        MapData kMap = MapManager.instance.GetMapDataByStageIndex(10000 + GetModefiedCurrentFloor());
+        if (kMap != null)
+            MapManager.instance.LastPlayMapData = kMap;
+        CleanUpFloor(true);
+        InGameItemManager.instance.GoInGame(SceneManager.eGAMEMODE.eMODE_CHAPTER);
     }
 
+    // 레벨이 오르면 열림 레벨에 닿은 게임 모드를 로비의 열린 모드 목록에 넣습니다.
     public void SetOpenMode()
     {
-        SetHideUI(false);
+        PlayerInfo pInfo = MyPlayer;
+        CExcelData_MODE_OPEN_LEVEL kTable = CExcelData_MODE_OPEN_LEVEL.instance;
+        if (pInfo == null)
+            return;
+        Dictionary<eGAMEMODE, MyLobbyManager.GameModeOpenData> dicOpen = MyLobbyManager.instance.m_gModeOpenDataDic;
+        for (int i = 0; i < kTable.MODE_OPEN_LEVELBASE_nRecordCount; ++i)
+        {
+            eGAMEMODE eMode = (eGAMEMODE)kTable.MODE_OPEN_LEVELBASE_GetMODE_TYPE(i);
+            uint nOpenLevel = kTable.MODE_OPEN_LEVELBASE_GetOPEN_LEVEL(i);
+            if (!dicOpen.ContainsKey(eMode) && pInfo.level >= nOpenLevel)
+                dicOpen.Add(eMode, new MyLobbyManager.GameModeOpenData { mode_Type = eMode, open_Level = nOpenLevel });
+        }
     }
 
     public void SetPvpMode()

@@ -83,13 +83,13 @@ public class NpcAI_Pattern_Page
 
 					if( m_HeroNpcAI == null )
 					{
-						fCurrHp = m_NpcAI.GetCharacterBase().damageCalculationData.fCURRENT_HIT_POINT;
-						fMaxHp = m_NpcAI.GetCharacterBase().damageCalculationData.fMAX_HIT_POINT;
+						fCurrHp = (float)m_NpcAI.GetCharacterBase().damageCalculationData.fCURRENT_HIT_POINT;
+						fMaxHp = (float)m_NpcAI.GetCharacterBase().damageCalculationData.fMAX_HIT_POINT;
 					}
 					else
 					{
-						fCurrHp = m_HeroNpcAI.GetCharacterBase().damageCalculationData.fCURRENT_HIT_POINT;
-						fMaxHp = m_HeroNpcAI.GetCharacterBase().damageCalculationData.fMAX_HIT_POINT;
+						fCurrHp = (float)m_HeroNpcAI.GetCharacterBase().damageCalculationData.fCURRENT_HIT_POINT;
+						fMaxHp = (float)m_HeroNpcAI.GetCharacterBase().damageCalculationData.fMAX_HIT_POINT;
 					}
 
                     // Condition_value is a percentage of max HP; 30 with max 1000 starts the page

@@ -29,7 +29,7 @@ public class NpcAction : PoolItem
         m_EndCallBack = null;
     }
 
-    public void InitAction(AI p_Owner, eNpcActionGrade p_eGrade, int p_nActionType, float[] p_ActionInfo, int p_nTargetType, float[] p_TargetInfo, bool p_bCancelAble, System.Action p_EndCallBack = null)
+    public void InitAction(AI p_Owner, eNpcActionGrade p_eGrade, int p_nActionType, float[] p_ActionInfo, int p_nTargetType, float[] p_TargetInfo, bool p_bCancelAble = true, System.Action p_EndCallBack = null)
     {
         m_Owner = p_Owner;
         m_eGrade = p_eGrade;

@@ -51,7 +51,9 @@ public class NpcActionController
     {
         if (!IsCurActionCancelAble())
             return false;
-        BreakCurAction(p_Action.m_eGrade);
+        NpcAction kCur = GetAction();
+        if (kCur != null)
+            RemoveAction(kCur);
         m_listAction.Insert(0, p_Action);
         p_Action.StartAction();
         return true;
@@ -64,10 +66,11 @@ public class NpcActionController
         p_Action.StartAction();
     }
 
-    public void BreakCurAction(NpcAction.eNpcActionGrade eGrade)
+    // 피격 등으로 지금 행동을 끊습니다 (끊을 수 있는 행동만).
+    public void BreakCurAction(NpcAction.eNPpcActionType eReason)
     {
         NpcAction kAction = GetAction();
-        if (kAction != null && kAction.m_eGrade <= eGrade)
+        if (kAction != null && kAction.m_bCancelAble)
             RemoveAction(kAction);
     }
 

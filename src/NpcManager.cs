@@ -28,7 +28,7 @@ public class NpcManager : IxbeTra
     private Coroutine m_PetMenuCoroutine;
 
     public eSTATUS npcMgrStatus = eSTATUS.eNONE;
-    public uint SUMMON_MAX_EXP_LV = 100;
+    public int SUMMON_MAX_EXP_LV = 100;
     public bool m_bLoadNpcPrefab;
     public bool m_bPutPvpPet;
     public bool m_TeamSummonSlotChange;
@@ -285,6 +285,11 @@ public class NpcManager : IxbeTra
         return !m_TeamSwap;
     }
 
+    public int NextGradePieceCount(SummonData kData)
+    {
+        return NextGradePieceCount(GetSummonNpcPropByIndex(kData.nContentIndex));
+    }
+
     public int NextGradePieceCount(NpcInfo.NpcProp kProp)
     {
         return kProp == null ? 0 : kProp.Summon_NextGradePieceCount;
@@ -308,7 +313,7 @@ public class NpcManager : IxbeTra
     public void AddPartyAbilities(CharacterBase kChar, int nPlayerIndex)
     {
         if (kChar != null)
-            PartyMemberAbilities.instance.SetEquipSummonPartyAbility(kChar, nPlayerIndex);
+            PlayerManager.instance.GetPartyMemberAbilities().SetEquipSummonPartyAbility(kChar, nPlayerIndex);
     }
 
     public void SetSummonEquipItems(ItemData kItem, int nSummonIndex)

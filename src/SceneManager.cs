@@ -54,6 +54,7 @@ public class SceneManager : IxbeTra
     private Dictionary<eCOMPONENT, BaseUIComponent> m_dicComponent = new Dictionary<eCOMPONENT, BaseUIComponent>();
     private Stack<eSCENE_STATE> m_SceneStack = new Stack<eSCENE_STATE>();
     private MonoBehaviour m_CurScene;
+    private eSCENE_STATE m_eShownScene = eSCENE_STATE.None;
     private eGAMEMODE m_eCurGameMode = eGAMEMODE.eMODE_NONE;
     private eMAP_CREATE_TYPE m_eCurMapCreateType = eMAP_CREATE_TYPE.NONE;
 
@@ -70,6 +71,16 @@ public class SceneManager : IxbeTra
             }
             return m_Instance;
         }
+    }
+
+    // 로비 흐름에서는 스택 맨 위 씬이 보이도록 합니다 (ResetSceneStack 후 흐름을 바꾸면 그 씬이 열립니다).
+    public override void Process()
+    {
+        if (MainManager.instance == null || MainManager.instance.currentFlow != eMAIN_FLOW.eCONTENTS)
+            return;
+        eSCENE_STATE eTop = GetCurSceneState();
+        if (eTop != eSCENE_STATE.None && (eTop != m_eShownScene || m_CurScene == null))
+            ShowScene(eTop);
     }
 
     #region engine scene
@@ -143,10 +154,11 @@ public class SceneManager : IxbeTra
 
     #region scene
     // 스택의 맨 위가 현재 씬입니다.
-    public void SetSceneState(eSCENE_STATE eState)
+    public MonoBehaviour SetSceneState(eSCENE_STATE eState)
     {
         m_SceneStack.Push(eState);
         ShowScene(eState);
+        return m_CurScene;
     }
 
     public void GoPrevScene()
@@ -201,6 +213,7 @@ public class SceneManager : IxbeTra
     private void ShowScene(eSCENE_STATE eState)
     {
         DestroyScene();
+        m_eShownScene = eState;
         GameObject kObj = LoadUI(eState.ToString());
         m_CurScene = kObj.GetComponent<BaseScene>();
         if (m_CurScene == null)
@@ -214,6 +227,7 @@ public class SceneManager : IxbeTra
         if (m_CurScene != null)
             Destroy(m_CurScene.gameObject);
         m_CurScene = null;
+        m_eShownScene = eSCENE_STATE.None;
     }
     #endregion
 

@@ -43,7 +43,7 @@ public class SkillSender : KSMono
             CharacterBase kChar = listAll[i];
             if (kChar == null || kChar.m_CharState == CHAR_STATE.DEATH || !kChar.gameObject.activeSelf || listTarget.Contains(kChar))
                 continue;
-            bool bEnemy = kAttacker.IsEnemy(kAttacker, kChar);
+            bool bEnemy = CharacterBase.IsEnemy(kAttacker, kChar);
             if ((eState == eTargetState.eHOSTILE && bEnemy) || (eState == eTargetState.eFRIENDLY && !bEnemy)
                 || (eState == eTargetState.eMYSELF && kChar == kAttacker))
                 listTarget.Add(kChar);
@@ -57,12 +57,27 @@ public class SkillSender : KSMono
         DoSkill(kAttacker, vPos, kSkill, nHitIndex, bDot);
     }
 
+    // 정해진 대상들에게 바로 판정합니다.
+    public void DoSkill(CharacterBase kAttacker, List<CharacterBase> listTargets, SkillDataInfo.SkillInfo kSkill, bool bDot)
+    {
+        m_listTargetsInRange.Clear();
+        for (int i = 0; i < listTargets.Count; ++i)
+            if (listTargets[i] != null && !m_listException.Contains(listTargets[i]))
+                m_listTargetsInRange.Add(listTargets[i]);
+        ApplyToTargets(kAttacker, kSkill, 0, bDot, TargetState(kSkill));
+    }
+
+    private static eTargetState TargetState(SkillDataInfo.SkillInfo kSkill)
+    {
+        return kSkill.target_State == eTargetState.eNONE ? eTargetState.eHOSTILE : kSkill.target_State;
+    }
+
     public void DoSkill(CharacterBase kAttacker, Vector3 vCenter, SkillDataInfo.SkillInfo kSkill, int nHitIndex, bool bDot = false)
     {
         m_listTargetsInRange.Clear();
         if (kAttacker == null || kSkill == null)
             return;
-        eTargetState eState = kSkill.target_State == eTargetState.eNONE ? eTargetState.eHOSTILE : kSkill.target_State;
+        eTargetState eState = TargetState(kSkill);
         List<CharacterBase> listTarget = GetAllTargets(kAttacker, eState);
         Vector3 vForward = kAttacker.m_MyObj.transform.forward;
         float fRange = kSkill.area_Size > 0 ? kSkill.area_Size : 1.0f;
@@ -80,7 +95,11 @@ public class SkillSender : KSMono
                 continue;
             m_listTargetsInRange.Add(kChar);
         }
+        ApplyToTargets(kAttacker, kSkill, nHitIndex, bDot, eState);
+    }
 
+    private void ApplyToTargets(CharacterBase kAttacker, SkillDataInfo.SkillInfo kSkill, int nHitIndex, bool bDot, eTargetState eState)
+    {
         List<long> listStatus = new List<long>();
         int nStatusNum = 0;
         for (int i = 0; i < m_listTargetsInRange.Count; ++i)

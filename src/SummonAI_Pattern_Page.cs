@@ -125,13 +125,13 @@ public class SummonAI_Pattern_Page
 
                     if (m_HeroNpcAI == null)
                     {
-                        fCurrHp = m_NpcAI.GetCharacterBase().damageCalculationData.fCURRENT_HIT_POINT;
-                        fMaxHp = m_NpcAI.GetCharacterBase().damageCalculationData.fMAX_HIT_POINT;
+                        fCurrHp = (float)m_NpcAI.GetCharacterBase().damageCalculationData.fCURRENT_HIT_POINT;
+                        fMaxHp = (float)m_NpcAI.GetCharacterBase().damageCalculationData.fMAX_HIT_POINT;
                     }
                     else
                     {
-                        fCurrHp = m_HeroNpcAI.GetCharacterBase().damageCalculationData.fCURRENT_HIT_POINT;
-                        fMaxHp = m_HeroNpcAI.GetCharacterBase().damageCalculationData.fMAX_HIT_POINT;
+                        fCurrHp = (float)m_HeroNpcAI.GetCharacterBase().damageCalculationData.fCURRENT_HIT_POINT;
+                        fMaxHp = (float)m_HeroNpcAI.GetCharacterBase().damageCalculationData.fMAX_HIT_POINT;
                     }
 
                     // PageStart_COnditionValue is a percentage: 50 with max 800 is met at 400 HP

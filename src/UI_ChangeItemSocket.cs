@@ -376,7 +376,7 @@ public class UI_ChangeItemSocket : BaseUIComponent
         }
 
         // 해당 아이템에 등록
-        for (uint i = 0; i < item.SocketCount; i++)
+        for (int i = 0; i < item.SocketCount; i++)
         {
             // UI 활성화
             m_ItemJewelSocketInfo[i].m_uiJewelObj.SetActive(true);

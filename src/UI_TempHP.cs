@@ -34,8 +34,8 @@ public class UI_TempHP : BaseUIComponent {
         if (((NpcAI)(m_cbBossCharacter.m_CharAi)).m_eEndMotionState != MOTION_STATE.eMOTION_IDLE_WALK) {
             ((NpcAI)(m_cbBossCharacter.m_CharAi)).SetMoveState(new Vector3(143f, 11f, 229f), null, 0.0f);            
         }
-        float fMaxHP = m_cbBossCharacter.damageCalculationData.fMAX_HIT_POINT;
-        float fHitPoint = m_cbBossCharacter.damageCalculationData.fCURRENT_HIT_POINT;
+        float fMaxHP = (float)m_cbBossCharacter.damageCalculationData.fMAX_HIT_POINT;
+        float fHitPoint = (float)m_cbBossCharacter.damageCalculationData.fCURRENT_HIT_POINT;
 
         // Bar and label are only rewritten when the hit points change, not every frame.
         if (m_fCurHP != fHitPoint) {

@@ -366,4 +366,18 @@ namespace blame_messages
 		public List<Node> nodes = new List<Node>();
 		public long battle_status;
 	}
+	public class AffectedTargetInfo
+	{
+		public long object_id;
+		public Vec3 current_pos;
+		public Vec3 new_pos;
+		public long damage;
+		public long status;
+		public StatusEffect status_effect;
+		public double remain_hp;
+		public List<long> buff_list = new List<long>();
+		public int extra_affected_code;
+		public int extra_affected_value;
+		public float extra_affected_value2;
+	}
 }

@@ -42,7 +42,7 @@ namespace Server
                 var client = new TcpClient();
                 try
                 {
-                    if (client.ConnectAsync(info.host, info.port).Wait(CONNECT_TIMEOUT_MS))
+                    if (client.ConnectAsync(UnityEngine.EngineLoop.Route(info.host), info.port).Wait(CONNECT_TIMEOUT_MS))
                     {
                         m_client = client;
                         break;

@@ -7,10 +7,6 @@ namespace UnityEngine
 {
     public enum WrapMode { Once = 1, Loop = 2, PingPong = 4, Default = 0, ClampForever = 8, Clamp = 1 }
     public enum PlayMode { StopSameLayer = 0, StopAll = 4 }
-    public enum QueueMode { CompleteOthers = 0, PlayNow = 2 }
-    public enum AnimationBlendMode { Blend, Additive }
-    public enum AnimationCullingType { AlwaysAnimate, BasedOnRenderers, BasedOnClipBounds, BasedOnUserBounds }
-    public enum AnimatorCullingMode { AlwaysAnimate, CullUpdateTransforms, CullCompletely }
     public enum AnimatorUpdateMode { Normal, AnimatePhysics, UnscaledTime }
 
     public class AnimationEvent
@@ -35,7 +31,6 @@ namespace UnityEngine
         public float value { get; set; }
         public float inTangent { get; set; }
         public float outTangent { get; set; }
-        public Keyframe(float time, float value) : this(time, value, 0f, 0f) { }
         public Keyframe(float time, float value, float inTangent, float outTangent) { this.time = time; this.value = value; this.inTangent = inTangent; this.outTangent = outTangent; }
     }
 
@@ -45,7 +40,6 @@ namespace UnityEngine
         Keyframe[] m_keys;
         public AnimationCurve() { m_keys = new Keyframe[0]; }
         public AnimationCurve(params Keyframe[] keys) { m_keys = keys ?? new Keyframe[0]; Array.Sort(m_keys, (a, b) => a.time.CompareTo(b.time)); }
-        public int AddKey(Keyframe k) { var l = new List<Keyframe>(m_keys) { k }; l.Sort((a, b) => a.time.CompareTo(b.time)); m_keys = l.ToArray(); return l.IndexOf(k); }
         public void SmoothTangents(int index, float weight) { }
         // Cubic Hermite between keys, with the keys' tangents.
         public float Evaluate(float t)
@@ -69,7 +63,6 @@ namespace UnityEngine
         public AnimationClip clip { get; }
         public string name { get; set; }
         public bool enabled { get => m_playing; set => m_playing = value; }
-        public float weight { get; set; } = 1f;
         public WrapMode wrapMode { get; set; }
         public float time { get; set; }
         public float speed { get; set; } = 1f;
@@ -110,8 +103,6 @@ namespace UnityEngine
         }
         public void CrossFade(string animation) => Play(animation);
         public void CrossFade(string animation, float fadeLength) => Play(animation);
-        public AnimationState PlayQueued(string animation) => PlayQueued(animation, QueueMode.CompleteOthers);
-        public AnimationState PlayQueued(string animation, QueueMode queue) { if (!isPlaying || queue == QueueMode.PlayNow) Play(animation); return this[animation]; }
         public void Sample() { }
         void EngineLoop.ITick.Tick()
         {
@@ -130,11 +121,10 @@ namespace UnityEngine
     }
 
     public class RuntimeAnimatorController : Object { public AnimationClip[] animationClips { get; set; } = new AnimationClip[0]; }
-    public class Avatar : Object { }
 
     public struct AnimatorStateInfo
     {
-        internal int m_hash; internal string m_name; internal float m_time, m_length, m_speed; internal bool m_loop;
+        internal float m_time, m_length;
         public float normalizedTime => m_length > 0f ? m_time / m_length : m_time;
     }
 
@@ -149,14 +139,12 @@ namespace UnityEngine
         public float speed { get; set; } = 1f;
         public bool applyRootMotion { get; set; }
         public AnimatorUpdateMode updateMode { get; set; }
-        T Get<T>(int id) => m_params.TryGetValue(id, out object v) && v is T t ? t : default;
-        public void SetFloat(string name, float value) => m_params[StringToHash(name)] = value;
         public void SetTrigger(string name) => m_params[StringToHash(name)] = true;
         public void Play(string stateName, int layer = -1, float normalizedTime = float.NegativeInfinity)
         {
             AnimationClip c = runtimeAnimatorController == null ? null : Array.Find(runtimeAnimatorController.animationClips, x => x != null && x.name == stateName);
             float len = c != null && c.length > 0f ? c.length : 1f;
-            m_layers[Math.Max(0, layer)] = new AnimatorStateInfo { m_name = stateName, m_hash = StringToHash(stateName), m_length = len, m_speed = 1f, m_loop = c != null && c.wrapMode == WrapMode.Loop, m_time = float.IsInfinity(normalizedTime) ? 0f : normalizedTime * len };
+            m_layers[Math.Max(0, layer)] = new AnimatorStateInfo { m_length = len, m_time = float.IsInfinity(normalizedTime) ? 0f : normalizedTime * len };
         }
         public void CrossFade(string stateName, float transitionDuration, int layer = -1, float normalizedTime = float.NegativeInfinity) => Play(stateName, layer, normalizedTime);
         public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex) => m_layers.TryGetValue(layerIndex, out AnimatorStateInfo s) ? s : default;

@@ -26,16 +26,17 @@ namespace UnityEngine
         internal static readonly List<Invocation> s_invokes = new List<Invocation>();
         static readonly List<(Object obj, float at)> s_destroys = new List<(Object, float)>();
         internal static bool s_buildingAsset, s_inFrame;
-        internal static float s_levelLoadTime;
         internal static readonly List<Component> s_ticking = new List<Component>();
         internal interface ITick { void Tick(); }
         internal class Invocation { public MonoBehaviour owner; public string method; public float at, repeat; }
 
         // Builds the objects of a scene by name when SceneManager loads it (registered by the host).
         public static Action<string> sceneBuilder;
-        // Scene names in build order, for SceneManager.LoadScene(int).
-        public static List<string> scenesInBuild = new List<string>();
         public static bool logToConsole = true;
+        // Web requests and coupon connections for any host but this machine go to this address instead (the game names fixed servers).
+        public static string fixedHost = Environment.GetEnvironmentVariable("GAME_FIXED_HOST") ?? "127.0.0.1";
+        internal static string Route(string host) => host == "localhost" || (System.Net.IPAddress.TryParse(host.Trim('[', ']'), out var ip) && System.Net.IPAddress.IsLoopback(ip)) ? host : fixedHost;
+        public static GameObject[] rootObjects => s_objects.FindAll(g => !g.m_destroyed && g.transform.parent == null).ToArray();
         public static readonly List<string> openedUrls = new List<string>();
         public static bool quitRequested { get; internal set; }
         public static string persistentDataPath { get => Application.s_persistentDataPath; set { Application.s_persistentDataPath = value; PlayerPrefs.s_data = null; } }

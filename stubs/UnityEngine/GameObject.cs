@@ -11,7 +11,6 @@ namespace UnityEngine
     {
         internal readonly List<Component> m_components = new List<Component>();
         internal bool m_active = true, m_dontDestroy, m_asset;
-        internal string m_scene;
         readonly Transform m_transform;
 
         public GameObject() : this("New Game Object") { }
@@ -20,7 +19,6 @@ namespace UnityEngine
         {
             this.name = name;
             m_asset = EngineLoop.s_buildingAsset;
-            m_scene = UnityEngine.SceneManagement.SceneManager.s_active.name;
             m_transform = (Transform)AddComponentRaw(typeof(Transform));
             if (!m_asset) EngineLoop.s_objects.Add(this);
         }
@@ -31,7 +29,6 @@ namespace UnityEngine
         public int layer { get; set; }
         public bool activeSelf => m_active;
         public bool activeInHierarchy => !m_destroyed && !m_asset && m_active && (m_transform.m_parent == null || m_transform.m_parent.gameObject.activeInHierarchy);
-        public UnityEngine.SceneManagement.Scene scene => new UnityEngine.SceneManagement.Scene(m_dontDestroy ? "DontDestroyOnLoad" : transform.root.gameObject.m_scene);
 
         public void SetActive(bool value)
         {
@@ -63,11 +60,7 @@ namespace UnityEngine
 
         public Component GetComponent(Type t) { foreach (Component c in m_components) if (t.IsInstanceOfType(c) && !c.m_destroyed) return c; return null; }
         public T GetComponent<T>() { foreach (Component c in m_components) if (c is T r && !c.m_destroyed) return r; return default; }
-        public Component GetComponent(string type) { foreach (Component c in m_components) if (c.GetType().Name == type && !c.m_destroyed) return c; return null; }
-        public bool TryGetComponent<T>(out T component) { component = GetComponent<T>(); return component != null; }
         public T[] GetComponents<T>() { var l = new List<T>(); foreach (Component c in m_components) if (c is T r && !c.m_destroyed) l.Add(r); return l.ToArray(); }
-        public Component[] GetComponents(Type t) { var l = new List<Component>(); foreach (Component c in m_components) if (t.IsInstanceOfType(c) && !c.m_destroyed) l.Add(c); return l.ToArray(); }
-        public void GetComponents<T>(List<T> results) { results.Clear(); results.AddRange(GetComponents<T>()); }
 
         internal void Collect<T>(List<T> l, bool inactive, bool children)
         {
@@ -77,36 +70,13 @@ namespace UnityEngine
             else if (m_transform.m_parent != null) m_transform.m_parent.gameObject.Collect(l, inactive, false);
         }
         public T GetComponentInChildren<T>(bool includeInactive) { var l = new List<T>(); Collect(l, includeInactive, true); return l.Count > 0 ? l[0] : default; }
-        public Component GetComponentInChildren(Type t) => GetComponentInChildren(t, false);
-        public Component GetComponentInChildren(Type t, bool includeInactive) { var l = new List<Component>(); Collect(l, includeInactive, true); return l.Find(t.IsInstanceOfType); }
         public T[] GetComponentsInChildren<T>() => GetComponentsInChildren<T>(false);
         public T[] GetComponentsInChildren<T>(bool includeInactive) { var l = new List<T>(); Collect(l, includeInactive, true); return l.ToArray(); }
-        public void GetComponentsInChildren<T>(bool includeInactive, List<T> results) { results.Clear(); Collect(results, includeInactive, true); }
-        public Component[] GetComponentsInChildren(Type t, bool includeInactive = false) { var l = new List<Component>(); Collect(l, includeInactive, true); return l.FindAll(t.IsInstanceOfType).ToArray(); }
-        public T GetComponentInParent<T>() { var l = new List<T>(); Collect(l, false, false); return l.Count > 0 ? l[0] : default; }
-        public T[] GetComponentsInParent<T>(bool includeInactive = false) { var l = new List<T>(); Collect(l, includeInactive, false); return l.ToArray(); }
-        public Component GetComponentInParent(Type t) { var l = new List<Component>(); Collect(l, false, false); return l.Find(t.IsInstanceOfType); }
 
-        public void SendMessage(string methodName) => SendMessage(methodName, null, SendMessageOptions.RequireReceiver);
-        public void SendMessage(string methodName, object value) => SendMessage(methodName, value, SendMessageOptions.RequireReceiver);
-        public void SendMessage(string methodName, SendMessageOptions options) => SendMessage(methodName, null, options);
         public void SendMessage(string methodName, object value, SendMessageOptions options)
         {
             if (!EngineLoop.Send(this, methodName, value) && options == SendMessageOptions.RequireReceiver)
                 Debug.LogError("SendMessage " + methodName + " has no receiver!");
-        }
-        public void SendMessageUpwards(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
-        {
-            bool any = false;
-            for (Transform t = m_transform; t != null; t = t.m_parent) any |= EngineLoop.Send(t.gameObject, methodName, value);
-            if (!any && options == SendMessageOptions.RequireReceiver) Debug.LogError("SendMessage " + methodName + " has no receiver!");
-        }
-        public void BroadcastMessage(string methodName) => BroadcastMessage(methodName, null, SendMessageOptions.RequireReceiver);
-        public void BroadcastMessage(string methodName, object value) => BroadcastMessage(methodName, value, SendMessageOptions.RequireReceiver);
-        public void BroadcastMessage(string methodName, SendMessageOptions options) => BroadcastMessage(methodName, null, options);
-        public void BroadcastMessage(string methodName, object value, SendMessageOptions options)
-        {
-            if (!Broadcast(methodName, value) && options == SendMessageOptions.RequireReceiver) Debug.LogError("BroadcastMessage " + methodName + " has no receiver!");
         }
         bool Broadcast(string m, object v)
         {
@@ -166,7 +136,6 @@ namespace UnityEngine
         public T GetComponentInChildren<T>(bool includeInactive) => m_gameObject.GetComponentInChildren<T>(includeInactive);
         public T[] GetComponentsInChildren<T>() => m_gameObject.GetComponentsInChildren<T>(false);
         public T[] GetComponentsInChildren<T>(bool includeInactive) => m_gameObject.GetComponentsInChildren<T>(includeInactive);
-        public T GetComponentInParent<T>() => m_gameObject.GetComponentInParent<T>();
     }
 
     public class Behaviour : Component

@@ -3,13 +3,6 @@ using System;
 
 namespace UnityEngine
 {
-    public class GUIContent
-    {
-        public string text { get; set; }
-        public Texture image { get; set; }
-        public GUIContent() { }
-        public GUIContent(string text) { this.text = text; }
-    }
     public enum TextAnchor { UpperLeft, UpperCenter, UpperRight, MiddleLeft, MiddleCenter, MiddleRight, LowerLeft, LowerCenter, LowerRight }
     public class GUIStyle
     {
@@ -40,7 +33,6 @@ namespace UnityEngine
         public static void EndArea() { }
     }
 
-    public enum CursorLockMode { None, Locked, Confined }
 
 
 
@@ -55,10 +47,6 @@ namespace UnityEngine
         public void Dispose() { }
     }
     public class AndroidJavaClass : AndroidJavaObject { public AndroidJavaClass(string className) : base(className) { } }
-    public class AndroidJavaProxy
-    {
-        public readonly string javaInterfaceName;
-    }
 }
 
 namespace UnityEngine.EventSystems
@@ -70,32 +58,18 @@ namespace UnityEngine.UI
 {
     public abstract class Graphic : EventSystems.UIBehaviour
     {
-        public Color color { get; set; } = Color.white;
     }
     public abstract class MaskableGraphic : Graphic { }
     public class Text : MaskableGraphic
     {
         public string text { get; set; } = "";
     }
-    public class Image : MaskableGraphic
-    {
-        public enum Type { Simple, Sliced, Tiled, Filled }
-    }
 }
 
 namespace UnityEngine.Events
 {
-    public delegate void UnityAction();
     public delegate void UnityAction<T0>(T0 arg0);
     public delegate void UnityAction<T0, T1>(T0 arg0, T1 arg1);
     public delegate void UnityAction<T0, T1, T2>(T0 arg0, T1 arg1, T2 arg2);
 
-    public class UnityEvent
-    {
-        event UnityAction m_calls;
-    }
-    public class UnityEvent<T0>
-    {
-        event UnityAction<T0> m_calls;
-    }
 }

@@ -1,21 +1,10 @@
 // Stand-in for the Unity engine (UnityEngine): colliders, rigidbodies, character controllers and navigation keep their values; no simulation runs.
-using System;
-
 namespace UnityEngine
 {
-    public enum ForceMode { Force = 0, Acceleration = 5, Impulse = 1, VelocityChange = 2 }
-    public enum QueryTriggerInteraction { UseGlobal, Ignore, Collide }
-    public enum RigidbodyConstraints { None = 0, FreezePositionX = 2, FreezePositionY = 4, FreezePositionZ = 8, FreezeRotationX = 16, FreezeRotationY = 32, FreezeRotationZ = 64, FreezePosition = 14, FreezeRotation = 112, FreezeAll = 126 }
-    public enum RigidbodyInterpolation { None, Interpolate, Extrapolate }
-    public enum CollisionDetectionMode { Discrete, Continuous, ContinuousDynamic }
-    [Flags] public enum CollisionFlags { None = 0, Sides = 1, Above = 2, Below = 4 }
-
-
     public class Collider : Component
     {
         public bool enabled { get; set; } = true;
         public bool isTrigger { get; set; }
-        public Rigidbody attachedRigidbody => GetComponentInParent<Rigidbody>();
         public virtual Bounds bounds => new Bounds(transform.position, Vector3.zero);
     }
     public class BoxCollider : Collider
@@ -40,28 +29,16 @@ namespace UnityEngine
 
     public class Rigidbody : Component
     {
-        public Vector3 velocity { get; set; }
-        public float mass { get; set; } = 1f;
         public bool useGravity { get; set; } = true;
         public bool isKinematic { get; set; }
-        public void AddForce(Vector3 force) => AddForce(force, ForceMode.Force);
-        public void AddForce(Vector3 force, ForceMode mode) { if (mode == ForceMode.Impulse) velocity += force / mass; else if (mode == ForceMode.VelocityChange) velocity += force; }
     }
 
-    // Moves its transform by what Move/SimpleMove are given (nothing blocks it).
+    // Nothing moves it, so it never touches ground and stands still.
     public class CharacterController : Collider
     {
         public Vector3 center { get; set; }
-        public Vector3 velocity { get; private set; }
-        public bool isGrounded { get; private set; }
-        public CollisionFlags collisionFlags { get; private set; }
-        public CollisionFlags Move(Vector3 motion)
-        {
-            transform.position += motion;
-            velocity = Time.deltaTime > 0f ? motion / Time.deltaTime : Vector3.zero;
-            isGrounded = motion.y <= 0f;
-            return collisionFlags = isGrounded ? CollisionFlags.Below : CollisionFlags.None;
-        }
+        public Vector3 velocity => Vector3.zero;
+        public bool isGrounded => false;
     }
 
     public struct RaycastHit
@@ -69,15 +46,11 @@ namespace UnityEngine
         public Collider collider { get; set; }
         public Transform transform => collider?.transform;
     }
-    public class Collision
-    {
-        public Collider collider { get; internal set; }
-    }
 
     // No physics world: rays and overlaps hit nothing.
     public static class Physics
     {
-        public const int DefaultRaycastLayers = -5, AllLayers = -1;
+        public const int DefaultRaycastLayers = -5;
         public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float maxDistance = float.PositiveInfinity, int layerMask = DefaultRaycastLayers) { hitInfo = default; return false; }
         public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance = float.PositiveInfinity, int layerMask = DefaultRaycastLayers) { hitInfo = default; return false; }
         public static RaycastHit[] RaycastAll(Ray ray, float maxDistance = float.PositiveInfinity, int layerMask = DefaultRaycastLayers) => new RaycastHit[0];
@@ -86,7 +59,6 @@ namespace UnityEngine
 
     public enum NavMeshPathStatus { PathComplete, PathPartial, PathInvalid }
     public enum ObstacleAvoidanceType { NoObstacleAvoidance, LowQualityObstacleAvoidance, MedQualityObstacleAvoidance, GoodQualityObstacleAvoidance, HighQualityObstacleAvoidance }
-    public enum NavMeshObstacleShape { Capsule, Box }
 
     public struct NavMeshHit
     {

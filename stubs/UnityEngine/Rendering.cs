@@ -6,7 +6,6 @@ namespace UnityEngine.Rendering
 {
     public enum ShadowCastingMode { Off, On, TwoSided, ShadowsOnly }
     public enum ReflectionProbeUsage { Off, BlendProbes, BlendProbesAndSkybox, Simple }
-    public enum LightProbeUsage { Off, BlendProbes, UseProxyVolume = 2 }
 }
 
 namespace UnityEngine
@@ -14,13 +13,7 @@ namespace UnityEngine
     using UnityEngine.Rendering;
 
     public enum CameraClearFlags { Skybox = 1, Color = 2, SolidColor = 2, Depth = 3, Nothing = 4 }
-    public enum FilterMode { Point, Bilinear, Trilinear }
-    public enum TextureWrapMode { Repeat, Clamp, Mirror, MirrorOnce }
     public enum TextureFormat { Alpha8 = 1, ARGB4444, RGB24, RGBA32, ARGB32, RGB565 = 7, R16 = 9, DXT1, DXT5 = 12, RGBA4444, BGRA32, ETC_RGB4 = 34, ETC2_RGBA8 = 47 }
-    public enum RenderTextureFormat { ARGB32, Depth, ARGBHalf, Shadowmap, RGB565, ARGB4444, ARGB1555, Default }
-    public enum LightType { Spot, Directional, Point, Area }
-    public enum LightShadows { None, Hard, Soft }
-    public enum FogMode { Linear = 1, Exponential, ExponentialSquared }
 
     public class Camera : Behaviour
     {
@@ -68,7 +61,6 @@ namespace UnityEngine
             Vector3 dir = (n - eye).normalized; float cos = Vector3.Dot(dir, fwd);
             return eye + dir * (cos > 0f ? v.z / cos : v.z);
         }
-        public Vector3 ViewportToScreenPoint(Vector3 v) { Rect r = pixelRect; return new Vector3(r.x + v.x * r.width, r.y + v.y * r.height, v.z); }
         public Vector3 ScreenToViewportPoint(Vector3 p) { Rect r = pixelRect; return new Vector3((p.x - r.x) / r.width, (p.y - r.y) / r.height, p.z); }
         public Ray ViewportPointToRay(Vector3 v)
         {
@@ -77,7 +69,6 @@ namespace UnityEngine
         }
         public Ray ScreenPointToRay(Vector3 p) => ViewportPointToRay(ScreenToViewportPoint(p));
     }
-    [Flags] public enum DepthTextureMode { None = 0, Depth = 1, DepthNormals = 2, MotionVectors = 4 }
 
     public class Shader : Object
     {
@@ -102,7 +93,6 @@ namespace UnityEngine
         public void SetTexture(string n, Texture t) => m_props[n] = t;
         public Texture GetTexture(string n) => Get<Texture>(n, null);
         public void SetTextureOffset(string n, Vector2 v) => m_props[n + "_ST_o"] = v;
-        public Vector2 GetTextureOffset(string n) => Get(n + "_ST_o", Vector2.zero);
         public void SetTextureScale(string n, Vector2 v) => m_props[n + "_ST_s"] = v;
         public Vector2 GetTextureScale(string n) => Get(n + "_ST_s", Vector2.one);
         public void CopyPropertiesFromMaterial(Material m) { foreach (var kv in m.m_props) m_props[kv.Key] = kv.Value; }
@@ -123,7 +113,6 @@ namespace UnityEngine
         public bool Resize(int w, int h) { width = w; height = h; m_pixels = new Color[Math.Max(0, w * h)]; return true; }
         public Color GetPixel(int x, int y) => m_pixels.Length == 0 ? Color.clear : m_pixels[Mathf.Clamp(y, 0, height - 1) * width + Mathf.Clamp(x, 0, width - 1)];
         public Color GetPixelBilinear(float u, float v) => GetPixel((int)(u * width), (int)(v * height));
-        public void SetPixel(int x, int y, Color c) { if (x >= 0 && y >= 0 && x < width && y < height) m_pixels[y * width + x] = c; }
         public Color[] GetPixels() => (Color[])m_pixels.Clone();
         public Color[] GetPixels(int x, int y, int w, int h) { var r = new Color[w * h]; for (int j = 0; j < h; j++) for (int i = 0; i < w; i++) r[j * w + i] = GetPixel(x + i, y + j); return r; }
         public void SetPixels(Color[] colors) => Array.Copy(colors, m_pixels, Math.Min(colors.Length, m_pixels.Length));
@@ -138,45 +127,26 @@ namespace UnityEngine
 
     public class RenderTexture : Texture
     {
-        public RenderTexture(int width, int height, int depth) { this.width = width; this.height = height; this.depth = depth; }
-        public RenderTexture(int width, int height, int depth, RenderTextureFormat format) : this(width, height, depth) { this.format = format; }
-        public int depth { get; set; }
-        public RenderTextureFormat format { get; set; }
     }
 
-    public class Sprite : Object
-    {
-        public Texture2D texture { get; internal set; }
-        public Rect rect { get; internal set; }
-        public Vector2 pivot { get; internal set; }
-        public float pixelsPerUnit { get; internal set; } = 100f;
-        public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot, float pixelsPerUnit) => new Sprite { texture = texture, rect = rect, pivot = pivot, pixelsPerUnit = pixelsPerUnit };
-    }
 
     public struct BoneWeight
     {
         public int boneIndex0, boneIndex1, boneIndex2, boneIndex3;
     }
-    public enum MeshTopology { Triangles = 0, Quads = 2, Lines = 3, LineStrip = 4, Points = 5 }
     public struct CombineInstance { public Mesh mesh { get; set; } public int subMeshIndex { get; set; } public Matrix4x4 transform { get; set; } }
 
     public class Mesh : Object
     {
         List<int[]> m_sub = new List<int[]> { new int[0] };
         public Vector3[] vertices { get; set; } = new Vector3[0];
-        public Vector3[] normals { get; set; } = new Vector3[0];
         public Vector2[] uv { get; set; } = new Vector2[0];
-        public Color[] colors { get; set; } = new Color[0];
-        public Color32[] colors32 { get; set; } = new Color32[0];
         public BoneWeight[] boneWeights { get; set; } = new BoneWeight[0];
         public Matrix4x4[] bindposes { get; set; } = new Matrix4x4[0];
-        public int[] triangles { get => m_sub[0]; set => m_sub[0] = value; }
         public int vertexCount => vertices.Length;
         public int subMeshCount { get => m_sub.Count; set { while (m_sub.Count < value) m_sub.Add(new int[0]); if (m_sub.Count > value) m_sub.RemoveRange(value, m_sub.Count - value); } }
         public Bounds bounds { get; set; }
-        public void SetTriangles(int[] t, int submesh) { subMeshCount = Math.Max(subMeshCount, submesh + 1); m_sub[submesh] = t; }
         public int[] GetTriangles(int submesh) => m_sub[submesh];
-        public void Clear() { vertices = new Vector3[0]; normals = new Vector3[0]; uv = new Vector2[0]; colors = new Color[0]; colors32 = new Color32[0]; m_sub = new List<int[]> { new int[0] }; }
         public void RecalculateBounds()
         {
             if (vertices.Length == 0) { bounds = default; return; }
@@ -235,8 +205,6 @@ namespace UnityEngine
         public void SetWidth(float start, float end) { startWidth = start; endWidth = end; }
         public float startWidth { get; set; } = 1f;
         public float endWidth { get; set; } = 1f;
-        public Color startColor { get; set; } = Color.white;
-        public Color endColor { get; set; } = Color.white;
     }
 
 
@@ -249,10 +217,6 @@ namespace UnityEngine
         public static Color ambientSkyColor { get => ambientLight; set => ambientLight = value; }
     }
 
-    public static class QualitySettings
-    {
-        static int s_level;
-    }
 
     public static class StaticBatchingUtility
     {
@@ -266,9 +230,6 @@ namespace UnityEngine
 
 
 
-    public class Font : Object
-    {
-    }
     public enum FontStyle { Normal, Bold, Italic, BoldAndItalic }
 
     public struct LayerMask

@@ -39,6 +39,7 @@ namespace UnityEngine
             try
             {
                 if (url.StartsWith("file://")) { r.bytes = File.ReadAllBytes(new Uri(url).LocalPath); r.code = 200; return r; }
+                url = new UriBuilder(url) { Host = EngineLoop.Route(new Uri(url).Host) }.Uri.AbsoluteUri;
                 var req = new HttpRequestMessage(method, url) { Content = content };
                 if (headers != null) foreach (var h in headers) if (!req.Headers.TryAddWithoutValidation(h.Key, h.Value)) req.Content?.Headers.TryAddWithoutValidation(h.Key, h.Value);
                 using (HttpResponseMessage resp = await Client.SendAsync(req).ConfigureAwait(false))

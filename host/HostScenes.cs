@@ -1,0 +1,80 @@
+// The start's scenes: the objects each scene of the game holds, built when the game loads it (scenes are not files).
+using UnityEngine;
+
+public static class HostScenes
+{
+    // Build order; AppStart is the first scene. Any other name (a map's stage file) is built as a world scene.
+    public static readonly string[] Names = { "AppStart", "Logo", "Title", "Village", "Blank" };
+
+    public static void Build(string name)
+    {
+        switch (name)
+        {
+            case "AppStart":
+                // AppStart's Awake finds its UI_Permissions child, so the child is built first.
+                GameObject app = new GameObject("AppStart");
+                GameObject permissions = Child(app, "UI_Permissions");
+                GameObject panel = Child(permissions, "Panel");
+                Child(panel, "Label").AddComponent<UILabel>();
+                GameObject button = Button(panel, "Button");
+                Child(button, "Label").AddComponent<UILabel>().text = "OK";
+                permissions.SetActive(false);
+                app.AddComponent<AppStart>();
+                break;
+            case "Logo":
+                Cameras();
+                new GameObject("MainManager").AddComponent<MainManager>();  // its flow starts at eMAIN_FLOW.eLOGO
+                break;
+            case "Title":
+                Cameras();
+                break;
+            default:
+                Cameras();
+                World();
+                break;
+        }
+    }
+
+    // The UI root with its camera (tag UICamera, where UI is parented) and the world's main camera.
+    static void Cameras()
+    {
+        GameObject root = new GameObject("UIRoot");
+        root.layer = LayerMask.NameToLayer("UI");
+        GameObject cam = Child(root, "Camera");
+        cam.tag = "UICamera";
+        cam.layer = root.layer;
+        cam.AddComponent<Camera>();
+        cam.AddComponent<UICamera>();
+        GameObject main = new GameObject("Main Camera");
+        main.tag = "MainCamera";
+        main.AddComponent<Camera>();
+    }
+
+    // What the lobby and map code find in a world scene: the map, the camera rig points and the spot light.
+    static void World()
+    {
+        new GameObject("Map");
+        GameObject gamePlay = Child(new GameObject("Root"), "GamePlay");
+        GameObject cameraMove = Child(gamePlay, "CameraMove");
+        Child(cameraMove, "TopCamPos");
+        Child(cameraMove, "BotCamPos");
+        Child(cameraMove, "LookCamPos");
+        new GameObject("SpotLightMove");
+    }
+
+    static GameObject Child(GameObject parent, string name)
+    {
+        GameObject go = new GameObject(name);
+        go.transform.SetParent(parent.transform, false);
+        return go;
+    }
+
+    static GameObject Button(GameObject parent, string name)
+    {
+        GameObject go = Child(parent, name);
+        go.AddComponent<BoxCollider>();
+        go.AddComponent<UISprite>();
+        go.AddComponent<UIButton>();
+        return go;
+    }
+}
