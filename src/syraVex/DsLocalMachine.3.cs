@@ -841,9 +841,9 @@ namespace syraVex
 				SetDBAndMakeBaseMaterial(BaseMaterials, kvp.Key, kvp.Value, TempMakeMaterial);
 			}
 
+			{
 			int				lBaseMaterialID			= 0;
 
-			{
 				foreach (KeyValuePair<int, int> kvp in TempMakeMaterial)
 				{
 					lBaseMaterialID					= kvp.Key;

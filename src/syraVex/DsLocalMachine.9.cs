@@ -299,10 +299,10 @@ namespace syraVex
 						break;
 					case ErrorCode.SHOP_PURCHASED_DB_WRITE_FAILED:
 						break;
-					default:
+					default: {
 						string localMsg = CDataManager.m_LocalText[ "wrong_request" ] + "\n" + resp.error_code;
 						if(!UI_Shop.IsSilence){ UI_Menu.ShowPopupOK( localMsg, null ); }
-						break;		
+						break; }		
 					}
 
 					if( InGameManager.instance.m_uiImmortalityShop.gameObject.activeSelf )

@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine (UnityEngine, UnityEngine.UI): immediate-mode GUI, cursor, gizmos, the Android bridge (no device here) and the uGUI widgets; they keep values and draw nothing.
+// Stand-in for the Unity engine (UnityEngine, UnityEngine.UI, UnityEngine.Events): immediate-mode GUI and uGUI Text (keep values, draw nothing), the Android bridge (no device here), UnityAction.
 using System;
 
 namespace UnityEngine
@@ -33,9 +33,6 @@ namespace UnityEngine
         public static void EndArea() { }
     }
 
-
-
-
     // No Android device: every call does nothing and every answer is empty.
     public class AndroidJavaObject : IDisposable
     {
@@ -49,27 +46,13 @@ namespace UnityEngine
     public class AndroidJavaClass : AndroidJavaObject { public AndroidJavaClass(string className) : base(className) { } }
 }
 
-namespace UnityEngine.EventSystems
-{
-    public class UIBehaviour : MonoBehaviour { }
-}
-
 namespace UnityEngine.UI
 {
-    public abstract class Graphic : EventSystems.UIBehaviour
-    {
-    }
-    public abstract class MaskableGraphic : Graphic { }
-    public class Text : MaskableGraphic
-    {
-        public string text { get; set; } = "";
-    }
+    public class Text : MonoBehaviour { public string text { get; set; } = ""; }
 }
 
 namespace UnityEngine.Events
 {
     public delegate void UnityAction<T0>(T0 arg0);
     public delegate void UnityAction<T0, T1>(T0 arg0, T1 arg1);
-    public delegate void UnityAction<T0, T1, T2>(T0 arg0, T1 arg1, T2 arg2);
-
 }

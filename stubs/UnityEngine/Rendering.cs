@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine (UnityEngine): cameras, renderers, materials, textures, meshes and lights keep their values and draw nothing.
+// Stand-in for the Unity engine (UnityEngine): cameras (with real projection maths), renderers, materials, textures and meshes keep their values and draw nothing.
 using System;
 using System.Collections.Generic;
 
@@ -125,10 +125,7 @@ namespace UnityEngine
         public Rect[] PackTextures(Texture2D[] textures, int padding, int maximumAtlasSize) => Array.ConvertAll(textures, t => new Rect(0f, 0f, 1f, 1f));
     }
 
-    public class RenderTexture : Texture
-    {
-    }
-
+    public class RenderTexture : Texture { }
 
     public struct BoneWeight
     {
@@ -207,8 +204,6 @@ namespace UnityEngine
         public float endWidth { get; set; } = 1f;
     }
 
-
-
     public static class RenderSettings
     {
         public static bool fog { get; set; }
@@ -216,7 +211,6 @@ namespace UnityEngine
         public static Color ambientLight { get; set; } = new Color(0.2f, 0.2f, 0.2f);
         public static Color ambientSkyColor { get => ambientLight; set => ambientLight = value; }
     }
-
 
     public static class StaticBatchingUtility
     {
@@ -227,8 +221,6 @@ namespace UnityEngine
     {
         public static void Blit(Texture source, RenderTexture dest, Material mat) { }
     }
-
-
 
     public enum FontStyle { Normal, Bold, Italic, BoldAndItalic }
 

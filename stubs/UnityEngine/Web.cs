@@ -10,11 +10,11 @@ namespace UnityEngine
 {
     public class WWWForm
     {
-        internal readonly List<(string name, byte[] data, string file, string mime)> m_fields = new List<(string, byte[], string, string)>();
-        public void AddField(string fieldName, string value) => m_fields.Add((fieldName, Encoding.UTF8.GetBytes(value ?? ""), null, null));
+        internal readonly List<(string name, byte[] data, string file)> m_fields = new List<(string, byte[], string)>();
+        public void AddField(string fieldName, string value) => m_fields.Add((fieldName, Encoding.UTF8.GetBytes(value ?? ""), null));
         public void AddField(string fieldName, int i) => AddField(fieldName, i.ToString());
-        public void AddBinaryData(string fieldName, byte[] contents, string fileName) => AddBinaryData(fieldName, contents, fileName, "application/octet-stream");
-        public void AddBinaryData(string fieldName, byte[] contents, string fileName, string mimeType) => m_fields.Add((fieldName, contents, fileName ?? "file.dat", mimeType));
+        public void AddBinaryData(string fieldName, byte[] contents, string fileName) => m_fields.Add((fieldName, contents, fileName ?? "file.dat"));
+        public void AddBinaryData(string fieldName, byte[] contents, string fileName, string mimeType) => AddBinaryData(fieldName, contents, fileName);
         internal HttpContent Content()
         {
             if (!m_fields.Exists(f => f.file != null))
@@ -32,21 +32,18 @@ namespace UnityEngine
     internal static class Http
     {
         internal static readonly HttpClient Client = new HttpClient { Timeout = TimeSpan.FromSeconds(30) };
-        internal class Result { public byte[] bytes = new byte[0]; public string error; public long code; public Dictionary<string, string> headers = new Dictionary<string, string>(); }
-        internal static async Task<Result> Send(string url, HttpMethod method, HttpContent content, Dictionary<string, string> headers)
+        internal class Result { public byte[] bytes = new byte[0]; public string error; }
+        internal static async Task<Result> Send(string url, HttpMethod method, HttpContent content)
         {
             var r = new Result();
             try
             {
-                if (url.StartsWith("file://")) { r.bytes = File.ReadAllBytes(new Uri(url).LocalPath); r.code = 200; return r; }
+                if (url.StartsWith("file://")) { r.bytes = File.ReadAllBytes(new Uri(url).LocalPath); return r; }
                 url = new UriBuilder(url) { Host = EngineLoop.Route(new Uri(url).Host) }.Uri.AbsoluteUri;
                 var req = new HttpRequestMessage(method, url) { Content = content };
-                if (headers != null) foreach (var h in headers) if (!req.Headers.TryAddWithoutValidation(h.Key, h.Value)) req.Content?.Headers.TryAddWithoutValidation(h.Key, h.Value);
                 using (HttpResponseMessage resp = await Client.SendAsync(req).ConfigureAwait(false))
                 {
-                    r.code = (long)resp.StatusCode;
                     r.bytes = await resp.Content.ReadAsByteArrayAsync().ConfigureAwait(false);
-                    foreach (var h in resp.Headers) r.headers[h.Key.ToUpperInvariant()] = string.Join(",", h.Value);
                     if (!resp.IsSuccessStatusCode) r.error = (int)resp.StatusCode + " " + resp.ReasonPhrase;
                 }
             }
@@ -58,12 +55,11 @@ namespace UnityEngine
     public class WWW : CustomYieldInstruction, IDisposable
     {
         readonly Task<Http.Result> m_task;
-        public WWW(string url) : this(url, (HttpContent)null, null) { }
-        public WWW(string url, WWWForm form) : this(url, form?.Content(), null) { }
-        WWW(string url, HttpContent content, Dictionary<string, string> headers)
+        public WWW(string url) : this(url, null) { }
+        public WWW(string url, WWWForm form)
         {
             this.url = url;
-            m_task = Http.Send(url, content == null ? HttpMethod.Get : HttpMethod.Post, content, headers);
+            m_task = Http.Send(url, form == null ? HttpMethod.Get : HttpMethod.Post, form?.Content());
         }
         public string url { get; }
         public bool isDone => m_task.IsCompleted;
@@ -84,33 +80,22 @@ namespace UnityEngine.Networking
     {
         internal byte[] m_data = new byte[0];
         public string text => Encoding.UTF8.GetString(m_data);
-        public bool isDone { get; internal set; }
         public void Dispose() { }
     }
-    public sealed class DownloadHandlerBuffer : DownloadHandler { }
-    public class UploadHandler : IDisposable { internal byte[] m_data; public byte[] data => m_data; public void Dispose() { } }
-    public class UnityWebRequestAsyncOperation : AsyncOperation { public UnityWebRequest webRequest { get; internal set; } }
 
     public class UnityWebRequest : IDisposable
     {
-        public const string kHttpVerbGET = "GET", kHttpVerbPOST = "POST";
         Task<Http.Result> m_task;
-        HttpContent m_content;
-        readonly Dictionary<string, string> m_headers = new Dictionary<string, string>();
-        public UnityWebRequest() { }
         public UnityWebRequest(string url, string method) { this.url = url; this.method = method; }
         public string url { get; set; }
-        public string method { get; set; } = kHttpVerbGET;
-        public DownloadHandler downloadHandler { get; set; } = new DownloadHandlerBuffer();
-        public UploadHandler uploadHandler { get; set; }
-        public static UnityWebRequest Get(string uri) => new UnityWebRequest(uri, kHttpVerbGET);
-        public UnityWebRequestAsyncOperation SendWebRequest()
+        public string method { get; set; }
+        public DownloadHandler downloadHandler { get; set; } = new DownloadHandler();
+        public static UnityWebRequest Get(string uri) => new UnityWebRequest(uri, "GET");
+        public AsyncOperation Send()
         {
-            HttpContent c = m_content ?? (uploadHandler?.data != null ? new ByteArrayContent(uploadHandler.data) : null);
-            m_task = Http.Send(url, new HttpMethod(method), c, m_headers).ContinueWith(t => { downloadHandler.m_data = t.Result.bytes; downloadHandler.isDone = true; return t.Result; });
-            return new UnityWebRequestAsyncOperation { webRequest = this, m_poll = () => m_task.IsCompleted };
+            m_task = Http.Send(url, new HttpMethod(method), null).ContinueWith(t => { downloadHandler.m_data = t.Result.bytes; return t.Result; });
+            return new AsyncOperation { m_poll = () => m_task.IsCompleted };
         }
-        public UnityWebRequestAsyncOperation Send() => SendWebRequest();
         public bool isDone => m_task != null && m_task.IsCompleted;
         public string error => isDone ? m_task.Result.error : null;
         public bool isError => error != null;
