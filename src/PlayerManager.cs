@@ -140,10 +140,10 @@ public sealed class PlayerManager : IxbeTra
 		kPlayerDataInfo.maxTarget_Area = (int)CExcelData_CHARACTER_DATA.instance.CHARACTER_DATABASE_GetMAX_TARGET_AREA(nIndex);		
 		kPlayerDataInfo.autoTarget_Area = CExcelData_CHARACTER_DATA.instance.CHARACTER_DATABASE_GetAUTO_TARGET_AREA(nIndex);
 		kPlayerDataInfo.resurrectionID = (int)CExcelData_CHARACTER_DATA.instance.CHARACTER_DATABASE_GetRESURRECTION(nIndex);
-		kPlayerDataInfo.inven_FirstNum = (int)CExcelData_CHARACTER_DATA.instance.CHARACTER_DATABASE_GetINVENTORY_FIRST(nIndex);
+		kPlayerDataInfo.inven_FirstNum = CExcelData_CHARACTER_DATA.instance.CHARACTER_DATABASE_GetINVENTORY_FIRST(nIndex);
 		kPlayerDataInfo.inven_AddNum = CExcelData_CHARACTER_DATA.instance.CHARACTER_DATABASE_GetADD_INVENTORY(nIndex);
-		kPlayerDataInfo.inven_MaxNum = (int)CExcelData_CHARACTER_DATA.instance.CHARACTER_DATABASE_GetMAX_INVENTORY(nIndex);
-		kPlayerDataInfo.attackType = (int)CExcelData_CHARACTER_DATA.instance.CHARACTER_DATABASE_GetATTK_TYPE(nIndex);
+		kPlayerDataInfo.inven_MaxNum = CExcelData_CHARACTER_DATA.instance.CHARACTER_DATABASE_GetMAX_INVENTORY(nIndex);
+		kPlayerDataInfo.attackType = CExcelData_CHARACTER_DATA.instance.CHARACTER_DATABASE_GetATTK_TYPE(nIndex);
         kPlayerDataInfo.explain = CExcelData_CHARACTER_DATA.instance.CHARACTER_DATABASE_GetEXPLAIN(nIndex);
         
         kPlayerDataInfo.weaponEffsDic = new Dictionary<ItemData.eGRADE, WeaponUpgradeEffInfo>();

@@ -37,7 +37,7 @@ public class UI_Skill : BaseUIComponent
 		PlayerInfo info = PlayerManager.instance.m_PlayerInfo[0];
 		// Row count comes from the active skill ID array, so m_nOpenLevels must be at least as
 		// long or Refresh and InitContent index past it.
-		this.table_Skill.SetInit(InitContent, PlayerManager.instance.m_PlayerStanceData[info.jobType][0].m_nActiveSkillID.Length);
+		this.table_Skill.SetInit(InitContent, PlayerManager.instance.m_PlayerStanceData[(int)info.jobType][0].m_nActiveSkillID.Length);
 		this.InitButtons();
 		this.InitProperties();
 		this.InitInfo();
@@ -59,7 +59,7 @@ public class UI_Skill : BaseUIComponent
 		for (int i = 0; i < this.m_contentsSkill.Count; i++) {
 			// m_contentsSkill grows in the table callback order, so index i is assumed to match
 			// open-level index i.
-			int reqLevel = PlayerManager.instance.m_PlayerStanceData[info.jobType][0].m_nOpenLevels[i];
+			int reqLevel = PlayerManager.instance.m_PlayerStanceData[(int)info.jobType][0].m_nOpenLevels[i];
 
 			UI_Skill_Slot skill = (UI_Skill_Slot)this.m_contentsSkill[i];
 			skill.SetState(reqLevel);
@@ -203,7 +203,7 @@ public class UI_Skill : BaseUIComponent
 	public void SetEachSlotAttribute()
 	{
 		PlayerInfo info = UserManager.instance.m_CurPlayingCharInfo.playerInfo;
-		int firstSkillCode = PlayerManager.instance.m_PlayerStanceData[info.jobType][0].m_nActiveSkillID[0];
+		int firstSkillCode = PlayerManager.instance.m_PlayerStanceData[(int)info.jobType][0].m_nActiveSkillID[0];
 		SkillDataInfo.SkillInfo skill = SkillDataManager.instance.Load(firstSkillCode).skillinfo;
 
 		for(int i = 0; i < m_properties.Length; ++i)
@@ -253,7 +253,7 @@ public class UI_Skill : BaseUIComponent
 		m_InsertBlock.gameObject.SetActive (activeSlots);
 
 		PlayerInfo info = UserManager.instance.m_CurPlayingCharInfo.playerInfo;
-		int nSkillId = PlayerManager.instance.m_PlayerStanceData[info.jobType][0].m_nActiveSkillID[0];
+		int nSkillId = PlayerManager.instance.m_PlayerStanceData[(int)info.jobType][0].m_nActiveSkillID[0];
 		SkillDataInfo.SkillInfo skillInfo = SkillDataManager.instance.Load(nSkillId).skillinfo;
 
 		for (int i = 0; i < this.m_properties.Length; ++i)
@@ -303,7 +303,7 @@ public class UI_Skill : BaseUIComponent
 	private void InitInfo()
 	{
 		PlayerInfo info = PlayerManager.instance.m_PlayerInfo[0];
-		int nSkillId = PlayerManager.instance.m_PlayerStanceData[info.jobType][0].m_nActiveSkillID[0];
+		int nSkillId = PlayerManager.instance.m_PlayerStanceData[(int)info.jobType][0].m_nActiveSkillID[0];
 		SkillDataInfo.SkillInfo skillInfo = SkillDataManager.instance.Load(nSkillId).skillinfo;
 
 		this.m_lbSkillInfo = this.transform.Find("Sp_Stats/Lb_Info").GetComponent<UILabel>();
@@ -345,12 +345,12 @@ public class UI_Skill : BaseUIComponent
 			this.m_contentsSkill.Add(content);
 		}
 
-		if(nRealIndex < PlayerManager.instance.m_PlayerStanceData[info.jobType][0].m_nActiveSkillID.Length)
+		if(nRealIndex < PlayerManager.instance.m_PlayerStanceData[(int)info.jobType][0].m_nActiveSkillID.Length)
 		{
-			int nSkillId = PlayerManager.instance.m_PlayerStanceData[info.jobType][0].m_nActiveSkillID[nRealIndex];
+			int nSkillId = PlayerManager.instance.m_PlayerStanceData[(int)info.jobType][0].m_nActiveSkillID[nRealIndex];
 
 			// 스킬 오픈 레벨
-			int reqLevel = PlayerManager.instance.m_PlayerStanceData[info.jobType][0].m_nOpenLevels[nRealIndex];
+			int reqLevel = PlayerManager.instance.m_PlayerStanceData[(int)info.jobType][0].m_nOpenLevels[nRealIndex];
 
 			content.Init(nSkillId, reqLevel, () => ClickSkill(nSkillId, content));
 		}
@@ -371,7 +371,7 @@ public class UI_Skill : BaseUIComponent
 		{
 			UI_Skill_Property skillPropertyEXP = this.transform.Find("Sp_Stats/Tg_Stat" + i).gameObject.AddComponent<UI_Skill_Property>();
 			this.m_properties[i] = skillPropertyEXP;
-			this.m_properties[i].initSlot(PlayerManager.instance.m_PlayerStanceData[info.jobType][0].m_nActiveSkillID[0],i+1);
+			this.m_properties[i].initSlot(PlayerManager.instance.m_PlayerStanceData[(int)info.jobType][0].m_nActiveSkillID[0],i+1);
 		}
 	}
 
@@ -439,7 +439,7 @@ public class UI_Skill : BaseUIComponent
 		PlayerInfo player = UserManager.instance.m_CurPlayingCharInfo.playerInfo;
 		// StanceType values start at 1, so subtracting 1 gives the zero-based stance index;
 		// PLAYER_STANCE1 maps to 0.
-		string stanceName = PlayerManager.instance.m_PlayerStanceData[player.jobType][(int)(m_eCurTab - 1)].m_strStanceName;
+		string stanceName = PlayerManager.instance.m_PlayerStanceData[(int)player.jobType][(int)(m_eCurTab - 1)].m_strStanceName;
 		string strPopupMessage = string.Format(CDataManager.m_LocalText["skill_initpoint"], stanceName);
 
 		PopupManager.instance.ShowPopupTwoButton(
@@ -490,7 +490,7 @@ public class UI_Skill : BaseUIComponent
 	bool CheckCanUpSkillPoint(int skillCode)
 	{
 		PlayerInfo info = PlayerManager.instance.m_PlayerInfo[0];
-		PlayerStanceInfo stanceInfo =  PlayerManager.instance.m_PlayerStanceData[info.jobType][0];
+		PlayerStanceInfo stanceInfo =  PlayerManager.instance.m_PlayerStanceData[(int)info.jobType][0];
 		for(int i = 0; i < stanceInfo.m_nActiveSkillID.Length; i++)
 		{
 			// A skill can be raised only if it is in the stance list and the character level has
@@ -552,7 +552,7 @@ public class UI_Skill : BaseUIComponent
 	private void ClickInsert()
 	{
 		PlayerInfo player = UserManager.instance.m_CurPlayingCharInfo.playerInfo;
-		PlayerStanceInfo stanceInfo = PlayerManager.instance.m_PlayerStanceData[player.jobType][(int)(m_eCurTab-1)];
+		PlayerStanceInfo stanceInfo = PlayerManager.instance.m_PlayerStanceData[(int)player.jobType][(int)(m_eCurTab-1)];
 
 		m_EquipPopup = (UI_Skill_Equip)SceneManager.instance.SetUIComponent(SceneManager.eCOMPONENT.Skill_Equip);
 		m_EquipPopup.Init(stanceInfo);

@@ -66,7 +66,7 @@ public class UI_Skill_Equip : BaseUIComponent
 		ObteVex.KSTableUtil table_Skill = this.transform.Find("UI_Table").gameObject.AddComponent<ObteVex.KSTableUtil>();
 		this.m_stanceInfo = stanceInfo;
 		// Row count comes from stance 0 data of the job, not from the passed stanceInfo.
-		table_Skill.SetInit(InitContent, PlayerManager.instance.m_PlayerStanceData[info.jobType][0].m_nActiveSkillID.Length);
+		table_Skill.SetInit(InitContent, PlayerManager.instance.m_PlayerStanceData[(int)info.jobType][0].m_nActiveSkillID.Length);
 
 
 		UIButton btClose = this.transform.Find("UI_Buttons/Bt_Close").GetComponent<UIButton>();
@@ -88,12 +88,12 @@ public class UI_Skill_Equip : BaseUIComponent
 			this.m_contentsSkill.Add(content);
 		}
 
-		if(nRealIndex < PlayerManager.instance.m_PlayerStanceData[info.jobType][0].m_nActiveSkillID.Length)
+		if(nRealIndex < PlayerManager.instance.m_PlayerStanceData[(int)info.jobType][0].m_nActiveSkillID.Length)
 		{
-			int nSkillId = PlayerManager.instance.m_PlayerStanceData[info.jobType][0].m_nActiveSkillID[nRealIndex];
+			int nSkillId = PlayerManager.instance.m_PlayerStanceData[(int)info.jobType][0].m_nActiveSkillID[nRealIndex];
 			
 			// 스킬 오픈 레벨
-			int reqLevel = PlayerManager.instance.m_PlayerStanceData[info.jobType][0].m_nOpenLevels[nRealIndex];
+			int reqLevel = PlayerManager.instance.m_PlayerStanceData[(int)info.jobType][0].m_nOpenLevels[nRealIndex];
 
 			content.Init(nSkillId, reqLevel, () => ClickSkill(nSkillId,content));
 		}

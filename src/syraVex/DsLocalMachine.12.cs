@@ -217,7 +217,7 @@ namespace syraVex
 					{
 						InGameManager.instance.m_uiInven.m_ItemPopup.ClickClose();
 						InGameManager.instance.m_uiInven.Refresh();
-						InGameManager.instance.m_uiInven.m_inventoryItems.ShowSoldPopup(pRepl.gain_gold);
+						InGameManager.instance.m_uiInven.m_inventoryItems.ShowSoldPopup((long)pRepl.gain_gold);
 					}
 					else
 					{
@@ -225,7 +225,7 @@ namespace syraVex
 						// is repositioned before the sold popup shows.
 						InGameManager.instance.m_uiInven.m_inventoryItems.inventoryStep = 1;
 						InGameManager.instance.m_uiInven.m_inventoryItems.SetTablePosition();
-						InGameManager.instance.m_uiInven.m_inventoryItems.ShowSoldPopup(pRepl.gain_gold);
+						InGameManager.instance.m_uiInven.m_inventoryItems.ShowSoldPopup((long)pRepl.gain_gold);
 					}
 
 					UI_JewelEtcPopup popup = (UI_JewelEtcPopup)SceneManager.instance.GetUIComponent (SceneManager.eCOMPONENT.JewelEtcPopup);

@@ -14,8 +14,7 @@ namespace UnityEngine
         readonly Transform m_transform;
 
         public GameObject() : this("New Game Object") { }
-        public GameObject(string name) : this(name, true) { }
-        internal GameObject(string name, bool refresh)
+        public GameObject(string name)
         {
             this.name = name;
             m_asset = EngineLoop.s_buildingAsset;
@@ -36,7 +35,6 @@ namespace UnityEngine
             m_active = value;
             EngineLoop.Refresh(this);
         }
-        public void SetActiveRecursively(bool state) { SetActive(state); foreach (Transform c in m_transform.m_children.ToArray()) c.gameObject.SetActiveRecursively(state); }
         public bool CompareTag(string t) => tag == t;
 
         internal Component AddComponentRaw(Type t)
@@ -77,13 +75,6 @@ namespace UnityEngine
         {
             if (!EngineLoop.Send(this, methodName, value) && options == SendMessageOptions.RequireReceiver)
                 Debug.LogError("SendMessage " + methodName + " has no receiver!");
-        }
-        bool Broadcast(string m, object v)
-        {
-            if (!activeInHierarchy) return false;
-            bool any = EngineLoop.Send(this, m, v);
-            foreach (Transform c in m_transform.m_children.ToArray()) any |= c.gameObject.Broadcast(m, v);
-            return any;
         }
 
         // A name with '/' is a path from a root object; otherwise any active object of that name.

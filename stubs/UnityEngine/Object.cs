@@ -40,12 +40,12 @@ namespace UnityEngine
         public static T FindObjectOfType<T>() where T : Object => (T)FindObjectOfType(typeof(T));
         public static Object FindObjectOfType(Type type) { foreach (Object o in EngineLoop.FindAll(type)) return o; return null; }
 
-        public static Object Instantiate(Object original) => Clone(original, null, false, null);
-        public static T Instantiate<T>(T original) where T : Object => (T)Clone(original, null, false, null);
-        public static T Instantiate<T>(T original, Transform parent) where T : Object => (T)Clone(original, parent, false, null);
+        public static Object Instantiate(Object original) => Clone(original, null);
+        public static T Instantiate<T>(T original) where T : Object => (T)Clone(original, null);
+        public static T Instantiate<T>(T original, Transform parent) where T : Object => (T)Clone(original, parent);
 
         // Unity clones the whole tree of a GameObject (or of a component's GameObject); other objects (assets) are copied shallowly.
-        static Object Clone(Object original, Transform parent, bool worldStays, (Vector3 p, Quaternion r)? at)
+        static Object Clone(Object original, Transform parent)
         {
             if (IsNull(original)) throw new ArgumentException("The Object you want to instantiate is null.");
             GameObject src = original as GameObject ?? (original as Component)?.gameObject;
@@ -61,16 +61,15 @@ namespace UnityEngine
             foreach (var kv in new List<KeyValuePair<object, object>>(map))
                 if (kv.Key is Component c && !(c is Transform)) CopyFields(c, kv.Value, c.GetType(), map);
             Transform t = root.transform, st = src.transform;
-            if (st.m_parent != null && at == null && (parent == null || worldStays)) { t.m_localPosition = st.position; t.m_localRotation = st.rotation; t.m_localScale = st.lossyScale; }
-            if (parent != null) t.SetParentRaw(parent, worldStays && at == null);
-            if (at != null) { t.position = at.Value.p; t.rotation = at.Value.r; }
+            if (parent != null) t.SetParentRaw(parent, false);
+            else if (st.m_parent != null) { t.m_localPosition = st.position; t.m_localRotation = st.rotation; t.m_localScale = st.lossyScale; }
             EngineLoop.Refresh(root);
             return (Object)map[original];
         }
 
         static GameObject CloneTree(GameObject src, Dictionary<object, object> map)
         {
-            var go = new GameObject(src.name, false) { tag = src.tag, layer = src.layer, m_active = src.m_active };
+            var go = new GameObject(src.name) { tag = src.tag, layer = src.layer, m_active = src.m_active };
             Transform s = src.transform, d = go.transform;
             d.m_localPosition = s.m_localPosition; d.m_localRotation = s.m_localRotation; d.m_localScale = s.m_localScale;
             map[src] = go; map[s] = d;
@@ -132,7 +131,7 @@ namespace UnityEngine
 
     [AttributeUsage(AttributeTargets.Field)] public sealed class SerializeField : Attribute { }
     [AttributeUsage(AttributeTargets.Field)] public sealed class HideInInspector : Attribute { }
-    [AttributeUsage(AttributeTargets.Field)] public sealed class RangeAttribute : Attribute { public readonly float min, max; public RangeAttribute(float min, float max) { this.min = min; this.max = max; } }
+    [AttributeUsage(AttributeTargets.Field)] public sealed class RangeAttribute : Attribute { public RangeAttribute(float min, float max) { } }
     [AttributeUsage(AttributeTargets.Class)] public sealed class ExecuteInEditMode : Attribute { }
     [AttributeUsage(AttributeTargets.Class)] public sealed class AddComponentMenu : Attribute { public AddComponentMenu(string menuName) { } }
 }
