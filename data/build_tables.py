@@ -4,7 +4,8 @@ format that the CExcelData_* readers of src/ read, from the rows in data/tables/
 
 Each reader's record layout (field, reader type, byte offset; text fields are ushort indexes into the
 table's text file) is read from the reader's own source. A CSV's header names the fields as
-SHEETPREFIX_FIELD (e.g. TEXT_DATABASE_KEY); a table without a CSV is written with no rows.
+SHEETPREFIX_FIELD (e.g. TEXT_DATABASE_KEY); a table without a CSV is written with no rows. A row goes
+into each sheet for which it has a non-empty field. Also writes the maps' spawn files from data/spawns.
 Run: python3 data/build_tables.py
 """
 import csv, glob, os, re, struct
@@ -91,10 +92,29 @@ def write(name, content):
     with open(os.path.join(OUT, name + ".bytes"), "wb") as f:
         f.write(content)
 
+def spawns():
+    """Writes Data/MapToolFileBinFile/<name>.bytes (read by SpawnDataManager) from data/spawns/<name>.csv:
+    KIND (HERO/NPC), ID, GROUP, NPC_CODE, RADIUS, AI_GROUP, X, Y, Z, RY."""
+    os.makedirs(os.path.join(OUT, "MapToolFileBinFile"), exist_ok=True)
+    for path in glob.glob(os.path.join(ROOT, "data", "spawns", "*.csv")):
+        rows = list(csv.DictReader(open(path, encoding="utf-8")))
+        text = lambda v: bytes([len(v)]) + v.encode("ascii")
+        content = struct.pack("<i", 1)
+        for kind in ("HERO", "NPC"):
+            mine = [r for r in rows if r["KIND"] == kind]
+            content += struct.pack("<i", len(mine))
+            for r in mine:
+                content += struct.pack("<ii", int(r["ID"]), int(r["GROUP"]))
+                if kind == "NPC":
+                    content += struct.pack("<iii", int(r["NPC_CODE"]), int(r["RADIUS"]), int(r["AI_GROUP"]))
+                content += b"".join(text(r[k]) for k in ("X", "Y", "Z")) + text("0") + text(r["RY"]) + text("0") + text("1") * 3
+        write(os.path.join("MapToolFileBinFile", os.path.splitext(os.path.basename(path))[0]), content)
+
 if __name__ == "__main__":
     os.makedirs(OUT, exist_ok=True)
     done = set()
     for reader in readers():
         if reader[0] not in done:
             done.add(reader[0]); build(*reader)
+    spawns()
     print(f"{len(done)} tables written to {OUT}")

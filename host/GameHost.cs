@@ -93,7 +93,7 @@ public class GameHost
     public string Type(string path, string text)
     {
         GameObject go = Find(path);
-        UIInput input = go == null ? null : go.GetComponent<UIInput>() ?? go.GetComponentInChildren<UIInput>();
+        UIInput input = go == null ? null : go.GetComponent<UIInput>() ?? go.GetComponentInChildren<UIInput>(false);
         if (go == null) return "no object at " + path;
         if (input == null) return path + ": no input there";
         m_input.Queue(() => { input.value = text; input.Submit(); });
@@ -134,6 +134,8 @@ public class GameHost
         var s = new StringBuilder();
         UILabel label = go.GetComponent<UILabel>();
         if (label != null && label.enabled && label.text.Length > 0) s.Append(" \"").Append(label.text.Replace("\n", "\\n")).Append('"');
+        UnityEngine.UI.Text text = go.GetComponent<UnityEngine.UI.Text>();
+        if (text != null && text.text.Length > 0) s.Append(" \"").Append(text.text.Replace("\n", "\\n")).Append('"');
         UIButton button = go.GetComponent<UIButton>();
         if (button != null) s.Append(button.isEnabled ? " [button]" : " [button, disabled]");
         else if (go.GetComponent<UIButtonMessage>() != null || go.GetComponent<UIEventListener>() != null) s.Append(" [button]");

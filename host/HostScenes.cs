@@ -23,6 +23,13 @@ public static class HostScenes
                 break;
             case "Logo":
                 Cameras();
+                // The screen saver (kept across scenes) must be there before MainManager's Awake reads its option.
+                GameObject saver = new GameObject("LowEnergyMode");
+                GameObject canvas = Child(Child(saver, "ScreenSaver"), "Canvas");
+                foreach (string text in new[] { "Text_LowEngergyMode", "Text_Information", "Text_GameState", "Text_InventoryFull", "Text_Tip" })
+                    Child(canvas, text).AddComponent<UnityEngine.UI.Text>();
+                canvas.transform.parent.gameObject.SetActive(false);
+                saver.AddComponent<LowEnergyMode>();
                 new GameObject("MainManager").AddComponent<MainManager>();  // its flow starts at eMAIN_FLOW.eLOGO
                 break;
             case "Title":

@@ -31,7 +31,7 @@ public static class CharacterFactory
 	{
 		if (kObj == null || kInfo.curEquipItems == null || kInfo.curEquipItems.m_dicItems == null)
 			return;
-		foreach (KeyValuePair<ItemData.eITEM_SUB_KIND, ItemData> kPair in new List<KeyValuePair<ItemData.eITEM_SUB_KIND, ItemData>>(kInfo.curEquipItems.m_dicItems))
+		foreach (KeyValuePair<ItemData.eITEM_SUB_KIND, ItemData> kPair in kInfo.curEquipItems.m_dicItems)
 			if (kPair.Value != null)
 				EquipParts(kInfo, kObj, kPair.Value, kPair.Key, eType);
 	}

@@ -1,3 +1,4 @@
+using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 using ObteVex;
@@ -8,13 +9,14 @@ using blame_messages;
 /// </summary>
 public class InGameManager : IxbeTra
 {
-    public enum eSTATUS { ePREPARE, ePLAY, eEND }
+    public enum eSTATUS { ePREPARE, eLOAD, ePLAY, eEND }
     public enum eGAME_FLOW_STATE { NONE, PLAY, GOOUT_GAME }
     public enum eGAME_SAVE_STATE { NONE, LEVELUP, DIE, NPCGROUP_ALL_DIE, REBIRTH }
     public enum ePVP_STATUS { NORMAL, MATCHING, MATCHED, BATTLEPLAY }
 
     private const float INVEN_CLOSE_DELAY = 0.2f;
     private const float SLOW_TIME_SCALE = 0.2f;
+    private const float NPC_SEQ_SPAWN_INTERVAL = 0.5f;
     private static InGameManager m_Instance = null;
 
     public eSTATUS m_eStatus = eSTATUS.ePREPARE;
@@ -182,11 +184,14 @@ public class InGameManager : IxbeTra
                 if (SceneManager.instance.GetCurGameMode() == SceneManager.eGAMEMODE.eMODE_NONE)
                     SceneManager.instance.SetCurGameMode(SceneManager.eGAMEMODE.eMODE_CHAPTER);
                 m_GameFlowState = eGAME_FLOW_STATE.PLAY;
-                m_eStatus = eSTATUS.ePLAY;
+                m_eStatus = eSTATUS.eLOAD;
+                MainManager.instance.StartCoroutine(LoadInGame());
                 break;
             case eSTATUS.ePLAY:
                 if (m_bPauseAll || m_StopTimer)
                     break;
+                if (m_bNpcSpawnSeq && Time.time - m_NpcSpnedSeqTime >= NPC_SEQ_SPAWN_INTERVAL)
+                    SpawnNextSequentialNpc();
                 m_fGameDurationTime = (int)(m_fGameDurationTime + Time.deltaTime);
                 if (m_RisenTimer > 0.0f)
                     m_RisenTimer = Mathf.Max(0.0f, m_RisenTimer - Time.deltaTime);
@@ -194,6 +199,93 @@ public class InGameManager : IxbeTra
                     m_TrialDungeonPTime += Time.deltaTime;
                 break;
         }
+    }
+
+    // 인게임 불러오기: 로딩 화면 → 맵 → 인게임 UI → 프리로드 → 스폰 데이터 → 내 캐릭터 → 몬스터 → 이벤트 트리거.
+    private IEnumerator LoadInGame()
+    {
+        if (SceneManager.instance.GetUIComponent(SceneManager.eCOMPONENT.Loading) == null)
+        {
+            m_Loading = SceneManager.instance.SetUIComponent(SceneManager.eCOMPONENT.Loading) as UI_Loading;
+            m_Loading.Initialize();
+            m_Loading.LoadingSetGameObjectInit();
+        }
+        yield return MainManager.instance.StartCoroutine(MapManager.instance.LoadGameMap());
+
+        LoadInGameUI();
+        PreloadComponent.instance.PreloadLevel(GetPreloadSegment());
+
+        MapData kMap = MapManager.instance.LastPlayMapData;
+        SpawnDataManager.instance.InitSpawnData();
+        if (kMap != null)
+            SpawnDataManager.instance.SpawnDataLoad(CDataManager.GetSpawnBinFile((uint)kMap.StageIndex), false);
+        PlayerManager.instance.CreatePlayers(PlayerManager.MYPLAYER_INDEX, SceneManager.eMAP_CREATE_TYPE.IN_GAME);
+        NpcManager.instance.npcMgrStatus = NpcManager.eSTATUS.ePREPARE;
+        yield return null;
+
+        EventTriggerManager.instance.Initialize();
+        if (m_Loading != null)
+            m_Loading.DestroyLoadingUI(0.5f);
+        m_eStatus = eSTATUS.ePLAY;
+    }
+
+    private EPreloadSegment GetPreloadSegment()
+    {
+        switch (SceneManager.instance.GetCurGameMode())
+        {
+            case SceneManager.eGAMEMODE.eMODE_BOSS: return EPreloadSegment.BOSS_DUNGEON;
+            case SceneManager.eGAMEMODE.eNONSYNC_PVP: return EPreloadSegment.NONSYNC_PVP;
+            case SceneManager.eGAMEMODE.eMODE_DAILY: return EPreloadSegment.DUNGEON_ENCHANT;
+        }
+        return EPreloadSegment.DUNGEON;
+    }
+
+    private static T LoadUI<T>(SceneManager.eCOMPONENT eComponent, bool bActive) where T : BaseUIComponent
+    {
+        T kUI = SceneManager.instance.SetUIComponent(eComponent) as T;
+        if (kUI != null)
+            kUI.gameObject.SetActive(bActive);
+        return kUI;
+    }
+
+    private void LoadInGameUI()
+    {
+        m_uiIngameButtons = LoadUI<UI_InGameButtons>(SceneManager.eCOMPONENT.InGameButtons, true);
+        m_uiDPad = LoadUI<UI_DPad>(SceneManager.eCOMPONENT.DPad, true);
+        m_uiInGameInfo = LoadUI<UI_InGameInfo>(SceneManager.eCOMPONENT.InGameInfo, true);
+        m_uiIngameMenu = LoadUI<UI_InGameMenu>(SceneManager.eCOMPONENT.InGameMenu, true);
+        m_uiInGameTopInfo = LoadUI<UI_InGameTopInfo>(SceneManager.eCOMPONENT.InGameTopInfo, true);
+        m_uiPotionButtons = LoadUI<UI_PotionButtons>(SceneManager.eCOMPONENT.PotionButtons, true);
+        m_uiIngameFloor = LoadUI<UI_InGameFloor>(SceneManager.eCOMPONENT.InGameFloor, true);
+        m_uiIngameSummonInfo = LoadUI<UI_InGameSummonInfo>(SceneManager.eCOMPONENT.InGameSummonInfo, true);
+        m_uiCombo = LoadUI<UI_Combo>(SceneManager.eCOMPONENT.Combo, false);
+        m_uiInven = LoadUI<UI_Inventory>(SceneManager.eCOMPONENT.Inventory, false);
+        m_uiSkill = LoadUI<UI_Skill>(SceneManager.eCOMPONENT.Skill, false);
+        m_uiShop = LoadUI<UI_Shop>(SceneManager.eCOMPONENT.Shop, false);
+        m_uiSummon = LoadUI<UI_Summon>(SceneManager.eCOMPONENT.Summon, false);
+        m_uiMenu = LoadUI<UI_Menu>(SceneManager.eCOMPONENT.Menu, false);
+    }
+
+    // 순차 스폰: 그룹에서 아직 꺼진 몬스터를 하나씩 켭니다.
+    private void SpawnNextSequentialNpc()
+    {
+        m_NpcSpnedSeqTime = Time.time;
+        NpcManager.NpcSpawnGroupInfo kGroup;
+        if (!NpcManager.instance.m_NpcSpawnGroupInfos.TryGetValue(m_NpcSpawnGrpID, out kGroup))
+        {
+            m_bNpcSpawnSeq = false;
+            return;
+        }
+        kGroup.bEnable = true;
+        for (int i = 0; i < kGroup.m_NpcObjects.Count; ++i)
+        {
+            if (kGroup.m_NpcObjects[i] != null && !kGroup.m_NpcObjects[i].gameObject.activeSelf)
+            {
+                kGroup.m_NpcObjects[i].gameObject.SetActive(true);
+                return;
+            }
+        }
+        m_bNpcSpawnSeq = false;
     }
 
     public override void Destroy()
@@ -360,9 +452,7 @@ public class InGameManager : IxbeTra
 
     public void SetActiveNpcGroupSpawn(bool bActive, int nGroupID)
     {
-        m_NpcSpawnGrpID = nGroupID;
-        m_bNpcSpawnSeq = bActive;
-        m_NpcSpnedSeqTime = Time.time;
+        NpcManager.instance.SetActiveNpcGroup(nGroupID, bActive);
     }
 
     public void SetRebirth(bool bRebirth)

@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using UnityEngine;
 using LitJson;
 using Pathfinding;
-using MemoryPooling;
 
 public class NpcAI : AI
 {

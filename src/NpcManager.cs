@@ -24,8 +24,11 @@ public class NpcManager : IxbeTra
         public List<CharacterBase> m_NpcObjects = new List<CharacterBase>();
     }
 
+    private const int SUMMON_GRADE_KEY = 1000;
     private static NpcManager m_Instance = null;
     private Coroutine m_PetMenuCoroutine;
+    private Dictionary<uint, NpcInfo.NpcModelList> m_dicNpcModel = new Dictionary<uint, NpcInfo.NpcModelList>();
+    private int m_nNextObjectID = 1000;
 
     public eSTATUS npcMgrStatus = eSTATUS.eNONE;
     public int SUMMON_MAX_EXP_LV = 100;
@@ -70,11 +73,232 @@ public class NpcManager : IxbeTra
         }
     }
 
+    public override void Initialize()
+    {
+        ClearLists();
+        npcMgrStatus = eSTATUS.eNONE;
+    }
+
+    // ePREPARE 가 되면 스폰 데이터대로 몬스터를 만듭니다 (그룹은 꺼진 채로, 이벤트 트리거가 켭니다).
     public override void Process()
     {
-        if (npcMgrStatus == eSTATUS.ePREPARE)
-            npcMgrStatus = eSTATUS.ePLAY;
+        if (npcMgrStatus != eSTATUS.ePREPARE)
+            return;
+        npcMgrStatus = eSTATUS.ePLAY;
+        List<NpcSpawnerData> listSpawner = SpawnDataManager.instance.NpcSpawnerDataList;
+        if (listSpawner == null)
+            return;
+        for (int i = 0; i < listSpawner.Count; ++i)
+            SpawnNpc(listSpawner[i]);
     }
+
+    private void SpawnNpc(NpcSpawnerData kSpawner)
+    {
+        NpcInfo.NpcProp kProp = CreateNpcProp((uint)kSpawner.m_nNpcCode);
+        if (kProp == null)
+            return;
+        NpcInfo.NpcModelList kModel = GetNpcModel(kProp);
+        GameObject kPrefab = kModel != null ? Resources.Load(kModel.Model_Data_route + "/" + kModel.Model_Prefabs_Name, typeof(GameObject)) as GameObject : null;
+        GameObject kObj = kPrefab != null ? Instantiate(kPrefab) as GameObject : new GameObject("Npc_" + kProp.Npc_Code);
+        kObj.transform.position = kSpawner.m_v3Position;
+        kObj.transform.eulerAngles = kSpawner.m_v3EulerAngles;
+        kObj.transform.localScale = kSpawner.m_v3LocalScale * (kProp.Npc_Scale > 0 ? kProp.Npc_Scale : 1.0f);
+
+        CharacterBase kChar = kObj.GetComponent<CharacterBase>() ?? kObj.AddComponent<CharacterBase>();
+        kChar.SetCharType(eCharacter.eNPC);
+        kChar.SetTeam(1);
+        kChar.m_nSpawnerId = kSpawner.m_nSpawnerID;
+        kChar.m_ObjectID = kChar.m_IngameObjectID = m_nNextObjectID++;
+        kChar.damageCalculationData = new DamageCalculationData(kChar);
+        kChar.damageCalculationData.SetCharacterLevelAbility(null, kProp);
+        NpcAI kAI = kObj.GetComponent<NpcAI>() ?? kObj.AddComponent<NpcAI>();
+        kChar.m_CharAi = kAI;
+        kAI.SetCharacter_Npc(kProp, kModel, null, null);
+
+        NpcSpawnGroupInfo kGroup;
+        if (!m_NpcSpawnGroupInfos.TryGetValue(kSpawner.m_nNpcSpawnerGroup, out kGroup))
+            m_NpcSpawnGroupInfos.Add(kSpawner.m_nNpcSpawnerGroup, kGroup = new NpcSpawnGroupInfo());
+        kGroup.m_NpcObjects.Add(kChar);
+        m_monsterCharObjects.Add(kChar);
+        if (kProp.Npc_Class == eNPC_CLASS.eBOSS || kProp.Npc_Class == eNPC_CLASS.eRAIDBOSS)
+            NpcBoss = kChar;
+        kObj.SetActive(kGroup.bEnable);
+    }
+
+    public void SetActiveNpcGroup(int nGroupID, bool bActive)
+    {
+        NpcSpawnGroupInfo kGroup;
+        if (!m_NpcSpawnGroupInfos.TryGetValue(nGroupID, out kGroup))
+            return;
+        kGroup.bEnable = bActive;
+        for (int i = 0; i < kGroup.m_NpcObjects.Count; ++i)
+            if (kGroup.m_NpcObjects[i] != null)
+                kGroup.m_NpcObjects[i].gameObject.SetActive(bActive);
+    }
+
+    #region table
+    // 모델 목록은 NPC 종류(archetype) 번호로, 없으면 NPC 코드로 찾습니다.
+    private NpcInfo.NpcModelList GetNpcModel(NpcInfo.NpcProp kProp)
+    {
+        NpcInfo.NpcModelList kModel;
+        if (m_dicNpcModel.TryGetValue(kProp.Npc_ArcheType, out kModel) || m_dicNpcModel.TryGetValue(kProp.Npc_Code, out kModel))
+            return kModel;
+        return null;
+    }
+
+    private static int[] SplitInts(string strValue)
+    {
+        List<int> list = new List<int>();
+        if (!string.IsNullOrEmpty(strValue))
+            foreach (string strPart in strValue.Split(',', '/', ';', '|'))
+            {
+                int nValue;
+                if (int.TryParse(strPart.Trim(), out nValue))
+                    list.Add(nValue);
+            }
+        return list.ToArray();
+    }
+
+    private static float[] SplitFloats(string strValue)
+    {
+        List<float> list = new List<float>();
+        if (!string.IsNullOrEmpty(strValue))
+            foreach (string strPart in strValue.Split(',', '/', ';', '|'))
+            {
+                float fValue;
+                if (float.TryParse(strPart.Trim(), System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out fValue))
+                    list.Add(fValue);
+            }
+        return list.ToArray();
+    }
+
+    // NPC 테이블 한 줄로 능력치를 만듭니다. 없는 코드는 null.
+    public NpcInfo.NpcProp CreateNpcProp(uint nNpcCode)
+    {
+        uint nRow;
+        if (!m_NpcDataIndexs.TryGetValue(nNpcCode, out nRow))
+            return null;
+        int i = (int)nRow;
+        CExcelData_NPC_DATA t = CExcelData_NPC_DATA.instance;
+        NpcInfo.NpcProp p = new NpcInfo.NpcProp();
+        p.Npc_Code = nNpcCode;
+        p.Npc_ID = nNpcCode.ToString();
+        p.Npc_NameID = t.NPC_DATABASE_GetNPC_NAME_ID(i);
+        p.Npc_Scale = t.NPC_DATABASE_GetNPC_SCALE(i);
+        p.Npc_ArcheType = t.NPC_DATABASE_GetNPC_ARCHETYPE(i);
+        p.Battle_Type = (eNPC_BATTLE_TYPE)t.NPC_DATABASE_GetBATTLE_TYPE(i);
+        p.Npc_Type = (eNPC_TYPE)t.NPC_DATABASE_GetNPC_TYPE(i);
+        p.Npc_Size = t.NPC_DATABASE_GetNPC_SIZE(i);
+        p.Npc_Class = (eNPC_CLASS)t.NPC_DATABASE_GetNPC_CLASS(i);
+        p.Att_Cancel = t.NPC_DATABASE_GetATT_CANCEL(i);
+        p.Hit_Ani = t.NPC_DATABASE_GetHIT_ANI(i);
+        p.Target_Ruling = t.NPC_DATABASE_GetTARGET_RULING(i);
+        p.Npc_Level = t.NPC_DATABASE_GetNPC_LEVEL(i);
+        p.Npc_Exp = t.NPC_DATABASE_GetNCP_EXP(i);
+        p.Drop_Id = t.NPC_DATABASE_GetDROP_ID(i);
+        p.Drop_Count = t.NPC_DATABASE_GetDROP_COUNT(i);
+        p.Identity_Fnd = (eTargetState)t.NPC_DATABASE_GetIDENTITY_FRIENDLY(i);
+        p.Npc_Search = t.NPC_DATABASE_GetNPC_SEARCH(i);
+        p.Search_Range = t.NPC_DATABASE_GetSEARCH_RANGE(i);
+        p.Free_Activity = t.NPC_DATABASE_GetFREE_ACTIVITY(i);
+        p.Patrol_Link_Id = t.NPC_DATABASE_GetPATROL_LINK_ID(i);
+        p.First_Agro = t.NPC_DATABASE_GetFIRST_AGRO(i);
+        p.Family_Group = t.NPC_DATABASE_GetFAMILY_GROUP(i);
+        p.Enemy_Group = SplitInts(t.NPC_DATABASE_GetENEMY_GROUP(i));
+        p.Ai_Type = t.NPC_DATABASE_GetAI_TYPE(i);
+        p.Ai_Pattern_id = t.NPC_DATABASE_GetAI_PATTERN_ID(i);
+        p.Time_Trigger_id = t.NPC_DATABASE_GetTIME_TRIGGER_ID(i);
+        p.Dead_Zone = t.NPC_DATABASE_GetDEAD_ZONE(i);
+        p.Alert_Distance_Min = t.NPC_DATABASE_GetALERT_DISTANCE_MIN(i);
+        p.Alert_Distance_Max = t.NPC_DATABASE_GetALERT_DISTANCE_MAX(i);
+        p.Att_CoolTime = SplitFloats(t.NPC_DATABASE_GetATT_COOLTIME(i));
+        p.Att_Speed = p.Default_Att_Speed = t.NPC_DATABASE_GetATTACK_SPEED(i);
+        p.Walk_Speed = p.Default_Walk_Speed = t.NPC_DATABASE_GetWALK_SPEED(i);
+        p.Run_Speed = p.Default_Run_Speed = t.NPC_DATABASE_GetRUN_SPEED(i);
+        p.Npc_Att_Min = (int)t.NPC_DATABASE_GetNPC_ATT_MIN(i);
+        p.Npc_Att_Max = (int)t.NPC_DATABASE_GetNPC_ATT_MAX(i);
+        p.link_SkillCode = new List<int>(SplitInts(t.NPC_DATABASE_GetNORMAL_ATT_ID(i)));
+        p.Npc_skill_Id = SplitInts(t.NPC_DATABASE_GetNPC_SKILL_ID(i));
+        p.Npc_Def = t.NPC_DATABASE_GetNPC_DEFENSE(i);
+        p.Max_Hp = t.NPC_DATABASE_GetNPC_MAX_HP(i);
+        p.Critical_Rate = t.NPC_DATABASE_GetNPC_CRITICAL_RATE(i);
+        p.Critical_Power = t.NPC_DATABASE_GetNPC_CRITICAL_POWER(i);
+        p.Accuracy_Rate = t.NPC_DATABASE_GetNPC_ACCURACY(i);
+        p.Dodge_Rate = t.NPC_DATABASE_GetNPC_DODGE(i);
+        p.DeBuffResist = t.NPC_DATABASE_GetNPC_DEBUFF_RESIST(i);
+        p.BattleLVValue = (byte)t.NPC_DATABASE_GetNPC_BATTLE_LV_VALUE(i);
+        p.Die_Effect_Idx = t.NPC_DATABASE_GetDIE_EFFECT(i);
+        p.SpawnEff = t.NPC_DATABASE_GetSPAWN_EFFECT(i);
+        p.Att_Revision = t.NPC_DATABASE_GetATT_REVISION(i);
+        p.HP_Revision = t.NPC_DATABASE_GetHP_REVISION(i);
+        p.Npc_AttackValue = (p.Npc_Att_Min + p.Npc_Att_Max) * 0.5f;
+        p.Npc_DefenseValue = p.Npc_Def;
+        p.Npc_HPValue = p.Max_Hp;
+        return p;
+    }
+
+    // NPC/모델/소환수/슬롯 가격 테이블을 읽어 색인과 소환수 목록을 만듭니다.
+    public void LoadExcelDataTable()
+    {
+        CExcelData_NPC_DATA kNpc = CExcelData_NPC_DATA.instance;
+        m_NpcDataIndexs.Clear();
+        for (int i = 0; i < kNpc.NPC_DATABASE_nRecordCount; ++i)
+            m_NpcDataIndexs[kNpc.NPC_DATABASE_GetNPC_CODE(i)] = (uint)i;
+
+        CExcelData_NPC_MODEL_LIST kModel = CExcelData_NPC_MODEL_LIST.instance;
+        m_dicNpcModel.Clear();
+        for (int i = 0; i < kModel.NPC_MODEL_LISTBASE_nRecordCount; ++i)
+        {
+            NpcInfo.NpcModelList kEntry = new NpcInfo.NpcModelList();
+            kEntry.Index = kModel.NPC_MODEL_LISTBASE_GetINDEX(i);
+            kEntry.Model_Data_route = kModel.NPC_MODEL_LISTBASE_GetMODEL_DATA_ROUTE(i);
+            kEntry.Model_Prefabs_Name = kModel.NPC_MODEL_LISTBASE_GetPREFABS_NAME(i);
+            m_dicNpcModel[kEntry.Index] = kEntry;
+        }
+
+        // 소환수 키 = (등급-1)*1000 + 내용 번호. 1등급 줄이 플레이어 소환수 목록이 됩니다.
+        CExcelData_SUMMON_DATA kSummon = CExcelData_SUMMON_DATA.instance;
+        m_SummonDataIndexs.Clear();
+        m_PlayerSummonList.Clear();
+        m_PlayerSummonProp.Clear();
+        m_PlayerSummonModelList.Clear();
+        for (int i = 0; i < kSummon.SUMMON_DATABASE_nRecordCount; ++i)
+        {
+            uint nKey = kSummon.SUMMON_DATABASE_GetSUMMON_INDEX(i);
+            m_SummonDataIndexs[nKey] = (uint)i;
+            if (nKey >= SUMMON_GRADE_KEY)
+                continue;
+            NpcInfo.NpcProp kProp = CreateNpcProp(kSummon.SUMMON_DATABASE_GetNPC_CODE(i)) ?? new NpcInfo.NpcProp();
+            kProp.Npc_NameID = kSummon.SUMMON_DATABASE_GetNPC_NAME_ID(i);
+            kProp.Summon_IconPathName = kSummon.SUMMON_DATABASE_GetSUMMON_ICON(i);
+            kProp.Summon_MenuScale = kSummon.SUMMON_DATABASE_GetSUMMON_SCALE(i);
+            kProp.Summon_Size = kSummon.SUMMON_DATABASE_GetSUMMON_SIZE(i);
+            kProp.Summon_Type = kSummon.SUMMON_DATABASE_GetSUMMON_TYPE(i);
+            kProp.Grade = kSummon.SUMMON_DATABASE_GetGRADE(i);
+            kProp.Summon_NextGradePieceCount = kSummon.SUMMON_DATABASE_GetCHANGE_COUNT(i);
+            kProp.Summon_EnchantLevelMax = kSummon.SUMMON_DATABASE_GetMAX_UPGRADE(i);
+            kProp.Summon_nContentIndex = m_PlayerSummonProp.Count;
+            kProp.SummonExpLevel = 1;
+            m_PlayerSummonProp.Add(kProp);
+            m_PlayerSummonList.Add(new SummonData(i));
+            m_PlayerSummonModelList.Add(GetNpcModel(kProp));
+            Set_SummonExpAbility(kProp);
+        }
+
+        CExcelData_PET_OPEN_LEVELPERPRICE kPrice = CExcelData_PET_OPEN_LEVELPERPRICE.instance;
+        m_SummonSlavePriceData.Clear();
+        for (int i = 0; i < kPrice.PET_OPEN_LEVELPERPRICEBASE_nRecordCount; ++i)
+        {
+            SummonSlotPrice kSlot = new SummonSlotPrice();
+            kSlot.SlotLevel = kPrice.PET_OPEN_LEVELPERPRICEBASE_GetSLOT_LEVEL(i);
+            kSlot.SlotLevelPerExpRatio = (int)kPrice.PET_OPEN_LEVELPERPRICEBASE_GetLEVEL_PER_EXPRATIO(i);
+            kSlot.Price = kPrice.PET_OPEN_LEVELPERPRICEBASE_GetLEVELPERPRICE_1_SLOT(i);
+            if (!m_SummonSlavePriceData.ContainsKey(kSlot.SlotLevel - 1))
+                m_SummonSlavePriceData.Add(kSlot.SlotLevel - 1, kSlot);
+        }
+        InitSummonDatas();
+    }
+    #endregion
 
     #region monsters
     public List<CharacterBase> GetMonsterCharObjects()
@@ -237,11 +461,6 @@ public class NpcManager : IxbeTra
     #endregion
 
     #region summons
-    public void LoadExcelDataTable()
-    {
-        InitSummonDatas();
-    }
-
     public void InitSummonDatas()
     {
         m_PlayerSummonObjs.Clear();
@@ -295,19 +514,39 @@ public class NpcManager : IxbeTra
         return kProp == null ? 0 : kProp.Summon_NextGradePieceCount;
     }
 
-    // 소환수 능력치 = 기본값 + 레벨 보정
-    public float SummonAttackValue(NpcInfo.NpcProp kProp, int nLevel) { return kProp.AttackBase + kProp.Att_Revision * nLevel; }
-    public float SummonDefenseValue(NpcInfo.NpcProp kProp, int nLevel) { return kProp.DefenseBase + kProp.Att_Revision * nLevel; }
-    public float SummonHpValue(NpcInfo.NpcProp kProp, int nLevel) { return kProp.HPBase + kProp.HP_Revision * nLevel; }
+    // 소환수 능력치 = START + NORM * round(레벨^QUOT), 소환수 테이블 nDataIndex 줄 기준.
+    private static float LevelValue(uint nStart, float fNorm, float fQuot, uint nLevel)
+    {
+        return nStart + fNorm * Mathf.Round(Mathf.Pow(nLevel < 1 ? 1 : nLevel, fQuot));
+    }
 
+    public float SummonAttackValue(NpcInfo.NpcProp kProp, int nDataIndex)
+    {
+        CExcelData_SUMMON_DATA t = CExcelData_SUMMON_DATA.instance;
+        return LevelValue(t.SUMMON_DATABASE_GetATTACK_START(nDataIndex), t.SUMMON_DATABASE_GetATTACK_NORM(nDataIndex), t.SUMMON_DATABASE_GetATTACK_QUOT(nDataIndex), kProp.SummonExpLevel);
+    }
+
+    public float SummonDefenseValue(NpcInfo.NpcProp kProp, int nDataIndex)
+    {
+        CExcelData_SUMMON_DATA t = CExcelData_SUMMON_DATA.instance;
+        return LevelValue(t.SUMMON_DATABASE_GetDEFENSE_START(nDataIndex), t.SUMMON_DATABASE_GetDEFENSE_NORM(nDataIndex), t.SUMMON_DATABASE_GetDEFENSE_QUOT(nDataIndex), kProp.SummonExpLevel);
+    }
+
+    public float SummonHpValue(NpcInfo.NpcProp kProp, int nDataIndex)
+    {
+        CExcelData_SUMMON_DATA t = CExcelData_SUMMON_DATA.instance;
+        return LevelValue(t.SUMMON_DATABASE_GetHP_START(nDataIndex), t.SUMMON_DATABASE_GetHP_NORM(nDataIndex), t.SUMMON_DATABASE_GetHP_QUOT(nDataIndex), kProp.SummonExpLevel);
+    }
+
+    // 현재 등급과 레벨로 소환수 능력치를 다시 계산합니다.
     public void Set_SummonExpAbility(NpcInfo.NpcProp kProp)
     {
-        if (kProp == null)
+        uint nRow;
+        if (kProp == null || !m_SummonDataIndexs.TryGetValue((uint)((System.Math.Max(kProp.Grade, 1) - 1) * SUMMON_GRADE_KEY + kProp.Summon_nContentIndex), out nRow))
             return;
-        int nLevel = (int)kProp.SummonExpLevel;
-        kProp.Npc_AttackValue = SummonAttackValue(kProp, nLevel);
-        kProp.Npc_DefenseValue = SummonDefenseValue(kProp, nLevel);
-        kProp.Npc_HPValue = SummonHpValue(kProp, nLevel);
+        kProp.Npc_AttackValue = SummonAttackValue(kProp, (int)nRow);
+        kProp.Npc_DefenseValue = SummonDefenseValue(kProp, (int)nRow);
+        kProp.Npc_HPValue = SummonHpValue(kProp, (int)nRow);
     }
 
     public void AddPartyAbilities(CharacterBase kChar, int nPlayerIndex)

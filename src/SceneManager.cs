@@ -34,6 +34,7 @@ public class SceneManager : IxbeTra
         ItemProduction, InGameMenu, InGameInfo, GoldDungeonResult, GameStart, FriendInfo, FreeFightEnd, Decomposition,
         DayOfTheWeekFail, DailyDGFail, Coupon, ChangeItemSocket, BattleEnd, Achievement,
         NChapter_1, NChapter_2, NChapter_3, NChapter_4, NChapter_5, TrialDungeonClear, TrialDungeonFail,
+        InGameTopInfo, PotionButtons, InGameFloor, InGameSummonInfo, Shop, Summon,
     }
 
     // PlayerManager.m_bCheckAutoInMpde 는 모드 값을 인덱스로 씁니다 (13개).
@@ -97,23 +98,25 @@ public class SceneManager : IxbeTra
     #endregion
 
     #region UI load
-    // 프리팹이 없으면 같은 이름의 UI 클래스를 빈 오브젝트에 붙여 만듭니다.
+    // UI 카메라 밑에 프리팹을 만듭니다. 프리팹이 없으면 같은 이름의 UI 클래스를 빈 오브젝트에 붙여 만듭니다.
     private static GameObject LoadUI(string strName)
     {
-        GameObject kPrefab = Resources.Load(UI_PATH + strName, typeof(GameObject)) as GameObject;
-        GameObject kObj;
-        if (kPrefab != null)
+        string strPath = UI_PATH + strName;
+        GameObject kObj = Resources.Load(strPath, typeof(GameObject)) != null ? KSUIManager.CreateUI(strPath) : null;
+        if (kObj == null)
         {
-            kObj = Instantiate(kPrefab) as GameObject;
-            kObj.name = "UI_" + strName;
-        }
-        else
-        {
-            kObj = new GameObject("UI_" + strName);
+            kObj = new GameObject();
+            GameObject kUICamera = GameObject.FindGameObjectWithTag("UICamera");
+            if (kUICamera != null)
+            {
+                kObj.transform.parent = kUICamera.transform;
+                kObj.layer = kUICamera.layer;
+            }
             System.Type kType = typeof(SceneManager).Assembly.GetType("UI_" + strName);
             if (kType != null && typeof(MonoBehaviour).IsAssignableFrom(kType) && !kType.IsAbstract)
                 kObj.AddComponent(kType);
         }
+        kObj.name = "UI_" + strName;
         return kObj;
     }
 

@@ -121,8 +121,7 @@ namespace syraVex
 		}
 		public class ItemDismantleDataTable
 		{
-			public float m_lPercentage;
-			public int m_DisItem;
+			public int m_lPercentage, m_DisItem;
 			public List<int> m_lMaterialCountVec = new();
 		}
 		public class PetOpenLevelUpPerPriceTable
@@ -737,7 +736,8 @@ namespace syraVex
 			for (int i = 0; i < t.ITEM_DISMANTL_DATABASE_nRecordCount; ++i)
 			{
 				ItemDismantleDataTable d = new ItemDismantleDataTable();
-				d.m_lPercentage = t.ITEM_DISMANTL_DATABASE_GetPERCENTAGE(i);
+				// 백분율(소수 둘째 자리까지)을 만분율로: 서버는 1~10000 으로 굴린다
+				d.m_lPercentage = (int)System.Math.Round(t.ITEM_DISMANTL_DATABASE_GetPERCENTAGE(i) * 100);
 				d.m_DisItem = (int)t.ITEM_DISMANTL_DATABASE_GetDIS_ITEM(i);
 				d.m_lMaterialCountVec = Ints(t.ITEM_DISMANTL_DATABASE_GetMATERIAL_COUNT(i));
 				while (d.m_lMaterialCountVec.Count < 2) d.m_lMaterialCountVec.Add(d.m_lMaterialCountVec.Count == 0 ? 0 : d.m_lMaterialCountVec[0]);

@@ -192,7 +192,7 @@ namespace syraVex
             // A new day clears last-login, sets status back to NOT_YET, zeroes every day-dungeon
             // count and resets the PVP/FF day points and reward steps. The week-boss flag written
             // into missionMap is not read again here.
-            if (CheckAttendance(acc.GetLastLoginTime(), curTimer, missionMap))
+            if (CheckAttendance((long)acc.GetLastLoginTime(), curTimer, missionMap))
             {
                 acc.SetLastLoginTime(curTimer);
                 acc.SetAttendanceStatus((long)AttendanceStatus.NOT_YET);
@@ -523,7 +523,7 @@ namespace syraVex
 
             // This runs for every reward type that reaches here, including types not matched
             // above, which mail nothing but are still marked as received.
-            pAttend.SetStatus((long)AttendanceStatus.REWARD);
+            pAttend.SetStatus((int)AttendanceStatus.REWARD);
             // The seconds count is cast to int for storage.
             pAttend.SetRewardReceiveTime((int)DsLocalMachine.CurrentTime(0));
             AttendInfo info = repl.mutable_attend_info();

@@ -32,6 +32,8 @@ namespace UnityEngine
 
         // Builds the objects of a scene by name when SceneManager loads it (registered by the host).
         public static Action<string> sceneBuilder;
+        // Scene names in build order (the host's list).
+        public static List<string> scenesInBuild = new List<string>();
         public static bool logToConsole = true;
         // Web requests and coupon connections for any host but this machine go to this address instead (the game names fixed servers).
         public static string fixedHost = Environment.GetEnvironmentVariable("GAME_FIXED_HOST") ?? "127.0.0.1";
@@ -170,7 +172,7 @@ namespace UnityEngine
 
         static readonly Dictionary<(Type, string, int), MethodInfo> s_methods = new Dictionary<(Type, string, int), MethodInfo>();
         const BindingFlags Flags = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly;
-        // The instance method of that name (private ones too) with 0 or 1 parameters; argc -1 means prefer none.
+        // The instance method of that name (private ones too): argc 0 takes none, 1 prefers one, -1 prefers none but takes one.
         internal static MethodInfo FindMethod(Type type, string name, int argc)
         {
             var key = (type, name, argc);
@@ -181,7 +183,7 @@ namespace UnityEngine
                 {
                     if (m.Name != name || m.IsGenericMethodDefinition) continue;
                     int n = m.GetParameters().Length;
-                    if (n > 1) continue;
+                    if (n > 1 || argc == 0 && n != 0) continue;
                     if (best == null || (argc == 1 ? n == 1 : n == 0)) best = m;
                 }
             return s_methods[key] = best;

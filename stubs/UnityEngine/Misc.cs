@@ -28,8 +28,7 @@ namespace UnityEngine
     public static class GUILayout
     {
         public static void Label(string text, GUIStyle style, params GUILayoutOption[] options) { }
-        public static void BeginArea(Rect screenRect) { }
-        public static void BeginArea(Rect screenRect, GUIStyle style) { }
+        public static void BeginArea(Rect screenRect, string text, GUIStyle style) { }
         public static void EndArea() { }
     }
 

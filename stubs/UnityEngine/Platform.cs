@@ -18,9 +18,10 @@ namespace UnityEngine
         internal static string s_persistentDataPath;
         internal static RuntimePlatform s_platform = RuntimePlatform.LinuxPlayer;
         public delegate void LogCallback(string condition, string stackTrace, LogType type);
+        public static event LogCallback logMessageReceived;
         static LogCallback s_legacy;
         public static void RegisterLogCallback(LogCallback handler) { s_legacy = handler; }
-        internal static void Log(string msg, string trace, LogType type) { s_legacy?.Invoke(msg, trace, type); }
+        internal static void Log(string msg, string trace, LogType type) { s_legacy?.Invoke(msg, trace, type); logMessageReceived?.Invoke(msg, trace, type); }
         public static string persistentDataPath
         {
             get

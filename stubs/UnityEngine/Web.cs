@@ -14,7 +14,6 @@ namespace UnityEngine
         public void AddField(string fieldName, string value) => m_fields.Add((fieldName, Encoding.UTF8.GetBytes(value ?? ""), null));
         public void AddField(string fieldName, int i) => AddField(fieldName, i.ToString());
         public void AddBinaryData(string fieldName, byte[] contents, string fileName) => m_fields.Add((fieldName, contents, fileName ?? "file.dat"));
-        public void AddBinaryData(string fieldName, byte[] contents, string fileName, string mimeType) => AddBinaryData(fieldName, contents, fileName);
         internal HttpContent Content()
         {
             if (!m_fields.Exists(f => f.file != null))
