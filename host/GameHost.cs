@@ -45,22 +45,26 @@ public class GameHost
         line = line.Trim();
         int sp = line.IndexOf(' ');
         string cmd = sp < 0 ? line : line.Substring(0, sp), arg = sp < 0 ? "" : line.Substring(sp + 1).Trim();
+        string answer;
         switch (cmd.ToLowerInvariant())
         {
             case "": return "";
             case "quit": return null;
-            case "show": return Show();
-            case "click": return Click(arg) ?? "";
-            case "key": return Key(arg) ?? "";
+            case "show": answer = Show(); break;
+            case "click": answer = Click(arg); break;
+            case "key": answer = Key(arg); break;
             case "type":
                 int p = arg.IndexOf(' ');
-                return Type(p < 0 ? arg : arg.Substring(0, p), p < 0 ? "" : arg.Substring(p + 1)) ?? "";
+                answer = Type(p < 0 ? arg : arg.Substring(0, p), p < 0 ? "" : arg.Substring(p + 1));
+                break;
             case "frames":
                 if (!int.TryParse(arg, out int n) || n < 0) return "frames needs a number";
                 RunFrames(n);
                 return "";
+            default: return "unknown command: " + cmd + " (commands: click <path>, type <path> <text>, key <name>, frames <n>, show, quit)";
         }
-        return "unknown command: " + cmd + " (commands: click <path>, type <path> <text>, key <name>, frames <n>, show, quit)";
+        if (answer != null) RunFrames(FramesPerCommand);  // what was done ran its frames already; the game runs on either way
+        return answer ?? "";
     }
 
     // A tap on the object as NGUI's camera sends it: press, release, click, delivered during the next frame.

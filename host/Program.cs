@@ -27,6 +27,7 @@ public static class Program
             if (answer == null) break;
             if (answer.Length > 0) Console.WriteLine(answer);
         }
+        if (EngineLoop.quitRequested) Console.WriteLine("the game has quit");
         return 0;
     }
 }
