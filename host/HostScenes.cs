@@ -14,10 +14,10 @@ public static class HostScenes
                 // AppStart's Awake finds its UI_Permissions child, so the child is built first.
                 GameObject app = new GameObject("AppStart");
                 GameObject permissions = Child(app, "UI_Permissions");
-                GameObject panel = Child(permissions, "Panel");
-                Child(panel, "Label").AddComponent<UILabel>();
-                GameObject button = Button(panel, "Button");
-                Child(button, "Label").AddComponent<UILabel>().text = "OK";
+                GameObject button = Child(Child(permissions, "Panel"), "Button");  // the confirm button UI_Permissions.Show sets up
+                button.AddComponent<BoxCollider>();
+                button.AddComponent<UISprite>();
+                button.AddComponent<UIButton>();
                 permissions.SetActive(false);
                 app.AddComponent<AppStart>();
                 break;
@@ -73,15 +73,6 @@ public static class HostScenes
     {
         GameObject go = new GameObject(name);
         go.transform.SetParent(parent.transform, false);
-        return go;
-    }
-
-    static GameObject Button(GameObject parent, string name)
-    {
-        GameObject go = Child(parent, name);
-        go.AddComponent<BoxCollider>();
-        go.AddComponent<UISprite>();
-        go.AddComponent<UIButton>();
         return go;
     }
 }

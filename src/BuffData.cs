@@ -34,7 +34,7 @@ public class BuffData : PoolItem
     public string m_strAtlas;
     public string m_strSprite;
     public string m_strSkillAffect;
-    public int[] m_iCharDisable = new int[8];
+    public int[] m_iCharDisable = new int[(int)BuffController.eBuffCharDisable.eMAX];
     public List<int> m_iBuffEffectIndex = new List<int>();
     public List<int> m_iBuffHitEffectIndex = new List<int>();
 
@@ -56,8 +56,13 @@ public class BuffData : PoolItem
         m_fBuffTime = p_kInfo.buff_Time != null && p_kInfo.buff_Time.Length > p_iHitIndex ? p_kInfo.buff_Time[p_iHitIndex] : 0.0f;
         m_fLifeTime = m_fBuffTime;
         m_strSkillAffect = p_kInfo.skill_Affect;
+        m_strAtlas = p_kInfo.strAtlasName;
+        m_strSprite = p_kInfo.strSpriteName;
         m_bOnce = m_bDontprevent = m_AddBuffFlag = false;
-        System.Array.Clear(m_iCharDisable, 0, m_iCharDisable.Length);
+        m_iCharDisable[(int)BuffController.eBuffCharDisable.eATTACK] = p_kInfo.buff_Atk_Control;
+        m_iCharDisable[(int)BuffController.eBuffCharDisable.eMOVE] = p_kInfo.buff_Move_Control;
+        m_iCharDisable[(int)BuffController.eBuffCharDisable.eITEM] = p_kInfo.buff_Item_Control;
+        m_iCharDisable[(int)BuffController.eBuffCharDisable.eSKILL] = p_kInfo.buff_Skill_Control;
         m_iBuffEffectIndex.Clear();
         m_iBuffHitEffectIndex.Clear();
     }
@@ -65,18 +70,16 @@ public class BuffData : PoolItem
     public override void Init()
     {
         m_BuffState = eBuffState.eNONE;
+        m_fTicTime = m_fSpecialTime = 0.0f;
         m_SourceChar = null;
         m_Controller = null;
     }
 
-    // 남은 시간과 도트 주기를 줄입니다. 영구 버프(시간 음수)는 그대로 둡니다.
+    // 도트 주기 시간을 쌓습니다 (남은 시간은 BuffController 가 줄입니다).
     public virtual void Update(float fDeltaTime)
     {
-        if (m_BuffState != eBuffState.eSTART)
-            return;
-        m_fTicTime += fDeltaTime;
-        if (m_fLifeTime > 0)
-            m_fLifeTime = System.Math.Max(0.0f, m_fLifeTime - fDeltaTime);
+        if (m_BuffState == eBuffState.eSTART)
+            m_fTicTime += fDeltaTime;
     }
 
     public virtual void Start()

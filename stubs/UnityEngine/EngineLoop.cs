@@ -42,8 +42,6 @@ namespace UnityEngine
         public static readonly List<string> openedUrls = new List<string>();
         public static bool quitRequested { get; internal set; }
         public static string persistentDataPath { get => Application.s_persistentDataPath; set { Application.s_persistentDataPath = value; PlayerPrefs.s_data = null; } }
-        public static RuntimePlatform platform { get => Application.s_platform; set => Application.s_platform = value; }
-        public static void SetScreenSize(int width, int height) { Screen.width = width; Screen.height = height; }
         public static void KeyDown(KeyCode key) => Input.Press(key, true);
         public static void KeyUp(KeyCode key) => Input.Press(key, false);
         public static void SetMousePosition(Vector3 position) => Input.mousePosition = position;

@@ -7,7 +7,7 @@ using Newtonsoft.Json.Linq;
 
 namespace UnityEngine
 {
-    public enum RuntimePlatform { OSXEditor = 0, OSXPlayer = 1, WindowsPlayer = 2, WindowsEditor = 7, IPhonePlayer = 8, Android = 11, LinuxPlayer = 13, LinuxEditor = 16, WebGLPlayer = 17, WSAPlayerX86 = 18, WSAPlayerX64 = 19, WSAPlayerARM = 20, WP8Player = 21, TizenPlayer = 23, PS4 = 25, XboxOne = 27, tvOS = 31, Switch = 32 }
+    public enum RuntimePlatform { OSXEditor = 0, WindowsEditor = 7, IPhonePlayer = 8, Android = 11, LinuxPlayer = 13, WP8Player = 21 }
     public enum NetworkReachability { NotReachable, ReachableViaCarrierDataNetwork, ReachableViaLocalAreaNetwork }
     public enum LogType { Error, Assert, Warning, Log, Exception }
     public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
@@ -16,7 +16,6 @@ namespace UnityEngine
     public static class Application
     {
         internal static string s_persistentDataPath;
-        internal static RuntimePlatform s_platform = RuntimePlatform.LinuxPlayer;
         public delegate void LogCallback(string condition, string stackTrace, LogType type);
         public static event LogCallback logMessageReceived;
         static LogCallback s_legacy;
@@ -36,8 +35,8 @@ namespace UnityEngine
             }
         }
         public static string dataPath => AppContext.BaseDirectory;
-        public static RuntimePlatform platform => s_platform;
-        public static bool isEditor => s_platform == RuntimePlatform.WindowsEditor || s_platform == RuntimePlatform.OSXEditor || s_platform == RuntimePlatform.LinuxEditor;
+        public static RuntimePlatform platform => RuntimePlatform.LinuxPlayer;
+        public static bool isEditor => false;
         public static bool isPlaying => true;
         public static int targetFrameRate { get; set; } = -1;
         public static NetworkReachability internetReachability { get; set; } = NetworkReachability.ReachableViaLocalAreaNetwork;
@@ -55,8 +54,8 @@ namespace UnityEngine
 
     public static class Screen
     {
-        public static int width { get; internal set; } = 1280;
-        public static int height { get; internal set; } = 720;
+        public static int width { get; } = 1280;
+        public static int height { get; } = 720;
         public static int sleepTimeout { get; set; } = SleepTimeout.SystemSetting;
         public static Resolution currentResolution => new Resolution { width = width, height = height };
         public static Resolution[] resolutions => new[] { currentResolution };
