@@ -11,12 +11,60 @@ public class AutoAI : NpcAI
     public eATTACKCOMBO_TREE m_AtkComboTree;
     private PlayerInfo m_PlayerInfo;
     private int m_nStanceIndex;
+    private int m_nComboIndex;
+
+    // 플레이어는 NPC 상태 기계 대신 행동 큐와 자동 전투만 돌립니다.
+    private new void Update()
+    {
+        if (m_CharBaseScr == null || m_ActionController == null || InGameManager.instance.DontMoveEveryOne())
+            return;
+        m_ActionController.UpdateActions();
+        if (m_CharBaseScr.m_CharState == CHAR_STATE.DEATH)
+            return;
+        UI_DPad kDPad = InGameManager.instance.m_uiDPad;
+        if (m_eAutoPlayState == eAutoProcessState.eReady && (kDPad == null || !kDPad.bPressed))
+            m_eAutoPlayState = eAutoProcessState.ePlay;
+        if (m_eAutoPlayState == eAutoProcessState.ePlay && m_ActionController.GetCurActionState() == NpcAction.eNpcActionState.eEND)
+            AutoPlayStep();
+    }
+
+    // 가장 가까운 적을 노려, 사거리 밖이면 다가가고 안이면 일반 공격 콤보를 이어 갑니다.
+    private void AutoPlayStep()
+    {
+        CharacterBase kTarget = null;
+        float fBest = float.MaxValue;
+        foreach (CharacterBase kChar in NpcManager.instance.GetNpcTargetsBySpwaned())
+        {
+            float fSqr = (kChar.m_MyObj.position - m_CharBaseScr.m_MyObj.position).sqrMagnitude;
+            if (CharacterBase.IsEnemy(m_CharBaseScr, kChar) && fSqr < fBest)
+            {
+                fBest = fSqr;
+                kTarget = kChar;
+            }
+        }
+        if (kTarget == null)
+            return;
+        m_CharBaseScr.SetAttackTarget(kTarget, true);
+        int nSkill = PlayerManager.instance.GetCurNormalAttack(m_CharBaseScr, m_nComboIndex);
+        CAttackInfo kAttack = m_CharBaseScr.GetAttackInfo(nSkill);
+        float fRange = kAttack != null ? kAttack.skillinfo.skill_Dist : 1.0f;
+        if (!GetAvailableRange(fRange))
+        {
+            SetMoveState(kTarget.m_MyObj.position, null, fRange);
+            return;
+        }
+        m_CharBaseScr.m_currSkillIndex = nSkill;
+        m_nComboIndex = (m_nComboIndex + 1) % System.Math.Max(1, PlayerManager.instance.GetMaxNormalAttackCount(m_CharBaseScr, m_nStanceIndex));
+        SetAttackReadyCompleteState(nSkill);
+    }
 
     public void SetCharacter_Auto(PlayerInfo p_Info)
     {
         m_PlayerInfo = p_Info;
         m_eAutoPlayState = eAutoProcessState.eReady;
     }
+
+    public override PlayerInfo GetPlayProp() { return m_PlayerInfo; }
 
     public eAutoProcessState GetAutoPlayState() { return m_eAutoPlayState; }
     public eAutoProcessState GetAutoState() { return m_eAutoPlayState; }
@@ -37,17 +85,6 @@ public class AutoAI : NpcAI
     public void SetMoveState(Vector3 p_TargetPos, float p_fStopDistance)
     {
         SetMoveState(p_TargetPos, null, p_fStopDistance);
-    }
-
-    public void SetAttackReadyCompleteState(long p_nSkillCode)
-    {
-        m_CharBaseScr.m_currSkillIndex = (int)p_nSkillCode;
-    }
-
-    public void SetSkillState(int p_nSkillCode)
-    {
-        m_CharBaseScr.m_currSkillIndex = p_nSkillCode;
-        m_CharBaseScr.m_UseSkillIndex = p_nSkillCode;
     }
 
     public void SetRevivalState()

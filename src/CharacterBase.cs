@@ -63,6 +63,9 @@ public class CharacterBase : KSMono
     }
     #endregion
 
+    private const string HP_BAR_PATH = "UI/Prefabs/UI_HP";
+    private const float RISEN_WAIT_TIME = 10.0f;
+
     #region members
     public Transform m_MyObj;
     public AI m_CharAi;
@@ -137,11 +140,27 @@ public class CharacterBase : KSMono
             m_CharAi = GetComponent<AI>();
         if (m_EffectSkillManager == null)
             m_EffectSkillManager = GetComponent<EffectSkillManager>() ?? gameObject.AddComponent<EffectSkillManager>();
+        if (m_CharacterDamageEffect == null)
+        {
+            m_CharacterDamageEffect = GetComponent<CharacterDamageEffect>() ?? gameObject.AddComponent<CharacterDamageEffect>();
+            m_CharacterDamageEffect.Character = this;
+        }
+        // 인게임에서만 체력바와 데미지 숫자를 띄웁니다 (데미지 숫자는 몸 충돌체 높이, 체력바는 UI_HP 프리팹을 씁니다).
+        if (SceneManager.instance.GetCurMapCreateType() == SceneManager.eMAP_CREATE_TYPE.IN_GAME)
+        {
+            if (m_damageUI == null && GetComponent<CapsuleCollider>() != null)
+                m_damageUI = GetComponent<DamageUI>() ?? gameObject.AddComponent<DamageUI>();
+            if (m_hpBar == null && Resources.Load(HP_BAR_PATH, typeof(GameObject)) != null)
+                m_hpBar = GetComponent<HPbar>() ?? gameObject.AddComponent<HPbar>();
+        }
     }
 
     protected virtual void Update()
     {
         m_spwanTime += Time.deltaTime;
+        foreach (CAttackInfo kInfo in m_AttackInfos.Values)
+            if (kInfo.skillinfo.fCheckCoolTime > 0.0f)
+                kInfo.skillinfo.fCheckCoolTime -= Time.deltaTime;
         if (m_BuffController != null && m_CharState == CHAR_STATE.ALIVE)
             m_BuffController.UpdateBuff();
     }
@@ -162,10 +181,10 @@ public class CharacterBase : KSMono
     public float GetRadius() { return m_fRadius * m_MyObj.transform.localScale.x; }
     public void SetMoveEndCallBack(Action kCallBack) { m_MoveEndCallBack = kCallBack; }
 
+    // AI 행동이 끝났을 때: 이동이 끝나면 SetMoveEndCallBack 으로 맡긴 일을 한 번 합니다.
     public void OnAiEventEnd(ref NpcAction p_Action)
     {
-        p_Action = null;
-        if (m_MoveEndCallBack != null)
+        if (p_Action != null && p_Action.m_ActionTypeAndInfo.Key == (int)NpcAction.eNpcActionType.eMOVING && m_MoveEndCallBack != null)
         {
             Action kCall = m_MoveEndCallBack;
             m_MoveEndCallBack = null;
@@ -452,6 +471,7 @@ public class CharacterBase : KSMono
     public void ShowRisenPopup()
     {
         InGameManager.instance.m_bRisenPopup = true;
+        InGameManager.instance.m_RisenTimer = RISEN_WAIT_TIME;
         SceneManager.instance.SetUIComponent(SceneManager.eCOMPONENT.RisenPopup);
     }
 
@@ -461,9 +481,15 @@ public class CharacterBase : KSMono
         NetworkManager.instance.networkSender.SendRisenReq((RisenMode)0);
     }
 
+    // 부활하지 않으면 인게임을 접고 들어오기 전 로비 씬으로 돌아갑니다.
     public void GoToPrevScene()
     {
-        SceneManager.instance.GoPrevScene();
+        InGameManager.instance.CleanUpFloor(true);
+        InGameManager.instance.m_bRisenPopup = false;
+        InGameManager.instance.m_bIngameFail = true;
+        if (SceneManager.instance.GetCurSceneState() == SceneManager.eSCENE_STATE.None)
+            SceneManager.instance.GoDirectToMyLobby();
+        LoadingManager.instance.ChanageMainFlow(eMAIN_FLOW.eCONTENTS);
     }
     #endregion
 }

@@ -5,6 +5,7 @@ using System.Collections.Generic;
 /// </summary>
 public class DamageCalculationData
 {
+    private const float DEFAULT_MOVE_SPEED = 3.0f;
     private CharacterBase m_Owner;
     private float m_fAttackUp;
     private float m_fDefenceUp;
@@ -74,7 +75,7 @@ public class DamageCalculationData
     public DamageCalculationData(CharacterBase p_Owner)
     {
         m_Owner = p_Owner;
-        fMOVE_SPEED = 3.0f;
+        fMOVE_SPEED = fTOTAL_MOVESPEED_ADD = DEFAULT_MOVE_SPEED;
         fCOMBOMOVE_SPEED = 0.0f;
         fCOMBOATTACK_SPEED = 1.0;
     }
@@ -106,6 +107,8 @@ public class DamageCalculationData
     {
         if (kProp != null)
         {
+            if (kProp.Run_Speed > 0)
+                fMOVE_SPEED = fTOTAL_MOVESPEED_ADD = kProp.Run_Speed * 0.01f;
             nCHAR_BASE_PHYSICAL_ATTACK = kProp.Npc_AttackValue;
             nCHAR_BASE_PHYSICAL_DEFENSE = kProp.Npc_DefenseValue;
             nCHAR_BASE_PHYSICAL_HP = kProp.Npc_HPValue;

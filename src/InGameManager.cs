@@ -193,8 +193,6 @@ public class InGameManager : IxbeTra
                 if (m_bNpcSpawnSeq && Time.time - m_NpcSpnedSeqTime >= NPC_SEQ_SPAWN_INTERVAL)
                     SpawnNextSequentialNpc();
                 m_fGameDurationTime = (int)(m_fGameDurationTime + Time.deltaTime);
-                if (m_RisenTimer > 0.0f)
-                    m_RisenTimer = Mathf.Max(0.0f, m_RisenTimer - Time.deltaTime);
                 if (m_bCheckTime)
                     m_TrialDungeonPTime += Time.deltaTime;
                 break;
@@ -291,6 +289,7 @@ public class InGameManager : IxbeTra
     public override void Destroy()
     {
         m_eStatus = eSTATUS.eEND;
+        SetActiveAllUI(false);
         if (m_SlowTimeScale_Flag)
             SlowTimeScale(false);
     }
@@ -309,14 +308,24 @@ public class InGameManager : IxbeTra
         m_BossDropPet = null;
     }
 
+    private bool IsInGameFlow
+    {
+        get { return MainManager.instance != null && MainManager.instance.currentFlow == eMAIN_FLOW.eINGAME; }
+    }
+
+    // 전투 결과/실패/일시정지 중에는 메뉴 입력을 받지 않습니다 (인게임 밖에서는 항상 받음).
     public bool CanAccessState()
     {
-        return m_eStatus == eSTATUS.ePLAY && !m_bPauseAll && m_GameFlowState != eGAME_FLOW_STATE.GOOUT_GAME;
+        if (!IsInGameFlow)
+            return true;
+        return m_eStatus == eSTATUS.ePLAY && !m_bFinishFloor && !m_bIngameFail && !m_bPauseAll && m_GameFlowState != eGAME_FLOW_STATE.GOOUT_GAME;
     }
 
     public bool DontMoveEveryOne()
     {
-        return m_bPauseAll || isCinema || m_bFinishFloor || m_eStatus != eSTATUS.ePLAY;
+        if (m_bPauseAll || isCinema)
+            return true;
+        return IsInGameFlow && (m_eStatus != eSTATUS.ePLAY || m_bFinishFloor);
     }
 
     public bool TutorialClickPass()

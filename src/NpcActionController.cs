@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using UnityEngine;
 
 /// <summary>
 /// AI 행동 큐. 맨 앞 행동이 실행 중이고, 끝나면 다음 행동으로 넘어갑니다.
@@ -88,12 +89,16 @@ public class NpcActionController
             listOld[i].StopAction();
     }
 
+    // 끝난 행동은 빼고, 맨 앞 행동을 시작하거나 진행합니다.
     public void UpdateActions()
     {
         while (m_listAction.Count > 0 && m_listAction[0].m_eNpcActionState == NpcAction.eNpcActionState.eEND)
             m_listAction.RemoveAt(0);
         NpcAction kAction = GetAction();
-        if (kAction != null && kAction.m_eNpcActionState == NpcAction.eNpcActionState.eREADY)
+        if (kAction == null)
+            return;
+        if (kAction.m_eNpcActionState == NpcAction.eNpcActionState.eREADY)
             kAction.StartAction();
+        kAction.UpdateAction(Time.deltaTime);
     }
 }

@@ -625,14 +625,22 @@ public class NpcManager : IxbeTra
                 m_PlayerSummonObjs[i].m_BuffController.AllBuffEnd();
     }
 
+    // 소환수 모델을 만들고 영웅 NPC AI 와 능력치를 붙여 소환수 오브젝트 목록에 넣습니다.
     public void LoadPlayerSummonPrefabObj(string strPath, NpcInfo.NpcProp kProp, NpcInfo.NpcModelList kModel, int nSummonIndex, bool bEquip, SummonData kSummonData)
     {
         GameObject kPrefab = Resources.Load(strPath, typeof(GameObject)) as GameObject;
         GameObject kObj = kPrefab != null ? Instantiate(kPrefab) as GameObject : new GameObject(kModel != null ? kModel.Model_Prefabs_Name : strPath);
-        CharacterBase kChar = kObj.GetComponent<CharacterBase>();
-        if (kChar == null)
-            kChar = kObj.AddComponent<CharacterBase>();
-        kChar.m_CharacterType = eCharacter.eHERONPC;
+        CharacterBase kChar = kObj.GetComponent<CharacterBase>() ?? kObj.AddComponent<CharacterBase>();
+        kChar.SetCharType(eCharacter.eHERONPC);
+        kChar.m_SummonSlotIndex = nSummonIndex;
+        kChar.m_ObjectID = kChar.m_IngameObjectID = m_nNextObjectID++;
+        kChar.damageCalculationData = new DamageCalculationData(kChar);
+        kChar.damageCalculationData.SetCharacterLevelAbility(null, kProp);
+        HeroNpcAI kAI = kObj.GetComponent<HeroNpcAI>() ?? kObj.AddComponent<HeroNpcAI>();
+        kChar.m_CharAi = kAI;
+        kAI.SetCharacter_Npc(kProp, kModel, null, null);
+        if (kSummonData != null)
+            kSummonData.summonCBase = kChar;
         kProp.Summon_EquipObjIndex = m_PlayerSummonObjs.Count;
         m_PlayerSummonObjs.Add(kChar);
         kObj.SetActive(bEquip);

@@ -212,7 +212,7 @@ namespace blame_messages
 
 	public enum AttendanceType
 	{
-		DAILY = 0, SEVEN_DAYS,
+		SEVEN_DAYS = 1, DAILY = 2,
 	}
 
 	public enum MISSION_CLEAR_STATE
