@@ -1,4 +1,4 @@
-// Stand-in for the Google Play Games plugin (PlayGamesPlatform): written here because its saved-game client names DataSource from src/GooglePlayGames/BasicApi. No Play Games service answers: nobody signs in, nothing is reported, cloud saves answer AuthenticationError.
+// Stand-in for the Google Play Games plugin (PlayGamesPlatform): written here because its saved-game client names DataSource from src/GooglePlayGames/BasicApi. No Play Games service answers: nobody signs in (unless the device has an account, DeviceAccount), nothing is reported, cloud saves answer AuthenticationError.
 using System;
 using UnityEngine;
 using UnityEngine.SocialPlatforms;
@@ -47,23 +47,28 @@ namespace GooglePlayGames
 			return Instance;
 		}
 
+		// The Google account on the device (set by the start's --account); null: none, so nobody signs in.
+		public static string DeviceAccount = null;
+		bool m_signedIn = false;
+
 		public ISavedGameClient SavedGame { get { return m_savedGameClient; } }
 		public ILocalUser localUser { get { return this; } }
-		public bool authenticated { get { return false; } }
+		public bool authenticated { get { return m_signedIn; } }
 
 		public void Authenticate(Action<bool> callback)
 		{
+			m_signedIn = DeviceAccount != null;
 			if (callback != null)
-				callback(false);
+				callback(m_signedIn);
 		}
 
 		// The plugin answers "0" while no player is signed in.
 		public string GetUserId()
 		{
-			return "0";
+			return m_signedIn ? DeviceAccount : "0";
 		}
 
-		public void SignOut() { }	// nobody is signed in
+		public void SignOut() { m_signedIn = false; }
 
 		public void ShowLeaderboardUI() { }
 

@@ -1,0 +1,33 @@
+// Plays the game as a player does: starts the start (host) in its own process with a fresh save folder, types the
+// lines on its standard input and returns what it answered.
+using System;
+using System.Diagnostics;
+using System.IO;
+
+public static class Player
+{
+    public static string Play(string[] options, params string[] lines)
+    {
+        string data = Path.Combine(Path.GetTempPath(), "game-test-" + Guid.NewGuid().ToString("N"));
+        var start = new ProcessStartInfo("dotnet")
+        {
+            WorkingDirectory = AppContext.BaseDirectory,
+            RedirectStandardInput = true, RedirectStandardOutput = true, RedirectStandardError = true,
+        };
+        start.ArgumentList.Add(Path.Combine(AppContext.BaseDirectory, "Host.dll"));
+        start.ArgumentList.Add("--data");
+        start.ArgumentList.Add(data);
+        foreach (string option in options) start.ArgumentList.Add(option);
+        using Process host = Process.Start(start);
+        host.ErrorDataReceived += (s, e) => { };
+        host.BeginErrorReadLine();
+        foreach (string line in lines) host.StandardInput.WriteLine(line);
+        host.StandardInput.WriteLine("quit");
+        string output = host.StandardOutput.ReadToEnd();
+        if (!host.WaitForExit(120000)) host.Kill();
+        try { Directory.Delete(data, true); } catch (IOException) { }
+        return output;
+    }
+
+    public static string Play(params string[] lines) => Play(new string[0], lines);
+}
