@@ -16,11 +16,17 @@ public class GameHost
 
     public GameHost(string persistentDataPath) { m_dataPath = persistentDataPath; }
 
-    // Sets the save folder, registers the scene builder and loads the first scene (AppStart), then runs frames.
+    // The device's Google account (null: none, so Play Games sign-in fails).
+    public string Account { get; set; }
+
+    // Sets the save folder, starts the stand-in save/rank web server (the fixed hosts go to it), registers the
+    // scene builder and loads the first scene (AppStart), then runs frames.
     public void Start(int frames = 30)
     {
         Directory.CreateDirectory(m_dataPath);
         EngineLoop.persistentDataPath = m_dataPath;
+        GooglePlayGames.PlayGamesPlatform.DeviceAccount = Account;
+        EngineLoop.fixedHost = "127.0.0.1:" + new GameServer.WebServer(Path.Combine(m_dataPath, "GameServer")).port;
         EngineLoop.scenesInBuild = new List<string>(HostScenes.Names);
         EngineLoop.sceneBuilder = HostScenes.Build;
         GameObject go = new GameObject("HostInput");

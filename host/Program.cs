@@ -7,8 +7,8 @@ public static class Program
 {
     public static int Main(string[] args)
     {
-        string data = null;
-        for (int i = 0; i + 1 < args.Length; i++) if (args[i] == "--data") data = args[i + 1];
+        string data = null, account = null;
+        for (int i = 0; i + 1 < args.Length; i++) if (args[i] == "--data") data = args[i + 1]; else if (args[i] == "--account") account = args[i + 1];
         if (data == null)
         {
             string local = Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData);
@@ -17,7 +17,7 @@ public static class Program
         EngineLoop.logToConsole = false;
         Application.logMessageReceived += (message, trace, type) => Console.Error.WriteLine(type == LogType.Log ? message : type + ": " + message);
 
-        var host = new GameHost(data);
+        var host = new GameHost(data) { Account = account };
         host.Start();
         Console.WriteLine("ready (commands: click <path>, type <path> <text>, key <name>, frames <n>, show, quit)");
         string line;

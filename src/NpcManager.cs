@@ -241,11 +241,15 @@ public class NpcManager : IxbeTra
     public void LoadExcelDataTable()
     {
         CExcelData_NPC_DATA kNpc = CExcelData_NPC_DATA.instance;
+        kNpc.Create();
+        kNpc.MEMORYTEXT_Create();
         m_NpcDataIndexs.Clear();
         for (int i = 0; i < kNpc.NPC_DATABASE_nRecordCount; ++i)
             m_NpcDataIndexs[kNpc.NPC_DATABASE_GetNPC_CODE(i)] = (uint)i;
 
         CExcelData_NPC_MODEL_LIST kModel = CExcelData_NPC_MODEL_LIST.instance;
+        kModel.Create();
+        kModel.MEMORYTEXT_Create();
         m_dicNpcModel.Clear();
         for (int i = 0; i < kModel.NPC_MODEL_LISTBASE_nRecordCount; ++i)
         {
@@ -258,6 +262,8 @@ public class NpcManager : IxbeTra
 
         // 소환수 키 = (등급-1)*1000 + 내용 번호. 1등급 줄이 플레이어 소환수 목록이 됩니다.
         CExcelData_SUMMON_DATA kSummon = CExcelData_SUMMON_DATA.instance;
+        kSummon.Create();
+        kSummon.MEMORYTEXT_Create();
         m_SummonDataIndexs.Clear();
         m_PlayerSummonList.Clear();
         m_PlayerSummonProp.Clear();
@@ -286,6 +292,8 @@ public class NpcManager : IxbeTra
         }
 
         CExcelData_PET_OPEN_LEVELPERPRICE kPrice = CExcelData_PET_OPEN_LEVELPERPRICE.instance;
+        kPrice.Create();
+        kPrice.MEMORYTEXT_Create();
         m_SummonSlavePriceData.Clear();
         for (int i = 0; i < kPrice.PET_OPEN_LEVELPERPRICEBASE_nRecordCount; ++i)
         {

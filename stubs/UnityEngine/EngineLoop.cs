@@ -36,8 +36,12 @@ namespace UnityEngine
         public static List<string> scenesInBuild = new List<string>();
         public static bool logToConsole = true;
         // Web requests and coupon connections for any host but this machine go to this address instead (the game names fixed servers).
+        // "address:port" also sends the web requests made to a default port (http://name/...) to that port.
         public static string fixedHost = Environment.GetEnvironmentVariable("GAME_FIXED_HOST") ?? "127.0.0.1";
-        internal static string Route(string host) => host == "localhost" || (System.Net.IPAddress.TryParse(host.Trim('[', ']'), out var ip) && System.Net.IPAddress.IsLoopback(ip)) ? host : fixedHost;
+        static bool IsHere(string host) => host == "localhost" || (System.Net.IPAddress.TryParse(host.Trim('[', ']'), out var ip) && System.Net.IPAddress.IsLoopback(ip));
+        static int FixedColon => fixedHost.IndexOf(':') is int c && c > 0 && c == fixedHost.LastIndexOf(':') ? c : -1;
+        internal static string Route(string host) => IsHere(host) ? host : FixedColon < 0 ? fixedHost : fixedHost.Substring(0, FixedColon);
+        internal static Uri Route(Uri url) => IsHere(url.Host) ? url : new UriBuilder(url) { Host = Route(url.Host), Port = url.IsDefaultPort && FixedColon > 0 ? int.Parse(fixedHost.Substring(FixedColon + 1)) : url.Port }.Uri;
         public static GameObject[] rootObjects => s_objects.FindAll(g => !g.m_destroyed && g.transform.parent == null).ToArray();
         public static readonly List<string> openedUrls = new List<string>();
         public static bool quitRequested { get; internal set; }

@@ -38,7 +38,7 @@ namespace UnityEngine
             try
             {
                 if (url.StartsWith("file://")) { r.bytes = File.ReadAllBytes(new Uri(url).LocalPath); return r; }
-                url = new UriBuilder(url) { Host = EngineLoop.Route(new Uri(url).Host) }.Uri.AbsoluteUri;
+                url = EngineLoop.Route(new Uri(url)).AbsoluteUri;
                 var req = new HttpRequestMessage(method, url) { Content = content };
                 using (HttpResponseMessage resp = await Client.SendAsync(req).ConfigureAwait(false))
                 {
