@@ -52,6 +52,7 @@ public static class HostScenes
         cam.layer = root.layer;
         cam.AddComponent<Camera>();
         cam.AddComponent<UICamera>();
+        Child(cam, "Camera").AddComponent<Camera>();  // the menu UIs (inventory, item popup, summon) find this camera beside them
         GameObject main = new GameObject("Main Camera");
         main.tag = "MainCamera";
         main.AddComponent<Camera>();

@@ -144,7 +144,7 @@ public class CharacterLobbyInfo
     {
         get;
         set;
-    }
+    } = new List<FriendMailInfo>();
 
     public long FriendPoint
     {
@@ -174,6 +174,7 @@ public class CharacterLobbyInfo
     public CharacterLobbyInfo()
     {
         this.pvpDayPoint = 5;
+        InitMiniShopInfo();
     }
 
     /// <summary>
@@ -188,6 +189,7 @@ public class CharacterLobbyInfo
    		InventoryItems = GetInven(characterInfo);
         UniqueIndex = characterInfo.uid;
         MapInfos = characterInfo.maps;
+        InitStageRankInfo(characterInfo.maps);
         m_ExtendInvenSlotCount = characterInfo.extendinventorySlotCount;
         m_ExtendInvenCount = characterInfo.extendInventoryCount;
 

@@ -173,8 +173,13 @@ public class SceneManager : IxbeTra
         ShowScene(m_SceneStack.Peek());
     }
 
+    // 새 씬 스택으로 갈아탈 때 열려 있던 UI 컴포넌트는 모두 지웁니다 (호출하는 쪽: "마이로비 이외의 UI 전부 삭제").
     public void ResetSceneStack(Stack<eSCENE_STATE> kStack)
     {
+        foreach (BaseUIComponent kComponent in m_dicComponent.Values)
+            if (kComponent != null)
+                Destroy(kComponent.gameObject);
+        m_dicComponent.Clear();
         eSCENE_STATE[] arr = kStack.ToArray();
         m_SceneStack.Clear();
         for (int i = arr.Length - 1; i >= 0; --i)
@@ -223,6 +228,9 @@ public class SceneManager : IxbeTra
             m_CurScene = kObj.GetComponent<MonoBehaviour>();
         if (m_CurScene == null)
             m_CurScene = kObj.AddComponent<BaseScene>();
+        // 상점은 Awake에서 스스로 숨으므로 씬으로 열 때 보여 줍니다.
+        if (m_CurScene is UI_Shop)
+            ((UI_Shop)m_CurScene).Show();
     }
 
     public void DestroyScene()

@@ -309,7 +309,7 @@ public class UI_ShopContent : MonoBehaviour {
 	/// </summary>
 	public void SetButtonState( int _state )
     {
-        m_btBuy.gameObject.SetActive( _state != 0 );
+        m_btBuy.gameObject.SetActive( _state == 0 );
         m_goBuyLock.SetActive( _state == 1 );
         m_lbLockTime.gameObject.SetActive(_state == 1 );
         m_goBuyComplete.SetActive( _state == 2 );

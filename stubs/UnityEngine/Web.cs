@@ -62,7 +62,8 @@ namespace UnityEngine
         }
         public string url { get; }
         public bool isDone => m_task.IsCompleted;
-        public override bool keepWaiting => !isDone;
+        // Frames run as fast as the machine goes, so a coroutine that yields the request waits for its answer (bounded by the client's timeout).
+        public override bool keepWaiting { get { m_task.Wait(); return false; } }
         public string error => m_task.Result.error;
         public byte[] bytes => m_task.Result.bytes;
         public string text => Encoding.UTF8.GetString(bytes);
