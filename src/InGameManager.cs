@@ -262,6 +262,27 @@ public class InGameManager : IxbeTra
         m_uiShop = LoadUI<UI_Shop>(SceneManager.eCOMPONENT.Shop, false);
         m_uiSummon = LoadUI<UI_Summon>(SceneManager.eCOMPONENT.Summon, false);
         m_uiMenu = LoadUI<UI_Menu>(SceneManager.eCOMPONENT.Menu, false);
+        LoadMenuUI();
+    }
+
+    // 메뉴 버튼과 상점 구매 응답이 찾는 UI: 인게임 밖(로비)에서 상점을 열 때도 숨긴 채 불러 둡니다.
+    public void LoadMenuUI()
+    {
+        if (m_uiShop == null)
+            m_uiShop = LoadUI<UI_Shop>(SceneManager.eCOMPONENT.Shop, false);
+        if (m_uiInGameTopInfo == null)
+            m_uiInGameTopInfo = LoadUI<UI_InGameTopInfo>(SceneManager.eCOMPONENT.InGameTopInfo, false);
+        if (m_uiIngameMenu == null)
+        {
+            m_uiIngameMenu = LoadUI<UI_InGameMenu>(SceneManager.eCOMPONENT.InGameMenu, false);
+            m_uiIngameMenu.Initialize();
+        }
+        if (m_uiPurchasePopup == null)
+            m_uiPurchasePopup = LoadUI<UI_PurchasePopup>(SceneManager.eCOMPONENT.PurchasePopup, false);
+        if (m_uiFreePotionPopup == null)
+            m_uiFreePotionPopup = LoadUI<UI_FreePotionPopup>(SceneManager.eCOMPONENT.FreePotionPopup, false);
+        if (m_uiImmortalityShop == null)
+            m_uiImmortalityShop = LoadUI<UI_ImmortalityShop>(SceneManager.eCOMPONENT.ImmortalityShop, false);
     }
 
     // 순차 스폰: 그룹에서 아직 꺼진 몬스터를 하나씩 켭니다.

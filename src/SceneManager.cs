@@ -34,7 +34,7 @@ public class SceneManager : IxbeTra
         ItemProduction, InGameMenu, InGameInfo, GoldDungeonResult, GameStart, FriendInfo, FreeFightEnd, Decomposition,
         DayOfTheWeekFail, DailyDGFail, Coupon, ChangeItemSocket, BattleEnd, Achievement,
         NChapter_1, NChapter_2, NChapter_3, NChapter_4, NChapter_5, TrialDungeonClear, TrialDungeonFail,
-        InGameTopInfo, PotionButtons, InGameFloor, InGameSummonInfo, Shop, Summon,
+        InGameTopInfo, PotionButtons, InGameFloor, InGameSummonInfo, Shop, Summon, PurchasePopup, FreePotionPopup, ImmortalityShop,
     }
 
     // PlayerManager.m_bCheckAutoInMpde 는 모드 값을 인덱스로 씁니다 (13개).
@@ -228,9 +228,14 @@ public class SceneManager : IxbeTra
             m_CurScene = kObj.GetComponent<MonoBehaviour>();
         if (m_CurScene == null)
             m_CurScene = kObj.AddComponent<BaseScene>();
-        // 상점은 Awake에서 스스로 숨으므로 씬으로 열 때 보여 줍니다.
-        if (m_CurScene is UI_Shop)
-            ((UI_Shop)m_CurScene).Show();
+        // 상점은 Awake에서 스스로 숨으므로, 구매 응답이 찾는 메뉴 UI와 함께 열어 줍니다.
+        UI_Shop kShop = m_CurScene as UI_Shop;
+        if (kShop != null)
+        {
+            InGameManager.instance.m_uiShop = kShop;
+            InGameManager.instance.LoadMenuUI();
+            kShop.Show();
+        }
     }
 
     public void DestroyScene()

@@ -17,7 +17,8 @@ namespace ObteVex
 		private Action<bool> m_updataSender;
 		private UISprite m_spUpArrow;
 		private UISprite m_spDownArrow;
-		private int m_nCount;
+		private int m_nCount = -1;
+		private bool m_bStarted;
 
 		private void Awake()
 		{
@@ -46,6 +47,20 @@ namespace ObteVex
 				WrapContent.maxIndex = Mathf.Max(0, m_nCount - 1);
 				WrapContent.onInitializeItem = InitItem;
 			}
+			if (m_bStarted) FillRows();
+		}
+
+		// 줄은 NGUI처럼 첫 프레임(Start)에 채운다: 같은 프레임에 만든 목록은 데이터가 준비된 뒤 채워진다.
+		private void Start()
+		{
+			m_bStarted = true;
+			if (m_nCount >= 0) FillRows();
+		}
+
+		private void FillRows()
+		{
+			Transform content = WrapContent != null ? WrapContent.transform : transform;
+			int nChild = content.childCount;
 			for (int i = 0; i < nChild; ++i)
 			{
 				GameObject go = content.GetChild(i).gameObject;

@@ -468,7 +468,7 @@ namespace syraVex
 			double totalSuccessRate = 0.0f;
 			double totalUsingGold = 0.0f;
 			
-			foreach( syraVex.JalvaLor.BaseMaterialInfo matInfo in request.materials )
+			foreach( blame_messages.BaseMaterialInfo matInfo in request.materials )
 			{
 				materialIndex = (int)matInfo.item_index;
 				usedCount = (int)matInfo.value;
