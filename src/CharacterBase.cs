@@ -442,6 +442,16 @@ public class CharacterBase : KSMono
             return;
         damageCalculationData.fCURRENT_HIT_POINT = 0;
         SetDie();
+        // 쓰러진 몬스터: 죽음 상태로 넘기고, 인게임이면 내 캐릭터가 경험치와 드롭을 받습니다.
+        NpcAI kNpcAI = m_CharacterType == eCharacter.eNPC ? m_CharAi as NpcAI : null;
+        if (kNpcAI == null)
+            return;
+        kNpcAI.SetDieState(eType);
+        if (MainManager.instance.currentFlow == eMAIN_FLOW.eINGAME && kNpcAI.GetNpcProp() != null)
+        {
+            InGameItemManager.instance.GainExp(kNpcAI.GetNpcProp().Npc_Exp);
+            InGameItemManager.instance.SetNpcDropReward(m_MyObj.position, kNpcAI.GetNpcProp());
+        }
     }
 
     public void SetDie()

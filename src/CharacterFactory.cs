@@ -19,6 +19,20 @@ public static class CharacterFactory
 		if (kChar == null)
 			kChar = kObj.AddComponent<CharacterBase>();
 		kChar.SetCharType(kInfo.jobType);
+		if (kChar.damageCalculationData == null)
+		{
+			kChar.damageCalculationData = new DamageCalculationData(kChar);
+			kChar.damageCalculationData.SetCharacterInitAbility((int)kInfo.level, kChar.m_BuffController, kInfo, kInfo.m_ItemStatus);
+		}
+		// 플레이어의 소환수 능력치 (소환수 창과 전투가 읽습니다).
+		kChar.SummonAbilities = SummonAbilityFactory.Instance.Create(kChar);
+		for (int i = 0; i < NpcManager.instance.m_PlayerSummonProp.Count; ++i)
+			kChar.SummonAbilities.AddSummon(NpcManager.instance.m_PlayerSummonList[i], NpcManager.instance.m_PlayerSummonProp[i]);
+		// 플레이어는 충돌체와 자동 전투 AI를 가진다 (SetCharOption이 AutoAI를 찾는다).
+		if (kObj.GetComponent<CapsuleCollider>() == null)
+			kObj.AddComponent<CapsuleCollider>();
+		if (eType != SceneManager.eMAP_CREATE_TYPE.UI && kObj.GetComponent<AutoAI>() == null)
+			kObj.AddComponent<AutoAI>();
 		if (eType == SceneManager.eMAP_CREATE_TYPE.UI && kObj.GetComponent<CharacterDragRolling>() == null)
 			kObj.AddComponent<CharacterDragRolling>();
 		if (kInfo.equipedItems == null)

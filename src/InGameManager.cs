@@ -217,6 +217,7 @@ public class InGameManager : IxbeTra
         SpawnDataManager.instance.InitSpawnData();
         if (kMap != null)
             SpawnDataManager.instance.SpawnDataLoad(CDataManager.GetSpawnBinFile((uint)kMap.StageIndex), false);
+        DamageUIManager.instance.Initialize();
         PlayerManager.instance.CreatePlayers(PlayerManager.MYPLAYER_INDEX, SceneManager.eMAP_CREATE_TYPE.IN_GAME);
         NpcManager.instance.npcMgrStatus = NpcManager.eSTATUS.ePREPARE;
         yield return null;
@@ -225,6 +226,21 @@ public class InGameManager : IxbeTra
         if (m_Loading != null)
             m_Loading.DestroyLoadingUI(0.5f);
         m_eStatus = eSTATUS.ePLAY;
+        yield return new WaitForSeconds(0.5f);
+        WarpIn();
+    }
+
+    // 워프 인: 로딩 화면이 걷히면 인게임 UI 를 켜고 내 캐릭터의 자동 전투를 시작합니다 (컷신 중이면 컷신이 끝날 때 켭니다).
+    private void WarpIn()
+    {
+        m_WarpInFinish = true;
+        if (isCinema)
+            return;
+        SetHideUI(true);
+        SetActive(m_uiInGameInfo, true);
+        AutoAI kAI = MyPlayer != null && MyPlayer.playerObj != null ? MyPlayer.playerObj.GetComponent<AutoAI>() : null;
+        if (kAI != null)
+            kAI.SetAutoPlayState(AutoAI.eAutoProcessState.eReady);
     }
 
     private EPreloadSegment GetPreloadSegment()
@@ -260,8 +276,6 @@ public class InGameManager : IxbeTra
         m_uiInven = LoadUI<UI_Inventory>(SceneManager.eCOMPONENT.Inventory, false);
         m_uiSkill = LoadUI<UI_Skill>(SceneManager.eCOMPONENT.Skill, false);
         m_uiShop = LoadUI<UI_Shop>(SceneManager.eCOMPONENT.Shop, false);
-        m_uiSummon = LoadUI<UI_Summon>(SceneManager.eCOMPONENT.Summon, false);
-        m_uiMenu = LoadUI<UI_Menu>(SceneManager.eCOMPONENT.Menu, false);
         LoadMenuUI();
     }
 
@@ -271,11 +285,20 @@ public class InGameManager : IxbeTra
         if (m_uiShop == null)
             m_uiShop = LoadUI<UI_Shop>(SceneManager.eCOMPONENT.Shop, false);
         if (m_uiInGameTopInfo == null)
+        {
             m_uiInGameTopInfo = LoadUI<UI_InGameTopInfo>(SceneManager.eCOMPONENT.InGameTopInfo, false);
+            m_uiInGameTopInfo.RefleshAll();
+        }
         if (m_uiIngameMenu == null)
         {
             m_uiIngameMenu = LoadUI<UI_InGameMenu>(SceneManager.eCOMPONENT.InGameMenu, false);
             m_uiIngameMenu.Initialize();
+        }
+        if (m_uiSummon == null)
+        {
+            m_uiSummon = LoadUI<UI_Summon>(SceneManager.eCOMPONENT.Summon, false);
+            m_uiSummon.Initialize();
+            m_uiSummon.SummonInfoInit();
         }
         if (m_uiPurchasePopup == null)
             m_uiPurchasePopup = LoadUI<UI_PurchasePopup>(SceneManager.eCOMPONENT.PurchasePopup, false);
@@ -283,6 +306,19 @@ public class InGameManager : IxbeTra
             m_uiFreePotionPopup = LoadUI<UI_FreePotionPopup>(SceneManager.eCOMPONENT.FreePotionPopup, false);
         if (m_uiImmortalityShop == null)
             m_uiImmortalityShop = LoadUI<UI_ImmortalityShop>(SceneManager.eCOMPONENT.ImmortalityShop, false);
+        // 대장간은 컴포넌트 목록에 없어 프리팹을 만든 뒤(이펙트가 깨어난 뒤) 붙이며, Start에서 닫힘 상태로 스스로 숨습니다.
+        if (m_uiBlacksmithShop == null)
+            m_uiBlacksmithShop = KSUIManager.CreateUI("UI/Prefabs/UI_BlacksmithShop").AddComponent<UI_BlacksmithShop>();
+        // 메뉴(옵션, 캐릭터 선택)는 불러온 쪽이 Initialize 하며, 캐릭터 선택은 보스 HP와 포션 버튼을 건드립니다.
+        if (m_uiMenu == null)
+        {
+            m_uiMenu = LoadUI<UI_Menu>(SceneManager.eCOMPONENT.Menu, false);
+            m_uiMenu.Initialize();
+        }
+        if (m_uiBossHP == null)
+            m_uiBossHP = LoadUI<UI_BossHP>(SceneManager.eCOMPONENT.BossHP, false);
+        if (m_uiPotionButtons == null)
+            m_uiPotionButtons = LoadUI<UI_PotionButtons>(SceneManager.eCOMPONENT.PotionButtons, false);
     }
 
     // 순차 스폰: 그룹에서 아직 꺼진 몬스터를 하나씩 켭니다.

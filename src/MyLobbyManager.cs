@@ -60,6 +60,10 @@ public class MyLobbyManager : ObteVex.IxbeTra
     public override void Initialize()
     {
         m_bDisapr = false;
+        // 로비 카메라는 씬의 메인 카메라이고, 현재 캐릭터를 앞에 세운다.
+        if (m_MainCam == null && Camera.main != null)
+            m_MainCam = Camera.main.gameObject;
+        SetChangeCurCharacter();
     }
     public override void Process()
     {

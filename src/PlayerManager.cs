@@ -1477,6 +1477,7 @@ public sealed class PlayerManager : IxbeTra
 		{
 			m_bCheckAutoInMpde[i] = false;
 		}
+		InitPartyMemberAbilities();
 	}
 
 	public void InitPlayerInfoData(int classID)

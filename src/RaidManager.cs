@@ -141,6 +141,7 @@ public class RaidManager : IxbeTra
             SummonData kData = new SummonData((int)kPet.cont_index % 1000);
             kData.Grade = (int)kPet.grade;
             kData.ExpLevel = kPet.exp_level == 0 ? 1 : (int)kPet.exp_level;
+            kData.SummonLevelMaxExp = HeroMedalLvUpFactorData.GetSummonMaxExp(kData.ExpLevel);
             kData.EnchantLevel = (int)kPet.enchant_level;
             kData.Exp = kPet.exp;
             kData.Equip = kPet.is_equip;

@@ -222,20 +222,43 @@ public class SceneManager : IxbeTra
     {
         DestroyScene();
         m_eShownScene = eState;
+        // 로비 흐름의 화면들은 인게임 UI 묶음(상점, 메뉴 ...)을 찾으므로 숨긴 채 먼저 불러 둡니다.
+        if (MainManager.instance != null && MainManager.instance.currentFlow == eMAIN_FLOW.eCONTENTS)
+            InGameManager.instance.LoadMenuUI();
+        // 상점 씬은 구매 응답이 찾는 인게임 UI 묶음의 상점을 씁니다 (Awake에서 스스로 숨으므로 Show로 엽니다).
+        if (eState == eSCENE_STATE.Shop)
+        {
+            InGameManager.instance.LoadMenuUI();
+            m_CurScene = InGameManager.instance.m_uiShop;
+            InGameManager.instance.m_uiShop.Show();
+            return;
+        }
+        // 인벤토리와 대장간도 인게임 UI 묶음의 것을 엽니다 (대장간은 골드 동기화 응답에서 열림).
+        InGameManager kGame = InGameManager.instance;
+        if (eState == eSCENE_STATE.Inventory)
+        {
+            if (kGame.m_uiInven == null)
+                kGame.m_uiInven = (UI_Inventory)SetUIComponent(eCOMPONENT.Inventory);
+            m_CurScene = kGame.m_uiInven;
+            kGame.m_uiInven.SetActiveInventory(true);
+            return;
+        }
+        if (eState == eSCENE_STATE.BlacksmithShop && kGame.m_uiBlacksmithShop != null)
+        {
+            m_CurScene = kGame.m_uiBlacksmithShop;
+            kGame.m_uiBlacksmithShop.RequestOpen();
+            return;
+        }
         GameObject kObj = LoadUI(eState.ToString());
         m_CurScene = kObj.GetComponent<BaseScene>();
         if (m_CurScene == null)
             m_CurScene = kObj.GetComponent<MonoBehaviour>();
         if (m_CurScene == null)
             m_CurScene = kObj.AddComponent<BaseScene>();
-        // 상점은 Awake에서 스스로 숨으므로, 구매 응답이 찾는 메뉴 UI와 함께 열어 줍니다.
-        UI_Shop kShop = m_CurScene as UI_Shop;
-        if (kShop != null)
-        {
-            InGameManager.instance.m_uiShop = kShop;
-            InGameManager.instance.LoadMenuUI();
-            kShop.Show();
-        }
+        // 미션 창도 Awake에서 스스로 숨으므로 열어 주고, 닫으면 이전 화면으로 돌아갑니다.
+        UI_Mission kMission = m_CurScene as UI_Mission;
+        if (kMission != null)
+            kMission.Show(GoPrevScene);
     }
 
     public void DestroyScene()

@@ -8,6 +8,6 @@ public class UI_CreateCharacter : BaseScene {
 	private void Awake() {
 		
 		UI_CharacterSelect _select = (UI_CharacterSelect)SceneManager.instance.SetUIComponent( SceneManager.eCOMPONENT.CharacterSelect );
-		_select.Show( null );
+		_select.Show( SceneManager.instance.GoPrevScene );
 	}
 }

@@ -15,6 +15,7 @@ public class UI_WorldMap : BaseScene
 	//---------------------------------------------------------------------------------------------------
 	public void Awake()
 	{
+		CExcelData_MODE_OPEN_LEVEL.instance.Create();
 		SceneManager.instance.SetUIComponent(SceneManager.eCOMPONENT.TopInfo);
 		UtilManager.instance.SetTicketPointUI(eTICKETPOINT_STATE.eVIEW_AP);
 		
