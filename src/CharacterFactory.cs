@@ -33,6 +33,12 @@ public static class CharacterFactory
 			kObj.AddComponent<CapsuleCollider>();
 		if (eType != SceneManager.eMAP_CREATE_TYPE.UI && kObj.GetComponent<AutoAI>() == null)
 			kObj.AddComponent<AutoAI>();
+		// 인게임 캐릭터의 길 안내 표시 (컷신이 끝나면 다시 켭니다).
+		if (eType == SceneManager.eMAP_CREATE_TYPE.IN_GAME)
+		{
+			kInfo.naviObj = new GameObject("Navi");
+			kInfo.naviObj.transform.parent = kObj.transform;
+		}
 		if (eType == SceneManager.eMAP_CREATE_TYPE.UI && kObj.GetComponent<CharacterDragRolling>() == null)
 			kObj.AddComponent<CharacterDragRolling>();
 		if (kInfo.equipedItems == null)

@@ -145,7 +145,7 @@ public class InGameManager : IxbeTra
     public RebirthRewardRepl m_RebirthFinishInfo;
     public LeaderBoardInfo m_MyPvpRanking;
     public List<LeaderBoardInfo> m_PvpRanking = new List<LeaderBoardInfo>();
-    public RankerInfo m_MyRankers;
+    public RankerInfo m_MyRankers = new RankerInfo();
     public List<RankerInfo> m_CurGroupRankers = new List<RankerInfo>();
     public List<RankGradeInfo> m_GroupRankers = new List<RankGradeInfo>();
     public List<int> m_myPartys = new List<int>();
@@ -188,6 +188,12 @@ public class InGameManager : IxbeTra
                 MainManager.instance.StartCoroutine(LoadInGame());
                 break;
             case eSTATUS.ePLAY:
+                if (m_bAutoNextFloor && m_bFinishFloor && SceneManager.instance.GetCurGameMode() == SceneManager.eGAMEMODE.eMODE_CHAPTER)
+                {
+                    m_bAutoNextFloor = false;
+                    GoNextStage();
+                    break;
+                }
                 if (m_bPauseAll || m_StopTimer)
                     break;
                 if (m_bNpcSpawnSeq && Time.time - m_NpcSpnedSeqTime >= NPC_SEQ_SPAWN_INTERVAL)
@@ -218,6 +224,7 @@ public class InGameManager : IxbeTra
         if (kMap != null)
             SpawnDataManager.instance.SpawnDataLoad(CDataManager.GetSpawnBinFile((uint)kMap.StageIndex), false);
         DamageUIManager.instance.Initialize();
+        SummonManager.instance.Initialize();
         PlayerManager.instance.CreatePlayers(PlayerManager.MYPLAYER_INDEX, SceneManager.eMAP_CREATE_TYPE.IN_GAME);
         NpcManager.instance.npcMgrStatus = NpcManager.eSTATUS.ePREPARE;
         yield return null;
@@ -268,11 +275,13 @@ public class InGameManager : IxbeTra
         m_uiDPad = LoadUI<UI_DPad>(SceneManager.eCOMPONENT.DPad, true);
         m_uiInGameInfo = LoadUI<UI_InGameInfo>(SceneManager.eCOMPONENT.InGameInfo, true);
         m_uiIngameMenu = LoadUI<UI_InGameMenu>(SceneManager.eCOMPONENT.InGameMenu, true);
+        m_uiIngameMenu.Initialize();
         m_uiInGameTopInfo = LoadUI<UI_InGameTopInfo>(SceneManager.eCOMPONENT.InGameTopInfo, true);
         m_uiPotionButtons = LoadUI<UI_PotionButtons>(SceneManager.eCOMPONENT.PotionButtons, true);
         m_uiIngameFloor = LoadUI<UI_InGameFloor>(SceneManager.eCOMPONENT.InGameFloor, true);
         m_uiIngameSummonInfo = LoadUI<UI_InGameSummonInfo>(SceneManager.eCOMPONENT.InGameSummonInfo, true);
         m_uiCombo = LoadUI<UI_Combo>(SceneManager.eCOMPONENT.Combo, false);
+        LoadUI<UI_InGamePause>(SceneManager.eCOMPONENT.InGamePause, true);
         m_uiInven = LoadUI<UI_Inventory>(SceneManager.eCOMPONENT.Inventory, false);
         m_uiSkill = LoadUI<UI_Skill>(SceneManager.eCOMPONENT.Skill, false);
         m_uiShop = LoadUI<UI_Shop>(SceneManager.eCOMPONENT.Shop, false);
@@ -294,6 +303,8 @@ public class InGameManager : IxbeTra
             m_uiIngameMenu = LoadUI<UI_InGameMenu>(SceneManager.eCOMPONENT.InGameMenu, false);
             m_uiIngameMenu.Initialize();
         }
+        if (m_uiDPad == null)
+            m_uiDPad = LoadUI<UI_DPad>(SceneManager.eCOMPONENT.DPad, false);
         if (m_uiSummon == null)
         {
             m_uiSummon = LoadUI<UI_Summon>(SceneManager.eCOMPONENT.Summon, false);
@@ -504,10 +515,33 @@ public class InGameManager : IxbeTra
             InitInGameDatas();
     }
 
+    // 스테이지 클리어: 챕터 모드면 클리어를 알리고 결과 창(UI_StageClear)을 띄웁니다.
     public void ClearBossStage()
     {
         m_bFinishFloor = true;
         m_GameSaveState = eGAME_SAVE_STATE.NPCGROUP_ALL_DIE;
+        if (SceneManager.instance.GetCurGameMode() != SceneManager.eGAMEMODE.eMODE_CHAPTER)
+            return;
+        m_bAutoNextFloor = false;
+        m_uiStageClear = LoadUI<UI_StageClear>(SceneManager.eCOMPONENT.StageClear, false);
+        NetworkManager.instance.networkSender.SendClearDungeonReq();
+        InGameItemManager.instance.ClearDungeon();
+    }
+
+    // 결과 창의 다음: 다음 스테이지가 있으면 그 맵으로 다시 불러오고, 없으면 스테이지 선택으로 돌아갑니다.
+    private void GoNextStage()
+    {
+        MapData kNext = MapManager.instance.GetMapDataByStageIndex(MapManager.instance.LastPlayMapData.NextStage);
+        CleanUpFloor(true);
+        if (kNext != null)
+        {
+            MapManager.instance.LastPlayMapData = kNext;
+            InGameItemManager.instance.GoInGame(SceneManager.instance.GetCurGameMode());
+            return;
+        }
+        SceneManager.instance.GoDirectToStageLobby();
+        SceneManager.instance.SetCurGameMode(SceneManager.eGAMEMODE.eMODE_NONE);
+        LoadingManager.instance.ChanageMainFlow(eMAIN_FLOW.eCONTENTS);
     }
 
     public void SetEndSceneEvent()
@@ -776,6 +810,7 @@ public class InGameManager : IxbeTra
         SetActive(m_uiIngameFloor, bActive);
         SetActive(m_uiInGameTopInfo, bActive);
         SetActive(m_uiIngameMenu, bActive);
+        SetActive(m_uiMenu, bActive);
     }
 
     public void SetActiveAllUI(bool bActive)

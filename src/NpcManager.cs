@@ -85,6 +85,13 @@ public class NpcManager : IxbeTra
         if (npcMgrStatus != eSTATUS.ePREPARE)
             return;
         npcMgrStatus = eSTATUS.ePLAY;
+        // 몬스터가 떨어뜨리는 재화 모델 (DropItemInfo 가 복제합니다).
+        if (m_DropGoldObj == null)
+        {
+            m_DropGoldObj = Resources.Load("Drop/Gold", typeof(GameObject)) as GameObject;
+            m_DropCoinObj = Resources.Load("Drop/Coin", typeof(GameObject)) as GameObject;
+            m_DropCashObj = Resources.Load("Drop/Cash", typeof(GameObject)) as GameObject;
+        }
         List<NpcSpawnerData> listSpawner = SpawnDataManager.instance.NpcSpawnerDataList;
         if (listSpawner == null)
             return;
@@ -289,6 +296,8 @@ public class NpcManager : IxbeTra
             m_PlayerSummonList.Add(new SummonData(i));
             m_PlayerSummonModelList.Add(GetNpcModel(kProp));
             Set_SummonExpAbility(kProp);
+            SummonManager.instance.LoadHeroActionGuideDataLode(kProp, i);
+            SummonManager.instance.LoadHeroNewPatternSkillIdDataLode(kProp);
         }
 
         CExcelData_PET_OPEN_LEVELPERPRICE kPrice = CExcelData_PET_OPEN_LEVELPERPRICE.instance;
@@ -494,6 +503,24 @@ public class NpcManager : IxbeTra
     public void SetPetSlotInfo(List<PetSlotInfo> kInfos)
     {
         m_PetSlotInfos = kInfos ?? new List<PetSlotInfo>();
+        // 슬롯 그룹(type)마다 세 슬롯의 레벨과 장착한 펫 번호(-1은 빈 슬롯)를 플레이어의 그룹에 옮깁니다.
+        foreach (PetSlotInfo kInfo in m_PetSlotInfos)
+            m_SummonSlotGroup[(int)kInfo.type] = new List<SummonSlotData> {
+                new SummonSlotData { m_SlotLavel = (int)kInfo.first_slot_level, m_SlotSummonIndex = (int)kInfo.first_slot_petindex },
+                new SummonSlotData { m_SlotLavel = (int)kInfo.second_slot_level, m_SlotSummonIndex = (int)kInfo.second_slot_petindex },
+                new SummonSlotData { m_SlotLavel = (int)kInfo.third_slot_level, m_SlotSummonIndex = (int)kInfo.third_slot_petindex } };
+        // 펫 목록(SetMyPets) 다음에 오므로, 소환수 창이 읽는 속성에 획득/개수/레벨을 옮겨 둡니다.
+        for (int i = 0; i < m_PlayerSummonProp.Count && i < m_PlayerSummonList.Count; ++i)
+        {
+            NpcInfo.NpcProp kProp = m_PlayerSummonProp[i];
+            SummonData kData = m_PlayerSummonList[i];
+            kProp.Summon_Check_Acquire = kData.Acquire;
+            kProp.Summon_Check_isAcquire = kData.isAcquire;
+            kProp.Summon_nCount = kData.nCount;
+            kProp.SummonExpLevel = (uint)kData.ExpLevel;
+            kProp.SummonExp = kData.Exp;
+            kProp.Summon_EnchantLevel = kData.EnchantLevel;
+        }
     }
 
     public void CheckLockOpen(int nSlotIndex)

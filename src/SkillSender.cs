@@ -88,7 +88,8 @@ public class SkillSender : KSMono
                 continue;
             Vector3 vDir = kChar.m_MyObj.transform.position - vCenter;
             vDir.y = 0;
-            if (vDir.magnitude > fRange + kChar.GetRadius())
+            // 사거리는 NpcAI.GetAvailableRange 처럼 두 몸 반지름을 더해 가장자리끼리 잽니다.
+            if (vDir.magnitude > fRange + kChar.GetRadius() + kAttacker.GetRadius())
                 continue;
             if (kSkill.area_Angle > 0 && kSkill.area_Angle < 360 && vDir.sqrMagnitude > 0.0001f
                 && Vector3.Angle(vForward, vDir) > kSkill.area_Angle * 0.5f)

@@ -180,7 +180,7 @@ public class UI_Inventory_Content : MonoBehaviour
 
         // ETC items are skipped because SetItemLockButton's lookup table has no ETC key and would
         // throw.
-        if( itemData.ItemKind != ItemData.eITEM_KIND.ETC )
+        if( itemData.ItemKind != ItemData.eITEM_KIND.ETC && itemData.ItemKind != ItemData.eITEM_KIND.PROMOTION_STONE )
         {
             SetItemLockButton(itemData);
         }

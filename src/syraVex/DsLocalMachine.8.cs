@@ -512,9 +512,7 @@ namespace syraVex
 			if (pets.ContainsKey(petId) == false)
 			{
 				ret.set_error_code(blame_messages.ErrorCode.TARGET_DATA_NOT_EXIST);
-				// Every failure path here returns null rather than ret, so the caller reads
-				// error_code from a null reply; only the success path returns a filled reply.
-				return null;
+				return ret;
 			}
 
 			DsPet myPet = null;
@@ -528,13 +526,13 @@ namespace syraVex
 			if (summonTable == null)
 			{
 				ret.set_error_code(blame_messages.ErrorCode.TARGET_DATA_NOT_EXIST);
-				return null;
+				return ret;
 			}
 			int curEnchantLevel = myPet.GetEnchantLevel();
 			if (curEnchantLevel >= summonTable.m_SummonMaxEnchant)
 			{
 				ret.set_error_code(blame_messages.ErrorCode.MAX_ENCHANT_LEVEL);
-				return null;
+				return ret;
 			}
 			
 			//========================
@@ -548,7 +546,7 @@ namespace syraVex
 			if (totalGold - cost < 0)
 			{
 				ret.set_error_code(blame_messages.ErrorCode.NOT_ENOUGH_GOLD);
-				return null;
+				return ret;
 			}
 			
 			//========================
@@ -560,7 +558,7 @@ namespace syraVex
 			if (myStone - stoneCost < 0)
 			{
 				ret.set_error_code(blame_messages.ErrorCode.NOT_ENOUGH_ENCHANT_STONE);
-				return null;
+				return ret;
 			}
 
 			//========================
