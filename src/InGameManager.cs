@@ -226,8 +226,11 @@ public class InGameManager : IxbeTra
         DamageUIManager.instance.Initialize();
         SummonManager.instance.Initialize();
         PlayerManager.instance.CreatePlayers(PlayerManager.MYPLAYER_INDEX, SceneManager.eMAP_CREATE_TYPE.IN_GAME);
+        m_MainCam = Camera.main != null ? Camera.main.GetComponent<CameraManager>() : null;
         NpcManager.instance.npcMgrStatus = NpcManager.eSTATUS.ePREPARE;
         yield return null;
+        // 스킬 창은 첫 프레임에 목록(Start에서 채워짐)을 만든 뒤 숨깁니다.
+        m_uiSkill.SetSkillHide(false);
 
         EventTriggerManager.instance.Initialize();
         if (m_Loading != null)
@@ -283,7 +286,7 @@ public class InGameManager : IxbeTra
         m_uiCombo = LoadUI<UI_Combo>(SceneManager.eCOMPONENT.Combo, false);
         LoadUI<UI_InGamePause>(SceneManager.eCOMPONENT.InGamePause, true);
         m_uiInven = LoadUI<UI_Inventory>(SceneManager.eCOMPONENT.Inventory, false);
-        m_uiSkill = LoadUI<UI_Skill>(SceneManager.eCOMPONENT.Skill, false);
+        m_uiSkill = LoadUI<UI_Skill>(SceneManager.eCOMPONENT.Skill, true);
         m_uiShop = LoadUI<UI_Shop>(SceneManager.eCOMPONENT.Shop, false);
         LoadMenuUI();
     }
