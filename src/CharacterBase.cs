@@ -227,6 +227,10 @@ public class CharacterBase : KSMono
     {
         m_AttackInfos.Clear();
         m_currSkillIndex = 0;
+        // 내 캐릭터는 가진 스킬을 모두 올려 둡니다 (스킬 창은 슬롯의 스킬 코드로 바로 찾습니다).
+        if (PlayerManager.instance.m_PlayerInfo[0].playerCharBase == this)
+            foreach (int nSkill in SkillDataManager.instance.MySkills.Keys)
+                GetAttackInfo(nSkill);
     }
 
     public CAttackInfo GetAttackInfo(int nSkillIndex)

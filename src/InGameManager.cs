@@ -286,6 +286,7 @@ public class InGameManager : IxbeTra
         m_uiCombo = LoadUI<UI_Combo>(SceneManager.eCOMPONENT.Combo, false);
         LoadUI<UI_InGamePause>(SceneManager.eCOMPONENT.InGamePause, true);
         m_uiInven = LoadUI<UI_Inventory>(SceneManager.eCOMPONENT.Inventory, false);
+        m_uiInven.m_inventoryItems.gameObject.SetActive(false);  // 아이템 목록도 인벤토리를 열 때 켜집니다
         m_uiSkill = LoadUI<UI_Skill>(SceneManager.eCOMPONENT.Skill, true);
         m_uiShop = LoadUI<UI_Shop>(SceneManager.eCOMPONENT.Shop, false);
         LoadMenuUI();
@@ -511,6 +512,8 @@ public class InGameManager : IxbeTra
 
     public void CleanUpFloor(bool bAll = false)
     {
+        // 층을 떠나면 이 층의 이벤트 트리거는 닫습니다 (다음 층을 불러올 때 새로 만듭니다).
+        EventTriggerManager.instance.CleanEventTrigger();
         NpcManager.instance.SetNpcActionStop();
         m_bNpcSpawnSeq = false;
         m_bFinishFloor = false;
@@ -794,7 +797,9 @@ public class InGameManager : IxbeTra
     public void SetHideUI(bool bShow)
     {
         m_bHideUI = !bShow;
-        SetActiveIngameUI(bShow);
+        // 로비 흐름에서 연 인벤토리·상점이 닫힐 때 숨겨 둔 인게임 UI를 켜지 않습니다.
+        if (IsInGameFlow)
+            SetActiveIngameUI(bShow);
     }
 
     public void HideUI()

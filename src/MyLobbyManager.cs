@@ -60,10 +60,19 @@ public class MyLobbyManager : ObteVex.IxbeTra
     public override void Initialize()
     {
         m_bDisapr = false;
-        // 로비 카메라는 씬의 메인 카메라이고, 현재 캐릭터를 앞에 세운다.
+        // 로비 카메라는 씬의 메인 카메라이다. LoadCharacter처럼 게임 모드를 되돌리고 현재 캐릭터를 앞에 세우며,
+        // 로비의 인벤토리가 읽는 아이템 능력치는 CreateHero처럼 한 번 만든다.
         if (m_MainCam == null && Camera.main != null)
             m_MainCam = Camera.main.gameObject;
+        SceneManager.instance.SetCurGameMode(SceneManager.eGAMEMODE.eMODE_NONE);
+        SceneManager.instance.SetCurMapCreateType(SceneManager.eMAP_CREATE_TYPE.LOBBY);
         SetChangeCurCharacter();
+        PlayerInfo kInfo = PlayerManager.instance.m_PlayerInfo[PlayerManager.MYPLAYER_INDEX];
+        if (kInfo.m_ItemStatus == null)
+        {
+            PlayerManager.instance.GetPartyMemberAbilities().ClearDicPartyAffects(PlayerManager.MYPLAYER_INDEX);
+            kInfo.m_ItemStatus = new ItemStatus(kInfo.curEquipItems.m_dicItems, PlayerManager.MYPLAYER_INDEX);
+        }
     }
     public override void Process()
     {

@@ -80,6 +80,13 @@ public class SceneManager : IxbeTra
     {
         if (MainManager.instance == null || MainManager.instance.currentFlow != eMAIN_FLOW.eCONTENTS)
             return;
+        // 인벤토리와 대장간은 닫히면(숨으면) 인게임 UI 묶음에 남기고 이전 화면으로 돌아갑니다.
+        if ((m_eShownScene == eSCENE_STATE.Inventory || m_eShownScene == eSCENE_STATE.BlacksmithShop) && m_CurScene != null && !m_CurScene.gameObject.activeSelf)
+        {
+            m_CurScene = null;
+            GoPrevScene();
+            return;
+        }
         eSCENE_STATE eTop = GetCurSceneState();
         if (eTop != eSCENE_STATE.None && (eTop != m_eShownScene || m_CurScene == null))
             ShowScene(eTop);
