@@ -321,6 +321,11 @@ public class InGameManager : IxbeTra
             m_uiFreePotionPopup = LoadUI<UI_FreePotionPopup>(SceneManager.eCOMPONENT.FreePotionPopup, false);
         if (m_uiImmortalityShop == null)
             m_uiImmortalityShop = LoadUI<UI_ImmortalityShop>(SceneManager.eCOMPONENT.ImmortalityShop, false);
+        if (m_uiInven == null)
+        {
+            m_uiInven = LoadUI<UI_Inventory>(SceneManager.eCOMPONENT.Inventory, false);
+            m_uiInven.m_inventoryItems.gameObject.SetActive(false);
+        }
         // 대장간은 컴포넌트 목록에 없어 프리팹을 만든 뒤(이펙트가 깨어난 뒤) 붙이며, Start에서 닫힘 상태로 스스로 숨습니다.
         if (m_uiBlacksmithShop == null)
             m_uiBlacksmithShop = KSUIManager.CreateUI("UI/Prefabs/UI_BlacksmithShop").AddComponent<UI_BlacksmithShop>();
@@ -334,6 +339,12 @@ public class InGameManager : IxbeTra
             m_uiBossHP = LoadUI<UI_BossHP>(SceneManager.eCOMPONENT.BossHP, false);
         if (m_uiPotionButtons == null)
             m_uiPotionButtons = LoadUI<UI_PotionButtons>(SceneManager.eCOMPONENT.PotionButtons, false);
+        // 로비 밖 화면의 윗줄(UI_TopInfo)이 PvP 로비가 열려 있는지 봅니다: 컴포넌트 목록에 없어 프리팹으로 만들어 숨깁니다.
+        if (m_uiPvpLobby == null)
+        {
+            m_uiPvpLobby = KSUIManager.CreateUI("UI/Prefabs/UI_PvpLobby").GetComponent<UI_PvpLobby>();
+            m_uiPvpLobby.gameObject.SetActive(false);
+        }
     }
 
     // 순차 스폰: 그룹에서 아직 꺼진 몬스터를 하나씩 켭니다.

@@ -64,6 +64,12 @@ public class MyLobbyManager : ObteVex.IxbeTra
         // 로비의 인벤토리가 읽는 아이템 능력치는 CreateHero처럼 한 번 만든다.
         if (m_MainCam == null && Camera.main != null)
             m_MainCam = Camera.main.gameObject;
+        // 비동기 PvP로 가는 길(UI_PvpVS, 상대 뽑기 응답)이면 로비를 거쳐 Blank 씬을 불러 인게임으로 들어간다.
+        if (RaidManager.instance.m_SelectedMode == RaidManager.SelectedMode.NONSYNC_PVP)
+        {
+            LoadMyLobby();
+            return;
+        }
         SceneManager.instance.SetCurGameMode(SceneManager.eGAMEMODE.eMODE_NONE);
         SceneManager.instance.SetCurMapCreateType(SceneManager.eMAP_CREATE_TYPE.LOBBY);
         SetChangeCurCharacter();

@@ -245,8 +245,6 @@ public class SceneManager : IxbeTra
         InGameManager kGame = InGameManager.instance;
         if (eState == eSCENE_STATE.Inventory)
         {
-            if (kGame.m_uiInven == null)
-                kGame.m_uiInven = (UI_Inventory)SetUIComponent(eCOMPONENT.Inventory);
             m_CurScene = kGame.m_uiInven;
             kGame.m_uiInven.SetActiveInventory(true);
             return;
