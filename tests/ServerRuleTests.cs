@@ -98,12 +98,12 @@ public class ShopRuleTests
         LocalServer s = LocalServer.Playing();
         var pets = s.Hero.FetchPets();
         int before = pets.Values.Sum(p => p.GetCount());
-        var egg = s.Call<UsePetRandomBoxRepl>("OnUsePetRandomBox", new R.UsePetRandomBoxReq { shop_index = 511 });  // 100 gems, 100 held
+        var egg = s.Call<UsePetRandomBoxRepl>("OnUsePetRandomBox", new R.UsePetRandomBoxReq { shop_index = 901 });  // 100 gems, 100 held
         Assert.Equal(ErrorCode.EC_SUCCESS, egg.error_code);
         Assert.Equal(0, s.Account.GetCash());
         Assert.Equal(before + 1, pets.Values.Sum(p => p.GetCount()));
 
-        var refused = s.Call<UsePetRandomBoxRepl>("OnUsePetRandomBox", new R.UsePetRandomBoxReq { shop_index = 511 });
+        var refused = s.Call<UsePetRandomBoxRepl>("OnUsePetRandomBox", new R.UsePetRandomBoxReq { shop_index = 901 });
         Assert.Equal(ErrorCode.EC_NOTENOUGHCASH, refused.error_code);
         Assert.Equal(before + 1, pets.Values.Sum(p => p.GetCount()));
     }

@@ -1,0 +1,209 @@
+using System.Linq;
+using Xunit;
+
+// Each job as a player plays it: the start, the Google login with the device's account, a new character, then the
+// job's taps and typing; the assertions read what the screens show.
+public class JobTests
+{
+    const string Lobby = "UIRoot/Camera/UI_MyLobby/";
+
+    static string Play(string account, params string[] job)
+    {
+        string[] login =
+        {
+            "click UIRoot/Camera/UI_Title/UI_LoginPopup/Bt_Login", "frames 60",
+            "type UIRoot/Camera/UI_CharacterSelect/UI_Panel/UI_Center/UI_InputName/Input " + account,
+            "click UIRoot/Camera/UI_CharacterSelect/UI_Panel/Bt_Create",
+            "click UIRoot/Camera/UI_PopupTwoButton/Panel/Bt_Right", "frames 60",
+        };
+        return Player.Play(new[] { "--account", account }, login.Concat(job).ToArray());
+    }
+
+    // Entering stage 1-1 from the lobby: Adventure, the first stage of chapter 1, Start.
+    static readonly string[] EnterStage =
+    {
+        "click " + Lobby + "UI_Buttons/UI_Right/Bt_Advanture", "frames 10",
+        "click UIRoot/Camera/UI_NChapter_1/UI_Stage00/Sp_StageOn0", "frames 10",
+        "click UIRoot/Camera/UI_StageNewLobby/UI_Buttons/Bt_Start", "frames 100",
+    };
+
+    [Fact]
+    public void CharacterIsCreatedAndShownInTheLobbyAndTheCharacterScreen()
+    {
+        string output = Player.Play(new[] { "--account", "merlin" },
+            "click UIRoot/Camera/UI_Title/UI_LoginPopup/Bt_Login", "frames 60",
+            "click UIRoot/Camera/UI_CharacterSelect/UI_Panel/UI_Select/Tg_Class1",
+            "type UIRoot/Camera/UI_CharacterSelect/UI_Panel/UI_Center/UI_InputName/Input Merlin",
+            "click UIRoot/Camera/UI_CharacterSelect/UI_Panel/Bt_Create", "show",
+            "click UIRoot/Camera/UI_PopupTwoButton/Panel/Bt_Right", "frames 30", "show",
+            "click " + Lobby + "Tg_SideButtons/UI_Left/UI_Buttons/Bt_SelChar", "frames 30", "show");
+        Assert.Contains("UI_PopupTwoButton/Panel/Lb_Message \"<Merlin>\\nCreate a character with this name?\"", output);
+        Assert.Contains(Lobby + "UI_CharacterInfo/UI_Icon/Lb_Name \"Merlin\"", output);
+        Assert.Contains("UI_CharacterSelect/UI_Panel/UI_Info/UI_Select/UI_Title/Class \"Wizard\"", output);
+    }
+
+    [Fact]
+    public void LobbyOpensItsScreensAndTheBackKeyAsksToQuit()
+    {
+        string output = Play("lobbyist", "show", "key back", "show", "click UIRoot/Camera/UI_PopupTwoButton/Panel/Bt_Left",
+            "click UIRoot/Camera/UI_TopInfo/Bt_Option", "show");
+        Assert.Contains(Lobby + "UI_Buttons/UI_Right/Bt_Advanture/Label \"Adventure\"", output);
+        Assert.Contains("UI_Option/Panel/Title/Lb_en \"OPTIONS\"", output);
+        Assert.Contains("\"Quit the game?\"", output);
+    }
+
+    [Fact]
+    public void StageIsFoughtOnAutoUntilItClears()
+    {
+        string output = Play("stager", EnterStage.Concat(new[] { "show", "frames 540", "show" }).ToArray());
+        Assert.Contains("UI_StageClear/Panel/Lb_name \"stager\"", output);
+        Assert.Contains("UI_DamageGroup_NPC/Label", output);
+    }
+
+    [Fact]
+    public void BossDungeonIsEnteredWithTheTicketFromAStageAndCleared()
+    {
+        string output = Play("bosser", EnterStage.Concat(new[]
+        {
+            "frames 930", "click UIRoot/Camera/UI_InGameMenu/UI_ButtonGroup/Bt_BossDungeon", "frames 10", "show",
+            "click UIRoot/Camera/UI_BossDungeonLobby/UI_Buttons/Bt_Start", "frames 4150", "show",
+        }).ToArray());
+        Assert.Contains("UI_BossDungeonLobby/UI_Goods/Lb_Value \"1\"", output);
+        Assert.Contains("UI_ResultBossDungeon/UI_BossInfo/Lb_Name \"Soul Taker's Lair Lv.1\"", output);
+    }
+
+    [Fact]
+    public void InventoryEquipsSellsAndRefusesToSellALockedItem()
+    {
+        const string Items = "UIRoot/Camera/UI_InventoryItems/";
+        const string First = Items + "UI_Table/ScrollView/Grid/Row0/UI_Inventory_Content0/Bt_Background";
+        string output = Play("itemer",
+            "click " + Lobby + "UI_Buttons/UI_Left/Bt_Inventory", "frames 10",
+            "click " + First, "frames 10", "click UIRoot/Camera/UI_ItemPopup/UI_Buttons/Bt_Equip", "frames 10",
+            "click " + First, "frames 10", "click UIRoot/Camera/UI_ItemPopup/UI_Buttons/Bt_Sell", "frames 10", "show",
+            "click UIRoot/Camera/UI_PopupOneButton/Panel/Bt_Center", "frames 10",
+            "click " + Items + "UI_Tab/UI_Jewel", "frames 5", "click " + First, "frames 10",
+            "click UIRoot/Camera/UI_JewelEtcPopup/UI_Buttons/Bt_Lock", "frames 10",
+            "click UIRoot/Camera/UI_JewelEtcPopup/Bt_Close", "frames 10",
+            "click " + Items + "Bt_Sell", "frames 5", "click " + First, "frames 10", "show");
+        Assert.Contains("UI_PopupOneButton/Panel/Lb_Message \"Items sold.\\n100 Gold\"", output);
+        Assert.Contains("UI_PopupOneButton/Panel/Lb_Message \"Locked items cannot be sold.\"", output);
+    }
+
+    [Fact]
+    public void BlacksmithDecomposesAnItemAndEnchantsWithItsMaterial()
+    {
+        const string Smith = "UIRoot/Camera/UI_BlacksmithShop/";
+        const string High = Smith + "UI_Enchant/UI_Orichalcon/Bt_Orichalcon_";
+        string output = Play("smith",
+            "click " + Lobby + "UI_Buttons/UI_Left/Bt_Smithy", "frames 10",
+            "click " + Smith + "UI_MainMenu/Bt_Menu_Decomposition", "frames 10",
+            "click " + Smith + "UI_Blacksmith_Equipments/UI_Blacksmith_InventoryItems/UI_Table/ScrollView/Grid/Row0/UI_Inventory_Content0/Bt_Background", "frames 10",
+            "click " + Smith + "UI_Decomposition/UI_Decomposition_Menu/Bt_Decomposition", "frames 30", "show",
+            "click " + Smith + "UI_Decomposition/UI_Title/Bt_Back", "frames 10",
+            "click " + Smith + "UI_MainMenu/Bt_Menu_Enchant", "frames 10",
+            "click " + Smith + "UI_Blacksmith_Equipments/UI_Blacksmith_PartySlots/UI_Equipments/UI_Slot/Sp_Slot6/Bt_Item", "frames 10",
+            "click " + High + "Middle", "click " + High + "High", "click " + High + "Highest", "frames 10",
+            "click " + Smith + "UI_Enchant/UI_Enchant_Menu/Bt_Enchant", "frames 60", "show");
+        Assert.Contains("UI_Decomposition_Menu/UI_Result/UI_Materials/UI_Slot/Lb_MatName", output);
+        Assert.Contains(Smith + "UI_Enchant/UI_Result/Lb_Text", output);  // success or failure is the game's roll
+    }
+
+    [Fact]
+    public void SkillIsEquippedToASlotAndStaysEquipped()
+    {
+        const string Skill = "UIRoot/Camera/UI_Skill/";
+        string output = Play("skiller", EnterStage.Concat(new[]
+        {
+            "click UIRoot/Camera/UI_InGameMenu/UI_ButtonGroup/Bt_Skill", "frames 10",
+            "click " + Skill + "UI_Table/ScrollView/Grid/Slot1", "frames 5",
+            "click " + Skill + "UI_Buttons/Bt_Insert", "frames 10",
+            "click UIRoot/Camera/UI_Skill_Equip/UI_Table/ScrollView/Grid/Slot4", "frames 5",
+            "click UIRoot/Camera/UI_Skill_Equip/Sp_Equiped/Bt_Slot0", "frames 5",
+            "click UIRoot/Camera/UI_Skill_Equip/UI_Buttons/Bt_Close", "frames 5",
+            "click " + Skill + "UI_Buttons/Bt_Close", "frames 10",
+            "click UIRoot/Camera/UI_InGameMenu/UI_ButtonGroup/Bt_Skill", "frames 10", "show",
+        }).ToArray());
+        Assert.Contains(Skill + "UI_Table/ScrollView/Grid/Slot4/Lb_Name \"Earth Breaker\"", output);
+        Assert.Contains(Skill + "UI_Table/ScrollView/Grid/Slot4/UI_State0/Lb_State \"Equipped\"", output);
+    }
+
+    [Fact]
+    public void ShopSellsForGoldAndGrantsNothingForAnUnpaidRealMoneyProduct()
+    {
+        const string Shop = "UIRoot/Camera/UI_Shop/Panel/";
+        string output = Play("shopper",
+            "click " + Lobby + "UI_Buttons/UI_Left/Bt_Shop", "frames 30", "click " + Shop + "UI_Tab/Tg_Tab1",
+            "click " + Shop + "UI_ScrollView/Table1/ScrollView/UIGrid/ShopContents0/Bt_Buy", "frames 30", "show",
+            "click UIRoot/Camera/UI_PopupOneButton/Panel/Bt_Center", "click " + Shop + "UI_Tab/Tg_Tab3",
+            "click " + Shop + "UI_ScrollView/Table3/ScrollView/UIGrid/ShopContents0/Bt_Buy", "frames 30", "show");
+        Assert.Contains("UI_PopupOneButton/Panel/Lb_Message \"Purchase complete.\"", output);
+        Assert.Contains("UI_InGameTopInfo/Bt_Gold/Label \"800\"", output);
+        string afterRealMoney = output.Substring(output.LastIndexOf("Purchase complete."));
+        Assert.Contains("UI_InGameTopInfo/Bt_Cash/Label \"100\"", afterRealMoney);
+    }
+
+    [Fact]
+    public void SummonIsDrawnWithGemsAndTheGemsAreSpent()
+    {
+        const string Shop = "UIRoot/Camera/UI_Shop/Panel/";
+        string output = Play("summoner",
+            "click " + Lobby + "UI_Buttons/UI_Left/Bt_Shop", "frames 30", "click " + Shop + "UI_Tab/Tg_Tab4",
+            "click " + Shop + "UI_ScrollView/Table4/ScrollView/UIGrid/GachaContents2/Bt_Buy", "frames 60", "show");
+        Assert.Contains("UI_Gacha/SummonCards/", output);
+        Assert.Contains("UI_InGameTopInfo/Bt_Cash/Label \"0\"", output);
+    }
+
+    [Fact]
+    public void CompletedMissionIsClaimedForItsReward()
+    {
+        string output = Play("missioner", EnterStage.Concat(new[]
+        {
+            "frames 200", "click UIRoot/Camera/UI_Menu/Panel/Bt_Show", "frames 30",
+            "click UIRoot/Camera/UI_Menu/Panel/UI_ScrollView/UI_Menu/Tb_Menu/ScrollView/Grid/Bt_Menu3", "frames 30",
+            "click UIRoot/Camera/UI_Mission/Panel/UI_Tab/Tg_1", "frames 10",
+            "click UIRoot/Camera/UI_Mission/Panel/UI_ScrollView/UI_Normal/Tb_Normal/ScrollView/Grid/Item_0/Bt_ButtonCommon",
+            "frames 30", "show",
+        }).ToArray());
+        Assert.Contains("UI_MissionReward/Panel/RewardPopup/Lb_RewardTxt \"You received Gold x100.\"", output);
+    }
+
+    [Fact]
+    public void AttendanceIsCheckedInAndItsRewardArrivesByMail()
+    {
+        string output = Play("attender", EnterStage.Concat(new[]
+        {
+            "frames 200", "click UIRoot/Camera/UI_InGameMenu/UI_ButtonGroup/Bt_Event", "frames 30",
+            "click UIRoot/Camera/UI_Event/Go_RunningAttend/Go_AttendSelectReward/Bt_Reward/Bt_RewarButton", "frames 30", "show",
+            "click UIRoot/Camera/UI_Event/Go_BackGround/Bt_Back", "frames 10",
+            "click UIRoot/Camera/UI_InGameMenu/UI_ButtonGroup/Bt_Mail", "frames 30", "show",
+        }).ToArray());
+        Assert.Contains("Bt_Reward/Lb_AttendReward \"Checked In\"", output);
+        Assert.Contains("UI_Mail/UI_Table3/ScrollView/Grid/Item_0/Lb_Info \"Received 500 Gold\"", output);
+    }
+
+    [Fact]
+    public void MailIsReceivedIntoTheAccount()
+    {
+        string output = Play("mailer", EnterStage.Concat(new[]
+        {
+            "frames 200", "click UIRoot/Camera/UI_InGameMenu/UI_ButtonGroup/Bt_Mail", "frames 30", "show",
+            "click UIRoot/Camera/UI_Mail/UI_Table1/ScrollView/Grid/Item_0/Bt_Get", "frames 30", "show",
+            "click UIRoot/Camera/UI_ReceiveMail/Panel/Bt_Close", "frames 10", "click UIRoot/Camera/UI_Mail/Bt_Close", "frames 30", "show",
+        }).ToArray());
+        Assert.Contains("UI_Mail/UI_Table1/ScrollView/Grid/Item_0/Lb_Info \"Received 10.0a Gems\"", output);
+        Assert.Contains("UI_ReceiveMail/Panel/RewardPopup/Lb_RewardTxt \"10.0a Gems\"", output);
+        Assert.Contains("UI_InGameTopInfo/Bt_Cash/Label \"10.1a\"", output);
+    }
+
+    // The coupon server is not there: the game reports the network error and runs on.
+    [Fact]
+    public void CouponWithNoServerIsAnsweredWithANetworkError()
+    {
+        string output = Play("couponer",
+            "click UIRoot/Camera/UI_TopInfo/Bt_Option", "frames 30", "click UIRoot/Camera/UI_Option/Panel/Bt_Coupon", "frames 30",
+            "type UIRoot/Camera/UI_Coupon/Panel/UI_Input/Input ABCD-1234",
+            "click UIRoot/Camera/UI_Coupon/Panel/UI_Input/Bt_Ok", "frames 100", "show");
+        Assert.Contains("A network error occurred.", output);
+    }
+}
