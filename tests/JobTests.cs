@@ -206,4 +206,30 @@ public class JobTests
             "click UIRoot/Camera/UI_Coupon/Panel/UI_Input/Bt_Ok", "frames 100", "show");
         Assert.Contains("A network error occurred.", output);
     }
+
+    // The ranking comes from the game's ranking web server (its stand-in on this machine) with the player in it.
+    [Fact]
+    public void RankingListsThePlayer()
+    {
+        string output = Play("ranker", EnterStage.Concat(new[]
+        {
+            "frames 200", "click UIRoot/Camera/UI_Menu/Panel/Bt_Show", "frames 30",
+            "click UIRoot/Camera/UI_Menu/Panel/UI_ScrollView/UI_Menu/Tb_Menu/ScrollView/Grid/Bt_Menu2", "frames 60", "show",
+        }).ToArray());
+        Assert.Contains("UI_Ranking/Panel/UI_MyGradeRank/Tb_MyGradeRank/ScrollView/Grid/Item_0/Lb_name \"ranker\"", output);
+        Assert.Contains("UI_Ranking/Panel/MyInfo/Lb_Myrank \"1.\"", output);
+    }
+
+    // The friend screen opens with no friends, and a search for one's own character is refused.
+    [Fact]
+    public void FriendSearchRefusesOnesOwnCharacter()
+    {
+        const string Search = "UIRoot/Camera/UI_Friend/Sp_SearchFriend/UI_Right/Sp_Search/";
+        string output = Play("befriender",
+            "click " + Lobby + "Tg_SideButtons/UI_Left/UI_Buttons/Bt_Friend", "frames 60", "show",
+            "click UIRoot/Camera/UI_Friend/UI_Tab/Tg_Tab2", "frames 10", "type " + Search + "InputField befriender",
+            "click " + Search + "Bt_Search", "frames 30", "show");
+        Assert.Contains("UI_Friend/Sp_GameFriend/Sp_NotExist/Label \"No friends yet\"", output);
+        Assert.Contains("UI_PopupOneButton/Panel/Lb_Message \"내 계정의 캐릭터는 검색할 수 없습니다.\"", output);
+    }
 }
