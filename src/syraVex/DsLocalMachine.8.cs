@@ -1124,7 +1124,7 @@ namespace syraVex
 			if (levelUpReborn == null) 
 			{
 				ret.set_error_code(blame_messages.ErrorCode.NO_DATA);
-				return null;
+				return ret;
 			}
 			
 			int level = character.GetLevel();
@@ -1134,7 +1134,7 @@ namespace syraVex
 			if (level >= limitLevelForCharacter) 
 			{
 				ret.set_error_code(blame_messages.ErrorCode.MAX_LEVEL);
-				return null;
+				return ret;
 			}
 			
 			//========================
@@ -1179,7 +1179,7 @@ namespace syraVex
 				// Not enough exp is reported as MAX_LEVEL, and the added exp is not stored, so it
 				// must all arrive in one request.
 				ret.set_error_code(blame_messages.ErrorCode.MAX_LEVEL);
-				return null;
+				return ret;
 			}
 			
 			//========================
