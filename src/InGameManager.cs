@@ -595,7 +595,7 @@ public class InGameManager : IxbeTra
     public void SetSimpleCharacterInfo(eGAME_SAVE_STATE eState)
     {
         m_GameSaveState = eState;
-        SetPutInCharacterInfoForSend(NextStageState.NextStage_Next);
+        NetworkManager.instance.networkSender.SendSimpleCharacterInfoReq();
     }
 
     public void SetPutInCharacterInfoForSend(NextStageState eState)

@@ -232,4 +232,29 @@ public class JobTests
         Assert.Contains("UI_Friend/Sp_GameFriend/Sp_NotExist/Label \"No friends yet\"", output);
         Assert.Contains("UI_PopupOneButton/Panel/Lb_Message \"내 계정의 캐릭터는 검색할 수 없습니다.\"", output);
     }
+
+    // Stages give exp until the character reaches level 2; the level-up's skill point raises a skill.
+    [Fact]
+    public void CharacterLevelsUpAndSpendsItsSkillPointOnASkill()
+    {
+        var lines = new System.Collections.Generic.List<string> { "click " + Lobby + "UI_Buttons/UI_Right/Bt_Advanture", "frames 10" };
+        for (int stage = 0; stage < 5; stage++)
+            lines.AddRange(new[]
+            {
+                "click UIRoot/Camera/UI_NChapter_1/UI_Stage00/Sp_StageOn0", "frames 10",
+                "click UIRoot/Camera/UI_StageNewLobby/UI_Buttons/Bt_Start", "frames 630",
+                "click UIRoot/Camera/UI_InGamePause/Bt_Pause", "click UIRoot/Camera/UI_PopupTwoButton/Panel/Bt_Right", "frames 60",
+            });
+        lines.AddRange(new[] { "click UIRoot/Camera/UI_BackButton/Bt_Back", "frames 10", "show" });
+        lines.AddRange(EnterStage);
+        lines.AddRange(new[]
+        {
+            "click UIRoot/Camera/UI_InGameMenu/UI_ButtonGroup/Bt_Skill", "frames 10",
+            "click UIRoot/Camera/UI_Skill/UI_Table/ScrollView/Grid/Slot1", "frames 5",
+            "click UIRoot/Camera/UI_Skill/Sp_Stats/Tg_Stat0/Sp_Value/bt_Plus", "frames 5", "show",
+        });
+        string output = Play("leveller", lines.ToArray());
+        Assert.Contains(Lobby + "UI_CharacterInfo/UI_Icon/Lb_Level_Value \"2\"", output);
+        Assert.Contains("UI_Skill/Sp_Stats/Tg_Stat0/Sp_Value/Lb \"1/5\"", output);
+    }
 }

@@ -27,14 +27,14 @@ public class CharacterRuleTests
         Assert.True(File.Exists(Path.Combine(Application.persistentDataPath, "Account_tester.n3f")));
     }
 
-    // A level-up needs the level's whole exp (100 at level 1) in one request: short of it nothing changes; with it the
-    // level rises by one, exp restarts at 0 and one skill point is earned.
+    // A level-up needs the level's whole exp (100 at level 1) in one request: short of it the reply says so and nothing
+    // changes; with it the level rises by one, exp restarts at 0 and one skill point is earned.
     [Fact]
     public void LevellingUpNeedsTheLevelsExpAndGivesASkillPoint()
     {
         LocalServer s = LocalServer.Playing();
         var shortOf = s.Call<PlayerLevelUpRepl>("OnPlayerLevelUp", new R.PlayerLevelUpReq { character_uid = 1, gain_exp = 99 });
-        Assert.Null(shortOf);
+        Assert.Equal(ErrorCode.MAX_LEVEL, shortOf.error_code);
         Assert.Equal(1, s.Hero.GetLevel());
 
         var up = s.Call<PlayerLevelUpRepl>("OnPlayerLevelUp", new R.PlayerLevelUpReq { character_uid = 1, gain_exp = 100 });

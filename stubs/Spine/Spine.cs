@@ -86,6 +86,8 @@ namespace Spine.Unity
         public SkeletonData skeletonData = new SkeletonData();
         AnimationState m_state;
         public AnimationState state { get { return m_state ?? (m_state = new AnimationState(skeletonData)); } }
+        // A view declares the skeleton's animations like clips: "animations":[{"name","length","events":[{"time","functionName"(the event's name)}]}].
+        UnityEngine.AnimationClip[] animations { set { foreach (UnityEngine.AnimationClip c in value) { Animation a = new Animation(c.name, c.length); foreach (UnityEngine.AnimationEvent e in c.events) a.Events.Add(new Event(e.time, new EventData(e.functionName))); skeletonData.Animations.Add(a); } } }
 
         void Update() { state.Update(UnityEngine.Time.deltaTime); }
     }

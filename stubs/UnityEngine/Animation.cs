@@ -15,6 +15,7 @@ namespace UnityEngine
         public float time { get; set; }
         public string stringParameter { get; set; }
         public float floatParameter { get; set; }
+        public Object objectReferenceParameter { get; set; }
     }
 
     public class AnimationClip : Object
@@ -22,7 +23,7 @@ namespace UnityEngine
         internal readonly List<AnimationEvent> m_events = new List<AnimationEvent>();
         public float length { get; set; }
         public WrapMode wrapMode { get; set; }
-        public AnimationEvent[] events { get => m_events.ToArray(); set { m_events.Clear(); m_events.AddRange(value); } }
+        public AnimationEvent[] events { get => m_events.ToArray(); set { m_events.Clear(); if (value != null) m_events.AddRange(value); } }
     }
 
     public struct Keyframe
@@ -71,12 +72,16 @@ namespace UnityEngine
         public int layer { get; set; }
     }
 
-    // Legacy animation: states by name; a playing state's time runs each frame and a non-looping one stops at its clip's end.
+    // Legacy animation: states by name; a playing state's time runs each frame, fires the clip's events it passes and a non-looping one stops at its clip's end.
+    // A view declares the clips: "clips":[{"name","length","wrapMode","events":[{"time","functionName","objectReferenceParameter":{"$ref"}}]}] (the first is the default clip).
     public class Animation : Behaviour, IEnumerable, EngineLoop.ITick
     {
         readonly List<AnimationState> m_states = new List<AnimationState>();
+        [NonSerialized] bool m_wasOn;
         public Animation() { EngineLoop.s_ticking.Add(this); }
         public AnimationClip clip { get; set; }
+        public bool playAutomatically { get; set; } = true;
+        AnimationClip[] clips { set { foreach (AnimationClip c in value) AddClip(c, c.name); if (clip == null && value.Length > 0) clip = value[0]; } }
         public WrapMode wrapMode { get; set; }
         public AnimationState this[string name] => m_states.Find(s => s.name == name);
         public bool isPlaying => m_states.Exists(s => s.m_playing);
@@ -106,13 +111,14 @@ namespace UnityEngine
         public void Sample() { }
         void EngineLoop.ITick.Tick()
         {
-            if (!isActiveAndEnabled) return;
+            if (!isActiveAndEnabled) { m_wasOn = false; return; }
+            if (!m_wasOn && (m_wasOn = true) && playAutomatically && clip != null) Play(null);
             foreach (AnimationState s in m_states.ToArray())
             {
                 if (!s.m_playing) continue;
                 float before = s.time;
                 s.time += Time.deltaTime * s.speed;
-                if (s.clip != null) foreach (AnimationEvent e in s.clip.m_events) if (e.time > before && e.time <= s.time) gameObject.SendMessage(e.functionName, e.stringParameter ?? (object)e.floatParameter, SendMessageOptions.DontRequireReceiver);
+                if (s.clip != null) foreach (AnimationEvent e in s.clip.m_events) if (e.time > before && e.time <= s.time) gameObject.SendMessage(e.functionName, e.objectReferenceParameter ?? e.stringParameter ?? (object)e.floatParameter, SendMessageOptions.DontRequireReceiver);
                 WrapMode w = s.wrapMode == WrapMode.Default ? wrapMode : s.wrapMode;
                 if (w == WrapMode.Loop || w == WrapMode.PingPong) { if (s.length > 0f) s.time %= s.length; }
                 else if (w != WrapMode.ClampForever && (s.time >= s.length || s.time < 0f)) { s.m_playing = false; s.time = 0f; }
