@@ -24,6 +24,8 @@ namespace UnityEngine
         public float length { get; set; }
         public WrapMode wrapMode { get; set; }
         public AnimationEvent[] events { get => m_events.ToArray(); set { m_events.Clear(); if (value != null) m_events.AddRange(value); } }
+        // Sends each event whose time lies in (from, to] to the object, as Unity does.
+        internal void Fire(GameObject go, float from, float to) { foreach (AnimationEvent e in m_events.ToArray()) if (e.time > from && e.time <= to) go.SendMessage(e.functionName, e.objectReferenceParameter ?? e.stringParameter ?? (object)e.floatParameter, SendMessageOptions.DontRequireReceiver); }
     }
 
     public struct Keyframe
@@ -77,10 +79,8 @@ namespace UnityEngine
     public class Animation : Behaviour, IEnumerable, EngineLoop.ITick
     {
         readonly List<AnimationState> m_states = new List<AnimationState>();
-        [NonSerialized] bool m_wasOn;
         public Animation() { EngineLoop.s_ticking.Add(this); }
         public AnimationClip clip { get; set; }
-        public bool playAutomatically { get; set; } = true;
         AnimationClip[] clips { set { foreach (AnimationClip c in value) AddClip(c, c.name); if (clip == null && value.Length > 0) clip = value[0]; } }
         public WrapMode wrapMode { get; set; }
         public AnimationState this[string name] => m_states.Find(s => s.name == name);
@@ -111,14 +111,13 @@ namespace UnityEngine
         public void Sample() { }
         void EngineLoop.ITick.Tick()
         {
-            if (!isActiveAndEnabled) { m_wasOn = false; return; }
-            if (!m_wasOn && (m_wasOn = true) && playAutomatically && clip != null) Play(null);
+            if (!isActiveAndEnabled) return;
             foreach (AnimationState s in m_states.ToArray())
             {
                 if (!s.m_playing) continue;
                 float before = s.time;
                 s.time += Time.deltaTime * s.speed;
-                if (s.clip != null) foreach (AnimationEvent e in s.clip.m_events) if (e.time > before && e.time <= s.time) gameObject.SendMessage(e.functionName, e.objectReferenceParameter ?? e.stringParameter ?? (object)e.floatParameter, SendMessageOptions.DontRequireReceiver);
+                s.clip?.Fire(gameObject, before, s.time);
                 WrapMode w = s.wrapMode == WrapMode.Default ? wrapMode : s.wrapMode;
                 if (w == WrapMode.Loop || w == WrapMode.PingPong) { if (s.length > 0f) s.time %= s.length; }
                 else if (w != WrapMode.ClampForever && (s.time >= s.length || s.time < 0f)) { s.m_playing = false; s.time = 0f; }
@@ -134,11 +133,13 @@ namespace UnityEngine
         public float normalizedTime => m_length > 0f ? m_time / m_length : m_time;
     }
 
-    // Keeps parameters and the state it was told to play; the state's time runs with the frames (1 s long unless a clip of that name says otherwise).
+    // Keeps parameters and the state it was told to play; the state's time runs with the frames (1 s long unless a clip of that name says otherwise)
+    // and fires the clip's events it passes. Enabled with no state, it enters the default state: the controller's first clip.
     public class Animator : Behaviour, EngineLoop.ITick
     {
         readonly Dictionary<int, object> m_params = new Dictionary<int, object>();
         readonly Dictionary<int, AnimatorStateInfo> m_layers = new Dictionary<int, AnimatorStateInfo>();
+        readonly Dictionary<int, AnimationClip> m_clips = new Dictionary<int, AnimationClip>();
         public Animator() { EngineLoop.s_ticking.Add(this); }
         public static int StringToHash(string name) { unchecked { int h = 23; foreach (char c in name ?? "") h = h * 31 + c; return h; } }
         public RuntimeAnimatorController runtimeAnimatorController { get; set; }
@@ -151,10 +152,16 @@ namespace UnityEngine
             AnimationClip c = runtimeAnimatorController == null ? null : Array.Find(runtimeAnimatorController.animationClips, x => x != null && x.name == stateName);
             float len = c != null && c.length > 0f ? c.length : 1f;
             m_layers[Math.Max(0, layer)] = new AnimatorStateInfo { m_length = len, m_time = float.IsInfinity(normalizedTime) ? 0f : normalizedTime * len };
+            m_clips[Math.Max(0, layer)] = c;
         }
         public void CrossFade(string stateName, float transitionDuration, int layer = -1, float normalizedTime = float.NegativeInfinity) => Play(stateName, layer, normalizedTime);
         public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex) => m_layers.TryGetValue(layerIndex, out AnimatorStateInfo s) ? s : default;
-        public void Update(float deltaTime) { foreach (int k in new List<int>(m_layers.Keys)) { AnimatorStateInfo s = m_layers[k]; s.m_time += deltaTime * speed; m_layers[k] = s; } }
-        void EngineLoop.ITick.Tick() { if (isActiveAndEnabled) Update(updateMode == AnimatorUpdateMode.UnscaledTime ? Time.unscaledDeltaTime : Time.deltaTime); }
+        public void Update(float deltaTime) { foreach (int k in new List<int>(m_layers.Keys)) { AnimatorStateInfo s = m_layers[k]; float before = s.m_time; s.m_time += deltaTime * speed; m_layers[k] = s; if (m_clips.TryGetValue(k, out AnimationClip c)) c?.Fire(gameObject, before, s.m_time); } }
+        void EngineLoop.ITick.Tick()
+        {
+            if (!isActiveAndEnabled) return;
+            if (m_layers.Count == 0 && runtimeAnimatorController != null && runtimeAnimatorController.animationClips.Length > 0) Play(runtimeAnimatorController.animationClips[0].name, 0);
+            Update(updateMode == AnimatorUpdateMode.UnscaledTime ? Time.unscaledDeltaTime : Time.deltaTime);
+        }
     }
 }
