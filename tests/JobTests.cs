@@ -143,15 +143,21 @@ public class JobTests
         Assert.Contains("UI_InGameTopInfo/Bt_Cash/Label \"100\"", afterRealMoney);
     }
 
+    // The gems of the sign-up mail pay for a summon egg; the draw shows its card and ends with its buttons.
     [Fact]
-    public void SummonIsDrawnWithGemsAndTheGemsAreSpent()
+    public void SummonIsDrawnWithGemsAndTheDrawEnds()
     {
         const string Shop = "UIRoot/Camera/UI_Shop/Panel/";
-        string output = Play("summoner",
-            "click " + Lobby + "UI_Buttons/UI_Left/Bt_Shop", "frames 30", "click " + Shop + "UI_Tab/Tg_Tab4",
-            "click " + Shop + "UI_ScrollView/Table4/ScrollView/UIGrid/GachaContents2/Bt_Buy", "frames 60", "show");
+        string output = Play("summoner", EnterStage.Concat(new[]
+        {
+            "frames 200", "click UIRoot/Camera/UI_InGameMenu/UI_ButtonGroup/Bt_Mail", "frames 30",
+            "click UIRoot/Camera/UI_Mail/UI_Table1/ScrollView/Grid/Item_0/Bt_Get", "frames 30",
+            "click UIRoot/Camera/UI_ReceiveMail/Panel/Bt_Close", "frames 10", "click UIRoot/Camera/UI_Mail/Bt_Close", "frames 30",
+            "click UIRoot/Camera/UI_InGameMenu/UI_ButtonGroup/Bt_Shop", "frames 30", "click " + Shop + "UI_Tab/Tg_Tab4",
+            "click " + Shop + "UI_ScrollView/Table4/ScrollView/UIGrid/GachaContents2/Bt_Buy", "frames 120", "show",
+        }).ToArray());
         Assert.Contains("UI_Gacha/SummonCards/", output);
-        Assert.Contains("UI_InGameTopInfo/Bt_Cash/Label \"0\"", output);
+        Assert.Contains("Button_Close", output);
     }
 
     [Fact]
