@@ -67,6 +67,9 @@ public static class HostScenes
         Child(cameraMove, "TopCamPos");
         Child(cameraMove, "BotCamPos");
         Child(cameraMove, "LookCamPos");
+        GameObject animator = Child(cameraMove, "CameraAnimation");  // CameraManager: the Main Camera's parent holds the Animator, its parent is CameraMove
+        animator.AddComponent<Animator>();
+        GameObject.Find("Main Camera").transform.SetParent(animator.transform, false);
         new GameObject("SpotLightMove");
     }
 

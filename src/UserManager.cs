@@ -60,6 +60,7 @@ public class UserManager : ObteVex.IxbeTra
     {
         // Must run before any character info is added or selected.
         m_CharacterInfos = new List<CharacterLobbyInfo>();
+        ChapterCounts = new List<ChapterCount>();
     }
 
     public void AddCharacterLobbyInfo(CharacterLobbyInfo info)
