@@ -151,7 +151,7 @@ public class JobTests
         string output = Play("summoner", EnterStage.Concat(new[]
         {
             "frames 200", "click UIRoot/Camera/UI_InGameMenu/UI_ButtonGroup/Bt_Mail", "frames 30",
-            "click UIRoot/Camera/UI_Mail/UI_Table1/ScrollView/Grid/Item_0/Bt_Get", "frames 30",
+            "click UIRoot/Camera/UI_Mail/UI_Table3/ScrollView/Grid/Item_0/Bt_Get", "frames 30",
             "click UIRoot/Camera/UI_ReceiveMail/Panel/Bt_Close", "frames 10", "click UIRoot/Camera/UI_Mail/Bt_Close", "frames 30",
             "click UIRoot/Camera/UI_InGameMenu/UI_ButtonGroup/Bt_Shop", "frames 30", "click " + Shop + "UI_Tab/Tg_Tab4",
             "click " + Shop + "UI_ScrollView/Table4/ScrollView/UIGrid/GachaContents2/Bt_Buy", "frames 120", "show",
@@ -185,7 +185,7 @@ public class JobTests
             "click UIRoot/Camera/UI_InGameMenu/UI_ButtonGroup/Bt_Mail", "frames 30", "show",
         }).ToArray());
         Assert.Contains("Bt_Reward/Lb_AttendReward \"Checked In\"", output);
-        Assert.Contains("UI_Mail/UI_Table3/ScrollView/Grid/Item_0/Lb_Info \"Received 500 Gold\"", output);
+        Assert.Contains("UI_Mail/UI_Table2/ScrollView/Grid/Item_0/Lb_Info \"Received 500 Gold\"", output);
     }
 
     [Fact]
@@ -194,10 +194,10 @@ public class JobTests
         string output = Play("mailer", EnterStage.Concat(new[]
         {
             "frames 200", "click UIRoot/Camera/UI_InGameMenu/UI_ButtonGroup/Bt_Mail", "frames 30", "show",
-            "click UIRoot/Camera/UI_Mail/UI_Table1/ScrollView/Grid/Item_0/Bt_Get", "frames 30", "show",
+            "click UIRoot/Camera/UI_Mail/UI_Table3/ScrollView/Grid/Item_0/Bt_Get", "frames 30", "show",
             "click UIRoot/Camera/UI_ReceiveMail/Panel/Bt_Close", "frames 10", "click UIRoot/Camera/UI_Mail/Bt_Close", "frames 30", "show",
         }).ToArray());
-        Assert.Contains("UI_Mail/UI_Table1/ScrollView/Grid/Item_0/Lb_Info \"Received 10.0a Gems\"", output);
+        Assert.Contains("UI_Mail/UI_Table3/ScrollView/Grid/Item_0/Lb_Info \"Received 10.0a Gems\"", output);
         Assert.Contains("UI_ReceiveMail/Panel/RewardPopup/Lb_RewardTxt \"10.0a Gems\"", output);
         Assert.Contains("UI_InGameTopInfo/Bt_Cash/Label \"10.1a\"", output);
     }

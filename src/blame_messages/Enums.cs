@@ -178,8 +178,8 @@ namespace blame_messages
 
 	public enum MailBoxType
 	{
-		Alert_Admin = 0, MAILBOX_1 = 0, MBT_MAIL = 0, ITEM = 0, Alert_INGame = 1, MAILBOX_2 = 1, ETC = 1,
-		Restrictions = 2, MAILBOX_3 = 2, R_BOX = 2,
+		Alert_Admin = 0, MAILBOX_1 = 0, MBT_MAIL = 0, R_BOX = 0, Alert_INGame = 1, MAILBOX_2 = 1, ITEM = 1,
+		Restrictions = 2, MAILBOX_3 = 2, ETC = 2,
 	}
 
 	public enum MailSource

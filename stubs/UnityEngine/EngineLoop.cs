@@ -48,6 +48,8 @@ namespace UnityEngine
         public static string persistentDataPath { get => Application.s_persistentDataPath; set { Application.s_persistentDataPath = value; PlayerPrefs.s_data = null; } }
         public static void KeyDown(KeyCode key) => Input.Press(key, true);
         public static void KeyUp(KeyCode key) => Input.Press(key, false);
+        public static void SetMousePosition(Vector3 p) => Input.mousePosition = p;
+        public static void SetTouches(params Touch[] touches) { Input.s_touches.Clear(); Input.s_touches.AddRange(touches); }
 
         public static void RunFrame(float deltaTime)
         {
