@@ -102,7 +102,6 @@ public class GameHost
 
     // A finger on a 3D object as the device sends it: the pointer at its screen point through the nearest camera that
     // sees it there, mouse button 0 (and a touch) down for a frame, then up; the game's own Input and raycast find it.
-    static string Path(Transform t) => t.parent == null ? t.name : Path(t.parent) + "/" + t.name;
     string Tap(GameObject go, string path)
     {
         Collider col = go.GetComponent<Collider>();
@@ -111,7 +110,6 @@ public class GameHost
         foreach (Camera cam in cams)
         {
             Vector3 v = cam.WorldToViewportPoint(col.bounds.center);
-            Physics.Raycast(cam.ScreenPointToRay(new Vector3(cam.pixelRect.x + v.x * cam.pixelRect.width, cam.pixelRect.y + v.y * cam.pixelRect.height, 0f)), out RaycastHit dh, cam.farClipPlane, cam.cullingMask); Console.WriteLine("DBG " + cam.name + " d" + cam.depth + " v" + v + " campos " + cam.transform.position + " rot " + cam.transform.rotation.eulerAngles + " col " + col.bounds.center + " hit " + (dh.collider == null ? "-" : dh.collider.GetType().Name + " " + dh.collider.transform.position + " " + Path(dh.collider.transform) + dh.distance) + " mask " + cam.cullingMask + " L" + go.layer);
             if (v.z <= 0f || v.x < 0f || v.x > 1f || v.y < 0f || v.y > 1f) continue;
             Rect r = cam.pixelRect;
             Vector3 p = new Vector3(r.x + v.x * r.width, r.y + v.y * r.height, 0f);

@@ -32,7 +32,7 @@ public class JobTests
     {
         string output = Player.Play(new[] { "--account", "merlin" },
             "click UIRoot/Camera/UI_Title/UI_LoginPopup/Bt_Login", "frames 60",
-            "click UIRoot/Camera/UI_CharacterSelect/UI_Panel/UI_Select/Tg_Class1",
+            "click UIRoot/Camera/UI_CharacterSelect/UI_Characters/UI_Rotation/UI_Class1", "frames 30",  // a tap on the model
             "type UIRoot/Camera/UI_CharacterSelect/UI_Panel/UI_Center/UI_InputName/Input Merlin",
             "click UIRoot/Camera/UI_CharacterSelect/UI_Panel/Bt_Create", "show",
             "click UIRoot/Camera/UI_PopupTwoButton/Panel/Bt_Right", "frames 30", "show",
