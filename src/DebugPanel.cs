@@ -9,7 +9,6 @@ public class DebugPanel : MonoBehaviour
     private static DebugPanel m_Instance = null;
     public GUIStyle m_style = new GUIStyle();
     public List<DebugObject> m_listPanel = new List<DebugObject>();
-    public int m_nSelected = -1;
 
     public static DebugPanel instance
     {
@@ -32,11 +31,5 @@ public class DebugPanel : MonoBehaviour
             return;
         m_listPanel.Add(p_Object);
         p_Object.Init();
-    }
-
-    private void Update()
-    {
-        if (m_nSelected >= 0 && m_nSelected < m_listPanel.Count)
-            m_listPanel[m_nSelected].Update();
     }
 }

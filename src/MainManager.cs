@@ -347,8 +347,8 @@ public sealed class MainManager : KSMono
                         else
                         {
                             UI_Menu uiComponent = (SceneManager.instance.GetUIComponent( SceneManager.eCOMPONENT.Menu ) as UI_Menu);
-                            // The quit prompt only appears on the main menu state, or when no menu
-                            // component exists. Any other menu state ignores the press.
+                            // The quit prompt only appears when no menu page is open (state NONE), or when
+                            // no menu component exists. Any other menu state ignores the press.
                             if ( uiComponent == null || (uiComponent != null && uiComponent.STATE == UI_Menu.eSTATE.NONE))
                             {
                                 UI_Menu.ShowPopupTwoButton(string.Empty, CDataManager.m_LocalText["exit_confirm"], CDataManager.m_LocalText["cancel"], CDataManager.m_LocalText["ok"], null, () => 

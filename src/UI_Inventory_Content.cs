@@ -178,8 +178,8 @@ public class UI_Inventory_Content : MonoBehaviour
             }
         }
 
-        // ETC items are skipped because SetItemLockButton's lookup table has no ETC key and would
-        // throw.
+        // ETC items and promotion stones are skipped because SetItemLockButton's lookup table has no
+        // key for them and would throw.
         if( itemData.ItemKind != ItemData.eITEM_KIND.ETC && itemData.ItemKind != ItemData.eITEM_KIND.PROMOTION_STONE )
         {
             SetItemLockButton(itemData);

@@ -304,8 +304,8 @@ public class UI_ShopContent : MonoBehaviour {
     }
 
 	/// <summary>
-	/// State 0 = buy button shown, 1 = locked with a countdown, 2 = purchased; any other nonzero
-	/// value shows only the buy button.
+	/// State 0 = buy button shown, 1 = locked with a countdown, 2 = purchased; any other
+	/// value shows none of them.
 	/// </summary>
 	public void SetButtonState( int _state )
     {

@@ -1,4 +1,4 @@
-// Stand-in for Prime31's Google Play billing plugin (Prime31): no store here; billing is not supported and nothing is bought. Only a test's own call to GoogleIABManager.purchaseSucceeded records a purchase.
+// Stand-in for Prime31's Google Play billing plugin (Prime31): no store here; billing is not supported and nothing is bought. A purchase is recorded only through GoogleIABManager.purchaseSucceeded, which nothing in the game or the start calls.
 using System;
 using System.Collections.Generic;
 
