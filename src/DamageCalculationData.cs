@@ -219,11 +219,19 @@ public class DamageCalculationData
         SetDamageCalculationData();
     }
 
-    public void SetMyPotion(int nAttackPercent, int nSpeedPercent)
+    // 포션 테이블의 효과 비율(%)을 적용합니다. 회복: 최대 체력의 비율만큼 회복, 공격: 공격력 배율 (끝나면 UI_PotionButtons 가 배율을 0 으로 되돌립니다)
+    public void SetMyPotion(int nPlayerIndex, int nPotionCode)
     {
-        PHYSICAL_ATTACK_UP_RATIO = nAttackPercent;
-        fATTACK_SPEED_UP_RATIO = nSpeedPercent;
-        SetDamageCalculationData();
+        PotionData kPotion = UI_Menu.GetPotionData((uint)nPotionCode);
+        switch (kPotion.PotionKind)
+        {
+            case PotionData.ePOTION_KIND.HEAL:
+                fCURRENT_HIT_POINT = System.Math.Min(fMAX_HIT_POINT, fCURRENT_HIT_POINT + fMAX_HIT_POINT * kPotion.PotionEffectRatio / 100.0);
+                break;
+            case PotionData.ePOTION_KIND.ATTACK:
+                fPHYSICAL_ATTACK_MULTI = 1.0f + kPotion.PotionEffectRatio / 100.0f;
+                break;
+        }
     }
 
     public void SetShopStatAdd(int nAttack, int nHp)
