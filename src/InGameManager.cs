@@ -825,7 +825,8 @@ public class InGameManager : IxbeTra
         SetActive(m_uiDPad, bActive);
         SetActive(m_uiIngameCharInfo, bActive);
         SetActive(m_uiIngameSummonInfo, bActive);
-        SetActive(m_uiPotionButtons, bActive);
+        if (m_uiPotionButtons != null)
+            m_uiPotionButtons.SetActive(bActive);   // 포션 버튼은 켜질 때 자동 포션과 쿨타임을 되살립니다
         SetActive(m_uiIngameFloor, bActive);
         SetActive(m_uiInGameTopInfo, bActive);
         SetActive(m_uiIngameMenu, bActive);

@@ -7,7 +7,7 @@ public class JobTests
 {
     const string Lobby = "UIRoot/Camera/UI_MyLobby/";
 
-    static string Play(string account, params string[] job)
+    internal static string Play(string account, params string[] job)
     {
         string[] login =
         {
@@ -20,7 +20,7 @@ public class JobTests
     }
 
     // Entering stage 1-1 from the lobby: Adventure, the first stage of chapter 1, Start.
-    static readonly string[] EnterStage =
+    internal static readonly string[] EnterStage =
     {
         "click " + Lobby + "UI_Buttons/UI_Right/Bt_Advanture", "frames 10",
         "click UIRoot/Camera/UI_NChapter_1/UI_Stage00/Sp_StageOn0", "frames 10",
@@ -55,7 +55,7 @@ public class JobTests
     [Fact]
     public void StageIsFoughtOnAutoUntilItClears()
     {
-        string output = Play("stager", EnterStage.Concat(new[] { "show", "frames 540", "show" }).ToArray());
+        string output = Play("stager", EnterStage.Concat(new[] { "show", "frames 480", "show" }).ToArray());
         Assert.Contains("UI_StageClear/Panel/Lb_name \"stager\"", output);
         Assert.Contains("UI_DamageGroup_NPC/Label", output);
     }

@@ -1,3 +1,4 @@
+using System.Linq;
 using System.Reflection;
 using Xunit;
 
@@ -5,6 +6,31 @@ public class PotionTests
 {
     const string Buttons = "UIRoot/Camera/UI_PotionButtons/Panel/";
     const string Goods = "UIRoot/Camera/UI_Shop/Panel/UI_ScrollView/Table1/ScrollView/UIGrid/";
+
+    // Stage 1-1 from the start: the Rage potion (used as the stage starts, the auto-potion options being on for a new
+    // player) raises the hero's hits from 25 and shows its cool-down; in the Magic Shop an Auto Skill and a Swift
+    // potion are bought; the Swift potion is tapped and shows its cool-down.
+    [Fact]
+    public void RageRaisesTheDamageAndPotionsBoughtInTheShopAreUsed()
+    {
+        string output = JobTests.Play("potioner", JobTests.EnterStage.Concat(new[]
+        {
+            "show",
+            "click UIRoot/Camera/UI_InGameMenu/UI_ButtonGroup/Bt_Shop", "frames 10",
+            "click UIRoot/Camera/UI_Shop/Panel/UI_Tab/Tg_Tab1", "frames 10",
+            "click " + Goods + "ShopContents3/Bt_Buy", "frames 5", "show",
+            "click UIRoot/Camera/UI_PopupOneButton/Panel/Bt_Center",
+            "click " + Goods + "ShopContents2/Bt_Buy", "frames 5",
+            "click UIRoot/Camera/UI_PopupOneButton/Panel/Bt_Center",
+            "click UIRoot/Camera/UI_Shop/Bt_Close", "frames 10", "show",
+            "click " + Buttons + "Button2", "frames 10", "show",
+        }).ToArray());
+        Assert.Contains(Buttons + "Button1/Label \"01:00\"", output);
+        Assert.Contains("UI_DamageGroup_NPC/Label \"31\"", output);
+        Assert.Contains("UI_PopupOneButton/Panel/Lb_Message \"Purchase complete.\"", output);
+        Assert.Contains(Buttons + "Button2/HaveCnt/Label \"1\"", output);
+        Assert.Contains(Buttons + "Button2/Label \"01:00\"", output);
+    }
 
     // A potion applies its own ratio from the potion table: Healing (code 1, 30%) restores 30% of the maximum HP and
     // never past the maximum; Rage (code 2, 50%) makes the attack multiplier 1.5.
