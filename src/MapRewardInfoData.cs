@@ -31,12 +31,17 @@ public class MapRewardInfoData
 
 		rewardList = UtilManager.instance.GetDataValueArr(CExcelData_MAP_REWARD_INFO.instance.MAP_REWARD_INFOBASE_GetREWARD_TYPE(p_nExcelSequenceIndex));
 
+		m_strAtlasName = new List<string>();
+		m_strRewardType = new List<string>();
 		for (int i=0; i<rewardList.Count; i++)
 		{
 			// int.Parse throws on any non-numeric cell, so a malformed reward entry aborts
 			// construction.
 			m_RewardType.Add(int.Parse(rewardList[i][0]));
 			m_RewardValue.Add(int.Parse(rewardList[i][1]));
+			// Each reward's icon: the goods atlas and the sprite of its reward type, as the mail shows them.
+			m_strAtlasName.Add("UI_IGCOMMON_A");
+			m_strRewardType.Add(UI_Menu.GetRewardSpriteName((eMISSION_REWARD_TYPE)m_RewardType[i]));
 		}
 		rewardList.Clear();
 
@@ -79,7 +84,7 @@ public class MapRewardInfoData
 	}
 
 	/// <summary>
-	/// Returns the reward-type string list, which no shown code fills, so callers get null.
+	/// The sprite name of each reward's icon, in reward order.
 	/// </summary>
 	public List<string> strSpriteName
 	{

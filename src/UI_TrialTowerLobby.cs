@@ -54,7 +54,7 @@ public class UI_TrialTowerLobby : BaseScene
         lbItemInfo = transform.Find("UI_Right/UI_Buff/Lb_ItemInfo").GetComponent<UILabel>();
 
         CharacterLobbyInfo charInfo = UserManager.instance.m_CurPlayingCharInfo;
-        string strMode = charInfo.gModeName[(int)eGAMEMODE.eTRIALDUNGEON];
+        string strMode = charInfo.gModeName[3];
         charInfo.LoadMiniShopBoughtData(strMode); // 끝나고 항상 저장!
 
         List<GameObject> listChild = new List<GameObject>();
@@ -262,7 +262,7 @@ public class UI_TrialTowerLobby : BaseScene
 
         // 모드별 추가한 미니샵 버프 정보 저장(장착한 버프들을 영구히 저장하지 않는다)
         CharacterLobbyInfo charInfo = UserManager.instance.m_CurPlayingCharInfo;
-        string strMode = charInfo.gModeName[(int)eGAMEMODE.eTRIALDUNGEON];
+        string strMode = charInfo.gModeName[3];
         charInfo.SaveMiniShopBoughtData(strMode);
 
         NetworkManager.instance.networkSender.SendEnterTrialDungeonReq(TrialDungeonManager.instance.curTrialDungeonIdx);
@@ -293,7 +293,7 @@ public class UI_TrialTowerLobby : BaseScene
         }
 
         CharacterLobbyInfo charInfo = UserManager.instance.m_CurPlayingCharInfo;
-        string strMode = charInfo.gModeName[(int)eGAMEMODE.eTRIALDUNGEON];
+        string strMode = charInfo.gModeName[3];
         CharacterLobbyInfo.MiniShopInfo info = charInfo.mShopInfos[strMode];
         // Writes straight into the stored shop info, so the change goes out with the save in
         // ClickStart.
@@ -325,7 +325,7 @@ public class UI_TrialTowerLobby : BaseScene
             // 하나라도 켜져있는 상태
             for (int i = 0; i < (int)CharacterLobbyInfo.eMINISHOP.MAX; i++)
             {
-                if (UserManager.instance.m_CurPlayingCharInfo.mShopInfos[charInfo.gModeName[(int)eGAMEMODE.eTRIALDUNGEON]].bMiniShopBuy[i])
+                if (UserManager.instance.m_CurPlayingCharInfo.mShopInfos[charInfo.gModeName[3]].bMiniShopBuy[i])
                 {
                     // Slots below ITEM_SKILL have data-driven descriptions; the skill slot uses
                     // fixed text.
