@@ -519,6 +519,16 @@ public static class CDataManager
 
     private static void LoadScenarioData()
     {
+        CExcelData_SCENARIO_DATA.instance.Create();
+        CExcelData_SCENARIO_DATA.instance.MEMORYTEXT_Create();
+
+        m_scenarioDatas.Clear();
+
+        int nRecordCount = CExcelData_SCENARIO_DATA.instance.SCENARIO_DATABASE_nRecordCount;
+        for (int i = 0; i < nRecordCount; i++)
+        {
+            m_scenarioDatas.Add(new ScenarioData(i));
+        }
     }
 
     //! Talk이벤트 데이터 로딩
