@@ -6,6 +6,9 @@ using System.IO;
 
 public static class Player
 {
+    // The game's log (its standard error) of the last play.
+    public static string Log { get; private set; }
+
     public static string Play(string[] options, params string[] lines)
     {
         string data = Path.Combine(Path.GetTempPath(), "game-test-" + Guid.NewGuid().ToString("N"));
@@ -19,12 +22,15 @@ public static class Player
         start.ArgumentList.Add(data);
         foreach (string option in options) start.ArgumentList.Add(option);
         using Process host = Process.Start(start);
-        host.ErrorDataReceived += (s, e) => { };
+        var log = new System.Text.StringBuilder();
+        host.ErrorDataReceived += (s, e) => { lock (log) log.AppendLine(e.Data); };
         host.BeginErrorReadLine();
         foreach (string line in lines) host.StandardInput.WriteLine(line);
         host.StandardInput.WriteLine("quit");
         string output = host.StandardOutput.ReadToEnd();
         if (!host.WaitForExit(120000)) host.Kill();
+        host.WaitForExit();
+        Log = log.ToString();
         try { Directory.Delete(data, true); } catch (IOException) { }
         return output;
     }
