@@ -188,9 +188,9 @@ public class InGameManager : IxbeTra
                 MainManager.instance.StartCoroutine(LoadInGame());
                 break;
             case eSTATUS.ePLAY:
-                if (m_bAutoNextFloor && m_bFinishFloor && SceneManager.instance.GetCurGameMode() == SceneManager.eGAMEMODE.eMODE_CHAPTER)
+                // 층 저장 응답(PutInCharacterInfo)이 다음 층을 정하고 게임에서 나가게 하면 그 층을 불러옵니다.
+                if (m_GameFlowState == eGAME_FLOW_STATE.GOOUT_GAME && m_bFinishFloor && SceneManager.instance.GetCurGameMode() == SceneManager.eGAMEMODE.eMODE_CHAPTER)
                 {
-                    m_bAutoNextFloor = false;
                     GoNextStage();
                     break;
                 }
@@ -237,7 +237,9 @@ public class InGameManager : IxbeTra
             m_Loading.DestroyLoadingUI(0.5f);
         m_eStatus = eSTATUS.ePLAY;
         yield return new WaitForSeconds(0.5f);
+        m_uiIngameFloor.Init();  // 층 표시: 지금 층과 그 앞뒤 층
         WarpIn();
+        m_bRebirthStart = false;  // 환생 뒤 불러오는 동안만 로딩 화면이 환생 배경을 씁니다
     }
 
     // 워프 인: 로딩 화면이 걷히면 인게임 UI 를 켜고 내 캐릭터의 자동 전투를 시작합니다 (컷신 중이면 컷신이 끝날 때 켭니다).
@@ -345,6 +347,11 @@ public class InGameManager : IxbeTra
             m_uiPvpLobby = KSUIManager.CreateUI("UI/Prefabs/UI_PvpLobby").GetComponent<UI_PvpLobby>();
             m_uiPvpLobby.gameObject.SetActive(false);
         }
+        // 인게임 메뉴의 환생 버튼과 던전(일일 던전) 버튼이 여는 창입니다.
+        if (m_uiRebirth == null)
+            m_uiRebirth = LoadUI<UI_Rebirth>(SceneManager.eCOMPONENT.Rebirth, false);
+        if (m_uiDungeonsLobby == null)
+            m_uiDungeonsLobby = LoadUI<UI_DungeonsLobby>(SceneManager.eCOMPONENT.DungeonsLobby, false);
     }
 
     // 순차 스폰: 그룹에서 아직 꺼진 몬스터를 하나씩 켭니다.
@@ -504,9 +511,10 @@ public class InGameManager : IxbeTra
         m_bFinishFloor = true;
     }
 
+    // 클리어한 층을 서버에 저장합니다: 응답이 다음 층(m_nNextStageIdx)과 미션을 정합니다.
     public void SetNextFloor()
     {
-        SetNextStageDatas(10000 + GetModefiedCurrentFloor() + 1);
+        NetworkManager.instance.networkSender.SendPutInCharacterInfoReq(NextStageState.NEXT_STAGE);
     }
 
     public void NextFloor()
@@ -548,7 +556,7 @@ public class InGameManager : IxbeTra
     // 결과 창의 다음: 다음 스테이지가 있으면 그 맵으로 다시 불러오고, 없으면 스테이지 선택으로 돌아갑니다.
     private void GoNextStage()
     {
-        MapData kNext = MapManager.instance.GetMapDataByStageIndex(MapManager.instance.LastPlayMapData.NextStage);
+        MapData kNext = MapManager.instance.GetMapDataByStageIndex(m_nNextStageIdx);
         CleanUpFloor(true);
         if (kNext != null)
         {
@@ -572,11 +580,14 @@ public class InGameManager : IxbeTra
         NpcManager.instance.SetActiveNpcGroup(nGroupID, bActive);
     }
 
-    public void SetRebirth(bool bRebirth)
+    // 환생 창의 환생(bDouble: 보석으로 두 배): 보상을 받은 뒤 층을 저장하면 그 응답이 1층을 다시 불러오게 합니다.
+    public void SetRebirth(bool bDouble)
     {
-        m_bRebirthStart = bRebirth;
-        if (bRebirth)
-            m_GameSaveState = eGAME_SAVE_STATE.REBIRTH;
+        m_RebirthFinishInfo = null;
+        NetworkManager.instance.networkSender.SendRebirthReward(bDouble);
+        m_bRebirthStart = m_RebirthFinishInfo != null;
+        if (m_bRebirthStart)
+            NetworkManager.instance.networkSender.SendPutInCharacterInfoReq(m_eNextStageState);
     }
 
     public void SetRebirthGoodsReward()

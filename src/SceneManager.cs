@@ -36,6 +36,7 @@ public class SceneManager : IxbeTra
         NChapter_1, NChapter_2, NChapter_3, NChapter_4, NChapter_5, TrialDungeonClear, TrialDungeonFail,
         InGameTopInfo, PotionButtons, InGameFloor, InGameSummonInfo, Shop, Summon, PurchasePopup, FreePotionPopup, ImmortalityShop,
         StageClear, InGamePause,
+        Rebirth, DungeonsLobby,
     }
 
     // PlayerManager.m_bCheckAutoInMpde 는 모드 값을 인덱스로 씁니다 (13개).
