@@ -67,9 +67,19 @@ public class JobTests
         {
             "frames 930", "click UIRoot/Camera/UI_InGameMenu/UI_ButtonGroup/Bt_BossDungeon", "frames 10", "show",
             "click UIRoot/Camera/UI_BossDungeonLobby/UI_Buttons/Bt_Start", "frames 4150", "show",
+            "click UIRoot/Camera/UI_ResultBossDungeon/UI_Buttons/Bt_OK", "frames 200",
+            "click UIRoot/Camera/UI_InGameMenu/UI_ButtonGroup/Bt_Mail", "frames 30",
+            "click UIRoot/Camera/UI_Mail/UI_Table3/ScrollView/Grid/Item_0/Bt_Get", "frames 30", "show",
+            "click UIRoot/Camera/UI_ReceiveMail/Panel/Bt_Close", "frames 10", "click UIRoot/Camera/UI_Mail/Bt_Close", "frames 1500",
+            "click UIRoot/Camera/UI_InGameMenu/UI_ButtonGroup/Bt_BossDungeon", "frames 10", "show",
         }).ToArray());
         Assert.Contains("UI_BossDungeonLobby/UI_Goods/Lb_Value \"1\"", output);
         Assert.Contains("UI_ResultBossDungeon/UI_BossInfo/Lb_Name \"Soul Taker's Lair Lv.1\"", output);
+        Assert.Contains("UI_ResultBossDungeon/UI_Reward/UI_Reward0/Lb_Name \"Training Capx1\"", output);
+        Assert.Contains("UI_ResultBossDungeon/UI_Ticket/Lb_TicketValue \"0개\"", output);
+        Assert.Matches("UI_ReceiveMail/Panel/RewardPopup/Lb_RewardTxt \"[12] Immortal Stones\"", output);  // the count is the server's roll
+        // a stage cleared after leaving the boss dungeon grants the next ticket
+        Assert.Contains("UI_BossDungeonLobby/UI_Goods/Lb_Value \"1\"", output.Substring(output.LastIndexOf("UI_ReceiveMail/")));
     }
 
     [Fact]

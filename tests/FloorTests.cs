@@ -1,0 +1,73 @@
+using System;
+using System.Linq;
+using blame_messages;
+using syraVex;
+using Xunit;
+using R = syraVex.JalvaLor;
+
+// Floors and dungeons as a player plays them. Where a job needs long play (floor 31, a rebirth record, level 10),
+// the test prepares the save folder in the game's own format: the local server makes the account and character as
+// the creation screen does and saves what long play would have reached; the start then loads that save.
+public class FloorTests
+{
+    const string Stage = "UIRoot/Camera/UI_InGameMenu/UI_ButtonGroup/";
+    const string Floor = "UIRoot/Camera/UI_InGameFloor/Sp_CirCle";
+
+    static string Play(string account, Action<DsCharacter> reached, params string[] job)
+    {
+        LocalServer server = LocalServer.LoggedIn(account);
+        server.Call<CreateCharacterRepl>("OnCreateCharacter", new R.CreateCharacterReq { attrclass = CharacterClass.WARRIOR, name = account });
+        reached(server.Hero);
+        LocalDBManager.instance.SaveAccount(server.Account);
+        string[] enterStage =
+        {
+            "click UIRoot/Camera/UI_Title/UI_LoginPopup/Bt_Login", "frames 60",
+            "click UIRoot/Camera/UI_MyLobby/UI_Buttons/UI_Right/Bt_Advanture", "frames 10",
+            "click UIRoot/Camera/UI_NChapter_1/UI_Stage00/Sp_StageOn0", "frames 10",
+            "click UIRoot/Camera/UI_StageNewLobby/UI_Buttons/Bt_Start", "frames 100",
+        };
+        return Player.Play(new[] { "--account", account, "--data", UnityEngine.Application.persistentDataPath }, enterStage.Concat(job).ToArray());
+    }
+
+    // At floor 31 the rebirth window opens; the rebirth saves floor 1, loads it and mails the rebirth reward.
+    [Fact]
+    public void RebirthAtFloor31StartsAgainAtFloor1WithTheRewardMailed()
+    {
+        string output = Play("reborn", hero => { hero.SetCurrentStage(31); hero.SetMaxCurrentStage(31); }, "show",
+            "click " + Stage + "Bt_Rebirth", "frames 10", "show", "click UIRoot/Camera/UI_Rebirth/Bt_Rebirth", "frames 200", "show",
+            "click " + Stage + "Bt_Mail", "frames 30", "show");
+        string before = output.Substring(0, output.IndexOf("UIRoot/Camera/UI_Rebirth/"));
+        string after = output.Substring(output.LastIndexOf("UIRoot/Camera/UI_Rebirth/"));
+        Assert.Contains(Floor + "1/Lb_Floor \"31\"", before);
+        Assert.Contains("UI_Rebirth/Bt_Rebirth/Lb_Name \"Rebirth\"", output);
+        Assert.Contains(Floor + "0/Lb_Floor \"1\"", after);
+        Assert.Contains("UI_Mail/UI_Table3/ScrollView/Grid/Item_0/Lb_Name \"Rebirth reward\"", after);
+    }
+
+    // With a rebirth record of floor 500 (jumps reach 70% of it) and rebirth stones, two steps up jump to floor 3.
+    [Fact]
+    public void FloorJumpMovesToTheChosenFloor()
+    {
+        const string Jump = "UIRoot/Camera/UI_JumpFloor/Panel/UI_Popup/";
+        string output = Play("jumper", hero => { hero.SetRebirthFloor(500); hero.SetRebirthStone(3); },
+            "click UIRoot/Camera/UI_Menu/Panel/Bt_Show", "frames 30",
+            "click UIRoot/Camera/UI_Menu/Panel/UI_ScrollView/UI_Menu/Tb_Menu/ScrollView/Grid/Bt_Menu6", "frames 30",
+            "click " + Jump + "UI_Buttons/Btn_plus", "click " + Jump + "UI_Buttons/Btn_plus", "frames 5", "show",
+            "click " + Jump + "UI_Buttons/Btn_Ok", "frames 200", "show");
+        Assert.Contains(Jump + "UI_SlideBar/lb_FloorMax \"350F\"", output);
+        Assert.Contains(Jump + "UI_Contents/Sp_FloorBg/Lb_Floor \"3\"", output);
+        Assert.Contains(Floor + "1/Lb_Floor \"3\"", output.Substring(output.LastIndexOf(Jump)));
+    }
+
+    // At level 10 the in-game menu opens the dungeons; the rebirth dungeon at its level is entered and cleared.
+    [Fact]
+    public void DailyDungeonIsEnteredFromTheMenuAtItsLevelAndCleared()
+    {
+        const string Lobby = "UIRoot/Camera/UI_DungeonsLobby/UI_RebirthDGLobby/";
+        string output = Play("dungeoneer", hero => hero.SetLevel(10),
+            "click " + Stage + "Bt_Dungeons", "frames 10", "show", "click " + Lobby + "Bt_Start", "frames 300", "show");
+        Assert.Contains(Lobby + "Lb_Title \"Rebirth Dungeon  Lv.  1\"", output);
+        Assert.Contains(Lobby + "UI_RewardInfo/Lb_Reward0 \"Rebirth Stone x2\"", output);
+        Assert.Contains("UI_DailyDGClear/Panel/Rewards/UI_Reward/UI_Reward01/Lb_Name \"2 Rebirth Stones\"", output);
+    }
+}
