@@ -80,8 +80,9 @@ public class SceneManager : IxbeTra
     {
         if (MainManager.instance == null || MainManager.instance.currentFlow != eMAIN_FLOW.eCONTENTS)
             return;
-        // 인벤토리와 대장간은 닫히면(숨으면) 인게임 UI 묶음에 남기고 이전 화면으로 돌아갑니다.
-        if ((m_eShownScene == eSCENE_STATE.Inventory || m_eShownScene == eSCENE_STATE.BlacksmithShop) && m_CurScene != null && !m_CurScene.gameObject.activeSelf)
+        // 상점, 인벤토리, 대장간, 미션은 닫히면(숨으면) 빌려 온 UI 묶음에 남기고 이전 화면으로 돌아갑니다.
+        if ((m_eShownScene == eSCENE_STATE.Shop || m_eShownScene == eSCENE_STATE.Inventory || m_eShownScene == eSCENE_STATE.BlacksmithShop || m_eShownScene == eSCENE_STATE.Mission)
+            && m_CurScene != null && !m_CurScene.gameObject.activeSelf)
         {
             m_CurScene = null;
             GoPrevScene();
@@ -131,11 +132,9 @@ public class SceneManager : IxbeTra
     public BaseUIComponent SetUIComponent(eCOMPONENT eComponent)
     {
         BaseUIComponent kComponent;
+        // 이미 있는 컴포넌트는 그대로 돌려줍니다: 스스로 숨는 창은 자기 Show 로 열립니다.
         if (m_dicComponent.TryGetValue(eComponent, out kComponent) && kComponent != null)
-        {
-            kComponent.gameObject.SetActive(true);
             return kComponent;
-        }
         GameObject kObj = LoadUI(eComponent.ToString());
         kComponent = kObj.GetComponent<BaseUIComponent>();
         if (kComponent == null)
@@ -255,16 +254,19 @@ public class SceneManager : IxbeTra
             kGame.m_uiBlacksmithShop.RequestOpen();
             return;
         }
+        // 미션은 메뉴의 미션 창으로 엽니다: 보상 응답은 메뉴 상태가 MISSION 이고 m_uiMission 이 있을 때 보여 줍니다.
+        if (eState == eSCENE_STATE.Mission)
+        {
+            UI_Menu.Instance.SetState(UI_Menu.eSTATE.MISSION);
+            m_CurScene = UI_Menu.Instance.m_uiMission;
+            return;
+        }
         GameObject kObj = LoadUI(eState.ToString());
         m_CurScene = kObj.GetComponent<BaseScene>();
         if (m_CurScene == null)
             m_CurScene = kObj.GetComponent<MonoBehaviour>();
         if (m_CurScene == null)
             m_CurScene = kObj.AddComponent<BaseScene>();
-        // 미션 창도 Awake에서 스스로 숨으므로 열어 주고, 닫으면 이전 화면으로 돌아갑니다.
-        UI_Mission kMission = m_CurScene as UI_Mission;
-        if (kMission != null)
-            kMission.Show(GoPrevScene);
     }
 
     public void DestroyScene()

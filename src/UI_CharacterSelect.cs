@@ -862,14 +862,14 @@ public class UI_CharacterSelect : BaseUIComponent
 
                 // The slider gets a fraction of maxExp, for example 300 exp out of 1200 gives
                 // 0.25. Zero or negative exp shows an empty bar and skips the division.
-                if (m_PInfo.exp > 0)
-                    expSlider.value = m_PInfo.exp / maxExp;
+                if (m_Select_CharacterInfo.playerInfo.exp > 0)
+                    expSlider.value = m_Select_CharacterInfo.playerInfo.exp / maxExp;
                 else
                     expSlider.value = 0.0f;
             }
-            attackType.FindChild("UI_Stats/stats/UI_Stat0/Value").GetComponent<UILabel>().text = UI_Menu.NumToUnitStr(PlayerManager.instance.SetFactorInfoAttack(m_PInfo));
-            attackType.FindChild("UI_Stats/stats/UI_Stat1/Value").GetComponent<UILabel>().text = UI_Menu.NumToUnitStr(PlayerManager.instance.SetFactorInfoDefense(m_PInfo));
-            attackType.FindChild("UI_Stats/stats/UI_Stat2/Value").GetComponent<UILabel>().text = UI_Menu.NumToUnitStr(PlayerManager.instance.SetFactorInfoHp(m_PInfo));
+            attackType.FindChild("UI_Stats/stats/UI_Stat0/Value").GetComponent<UILabel>().text = UI_Menu.NumToUnitStr(PlayerManager.instance.SetFactorInfoAttack(m_Select_CharacterInfo.playerInfo));
+            attackType.FindChild("UI_Stats/stats/UI_Stat1/Value").GetComponent<UILabel>().text = UI_Menu.NumToUnitStr(PlayerManager.instance.SetFactorInfoDefense(m_Select_CharacterInfo.playerInfo));
+            attackType.FindChild("UI_Stats/stats/UI_Stat2/Value").GetComponent<UILabel>().text = UI_Menu.NumToUnitStr(PlayerManager.instance.SetFactorInfoHp(m_Select_CharacterInfo.playerInfo));
         }
         // The stats panel is hidden when p_bVisible is false, and its labels are only filled when
         // it is shown.

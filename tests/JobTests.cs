@@ -5,9 +5,9 @@ using Xunit;
 // job's taps and typing; the assertions read what the screens show.
 public class JobTests
 {
-    const string Lobby = "UIRoot/Camera/UI_MyLobby/";
+    internal const string Lobby = "UIRoot/Camera/UI_MyLobby/";
 
-    static string Play(string account, params string[] job)
+    internal static string Play(string account, params string[] job)
     {
         string[] login =
         {
@@ -20,7 +20,7 @@ public class JobTests
     }
 
     // Entering stage 1-1 from the lobby: Adventure, the first stage of chapter 1, Start.
-    static readonly string[] EnterStage =
+    internal static readonly string[] EnterStage =
     {
         "click " + Lobby + "UI_Buttons/UI_Right/Bt_Advanture", "frames 10",
         "click UIRoot/Camera/UI_NChapter_1/UI_Stage00/Sp_StageOn0", "frames 10",
@@ -172,6 +172,14 @@ public class JobTests
             "frames 30", "show",
         }).ToArray());
         Assert.Contains("UI_MissionReward/Panel/RewardPopup/Lb_RewardTxt \"You received Gold x100.\"", output);
+        // The same mission from the lobby's Missions button.
+        output = Play("lobbymissioner",
+            "click " + Lobby + "Tg_SideButtons/UI_Left/UI_Buttons/Bt_Achievement", "frames 30",
+            "click UIRoot/Camera/UI_Mission/Panel/UI_Tab/Tg_1", "frames 10",
+            "click UIRoot/Camera/UI_Mission/Panel/UI_ScrollView/UI_Normal/Tb_Normal/ScrollView/Grid/Item_0/Bt_ButtonCommon",
+            "frames 30", "show");
+        Assert.Contains("UI_MissionReward/Panel/RewardPopup/Lb_RewardTxt \"You received Gold x100.\"", output);
+        Assert.Contains("Tb_Normal/ScrollView/Grid/Item_0/Lb_MissionName \"First Steps\"", output);
     }
 
     [Fact]
