@@ -244,6 +244,7 @@ public class InGameManager : IxbeTra
     private void WarpIn()
     {
         m_WarpInFinish = true;
+        LowEnergyMode.Instance.SetPossible(ELowEnergyModePossible.ENABLE);  // 스테이지에 들어서면 절전 모드(화면 보호기)가 가능합니다
         if (isCinema)
             return;
         SetHideUI(true);
@@ -372,6 +373,7 @@ public class InGameManager : IxbeTra
     public override void Destroy()
     {
         m_eStatus = eSTATUS.eEND;
+        LowEnergyMode.Instance.SetPossible(ELowEnergyModePossible.DISABLE);  // 스테이지를 떠나면 다시 불가능합니다
         SetActiveAllUI(false);
         if (m_SlowTimeScale_Flag)
             SlowTimeScale(false);
