@@ -74,6 +74,8 @@ public class MyLobbyManager : ObteVex.IxbeTra
         SceneManager.instance.SetCurMapCreateType(SceneManager.eMAP_CREATE_TYPE.LOBBY);
         SetChangeCurCharacter();
         PlayerInfo kInfo = PlayerManager.instance.m_PlayerInfo[PlayerManager.MYPLAYER_INDEX];
+        // 옵션의 로그아웃이 영웅의 D패드 이동을 끊으므로 로비의 영웅도 CreateHero처럼 그것을 가진다.
+        PlayerManager.instance.m_DpadMovePlayer = kInfo.playerObj.AddComponent<DPadMovePlayer>();
         if (kInfo.m_ItemStatus == null)
         {
             PlayerManager.instance.GetPartyMemberAbilities().ClearDicPartyAffects(PlayerManager.MYPLAYER_INDEX);

@@ -57,4 +57,16 @@ public class ScreenTests
         Assert.Contains("LowEnergyMode/ScreenSaver/Canvas/Text_Information \"Tap the screen to return to the game.\"", output);
         Assert.Single(Regex.Matches(output, Regex.Escape(State)));
     }
+
+    // Sign-out from the lobby's options: the confirmation's OK closes the options on the way to the sign-out
+    // request (which goes to the remote game server).
+    [Fact]
+    public void SignOutFromTheLobbysOptionsGoesOnToItsRequest()
+    {
+        string output = JobTests.Play("leaver",
+            "click UIRoot/Camera/UI_TopInfo/Bt_Option", "frames 30", "click UIRoot/Camera/UI_Option/Panel/Bt_GoogleLogOut", "frames 10",
+            "click UIRoot/Camera/UI_PopupTwoButton/Panel/Bt_Right", "frames 30", "show");
+        Assert.Contains(LobbyName + " \"leaver\"", output);
+        Assert.DoesNotContain("UI_Option/Panel", output);
+    }
 }
