@@ -72,6 +72,9 @@ public class UI_Mail : BaseUIComponent {
 		m_newObj_Etc.SetActive(InGameManager.instance.m_MailBoxTapNew[(int)eMAIL_TAB.ETC]);
 
 		m_goGetAllBlock = transform.Find("Bt_GetAll/Sp_Block").gameObject;
+		EventDelegate.Add(transform.Find("Bt_GetAll").GetComponent<UIButton>().onClick, delegate(){
+			ClickGetAll(m_tgGoods.value ? m_mails_Goods : m_tgEtc.value ? m_mails_Etc : m_mails_RBox);
+		});
 
 		m_LbEmpty = transform.FindChild("Lb_Empty").GetComponent<UILabel>();
 		m_LbEmpty.gameObject.SetActive(false);

@@ -1,4 +1,5 @@
 using System.Linq;
+using System.Text.RegularExpressions;
 using Xunit;
 
 // Each job as a player plays it: the start, the Google login with the device's account, a new character, then the
@@ -202,12 +203,15 @@ public class JobTests
         string output = Play("mailer", EnterStage.Concat(new[]
         {
             "frames 200", "click UIRoot/Camera/UI_InGameMenu/UI_ButtonGroup/Bt_Mail", "frames 30", "show",
-            "click UIRoot/Camera/UI_Mail/UI_Table3/ScrollView/Grid/Item_0/Bt_Get", "frames 30", "show",
+            "click UIRoot/Camera/UI_Mail/UI_Tab/Tg_Tab3", "click UIRoot/Camera/UI_Mail/Bt_GetAll", "frames 30", "show",
             "click UIRoot/Camera/UI_ReceiveMail/Panel/Bt_Close", "frames 10", "click UIRoot/Camera/UI_Mail/Bt_Close", "frames 30", "show",
         }).ToArray());
         Assert.Contains("UI_Mail/UI_Table3/ScrollView/Grid/Item_0/Lb_Info \"Received 10.0a Gems\"", output);
         Assert.Contains("UI_ReceiveMail/Panel/RewardPopup/Lb_RewardTxt \"10.0a Gems\"", output);
         Assert.Contains("UI_InGameTopInfo/Bt_Cash/Label \"10.1a\"", output);
+        // Take-all on the shown tab took its mail only: the third mail of the items tab is still listed after it.
+        Assert.Single(Regex.Matches(output, "UI_Table3/ScrollView/Grid/Item_0/Lb_Info"));
+        Assert.Equal(2, Regex.Matches(output, "UI_Table2/ScrollView/Grid/Item_2/Lb_Name").Count);
     }
 
     // The coupon server is not there: the game reports the network error and runs on.
