@@ -518,6 +518,7 @@ public class NpcManager : IxbeTra
             kProp.Summon_Check_isAcquire = kData.isAcquire;
             kProp.Summon_nCount = kData.nCount;
             kProp.SummonExpLevel = (uint)kData.ExpLevel;
+            kProp.SummonLevelMaxExp = HeroMedalLvUpFactorData.GetSummonMaxExp(kProp.SummonExpLevel);
             kProp.SummonExp = kData.Exp;
             kProp.Summon_EnchantLevel = kData.EnchantLevel;
         }
@@ -555,29 +556,37 @@ public class NpcManager : IxbeTra
         return nStart + fNorm * Mathf.Round(Mathf.Pow(nLevel < 1 ? 1 : nLevel, fQuot));
     }
 
+    // 강화 단계(1 ~ 현재 강화 레벨)마다 그 단계의 증가율을 곱합니다. 강화 창은 이 값에 다음 단계 하나를 더 곱해 "강화 후" 로 보여 줍니다.
+    private static float EnchantedValue(float fValue, NpcInfo.NpcProp kProp, System.Func<float, int, int, float> fnEnchantUp)
+    {
+        for (int i = 1; i <= kProp.Summon_EnchantLevel; ++i)
+            fValue = fnEnchantUp(fValue, i, kProp.Grade);
+        return fValue;
+    }
+
     public float SummonAttackValue(NpcInfo.NpcProp kProp, int nDataIndex)
     {
         CExcelData_SUMMON_DATA t = CExcelData_SUMMON_DATA.instance;
-        return LevelValue(t.SUMMON_DATABASE_GetATTACK_START(nDataIndex), t.SUMMON_DATABASE_GetATTACK_NORM(nDataIndex), t.SUMMON_DATABASE_GetATTACK_QUOT(nDataIndex), kProp.SummonExpLevel);
+        return EnchantedValue(LevelValue(t.SUMMON_DATABASE_GetATTACK_START(nDataIndex), t.SUMMON_DATABASE_GetATTACK_NORM(nDataIndex), t.SUMMON_DATABASE_GetATTACK_QUOT(nDataIndex), kProp.SummonExpLevel), kProp, HeroMedalLvUpFactorData.GetEnchantUpAbilityAttack);
     }
 
     public float SummonDefenseValue(NpcInfo.NpcProp kProp, int nDataIndex)
     {
         CExcelData_SUMMON_DATA t = CExcelData_SUMMON_DATA.instance;
-        return LevelValue(t.SUMMON_DATABASE_GetDEFENSE_START(nDataIndex), t.SUMMON_DATABASE_GetDEFENSE_NORM(nDataIndex), t.SUMMON_DATABASE_GetDEFENSE_QUOT(nDataIndex), kProp.SummonExpLevel);
+        return EnchantedValue(LevelValue(t.SUMMON_DATABASE_GetDEFENSE_START(nDataIndex), t.SUMMON_DATABASE_GetDEFENSE_NORM(nDataIndex), t.SUMMON_DATABASE_GetDEFENSE_QUOT(nDataIndex), kProp.SummonExpLevel), kProp, HeroMedalLvUpFactorData.GetEnchantUpAbilityDefense);
     }
 
     public float SummonHpValue(NpcInfo.NpcProp kProp, int nDataIndex)
     {
         CExcelData_SUMMON_DATA t = CExcelData_SUMMON_DATA.instance;
-        return LevelValue(t.SUMMON_DATABASE_GetHP_START(nDataIndex), t.SUMMON_DATABASE_GetHP_NORM(nDataIndex), t.SUMMON_DATABASE_GetHP_QUOT(nDataIndex), kProp.SummonExpLevel);
+        return EnchantedValue(LevelValue(t.SUMMON_DATABASE_GetHP_START(nDataIndex), t.SUMMON_DATABASE_GetHP_NORM(nDataIndex), t.SUMMON_DATABASE_GetHP_QUOT(nDataIndex), kProp.SummonExpLevel), kProp, HeroMedalLvUpFactorData.GetEnchantUpAbilityHP);
     }
 
     // 현재 등급과 레벨로 소환수 능력치를 다시 계산합니다.
     public void Set_SummonExpAbility(NpcInfo.NpcProp kProp)
     {
         uint nRow;
-        if (kProp == null || !m_SummonDataIndexs.TryGetValue((uint)((System.Math.Max(kProp.Grade, 1) - 1) * SUMMON_GRADE_KEY + kProp.Summon_nContentIndex), out nRow))
+        if (kProp == null || !m_SummonDataIndexs.TryGetValue((uint)((System.Math.Max(kProp.Grade, 1) - 1) * SUMMON_GRADE_KEY + kProp.Summon_nContentIndex + 1), out nRow))
             return;
         kProp.Npc_AttackValue = SummonAttackValue(kProp, (int)nRow);
         kProp.Npc_DefenseValue = SummonDefenseValue(kProp, (int)nRow);

@@ -46,7 +46,7 @@ public class DataTableTests
         CExcelData_SHOP_DATA shop = CExcelData_SHOP_DATA.instance;
         Assert.True(shop.Create());
         Assert.True(shop.MEMORYTEXT_Create());
-        Assert.Equal(19, shop.SHOP_DATABASE_nRecordCount);
+        Assert.Equal(25, shop.SHOP_DATABASE_nRecordCount);
         Assert.Equal(201u, shop.SHOP_DATABASE_GetINDEX(5));
         Assert.Equal(2, shop.SHOP_DATABASE_GetCOST_TYPE(5));
         Assert.Equal(200u, shop.SHOP_DATABASE_GetCOST_VALUE(5));

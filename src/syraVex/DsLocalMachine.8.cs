@@ -45,7 +45,7 @@ namespace syraVex
 				{
 					// Gold uses SetGoods because the reply holds the amount gained; cash uses
 					// InsertGoods with the new total.
-					UserManager.instance.SetGoods(blame_messages.RewardType.REWARD_GOLD, replInfo.reward_gold);
+					UserManager.instance.SetGoods(blame_messages.RewardType.REWARD_CURSEOR, replInfo.reward_gold);
 				}
 				
 				if( replInfo.reward_cashSpecified == true ) 
@@ -463,7 +463,7 @@ namespace syraVex
 					}
 					if (replInfo.remain_goldSpecified == true) 
 					{
-						UserManager.instance.InsertGoods(blame_messages.RewardType.REWARD_GOLD, replInfo.remain_gold);
+						UserManager.instance.InsertGoods(blame_messages.RewardType.REWARD_CURSEOR, replInfo.remain_gold);
 					}
 					
 					if (replInfo.petinfo != null) 

@@ -434,7 +434,7 @@ namespace syraVex
                             SetPetDataBase(l_Pet, l_Pet.GetGrade(), l_Pet.GetLevel(), l_Pet.GetEnchantLevel(), l_Pet.GetExpLevel(), l_Pet.GetExp(), l_Pet.GetIsEquip(), l_Pet.GetEquipIndex(), true, true, l_Pet.GetIsDie(), lPetCode - 1, 1);
 
                         }
-                        l_repl.set_p_petcode(lPetCode);
+                        l_repl.set_p_petcode(lPetCode - 1);
                     }
                     //------------------------------------------------------
                     //--무기상자 구매하기
