@@ -128,36 +128,71 @@ public class JobTests
         Assert.Contains(Skill + "UI_Table/ScrollView/Grid/Slot4/UI_State0/Lb_State \"Equipped\"", output);
     }
 
+    // The shop's tabs sell for gold and gems: a potion, a package, gold that comes by mail; an unpaid real-money
+    // product grants nothing (the gems end at 100 - 50 - 10); the fixed-price tab and the immortality shop list their
+    // goods.
     [Fact]
-    public void ShopSellsForGoldAndGrantsNothingForAnUnpaidRealMoneyProduct()
+    public void ShopSellsForGoldAndGemsAndGrantsNothingForAnUnpaidRealMoneyProduct()
     {
         const string Shop = "UIRoot/Camera/UI_Shop/Panel/";
-        string output = Play("shopper",
-            "click " + Lobby + "UI_Buttons/UI_Left/Bt_Shop", "frames 30", "click " + Shop + "UI_Tab/Tg_Tab1",
+        const string Package = Shop + "UI_ScrollView/Table2/ScrollView/UIGrid/PkgContents0/";
+        string output = Play("shopper", EnterStage.Concat(new[]
+        {
+            "click UIRoot/Camera/UI_InGameMenu/UI_ButtonGroup/Bt_Shop", "frames 30", "click " + Shop + "UI_Tab/Tg_Tab1",
             "click " + Shop + "UI_ScrollView/Table1/ScrollView/UIGrid/ShopContents0/Bt_Buy", "frames 30", "show",
             "click UIRoot/Camera/UI_PopupOneButton/Panel/Bt_Center", "click " + Shop + "UI_Tab/Tg_Tab3",
-            "click " + Shop + "UI_ScrollView/Table3/ScrollView/UIGrid/ShopContents0/Bt_Buy", "frames 30", "show");
+            "click " + Shop + "UI_ScrollView/Table3/ScrollView/UIGrid/ShopContents0/Bt_Buy", "frames 30",
+            "click " + Shop + "UI_Tab/Tg_Tab2", "click " + Package + "Bt_Buy", "frames 30", "show",
+            "click UIRoot/Camera/UI_PopupOneButton/Panel/Bt_Center", "click " + Shop + "UI_Tab/Tg_Tab3",
+            "click " + Shop + "UI_ScrollView/Table3/ScrollView/UIGrid/ShopContents1/Bt_Buy", "frames 30",
+            "click UIRoot/Camera/UI_PopupOneButton/Panel/Bt_Center", "click " + Shop + "UI_Tab/Tg_Tab5", "show",
+            "click UIRoot/Camera/UI_Shop/Bt_Close", "frames 30", "show",
+            "click UIRoot/Camera/UI_InGameMenu/UI_ButtonGroup/Bt_Mail", "frames 30", "show",
+            "click UIRoot/Camera/UI_Mail/UI_Table2/ScrollView/Grid/Item_0/Bt_Get", "frames 30", "show",
+            "click UIRoot/Camera/UI_ReceiveMail/Panel/Bt_Close", "frames 10", "click UIRoot/Camera/UI_Mail/Bt_Close", "frames 30",
+            "click UIRoot/Camera/UI_InGameMenu/UI_ButtonGroup/Bt_ImmortalityShop", "frames 30", "show",
+        }).ToArray());
         Assert.Contains("UI_PopupOneButton/Panel/Lb_Message \"Purchase complete.\"", output);
+        Assert.Contains(Package + "ItemGroup/Label \"5,000 gold, 500 coins and five healing potions.\"", output);
+        Assert.Contains(Shop + "UI_ScrollView/Table5/ScrollView/UIGrid/FixedPriceContents/Lb_name \"Power Boost\"", output);
         Assert.Contains("UI_InGameTopInfo/Bt_Gold/Label \"800\"", output);
-        string afterRealMoney = output.Substring(output.LastIndexOf("Purchase complete."));
-        Assert.Contains("UI_InGameTopInfo/Bt_Cash/Label \"100\"", afterRealMoney);
+        Assert.Contains("UI_InGameTopInfo/Bt_Cash/Label \"40\"", output);
+        Assert.Contains("UI_Mail/UI_Table2/ScrollView/Grid/Item_0/Lb_Info \"Received 1.00a Gold\"", output);
+        Assert.Contains("UI_ReceiveMail/Panel/RewardPopup/Lb_RewardTxt \"1.00a Gold\"", output);
+        Assert.Contains("UI_InGameTopInfo/Bt_Gold/Label \"1.80a\"", output);
+        Assert.Contains("UI_ImmortalityShop/UI_DisplayItems/Sv_Tab0/Table/1001/Lb_Name \"Gold Chest\"", output);
     }
 
-    // The gems of the sign-up mail pay for a summon egg; the draw shows its card and ends with its buttons.
+    // A save prepared with an enchant stone (none drops this early): the account's gems pay for a summon egg, the draw
+    // shows its card and ends back at the summons; the Fairy is enchanted (its stats before and after follow the
+    // enchant, the gold is paid) and placed in the main team.
     [Fact]
-    public void SummonIsDrawnWithGemsAndTheDrawEnds()
+    public void SummonIsDrawnEnchantedAndPlacedInTheTeam()
     {
-        const string Shop = "UIRoot/Camera/UI_Shop/Panel/";
-        string output = Play("summoner", EnterStage.Concat(new[]
+        LocalServer save = LocalServer.Playing("summoner");
+        save.Hero.SetEnchantStone(1);
+        LocalDBManager.instance.SaveAccount(save.Account);
+        const string Info = "UIRoot/Camera/UI_Summon/UI_SummonInfo/";
+        const string Enchant = Info + "Summon_EnchantTab/EnchantLevelInfo/";
+        string output = Player.PlayIn(UnityEngine.EngineLoop.persistentDataPath, new[] { "--account", "summoner" },
+            new[] { "click UIRoot/Camera/UI_Title/UI_LoginPopup/Bt_Login", "frames 60" }.Concat(EnterStage).Concat(new[]
         {
-            "frames 200", "click UIRoot/Camera/UI_InGameMenu/UI_ButtonGroup/Bt_Mail", "frames 30",
-            "click UIRoot/Camera/UI_Mail/UI_Table3/ScrollView/Grid/Item_0/Bt_Get", "frames 30",
-            "click UIRoot/Camera/UI_ReceiveMail/Panel/Bt_Close", "frames 10", "click UIRoot/Camera/UI_Mail/Bt_Close", "frames 30",
-            "click UIRoot/Camera/UI_InGameMenu/UI_ButtonGroup/Bt_Shop", "frames 30", "click " + Shop + "UI_Tab/Tg_Tab4",
-            "click " + Shop + "UI_ScrollView/Table4/ScrollView/UIGrid/GachaContents2/Bt_Buy", "frames 120", "show",
+            "click UIRoot/Camera/UI_InGameMenu/UI_ButtonGroup/Bt_Shop", "frames 30", "click UIRoot/Camera/UI_Shop/Panel/UI_Tab/Tg_Tab4",
+            "click UIRoot/Camera/UI_Shop/Panel/UI_ScrollView/Table4/ScrollView/UIGrid/GachaContents2/Bt_Buy", "frames 120", "show",
+            "click UIRoot/Camera/UI_Shop/UI_Gacha/Button_SummonMenu", "frames 30", "show",
+            "click " + Info + "UI_Tab/UI_EnchantTab", "frames 10", "show",
+            "click " + Info + "Tab_SetButton/Bt_EnchantLevelUp/Bt_BackGround", "frames 30", "show",
+            "click " + Info + "UI_Tab/UI_TeamManagement", "frames 10",
+            "click " + Info + "SummonSlotInfo_scroolView/Scroll View/GridContents/Summon_Slot (0)/Bt_Background", "frames 10",
+            "click " + Info + "TeamGroupSlot/MainSlotGroup_0/Sp_Slot (0)/BackGround", "frames 30", "show",
         }).ToArray());
         Assert.Contains("UI_Gacha/SummonCards/", output);
-        Assert.Contains("Button_Close", output);
+        Assert.Contains("UI_Shop/UI_Gacha/Button_SummonMenu [button]", output);
+        Assert.Contains(Info + "Summon_DetailInfoTab/SummonLevelInfo/Exp_GageBackund/Lb_Piece \"0 / 100 (0.00%)\"", output);
+        Assert.Contains(Enchant + "AfterLevelInfo/Hp/Lb_Hp \"111\"", output);
+        Assert.Contains(Enchant + "NowLevelInfo/Hp/Lb_Hp \"111\"", output);
+        Assert.Contains(Info + "Summon_EnchantTab/RequireGold/RequireEnchantGold/Lb_EnchantGoldCost \"120 / 890\"", output);
+        Assert.Contains(Info + "TeamGroupSlot/MainSlotGroup_0/Sp_Slot (0)/SummonInfo/Lb_EnchantLevel \"  + 1\"", output);
     }
 
     [Fact]

@@ -31,9 +31,9 @@ public class LocalServer : DsLocalMachine
     }
 
     // Logged in with a warrior created and selected, as the lobby has it.
-    public static LocalServer Playing()
+    public static LocalServer Playing(string id = "tester")
     {
-        LocalServer server = LoggedIn();
+        LocalServer server = LoggedIn(id);
         server.Call<blame_messages.CreateCharacterRepl>("OnCreateCharacter", new syraVex.JalvaLor.CreateCharacterReq { attrclass = blame_messages.CharacterClass.WARRIOR, name = "Hero" });
         server.Call<blame_messages.SelectCharacterRepl>("OnSelectCharacter", new syraVex.JalvaLor.SelectCharacterReq { character_uid = 1 });
         return server;

@@ -6,9 +6,12 @@ using System.IO;
 
 public static class Player
 {
-    public static string Play(string[] options, params string[] lines)
+    public static string Play(string[] options, params string[] lines) =>
+        PlayIn(Path.Combine(Path.GetTempPath(), "game-test-" + Guid.NewGuid().ToString("N")), options, lines);
+
+    // Plays over the save folder given (a test may prepare it in the game's own save format); it is deleted afterwards.
+    public static string PlayIn(string data, string[] options, params string[] lines)
     {
-        string data = Path.Combine(Path.GetTempPath(), "game-test-" + Guid.NewGuid().ToString("N"));
         var start = new ProcessStartInfo("dotnet")
         {
             WorkingDirectory = AppContext.BaseDirectory,

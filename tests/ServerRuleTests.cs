@@ -64,7 +64,7 @@ public class CharacterRuleTests
 
 public class ShopRuleTests
 {
-    static PurchaseShopItemRepl Buy(LocalServer s, long shop) =>
+    internal static PurchaseShopItemRepl Buy(LocalServer s, long shop) =>
         s.Call<PurchaseShopItemRepl>("OnPurchaseShopItem", new R.PurchaseShopItemReq { market_type = "Google", shopindex = shop });
 
     // A purchase paid in gold or gems takes the price and gives the goods; once the purse is short it is refused and
