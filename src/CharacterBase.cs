@@ -455,6 +455,9 @@ public class CharacterBase : KSMono
         {
             InGameItemManager.instance.GainExp(kNpcAI.GetNpcProp().Npc_Exp);
             InGameItemManager.instance.SetNpcDropReward(m_MyObj.position, kNpcAI.GetNpcProp());
+            // 튜토리얼의 몬스터 처치 단계(1층)는 쓰러진 몬스터를 셉니다.
+            if (TutorialManager.instance.m_TutorialStepType == eTUTORIAL_STEP.NPCKILL)
+                TutorialManager.instance.Check_CompleteTutorial(PlayerManager.instance.playerInfoList[0].m_CurFloor);
         }
     }
 

@@ -188,9 +188,9 @@ public class InGameManager : IxbeTra
                 MainManager.instance.StartCoroutine(LoadInGame());
                 break;
             case eSTATUS.ePLAY:
-                if (m_bAutoNextFloor && m_bFinishFloor && SceneManager.instance.GetCurGameMode() == SceneManager.eGAMEMODE.eMODE_CHAPTER)
+                // 층 저장 응답(PutInCharacterInfo)이 다음 층을 정하고 게임에서 나가게 하면 그 층을 불러옵니다.
+                if (m_GameFlowState == eGAME_FLOW_STATE.GOOUT_GAME && m_bFinishFloor && SceneManager.instance.GetCurGameMode() == SceneManager.eGAMEMODE.eMODE_CHAPTER)
                 {
-                    m_bAutoNextFloor = false;
                     GoNextStage();
                     break;
                 }
@@ -231,6 +231,7 @@ public class InGameManager : IxbeTra
         yield return null;
         // 스킬 창은 첫 프레임에 목록(Start에서 채워짐)을 만든 뒤 숨깁니다.
         m_uiSkill.SetSkillHide(false);
+        LoadTutorial();
 
         EventTriggerManager.instance.Initialize();
         if (m_Loading != null)
@@ -238,6 +239,20 @@ public class InGameManager : IxbeTra
         m_eStatus = eSTATUS.ePLAY;
         yield return new WaitForSeconds(0.5f);
         WarpIn();
+        // 캐릭터 선택 뒤 첫 인게임: 자리를 비운 시간만큼의 보상(UI_SimulResult)을 셈합니다.
+        if (MainManager.instance.m_bCheckSimul)
+            MainManager.instance.CheckDoingSimulation();
+        if (SceneManager.instance.GetCurGameMode() == SceneManager.eGAMEMODE.eMODE_CHAPTER)
+            TutorialManager.instance.SetTutorial_Change(GetModefiedCurrentFloor());
+    }
+
+    // 튜토리얼 UI(UI_Tutorial_1Floor)는 인게임 스킬 버튼을 잡으므로 버튼이 채워진 첫 프레임 뒤에 만들고, 가이드 이펙트는 한 번 만듭니다.
+    private void LoadTutorial()
+    {
+        TutorialManager.instance.Initialize();
+        if (TutorialManager.instance.m_Tuto_Effect_Obj == null)
+            TutorialManager.instance.Init_Tuto_Obj();
+        TutorialManager.instance.SetTutorial_Init(GetModefiedCurrentFloor());
     }
 
     // 워프 인: 로딩 화면이 걷히면 인게임 UI 를 켜고 내 캐릭터의 자동 전투를 시작합니다 (컷신 중이면 컷신이 끝날 때 켭니다).
@@ -504,9 +519,10 @@ public class InGameManager : IxbeTra
         m_bFinishFloor = true;
     }
 
+    // 클리어한 층을 서버에 저장합니다: 응답이 다음 층(m_nNextStageIdx)과 미션을 정합니다.
     public void SetNextFloor()
     {
-        SetNextStageDatas(10000 + GetModefiedCurrentFloor() + 1);
+        NetworkManager.instance.networkSender.SendPutInCharacterInfoReq(NextStageState.NEXT_STAGE);
     }
 
     public void NextFloor()
@@ -548,7 +564,7 @@ public class InGameManager : IxbeTra
     // 결과 창의 다음: 다음 스테이지가 있으면 그 맵으로 다시 불러오고, 없으면 스테이지 선택으로 돌아갑니다.
     private void GoNextStage()
     {
-        MapData kNext = MapManager.instance.GetMapDataByStageIndex(MapManager.instance.LastPlayMapData.NextStage);
+        MapData kNext = MapManager.instance.GetMapDataByStageIndex(m_nNextStageIdx);
         CleanUpFloor(true);
         if (kNext != null)
         {

@@ -36,6 +36,8 @@ public class UI_InGameButtons : BaseUIComponent
     {
         if (m_uiAutoSkillButton == null)
             m_uiAutoSkillButton = GetComponentInChildren<UI_AutoSkillButton>();
+        for (int i = 0; i < m_ButtonGroup.Skills.Length; ++i)
+            m_ButtonGroup.Skills[i] = transform.Find("Bt_Skill" + i).gameObject;
         CharacterBase kChar = kPlayer != null ? kPlayer.GetComponent<CharacterBase>() : null;
         m_ButtonGroup.SetSkill(kChar, true);
     }

@@ -19,13 +19,16 @@ public class JobTests
         return Player.Play(new[] { "--account", account }, login.Concat(job).ToArray());
     }
 
-    // Entering stage 1-1 from the lobby: Adventure, the first stage of chapter 1, Start.
+    // Entering stage 1-1 from the lobby: Adventure, the first stage of chapter 1, Start; a new character's first floor
+    // opens with the tutorial's talk, which pauses the stage until it is skipped.
     static readonly string[] EnterStage =
     {
         "click " + Lobby + "UI_Buttons/UI_Right/Bt_Advanture", "frames 10",
         "click UIRoot/Camera/UI_NChapter_1/UI_Stage00/Sp_StageOn0", "frames 10",
-        "click UIRoot/Camera/UI_StageNewLobby/UI_Buttons/Bt_Start", "frames 100",
+        "click UIRoot/Camera/UI_StageNewLobby/UI_Buttons/Bt_Start", "frames 100", SkipTalk,
     };
+    const string SkipTalk = "click UIRoot/Camera/UI_Talk/Lb_Skip";
+    const string Guide = "click UIRoot/Camera/UI_Tutorial_Effect_Button/spript";
 
     [Fact]
     public void CharacterIsCreatedAndShownInTheLobbyAndTheCharacterScreen()
@@ -65,7 +68,9 @@ public class JobTests
     {
         string output = Play("bosser", EnterStage.Concat(new[]
         {
-            "frames 930", "click UIRoot/Camera/UI_InGameMenu/UI_ButtonGroup/Bt_BossDungeon", "frames 10", "show",
+            // 1-1 clears and 1-2 opens with the potion tutorial: its talks and the guide over each potion
+            "frames 930", SkipTalk, Guide, SkipTalk, Guide, SkipTalk,
+            "click UIRoot/Camera/UI_InGameMenu/UI_ButtonGroup/Bt_BossDungeon", "frames 10", "show",
             "click UIRoot/Camera/UI_BossDungeonLobby/UI_Buttons/Bt_Start", "frames 4150", "show",
         }).ToArray());
         Assert.Contains("UI_BossDungeonLobby/UI_Goods/Lb_Value \"1\"", output);
@@ -248,7 +253,7 @@ public class JobTests
             lines.AddRange(new[]
             {
                 "click UIRoot/Camera/UI_NChapter_1/UI_Stage00/Sp_StageOn0", "frames 10",
-                "click UIRoot/Camera/UI_StageNewLobby/UI_Buttons/Bt_Start", "frames 630",
+                "click UIRoot/Camera/UI_StageNewLobby/UI_Buttons/Bt_Start", "frames 100", SkipTalk, "frames 530",  // talk: first entry only
                 "click UIRoot/Camera/UI_InGamePause/Bt_Pause", "click UIRoot/Camera/UI_PopupTwoButton/Panel/Bt_Right", "frames 60",
             });
         lines.AddRange(new[] { "click UIRoot/Camera/UI_BackButton/Bt_Back", "frames 10", "show" });
