@@ -5,9 +5,9 @@ using Xunit;
 // job's taps and typing; the assertions read what the screens show.
 public class JobTests
 {
-    const string Lobby = "UIRoot/Camera/UI_MyLobby/";
+    internal const string Lobby = "UIRoot/Camera/UI_MyLobby/";
 
-    static string Play(string account, params string[] job)
+    internal static string Play(string account, params string[] job)
     {
         string[] login =
         {
@@ -21,14 +21,14 @@ public class JobTests
 
     // Entering stage 1-1 from the lobby: Adventure, the first stage of chapter 1, Start; a new character's first floor
     // opens with the tutorial's talk, which pauses the stage until it is skipped.
-    static readonly string[] EnterStage =
+    internal static readonly string[] EnterStage =
     {
         "click " + Lobby + "UI_Buttons/UI_Right/Bt_Advanture", "frames 10",
         "click UIRoot/Camera/UI_NChapter_1/UI_Stage00/Sp_StageOn0", "frames 10",
         "click UIRoot/Camera/UI_StageNewLobby/UI_Buttons/Bt_Start", "frames 100", SkipTalk,
     };
-    const string SkipTalk = "click UIRoot/Camera/UI_Talk/Lb_Skip";
-    const string Guide = "click UIRoot/Camera/UI_Tutorial_Effect_Button/spript";
+    internal const string SkipTalk = "click UIRoot/Camera/UI_Talk/Lb_Skip";
+    internal const string Guide = "click UIRoot/Camera/UI_Tutorial_Effect_Button/spript";
 
     [Fact]
     public void CharacterIsCreatedAndShownInTheLobbyAndTheCharacterScreen()

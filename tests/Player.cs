@@ -9,6 +9,14 @@ public static class Player
     public static string Play(string[] options, params string[] lines)
     {
         string data = Path.Combine(Path.GetTempPath(), "game-test-" + Guid.NewGuid().ToString("N"));
+        string output = PlayIn(data, options, lines);
+        try { Directory.Delete(data, true); } catch (IOException) { }
+        return output;
+    }
+
+    // Plays with the save folder given and keeps it, so that a second start finds what the first one saved.
+    public static string PlayIn(string data, string[] options, params string[] lines)
+    {
         var start = new ProcessStartInfo("dotnet")
         {
             WorkingDirectory = AppContext.BaseDirectory,
@@ -25,7 +33,6 @@ public static class Player
         host.StandardInput.WriteLine("quit");
         string output = host.StandardOutput.ReadToEnd();
         if (!host.WaitForExit(120000)) host.Kill();
-        try { Directory.Delete(data, true); } catch (IOException) { }
         return output;
     }
 
