@@ -239,11 +239,11 @@ public class InGameManager : IxbeTra
         m_eStatus = eSTATUS.ePLAY;
         yield return new WaitForSeconds(0.5f);
         WarpIn();
+        if (SceneManager.instance.GetCurGameMode() == SceneManager.eGAMEMODE.eMODE_CHAPTER)
+            TutorialManager.instance.SetTutorial_Change(GetModefiedCurrentFloor());
         // 캐릭터 선택 뒤 첫 인게임: 자리를 비운 시간만큼의 보상(UI_SimulResult)을 셈합니다.
         if (MainManager.instance.m_bCheckSimul)
             MainManager.instance.CheckDoingSimulation();
-        if (SceneManager.instance.GetCurGameMode() == SceneManager.eGAMEMODE.eMODE_CHAPTER)
-            TutorialManager.instance.SetTutorial_Change(GetModefiedCurrentFloor());
     }
 
     // 튜토리얼 UI(UI_Tutorial_1Floor)는 인게임 스킬 버튼을 잡으므로 버튼이 채워진 첫 프레임 뒤에 만들고, 가이드 이펙트는 한 번 만듭니다.
