@@ -231,6 +231,7 @@ public class InGameManager : IxbeTra
         yield return null;
         // 스킬 창은 첫 프레임에 목록(Start에서 채워짐)을 만든 뒤 숨깁니다.
         m_uiSkill.SetSkillHide(false);
+        LoadTutorial();
 
         EventTriggerManager.instance.Initialize();
         if (m_Loading != null)
@@ -240,6 +241,20 @@ public class InGameManager : IxbeTra
         m_uiIngameFloor.Init();  // 층 표시: 지금 층과 그 앞뒤 층
         WarpIn();
         m_bRebirthStart = false;  // 환생 뒤 불러오는 동안만 로딩 화면이 환생 배경을 씁니다
+        if (SceneManager.instance.GetCurGameMode() == SceneManager.eGAMEMODE.eMODE_CHAPTER)
+            TutorialManager.instance.SetTutorial_Change(GetModefiedCurrentFloor());
+        // 캐릭터 선택 뒤 첫 인게임: 자리를 비운 시간만큼의 보상(UI_SimulResult)을 셈합니다.
+        if (MainManager.instance.m_bCheckSimul)
+            MainManager.instance.CheckDoingSimulation();
+    }
+
+    // 튜토리얼 UI(UI_Tutorial_1Floor)는 인게임 스킬 버튼을 잡으므로 버튼이 채워진 첫 프레임 뒤에 만들고, 가이드 이펙트는 한 번 만듭니다.
+    private void LoadTutorial()
+    {
+        TutorialManager.instance.Initialize();
+        if (TutorialManager.instance.m_Tuto_Effect_Obj == null)
+            TutorialManager.instance.Init_Tuto_Obj();
+        TutorialManager.instance.SetTutorial_Init(GetModefiedCurrentFloor());
     }
 
     // 워프 인: 로딩 화면이 걷히면 인게임 UI 를 켜고 내 캐릭터의 자동 전투를 시작합니다 (컷신 중이면 컷신이 끝날 때 켭니다).

@@ -9,10 +9,16 @@ public static class Player
     // The game's log (its standard error) of this thread's last play (test classes play side by side).
     [ThreadStatic] public static string Log;
 
-    public static string Play(string[] options, params string[] lines) =>
-        PlayIn(Path.Combine(Path.GetTempPath(), "game-test-" + Guid.NewGuid().ToString("N")), options, lines);
+    public static string Play(string[] options, params string[] lines)
+    {
+        string data = Path.Combine(Path.GetTempPath(), "game-test-" + Guid.NewGuid().ToString("N"));
+        string output = PlayIn(data, options, lines);
+        try { Directory.Delete(data, true); } catch (IOException) { }
+        return output;
+    }
 
-    // Plays over the save folder given (a test may prepare it in the game's own save format); it is deleted afterwards.
+    // Plays with the save folder given (a test may prepare it in the game's own save format) and keeps it, so that a
+    // second start finds what the first one saved.
     public static string PlayIn(string data, string[] options, params string[] lines)
     {
         var start = new ProcessStartInfo("dotnet")
@@ -34,7 +40,6 @@ public static class Player
         if (!host.WaitForExit(120000)) host.Kill();
         host.WaitForExit();
         Log = log.ToString();
-        try { Directory.Delete(data, true); } catch (IOException) { }
         return output;
     }
 
