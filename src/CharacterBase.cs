@@ -144,6 +144,9 @@ public class CharacterBase : KSMono
         {
             m_CharacterDamageEffect = GetComponent<CharacterDamageEffect>() ?? gameObject.AddComponent<CharacterDamageEffect>();
             m_CharacterDamageEffect.Character = this;
+            // 모델의 렌더러: 등장/피격/사망 재질 효과가 바꾸고 되돌립니다.
+            m_preFabRenderer.AddRange(GetComponentsInChildren<Renderer>(true));
+            m_CharacterDamageEffect.SetMeshRenderer(m_preFabRenderer);
         }
         // 인게임에서만 체력바와 데미지 숫자를 띄웁니다 (데미지 숫자는 몸 충돌체 높이, 체력바는 UI_HP 프리팹을 씁니다).
         if (SceneManager.instance.GetCurMapCreateType() == SceneManager.eMAP_CREATE_TYPE.IN_GAME)
@@ -230,6 +233,11 @@ public class CharacterBase : KSMono
         // 내 캐릭터는 가진 스킬을 모두 올려 둡니다 (스킬 창은 슬롯의 스킬 코드로 바로 찾습니다).
         if (PlayerManager.instance.m_PlayerInfo[0].playerCharBase == this)
             foreach (int nSkill in SkillDataManager.instance.MySkills.Keys)
+                GetAttackInfo(nSkill);
+        // NPC 는 행이 잇는 스킬을 올려 둡니다 (NpcAI 는 m_AttackInfos 를 스킬 코드로 바로 읽습니다).
+        NpcInfo.NpcProp kProp = m_CharacterType == eCharacter.eNPC && m_CharAi != null ? m_CharAi.GetNpcProp() : null;
+        if (kProp != null)
+            foreach (int nSkill in kProp.link_SkillCode)
                 GetAttackInfo(nSkill);
     }
 
@@ -455,6 +463,7 @@ public class CharacterBase : KSMono
         {
             InGameItemManager.instance.GainExp(kNpcAI.GetNpcProp().Npc_Exp);
             InGameItemManager.instance.SetNpcDropReward(m_MyObj.position, kNpcAI.GetNpcProp());
+            MissionManager.instance.CheckMission_NpcType(kNpcAI.GetNpcProp());
         }
     }
 
@@ -495,15 +504,11 @@ public class CharacterBase : KSMono
         NetworkManager.instance.networkSender.SendRisenReq((RisenMode)0);
     }
 
-    // 부활하지 않으면 인게임을 접고 들어오기 전 로비 씬으로 돌아갑니다.
+    // 부활하지 않으면 판은 실패로 끝납니다: 실패 결과 창의 버튼이 들어오기 전 화면으로 돌아갑니다.
     public void GoToPrevScene()
     {
-        InGameManager.instance.CleanUpFloor(true);
         InGameManager.instance.m_bRisenPopup = false;
-        InGameManager.instance.m_bIngameFail = true;
-        if (SceneManager.instance.GetCurSceneState() == SceneManager.eSCENE_STATE.None)
-            SceneManager.instance.GoDirectToMyLobby();
-        LoadingManager.instance.ChanageMainFlow(eMAIN_FLOW.eCONTENTS);
+        InGameManager.instance.SetIngameFail();
     }
     #endregion
 }

@@ -122,7 +122,7 @@ public class InGameManager : IxbeTra
     public int m_fadeOutStep;
     public int m_fDelayStart;
     public float m_fDelay;
-    public int m_fGameDurationTime;
+    public float m_fGameDurationTime;
     public float[] m_fSummonHP = new float[4];
     public int m_nCurretnGainExp;
     public long m_nTotalGainExp;
@@ -198,7 +198,7 @@ public class InGameManager : IxbeTra
                     break;
                 if (m_bNpcSpawnSeq && Time.time - m_NpcSpnedSeqTime >= NPC_SEQ_SPAWN_INTERVAL)
                     SpawnNextSequentialNpc();
-                m_fGameDurationTime = (int)(m_fGameDurationTime + Time.deltaTime);
+                m_fGameDurationTime += Time.deltaTime;
                 if (m_bCheckTime)
                     m_TrialDungeonPTime += Time.deltaTime;
                 break;
@@ -559,6 +559,22 @@ public class InGameManager : IxbeTra
         SceneManager.instance.GoDirectToStageLobby();
         SceneManager.instance.SetCurGameMode(SceneManager.eGAMEMODE.eMODE_NONE);
         LoadingManager.instance.ChanageMainFlow(eMAIN_FLOW.eCONTENTS);
+    }
+
+    // 실패: 내 캐릭터가 부활하지 않으면 판을 접고 결과 창을 띄웁니다 (보스 던전은 보스 던전 실패 창). 창의 버튼이 인게임을 떠납니다.
+    public void SetIngameFail()
+    {
+        int nTime = (int)m_fGameDurationTime, nExp = m_nCurretnGainExp, nGold = (int)m_TotalGainGold;
+        CleanUpFloor(true);
+        m_bIngameFail = true;
+        if (SceneManager.instance.GetCurGameMode() == SceneManager.eGAMEMODE.eMODE_BOSS)
+        {
+            m_uiBossDGFail.SetResultInfo();
+            m_uiBossDGFail.gameObject.SetActive(true);
+            return;
+        }
+        UI_StageFail kFail = SceneManager.instance.SetUIComponent(SceneManager.eCOMPONENT.StageFail) as UI_StageFail;
+        kFail.Init(nTime, nExp, nGold);
     }
 
     public void SetEndSceneEvent()

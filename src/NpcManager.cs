@@ -120,7 +120,13 @@ public class NpcManager : IxbeTra
         kChar.damageCalculationData.SetCharacterLevelAbility(null, kProp);
         NpcAI kAI = kObj.GetComponent<NpcAI>() ?? kObj.AddComponent<NpcAI>();
         kChar.m_CharAi = kAI;
+        kAI.Init(eAIType.eNPC, kChar.OnAiEventEnd);
         kAI.SetCharacter_Npc(kProp, kModel, null, null);
+        kChar.InitAttackInfos();
+        // 스포너 줄의 자유행동 반경(cm)과 자리: 평화 상태의 순찰이 읽습니다.
+        kAI.nNpcGroup = kSpawner.m_nAIGroupID;
+        kAI.nFreeActivityRadius = kSpawner.m_nFreeActivityRadius_cm / 100;
+        kAI.v3SourcePosition = kSpawner.m_v3Position;
 
         NpcSpawnGroupInfo kGroup;
         if (!m_NpcSpawnGroupInfos.TryGetValue(kSpawner.m_nNpcSpawnerGroup, out kGroup))
@@ -140,7 +146,21 @@ public class NpcManager : IxbeTra
         kGroup.bEnable = bActive;
         for (int i = 0; i < kGroup.m_NpcObjects.Count; ++i)
             if (kGroup.m_NpcObjects[i] != null)
+            {
                 kGroup.m_NpcObjects[i].gameObject.SetActive(bActive);
+                if (bActive)
+                    SetSpawnStandBy(kGroup.m_NpcObjects[i]);
+            }
+    }
+
+    // 켜진 몬스터는 등장 대기로 넘어갑니다: 등장 시간(등장 클립이 있으면 그 클립)이 끝나면 NpcAI 가 평화 상태로 바꿔 적을 찾습니다.
+    public void SetSpawnStandBy(CharacterBase kChar)
+    {
+        NpcAI kAI = kChar.m_CharAi as NpcAI;
+        if (kAI == null || kAI.GetNpcState() != NpcAI.eNpcState.eSPWAN)
+            return;
+        kChar.m_EffectSkillManager.SetEffSPAWN(kChar);
+        kAI.SetSpwanStandByState();
     }
 
     #region table

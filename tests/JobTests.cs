@@ -55,7 +55,8 @@ public class JobTests
     [Fact]
     public void StageIsFoughtOnAutoUntilItClears()
     {
-        string output = Play("stager", EnterStage.Concat(new[] { "show", "frames 540", "show" }).ToArray());
+        // The monsters come to the hero, so the stage clears sooner than the 540 frames; the result shows about 150 frames.
+        string output = Play("stager", EnterStage.Concat(new[] { "show", "frames 135", "show", "frames 135", "show", "frames 135", "show", "frames 135", "show" }).ToArray());
         Assert.Contains("UI_StageClear/Panel/Lb_name \"stager\"", output);
         Assert.Contains("UI_DamageGroup_NPC/Label", output);
     }
@@ -179,7 +180,7 @@ public class JobTests
     {
         string output = Play("attender", EnterStage.Concat(new[]
         {
-            "frames 200", "click UIRoot/Camera/UI_InGameMenu/UI_ButtonGroup/Bt_Event", "frames 30",
+            "frames 50", "click UIRoot/Camera/UI_InGameMenu/UI_ButtonGroup/Bt_Event", "frames 30",
             "click UIRoot/Camera/UI_Event/Go_RunningAttend/Go_AttendSelectReward/Bt_Reward/Bt_RewarButton", "frames 30", "show",
             "click UIRoot/Camera/UI_Event/Go_BackGround/Bt_Back", "frames 10",
             "click UIRoot/Camera/UI_InGameMenu/UI_ButtonGroup/Bt_Mail", "frames 30", "show",
