@@ -453,12 +453,16 @@ public class CharacterBase : KSMono
         if (damageCalculationData.fCURRENT_HIT_POINT > 0)
             return;
         damageCalculationData.fCURRENT_HIT_POINT = 0;
+        // 보스가 쓰러지면 보스 사망 컷신을 그 자리에서 틉니다.
+        if (this == NpcManager.instance.NpcBoss)
+            EventTriggerManager.instance.BossDieSceneStart();
         SetDie();
-        // 쓰러진 몬스터: 죽음 상태로 넘기고, 인게임이면 내 캐릭터가 경험치와 드롭을 받습니다.
+        // 쓰러진 몬스터: 죽음 상태로 넘기고(쓰러지는 동작은 없으니 곧바로 사라질 때를 기다림), 인게임이면 내 캐릭터가 경험치와 드롭을 받습니다.
         NpcAI kNpcAI = m_CharacterType == eCharacter.eNPC ? m_CharAi as NpcAI : null;
         if (kNpcAI == null)
             return;
         kNpcAI.SetDieState(eType);
+        kNpcAI.m_DieVar.m_bGowayWait = true;
         if (MainManager.instance.currentFlow == eMAIN_FLOW.eINGAME && kNpcAI.GetNpcProp() != null)
         {
             InGameItemManager.instance.GainExp(kNpcAI.GetNpcProp().Npc_Exp);
@@ -474,8 +478,6 @@ public class CharacterBase : KSMono
         m_AttackTarget = null;
         if (m_BuffController != null)
             m_BuffController.AllBuffEnd();
-        if (m_CharacterType == eCharacter.eNPC)
-            NpcManager.instance.NpcSpwanedListRemove(this);
         if (m_CharacterType != eCharacter.eNPC && m_CharacterType != eCharacter.eHERONPC && PlayerManager.instance.m_PlayerInfo.Count > 0 && this == PlayerManager.instance.m_PlayerInfo[0].playerCharBase)
             ShowRisenPopup();
     }

@@ -26,6 +26,7 @@ public class InGameManager : IxbeTra
     private float m_fPrevTimeScale = 1.0f;
     private bool m_bAutoSave;
     private bool m_bHideUI;
+    private bool m_bCinema;
 
     #region UI
     public UI_BlacksmithShop m_uiBlacksmithShop;
@@ -87,7 +88,6 @@ public class InGameManager : IxbeTra
     public SummonData m_BossDropPet;
     public eDROP_TYPE m_BossDropType;
     public bool IsAutoBossCheck;
-    public bool isCinema;
     public bool m_bAutoClearSingleMode;
     public bool m_bAutoNextFloor;
     public bool m_bCheckTime;
@@ -151,6 +151,20 @@ public class InGameManager : IxbeTra
     public List<int> m_myPartys = new List<int>();
     public List<int> m_otherPartys = new List<int>();
     #endregion
+
+    // 장면 이벤트(보스 등장 컷신) 중에는 모두 멈추고, 장면 이벤트를 끝내는 건너뛰기 버튼을 띄웁니다.
+    public bool isCinema
+    {
+        get { return m_bCinema; }
+        set
+        {
+            m_bCinema = value;
+            if (value)
+                SceneManager.instance.SetUIComponent(SceneManager.eCOMPONENT.SkipCinema);
+            else
+                SceneManager.instance.DeleteUIComponent(SceneManager.eCOMPONENT.SkipCinema);
+        }
+    }
 
     public static InGameManager instance
     {
@@ -240,14 +254,28 @@ public class InGameManager : IxbeTra
         WarpIn();
     }
 
-    // 워프 인: 로딩 화면이 걷히면 인게임 UI 를 켜고 내 캐릭터의 자동 전투를 시작합니다 (컷신 중이면 컷신이 끝날 때 켭니다).
+    // 워프 인: 로딩 화면이 걷히면 내 캐릭터의 등장 컷신을 틀고, 인게임 UI 를 켜고 자동 전투를 시작합니다 (장면 이벤트 중이면 그것이 끝날 때 켭니다).
     private void WarpIn()
     {
         m_WarpInFinish = true;
+        CinemaDirector.Cutscene kStart = CinemaSceneManager.instance.GetStartCutscene(MyPlayer);
+        if (kStart != null)
+        {
+            // 끝나면 CinemaSceneManager 가 캐릭터를 대기 동작으로 돌리고, 다 쓴 컷신은 지웁니다.
+            kStart.CutsceneFinished += delegate { Destroy(kStart.gameObject); };
+            CinemaSceneManager.instance.SetCutSceneTransform(kStart, MyPlayer.playerObj.transform);
+            kStart.gameObject.SetActive(true);
+            kStart.Play();
+        }
         if (isCinema)
             return;
         SetHideUI(true);
         SetActive(m_uiInGameInfo, true);
+        StartAutoPlay();
+    }
+
+    private void StartAutoPlay()
+    {
         AutoAI kAI = MyPlayer != null && MyPlayer.playerObj != null ? MyPlayer.playerObj.GetComponent<AutoAI>() : null;
         if (kAI != null)
             kAI.SetAutoPlayState(AutoAI.eAutoProcessState.eReady);
@@ -289,6 +317,12 @@ public class InGameManager : IxbeTra
         m_uiInven.m_inventoryItems.gameObject.SetActive(false);  // 아이템 목록도 인벤토리를 열 때 켜집니다
         m_uiSkill = LoadUI<UI_Skill>(SceneManager.eCOMPONENT.Skill, true);
         m_uiShop = LoadUI<UI_Shop>(SceneManager.eCOMPONENT.Shop, false);
+        // 골드 상점 버튼과 팝업: 컴포넌트 목록에 없어 프리팹으로 만들며, 보스 등장 컷신이 둘을 숨깁니다.
+        if (m_uiGoldShopButton == null)
+        {
+            m_uiGoldShopButton = KSUIManager.CreateUI("UI/Prefabs/UI_GoldShopButton").GetComponent<UI_GoldShopButton>();
+            m_uiGoldShopPopup = KSUIManager.CreateUI("UI/Prefabs/UI_GoldShopPopup").GetComponent<UI_GoldShopPopup>();
+        }
         LoadMenuUI();
     }
 
@@ -577,10 +611,19 @@ public class InGameManager : IxbeTra
         kFail.Init(nTime, nExp, nGold);
     }
 
+    // 장면 이벤트가 끝나거나 건너뛰면: 보스 등장 컷신은 멈추고 그 끝(행의 대상 번호)을 이벤트 트리거에 알린 뒤, UI 와 자동 전투를 다시 켭니다.
     public void SetEndSceneEvent()
     {
+        EventTriggerData kData = bossEvtTriggerData;
+        bossEvtTriggerData = null;
+        if (kData != null && EventTriggerManager.instance.Cutscene_Boss != null)
+        {
+            CinemaSceneManager.instance.CutSceneStop(EventTriggerManager.instance.Cutscene_Boss);
+            EventTriggerManager.instance.BossSceneEndEvent(kData.ActionTargets[0]);
+        }
         isCinema = false;
         SetActiveAllUI(true);
+        StartAutoPlay();
     }
 
     public void SetActiveNpcGroupSpawn(bool bActive, int nGroupID)

@@ -35,7 +35,7 @@ public class SceneManager : IxbeTra
         DayOfTheWeekFail, DailyDGFail, Coupon, ChangeItemSocket, BattleEnd, Achievement,
         NChapter_1, NChapter_2, NChapter_3, NChapter_4, NChapter_5, TrialDungeonClear, TrialDungeonFail,
         InGameTopInfo, PotionButtons, InGameFloor, InGameSummonInfo, Shop, Summon, PurchasePopup, FreePotionPopup, ImmortalityShop,
-        StageClear, InGamePause, StageFail,
+        StageClear, InGamePause, StageFail, SkipCinema,
     }
 
     // PlayerManager.m_bCheckAutoInMpde 는 모드 값을 인덱스로 씁니다 (13개).
