@@ -45,7 +45,8 @@ public class AutoAI : NpcAI
         if (kTarget == null)
             return;
         m_CharBaseScr.SetAttackTarget(kTarget, true);
-        int nSkill = PlayerManager.instance.GetCurNormalAttack(m_CharBaseScr, m_nComboIndex);
+        int nAutoSkill = GetAutoSkill();
+        int nSkill = nAutoSkill > 0 ? nAutoSkill : PlayerManager.instance.GetCurNormalAttack(m_CharBaseScr, m_nComboIndex);
         CAttackInfo kAttack = m_CharBaseScr.GetAttackInfo(nSkill);
         float fRange = kAttack != null ? kAttack.skillinfo.skill_Dist : 1.0f;
         if (!GetAvailableRange(fRange))
@@ -54,7 +55,29 @@ public class AutoAI : NpcAI
             return;
         }
         m_CharBaseScr.m_currSkillIndex = nSkill;
-        m_nComboIndex = (m_nComboIndex + 1) % System.Math.Max(1, PlayerManager.instance.GetMaxNormalAttackCount(m_CharBaseScr, m_nStanceIndex));
+        if (nAutoSkill == 0)
+            m_nComboIndex = (m_nComboIndex + 1) % System.Math.Max(1, PlayerManager.instance.GetMaxNormalAttackCount(m_CharBaseScr, m_nStanceIndex));
+        SetAttackReadyCompleteState(nSkill);
+    }
+
+    // 자동 스킬이 켜져 있으면 장착한 스킬 중 쿨타임이 끝난 첫 스킬 (없으면 0).
+    private int GetAutoSkill()
+    {
+        if (!PlayerManager.instance.m_bAutoPlay_SKill || m_PlayerInfo.curSkillSlots == null)
+            return 0;
+        for (int i = 0; i < m_PlayerInfo.curSkillSlots.Length; ++i)
+        {
+            CAttackInfo kInfo = m_PlayerInfo.curSkillSlots[i] > 0 ? m_CharBaseScr.GetAttackInfo((int)m_PlayerInfo.curSkillSlots[i]) : null;
+            if (kInfo != null && kInfo.skillinfo.fCheckCoolTime <= 0.0f)
+                return (int)m_PlayerInfo.curSkillSlots[i];
+        }
+        return 0;
+    }
+
+    // 스킬 버튼: 지금 행동을 끊고(끊을 수 없으면 다음에) 그 스킬을 지금 노리는 적에게 씁니다.
+    public void UseSkill(int nSkill)
+    {
+        m_CharBaseScr.m_currSkillIndex = nSkill;
         SetAttackReadyCompleteState(nSkill);
     }
 
