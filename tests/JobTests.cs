@@ -7,7 +7,7 @@ public class JobTests
 {
     const string Lobby = "UIRoot/Camera/UI_MyLobby/";
 
-    static string Play(string account, params string[] job)
+    internal static string Play(string account, params string[] job)
     {
         string[] login =
         {
@@ -20,7 +20,7 @@ public class JobTests
     }
 
     // Entering stage 1-1 from the lobby: Adventure, the first stage of chapter 1, Start.
-    static readonly string[] EnterStage =
+    internal static readonly string[] EnterStage =
     {
         "click " + Lobby + "UI_Buttons/UI_Right/Bt_Advanture", "frames 10",
         "click UIRoot/Camera/UI_NChapter_1/UI_Stage00/Sp_StageOn0", "frames 10",

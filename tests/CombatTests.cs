@@ -1,0 +1,51 @@
+using System.Linq;
+using System.Text.RegularExpressions;
+using Xunit;
+
+// Combat as a new player meets it in chapter 1: the monsters fight back, a skill button is tapped, and the Goblin
+// King of stage 1-3 is too strong for a new hero.
+public class CombatTests
+{
+    const string Mission = "UIRoot/Camera/UI_Mission/Panel/UI_ScrollView/UI_Video/Tb_Video/ScrollView/Grid/";
+
+    static string[] Repeat(int count, params string[] lines) => Enumerable.Repeat(lines, count).SelectMany(l => l).ToArray();
+
+    // The slimes of stage 1-1 walk up and bite the hero; the slimes the hero kills count for "Defeat 30 monsters today".
+    [Fact]
+    public void MonstersHurtTheHeroAndTheirKillsCountForMissions()
+    {
+        string output = JobTests.Play("fighter", JobTests.EnterStage.Concat(new[]
+        {
+            "frames 200", "show", "click UIRoot/Camera/UI_Menu/Panel/Bt_Show", "frames 30",
+            "click UIRoot/Camera/UI_Menu/Panel/UI_ScrollView/UI_Menu/Tb_Menu/ScrollView/Grid/Bt_Menu3", "frames 30", "show",
+        }).ToArray());
+        int hp = int.Parse(Regex.Match(output, "Sl_HP/Sp_HPBar/Lb_HPVal \"(\\d+) / 120\"").Groups[1].Value);
+        Assert.InRange(hp, 1, 119);
+        Assert.Contains(Mission + "Item_1/Lb_MissionName \"Daily Hunter\"", output);
+        int kills = int.Parse(Regex.Match(output, Regex.Escape(Mission) + "Item_1/Sp_Gauge/Lb_ProgressTxt \"(\\d+) / 30\"").Groups[1].Value);
+        Assert.InRange(kills, 1, 30);
+    }
+
+    // Bt_Skill0 holds the first equipped skill, Whirlwind (250%): a level-1 warrior's whirl hits for 41, no normal blow does.
+    [Fact]
+    public void TappedSkillButtonUsesItsSkill()
+    {
+        string output = JobTests.Play("whirler", JobTests.EnterStage.Concat(new[]
+        {
+            "frames 50", "click UIRoot/Camera/UI_InGameButtons/Bt_Skill0", "frames 40", "show",
+        }).ToArray());
+        Assert.Contains("UI_DamageGroup_NPC/Label \"41\"", output);
+    }
+
+    // A new hero clears 1-1 and 1-2, meets the Goblin King after his entrance scene in 1-3 and falls: the revival is
+    // offered, and when it runs out the stage's fail result shows.
+    [Fact]
+    public void HeroTooWeakForTheBossIsOfferedRevivalAndThenFailsTheStage()
+    {
+        string output = JobTests.Play("faller", JobTests.EnterStage.Concat(Repeat(50, "frames 60", "show")).ToArray());
+        Assert.Contains("UIRoot/Camera/UI_SkipCinema/Lb_Skip \"Skip\"", output);
+        Assert.Contains("UI_InGameCharacterInfo/Sl_HP/Sp_HPBar/Lb_HPVal \"0 / 120\"", output);
+        Assert.Contains("UI_RisenPopup/Panel/Lb_Message \"Revive for 10 gems?\"", output);
+        Assert.Contains("UI_StageFail/UI_Infos/UI_Name/Lb_Name \"faller\"", output);
+    }
+}
