@@ -26,6 +26,7 @@ public class InGameManager : IxbeTra
     private float m_fPrevTimeScale = 1.0f;
     private bool m_bAutoSave;
     private bool m_bHideUI;
+    private bool m_bCinema;
 
     #region UI
     public UI_BlacksmithShop m_uiBlacksmithShop;
@@ -87,7 +88,6 @@ public class InGameManager : IxbeTra
     public SummonData m_BossDropPet;
     public eDROP_TYPE m_BossDropType;
     public bool IsAutoBossCheck;
-    public bool isCinema;
     public bool m_bAutoClearSingleMode;
     public bool m_bAutoNextFloor;
     public bool m_bCheckTime;
@@ -122,7 +122,7 @@ public class InGameManager : IxbeTra
     public int m_fadeOutStep;
     public int m_fDelayStart;
     public float m_fDelay;
-    public int m_fGameDurationTime;
+    public float m_fGameDurationTime;
     public float[] m_fSummonHP = new float[4];
     public int m_nCurretnGainExp;
     public long m_nTotalGainExp;
@@ -151,6 +151,20 @@ public class InGameManager : IxbeTra
     public List<int> m_myPartys = new List<int>();
     public List<int> m_otherPartys = new List<int>();
     #endregion
+
+    // 장면 이벤트(보스 등장 컷신) 중에는 모두 멈추고, 장면 이벤트를 끝내는 건너뛰기 버튼을 띄웁니다.
+    public bool isCinema
+    {
+        get { return m_bCinema; }
+        set
+        {
+            m_bCinema = value;
+            if (value)
+                SceneManager.instance.SetUIComponent(SceneManager.eCOMPONENT.SkipCinema);
+            else
+                SceneManager.instance.DeleteUIComponent(SceneManager.eCOMPONENT.SkipCinema);
+        }
+    }
 
     public static InGameManager instance
     {
@@ -198,7 +212,7 @@ public class InGameManager : IxbeTra
                     break;
                 if (m_bNpcSpawnSeq && Time.time - m_NpcSpnedSeqTime >= NPC_SEQ_SPAWN_INTERVAL)
                     SpawnNextSequentialNpc();
-                m_fGameDurationTime = (int)(m_fGameDurationTime + Time.deltaTime);
+                m_fGameDurationTime += Time.deltaTime;
                 if (m_bCheckTime)
                     m_TrialDungeonPTime += Time.deltaTime;
                 break;
@@ -257,15 +271,29 @@ public class InGameManager : IxbeTra
         TutorialManager.instance.SetTutorial_Init(GetModefiedCurrentFloor());
     }
 
-    // 워프 인: 로딩 화면이 걷히면 인게임 UI 를 켜고 내 캐릭터의 자동 전투를 시작합니다 (컷신 중이면 컷신이 끝날 때 켭니다).
+    // 워프 인: 로딩 화면이 걷히면 내 캐릭터의 등장 컷신을 틀고, 인게임 UI 를 켜고 자동 전투를 시작합니다 (장면 이벤트 중이면 그것이 끝날 때 켭니다).
     private void WarpIn()
     {
         m_WarpInFinish = true;
         LowEnergyMode.Instance.SetPossible(ELowEnergyModePossible.ENABLE);  // 스테이지에 들어서면 절전 모드(화면 보호기)가 가능합니다
+        CinemaDirector.Cutscene kStart = CinemaSceneManager.instance.GetStartCutscene(MyPlayer);
+        if (kStart != null)
+        {
+            // 끝나면 CinemaSceneManager 가 캐릭터를 대기 동작으로 돌리고, 다 쓴 컷신은 지웁니다.
+            kStart.CutsceneFinished += delegate { Destroy(kStart.gameObject); };
+            CinemaSceneManager.instance.SetCutSceneTransform(kStart, MyPlayer.playerObj.transform);
+            kStart.gameObject.SetActive(true);
+            kStart.Play();
+        }
         if (isCinema)
             return;
         SetHideUI(true);
         SetActive(m_uiInGameInfo, true);
+        StartAutoPlay();
+    }
+
+    private void StartAutoPlay()
+    {
         AutoAI kAI = MyPlayer != null && MyPlayer.playerObj != null ? MyPlayer.playerObj.GetComponent<AutoAI>() : null;
         if (kAI != null)
             kAI.SetAutoPlayState(AutoAI.eAutoProcessState.eReady);
@@ -307,6 +335,12 @@ public class InGameManager : IxbeTra
         m_uiInven.m_inventoryItems.gameObject.SetActive(false);  // 아이템 목록도 인벤토리를 열 때 켜집니다
         m_uiSkill = LoadUI<UI_Skill>(SceneManager.eCOMPONENT.Skill, true);
         m_uiShop = LoadUI<UI_Shop>(SceneManager.eCOMPONENT.Shop, false);
+        // 골드 상점 버튼과 팝업: 컴포넌트 목록에 없어 프리팹으로 만들며, 보스 등장 컷신이 둘을 숨깁니다.
+        if (m_uiGoldShopButton == null)
+        {
+            m_uiGoldShopButton = KSUIManager.CreateUI("UI/Prefabs/UI_GoldShopButton").GetComponent<UI_GoldShopButton>();
+            m_uiGoldShopPopup = KSUIManager.CreateUI("UI/Prefabs/UI_GoldShopPopup").GetComponent<UI_GoldShopPopup>();
+        }
         LoadMenuUI();
     }
 
@@ -586,10 +620,35 @@ public class InGameManager : IxbeTra
         LoadingManager.instance.ChanageMainFlow(eMAIN_FLOW.eCONTENTS);
     }
 
+    // 실패: 내 캐릭터가 부활하지 않으면 판을 접고 결과 창을 띄웁니다 (보스 던전은 보스 던전 실패 창). 창의 버튼이 인게임을 떠납니다.
+    public void SetIngameFail()
+    {
+        int nTime = (int)m_fGameDurationTime, nExp = m_nCurretnGainExp, nGold = (int)m_TotalGainGold;
+        CleanUpFloor(true);
+        m_bIngameFail = true;
+        if (SceneManager.instance.GetCurGameMode() == SceneManager.eGAMEMODE.eMODE_BOSS)
+        {
+            m_uiBossDGFail.SetResultInfo();
+            m_uiBossDGFail.gameObject.SetActive(true);
+            return;
+        }
+        UI_StageFail kFail = SceneManager.instance.SetUIComponent(SceneManager.eCOMPONENT.StageFail) as UI_StageFail;
+        kFail.Init(nTime, nExp, nGold);
+    }
+
+    // 장면 이벤트가 끝나거나 건너뛰면: 보스 등장 컷신은 멈추고 그 끝(행의 대상 번호)을 이벤트 트리거에 알린 뒤, UI 와 자동 전투를 다시 켭니다.
     public void SetEndSceneEvent()
     {
+        EventTriggerData kData = bossEvtTriggerData;
+        bossEvtTriggerData = null;
+        if (kData != null && EventTriggerManager.instance.Cutscene_Boss != null)
+        {
+            CinemaSceneManager.instance.CutSceneStop(EventTriggerManager.instance.Cutscene_Boss);
+            EventTriggerManager.instance.BossSceneEndEvent(kData.ActionTargets[0]);
+        }
         isCinema = false;
         SetActiveAllUI(true);
+        StartAutoPlay();
     }
 
     public void SetActiveNpcGroupSpawn(bool bActive, int nGroupID)
