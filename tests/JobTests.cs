@@ -250,11 +250,18 @@ public class JobTests
     [Fact]
     public void MailIsReceivedIntoTheAccount()
     {
+        const string First = "UIRoot/Camera/UI_InventoryItems/UI_Table/ScrollView/Grid/Row0/UI_Inventory_Content0/Bt_Background";
         string output = Play("mailer", EnterStage.Concat(new[]
         {
             "frames 200", "click UIRoot/Camera/UI_InGameMenu/UI_ButtonGroup/Bt_Mail", "frames 30", "show",
             "click UIRoot/Camera/UI_Mail/UI_Tab/Tg_Tab3", "click UIRoot/Camera/UI_Mail/Bt_GetAll", "frames 30", "show",
             "click UIRoot/Camera/UI_ReceiveMail/Panel/Bt_Close", "frames 10", "click UIRoot/Camera/UI_Mail/Bt_Close", "frames 30", "show",
+            // take-all on the items tab: the sign-up's two materials and its equipment go into the inventory
+            "click UIRoot/Camera/UI_InGameMenu/UI_ButtonGroup/Bt_Mail", "frames 30", "click UIRoot/Camera/UI_Mail/UI_Tab/Tg_Tab2",
+            "click UIRoot/Camera/UI_Mail/Bt_GetAll", "frames 30", "show", "click UIRoot/Camera/UI_ReceiveMail/Panel/Bt_Close", "frames 10",
+            "click UIRoot/Camera/UI_Mail/Bt_Close", "frames 30", "click UIRoot/Camera/UI_InGameMenu/UI_ButtonGroup/Bt_Inventory", "frames 30",
+            "click UIRoot/Camera/UI_InventoryItems/UI_Tab/UI_Defence", "frames 10", "click " + First, "frames 10", "show",
+            "click UIRoot/Camera/UI_ItemPopup/Bt_Close", "frames 10", "click UIRoot/Camera/UI_InventoryItems/UI_Tab/UI_Etc", "frames 10", "show",
         }).ToArray());
         Assert.Contains("UI_Mail/UI_Table3/ScrollView/Grid/Item_0/Lb_Info \"Received 10.0a Gems\"", output);
         Assert.Contains("UI_ReceiveMail/Panel/RewardPopup/Lb_RewardTxt \"10.0a Gems\"", output);
@@ -262,6 +269,11 @@ public class JobTests
         // Take-all on the shown tab took its mail only: the third mail of the items tab is still listed after it.
         Assert.Single(Regex.Matches(output, "UI_Table3/ScrollView/Grid/Item_0/Lb_Info"));
         Assert.Equal(2, Regex.Matches(output, "UI_Table2/ScrollView/Grid/Item_2/Lb_Name").Count);
+        // Take-all on the items tab took its three mails (none is listed after it) and credited them.
+        Assert.Equal(2, Regex.Matches(output, "UI_Table2/ScrollView/Grid/Item_0/Lb_Name").Count);
+        Assert.Contains("UI_ItemPopup/Sp_Name/Lb_Name \"Nightmare Mask\"", output);
+        Assert.Contains("Row0/UI_Inventory_Content0/UI_MaterialInfo/Lb_Number \"x1\"", output);
+        Assert.Contains("Row0/UI_Inventory_Content1/UI_MaterialInfo/Lb_Number \"x1\"", output);
     }
 
     // The coupon server is not there: the game reports the network error and runs on.

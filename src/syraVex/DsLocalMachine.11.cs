@@ -783,13 +783,14 @@ namespace syraVex
             // 강화석 ID 1202
             int itemIndex = 1202;
             orderCount = pAccount.GetMailBoxOrder() + 1;
-            SendMailToMailBox (MailBoxes
+            SendItemMailToMailBox (MailBoxes
                                , orderCount
                                , eOwn
                                , 1
                                , (int)MailBoxSource.MailBoxSourceEvent
                                , (int)RewardType.RewardTypeMaterial
                                , itemIndex
+                               , 1
                                , mailboxReason
                                , remainTime
                                );
@@ -798,13 +799,14 @@ namespace syraVex
             // 강화석 ID 1201
             itemIndex = 1201;
             orderCount = pAccount.GetMailBoxOrder() + 1;
-            SendMailToMailBox (MailBoxes
+            SendItemMailToMailBox (MailBoxes
                                , orderCount
                                , eOwn
                                , 1
                                , (int)MailBoxSource.MailBoxSourceEvent
                                , (int)RewardType.RewardTypeMaterial
                                , itemIndex
+                               , 1
                                , mailboxReason
                                , remainTime
                                );

@@ -785,6 +785,16 @@ namespace syraVex
 
                     pRepl.set_add_material_count(nItemChangeCount);
                 }
+                else if (eRewardType == RewardType.RewardTypeEquipment)
+                {
+                    List<int> lItemIndex = new List<int>();
+                    if (ItemCreates(itemTemp, pMailList.GetValue(), blame_messages.ItemStatus.IS_INVEN, 1, lItemIndex, missionData) == false)
+                    {
+                        pRepl.set_error_code(ErrorCode.INVALID_TABLE_INDEX);
+                        return pRepl;
+                    }
+                    MakeItemInfo(lItemIndex[0], pRepl.mutable_getitem(), itemTemp[lItemIndex[0]]);
+                }
             }
 
             // Runs only after the loop, so every requested mail is removed together, even after a
