@@ -122,7 +122,7 @@ public class InGameManager : IxbeTra
     public int m_fadeOutStep;
     public int m_fDelayStart;
     public float m_fDelay;
-    public int m_fGameDurationTime;
+    public float m_fGameDurationTime;
     public float[] m_fSummonHP = new float[4];
     public int m_nCurretnGainExp;
     public long m_nTotalGainExp;
@@ -198,7 +198,7 @@ public class InGameManager : IxbeTra
                     break;
                 if (m_bNpcSpawnSeq && Time.time - m_NpcSpnedSeqTime >= NPC_SEQ_SPAWN_INTERVAL)
                     SpawnNextSequentialNpc();
-                m_fGameDurationTime = (int)(m_fGameDurationTime + Time.deltaTime);
+                m_fGameDurationTime += Time.deltaTime;
                 if (m_bCheckTime)
                     m_TrialDungeonPTime += Time.deltaTime;
                 break;

@@ -69,5 +69,6 @@ public class FloorTests
         Assert.Contains(Lobby + "Lb_Title \"Rebirth Dungeon  Lv.  1\"", output);
         Assert.Contains(Lobby + "UI_RewardInfo/Lb_Reward0 \"Rebirth Stone x2\"", output);
         Assert.Contains("UI_DailyDGClear/Panel/Rewards/UI_Reward/UI_Reward01/Lb_Name \"2 Rebirth Stones\"", output);
+        Assert.Matches("UI_DailyDGClear/Panel/PlayInfo/Lb_PlayTimeValue \"[1-9][0-9]*초\"", output);  // seconds of play
     }
 }
