@@ -209,7 +209,17 @@ public enum eAffectCode : byte
 	/// </summary>
 	eMAX = 102,
 	eDEAD_1 = eRESURRECTION_N, ATTACK_RATIO_UP = ePHYSICAL_ATTACK_UP_RATIO, DEFENSE_RATIO_UP = ePHYSICAL_DEFENSE_UP_RATIO, RUNSPEED_RATIO_UP = eMOVE_SPEED_UP_RATIO, eMOVE_SPD_VARIABLE_PER = eMOVE_SPEED_UP_RATIO,
-	MEMBER_ATTACK = ATTACK_UP_ALL_RATIO, MEMBER_DEFENCE = MOVE_SPEED_UP_ALL_RATIO,	// 파티 효과 범위
+}
+
+// 파티 효과 범위 (ATTACK_UP_ALL_RATIO ~ MOVE_SPEED_UP_ALL_RATIO). Not enum members: a second name on the same value
+// would be what ToString() gives, and the rebirth screens look up the codes by their names.
+public static class eAffectCodeParty
+{
+	extension(eAffectCode)
+	{
+		public static eAffectCode MEMBER_ATTACK => eAffectCode.ATTACK_UP_ALL_RATIO;
+		public static eAffectCode MEMBER_DEFENCE => eAffectCode.MOVE_SPEED_UP_ALL_RATIO;
+	}
 }
 
 public enum eAttackCombo_Key : int

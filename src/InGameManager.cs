@@ -239,6 +239,12 @@ public class InGameManager : IxbeTra
         yield return new WaitForSeconds(0.5f);
         m_uiIngameFloor.Init();  // 층 표시: 지금 층과 그 앞뒤 층
         WarpIn();
+        // 환생 뒤 1층을 불러오면 환생 결과를 보여 줍니다 (확인 버튼이 결과를 지웁니다).
+        if (m_bRebirthStart && m_RebirthFinishInfo != null)
+        {
+            m_uiRebirthNotice.SetNotice(m_RebirthFinishInfo);
+            m_uiRebirthNotice.RebirthNoticeActive(true);
+        }
         m_bRebirthStart = false;  // 환생 뒤 불러오는 동안만 로딩 화면이 환생 배경을 씁니다
     }
 

@@ -29,18 +29,20 @@ public class FloorTests
         return Player.Play(new[] { "--account", account, "--data", UnityEngine.Application.persistentDataPath }, enterStage.Concat(job).ToArray());
     }
 
-    // At floor 31 the rebirth window opens; the rebirth saves floor 1, loads it and mails the rebirth reward.
+    // At floor 31 the rebirth window opens; the rebirth saves floor 1, loads it, shows the result and mails the reward.
     [Fact]
     public void RebirthAtFloor31StartsAgainAtFloor1WithTheRewardMailed()
     {
         string output = Play("reborn", hero => { hero.SetCurrentStage(31); hero.SetMaxCurrentStage(31); }, "show",
             "click " + Stage + "Bt_Rebirth", "frames 10", "show", "click UIRoot/Camera/UI_Rebirth/Bt_Rebirth", "frames 200", "show",
-            "click " + Stage + "Bt_Mail", "frames 30", "show");
+            "click UIRoot/Camera/UI_RebirthNotice/Panel/Bt_OK", "click " + Stage + "Bt_Mail", "frames 30", "show");
         string before = output.Substring(0, output.IndexOf("UIRoot/Camera/UI_Rebirth/"));
         string after = output.Substring(output.LastIndexOf("UIRoot/Camera/UI_Rebirth/"));
         Assert.Contains(Floor + "1/Lb_Floor \"31\"", before);
         Assert.Contains("UI_Rebirth/Bt_Rebirth/Lb_Name \"Rebirth\"", output);
         Assert.Contains(Floor + "0/Lb_Floor \"1\"", after);
+        Assert.Contains("UI_RebirthNotice/Panel/RewardPopup/Sp_IconBox_0/Lb_RewardTxt \"+74\"", after);
+        Assert.Contains("UI_RebirthNotice/Panel/RewardPopup/Sp_IconBox_1/Lb_RewardTxt \"67 Coins\"", after);
         Assert.Contains("UI_Mail/UI_Table3/ScrollView/Grid/Item_0/Lb_Name \"Rebirth reward\"", after);
     }
 
