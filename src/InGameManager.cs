@@ -596,12 +596,20 @@ public class InGameManager : IxbeTra
             NetworkManager.instance.networkSender.SendPutInCharacterInfoReq(m_eNextStageState);
     }
 
+    // 환생 창이 열릴 때: 지금 층에서 환생하면 받을 보상입니다 (로컬 서버 OnRebirthReward 와 같은 식).
     public void SetRebirthGoodsReward()
     {
-        if (m_RebirthFinishInfo == null)
-            return;
-        m_RebirthExpReward = (float)m_RebirthFinishInfo.reward_exp;
-        m_RebirthCoinReward = (float)m_RebirthFinishInfo.reward_coin;
+        PlayerInfo kInfo = PlayerManager.instance.m_PlayerInfo[0];
+        CExcelData_MAP_FACTOR_DATA kFactor = CExcelData_MAP_FACTOR_DATA.instance;
+        int nFloor = kInfo.m_CurFloor;
+        m_RebirthExpReward = (int)(nFloor + kFactor.MAP_FACTOR_DATABASE_GetSTAGE_REBORN_EXP_COEF(0) * Mathf.Pow(nFloor, kFactor.MAP_FACTOR_DATABASE_GetSTAGE_REBORN_EXP_QUOT(0)));
+        // 코인 보너스(%)는 환생 노드 3(상점 104)이 있을 때만: 그 레벨의 보너스 + 환생 레벨의 코인 획득 비율
+        float fBonus = 0;
+        ShopData kMedal;
+        if (kInfo.myShopPurchaseDic.TryGetValue(104, out kMedal))
+            fBonus = SpellBookLvUpFactorData.GetMedalBonus(kMedal.Level) + kInfo.GetAttributeAffect(EAttributeAffect.COIN_GAIN_RATIO).Value;
+        float fCoin = Mathf.Round(kFactor.MAP_FACTOR_DATABASE_GetBASE_MEDAL_VALUE(0) + kFactor.MAP_FACTOR_DATABASE_GetMEDAL_NORM(0) * Mathf.Pow(nFloor, kFactor.MAP_FACTOR_DATABASE_GetMEDAL_QUOT(0)) * (0.8f + 0.2f * (nFloor / 30)));
+        m_RebirthCoinReward = (int)((int)(fCoin * (1 + fBonus * 0.01f)) * 1.5f);
     }
 
     public void SetDropItem(ItemData kItem)

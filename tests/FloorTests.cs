@@ -29,7 +29,8 @@ public class FloorTests
         return Player.Play(new[] { "--account", account, "--data", UnityEngine.Application.persistentDataPath }, enterStage.Concat(job).ToArray());
     }
 
-    // At floor 31 the rebirth window opens; the rebirth saves floor 1, loads it, shows the result and mails the reward.
+    // At floor 31 the rebirth window opens with the reward of a rebirth there; the rebirth saves floor 1, loads it,
+    // shows the result and mails the reward.
     [Fact]
     public void RebirthAtFloor31StartsAgainAtFloor1WithTheRewardMailed()
     {
@@ -40,6 +41,8 @@ public class FloorTests
         string after = output.Substring(output.LastIndexOf("UIRoot/Camera/UI_Rebirth/"));
         Assert.Contains(Floor + "1/Lb_Floor \"31\"", before);
         Assert.Contains("UI_Rebirth/Bt_Rebirth/Lb_Name \"Rebirth\"", output);
+        Assert.Contains("UI_Rebirth/UI_Reward/UI_Reward0/Lb_Reward \"74 EXP\"", output);
+        Assert.Contains("UI_Rebirth/UI_Reward/UI_Reward1/Lb_Reward \"67 Coins\"", output);
         Assert.Contains(Floor + "0/Lb_Floor \"1\"", after);
         Assert.Contains("UI_RebirthNotice/Panel/RewardPopup/Sp_IconBox_0/Lb_RewardTxt \"+74\"", after);
         Assert.Contains("UI_RebirthNotice/Panel/RewardPopup/Sp_IconBox_1/Lb_RewardTxt \"67 Coins\"", after);

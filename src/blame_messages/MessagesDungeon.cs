@@ -219,8 +219,6 @@ namespace blame_messages
 		public long remain_cash { get { return _remain_cash; } set { _remain_cash = value; remain_cashSpecified = true; } }
 		int _remain_rebirth_stone; public bool remain_rebirth_stoneSpecified;
 		public int remain_rebirth_stone { get { return _remain_rebirth_stone; } set { _remain_rebirth_stone = value; remain_rebirth_stoneSpecified = true; } }
-		public float reward_coin;
-		public float reward_exp;
 	}
 	public class RebirthRewardReq : Extensible
 	{
