@@ -30,13 +30,15 @@ public class FloorTests
     }
 
     // At floor 31 the rebirth window opens with the reward of a rebirth there; the rebirth saves floor 1, loads it,
-    // shows the result and mails the reward.
+    // shows the result and mails the coins, which are credited when the mail is taken (500 to start + 67).
     [Fact]
     public void RebirthAtFloor31StartsAgainAtFloor1WithTheRewardMailed()
     {
         string output = Play("reborn", hero => { hero.SetCurrentStage(31); hero.SetMaxCurrentStage(31); }, "show",
             "click " + Stage + "Bt_Rebirth", "frames 10", "show", "click UIRoot/Camera/UI_Rebirth/Bt_Rebirth", "frames 200", "show",
-            "click UIRoot/Camera/UI_RebirthNotice/Panel/Bt_OK", "click " + Stage + "Bt_Mail", "frames 30", "show");
+            "click UIRoot/Camera/UI_RebirthNotice/Panel/Bt_OK", "click " + Stage + "Bt_Mail", "frames 30", "show",
+            "click UIRoot/Camera/UI_Mail/UI_Table3/ScrollView/Grid/Item_0/Bt_Get", "frames 30", "show",
+            "click UIRoot/Camera/UI_ReceiveMail/Panel/Bt_Close", "frames 10", "click UIRoot/Camera/UI_Mail/Bt_Close", "frames 30", "show");
         string before = output.Substring(0, output.IndexOf("UIRoot/Camera/UI_Rebirth/"));
         string after = output.Substring(output.LastIndexOf("UIRoot/Camera/UI_Rebirth/"));
         Assert.Contains(Floor + "1/Lb_Floor \"31\"", before);
@@ -47,6 +49,9 @@ public class FloorTests
         Assert.Contains("UI_RebirthNotice/Panel/RewardPopup/Sp_IconBox_0/Lb_RewardTxt \"+74\"", after);
         Assert.Contains("UI_RebirthNotice/Panel/RewardPopup/Sp_IconBox_1/Lb_RewardTxt \"67 Coins\"", after);
         Assert.Contains("UI_Mail/UI_Table3/ScrollView/Grid/Item_0/Lb_Name \"Rebirth reward\"", after);
+        Assert.Contains("UI_Mail/UI_Table3/ScrollView/Grid/Item_0/Lb_Info \"Received 67 Coins\"", after);
+        Assert.Contains("UI_ReceiveMail/Panel/RewardPopup/Lb_RewardTxt \"67 Coins\"", after);
+        Assert.Contains("UI_InGameTopInfo/Bt_Coin/Label \"567\"", output.Substring(output.LastIndexOf("UI_ReceiveMail/")));
     }
 
     // With a rebirth record of floor 500 (jumps reach 70% of it) and rebirth stones, two steps up jump to floor 3.

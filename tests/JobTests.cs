@@ -68,8 +68,10 @@ public class JobTests
             "frames 930", "click UIRoot/Camera/UI_InGameMenu/UI_ButtonGroup/Bt_BossDungeon", "frames 10", "show",
             "click UIRoot/Camera/UI_BossDungeonLobby/UI_Buttons/Bt_Start", "frames 4150", "show",
             "click UIRoot/Camera/UI_ResultBossDungeon/UI_Buttons/Bt_OK", "frames 200",
-            "click UIRoot/Camera/UI_InGameMenu/UI_ButtonGroup/Bt_Mail", "frames 30",
+            "click UIRoot/Camera/UI_InGameMenu/UI_ButtonGroup/Bt_Mail", "frames 30", "show",
             "click UIRoot/Camera/UI_Mail/UI_Table3/ScrollView/Grid/Item_0/Bt_Get", "frames 30", "show",
+            "click UIRoot/Camera/UI_ReceiveMail/Panel/Bt_Close", "frames 10",
+            "click UIRoot/Camera/UI_Mail/UI_Table1/ScrollView/Grid/Item_0/Bt_Get", "frames 300", "show",  // the chest opens
             "click UIRoot/Camera/UI_ReceiveMail/Panel/Bt_Close", "frames 10", "click UIRoot/Camera/UI_Mail/Bt_Close", "frames 1500",
             "click UIRoot/Camera/UI_InGameMenu/UI_ButtonGroup/Bt_BossDungeon", "frames 10", "show",
         }).ToArray());
@@ -78,6 +80,9 @@ public class JobTests
         Assert.Contains("UI_ResultBossDungeon/UI_Reward/UI_Reward0/Lb_Name \"Training Capx1\"", output);
         Assert.Contains("UI_ResultBossDungeon/UI_Ticket/Lb_TicketValue \"0개\"", output);
         Assert.Matches("UI_ReceiveMail/Panel/RewardPopup/Lb_RewardTxt \"[12] Immortal Stones\"", output);  // the count is the server's roll
+        // the chest's mail is taken and gives an item from the chest (the item is the server's roll)
+        Assert.Contains("UI_Mail/UI_Table1/ScrollView/Grid/Item_0/Lb_Info \"Received Boss Chest\"", output);
+        Assert.Matches("UI_ReceiveMail/Panel/RewardPopup/Lb_RewardTxt \"\\(\\w+\\)[^\"]+\"", output);
         // a stage cleared after leaving the boss dungeon grants the next ticket
         Assert.Contains("UI_BossDungeonLobby/UI_Goods/Lb_Value \"1\"", output.Substring(output.LastIndexOf("UI_ReceiveMail/")));
     }

@@ -621,7 +621,7 @@ namespace syraVex
             // advanced only after the mail is placed.
             int BoxOder = account.GetMailBoxOrder() + 1; 
 
-            SendMailToMailBox(maibox, BoxOder, mailBoxOwner, 2, 9, 4, (int)addCoin, TitleMsg, ExpiryMsg);
+            SendMailToMailBox(maibox, BoxOder, mailBoxOwner, 2, 9, (int)RewardType.Coin, (int)addCoin, TitleMsg, ExpiryMsg);
             account.SetMailBoxOrder(BoxOder);
             account.SetMailBoxTapNew_1(true);
             repl.set_mailbox_tap_new_1(true);
