@@ -254,6 +254,12 @@ public class InGameManager : IxbeTra
         yield return new WaitForSeconds(0.5f);
         m_uiIngameFloor.Init();  // 층 표시: 지금 층과 그 앞뒤 층
         WarpIn();
+        // 환생 뒤 1층을 불러오면 환생 결과를 보여 줍니다 (확인 버튼이 결과를 지웁니다).
+        if (m_bRebirthStart && m_RebirthFinishInfo != null)
+        {
+            m_uiRebirthNotice.SetNotice(m_RebirthFinishInfo);
+            m_uiRebirthNotice.RebirthNoticeActive(true);
+        }
         m_bRebirthStart = false;  // 환생 뒤 불러오는 동안만 로딩 화면이 환생 배경을 씁니다
         if (SceneManager.instance.GetCurGameMode() == SceneManager.eGAMEMODE.eMODE_CHAPTER)
             TutorialManager.instance.SetTutorial_Change(GetModefiedCurrentFloor());
@@ -666,12 +672,20 @@ public class InGameManager : IxbeTra
             NetworkManager.instance.networkSender.SendPutInCharacterInfoReq(m_eNextStageState);
     }
 
+    // 환생 창이 열릴 때: 지금 층에서 환생하면 받을 보상입니다 (로컬 서버 OnRebirthReward 와 같은 식).
     public void SetRebirthGoodsReward()
     {
-        if (m_RebirthFinishInfo == null)
-            return;
-        m_RebirthExpReward = (float)m_RebirthFinishInfo.reward_exp;
-        m_RebirthCoinReward = (float)m_RebirthFinishInfo.reward_coin;
+        PlayerInfo kInfo = PlayerManager.instance.m_PlayerInfo[0];
+        CExcelData_MAP_FACTOR_DATA kFactor = CExcelData_MAP_FACTOR_DATA.instance;
+        int nFloor = kInfo.m_CurFloor;
+        m_RebirthExpReward = (int)(nFloor + kFactor.MAP_FACTOR_DATABASE_GetSTAGE_REBORN_EXP_COEF(0) * Mathf.Pow(nFloor, kFactor.MAP_FACTOR_DATABASE_GetSTAGE_REBORN_EXP_QUOT(0)));
+        // 코인 보너스(%)는 환생 노드 3(상점 104)이 있을 때만: 그 레벨의 보너스 + 환생 레벨의 코인 획득 비율
+        float fBonus = 0;
+        ShopData kMedal;
+        if (kInfo.myShopPurchaseDic.TryGetValue(104, out kMedal))
+            fBonus = SpellBookLvUpFactorData.GetMedalBonus(kMedal.Level) + kInfo.GetAttributeAffect(EAttributeAffect.COIN_GAIN_RATIO).Value;
+        float fCoin = Mathf.Round(kFactor.MAP_FACTOR_DATABASE_GetBASE_MEDAL_VALUE(0) + kFactor.MAP_FACTOR_DATABASE_GetMEDAL_NORM(0) * Mathf.Pow(nFloor, kFactor.MAP_FACTOR_DATABASE_GetMEDAL_QUOT(0)) * (0.8f + 0.2f * (nFloor / 30)));
+        m_RebirthCoinReward = (int)((int)(fCoin * (1 + fBonus * 0.01f)) * 1.5f);
     }
 
     public void SetDropItem(ItemData kItem)

@@ -29,19 +29,29 @@ public class FloorTests
         return Player.Play(new[] { "--account", account, "--data", UnityEngine.Application.persistentDataPath }, enterStage.Concat(job).ToArray());
     }
 
-    // At floor 31 the rebirth window opens; the rebirth saves floor 1, loads it and mails the rebirth reward.
+    // At floor 31 the rebirth window opens with the reward of a rebirth there; the rebirth saves floor 1, loads it,
+    // shows the result and mails the coins, which are credited when the mail is taken (500 to start + 67).
     [Fact]
     public void RebirthAtFloor31StartsAgainAtFloor1WithTheRewardMailed()
     {
         string output = Play("reborn", hero => { hero.SetCurrentStage(31); hero.SetMaxCurrentStage(31); }, "show",
             "click " + Stage + "Bt_Rebirth", "frames 10", "show", "click UIRoot/Camera/UI_Rebirth/Bt_Rebirth", "frames 200", "show",
-            "click " + Stage + "Bt_Mail", "frames 30", "show");
+            "click UIRoot/Camera/UI_RebirthNotice/Panel/Bt_OK", "click " + Stage + "Bt_Mail", "frames 30", "show",
+            "click UIRoot/Camera/UI_Mail/UI_Table3/ScrollView/Grid/Item_0/Bt_Get", "frames 30", "show",
+            "click UIRoot/Camera/UI_ReceiveMail/Panel/Bt_Close", "frames 10", "click UIRoot/Camera/UI_Mail/Bt_Close", "frames 30", "show");
         string before = output.Substring(0, output.IndexOf("UIRoot/Camera/UI_Rebirth/"));
         string after = output.Substring(output.LastIndexOf("UIRoot/Camera/UI_Rebirth/"));
         Assert.Contains(Floor + "1/Lb_Floor \"31\"", before);
         Assert.Contains("UI_Rebirth/Bt_Rebirth/Lb_Name \"Rebirth\"", output);
+        Assert.Contains("UI_Rebirth/UI_Reward/UI_Reward0/Lb_Reward \"74 EXP\"", output);
+        Assert.Contains("UI_Rebirth/UI_Reward/UI_Reward1/Lb_Reward \"67 Coins\"", output);
         Assert.Contains(Floor + "0/Lb_Floor \"1\"", after);
+        Assert.Contains("UI_RebirthNotice/Panel/RewardPopup/Sp_IconBox_0/Lb_RewardTxt \"+74\"", after);
+        Assert.Contains("UI_RebirthNotice/Panel/RewardPopup/Sp_IconBox_1/Lb_RewardTxt \"67 Coins\"", after);
         Assert.Contains("UI_Mail/UI_Table3/ScrollView/Grid/Item_0/Lb_Name \"Rebirth reward\"", after);
+        Assert.Contains("UI_Mail/UI_Table3/ScrollView/Grid/Item_0/Lb_Info \"Received 67 Coins\"", after);
+        Assert.Contains("UI_ReceiveMail/Panel/RewardPopup/Lb_RewardTxt \"67 Coins\"", after);
+        Assert.Contains("UI_InGameTopInfo/Bt_Coin/Label \"567\"", output.Substring(output.LastIndexOf("UI_ReceiveMail/")));
     }
 
     // With a rebirth record of floor 500 (jumps reach 70% of it) and rebirth stones, two steps up jump to floor 3.
@@ -69,5 +79,6 @@ public class FloorTests
         Assert.Contains(Lobby + "Lb_Title \"Rebirth Dungeon  Lv.  1\"", output);
         Assert.Contains(Lobby + "UI_RewardInfo/Lb_Reward0 \"Rebirth Stone x2\"", output);
         Assert.Contains("UI_DailyDGClear/Panel/Rewards/UI_Reward/UI_Reward01/Lb_Name \"2 Rebirth Stones\"", output);
+        Assert.Matches("UI_DailyDGClear/Panel/PlayInfo/Lb_PlayTimeValue \"[1-9][0-9]*초\"", output);  // seconds of play
     }
 }
