@@ -631,10 +631,12 @@ public class InGameManager : IxbeTra
         m_eNextStageState = eState;
     }
 
+    // 캐릭터 변경: 인게임 데이터를 비우고, 인게임에서 바꿨을 때만 인게임 UI 를 다시 켭니다 (로비의 캐릭터 화면에서는 켜지 않음).
     public void SetCharacterChangeDatas()
     {
         InitInGameDatas();
-        SetActiveAllUI(true);
+        if (IsInGameFlow)
+            SetActiveAllUI(true);
     }
 
     public void ContentsRenewal()

@@ -17,6 +17,9 @@ public class FloorTests
     {
         LocalServer server = LocalServer.LoggedIn(account);
         server.Call<CreateCharacterRepl>("OnCreateCharacter", new R.CreateCharacterReq { attrclass = CharacterClass.WARRIOR, name = account });
+        // long play has passed floor 10, where the basic tutorial is completed (selecting the character makes its entries)
+        server.Call<SelectCharacterRepl>("OnSelectCharacter", new R.SelectCharacterReq { character_uid = 1 });
+        server.Hero.FetchTutorials()[(int)TutorialType.BASIC].SetIsComplete(true);
         reached(server.Hero);
         LocalDBManager.instance.SaveAccount(server.Account);
         string[] enterStage =

@@ -73,7 +73,8 @@ public class JobTests
             "frames 930", SkipTalk, Guide, SkipTalk, Guide, SkipTalk,
             "click UIRoot/Camera/UI_InGameMenu/UI_ButtonGroup/Bt_BossDungeon", "frames 10", "show",
             "click UIRoot/Camera/UI_BossDungeonLobby/UI_Buttons/Bt_Start", "frames 4150", "show",
-            "click UIRoot/Camera/UI_ResultBossDungeon/UI_Buttons/Bt_OK", "frames 200",
+            // back on floor 2, whose potion tutorial starts over
+            "click UIRoot/Camera/UI_ResultBossDungeon/UI_Buttons/Bt_OK", "frames 200", SkipTalk, Guide, SkipTalk, Guide, SkipTalk,
             "click UIRoot/Camera/UI_InGameMenu/UI_ButtonGroup/Bt_Mail", "frames 30",
             "click UIRoot/Camera/UI_Mail/UI_Table3/ScrollView/Grid/Item_0/Bt_Get", "frames 30", "show",
             "click UIRoot/Camera/UI_ReceiveMail/Panel/Bt_Close", "frames 10", "click UIRoot/Camera/UI_Mail/Bt_Close", "frames 1500",
@@ -301,18 +302,17 @@ public class JobTests
         Assert.Contains("UI_PopupOneButton/Panel/Lb_Message \"내 계정의 캐릭터는 검색할 수 없습니다.\"", output);
     }
 
-    // Stages give exp until the character reaches level 2; the level-up's skill point raises a skill.
+    // Stages give exp until the character reaches level 2 (on floor 3, the floors moving on by themselves past floor 2's
+    // potion tutorial); the level-up's skill point raises a skill.
     [Fact]
     public void CharacterLevelsUpAndSpendsItsSkillPointOnASkill()
     {
-        var lines = new System.Collections.Generic.List<string> { "click " + Lobby + "UI_Buttons/UI_Right/Bt_Advanture", "frames 10" };
-        for (int stage = 0; stage < 5; stage++)
-            lines.AddRange(new[]
-            {
-                "click UIRoot/Camera/UI_NChapter_1/UI_Stage00/Sp_StageOn0", "frames 10",
-                "click UIRoot/Camera/UI_StageNewLobby/UI_Buttons/Bt_Start", "frames 100", SkipTalk, "frames 530",  // talk: first entry only
-                "click UIRoot/Camera/UI_InGamePause/Bt_Pause", "click UIRoot/Camera/UI_PopupTwoButton/Panel/Bt_Right", "frames 60",
-            });
+        var lines = new System.Collections.Generic.List<string>(EnterStage);
+        lines.AddRange(new[]
+        {
+            "frames 930", SkipTalk, Guide, SkipTalk, Guide, SkipTalk, "frames 2400",
+            "click UIRoot/Camera/UI_InGamePause/Bt_Pause", "click UIRoot/Camera/UI_PopupTwoButton/Panel/Bt_Right", "frames 60",
+        });
         lines.AddRange(new[] { "click UIRoot/Camera/UI_BackButton/Bt_Back", "frames 10", "show" });
         lines.AddRange(EnterStage);
         lines.AddRange(new[]

@@ -15,7 +15,7 @@ public class PotionTests
     {
         string output = JobTests.Play("potioner", JobTests.EnterStage.Concat(new[]
         {
-            "show",
+            "frames 100", "show",
             "click UIRoot/Camera/UI_InGameMenu/UI_ButtonGroup/Bt_Shop", "frames 10",
             "click UIRoot/Camera/UI_Shop/Panel/UI_Tab/Tg_Tab1", "frames 10",
             "click " + Goods + "ShopContents3/Bt_Buy", "frames 5", "show",
