@@ -26,15 +26,18 @@ public class CombatTests
         Assert.InRange(kills, 1, 30);
     }
 
-    // Bt_Skill0 holds the first equipped skill, Whirlwind (250%): a level-1 warrior's whirl hits for 41, no normal blow does.
+    // Bt_Skill0 holds the first equipped skill, Whirlwind (250%): a level-1 warrior's whirl hits for 47 under Rage, no
+    // normal blow does (31). The first floor's tutorial keeps the skill buttons locked, so it is tapped on floor 2, after
+    // its potion tutorial (whose guide taps Rage).
     [Fact]
     public void TappedSkillButtonUsesItsSkill()
     {
         string output = JobTests.Play("whirler", JobTests.EnterStage.Concat(new[]
         {
+            "frames 930", JobTests.SkipTalk, JobTests.Guide, JobTests.SkipTalk, JobTests.Guide, JobTests.SkipTalk,
             "frames 50", "click UIRoot/Camera/UI_InGameButtons/Bt_Skill0", "frames 40", "show",
         }).ToArray());
-        Assert.Contains("UI_DamageGroup_NPC/Label \"41\"", output);
+        Assert.Contains("UI_DamageGroup_NPC/Label \"47\"", output);
     }
 
     // A new hero clears 1-1 and 1-2, meets the Goblin King after his entrance scene in 1-3 and falls: the revival is
@@ -42,7 +45,10 @@ public class CombatTests
     [Fact]
     public void HeroTooWeakForTheBossIsOfferedRevivalAndThenFailsTheStage()
     {
-        string output = JobTests.Play("faller", JobTests.EnterStage.Concat(Repeat(50, "frames 60", "show")).ToArray());
+        string output = JobTests.Play("faller", JobTests.EnterStage.Concat(new[]
+        {
+            "frames 930", JobTests.SkipTalk, JobTests.Guide, JobTests.SkipTalk, JobTests.Guide, JobTests.SkipTalk,  // floor 2's potion tutorial
+        }).Concat(Repeat(40, "frames 60", "show")).ToArray());
         Assert.Contains("UIRoot/Camera/UI_SkipCinema/Lb_Skip \"Skip\"", output);
         Assert.Contains("UI_InGameCharacterInfo/Sl_HP/Sp_HPBar/Lb_HPVal \"0 / 120\"", output);
         Assert.Contains("UI_RisenPopup/Panel/Lb_Message \"Revive for 10 gems?\"", output);

@@ -80,7 +80,8 @@ public class JobTests
             "click UIRoot/Camera/UI_Mail/UI_Table3/ScrollView/Grid/Item_0/Bt_Get", "frames 30", "show",
             "click UIRoot/Camera/UI_ReceiveMail/Panel/Bt_Close", "frames 10",
             "click UIRoot/Camera/UI_Mail/UI_Table1/ScrollView/Grid/Item_0/Bt_Get", "frames 300", "show",  // the chest opens
-            "click UIRoot/Camera/UI_ReceiveMail/Panel/Bt_Close", "frames 10", "click UIRoot/Camera/UI_Mail/Bt_Close", "frames 1500",
+            // floor 2 clears (the next ticket) and the boss dungeon is opened on floor 3, before the Goblin King comes
+            "click UIRoot/Camera/UI_ReceiveMail/Panel/Bt_Close", "frames 10", "click UIRoot/Camera/UI_Mail/Bt_Close", "frames 650",
             "click UIRoot/Camera/UI_InGameMenu/UI_ButtonGroup/Bt_BossDungeon", "frames 10", "show",
         }).ToArray());
         Assert.Contains("UI_BossDungeonLobby/UI_Goods/Lb_Value \"1\"", output);
@@ -266,7 +267,9 @@ public class JobTests
             // take-all on the items tab: the sign-up's two materials and its equipment go into the inventory
             "click UIRoot/Camera/UI_InGameMenu/UI_ButtonGroup/Bt_Mail", "frames 30", "click UIRoot/Camera/UI_Mail/UI_Tab/Tg_Tab2",
             "click UIRoot/Camera/UI_Mail/Bt_GetAll", "frames 30", "show", "click UIRoot/Camera/UI_ReceiveMail/Panel/Bt_Close", "frames 10",
-            "click UIRoot/Camera/UI_Mail/Bt_Close", "frames 30", "click UIRoot/Camera/UI_InGameMenu/UI_ButtonGroup/Bt_Inventory", "frames 30",
+            // the floor has cleared meanwhile (no inventory over its result): it is opened on floor 2, after its potion tutorial
+            "click UIRoot/Camera/UI_Mail/Bt_Close", "frames 530", SkipTalk, Guide, SkipTalk, Guide, SkipTalk,
+            "click UIRoot/Camera/UI_InGameMenu/UI_ButtonGroup/Bt_Inventory", "frames 30",
             "click UIRoot/Camera/UI_InventoryItems/UI_Tab/UI_Defence", "frames 10", "click " + First, "frames 10", "show",
             "click UIRoot/Camera/UI_ItemPopup/Bt_Close", "frames 10", "click UIRoot/Camera/UI_InventoryItems/UI_Tab/UI_Etc", "frames 10", "show",
         }).ToArray());

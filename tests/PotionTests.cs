@@ -1,5 +1,6 @@
 using System.Linq;
 using System.Reflection;
+using System.Text.RegularExpressions;
 using Xunit;
 
 public class PotionTests
@@ -8,14 +9,15 @@ public class PotionTests
     const string Goods = "UIRoot/Camera/UI_Shop/Panel/UI_ScrollView/Table1/ScrollView/UIGrid/";
 
     // Stage 1-1 from the start: the Rage potion (used as the stage starts, the auto-potion options being on for a new
-    // player) raises the hero's hits from 25 and shows its cool-down; in the Magic Shop an Auto Skill and a Swift
-    // potion are bought; the Swift potion is tapped and shows its cool-down.
+    // player) raises the hero's hits from 25 and shows its cool-down; Healing, tapped when the slimes have hurt the
+    // hero, raises the HP and is spent; in the Magic Shop an Auto Skill and a Swift potion are bought; the Swift potion
+    // is tapped and shows its cool-down.
     [Fact]
     public void RageRaisesTheDamageAndPotionsBoughtInTheShopAreUsed()
     {
         string output = JobTests.Play("potioner", JobTests.EnterStage.Concat(new[]
         {
-            "frames 100", "show",
+            "frames 100", "show", "click " + Buttons + "Button0", "frames 1", "show",
             "click UIRoot/Camera/UI_InGameMenu/UI_ButtonGroup/Bt_Shop", "frames 10",
             "click UIRoot/Camera/UI_Shop/Panel/UI_Tab/Tg_Tab1", "frames 10",
             "click " + Goods + "ShopContents3/Bt_Buy", "frames 5", "show",
@@ -26,6 +28,10 @@ public class PotionTests
             "click " + Buttons + "Button2", "frames 10", "show",
         }).ToArray());
         Assert.Contains(Buttons + "Button1/Label \"01:00\"", output);
+        int[] hp = Regex.Matches(output, "Sl_HP/Sp_HPBar/Lb_HPVal \"(\\d+) / 120\"").Select(m => int.Parse(m.Groups[1].Value)).ToArray();
+        Assert.InRange(hp[0], 1, 119);
+        Assert.True(hp[1] > hp[0], "Healing raised the HP from " + hp[0] + " to " + hp[1]);
+        Assert.Contains(Buttons + "Button0/HaveCnt/Label \"4\"", output);
         Assert.Contains("UI_DamageGroup_NPC/Label \"31\"", output);
         Assert.Contains("UI_PopupOneButton/Panel/Lb_Message \"Purchase complete.\"", output);
         Assert.Contains(Buttons + "Button2/HaveCnt/Label \"1\"", output);

@@ -82,9 +82,8 @@ public class ProgressTests
             Assert.Contains("UI_SimulResult/UI_Title/Lb_Title \"Welcome Back\"", second);
             Assert.Contains("UI_SimulResult/UI_Info/Lb_RewardInfo \"Monsters defeated: ", second);
             double reward = Units(Label(second, "UI_SimulResult/UI_Reward/UI_Reward0/Lb_Reward \"", " Gold\""));
-            double gold = Units(Label(second, "UI_InGameTopInfo/Bt_Gold/Label \"", "\""));  // in the lobby
             double goldAfter = Units(Label(second.Substring(second.LastIndexOf("UI_SimulResult/Bt_Rebirth")), "UI_InGameTopInfo/Bt_Gold/Label \"", "\""));
-            Assert.Equal(gold + reward, goldAfter, 2);
+            Assert.Equal(1.00 + reward, goldAfter, 2);  // the new character's 1,000 gold and the reward
         }
         finally
         {
