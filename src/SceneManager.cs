@@ -81,9 +81,6 @@ public class SceneManager : IxbeTra
     {
         if (MainManager.instance == null || MainManager.instance.currentFlow != eMAIN_FLOW.eCONTENTS)
             return;
-        // 로비 흐름에는 인게임 윗줄(UI_InGameTopInfo)을 보이지 않습니다: 빌려 온 대장간이 닫힘 상태마다(처음 Start 에서도) 그것을 켭니다.
-        if (InGameManager.instance.m_uiInGameTopInfo != null && InGameManager.instance.m_uiInGameTopInfo.gameObject.activeSelf)
-            InGameManager.instance.m_uiInGameTopInfo.gameObject.SetActive(false);
         // 상점, 인벤토리, 대장간, 미션은 닫히면(숨으면) 빌려 온 UI 묶음에 남기고 이전 화면으로 돌아갑니다.
         if ((m_eShownScene == eSCENE_STATE.Shop || m_eShownScene == eSCENE_STATE.Inventory || m_eShownScene == eSCENE_STATE.BlacksmithShop || m_eShownScene == eSCENE_STATE.Mission)
             && m_CurScene != null && !m_CurScene.gameObject.activeSelf)

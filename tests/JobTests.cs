@@ -239,6 +239,7 @@ public class JobTests
             "frames 30", "show");
         Assert.Contains("UI_MissionReward/Panel/RewardPopup/Lb_RewardTxt \"You received Gold x100.\"", output);
         Assert.Contains("Tb_Normal/ScrollView/Grid/Item_0/Lb_MissionName \"First Steps\"", output);
+        Assert.Contains("UI_InGameTopInfo/Bt_Gold/Label \"1.10a\"", output);  // 1,000 and the mission's 100
     }
 
     [Fact]
