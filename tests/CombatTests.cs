@@ -16,7 +16,7 @@ public class CombatTests
     {
         string output = JobTests.Play("fighter", JobTests.EnterStage.Concat(new[]
         {
-            "frames 200", "show", "click UIRoot/Camera/UI_Menu/Panel/Bt_Show", "frames 30",
+            "frames 100", "show", "click UIRoot/Camera/UI_Menu/Panel/Bt_Show", "frames 30",
             "click UIRoot/Camera/UI_Menu/Panel/UI_ScrollView/UI_Menu/Tb_Menu/ScrollView/Grid/Bt_Menu3", "frames 30", "show",
         }).ToArray());
         int hp = int.Parse(Regex.Match(output, "Sl_HP/Sp_HPBar/Lb_HPVal \"(\\d+) / 120\"").Groups[1].Value);
@@ -27,30 +27,30 @@ public class CombatTests
     }
 
     // Bt_Skill0 holds the first equipped skill, Whirlwind (250%): a level-1 warrior's whirl hits for 47 under Rage, no
-    // normal blow does (31). The first floor's tutorial keeps the skill buttons locked, so it is tapped on floor 2, after
-    // its potion tutorial (whose guide taps Rage).
+    // normal blow does (31). It is tapped on floor 2, after the first floor's skill lesson and floor 2's potion tutorial
+    // (whose guide taps Rage).
     [Fact]
     public void TappedSkillButtonUsesItsSkill()
     {
-        string output = JobTests.Play("whirler", JobTests.EnterStage.Concat(new[]
+        string output = JobTests.Play("whirler", JobTests.EnterStage.Concat(JobTests.SkillLesson).Concat(new[]
         {
-            "frames 930", JobTests.SkipTalk, JobTests.Guide, JobTests.SkipTalk, JobTests.Guide, JobTests.SkipTalk,
+            "frames 400", JobTests.SkipTalk, JobTests.Guide, JobTests.SkipTalk, JobTests.Guide, JobTests.SkipTalk,
             "frames 50", "click UIRoot/Camera/UI_InGameButtons/Bt_Skill0", "frames 40", "show",
         }).ToArray());
         Assert.Contains("UI_DamageGroup_NPC/Label \"47\"", output);
     }
 
-    // A new hero clears 1-1 and 1-2, meets the Goblin King after his entrance scene in 1-3 and falls: the revival is
-    // offered, and when it runs out the stage's fail result shows.
+    // A new hero clears 1-1 and 1-2 (reaching level 2), meets the Goblin King after his entrance scene in 1-3 and falls:
+    // the revival is offered, and when it runs out the stage's fail result shows.
     [Fact]
     public void HeroTooWeakForTheBossIsOfferedRevivalAndThenFailsTheStage()
     {
-        string output = JobTests.Play("faller", JobTests.EnterStage.Concat(new[]
+        string output = JobTests.Play("faller", JobTests.EnterStage.Concat(JobTests.SkillLesson).Concat(new[]
         {
-            "frames 930", JobTests.SkipTalk, JobTests.Guide, JobTests.SkipTalk, JobTests.Guide, JobTests.SkipTalk,  // floor 2's potion tutorial
+            "frames 400", JobTests.SkipTalk, JobTests.Guide, JobTests.SkipTalk, JobTests.Guide, JobTests.SkipTalk,  // floor 2's potion tutorial
         }).Concat(Repeat(40, "frames 60", "show")).ToArray());
         Assert.Contains("UIRoot/Camera/UI_SkipCinema/Lb_Skip \"Skip\"", output);
-        Assert.Contains("UI_InGameCharacterInfo/Sl_HP/Sp_HPBar/Lb_HPVal \"0 / 120\"", output);
+        Assert.Contains("UI_InGameCharacterInfo/Sl_HP/Sp_HPBar/Lb_HPVal \"0 / 140\"", output);
         Assert.Contains("UI_RisenPopup/Panel/Lb_Message \"Revive for 10 gems?\"", output);
         Assert.Contains("UI_StageFail/UI_Infos/UI_Name/Lb_Name \"faller\"", output);
     }

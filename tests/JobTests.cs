@@ -30,6 +30,9 @@ public class JobTests
     };
     internal const string SkipTalk = "click UIRoot/Camera/UI_Talk/Lb_Skip";
     internal const string Guide = "click UIRoot/Camera/UI_Tutorial_Effect_Button/spript";
+    // Nine slimes later the first floor's tutorial pauses the stage again for its skill lesson: its talk, the guide over
+    // the first skill button and the lesson's last talk; the slimes left fall after it and the floor clears.
+    internal static readonly string[] SkillLesson = { "frames 400", SkipTalk, Guide, SkipTalk };
 
     [Fact]
     public void CharacterIsCreatedAndShownInTheLobbyAndTheCharacterScreen()
@@ -59,8 +62,9 @@ public class JobTests
     [Fact]
     public void StageIsFoughtOnAutoUntilItClears()
     {
-        // The monsters come to the hero, so the stage clears sooner than the 540 frames; the result shows about 150 frames.
-        string output = Play("stager", EnterStage.Concat(new[] { "show", "frames 135", "show", "frames 135", "show", "frames 135", "show", "frames 135", "show" }).ToArray());
+        // The monsters come to the hero, who fights them on auto up to the first floor's skill lesson; the slimes left fall
+        // after it and the result shows (about 150 frames).
+        string output = Play("stager", EnterStage.Concat(new[] { "frames 135", "show" }).Concat(SkillLesson).Concat(new[] { "frames 135", "show" }).ToArray());
         Assert.Contains("UI_StageClear/Panel/Lb_name \"stager\"", output);
         Assert.Contains("UI_DamageGroup_NPC/Label", output);
     }
@@ -68,10 +72,10 @@ public class JobTests
     [Fact]
     public void BossDungeonIsEnteredWithTheTicketFromAStageAndCleared()
     {
-        string output = Play("bosser", EnterStage.Concat(new[]
+        string output = Play("bosser", EnterStage.Concat(SkillLesson).Concat(new[]
         {
             // 1-1 clears and 1-2 opens with the potion tutorial: its talks and the guide over each potion
-            "frames 930", SkipTalk, Guide, SkipTalk, Guide, SkipTalk,
+            "frames 400", SkipTalk, Guide, SkipTalk, Guide, SkipTalk,
             "click UIRoot/Camera/UI_InGameMenu/UI_ButtonGroup/Bt_BossDungeon", "frames 10", "show",
             "click UIRoot/Camera/UI_BossDungeonLobby/UI_Buttons/Bt_Start", "frames 4150", "show",
             // back on floor 2, whose potion tutorial starts over
@@ -224,7 +228,7 @@ public class JobTests
     {
         string output = Play("missioner", EnterStage.Concat(new[]
         {
-            "frames 200", "click UIRoot/Camera/UI_Menu/Panel/Bt_Show", "frames 30",
+            "frames 50", "click UIRoot/Camera/UI_Menu/Panel/Bt_Show", "frames 30",
             "click UIRoot/Camera/UI_Menu/Panel/UI_ScrollView/UI_Menu/Tb_Menu/ScrollView/Grid/Bt_Menu3", "frames 30",
             "click UIRoot/Camera/UI_Mission/Panel/UI_Tab/Tg_1", "frames 10",
             "click UIRoot/Camera/UI_Mission/Panel/UI_ScrollView/UI_Normal/Tb_Normal/ScrollView/Grid/Item_0/Bt_ButtonCommon",
@@ -260,16 +264,17 @@ public class JobTests
     public void MailIsReceivedIntoTheAccount()
     {
         const string First = "UIRoot/Camera/UI_InventoryItems/UI_Table/ScrollView/Grid/Row0/UI_Inventory_Content0/Bt_Background";
-        string output = Play("mailer", EnterStage.Concat(new[]
+        string output = Play("mailer", EnterStage.Concat(SkillLesson).Concat(new[]
         {
-            "frames 200", "click UIRoot/Camera/UI_InGameMenu/UI_ButtonGroup/Bt_Mail", "frames 30", "show",
+            // the first floor clears soon after its skill lesson: the mail is read on floor 2, after its potion tutorial
+            "frames 400", SkipTalk, Guide, SkipTalk, Guide, SkipTalk,
+            "click UIRoot/Camera/UI_InGameMenu/UI_ButtonGroup/Bt_Mail", "frames 30", "show",
             "click UIRoot/Camera/UI_Mail/UI_Tab/Tg_Tab3", "click UIRoot/Camera/UI_Mail/Bt_GetAll", "frames 30", "show",
             "click UIRoot/Camera/UI_ReceiveMail/Panel/Bt_Close", "frames 10", "click UIRoot/Camera/UI_Mail/Bt_Close", "frames 30", "show",
             // take-all on the items tab: the sign-up's two materials and its equipment go into the inventory
             "click UIRoot/Camera/UI_InGameMenu/UI_ButtonGroup/Bt_Mail", "frames 30", "click UIRoot/Camera/UI_Mail/UI_Tab/Tg_Tab2",
             "click UIRoot/Camera/UI_Mail/Bt_GetAll", "frames 30", "show", "click UIRoot/Camera/UI_ReceiveMail/Panel/Bt_Close", "frames 10",
-            // the floor has cleared meanwhile (no inventory over its result): it is opened on floor 2, after its potion tutorial
-            "click UIRoot/Camera/UI_Mail/Bt_Close", "frames 530", SkipTalk, Guide, SkipTalk, Guide, SkipTalk,
+            "click UIRoot/Camera/UI_Mail/Bt_Close", "frames 30",
             "click UIRoot/Camera/UI_InGameMenu/UI_ButtonGroup/Bt_Inventory", "frames 30",
             "click UIRoot/Camera/UI_InventoryItems/UI_Tab/UI_Defence", "frames 10", "click " + First, "frames 10", "show",
             "click UIRoot/Camera/UI_ItemPopup/Bt_Close", "frames 10", "click UIRoot/Camera/UI_InventoryItems/UI_Tab/UI_Etc", "frames 10", "show",
@@ -304,7 +309,7 @@ public class JobTests
     {
         string output = Play("ranker", EnterStage.Concat(new[]
         {
-            "frames 200", "click UIRoot/Camera/UI_Menu/Panel/Bt_Show", "frames 30",
+            "frames 50", "click UIRoot/Camera/UI_Menu/Panel/Bt_Show", "frames 30",
             "click UIRoot/Camera/UI_Menu/Panel/UI_ScrollView/UI_Menu/Tb_Menu/ScrollView/Grid/Bt_Menu2", "frames 60", "show",
         }).ToArray());
         Assert.Contains("UI_Ranking/Panel/UI_MyGradeRank/Tb_MyGradeRank/ScrollView/Grid/Item_0/Lb_name \"ranker\"", output);
@@ -330,9 +335,10 @@ public class JobTests
     public void CharacterLevelsUpAndSpendsItsSkillPointOnASkill()
     {
         var lines = new System.Collections.Generic.List<string>(EnterStage);
+        lines.AddRange(SkillLesson);
         lines.AddRange(new[]
         {
-            "frames 930", SkipTalk, Guide, SkipTalk, Guide, SkipTalk, "frames 2400",
+            "frames 400", SkipTalk, Guide, SkipTalk, Guide, SkipTalk, "frames 2400",
             "click UIRoot/Camera/UI_InGamePause/Bt_Pause", "click UIRoot/Camera/UI_PopupTwoButton/Panel/Bt_Right", "frames 60",
         });
         lines.AddRange(new[] { "click UIRoot/Camera/UI_BackButton/Bt_Back", "frames 10", "show" });

@@ -3,6 +3,7 @@ using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Text.Json.Nodes;
+using System.Text.RegularExpressions;
 using Xunit;
 
 // Stage progress, the tutorial and its talks, and the reward for the time away, played through the start.
@@ -17,10 +18,10 @@ public class ProgressTests
     [Fact]
     public void ClearedStageMovesTheBestFloorAndTheStageMission()
     {
-        string output = JobTests.Play("climber", JobTests.EnterStage.Concat(new[]
+        string output = JobTests.Play("climber", JobTests.EnterStage.Concat(JobTests.SkillLesson).Concat(new[]
         {
             // 1-1 clears and 1-2 opens with the potion tutorial: its talks and the guide over each potion
-            "frames 930", JobTests.SkipTalk, JobTests.Guide, JobTests.SkipTalk, JobTests.Guide, JobTests.SkipTalk,
+            "frames 400", JobTests.SkipTalk, JobTests.Guide, JobTests.SkipTalk, JobTests.Guide, JobTests.SkipTalk,
             "click " + Menu + "Bt_Show", "frames 30", "click " + MenuItems + "Bt_Menu2", "frames 60", "show",
             "click UIRoot/Camera/UI_Ranking/Panel/Bt_Close", "frames 30",
             "click " + Menu + "Bt_Show", "frames 30", "click " + MenuItems + "Bt_Menu3", "frames 30",
@@ -33,19 +34,28 @@ public class ProgressTests
         Assert.Contains("UI_MissionReward/Panel/RewardPopup/Lb_RewardTxt \"You received Gold x200.\"", output);
     }
 
-    // A new character's first floor opens with the tutorial's talk; the summons screen starts the summon tutorial,
-    // whose guide is tapped through to its next talk.
+    // A new character's first floor opens with the tutorial's talk, with the skill buttons locked; nine slimes later its
+    // skill lesson guides the tap that unlocks them, and a skill button tapped after its last talk whirls (47, a blow
+    // hits for 31). On floor 2, after its potion tutorial, the summons screen starts the summon tutorial, whose guide is
+    // tapped through to its next talk.
     [Fact]
     public void NewCharacterIsGuidedByTheTutorialsTalksAndGuides()
     {
+        const string Skill = "click UIRoot/Camera/UI_InGameButtons/Bt_Skill0";
         string[] enter = JobTests.EnterStage.Take(JobTests.EnterStage.Length - 1).ToArray();  // up to the talk
         string output = JobTests.Play("tutee", enter.Concat(new[]
         {
-            "show", JobTests.SkipTalk, "frames 30",
+            "show", JobTests.SkipTalk, Skill, "frames 400", "show", JobTests.SkipTalk, "show", JobTests.Guide, "show",
+            JobTests.SkipTalk, Skill, "frames 40", "show",
+            "frames 400", JobTests.SkipTalk, JobTests.Guide, JobTests.SkipTalk, JobTests.Guide, JobTests.SkipTalk, "frames 30",
             "click UIRoot/Camera/UI_InGameMenu/UI_ButtonGroup/Bt_Pet", "frames 60", "show",
             JobTests.SkipTalk, "show", JobTests.Guide, JobTests.Guide, JobTests.Guide, "frames 10", "show",
         }).ToArray());
         Assert.Contains("UI_Talk/Lb_Text \"Welcome, tutee! This floor is full of monsters.", output);
+        Assert.Single(Regex.Matches(output, "Bt_Skill0: takes no touch"));  // locked until the lesson
+        Assert.Contains("UI_Talk/Lb_Text \"Well fought! Now use a skill. Tap the glowing skill button.\"", output);
+        Assert.Contains("UI_Talk/Lb_Text \"That is the power of a skill. Skills grow as you level up.\"", output);
+        Assert.Contains("UI_DamageGroup_NPC/Label \"47\"", output.Substring(0, output.IndexOf("UI_Summon/")));  // on floor 1
         Assert.Contains("UI_Talk/Lb_Text \"Heroes can join your party. Choose a hero and recruit it.\"", output);
         Assert.Contains("UIRoot/Camera/UI_Tutorial_Effect_Button/spript [button]", output);
         Assert.Contains("UI_Talk/Lb_Text \"Each recruited hero has its own stats.\"", output);

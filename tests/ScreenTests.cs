@@ -49,9 +49,9 @@ public class ScreenTests
     public void ScreenSaverComesUpAfterFiveIdleMinutesInAStageAndATapWakesIt()
     {
         const string State = "LowEnergyMode/ScreenSaver/Canvas/Text_GameState \"Battle in progress\"";
-        string output = JobTests.Play("sleeper", JobTests.EnterStage.Concat(new[]
+        string output = JobTests.Play("sleeper", JobTests.EnterStage.Concat(JobTests.SkillLesson).Concat(new[]
         {
-            "frames 930", "click UIRoot/Camera/UI_InGameMenu/UI_ButtonGroup/Bt_BossDungeon", "frames 10",
+            "frames 400", "click UIRoot/Camera/UI_InGameMenu/UI_ButtonGroup/Bt_BossDungeon", "frames 10",
             "click UIRoot/Camera/UI_BossDungeonLobby/UI_Buttons/Bt_Start", "frames 9100", "show", "key Mouse0", "show",
         }).ToArray());
         Assert.Contains("LowEnergyMode/ScreenSaver/Canvas/Text_Information \"Tap the screen to return to the game.\"", output);
