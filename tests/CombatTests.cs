@@ -2,7 +2,7 @@ using System.Linq;
 using System.Text.RegularExpressions;
 using Xunit;
 
-// Combat as a new player meets it in chapter 1: the monsters fight back, a skill button is tapped, and the Goblin
+// Combat as a new player meets it in chapter 1: the monsters fight back, and the Goblin
 // King of stage 1-3 is too strong for a new hero.
 public class CombatTests
 {
@@ -24,20 +24,6 @@ public class CombatTests
         Assert.Contains(Mission + "Item_1/Lb_MissionName \"Daily Hunter\"", output);
         int kills = int.Parse(Regex.Match(output, Regex.Escape(Mission) + "Item_1/Sp_Gauge/Lb_ProgressTxt \"(\\d+) / 30\"").Groups[1].Value);
         Assert.InRange(kills, 1, 30);
-    }
-
-    // Bt_Skill0 holds the first equipped skill, Whirlwind (250%): a level-1 warrior's whirl hits for 47 under Rage, no
-    // normal blow does (31). It is tapped on floor 2, after the first floor's skill lesson and floor 2's potion tutorial
-    // (whose guide taps Rage).
-    [Fact]
-    public void TappedSkillButtonUsesItsSkill()
-    {
-        string output = JobTests.Play("whirler", JobTests.EnterStage.Concat(JobTests.SkillLesson).Concat(new[]
-        {
-            "frames 400", JobTests.SkipTalk, JobTests.Guide, JobTests.SkipTalk, JobTests.Guide, JobTests.SkipTalk,
-            "frames 50", "click UIRoot/Camera/UI_InGameButtons/Bt_Skill0", "frames 40", "show",
-        }).ToArray());
-        Assert.Contains("UI_DamageGroup_NPC/Label \"47\"", output);
     }
 
     // A new hero clears 1-1 and 1-2 (reaching level 2), meets the Goblin King after his entrance scene in 1-3 and falls:

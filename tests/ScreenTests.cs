@@ -43,16 +43,15 @@ public class ScreenTests
         Assert.Contains(Stats + "UI_Stat2/Value \"320\"", output);
     }
 
-    // Five minutes without a touch in a stage (here the boss dungeon, which holds the player past its result) bring up
-    // the power-saving screen; a tap wakes it.
+    // Five minutes without a touch in a stage (here floor 2, held by its potion tutorial's first talk) bring up the
+    // power-saving screen; a tap wakes it.
     [Fact]
     public void ScreenSaverComesUpAfterFiveIdleMinutesInAStageAndATapWakesIt()
     {
         const string State = "LowEnergyMode/ScreenSaver/Canvas/Text_GameState \"Battle in progress\"";
         string output = JobTests.Play("sleeper", JobTests.EnterStage.Concat(JobTests.SkillLesson).Concat(new[]
         {
-            "frames 400", "click UIRoot/Camera/UI_InGameMenu/UI_ButtonGroup/Bt_BossDungeon", "frames 10",
-            "click UIRoot/Camera/UI_BossDungeonLobby/UI_Buttons/Bt_Start", "frames 9100", "show", "key Mouse0", "show",
+            "frames 400", "frames 9100", "show", "key Mouse0", "show",
         }).ToArray());
         Assert.Contains("LowEnergyMode/ScreenSaver/Canvas/Text_Information \"Tap the screen to return to the game.\"", output);
         Assert.Single(Regex.Matches(output, Regex.Escape(State)));
