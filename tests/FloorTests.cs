@@ -3,7 +3,6 @@ using System.Linq;
 using blame_messages;
 using syraVex;
 using Xunit;
-using R = syraVex.JalvaLor;
 
 // Floors and dungeons as a player plays them. Where a job needs long play (floor 31, a rebirth record, level 10),
 // the test prepares the save folder in the game's own format: the local server makes the account and character as
@@ -15,10 +14,8 @@ public class FloorTests
 
     static string Play(string account, Action<DsCharacter> reached, params string[] job)
     {
-        LocalServer server = LocalServer.LoggedIn(account);
-        server.Call<CreateCharacterRepl>("OnCreateCharacter", new R.CreateCharacterReq { attrclass = CharacterClass.WARRIOR, name = account });
         // long play has passed floor 10, where the basic tutorial is completed (selecting the character makes its entries)
-        server.Call<SelectCharacterRepl>("OnSelectCharacter", new R.SelectCharacterReq { character_uid = 1 });
+        LocalServer server = LocalServer.Playing(account);
         server.Hero.FetchTutorials()[(int)TutorialType.BASIC].SetIsComplete(true);
         reached(server.Hero);
         LocalDBManager.instance.SaveAccount(server.Account);
@@ -29,7 +26,7 @@ public class FloorTests
             "click UIRoot/Camera/UI_NChapter_1/UI_Stage00/Sp_StageOn0", "frames 10",
             "click UIRoot/Camera/UI_StageNewLobby/UI_Buttons/Bt_Start", "frames 100",
         };
-        return Player.Play(new[] { "--account", account, "--data", UnityEngine.Application.persistentDataPath }, enterStage.Concat(job).ToArray());
+        return Player.PlayIn(UnityEngine.Application.persistentDataPath, new[] { "--account", account }, enterStage.Concat(job).ToArray());
     }
 
     // At floor 31 the rebirth window opens with the reward of a rebirth there; the rebirth saves floor 1, loads it,

@@ -12,19 +12,19 @@ public class RemoteScreenTests
     const string Back = "click UIRoot/Camera/UI_BackButton/Bt_Back";
 
     // A level 25 warrior (the trial tower opens at 25) saved in the game's own save format.
-    static string[] LevelledAccount(string account)
+    static void SaveLevelledAccount(string account)
     {
         LocalServer server = LocalServer.LoggedIn(account);
         server.Call<CreateCharacterRepl>("OnCreateCharacter", new R.CreateCharacterReq { attrclass = CharacterClass.WARRIOR, name = account });
         server.Hero.SetLevel(25);
         LocalDBManager.instance.SaveAccount(server.Account);
-        return new[] { "--account", account, "--data", Application.persistentDataPath };
     }
 
     [Fact]
     public void QuestsAndWorldMapDungeonsOpenAndSendTheirRequests()
     {
-        string output = Player.Play(LevelledAccount("farer"),
+        SaveLevelledAccount("farer");
+        string output = Player.PlayIn(Application.persistentDataPath, new[] { "--account", "farer" },
             "click UIRoot/Camera/UI_Title/UI_LoginPopup/Bt_Login", "frames 60",
             "click " + Lobby + "Bt_Quest", "frames 10", "click UIRoot/Camera/UI_Talk/Bt_Touch", "frames 5", "show", Back, "frames 10",
             "click " + Lobby + "Bt_Battle", "frames 10", "click " + Map + "DailyDungeon/Sp_UnLock", "frames 10", "show",
