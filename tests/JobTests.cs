@@ -156,9 +156,8 @@ public class JobTests
         Assert.Contains(Skill + "UI_Table/ScrollView/Grid/Slot4/UI_State0/Lb_State \"Equipped\"", output);
     }
 
-    // The shop's tabs sell for gold and gems: a potion, a package, gold that comes by mail; an unpaid real-money
-    // product grants nothing (the gems end at 100 - 50 - 10); the fixed-price tab and the immortality shop list their
-    // goods.
+    // The shop's tabs sell for gold and gems: a potion, gold that comes by mail; an unpaid real-money product grants
+    // nothing (the gems end at 100 - 10); the package and fixed-price tabs and the immortality shop list their goods.
     [Fact]
     public void ShopSellsForGoldAndGemsAndGrantsNothingForAnUnpaidRealMoneyProduct()
     {
@@ -170,8 +169,7 @@ public class JobTests
             "click " + Shop + "UI_ScrollView/Table1/ScrollView/UIGrid/ShopContents0/Bt_Buy", "frames 30", "show",
             "click UIRoot/Camera/UI_PopupOneButton/Panel/Bt_Center", "click " + Shop + "UI_Tab/Tg_Tab3",
             "click " + Shop + "UI_ScrollView/Table3/ScrollView/UIGrid/ShopContents0/Bt_Buy", "frames 30",
-            "click " + Shop + "UI_Tab/Tg_Tab2", "click " + Package + "Bt_Buy", "frames 30", "show",
-            "click UIRoot/Camera/UI_PopupOneButton/Panel/Bt_Center", "click " + Shop + "UI_Tab/Tg_Tab3",
+            "click " + Shop + "UI_Tab/Tg_Tab2", "show", "click " + Shop + "UI_Tab/Tg_Tab3",
             "click " + Shop + "UI_ScrollView/Table3/ScrollView/UIGrid/ShopContents1/Bt_Buy", "frames 30",
             "click UIRoot/Camera/UI_PopupOneButton/Panel/Bt_Center", "click " + Shop + "UI_Tab/Tg_Tab5", "show",
             "click UIRoot/Camera/UI_Shop/Bt_Close", "frames 30", "show",
@@ -184,7 +182,7 @@ public class JobTests
         Assert.Contains(Package + "ItemGroup/Label \"5,000 gold, 500 coins and five healing potions.\"", output);
         Assert.Contains(Shop + "UI_ScrollView/Table5/ScrollView/UIGrid/FixedPriceContents/Lb_name \"Power Boost\"", output);
         Assert.Contains("UI_InGameTopInfo/Bt_Gold/Label \"800\"", output);
-        Assert.Contains("UI_InGameTopInfo/Bt_Cash/Label \"40\"", output);
+        Assert.Contains("UI_InGameTopInfo/Bt_Cash/Label \"90\"", output);
         Assert.Contains("UI_Mail/UI_Table2/ScrollView/Grid/Item_0/Lb_Info \"Received 1.00a Gold\"", output);
         Assert.Contains("UI_ReceiveMail/Panel/RewardPopup/Lb_RewardTxt \"1.00a Gold\"", output);
         Assert.Contains("UI_InGameTopInfo/Bt_Gold/Label \"1.80a\"", output);

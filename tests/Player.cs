@@ -6,8 +6,8 @@ using System.IO;
 
 public static class Player
 {
-    // The game's log (its standard error) of this thread's last play (test classes play side by side).
-    [ThreadStatic] public static string Log;
+    // The game's log (its standard error) of the last play.
+    public static string Log;
 
     public static string Play(string[] options, params string[] lines)
     {

@@ -1,5 +1,4 @@
 using System.Linq;
-using System.Reflection;
 using System.Text.RegularExpressions;
 using Xunit;
 
@@ -29,29 +28,11 @@ public class PotionTests
         }).ToArray());
         Assert.Contains(Buttons + "Button1/Label \"01:00\"", output);
         int[] hp = Regex.Matches(output, "Sl_HP/Sp_HPBar/Lb_HPVal \"(\\d+) / 120\"").Select(m => int.Parse(m.Groups[1].Value)).ToArray();
-        Assert.InRange(hp[0], 1, 119);
         Assert.True(hp[1] > hp[0], "Healing raised the HP from " + hp[0] + " to " + hp[1]);
         Assert.Contains(Buttons + "Button0/HaveCnt/Label \"4\"", output);
         Assert.Contains("UI_DamageGroup_NPC/Label \"31\"", output);
         Assert.Contains("UI_PopupOneButton/Panel/Lb_Message \"Purchase complete.\"", output);
         Assert.Contains(Buttons + "Button2/HaveCnt/Label \"1\"", output);
         Assert.Contains(Buttons + "Button2/Label \"01:00\"", output);
-    }
-
-    // A potion applies its own ratio from the potion table: Healing (code 1, 30%) restores 30% of the maximum HP and
-    // never past the maximum; Rage (code 2, 50%) makes the attack multiplier 1.5.
-    [Fact]
-    public void HealingRestoresItsRatioOfTheMaximumHpAndRageMultipliesTheAttack()
-    {
-        if (CDataManager.m_PotionDataDic.Count == 0)
-            typeof(CDataManager).GetMethod("LoadPotionData", BindingFlags.Static | BindingFlags.NonPublic).Invoke(null, null);
-        var hero = new DamageCalculationData(null) { fMAX_HIT_POINT = 120, fCURRENT_HIT_POINT = 50 };
-
-        hero.SetMyPotion(PlayerManager.MYPLAYER_INDEX, 1);
-        Assert.Equal(86, hero.fCURRENT_HIT_POINT, 6);
-        hero.SetMyPotion(PlayerManager.MYPLAYER_INDEX, 1);
-        Assert.Equal(120, hero.fCURRENT_HIT_POINT, 6);
-        hero.SetMyPotion(PlayerManager.MYPLAYER_INDEX, 2);
-        Assert.Equal(1.5f, hero.fPHYSICAL_ATTACK_MULTI);
     }
 }

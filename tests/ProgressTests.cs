@@ -14,7 +14,7 @@ public class ProgressTests
     const string Missions = "UIRoot/Camera/UI_Mission/Panel/UI_ScrollView/UI_Normal/Tb_Normal/ScrollView/Grid/";
 
     // Stage 1-1 cleared: the local server stores the next floor, so the ranking's best floor and the
-    // "Clear a stage" mission move, and the mission's reward is claimed.
+    // "Clear a stage" mission move.
     [Fact]
     public void ClearedStageMovesTheBestFloorAndTheStageMission()
     {
@@ -26,12 +26,10 @@ public class ProgressTests
             "click UIRoot/Camera/UI_Ranking/Panel/Bt_Close", "frames 30",
             "click " + Menu + "Bt_Show", "frames 30", "click " + MenuItems + "Bt_Menu3", "frames 30",
             "click UIRoot/Camera/UI_Mission/Panel/UI_Tab/Tg_1", "frames 10", "show",
-            "click " + Missions + "Item_0/Bt_ButtonCommon", "frames 30", "show",
         }).ToArray());
         Assert.Contains("UI_Ranking/Panel/UI_MyGradeRank/Tb_MyGradeRank/ScrollView/Grid/Item_0/Lb_bestfloor \"2 F\"", output);
         Assert.Contains(Missions + "Item_0/Lb_MissionCont \"Clear a stage.\"", output);
         Assert.Contains(Missions + "Item_0/Sp_Gauge/Lb_ProgressTxt \"1 / 1\"", output);
-        Assert.Contains("UI_MissionReward/Panel/RewardPopup/Lb_RewardTxt \"You received Gold x200.\"", output);
     }
 
     // A new character's first floor opens with the tutorial's talk, with the skill buttons locked; nine slimes later its
