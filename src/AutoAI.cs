@@ -28,7 +28,7 @@ public class AutoAI : NpcAI
             AutoPlayStep();
     }
 
-    // 가장 가까운 적을 노려, 사거리 밖이면 다가가고 안이면 일반 공격 콤보를 이어 갑니다.
+    // 가장 가까운 적을 노려, 사거리 밖이면 다가가고 안이면 자동 스킬이 켜져 있을 때 장착한 스킬을 먼저 쓰고, 아니면 일반 공격 콤보를 이어 갑니다.
     private void AutoPlayStep()
     {
         CharacterBase kTarget = null;

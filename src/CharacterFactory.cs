@@ -15,7 +15,7 @@ public static class CharacterFactory
 		GameObject kObj = kPrefab != null ? Object.Instantiate(kPrefab) as GameObject : new GameObject(kInfo.jobType.ToString());
 		if (kObj.GetComponent<KSAnimation>() == null)
 			kObj.AddComponent<KSAnimation>();
-		// 플레이어는 충돌체와 자동 전투 AI를 가진다 (SetCharOption이 AutoAI를 찾는다). 충돌체가 먼저 있어야 CharacterBase 가 데미지 숫자를 붙인다.
+		// 플레이어는 충돌체를 가진다. 충돌체가 먼저 있어야 CharacterBase 가 데미지 숫자를 붙인다.
 		if (kObj.GetComponent<CapsuleCollider>() == null)
 			kObj.AddComponent<CapsuleCollider>();
 		CharacterBase kChar = kObj.GetComponent<CharacterBase>();
@@ -31,6 +31,7 @@ public static class CharacterFactory
 		kChar.SummonAbilities = SummonAbilityFactory.Instance.Create(kChar);
 		for (int i = 0; i < NpcManager.instance.m_PlayerSummonProp.Count; ++i)
 			kChar.SummonAbilities.AddSummon(NpcManager.instance.m_PlayerSummonList[i], NpcManager.instance.m_PlayerSummonProp[i]);
+		// 플레이어는 자동 전투 AI를 가진다 (SetCharOption이 AutoAI를 찾는다).
 		if (eType != SceneManager.eMAP_CREATE_TYPE.UI && kObj.GetComponent<AutoAI>() == null)
 			kObj.AddComponent<AutoAI>();
 		// 인게임 캐릭터의 길 안내 표시 (컷신이 끝나면 다시 켭니다).

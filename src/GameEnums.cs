@@ -211,8 +211,8 @@ public enum eAffectCode : byte
 	eDEAD_1 = eRESURRECTION_N, ATTACK_RATIO_UP = ePHYSICAL_ATTACK_UP_RATIO, DEFENSE_RATIO_UP = ePHYSICAL_DEFENSE_UP_RATIO, RUNSPEED_RATIO_UP = eMOVE_SPEED_UP_RATIO, eMOVE_SPD_VARIABLE_PER = eMOVE_SPEED_UP_RATIO,
 }
 
-// 파티 효과 범위 (ATTACK_UP_ALL_RATIO ~ MOVE_SPEED_UP_ALL_RATIO). Not enum members: a second name on the same value
-// would be what ToString() gives, and the rebirth screens look up the codes by their names.
+// The party effects' range of codes: eAffectCode.MEMBER_ATTACK is its first (ATTACK_UP_ALL_RATIO) and
+// eAffectCode.MEMBER_DEFENCE its last (MOVE_SPEED_UP_ALL_RATIO).
 public static class eAffectCodeParty
 {
 	extension(eAffectCode)
