@@ -156,6 +156,8 @@ public sealed class MainManager : KSMono
 
         m_SystemManagers = new List<IxbeTra>();
         m_SystemManagers.Add( NetworkManager.instance );
+        m_SystemManagers.Add( ChatNetworkManager.instance );
+        ChatNetworkManager.instance.Initialize();
         m_SystemManagers.Add( LoadingManager.instance );
         m_SystemManagers.Add( AssetBundleManager.instance );
         AssetBundleManager.instance.Initialize();

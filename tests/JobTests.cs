@@ -353,4 +353,26 @@ public class JobTests
         Assert.Contains(Lobby + "UI_CharacterInfo/UI_Icon/Lb_Level_Value \"2\"", output);
         Assert.Contains("UI_Skill/Sp_Stats/Tg_Stat0/Sp_Value/Lb \"1/5\"", output);
     }
+
+    // Chat goes to the remote chat server, which is never reached: the window opens on its total tab, an empty send does
+    // nothing and a message is refused; the filter keeps a toggle switched off, and the whisper tab shows its layer.
+    [Fact]
+    public void ChatWindowShowsItsTabsKeepsItsFilterAndRefusesAMessageWithNoChatServer()
+    {
+        const string Chat = "UIRoot/Camera/UI_Chat/", Total = Chat + "UI_Layer/Sp_Total/", Option = "UIRoot/Camera/UI_Chat_Option/";
+        string output = Play("chatter",
+            "click UIRoot/Camera/UI_TopInfo/Bt_Chatting", "frames 10", "click " + Total + "Bt_Send", "frames 5", "show",
+            "type " + Total + "Input Hello everyone", "click " + Total + "Bt_Send", "frames 5", "show",
+            "click UIRoot/Camera/UI_PopupOneButton/Panel/Bt_Center", "click " + Total + "Bt_Option", "frames 5",
+            "click " + Option + "UI_Option/Tg_Whisper", "click " + Option + "Bt_Close", "frames 5",
+            "click " + Total + "Bt_Option", "frames 5", "show", "click " + Option + "Bt_Close",
+            "click " + Chat + "UI_Tab/Tg_Whisper", "frames 5", "show", "click " + Chat + "Bt_Close", "frames 5", "show");
+        Assert.Contains(Chat + "Sp_Channel/Label \"Ch. \"", output);
+        Assert.Single(Regex.Matches(output, Regex.Escape("UI_PopupOneButton/Panel/Lb_Message \"메세지 전송 실패\"")));
+        Assert.Contains(Option + "UI_Option/Tg_Whisper [toggle off]", output);
+        Assert.Equal(3, Regex.Matches(output, Regex.Escape(Total + "Bt_Option [button]")).Count);
+        Assert.Contains(Chat + "UI_Layer/Sp_Whisper/Bt_Send [button]", output);
+        Assert.Equal(4, Regex.Matches(output, Regex.Escape(Chat + "Bt_Close [button]")).Count);
+        Assert.DoesNotContain("Exception", Player.Log);
+    }
 }

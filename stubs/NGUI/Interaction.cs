@@ -1,4 +1,4 @@
-// Stand-in for NGUI (Tasharen): buttons, toggles, sliders, inputs, text lists and the event camera (UICamera).
+// Stand-in for NGUI (Tasharen): buttons, toggles (and the objects they switch), sliders, inputs, text lists and the event camera (UICamera).
 // UICamera.Notify delivers an event to an object as NGUI does; the host sends clicks through it.
 using System.Collections.Generic;
 using UnityEngine;
@@ -175,6 +175,16 @@ public class UIToggle : UIWidgetContainer
         try { EventDelegate.Execute(onChange); }
         finally { current = null; }
     }
+}
+
+// Switches its objects on and off with the toggle on its object.
+public class UIToggledObjects : MonoBehaviour
+{
+    public List<GameObject> activate = new List<GameObject>();
+
+    void Awake() { EventDelegate.Add(GetComponent<UIToggle>().onChange, Toggle); }
+
+    public void Toggle() { if (enabled) foreach (GameObject go in activate) go.SetActive(UIToggle.current.value); }
 }
 
 public class UIProgressBar : UIWidgetContainer
