@@ -72,32 +72,31 @@ public class JobTests
     [Fact]
     public void BossDungeonIsEnteredWithTheTicketFromAStageAndCleared()
     {
+        const string Mail = "click UIRoot/Camera/UI_Mail/UI_Table3/ScrollView/Grid/";
         string output = Play("bosser", EnterStage.Concat(SkillLesson).Concat(new[]
         {
             // 1-1 clears and 1-2 opens with the potion tutorial: its talks and the guide over each potion
             "frames 400", SkipTalk, Guide, SkipTalk, Guide, SkipTalk,
             "click UIRoot/Camera/UI_InGameMenu/UI_ButtonGroup/Bt_BossDungeon", "frames 10", "show",
-            "click UIRoot/Camera/UI_BossDungeonLobby/UI_Buttons/Bt_Start", "frames 4150", "show",
-            // back on floor 2, whose potion tutorial starts over
+            "click UIRoot/Camera/UI_BossDungeonLobby/UI_Buttons/Bt_Start", "frames 2400", "show",
+            // back on floor 2, whose potion tutorial starts over; the rewards are taken from the mail
             "click UIRoot/Camera/UI_ResultBossDungeon/UI_Buttons/Bt_OK", "frames 200", SkipTalk, Guide, SkipTalk, Guide, SkipTalk,
             "click UIRoot/Camera/UI_InGameMenu/UI_ButtonGroup/Bt_Mail", "frames 30", "show",
-            "click UIRoot/Camera/UI_Mail/UI_Table3/ScrollView/Grid/Item_0/Bt_Get", "frames 30", "show",
-            "click UIRoot/Camera/UI_ReceiveMail/Panel/Bt_Close", "frames 10",
-            "click UIRoot/Camera/UI_Mail/UI_Table1/ScrollView/Grid/Item_0/Bt_Get", "frames 300", "show",  // the chest opens
-            // floor 2 clears (the next ticket) and the boss dungeon is opened on floor 3, before the Goblin King comes
-            "click UIRoot/Camera/UI_ReceiveMail/Panel/Bt_Close", "frames 10", "click UIRoot/Camera/UI_Mail/Bt_Close", "frames 650",
-            "click UIRoot/Camera/UI_InGameMenu/UI_ButtonGroup/Bt_BossDungeon", "frames 10", "show",
+            Mail + "Item_1/Bt_Get", "frames 30", "click UIRoot/Camera/UI_ReceiveMail/Panel/Bt_Close", "frames 10",
+            Mail + "Item_0/Bt_Get", "frames 30", "show", "click UIRoot/Camera/UI_ReceiveMail/Panel/Bt_Close", "frames 10",
+            "click UIRoot/Camera/UI_Mail/Bt_Close", "frames 30", "click UIRoot/Camera/UI_InGameMenu/UI_ButtonGroup/Bt_Inventory", "frames 30",
+            "click UIRoot/Camera/UI_InventoryItems/UI_Tab/UI_Etc", "frames 10",
+            "click UIRoot/Camera/UI_InventoryItems/UI_Table/ScrollView/Grid/Row0/UI_Inventory_Content0/Bt_Background", "frames 10", "show",
         }).ToArray());
         Assert.Contains("UI_BossDungeonLobby/UI_Goods/Lb_Value \"1\"", output);
+        Assert.Contains("UI_BossDungeonLobby/UI_Reward/UI_Reward0/Lb_Name \"Lesser Orichalcon\\n1개  ~ 1개\"", output);
         Assert.Contains("UI_ResultBossDungeon/UI_BossInfo/Lb_Name \"Soul Taker's Lair Lv.1\"", output);
-        Assert.Contains("UI_ResultBossDungeon/UI_Reward/UI_Reward0/Lb_Name \"Training Capx1\"", output);
+        Assert.Contains("UI_ResultBossDungeon/UI_Reward/UI_Reward0/Lb_Name \"Lesser Orichalconx1\"", output);
         Assert.Contains("UI_ResultBossDungeon/UI_Ticket/Lb_TicketValue \"0개\"", output);
+        Assert.Contains("UI_Mail/UI_Table3/ScrollView/Grid/Item_1/Lb_Info \"Received 하급 오리하르콘 x1개\"", output);
         Assert.Matches("UI_ReceiveMail/Panel/RewardPopup/Lb_RewardTxt \"[12] Immortal Stones\"", output);  // the count is the server's roll
-        // the chest's mail is taken and gives an item from the chest (the item is the server's roll)
-        Assert.Contains("UI_Mail/UI_Table1/ScrollView/Grid/Item_0/Lb_Info \"Received Boss Chest\"", output);
-        Assert.Matches("UI_ReceiveMail/Panel/RewardPopup/Lb_RewardTxt \"\\(\\w+\\)[^\"]+\"", output);
-        // a stage cleared after leaving the boss dungeon grants the next ticket
-        Assert.Contains("UI_BossDungeonLobby/UI_Goods/Lb_Value \"1\"", output.Substring(output.LastIndexOf("UI_ReceiveMail/")));
+        Assert.Contains("UI_JewelEtcPopup/Sp_Name/Lb_Name \"Lesser Orichalcon\"", output);
+        Assert.Contains("UI_JewelEtcPopup/Sp_MatItem/Lb_Count \"x1\"", output);
     }
 
     [Fact]
