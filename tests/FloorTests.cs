@@ -69,16 +69,22 @@ public class FloorTests
         Assert.Contains(Floor + "1/Lb_Floor \"3\"", output.Substring(output.LastIndexOf(Jump)));
     }
 
-    // At level 10 the in-game menu opens the dungeons; the rebirth dungeon at its level is entered and cleared.
+    // At level 10 the in-game menu opens the dungeons; the rebirth dungeon at its level is entered and cleared, and the
+    // chest of its clear arrives by mail and opens to an item (the item is the server's roll).
     [Fact]
     public void DailyDungeonIsEnteredFromTheMenuAtItsLevelAndCleared()
     {
         const string Lobby = "UIRoot/Camera/UI_DungeonsLobby/UI_RebirthDGLobby/";
         string output = Play("dungeoneer", hero => hero.SetLevel(10),
-            "click " + Stage + "Bt_Dungeons", "frames 10", "show", "click " + Lobby + "Bt_Start", "frames 300", "show");
+            "click " + Stage + "Bt_Dungeons", "frames 10", "show", "click " + Lobby + "Bt_Start", "frames 300", "show",
+            "click UIRoot/Camera/UI_DailyDGClear/Panel/Bt_Next", "frames 100", "click " + Stage + "Bt_Mail", "frames 30", "show",
+            "click UIRoot/Camera/UI_Mail/UI_Table1/ScrollView/Grid/Item_0/Bt_Get", "frames 300", "show");
         Assert.Contains(Lobby + "Lb_Title \"Rebirth Dungeon  Lv.  1\"", output);
         Assert.Contains(Lobby + "UI_RewardInfo/Lb_Reward0 \"Rebirth Stone x2\"", output);
         Assert.Contains("UI_DailyDGClear/Panel/Rewards/UI_Reward/UI_Reward01/Lb_Name \"2 Rebirth Stones\"", output);
+        Assert.Contains("UI_DailyDGClear/Panel/Rewards/UI_Reward/UI_Reward02/Lb_Name \"Boss Chest\"", output);
         Assert.Matches("UI_DailyDGClear/Panel/PlayInfo/Lb_PlayTimeValue \"[1-9][0-9]*초\"", output);  // seconds of play
+        Assert.Contains("UI_Mail/UI_Table1/ScrollView/Grid/Item_0/Lb_Info \"Received Boss Chest\"", output);
+        Assert.Matches("UI_ReceiveMail/Panel/RewardPopup/Lb_RewardTxt \"\\(\\w+\\)[^\"]+\"", output);
     }
 }

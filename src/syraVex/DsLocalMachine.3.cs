@@ -557,6 +557,12 @@ namespace syraVex
 						pAccount.SetMailBoxTapNew_0(true);
 						pResponse.set_mailbox_tab_new_0(true);
 					}
+					else if (iRewardType == (int)RewardType.REWARD_RANDOM_BOX)
+					{
+						SendMailToMailBox(dicMail, iMailBoxOrder, eMailTarget, (int)MailTapType.BASIC, (int)MailCategoryType.REWARD, iRewardType, iRewardValue, strReason, lExpireTime);
+						pAccount.SetMailBoxTapNew_0(true);
+						pResponse.set_mailbox_tab_new_0(true);
+					}
 
 					pAccount.SetMailBoxOrder(iMailBoxOrder);
 
