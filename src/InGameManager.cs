@@ -394,7 +394,10 @@ public class InGameManager : IxbeTra
             m_uiMenu.Initialize();
         }
         if (m_uiBossHP == null)
+        {
             m_uiBossHP = LoadUI<UI_BossHP>(SceneManager.eCOMPONENT.BossHP, false);
+            m_uiBossHP.Initialized();
+        }
         if (m_uiPotionButtons == null)
             m_uiPotionButtons = LoadUI<UI_PotionButtons>(SceneManager.eCOMPONENT.PotionButtons, false);
         // 로비 밖 화면의 윗줄(UI_TopInfo)이 PvP 로비가 열려 있는지 봅니다: 컴포넌트 목록에 없어 프리팹으로 만들어 숨깁니다.
@@ -651,6 +654,7 @@ public class InGameManager : IxbeTra
         {
             CinemaSceneManager.instance.CutSceneStop(EventTriggerManager.instance.Cutscene_Boss);
             EventTriggerManager.instance.BossSceneEndEvent(kData.ActionTargets[0]);
+            SetBossEnterFight();
         }
         isCinema = false;
         SetActiveAllUI(true);
@@ -660,6 +664,23 @@ public class InGameManager : IxbeTra
     public void SetActiveNpcGroupSpawn(bool bActive, int nGroupID)
     {
         NpcManager.instance.SetActiveNpcGroup(nGroupID, bActive);
+        // 보스 등장 장면이 없으면 보스는 스폰되면서 싸움에 들어섭니다 (장면이 있으면 그 끝에서).
+        NpcManager.NpcSpawnGroupInfo kGroup;
+        if (bActive && EventTriggerManager.instance.Cutscene_Boss == null && NpcManager.instance.m_NpcSpawnGroupInfos.TryGetValue(nGroupID, out kGroup) && kGroup.m_NpcObjects.Contains(NpcManager.instance.NpcBoss))
+            SetBossEnterFight();
+    }
+
+    // 보스가 싸움에 들어서면 보스 HP 바를 켭니다: 보스 던전은 던전의 HP 바(이름과 HP 값)를 씁니다.
+    private void SetBossEnterFight()
+    {
+        if (SceneManager.instance.GetCurGameMode() == SceneManager.eGAMEMODE.eMODE_BOSS)
+        {
+            m_uiBossDGHP.SetActiveBossDG_HP(true);
+            m_uiBossDGHP.SetBossDG_HP();
+            return;
+        }
+        m_uiBossHP.SetBossHP(SceneManager.instance.GetCurGameMode());
+        m_uiBossHP.SetBossInit();
     }
 
     // 환생 창의 환생(bDouble: 보석으로 두 배): 보상을 받은 뒤 층을 저장하면 그 응답이 1층을 다시 불러오게 합니다.

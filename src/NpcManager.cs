@@ -396,8 +396,6 @@ public class NpcManager : IxbeTra
         m_monsterCharObjects.Remove(kChar);
         foreach (NpcSpawnGroupInfo kGroup in m_NpcSpawnGroupInfos.Values)
             kGroup.m_NpcObjects.Remove(kChar);
-        if (NpcBoss == kChar)
-            NpcBoss = null;
     }
 
     // 같은 스폰 그룹의 몬스터들이 함께 공격자를 노립니다.

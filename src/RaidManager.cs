@@ -43,7 +43,7 @@ public class RaidManager : IxbeTra
     public bool m_bPublicRaid;
     public bool m_bRaidCutScene;
     public bool m_bBossFury;
-    public int m_fRaidBossFuryGage;
+    public float m_fRaidBossFuryGage;
     public RaidStateData m_CurRaidStateData = new RaidStateData();
     public RaidMemberInfo[] m_PartyMemberList = new RaidMemberInfo[MAX_PARTY_MEMBER];
     public string[] m_DeletedMembers = new string[MAX_PARTY_MEMBER];

@@ -39,5 +39,6 @@ public class CombatTests
         Assert.Contains("UI_InGameCharacterInfo/Sl_HP/Sp_HPBar/Lb_HPVal \"0 / 140\"", output);
         Assert.Contains("UI_RisenPopup/Panel/Lb_Message \"Revive for 10 gems?\"", output);
         Assert.Contains("UI_StageFail/UI_Infos/UI_Name/Lb_Name \"faller\"", output);
+        Assert.Contains("UI_BossHP/Slider/Lb_BossNameFrame/Lb_BossName \"Goblin King\"", output);
     }
 }

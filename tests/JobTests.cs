@@ -90,6 +90,8 @@ public class JobTests
         }).ToArray());
         Assert.Contains("UI_BossDungeonLobby/UI_Goods/Lb_Value \"1\"", output);
         Assert.Contains("UI_ResultBossDungeon/UI_BossInfo/Lb_Name \"Soul Taker's Lair Lv.1\"", output);
+        Assert.Contains("UI_BossDG_HP/UI_BossDG/Lb_BossName \"Soul Taker's Lair\"", output);
+        Assert.Contains("UI_BossDG_HP/UI_BossDG/Lb_HPValue \"0 / 2.00a\"", output);  // his HP falls to 0 under the hero's hits
         Assert.Contains("UI_ResultBossDungeon/UI_Reward/UI_Reward0/Lb_Name \"Training Capx1\"", output);
         Assert.Contains("UI_ResultBossDungeon/UI_Ticket/Lb_TicketValue \"0개\"", output);
         Assert.Matches("UI_ReceiveMail/Panel/RewardPopup/Lb_RewardTxt \"[12] Immortal Stones\"", output);  // the count is the server's roll
