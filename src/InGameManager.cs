@@ -332,6 +332,7 @@ public class InGameManager : IxbeTra
         m_uiIngameMenu = LoadUI<UI_InGameMenu>(SceneManager.eCOMPONENT.InGameMenu, true);
         m_uiIngameMenu.Initialize();
         m_uiInGameTopInfo = LoadUI<UI_InGameTopInfo>(SceneManager.eCOMPONENT.InGameTopInfo, true);
+        m_uiInGameTopInfo.RefleshAll();
         m_uiPotionButtons = LoadUI<UI_PotionButtons>(SceneManager.eCOMPONENT.PotionButtons, true);
         m_uiIngameFloor = LoadUI<UI_InGameFloor>(SceneManager.eCOMPONENT.InGameFloor, true);
         m_uiIngameSummonInfo = LoadUI<UI_InGameSummonInfo>(SceneManager.eCOMPONENT.InGameSummonInfo, true);
@@ -632,7 +633,7 @@ public class InGameManager : IxbeTra
     // 실패: 내 캐릭터가 부활하지 않으면 판을 접고 결과 창을 띄웁니다 (보스 던전은 보스 던전 실패 창). 창의 버튼이 인게임을 떠납니다.
     public void SetIngameFail()
     {
-        int nTime = (int)m_fGameDurationTime, nExp = m_nCurretnGainExp, nGold = (int)m_TotalGainGold;
+        int nTime = (int)m_fGameDurationTime, nExp = (int)m_nTotalGainExp, nGold = (int)m_TotalGainGold;
         CleanUpFloor(true);
         m_bIngameFail = true;
         if (SceneManager.instance.GetCurGameMode() == SceneManager.eGAMEMODE.eMODE_BOSS)

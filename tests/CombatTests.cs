@@ -40,5 +40,6 @@ public class CombatTests
         Assert.Contains("UI_RisenPopup/Panel/Lb_Message \"Revive for 10 gems?\"", output);
         Assert.Contains("UI_StageFail/UI_Infos/UI_Name/Lb_Name \"faller\"", output);
         Assert.Contains("UI_BossHP/Slider/Lb_BossNameFrame/Lb_BossName \"Goblin King\"", output);
+        Assert.Contains("UI_StageFail/UI_Infos/UI_Exp/Lb_Value \"+40\"", output);  // two goblins and a slime before the King
     }
 }

@@ -67,6 +67,7 @@ public class FloorTests
         Assert.Contains(Jump + "UI_SlideBar/lb_FloorMax \"350F\"", output);
         Assert.Contains(Jump + "UI_Contents/Sp_FloorBg/Lb_Floor \"3\"", output);
         Assert.Contains(Floor + "1/Lb_Floor \"3\"", output.Substring(output.LastIndexOf(Jump)));
+        Assert.Contains("UI_InGameTopInfo/Bt_RBStone/Label \"2\"", output.Substring(output.LastIndexOf(Jump)));  // the top bar after the reload: one stone paid
     }
 
     // At level 10 the in-game menu opens the dungeons; the rebirth dungeon at its level is entered and cleared.

@@ -52,6 +52,7 @@ public class ProgressTests
             JobTests.SkipTalk, "show", JobTests.Guide, JobTests.Guide, JobTests.Guide, "frames 10", "show",
         }).ToArray());
         Assert.Contains("UI_Talk/Lb_Text \"Welcome, tutee! This floor is full of monsters.", output);
+        Assert.Contains("UI_InGameTopInfo/Bt_Gold/Label \"1.00a\"", output.Substring(0, output.IndexOf("Welcome, tutee")));  // at the start
         Assert.Single(Regex.Matches(output, "Bt_Skill0: takes no touch"));  // locked until the lesson
         Assert.Contains("UI_Talk/Lb_Text \"Well fought! Now use a skill. Tap the glowing skill button.\"", output);
         Assert.Contains("UI_Talk/Lb_Text \"That is the power of a skill. Skills grow as you level up.\"", output);
