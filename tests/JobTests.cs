@@ -91,6 +91,8 @@ public class JobTests
         Assert.Contains("UI_BossDungeonLobby/UI_Goods/Lb_Value \"1\"", output);
         Assert.Contains("UI_BossDungeonLobby/UI_Reward/UI_Reward0/Lb_Name \"Lesser Orichalcon\\n1개  ~ 1개\"", output);
         Assert.Contains("UI_ResultBossDungeon/UI_BossInfo/Lb_Name \"Soul Taker's Lair Lv.1\"", output);
+        Assert.Contains("UI_BossDG_HP/UI_BossDG/Lb_BossName \"Soul Taker's Lair\"", output);
+        Assert.Contains("UI_BossDG_HP/UI_BossDG/Lb_HPValue \"0 / 2.00a\"", output);  // his HP falls to 0 under the hero's hits
         Assert.Contains("UI_ResultBossDungeon/UI_Reward/UI_Reward0/Lb_Name \"Lesser Orichalconx1\"", output);
         Assert.Contains("UI_ResultBossDungeon/UI_Ticket/Lb_TicketValue \"0개\"", output);
         Assert.Contains("UI_Mail/UI_Table3/ScrollView/Grid/Item_1/Lb_Info \"Received 하급 오리하르콘 x1개\"", output);
