@@ -34,7 +34,7 @@ public class AniMoveBackward : AniMoveData {
 		// The object must carry a CapsuleCollider. The ray length is its half-width.
 		CapsuleCollider cc = gameObj.GetComponent<CapsuleCollider>();
 		
-		Ray ray = new Ray(cc.bounds.center,gameObj.transform.forward);
+		Ray ray = new Ray(cc.bounds.center,-gameObj.transform.forward);
 		
 		RaycastHit hit;
 		
