@@ -1,3 +1,4 @@
+using System.Globalization;
 using UnityEngine;
 
 // event 함수에서 Params 문자열을 파싱했을 때 넘어오는 구조
@@ -125,8 +126,8 @@ public class AnimationInterface : MonoBehaviour
         string[] sTempPapameter = eventParams.Split(',');
         m_charScr.m_AniMove.AttactMoveSet_Distance(
             gameObject
-            , float.Parse(sTempPapameter[0])
-            , float.Parse(sTempPapameter[1])
+            , float.Parse(sTempPapameter[0], CultureInfo.InvariantCulture)
+            , float.Parse(sTempPapameter[1], CultureInfo.InvariantCulture)
             );
     }
 
@@ -161,7 +162,7 @@ public class AnimationInterface : MonoBehaviour
         if (activeIdx == 1)
             bActive = true;
 
-        CharacterFactory.SetHideEquipParts(true);
+        CharacterFactory.SetHideEquipParts(!bActive);
     }
 
     public void GoNextFloor()

@@ -1,3 +1,4 @@
+using System.Globalization;
 using UnityEngine;
 using static SkillDataInfo;
 
@@ -200,7 +201,7 @@ public class ProjectileTrap : ObteVex.KSMono
 		{
 			// The offset is rotated by the trap's rotation, and its y is the trap's own height.
 			// Example: an unrotated trap at y 2 attacks at y 4.
-			m_charObject.attackPosition = transform.position + transform.rotation * new Vector3 (float.Parse (spplitArray [1]), transform.position.y, float.Parse (spplitArray [2]));
+			m_charObject.attackPosition = transform.position + transform.rotation * new Vector3 (float.Parse (spplitArray [1], CultureInfo.InvariantCulture), transform.position.y, float.Parse (spplitArray [2], CultureInfo.InvariantCulture));
 			m_charObject.HitPoint_Attack (int.Parse (spplitArray [0]));
 		}
 		
