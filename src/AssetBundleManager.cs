@@ -108,6 +108,8 @@ public class AssetBundleManager : IxbeTra
         manifestbundle.Unload(false);
 
         string[] depenency = manifest.GetAllDependencies(bundlename);
+        if (depenency.Length == 0)
+            return;
 
         string TargetScenePaths = strAssetbundleScenePath.Replace(bundlename, depenency[0]);
         for (int i = 0; i < depenency.Length; i++)
@@ -338,7 +340,7 @@ public class AssetBundleManager : IxbeTra
 					continue;
 				}
 
-				WriteFile("resources", data.m_strName, FileMode.CreateNew, www.bytes);
+				WriteFile("resources" + Regex.Split(data.m_strVersion, data.m_strVersion.Split(new char[]{'/'})[0])[1], data.m_strName, FileMode.CreateNew, www.bytes);
 			}
 		}
     }
