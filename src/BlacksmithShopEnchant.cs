@@ -155,7 +155,7 @@ public class BlacksmithShopEnchant : System.IDisposable
     public void UpdateUserInfo()
     {
         // Every non-equipped etc item goes through here, not only stones. A code that does not map
-        // to an EOrichalconClass key makes the indexer below throw.
+        // to an EOrichalconClass key is skipped.
         System.Collections.Generic.Dictionary<uint, long> inventoryOrichalconCountDic = GetInventoryOrichalconCount();
 
         long lCount = 0;
@@ -166,6 +166,11 @@ public class BlacksmithShopEnchant : System.IDisposable
         foreach (System.Collections.Generic.KeyValuePair<uint, long> kOrichalconCount in inventoryOrichalconCountDic)
         {
             lCount = kOrichalconCount.Value;
+
+            if (m_dicOrichalconEnchantData.ContainsKey((EOrichalconClass)kOrichalconCount.Key) == false)
+            {
+                continue;
+            }
 
             m_dicOrichalconEnchantData[(EOrichalconClass)kOrichalconCount.Key].Count = lCount;
             m_lOrichalconTotalCount += lCount;
@@ -213,6 +218,13 @@ public class BlacksmithShopEnchant : System.IDisposable
 
         foreach (uint nCode in listOrichalconCode)
         {
+            // Etc items that are not stones are not used, so they are left out of the result.
+            if (m_dicOrichalconEnchantData.ContainsKey((EOrichalconClass)nCode) == false)
+            {
+                dicStackCount.Remove(nCode);
+                continue;
+            }
+
             // Result = owned minus the count still unspent, which is how many were used. For
             // example, owning 10 with 7 left gives 3.
             dicStackCount[nCode] = dicStackCount[nCode] - (long)m_dicOrichalconEnchantData[(EOrichalconClass)nCode].Count;

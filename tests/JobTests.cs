@@ -138,6 +138,29 @@ public class JobTests
         Assert.Contains(Smith + "UI_Enchant/UI_Result/Lb_Text", output);  // success or failure is the game's roll
     }
 
+    // An etc item that is not an orichalcon (the sign-up mail's Enchant Stone) in the bag: the enchant screen counts the
+    // orichalcons beside it, and the enchant is sent with the orichalcon used.
+    [Fact]
+    public void BlacksmithEnchantsWithAnotherEtcItemInTheBag()
+    {
+        LocalServer save = LocalServer.Playing("stoner");
+        var stone = syraVex.DsBaseMaterial.Create();
+        stone.SetIndex(1201);
+        stone.SetCount(1);
+        save.Hero.FetchBaseMaterials().Add(0, stone);
+        save.Give(10002);
+        LocalDBManager.instance.SaveAccount(save.Account);
+        const string Smith = "UIRoot/Camera/UI_BlacksmithShop/";
+        string output = Player.PlayIn(UnityEngine.EngineLoop.persistentDataPath, new[] { "--account", "stoner" },
+            "click UIRoot/Camera/UI_Title/UI_LoginPopup/Bt_Login", "frames 60",
+            "click " + Lobby + "UI_Buttons/UI_Left/Bt_Smithy", "frames 10", "click " + Smith + "UI_MainMenu/Bt_Menu_Enchant", "frames 10",
+            "click " + Smith + "UI_Blacksmith_Equipments/UI_Blacksmith_PartySlots/UI_Equipments/UI_Slot/Sp_Slot6/Bt_Item", "frames 10", "show",
+            "click " + Smith + "UI_Enchant/UI_Orichalcon/Bt_Orichalcon_Middle", "frames 10",
+            "click " + Smith + "UI_Enchant/UI_Enchant_Menu/Bt_Enchant", "frames 60", "show");
+        Assert.Contains(Smith + "UI_Enchant/UI_Orichalcon/Bt_Orichalcon_Middle/Lb_Count \"1\"", output);
+        Assert.Contains(Smith + "UI_Enchant/UI_Result/Lb_Text", output);
+    }
+
     [Fact]
     public void SkillIsEquippedToASlotAndStaysEquipped()
     {
