@@ -710,14 +710,16 @@ public class BuffController
     /// </summary>
     public void End()
     {
-        // Every entry is ended and pooled before the list is cleared. The visible lists are not
-        // touched here.
+        // Every entry is ended and pooled before the list is cleared, and the visible lists are
+        // cleared with it.
         for (int i = 0; i < m_BuffDatas.Count; i++)
         {
             BuffEnd(m_BuffDatas[i]);
             FreeBuff(m_BuffDatas[i]);							//오브젝트 풀에 반환
         }
         m_BuffDatas.Clear();
+        m_VisibleBuffDatas.Clear();
+        m_VisibleDeBuffDatas.Clear();
         m_CharBase.BuffDataChangeCallBack(null);
     }
 
@@ -1016,6 +1018,10 @@ public class BuffController
             pNewSkill.system_Affect_Code.Clear();
             pNewSkill.system_Affect_Value.Clear();
         }
+        pNewSkill.buff_Dead = 0;
+        pNewSkill.buff_Stage_Out = 0;
+        pNewSkill.buff_Hit_Cancel = 0;
+        pNewSkill.buff_trait = default(eBuff_Trait);
         switch ( p_AffectCode )
         {
             case eAffectCode.eAIRBORNE_N:
@@ -1198,6 +1204,10 @@ public class BuffController
 		pNewSkill.buff_Time[0] = 0;
 		pNewSkill.buff_Time[1] = 0;
 		pNewSkill.buff_Lv = 1;		
+		pNewSkill.buff_Dead = 0;
+		pNewSkill.buff_Stage_Out = 0;
+		pNewSkill.buff_Hit_Cancel = 0;
+		pNewSkill.buff_trait = default(eBuff_Trait);
 		pNewSkill.system_Affect_Code.Add( p_AffectCode );
 		pNewSkill.system_Affect_Value.Add( p_AffectValue );
         ( (BuffData_Calculation)Data ).SettingBuff(p_SourceChar, p_Controller, pNewSkill, 0);
@@ -1603,12 +1613,12 @@ public class BuffController
 				// 최대 인원 초과~
 				if( m_VisibleBuffDatas.Count >= m_iMaxVisibleBuff )
 				{
-					for( int i = 0; i < m_BuffDatas.Count; ++i )
+					for( int i = m_BuffDatas.Count - 1; i >= 0 && m_VisibleBuffDatas.Count >= m_iMaxVisibleBuff; --i )
 					{
-						if( m_BuffDatas[i].m_iType == eBuffType.eBUFF )
+						if( m_BuffDatas[i].m_iType == eBuffType.eBUFF && m_BuffDatas[i] != p_Data && m_VisibleBuffDatas.Contains( m_BuffDatas[i] ) )
 						{
-							// RemoveAt shifts the list while i still moves forward, so the entry
-							// right after each removed one is skipped in this pass.
+							// Scans from the oldest entry and evicts visible buffs other than the
+							// new one until the count is back under the limit.
 							m_BuffDatas[i].End();
 							RemoveBuff(i, m_BuffDatas[i], m_BuffDatas[i].m_iType);							
 						}
@@ -1621,9 +1631,9 @@ public class BuffController
 				// 최대 인원 초과~
 				if( m_VisibleDeBuffDatas.Count >= m_iMaxVisibleBuff )
 				{
-					for( int i = 0; i < m_BuffDatas.Count; ++i )
+					for( int i = m_BuffDatas.Count - 1; i >= 0 && m_VisibleDeBuffDatas.Count >= m_iMaxVisibleBuff; --i )
 					{
-						if( m_BuffDatas[i].m_iType == eBuffType.eDEBUFF )
+						if( m_BuffDatas[i].m_iType == eBuffType.eDEBUFF && m_BuffDatas[i] != p_Data && m_VisibleDeBuffDatas.Contains( m_BuffDatas[i] ) )
 						{
 							m_BuffDatas[i].End();
 							RemoveBuff(i, m_BuffDatas[i], m_BuffDatas[i].m_iType);						
