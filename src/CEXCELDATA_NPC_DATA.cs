@@ -34,6 +34,7 @@ private uint   NPC_DATABASE_nMAC;
     public CExcelData_NPC_DATA()
     {
         EXCELDATA_pData     = null;
+        bValid              = true;
         memFunc             = new MemFunction.CMemFunc();
         
         strTextFileName     = "text_" + "NPC_DATA";
@@ -302,8 +303,8 @@ public string NPC_DATABASE_GetNOT_SHAPE_NAME(int nIndex) { return MEMORYTEXT_Get
 
         nBodyEnd = nEnd - nBegin;
 
-        char[] ary = new char[nBodyEnd];
-        System.Buffer.BlockCopy(pData, nBegin, ary, 0, nBodyEnd);
+        char[] ary = new char[nBodyEnd / 2];
+        System.Buffer.BlockCopy(pData, nBegin, ary, 0, ary.Length * 2);
 
         //check rn
         int nLen = 0;
