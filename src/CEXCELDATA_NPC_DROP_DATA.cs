@@ -40,6 +40,7 @@ private uint   NPC_DROP_DATABASE_nMAC;
     {
         EXCELDATA_pData     = null;
         memFunc             = new MemFunction.CMemFunc();
+        bValid              = true;
         
         strTextFileName     = "text_" + "NPC_DROP_DATA";
         strDataFileName     = "gamedata_" + "NPC_DROP_DATA";
@@ -223,8 +224,8 @@ public byte NPC_DROP_DATABASE_GetNOT_NPC_TYPE(int nIndex) { return memFunc.MEM_R
 
         nBodyEnd = nEnd - nBegin;
 
-        char[] ary = new char[nBodyEnd];
-        System.Buffer.BlockCopy(pData, nBegin, ary, 0, nBodyEnd);
+        char[] ary = new char[nBodyEnd / 2];
+        System.Buffer.BlockCopy(pData, nBegin, ary, 0, ary.Length * 2);
 
         //check rn
         int nLen = 0;

@@ -223,16 +223,15 @@ pMemPos = pData;
 			Offset		+= 2;
 		
 		Len				= OffsetNext - Offset;
-		char		[]buffer		= new char[Len];
+		char		[]buffer		= new char[Len / 2];
 		
 
-		// The byte count Len fills only the first Len / 2 chars, so the text is read as 2-byte
-		// chars and the tail of the buffer stays '\0'.
-		Buffer.BlockCopy(pData, Offset, buffer, 0, Len);
+		// The byte count Len fills the Len / 2 chars of the buffer, so the text is read as 2-byte
+		// chars.
+		Buffer.BlockCopy(pData, Offset, buffer, 0, buffer.Length * 2);
 
 		i				= 0;
-		// Text stops at the first carriage return; with none, the zero-filled tail of the buffer
-		// stays in the string.
+		// Text stops at the first carriage return; with none, the whole buffer stays in the string.
 		for (; i < buffer.Length; ++i)
 		{
 			if (buffer[i] == '\r')

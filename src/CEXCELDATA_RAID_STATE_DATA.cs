@@ -217,15 +217,14 @@ pMemPos = pData;
 			Offset		+= 2;
 		
 		Len				= OffsetNext - Offset;
-		char		[]buffer		= new char[Len];
+		char		[]buffer		= new char[Len / 2];
 		
 
-		// Len is a byte count, so the chars are 2-byte units and only Len / 2 chars get filled.
-		Buffer.BlockCopy(pData, Offset, buffer, 0, Len);
+		// Len is a byte count, so the chars are 2-byte units and the buffer holds Len / 2 chars.
+		Buffer.BlockCopy(pData, Offset, buffer, 0, buffer.Length * 2);
 
 		i				= 0;
-		// The string is cut at the first carriage return; with none, the unfilled '\0' tail stays
-		// in it.
+		// The string is cut at the first carriage return; with none, the whole buffer stays in it.
 		for (; i < buffer.Length; ++i)
 		{
 			if (buffer[i] == '\r')

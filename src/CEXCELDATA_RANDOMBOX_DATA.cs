@@ -215,14 +215,14 @@ pMemPos = pData;
 			Offset		+= 2;
 		
 		Len				= OffsetNext - Offset;
-		char		[]buffer		= new char[Len];
+		char		[]buffer		= new char[Len / 2];
 		
 
 		// Len counts bytes, so it fills Len / 2 two-byte chars of the buffer.
-		Buffer.BlockCopy(pData, Offset, buffer, 0, Len);
+		Buffer.BlockCopy(pData, Offset, buffer, 0, buffer.Length * 2);
 
 		i				= 0;
-		// Cut at the first carriage return; without one, the zero-filled tail stays in the string.
+		// Cut at the first carriage return; without one, the whole buffer stays in the string.
 		for (; i < buffer.Length; ++i)
 		{
 			if (buffer[i] == '\r')
