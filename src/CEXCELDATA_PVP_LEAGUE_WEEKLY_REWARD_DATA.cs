@@ -16,7 +16,7 @@ public class CExcelData_PVP_LEAGUE_WEEKLY_REWARD_DATA
 	private MemFunction.CMemFunc memFunc					= new MemFunction.CMemFunc();
 
 	private byte[]			byBitmask						= null;
-	private bool			bValid							= false;
+	private bool			bValid							= true;
 
 	public ushort			PVP_LEAGUE_WEEKLY_REWARD_DATABASE_nRecordCount;
 	public ushort			PVP_LEAGUE_WEEKLY_REWARD_DATABASE_nRecordSize;
