@@ -16,7 +16,7 @@ public class CExcelData_RAID_STATE_DATA
 	private MemFunction.CMemFunc memFunc					= new MemFunction.CMemFunc();
 
 	private byte[]			byBitmask						= null;
-	private bool			bValid							= false;
+	private bool			bValid							= true;
 
 	public ushort			RAID_STATE_DATABASE_nRecordCount;
 	public ushort			RAID_STATE_DATABASE_nRecordSize;
