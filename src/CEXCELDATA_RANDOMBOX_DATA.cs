@@ -16,7 +16,7 @@ public class CExcelData_RANDOMBOX_DATA
 	private MemFunction.CMemFunc memFunc					= new MemFunction.CMemFunc();
 
 	private byte[]			byBitmask						= null;
-	private bool			bValid							= false;
+	private bool			bValid							= true;
 
 	public ushort			RANDOMBOX_DATABASE_nRecordCount;
 	public ushort			RANDOMBOX_DATABASE_nRecordSize;
