@@ -26,6 +26,7 @@ public class CExcelData_TOTAL_RANDOMBOX_DATA
     public CExcelData_TOTAL_RANDOMBOX_DATA()
     {
         EXCELDATA_pData = null;
+        bValid = true;
         memFunc = new MemFunction.CMemFunc();
         strTextFileName = "text_TOTAL_RANDOMBOX_DATA";
         strDataFileName = "gamedata_TOTAL_RANDOMBOX_DATA";
