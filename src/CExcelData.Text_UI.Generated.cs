@@ -46,6 +46,7 @@ public class CExcelData_Text_UI
     public CExcelData_Text_UI()
     {
         EXCELDATA_pData = null;
+        bValid = true;
         memFunc = new MemFunction.CMemFunc();
         strTextFileName = "text_Text_UI";
         strDataFileName = "gamedata_Text_UI";
