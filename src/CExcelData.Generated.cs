@@ -241,8 +241,8 @@ public class CExcelData_TOTAL_RANDOMBOX_DATA
 
         n3 = offset2 - offset1;
 
-        char[] szText = new char[n3];
-        System.Buffer.BlockCopy(pData, offset1, szText, 0, n3);
+        char[] szText = new char[n3 / 2];
+        System.Buffer.BlockCopy(pData, offset1, szText, 0, szText.Length * 2);
 
         for (i = 0; i < szText.Length; i++)
         {

@@ -34,6 +34,7 @@ public class CExcelData_ITEM_MAKE_DATA
 	public CExcelData_ITEM_MAKE_DATA()
 	{
 		this.EXCELDATA_pData = null;
+		this.bValid = true;
 		this.memFunc = new CMemFunc();
 		this.strTextFileName = "text_ITEM_MAKE_DATA";
 		this.strDataFileName = "gamedata_ITEM_MAKE_DATA";
@@ -285,8 +286,8 @@ public class CExcelData_ITEM_MAKE_DATA
 		byteLength = end - start;
 		// The bytes are copied as UTF-16 chars, e.g. start 10 and end 20 give 10 bytes, which is 5
 		// characters.
-		char[] buffer = new char[byteLength];
-		Buffer.BlockCopy(pData, start, buffer, 0, byteLength);
+		char[] buffer = new char[byteLength / 2];
+		Buffer.BlockCopy(pData, start, buffer, 0, buffer.Length * 2);
 		int length = 0;
 		// Text ends at the first '\r'. Without one, the whole buffer is kept.
 		while (length < buffer.Length && buffer[length] != '\r')
@@ -370,6 +371,7 @@ public class CExcelData_ITEM_MODEL_LIST
 	public CExcelData_ITEM_MODEL_LIST()
 	{
 		this.EXCELDATA_pData = null;
+		this.bValid = true;
 		this.memFunc = new CMemFunc();
 		this.strTextFileName = "text_ITEM_MODEL_LIST";
 		this.strDataFileName = "gamedata_ITEM_MODEL_LIST";
@@ -536,8 +538,8 @@ public class CExcelData_ITEM_MODEL_LIST
 			start += 2;
 		}
 		byteLength = end - start;
-		char[] buffer = new char[byteLength];
-		Buffer.BlockCopy(pData, start, buffer, 0, byteLength);
+		char[] buffer = new char[byteLength / 2];
+		Buffer.BlockCopy(pData, start, buffer, 0, buffer.Length * 2);
 		int length = 0;
 		while (length < buffer.Length && buffer[length] != '\r')
 		{
@@ -616,6 +618,7 @@ public class CExcelData_ITEM_OPTION_DATA
 	public CExcelData_ITEM_OPTION_DATA()
 	{
 		this.EXCELDATA_pData = null;
+		this.bValid = true;
 		this.memFunc = new CMemFunc();
 		this.strTextFileName = "text_ITEM_OPTION_DATA";
 		this.strDataFileName = "gamedata_ITEM_OPTION_DATA";
@@ -804,8 +807,8 @@ public class CExcelData_ITEM_OPTION_DATA
 			start += 2;
 		}
 		byteLength = end - start;
-		char[] buffer = new char[byteLength];
-		Buffer.BlockCopy(pData, start, buffer, 0, byteLength);
+		char[] buffer = new char[byteLength / 2];
+		Buffer.BlockCopy(pData, start, buffer, 0, buffer.Length * 2);
 		int length = 0;
 		while (length < buffer.Length && buffer[length] != '\r')
 		{

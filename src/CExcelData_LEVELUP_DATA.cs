@@ -273,8 +273,8 @@ public class CExcelData_LEVELUP_DATA
             offset_start += 2;
         nCount = (int)(offset_end - offset_start);
 
-        char[] buffer = new char[nCount];
-        Buffer.BlockCopy(pData, (int)offset_start, buffer, 0, nCount);
+        char[] buffer = new char[nCount / 2];
+        Buffer.BlockCopy(pData, (int)offset_start, buffer, 0, buffer.Length * 2);
 
         int len = 0;
         // Text is cut at the first '\r'. Without one, the whole buffer is kept.

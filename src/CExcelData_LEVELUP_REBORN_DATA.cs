@@ -280,10 +280,10 @@ public class CExcelData_LEVELUP_REBORN_DATA
         // spans bytes 102 to 139, which is 38 bytes.
         int textStart = (int)(this.memFunc.MEM_ReadUint24(pData, startPos + 0) + (uint)((nIndex != 0) ? 0 : 2));
         int byteCount = (int)this.memFunc.MEM_ReadUint24(pData, endPos + 0) - textStart;
-        char[] buffer = new char[byteCount];
+        char[] buffer = new char[byteCount / 2];
         // Copies raw bytes into a char array, so the text is read as 2-byte chars, UTF-16 in
         // platform byte order.
-        Buffer.BlockCopy(pData, textStart, buffer, 0, byteCount);
+        Buffer.BlockCopy(pData, textStart, buffer, 0, buffer.Length * 2);
         // The string is cut at the first carriage return.
         for (length = 0; length < buffer.Length && buffer[length] != '\r'; length++)
         {

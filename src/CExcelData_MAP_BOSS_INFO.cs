@@ -182,8 +182,8 @@ public class CExcelData_MAP_BOSS_INFO
         // start offset.
         int textStart = (int)(this.memFunc.MEM_ReadUint24(pData, startPos + 0) + (uint)((nIndex != 0) ? 0 : 2));
         int byteCount = (int)this.memFunc.MEM_ReadUint24(pData, endPos + 0) - textStart;
-        char[] buffer = new char[byteCount];
-        Buffer.BlockCopy(pData, textStart, buffer, 0, byteCount);
+        char[] buffer = new char[byteCount / 2];
+        Buffer.BlockCopy(pData, textStart, buffer, 0, buffer.Length * 2);
         // Characters are 2-byte units, and the text stops at the first carriage return.
         for (length = 0; length < buffer.Length && buffer[length] != '\r'; length++)
         {

@@ -307,8 +307,8 @@ return CheckDataValid( PROJECTILE_LISTBASE_pData, PROJECTILE_LISTBASE_nRecordCou
 		}
         nLength = nTextOffset2-nTextOffset1;
         
-        char[]	temp = new char[nLength];
-        Buffer.BlockCopy( pData, nTextOffset1, temp, 0, nLength );
+        char[]	temp = new char[nLength / 2];
+        Buffer.BlockCopy( pData, nTextOffset1, temp, 0, temp.Length*2 );
 
 
 		int	nSize = 0;

@@ -267,8 +267,8 @@ return CheckDataValid( PVP_COLOSSEUM_WEEKLY_REWARD_DATABASE_pData, PVP_COLOSSEUM
 		}
         nLength = nTextOffset2-nTextOffset1;
         
-        char[]	temp = new char[nLength];
-        Buffer.BlockCopy( pData, nTextOffset1, temp, 0, nLength );
+        char[]	temp = new char[nLength / 2];
+        Buffer.BlockCopy( pData, nTextOffset1, temp, 0, temp.Length*2 );
 
 
 		int	nSize = 0;

@@ -282,8 +282,8 @@ return CheckDataValid( PVP_DATABASE_pData, PVP_DATABASE_nRecordCount*PVP_DATABAS
 		}
         nLength = nTextOffset2-nTextOffset1;
         
-        char[]	temp = new char[nLength];
-        Buffer.BlockCopy( pData, nTextOffset1, temp, 0, nLength );
+        char[]	temp = new char[nLength / 2];
+        Buffer.BlockCopy( pData, nTextOffset1, temp, 0, temp.Length*2 );
 
 
 		int	nSize = 0;

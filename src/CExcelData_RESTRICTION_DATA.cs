@@ -298,13 +298,11 @@ public bool CheckAllData(){
 			nLen = (int)nTextOffsetNextIndex - (int)nTextOffsetIndex;
 
 
-			char[] array = new char[ nLen ];
-			// BlockCopy counts bytes, so nLen bytes fill nLen/2 UTF-16 chars. The remaining chars
-			// stay '\0' until the cut below.
-			Buffer.BlockCopy( pData, (int)nTextOffsetIndex, array, 0, (int)nLen);
+			char[] array = new char[ nLen / 2 ];
+			// BlockCopy counts bytes, so nLen bytes fill the nLen/2 UTF-16 chars.
+			Buffer.BlockCopy( pData, (int)nTextOffsetIndex, array, 0, array.Length * 2);
 
-			// Text ends at the first carriage return. Without one, the whole array is kept,
-			// including any trailing '\0' chars.
+			// Text ends at the first carriage return. Without one, the whole array is kept.
 			for( nActualTextLength = 0; nActualTextLength < array.Length; nActualTextLength++ ){
 				if( array[nActualTextLength] == '\r' )
 					break;

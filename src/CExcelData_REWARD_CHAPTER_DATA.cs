@@ -218,9 +218,9 @@ public bool CheckAllData(){
 			nLen = (int)nTextOffsetNextIndex - (int)nTextOffsetIndex;
 
 
-			char[] array = new char[ nLen ];
+			char[] array = new char[ nLen / 2 ];
 			// The length is in bytes, which gives nLen/2 usable chars.
-			Buffer.BlockCopy( pData, (int)nTextOffsetIndex, array, 0, (int)nLen);
+			Buffer.BlockCopy( pData, (int)nTextOffsetIndex, array, 0, array.Length * 2);
 
 			// Stops at the first carriage return.
 			for( nActualTextLength = 0; nActualTextLength < array.Length; nActualTextLength++ ){

@@ -227,8 +227,8 @@ public class CExcelData_REWARD_STAGE_DATA
 			num4 += 2;
 		}
 		num3 = num6 - num4;
-		char[] array = new char[num3];
-		Buffer.BlockCopy(pData, num4, array, 0, num3);
+		char[] array = new char[num3 / 2];
+		Buffer.BlockCopy(pData, num4, array, 0, array.Length * 2);
 		num5 = 0;
 		// Stops at the first carriage return, so only the first line of an entry is returned.
 		while (num5 < array.Length && array[num5] != '\r')

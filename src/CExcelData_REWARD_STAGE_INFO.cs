@@ -192,8 +192,8 @@ public class CExcelData_REWARD_STAGE_INFO
 			num4 += 2;
 		}
 		num3 = num6 - num4;
-		char[] array = new char[num3];
-		Buffer.BlockCopy(pData, num4, array, 0, num3);
+		char[] array = new char[num3 / 2];
+		Buffer.BlockCopy(pData, num4, array, 0, array.Length * 2);
 		num5 = 0;
 		while (num5 < array.Length && array[num5] != '\r')
 		{
