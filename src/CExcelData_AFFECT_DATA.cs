@@ -16,7 +16,7 @@ public class CExcelData_AFFECT_DATA
 
 	private MemFunction.CMemFunc	memFunc;
 	private byte[] byBitmask = null;
-	private bool bValid;
+	private bool bValid = true;
 
 	//////////////////////////////////////////////////////////////////////////
 	// Table( AFFECT_DATABASE )
