@@ -15,7 +15,7 @@ public class CExcelData_ANIMATION_LIST
 
 	private MemFunction.CMemFunc	memFunc;
 	private byte[] byBitmask = null;
-	private bool bValid;
+	private bool bValid = true;
 
 	//////////////////////////////////////////////////////////////////////////
 	// Table( ANIMATION_LISTBASE )
