@@ -27,6 +27,7 @@ public class CExcelData_ATTACK_COMBO_SET
 	public CExcelData_ATTACK_COMBO_SET()
 	{
 		EXCELDATA_pData = null;
+		bValid = true;
 		memFunc = new MemFunction.CMemFunc();
 		strTextFileName = "text_ATTACK_COMBO_SET";
 		strDataFileName = "gamedata_ATTACK_COMBO_SET";
