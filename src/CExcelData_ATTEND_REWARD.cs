@@ -25,6 +25,7 @@ public class CExcelData_ATTEND_REWARD
 	public CExcelData_ATTEND_REWARD()
 	{
 		EXCELDATA_pData = null;
+		bValid = true;
 		memFunc = new MemFunction.CMemFunc();
 		strTextFileName = "text_ATTEND_REWARD";
 		strDataFileName = "gamedata_ATTEND_REWARD";
