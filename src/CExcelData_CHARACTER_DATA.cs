@@ -25,6 +25,7 @@ public class CExcelData_CHARACTER_DATA
 	public CExcelData_CHARACTER_DATA()
 	{
 		EXCELDATA_pData = null;
+		bValid = true;
 		memFunc = new MemFunction.CMemFunc();
 		strTextFileName = "text_CHARACTER_DATA";
 		strDataFileName = "gamedata_CHARACTER_DATA";
@@ -37,8 +38,7 @@ public class CExcelData_CHARACTER_DATA
 
 	bool CheckDataValid(byte[] data, int len, uint nMAC, byte[] key)
 	{
-		// bValid starts false and is only combined with &=, so it stays false unless it is set
-		// true somewhere else.
+		// bValid starts true and is only combined with &=, so once a check fails it stays false.
 		return bValid &= memFunc.MakeMAC(data, len, key) == nMAC;
 	}
 
