@@ -261,11 +261,11 @@ public class CExcelData_ATTEND_REWARD
 
 		nCount = nEnd - nStart;
 
-		// nCount is a byte count, but the array holds nCount chars, so only its first half is
-		// filled by the copy. Text is read as UTF-16; the '\r' scan below ends the string early.
-		char[] pTmpData = new char[nCount];
+		// nCount is a byte count, so the array holds nCount / 2 chars. Text is read as UTF-16; the
+		// '\r' scan below ends the string early.
+		char[] pTmpData = new char[nCount / 2];
 		
-		Buffer.BlockCopy(pData, nStart, pTmpData, 0, nCount);
+		Buffer.BlockCopy(pData, nStart, pTmpData, 0, pTmpData.Length*2);
 
 		for(i=0; i<pTmpData.Length; i++)
 		{

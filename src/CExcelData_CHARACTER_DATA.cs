@@ -416,9 +416,9 @@ public class CExcelData_CHARACTER_DATA
 
 		nCount = nEnd - nStart;
 
-		char[] pTmpData = new char[nCount];
+		char[] pTmpData = new char[nCount / 2];
 		
-		Buffer.BlockCopy(pData, nStart, pTmpData, 0, nCount);
+		Buffer.BlockCopy(pData, nStart, pTmpData, 0, pTmpData.Length*2);
 
 		for(i=0; i<pTmpData.Length; i++)
 		{

@@ -50,6 +50,7 @@ public class CExcelData_CHARACTER_FACTOR_DATA
 	public CExcelData_CHARACTER_FACTOR_DATA()
 	{
 		EXCELDATA_pData	= null;
+		bValid = true;
 		memFunc = new CMemFunc();
 		strTextFileName = "text_CHARACTER_FACTOR_DATA";
 		strDataFileName = "gamedata_CHARACTER_FACTOR_DATA";
@@ -442,7 +443,7 @@ public class CExcelData_CHARACTER_FACTOR_DATA
 		if(nIndex==0)
 			size1 += 2; 
 		nLen = size2 - size1;
-		char[] pText = new char[nLen];
+		char[] pText = new char[(nLen + 1) / 2];
 		
 		Buffer.BlockCopy(pData, size1, pText, 0, nLen);
 	

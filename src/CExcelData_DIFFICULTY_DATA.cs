@@ -291,9 +291,9 @@ public class CExcelData_DIFFICULTY_DATA
 		if(nIndex==0)
 			size1 += 2; 
 		nLen = size2 - size1;
-		char[] pText = new char[nLen];
+		char[] pText = new char[nLen / 2];
 		
-		Buffer.BlockCopy(pData, size1, pText, 0, nLen);
+		Buffer.BlockCopy(pData, size1, pText, 0, pText.Length * 2);
 	
 		i = 0;
 		for (; i < pText.Length; i++)
