@@ -45,6 +45,7 @@ public class CExcelData_DIFFICULTY_DATA
 	public CExcelData_DIFFICULTY_DATA()
 	{
 		EXCELDATA_pData	= null;
+		bValid = true;
 		memFunc = new CMemFunc();
 		strTextFileName = "text_DIFFICULTY_DATA";
 		strDataFileName = "gamedata_DIFFICULTY_DATA";
