@@ -17,7 +17,7 @@ public class CExcelData_EFFECT_LIST
 	string strDataFileName;
 	MemFunction.CMemFunc memFunc;
 	byte[] byBitmask;
-	bool bValid = false;
+	bool bValid = true;
 	public ushort EFFECT_LISTBASE_nRecordCount;
 	public ushort EFFECT_LISTBASE_nRecordSize;
 	byte[] EFFECT_LISTBASE_pData;
