@@ -16,7 +16,7 @@ public class CExcelData_EFFECT_SIZE
 	string strDataFileName;
 	MemFunction.CMemFunc memFunc;
 	byte[] byBitmask;
-	bool bValid = false;
+	bool bValid = true;
 	public ushort EFFECT_SIZEBASE_nRecordCount;
 	public ushort EFFECT_SIZEBASE_nRecordSize;
 	byte[] EFFECT_SIZEBASE_pData;
