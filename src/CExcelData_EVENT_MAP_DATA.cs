@@ -16,7 +16,7 @@ public class CExcelData_EVENT_MAP_DATA
 	string strDataFileName;
 	MemFunction.CMemFunc memFunc;
 	byte[] byBitmask;
-	bool bValid = false;
+	bool bValid = true;
 	public ushort EVENT_MAP_DATABASE_nRecordCount;
 	public ushort EVENT_MAP_DATABASE_nRecordSize;
 	byte[] EVENT_MAP_DATABASE_pData;
