@@ -235,10 +235,9 @@ public class CExcelData_EFFECT_LIST
 		if(nIndex==0) begin+=2;
 
 		cb_len = end - begin;
-		char[] data = new char[cb_len];
-		// The byte count equals cb_len, so only cb_len/2 UTF-16 chars are filled, in host byte
-		// order.
-		Buffer.BlockCopy(pData, begin, data, 0, cb_len);
+		char[] data = new char[cb_len / 2];
+		// cb_len bytes fill the cb_len/2 UTF-16 chars, in host byte order.
+		Buffer.BlockCopy(pData, begin, data, 0, data.Length*2);
 		for(i=0; i<data.Length; i++)
 		{
 			if(data[i] == '\r')

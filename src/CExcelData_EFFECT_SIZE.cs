@@ -216,9 +216,9 @@ public class CExcelData_EFFECT_SIZE
 		if(nIndex==0) begin+=2;
 
 		cb_len = end - begin;
-		char[] data = new char[cb_len];
+		char[] data = new char[cb_len / 2];
 		// Text is UTF-16 in host byte order. cb_len bytes fill cb_len/2 chars.
-		Buffer.BlockCopy(pData, begin, data, 0, cb_len);
+		Buffer.BlockCopy(pData, begin, data, 0, data.Length*2);
 		for(i=0; i<data.Length; i++)
 		{
 			if(data[i] == '\r')

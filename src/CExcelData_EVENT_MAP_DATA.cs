@@ -250,9 +250,9 @@ public class CExcelData_EVENT_MAP_DATA
 		if(nIndex==0) begin+=2;
 
 		cb_len = end - begin;
-		char[] data = new char[cb_len];
+		char[] data = new char[cb_len / 2];
 		// A byte-count copy into a char array gives cb_len/2 UTF-16 chars in host byte order.
-		Buffer.BlockCopy(pData, begin, data, 0, cb_len);
+		Buffer.BlockCopy(pData, begin, data, 0, data.Length*2);
 		for(i=0; i<data.Length; i++)
 		{
 			if(data[i] == '\r')

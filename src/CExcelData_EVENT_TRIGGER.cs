@@ -28,6 +28,7 @@ public class CExcelData_EVENT_TRIGGER
 	public CExcelData_EVENT_TRIGGER()
 	{
 		EXCELDATA_pData = null;
+		bValid = true;
 		memFunc = new MemFunction.CMemFunc ();
 		strTextFileName = "text_EVENT_TRIGGER";
 		strDataFileName = "gamedata_EVENT_TRIGGER";
@@ -40,8 +41,7 @@ public class CExcelData_EVENT_TRIGGER
 	
 	/// <summary>
 	/// bValid is ANDed in, so once any check fails it stays false for the life of the instance.
-	/// bValid starts false and nothing shown sets it true, so every check after it also yields
-	/// false.
+	/// bValid starts true in the constructor.
 	/// </summary>
 	bool CheckDataValid (byte[] data, int len, uint nMAC, byte[] key)
 	{
@@ -311,10 +311,10 @@ public class CExcelData_EVENT_TRIGGER
 
 		// nTextCount is a byte count, but the array is sized in chars, so the array is twice as
 		// long as needed. BlockCopy fills only its first half. The string ends at the first 0x0D
-		// char or, if none is found, at the end of the array.
+		// char or, if none is found, at the end of the filled half.
 		char[] text = new char[nTextCount];
 		Buffer.BlockCopy (pData, nStart, text, 0, nTextCount);
-		for (nPos = 0; nPos < text.Length; ++nPos) {
+		for (nPos = 0; nPos < nTextCount / 2; ++nPos) {
 			if (text [nPos] == 0x0d) {
 				break;
 			}

@@ -228,8 +228,8 @@ public class CExcelData_GAME_BALANCE_DATA
 		}
 		nTextCount = nEnd - nStart;
 
-		char[] text = new char[nTextCount];
-		Buffer.BlockCopy (pData, nStart, text, 0, nTextCount);
+		char[] text = new char[nTextCount / 2];
+		Buffer.BlockCopy (pData, nStart, text, 0, text.Length * 2);
 		for (nPos = 0; nPos < text.Length; ++nPos) {
 			if (text [nPos] == 0x0d) {
 				break;
