@@ -28,6 +28,7 @@ public class CExcelData_GAME_BALANCE_DATA
 	public CExcelData_GAME_BALANCE_DATA()
 	{
 		EXCELDATA_pData = null;
+		bValid = true;
 		memFunc = new MemFunction.CMemFunc ();
 		strTextFileName = "text_GAME_BALANCE_DATA";
 		strDataFileName = "gamedata_GAME_BALANCE_DATA";
