@@ -27,6 +27,7 @@ public class CExcelData_ICON_LIST
 	public CExcelData_ICON_LIST()
 	{
 		EXCELDATA_pData = null;
+		bValid = true;
 		memFunc = new MemFunction.CMemFunc ();
 		strTextFileName = "text_ICON_LIST";
 		strDataFileName = "gamedata_ICON_LIST";
