@@ -23,10 +23,10 @@ public class CExcelData_ITEM_COMPOUND_DATA{
 	private byte[] byBitmask;
 	
 	/// <summary>
-	/// Starts false and is only ever combined with &amp;=, so once it is false it stays false for
+	/// Starts true and is only ever combined with &amp;=, so once it is false it stays false for
 	/// this instance.
 	/// </summary>
-	private bool bValid;
+	private bool bValid = true;
 	
 	//////////////////////////////////////////////////////////////////  ITEM_COMPOUND_DATABASE
 	public ushort ITEM_COMPOUND_DATABASE_nRecordCount;
