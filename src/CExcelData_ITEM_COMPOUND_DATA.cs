@@ -224,11 +224,11 @@ public class CExcelData_ITEM_COMPOUND_DATA{
 		
 		nTextLength = ofed - ofst;
 		
-		char[] string1 = new char[nTextLength];
+		char[] string1 = new char[nTextLength/2];
 		
 		// BlockCopy counts bytes, so the raw bytes are laid into the char array as 16-bit units.
 		// The text ends at the first '\r' or at the end of the array.
-		Buffer.BlockCopy(pData, ofst, string1, 0, nTextLength);
+		Buffer.BlockCopy(pData, ofst, string1, 0, string1.Length*2);
 		
 		int i;
 		for (i=0; i<string1.Length; i++) {

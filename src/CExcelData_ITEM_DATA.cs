@@ -24,10 +24,10 @@ public class CExcelData_ITEM_DATA{
 	private byte[] byBitmask;
 	
 	/// <summary>
-	/// Defaults to false and is only updated with &amp;=. A failed check can never be cleared by a
+	/// Defaults to true and is only updated with &amp;=. A failed check can never be cleared by a
 	/// later one.
 	/// </summary>
-	private bool bValid;
+	private bool bValid = true;
 	
 	//////////////////////////////////////////////////////////////////  ITEM_DATABASE
 	public ushort ITEM_DATABASE_nRecordCount;
@@ -431,11 +431,11 @@ public class CExcelData_ITEM_DATA{
 		
 		nTextLength = ofed - ofst;
 		
-		char[] string1 = new char[nTextLength];
+		char[] string1 = new char[nTextLength/2];
 		
-		// BlockCopy copies nTextLength bytes into a char array of nTextLength chars,
-		// reinterpreting byte pairs as chars. The chars beyond the copied bytes stay zero.
-		Buffer.BlockCopy(pData, ofst, string1, 0, nTextLength);
+		// BlockCopy copies the entry's bytes into a char array of nTextLength/2 chars,
+		// reinterpreting byte pairs as chars.
+		Buffer.BlockCopy(pData, ofst, string1, 0, string1.Length*2);
 		
 		int i;
 		for (i=0; i<string1.Length; i++) {

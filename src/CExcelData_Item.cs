@@ -960,14 +960,13 @@ public class CExcelData_Item
 			nPosition += 2;
 		
 		nSize = (nPositionEnd - nPosition);
-		char[] temp = new char[nSize];
-		// Buffer.BlockCopy counts bytes, so nSize bytes fill only nSize/2 chars, decoded as 2-byte
-		// UTF-16 units. The remaining chars stay '\0'.
-		Buffer.BlockCopy(pData, nPosition, temp, 0, nSize);
+		char[] temp = new char[nSize / 2];
+		// Buffer.BlockCopy counts bytes, so nSize bytes fill nSize/2 chars, decoded as 2-byte
+		// UTF-16 units.
+		Buffer.BlockCopy(pData, nPosition, temp, 0, temp.Length * 2);
 
 		int count = 0;
-		// The text ends at the first '\r'. If there is none, the whole buffer is kept, including
-		// the trailing '\0' chars.
+		// The text ends at the first '\r'. If there is none, the whole buffer is kept.
 		for (; count < temp.Length; ++count)
 		{
 			if(temp[count] == '\r')

@@ -205,11 +205,11 @@ public class CExcelData_PET_OPEN_LEVELPERPRICE {
 		
 		length = nEnd - nBegin;
 		
-		char[] charArray = new char[length];
+		char[] charArray = new char[length / 2];
 		
 		// Bytes are copied straight into chars, two bytes per char, so text is stored as UTF-16;
-		// an odd byte length leaves the last char half filled.
-		System.Buffer.BlockCopy( pData, nBegin, charArray, 0, length );
+		// an odd byte length drops the last byte.
+		System.Buffer.BlockCopy( pData, nBegin, charArray, 0, charArray.Length * 2 );
 		
 		
 		// Text ends at the first carriage return; with none, the whole span is kept.

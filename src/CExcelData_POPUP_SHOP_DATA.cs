@@ -214,10 +214,10 @@ public class CExcelData_POPUP_SHOP_DATA {
 		
 		length = nEnd - nBegin;
 		
-		char[] charArray = new char[length];
+		char[] charArray = new char[length / 2];
 		
-		// Length is in bytes; the char array holds length chars, so only its first half is filled.
-		System.Buffer.BlockCopy( pData, nBegin, charArray, 0, length );
+		// Length is in bytes; the char array holds length / 2 chars.
+		System.Buffer.BlockCopy( pData, nBegin, charArray, 0, charArray.Length * 2 );
 		
 		
 		for( nLength = 0; nLength < charArray.Length; nLength ++ )

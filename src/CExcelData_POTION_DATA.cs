@@ -204,9 +204,9 @@ public class CExcelData_POTION_DATA {
 		
 		length = nEnd - nBegin;
 		
-		char[] charArray = new char[length];
+		char[] charArray = new char[length / 2];
 		
-		System.Buffer.BlockCopy( pData, nBegin, charArray, 0, length );
+		System.Buffer.BlockCopy( pData, nBegin, charArray, 0, charArray.Length * 2 );
 		
 		
 		for( nLength = 0; nLength < charArray.Length; nLength ++ )

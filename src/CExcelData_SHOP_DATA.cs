@@ -312,9 +312,9 @@ public class CExcelData_SHOP_DATA
 		
 		length = ofEnd - ofStart;
 		
-		char[] txt = new char[length];
+		char[] txt = new char[length / 2];
 		
-		System.Buffer.BlockCopy(pData, ofStart, txt, 0, length);
+		System.Buffer.BlockCopy(pData, ofStart, txt, 0, txt.Length * 2);
 						
 		// Text is cut at the first carriage return, and anything after it is dropped.
 		for (i = 0; i < txt.Length; i++)
