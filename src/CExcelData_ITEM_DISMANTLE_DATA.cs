@@ -22,7 +22,7 @@ public class CExcelData_ITEM_DISMANTLE_DATA
     byte[] byBitmask;
 
     // 유효성
-    private bool bValid;
+    private bool bValid = true;
 
     // ITEM_DISMANTL_DATABASE 변수
 	public UInt16 ITEM_DISMANTL_DATABASE_nRecordCount;
@@ -253,7 +253,7 @@ public class CExcelData_ITEM_DISMANTLE_DATA
         }
         nCount = (int)nLast - (int)nFirst;
 
-        char[] buf = new char[nCount];
+        char[] buf = new char[(nCount + 1) / 2];
         // Copies raw bytes into a char buffer, so the text is read as two-byte UTF-16 units. A
         // span of 10 bytes yields 5 characters.
         Buffer.BlockCopy(pData, (int)nFirst, buf, 0, nCount);
