@@ -21,7 +21,7 @@ public class CExcelData_ITEM_DROP_DATA
     byte[] byBitmask;
 
     // 유효성
-    private bool bValid;
+    private bool bValid = true;
 
     // ITEM_DROP_DATABASE 변수
 	public UInt16 ITEM_DROP_DATABASE_nRecordCount;
@@ -272,10 +272,10 @@ public class CExcelData_ITEM_DROP_DATA
         }
         nCount = (int)nLast - (int)nFirst;
 
-        char[] buf = new char[nCount];
+        char[] buf = new char[nCount / sizeof(char)];
         // Copies raw bytes into a char buffer, so the text is read as two-byte UTF-16 units. A
         // span of 10 bytes yields 5 characters.
-        Buffer.BlockCopy(pData, (int)nFirst, buf, 0, nCount);
+        Buffer.BlockCopy(pData, (int)nFirst, buf, 0, buf.Length * sizeof(char));
 
         // The entry is cut at the first carriage return; everything after it is dropped.
         for (i = 0; i < buf.Length; i++)
