@@ -39,6 +39,8 @@ public class CExcelData_ITEM_ENCHANT_DATA
         this.strTextFileName = "text_ITEM_ENCHANT_DATA";
         this.strDataFileName = "gamedata_ITEM_ENCHANT_DATA";
 
+        this.bValid = true;
+
     }
 
     //--- 유효성확인 --------------------------------------------
@@ -251,10 +253,10 @@ public class CExcelData_ITEM_ENCHANT_DATA
         }
         nCount = (int)nLast - (int)nFirst;
 
-        char[] buf = new char[nCount];
+        char[] buf = new char[nCount / sizeof(char)];
         // Copies raw bytes into a char buffer, so the text is read as two-byte UTF-16 units. A
         // span of 10 bytes yields 5 characters.
-        Buffer.BlockCopy(pData, (int)nFirst, buf, 0, nCount);
+        Buffer.BlockCopy(pData, (int)nFirst, buf, 0, buf.Length * sizeof(char));
 
         // The entry is cut at the first carriage return; everything after it is dropped.
         for (i = 0; i < buf.Length; i++)
