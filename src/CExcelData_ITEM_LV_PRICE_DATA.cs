@@ -17,7 +17,7 @@ public class CExcelData_ITEM_LV_PRICE_DATA
 	private string strDataFileName = "gamedata_ITEM_LV_PRICE_DATA";
 	private MemFunction.CMemFunc memFunc = new MemFunction.CMemFunc();
 	private byte[] byBitmask;
-	private bool bValid = false;
+	private bool bValid = true;
 	public ushort ITEM_LV_PRICE_DATABASE_nRecordCount;
 	public ushort ITEM_LV_PRICE_DATABASE_nRecordSize;
 	private byte[] ITEM_LV_PRICE_DATABASE_pData;
