@@ -19,7 +19,7 @@ public class CExcelData_ITEM_LV_UPGRADE_DATA
 	private string strDataFileName = "gamedata_ITEM_LV_UPGRADE_DATA";
 	private MemFunction.CMemFunc memFunc = new MemFunction.CMemFunc();
 	private byte[] byBitmask;
-	private bool bValid = false;
+	private bool bValid = true;
 	public ushort ITEM_LV_UPGRADE_DATABASE_nRecordCount;
 	public ushort ITEM_LV_UPGRADE_DATABASE_nRecordSize;
 	private byte[] ITEM_LV_UPGRADE_DATABASE_pData;
