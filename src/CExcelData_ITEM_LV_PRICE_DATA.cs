@@ -229,10 +229,10 @@ public class CExcelData_ITEM_LV_PRICE_DATA
 		
 		nLength = nDataOffsetNxt - nDataOffset;
 		
-		char[] chTextData = new char[nLength];
+		char[] chTextData = new char[nLength / 2];
 		// Copies nLength bytes into a char array, so the text is read as UTF-16 with 2 bytes per
-		// char. The upper half of the array stays '\0'.
-		Buffer.BlockCopy(pData, nDataOffset, chTextData, 0, nLength);
+		// char.
+		Buffer.BlockCopy(pData, nDataOffset, chTextData, 0, chTextData.Length * 2);
 		
 		int nCnt;
 		// The string is cut at the first '\r', which drops the line ending.

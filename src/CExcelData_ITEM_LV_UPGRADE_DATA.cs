@@ -196,9 +196,9 @@ public class CExcelData_ITEM_LV_UPGRADE_DATA
 		
 		nLength = nDataOffsetNxt - nDataOffset;
 		
-		char[] chTextData = new char[nLength];
-		// nLength bytes fill only the first half of the char array as UTF-16. The rest stays '\0'.
-		Buffer.BlockCopy(pData, nDataOffset, chTextData, 0, nLength);
+		char[] chTextData = new char[nLength / 2];
+		// nLength bytes fill the nLength / 2 chars of the array as UTF-16.
+		Buffer.BlockCopy(pData, nDataOffset, chTextData, 0, chTextData.Length * 2);
 		
 		int nCnt;
 		// Keeps the chars up to the first '\r'.

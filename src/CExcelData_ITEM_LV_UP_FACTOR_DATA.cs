@@ -17,7 +17,7 @@ public class CExcelData_ITEM_LV_UP_FACTOR_DATA {
 	/////////////////////////////////////////////////
 	////////////////// DATA연결 부분
 
-	private bool	bValid;		// MAC 검사 결과
+	private bool	bValid = true;		// MAC 검사 결과
 
 	// ITEM STATUS 레벨업 데이터
 	public ushort	ITEM_LV_UP_FACTOR_DATABASE_nRecordCount;
@@ -563,9 +563,9 @@ public class CExcelData_ITEM_LV_UP_FACTOR_DATA {
 		nCount = nNext - nFirst;
 			
 		// The entry's bytes are copied as raw UTF-16 code units into chars. For example, 6 bytes
-		// fill the first 3 chars, and the rest of the char array stays zero.
-		char[] ret = new char[nCount];
-		System.Buffer.BlockCopy(pData , nFirst , ret , 0 , nCount);
+		// fill the 3 chars of the array.
+		char[] ret = new char[nCount / 2];
+		System.Buffer.BlockCopy(pData , nFirst , ret , 0 , ret.Length * 2);
 		
 		
 		//앞애만 읽기 cut [\r\n]

@@ -494,9 +494,9 @@ private bool LoadGameData()
 
 		int nSize = nOffset2 - nOffset;
 		// The byte range is copied into UTF-16 chars, so each character takes 2 bytes; an odd size
-		// leaves the last char with only one copied byte.
-		char[]	temp=new char[nSize];
-		System.Buffer.BlockCopy(pData, nOffset, temp, 0, nSize);
+		// drops the last byte.
+		char[]	temp=new char[nSize / 2];
+		System.Buffer.BlockCopy(pData, nOffset, temp, 0, temp.Length*2);
 		
 		// The text ends at the first carriage return, or at the entry end if there is none.
 		for (nFinder = 0; nFinder < temp.Length; nFinder++)
