@@ -261,7 +261,7 @@ public class CExcelData_ITEM_SEAL_DATA
 
 		nLength = nEnd - nStart;
 
-		char[] TempPtr = new char[nLength];
+		char[] TempPtr = new char[(nLength + 1) / 2];
 
 		// Copies raw bytes into chars, so the text is read as 2-byte UTF-16 units.
 		Buffer.BlockCopy(p, nStart, TempPtr, 0, nLength);
