@@ -17,7 +17,7 @@ public class CExcelData_Item
 	private MemFunction.CMemFunc memFunc = new MemFunction.CMemFunc();
 	
 	private byte[] byBitmask = null;
-	private bool bValid;
+	private bool bValid = true;
 
 	// Convert
 	public ushort EQUIPBASE_nRecordCount;
