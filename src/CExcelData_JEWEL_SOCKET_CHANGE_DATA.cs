@@ -18,7 +18,7 @@ public class CExcelData_JEWEL_SOCKET_CHANGE_DATA
     private MemFunction.CMemFunc memFunc = new MemFunction.CMemFunc();
 
     private byte[] byBitmask;
-    private bool bValid;
+    private bool bValid = true;
 
     public ushort       JEWEL_SOCKET_CHANGE_DATABASE_nRecordCount;
     public ushort       JEWEL_SOCKET_CHANGE_DATABASE_nRecordSize;
