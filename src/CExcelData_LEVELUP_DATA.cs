@@ -18,7 +18,7 @@ public class CExcelData_LEVELUP_DATA
     private MemFunction.CMemFunc memFunc = new MemFunction.CMemFunc();
 
     private byte[] byBitmask;
-    private bool bValid;
+    private bool bValid = true;
 
     public ushort       LEVELUP_DATABASE_nRecordCount;
     public ushort       LEVELUP_DATABASE_nRecordSize;
