@@ -25,6 +25,7 @@ public class CExcelData_LEVELUP_REBORN_DATA
     public CExcelData_LEVELUP_REBORN_DATA()
     {
         this.EXCELDATA_pData = null;
+        this.bValid = true;
         this.memFunc = new MemFunction.CMemFunc();
         this.strTextFileName = "text_LEVELUP_REBORN_DATA";
         this.strDataFileName = "gamedata_LEVELUP_REBORN_DATA";
