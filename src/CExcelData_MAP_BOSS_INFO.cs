@@ -26,6 +26,7 @@ public class CExcelData_MAP_BOSS_INFO
     {
         this.EXCELDATA_pData = null;
         this.memFunc = new MemFunction.CMemFunc();
+        this.bValid = true;
         this.strTextFileName = "text_MAP_BOSS_INFO";
         this.strDataFileName = "gamedata_MAP_BOSS_INFO";
     }
