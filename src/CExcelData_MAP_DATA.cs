@@ -12,7 +12,7 @@ public class CExcelData_MAP_DATA {
 	String			strDataFileName;
 	MemFunction.CMemFunc	memFunc;
 	byte[] 			byBitmask;
-	bool			bValid;
+	bool			bValid = true;
 
 public CExcelData_MAP_DATA ()
 {
