@@ -17,6 +17,7 @@ public class CExcelData_MAP_FACTOR_DATA {
 public CExcelData_MAP_FACTOR_DATA ()
 {
 	EXCELDATA_pData = null;
+	bValid = true;
 
 	memFunc = new MemFunction.CMemFunc();
 	strTextFileName = "text_MAP_FACTOR_DATA";
