@@ -388,10 +388,10 @@ String EXCELDATA_GetMemoryText (byte[] pData, int nIndex)
 
 	len = nIndexEnd - nIndexBegin;
 
-	char[] buff = new char[len];
+	char[] buff = new char[len / 2];
 	// The bytes are read as UTF-16 chars, so len bytes give len/2 characters. For example, 10
 	// bytes give 5 chars.
-	Buffer.BlockCopy (pData, nIndexBegin, buff, 0, len);
+	Buffer.BlockCopy (pData, nIndexBegin, buff, 0, buff.Length*2);
 	
 	nLen = 0;
 	for (; nLen < buff.Length; nLen ++) {

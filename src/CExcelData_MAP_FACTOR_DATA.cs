@@ -306,9 +306,9 @@ String EXCELDATA_GetMemoryText (byte[] pData, int nIndex)
 
 	len = nIndexEnd - nIndexBegin;
 
-	char[] buff = new char[len];
+	char[] buff = new char[len / 2];
 	// Byte data is copied into chars as UTF-16, so len bytes become len/2 characters.
-	Buffer.BlockCopy (pData, nIndexBegin, buff, 0, len);
+	Buffer.BlockCopy (pData, nIndexBegin, buff, 0, buff.Length*2);
 	
 	nLen = 0;
 	for (; nLen < buff.Length; nLen ++) {

@@ -26,7 +26,7 @@ public class CExcelData_MAP_REWARD_INFO
 	private byte[] byBitmask;
 
 	/// <summary>
-	/// Starts false and CheckDataValid only ANDs into it, so once it is false it stays false.
+	/// Starts true and CheckDataValid only ANDs into it, so once it is false it stays false.
 	/// </summary>
 	private bool bValid;
 
@@ -40,6 +40,7 @@ public class CExcelData_MAP_REWARD_INFO
 	public CExcelData_MAP_REWARD_INFO()
 	{
 		EXCELDATA_pData = null;
+		bValid = true;
 
 		memFunc = new CMemFunc();
 
@@ -228,10 +229,9 @@ public class CExcelData_MAP_REWARD_INFO
 
 		len = next_int - offset_int;
 
-		char[] tmp_char = new char[len];
-		// len is in bytes and the text is UTF-16, so a byte span of 10 gives 5 chars and leaves
-		// the rest of tmp_char zero.
-		System.Buffer.BlockCopy(pData, offset_int, tmp_char, 0, len);
+		char[] tmp_char = new char[len / 2];
+		// len is in bytes and the text is UTF-16, so a byte span of 10 gives 5 chars.
+		System.Buffer.BlockCopy(pData, offset_int, tmp_char, 0, tmp_char.Length * 2);
 
 		for (sputn = 0; sputn < tmp_char.Length; sputn++)
 		{

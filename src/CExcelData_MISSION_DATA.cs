@@ -246,8 +246,8 @@ public class CExcelData_MISSION_DATA
 
 		len = next_int - offset_int;
 
-		char[] tmp_char = new char[len];
-		System.Buffer.BlockCopy(pData, offset_int, tmp_char, 0, len);
+		char[] tmp_char = new char[len / 2];
+		System.Buffer.BlockCopy(pData, offset_int, tmp_char, 0, tmp_char.Length * 2);
 
 		for (sputn = 0; sputn < tmp_char.Length; sputn++)
 		{

@@ -644,12 +644,11 @@ public class CExcelData_Map
 		// For example, offsets 100 and 110 give 10 bytes.
 		nTextLength = nTextPos - nNextTextPos;
 		
-		char[] cTempString = new char[nTextLength];
+		char[] cTempString = new char[nTextLength / 2];
 		
-		// Buffer.BlockCopy counts bytes, not chars. The nTextLength bytes fill the first
-		// nTextLength/2 chars as UTF-16 units, and the rest of the array stays zero. In the
-		// example, 10 bytes give 5 chars.
-		System.Buffer.BlockCopy( pData, nNextTextPos, cTempString, 0, nTextLength );
+		// Buffer.BlockCopy counts bytes, not chars. The nTextLength bytes fill the
+		// nTextLength/2 chars as UTF-16 units. In the example, 10 bytes give 5 chars.
+		System.Buffer.BlockCopy( pData, nNextTextPos, cTempString, 0, cTempString.Length * 2 );
 		
 		int nNullPos;
 		
