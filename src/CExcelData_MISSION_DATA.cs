@@ -33,6 +33,7 @@ public class CExcelData_MISSION_DATA
 	public CExcelData_MISSION_DATA()
 	{
 		EXCELDATA_pData = null;
+		bValid = true;
 
 		memFunc = new CMemFunc();
 
