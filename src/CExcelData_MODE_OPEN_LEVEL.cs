@@ -33,6 +33,7 @@ public class CExcelData_MODE_OPEN_LEVEL
 	public CExcelData_MODE_OPEN_LEVEL()
 	{
 		EXCELDATA_pData = null;
+		bValid = true;
 
 		memFunc = new CMemFunc();
 
