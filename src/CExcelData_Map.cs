@@ -10,7 +10,7 @@ public class CExcelData_Map
 
 	MemFunction.CMemFunc				memFunc = new MemFunction.CMemFunc();
 	byte[]								byBitmask;
-	bool								bValid = false;
+	bool								bValid = true;
 
 	
 	public ushort						MAP_CONTENTSBASE_nRecordCount;
