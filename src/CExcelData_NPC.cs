@@ -29,7 +29,7 @@ public class CExcelData_NPC
     /// Combined with &amp;= in CheckDataValid, so once any check fails it stays false for the life
     /// of the instance.
     /// </summary>
-    bool bValid = false;
+    bool bValid = true;
 
     ////////////////////////////////////////////////////////////////////
     // NPCBASE
@@ -1068,9 +1068,9 @@ public class CExcelData_NPC
         nLenAll = textOffsetEnd - textOffsetStart;
 
         // The text is UTF-16, two bytes per char, and Buffer.BlockCopy counts bytes. A 10-byte
-        // span, for example offsets 100 to 110, fills 5 chars of the 10-char buffer.
-        char[] buf = new char[nLenAll];
-        System.Buffer.BlockCopy(pData, textOffsetStart, buf, 0, (nLenAll));
+        // span, for example offsets 100 to 110, fills the 5-char buffer.
+        char[] buf = new char[nLenAll / 2];
+        System.Buffer.BlockCopy(pData, textOffsetStart, buf, 0, (buf.Length * 2));
 
         // Each entry is cut at its first carriage return. If none is found, pos ends at the buffer
         // length.

@@ -621,11 +621,11 @@ public class CExcelData_NPC_FACTOR_DATA {
         nLength = nEnd - nStart;
 
         // The copy below counts bytes while the array holds 2-byte chars. A span of n bytes fills
-        // n/2 chars as UTF-16 code units, and the rest stay '\0'.
-        char[] pChars = new char[nLength];
+        // the n/2 chars as UTF-16 code units.
+        char[] pChars = new char[nLength / 2];
 
         //Memory Copy
-        System.Buffer.BlockCopy(pData, nStart, pChars, 0, nLength);
+        System.Buffer.BlockCopy(pData, nStart, pChars, 0, pChars.Length*(sizeof(char)));
 
         int nPos = 0;
         // The text ends at the first '\r'. If there is none, the whole char array is kept.

@@ -274,12 +274,11 @@ public class CExcelData_NPC_MODEL_LIST {
 
         nLength = nEnd - nStart;
 
-        // A span of n bytes fills only n/2 chars, because BlockCopy counts bytes. The remaining
-        // chars stay '\0'.
-        char[] pChars = new char[nLength];
+        // A span of n bytes fills the n/2 chars, because BlockCopy counts bytes.
+        char[] pChars = new char[nLength / 2];
 
         //Memory Copy
-        System.Buffer.BlockCopy(pData, nStart, pChars, 0, nLength);
+        System.Buffer.BlockCopy(pData, nStart, pChars, 0, pChars.Length*(sizeof(char)));
 
         int nPos = 0;
         // Text is cut at the first '\r'.
