@@ -46,6 +46,7 @@ public class CExcelData_NPC_FACTOR_DATA {
     public CExcelData_NPC_FACTOR_DATA()
     {
         EXCELDATA_pData = null;
+        bValid = true;
         memFunc = new CMemFunc();
         strTextFileName = "text_NPC_FACTOR_DATA";
         strDataFileName = "gamedata_NPC_FACTOR_DATA";
