@@ -24,7 +24,7 @@ public class CExcelData_NPC_MODEL_LIST {
     /// </summary>
     byte[] byBitmask;
 
-    bool bValid;
+    bool bValid = true;
 
         public ushort NPC_MODEL_LISTBASE_nRecordCount;
 
