@@ -16,7 +16,7 @@ public class CExcelData_PATTERN_NEWSUMMON_DATA
 	private CMemFunc memFunc = new CMemFunc();
 	
 	private byte[] byBitmask;
-	private bool   bValid;
+	private bool   bValid = true;
 
 	public ushort PATTERN_NEWSUMMON_DATABASE_nRecordCount;
 	public ushort PATTERN_NEWSUMMON_DATABASE_nRecordSize;
