@@ -16,7 +16,7 @@ public class CExcelData_PATTERN_SUMMON_DATA
 	private CMemFunc memFunc = new CMemFunc();
 	
 	private byte[] byBitmask;
-	private bool   bValid;
+	private bool   bValid = true;
 
 	public ushort PATTERN_DATABASE_nRecordCount;
 	public ushort PATTERN_DATABASE_nRecordSize;
