@@ -23,7 +23,7 @@ public class CExcelData_PET_OPEN_LEVELPERPRICE {
     // other
     private MemFunction.CMemFunc memFunc;
     private byte[] byBitmask;
-    private bool bValid;
+    private bool bValid = true;
 
     public bool IsValid()
     {
