@@ -23,7 +23,7 @@ public class CExcelData_POTION_DATA {
     // other
     private MemFunction.CMemFunc memFunc;
     private byte[] byBitmask;
-    private bool bValid;
+    private bool bValid = true;
 
     public bool IsValid()
     {
