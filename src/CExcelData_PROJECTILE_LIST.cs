@@ -26,6 +26,7 @@ public class CExcelData_PROJECTILE_LIST
 	public CExcelData_PROJECTILE_LIST()
 	{
 		EXCELDATA_pData = null;
+		bValid = true;
 		memFunc = new MemFunction.CMemFunc();
 		strTextFileName = "text_PROJECTILE_LIST";
 		strDataFileName = "gamedata_PROJECTILE_LIST";	
