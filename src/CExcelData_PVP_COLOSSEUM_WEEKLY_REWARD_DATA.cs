@@ -19,7 +19,7 @@ public class CExcelData_PVP_COLOSSEUM_WEEKLY_REWARD_DATA
 	//--------------------------------------------------------------------------
 	// Check valid Function
 	byte[]	byBitmask;
-	bool	bValid;
+	bool	bValid = true;
 	
 	
 	public CExcelData_PVP_COLOSSEUM_WEEKLY_REWARD_DATA()
