@@ -25,6 +25,7 @@ public class CExcelData_PVP_DATA
 	public CExcelData_PVP_DATA()
 	{
 		EXCELDATA_pData = null;
+		bValid = true;
 		memFunc = new MemFunction.CMemFunc();
 		strTextFileName = "text_PVP_DATA";
 		strDataFileName = "gamedata_PVP_DATA";	
