@@ -19,7 +19,7 @@ public class CExcelData_RESTRICTION_DATA{
 	/// random bytes, so it differs on every run.
 	/// </summary>
 	byte[] byBitmask;
-	bool bValid;
+	bool bValid = true;
 
 	// -------------------------------------------------------
 	// 데이터 정보 
