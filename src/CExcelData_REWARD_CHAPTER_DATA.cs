@@ -15,7 +15,7 @@ public class CExcelData_REWARD_CHAPTER_DATA{
 	string strDataFileName;
 	MemFunction.CMemFunc memFunc;
 	byte[] byBitmask;
-	bool bValid;
+	bool bValid = true;
 
 	// -------------------------------------------------------
 	// 데이터 정보 
