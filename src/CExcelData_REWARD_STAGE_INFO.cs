@@ -37,6 +37,7 @@ public class CExcelData_REWARD_STAGE_INFO
 	public CExcelData_REWARD_STAGE_INFO()
 	{
 		this.EXCELDATA_pData = null;
+		this.bValid = true;
 		this.memFunc = new MemFunction.CMemFunc();
 		this.strTextFileName = "text_REWARD_STAGE_INFO";
 		this.strDataFileName = "gamedata_REWARD_STAGE_INFO";
