@@ -24,7 +24,7 @@ public class CExcelData_SCENARIO_DATA
 	/// This is only ever combined with AND in CheckDataValid, so once it turns false it stays false
 	/// for the life of the instance.
 	/// </summary>
-	bool					bValid;	// CheckMac으로 계산하여 본 유효성 검사 값.
+	bool					bValid = true;	// CheckMac으로 계산하여 본 유효성 검사 값.
 
 	
 	public ushort SCENARIO_DATABASE_nRecordCount;
