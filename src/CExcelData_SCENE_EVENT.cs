@@ -19,7 +19,7 @@ public class CExcelData_SCENE_EVENT
 	/// <summary>
 	/// Combined with AND only, so once false it stays false for this instance.
 	/// </summary>
-	bool					bValid;	// CheckMac으로 계산하여 본 유효성 검사 값.
+	bool					bValid = true;	// CheckMac으로 계산하여 본 유효성 검사 값.
 
 	
 	public ushort SCENE_EVENTBASE_nRecordCount;
