@@ -16,7 +16,7 @@ public class CExcelData_SET_ITEM_DATA
 	MemFunction.CMemFunc	memFunc = new MemFunction.CMemFunc ();
 	
 	byte[]					byBitmask;		// 유효성 검사용 비트 마스크..
-	bool					bValid;	// CheckMac으로 계산하여 본 유효성 검사 값.
+	bool					bValid = true;	// CheckMac으로 계산하여 본 유효성 검사 값.
 
 	
 	public ushort SET_ITEM_DATABASE_nRecordCount;
