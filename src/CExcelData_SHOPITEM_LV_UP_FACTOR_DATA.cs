@@ -38,14 +38,15 @@ public class CExcelData_SHOPITEM_LV_UP_FACTOR_DATA
 	public CExcelData_SHOPITEM_LV_UP_FACTOR_DATA ()
 	{
 		EXCELDATA_pData = null;
+		bValid = true;
 		memFunc = new MemFunction.CMemFunc ();
 		strTextFileName = "text_SHOPITEM_LV_UP_FACTOR_DATA";
 		strDataFileName = "gamedata_SHOPITEM_LV_UP_FACTOR_DATA";
 	}
 
 	/// <summary>
-	/// False until a MAC check has passed; bValid starts false and checks only clear it, so IsValid
-	/// can never become true here.
+	/// True until a MAC check fails; bValid starts true and checks only clear it, so IsValid
+	/// stays false once any check has failed.
 	/// </summary>
 	public bool IsValid ()
 	{
