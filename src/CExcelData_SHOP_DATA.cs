@@ -29,6 +29,7 @@ public class CExcelData_SHOP_DATA
 	{
 		EXCELDATA_pData = null;
 		memFunc = new MemFunction.CMemFunc();
+		bValid = true;
 		strTextFileName = "text_SHOP_DATA";	
 		strDataFileName = "gamedata_SHOP_DATA";
 	}
