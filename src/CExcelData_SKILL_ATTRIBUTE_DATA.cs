@@ -15,7 +15,7 @@ public class CExcelData_SKILL_ATTRIBUTE_DATA
 	string strDataFileName;
 	MemFunction.CMemFunc memFunc;
 	byte[] byBitmask;
-	bool bValid;
+	bool bValid = true;
 
 	public ushort STANCE_DATABASE_nRecordCount;
 	public ushort STANCE_DATABASE_nRecordSize;
