@@ -241,8 +241,8 @@ public class CExcelData_AFFECT_DATA
 		
 		size = nEnd - nOffset;
 		
-		char[] pSrc = new char[size];
-		System.Buffer.BlockCopy( pData, nOffset, pSrc, 0, size );
+		char[] pSrc = new char[size / 2];
+		System.Buffer.BlockCopy( pData, nOffset, pSrc, 0, pSrc.Length*2 );
 		for( i = 0; i < pSrc.Length; ++i )
 		{
 			if ( pSrc[i] == '\r')

@@ -292,11 +292,11 @@ public class CExcelData_PATTERN_DATA
 		if( nIndex == 0 ) nTextStartPos = nTextStartPos + 2;
 		
 		nGap = nTextEndPos - nTextStartPos;
-		char[] pValue = new char[nGap];
+		char[] pValue = new char[nGap / 2];
 		
 		// Copies raw bytes into chars, so the text is UTF-16 in platform byte order and nGap must
 		// be even. For example, 6 bytes give 3 chars.
-		System.Buffer.BlockCopy( pData, nTextStartPos, pValue, 0, nGap );
+		System.Buffer.BlockCopy( pData, nTextStartPos, pValue, 0, pValue.Length*2 );
 		
 		// clear suffix
 		nLen = 0;

@@ -243,9 +243,9 @@ public class CExcelData_SKILL_ATTRIBUTE_DATA
 		
 		length = ofEnd - ofStart;
 		
-		char[] txt = new char[length];
+		char[] txt = new char[length / 2];
 		
-		System.Buffer.BlockCopy(pData, ofStart, txt, 0, length);
+		System.Buffer.BlockCopy(pData, ofStart, txt, 0, txt.Length * 2);
 						
 		// The returned string ends at the first carriage return.
 		for (i = 0; i < txt.Length; i++)

@@ -9,6 +9,7 @@ public class CExcelData_SKILL_DATA
 	{
 		EXCELDATA_pData = null;
 		memFunc = new CMemFunc();
+		bValid = true;
 
 		strTextFileName = "text_SKILL_DATA";
 		strDataFileName = "gamedata_SKILL_DATA";
@@ -564,8 +565,8 @@ public class CExcelData_SKILL_DATA
 
 		nTextSize = nOffset1 - nOffset0;
 
-		char[] pBlock = new char[nTextSize];
-		Buffer.BlockCopy(pData, nOffset0, pBlock, 0, nTextSize);
+		char[] pBlock = new char[nTextSize / 2];
+		Buffer.BlockCopy(pData, nOffset0, pBlock, 0, pBlock.Length * 2);
 
 		// The text is cut at the first carriage return, so only the part before it is kept.
 		for (nLen = 0; nLen < pBlock.Length; nLen++)

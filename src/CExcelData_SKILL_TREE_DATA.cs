@@ -229,11 +229,11 @@ public class CExcelData_SKILL_TREE_DATA
 
 		nRealRecordSize = (int)(nStrEnd - nStrStart);
 
-		char[] temp = new char[nRealRecordSize];
+		char[] temp = new char[nRealRecordSize / 2];
 
 		// The raw bytes are reinterpreted as UTF-16 chars. A span of 10 bytes gives 5 meaningful
 		// chars.
-		System.Buffer.BlockCopy(pData, (int)nStrStart, temp, 0, nRealRecordSize);
+		System.Buffer.BlockCopy(pData, (int)nStrStart, temp, 0, temp.Length * 2);
 
 		int nTerminatingNull = 0;
 

@@ -215,10 +215,10 @@ public class CExcelData_SOUL_STONE_CHARGE_DATA
 
 		nRealRecordSize = (int)(nStrEnd - nStrStart);
 
-		char[] temp = new char[nRealRecordSize];
+		char[] temp = new char[nRealRecordSize / 2];
 
 		// The bytes are copied raw into a char array, giving UTF-16 chars of two bytes each.
-		System.Buffer.BlockCopy(pData, (int)nStrStart, temp, 0, nRealRecordSize);
+		System.Buffer.BlockCopy(pData, (int)nStrStart, temp, 0, temp.Length * 2);
 
 		int nTerminatingNull = 0;
 

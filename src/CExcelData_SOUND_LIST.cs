@@ -213,9 +213,9 @@ public class CExcelData_SOUND_LIST
 
 		nRealRecordSize = (int)(nStrEnd - nStrStart);
 
-		char[] temp = new char[nRealRecordSize];
+		char[] temp = new char[nRealRecordSize / 2];
 
-		System.Buffer.BlockCopy(pData, (int)nStrStart, temp, 0, nRealRecordSize);
+		System.Buffer.BlockCopy(pData, (int)nStrStart, temp, 0, temp.Length * 2);
 
 		int nTerminatingNull = 0;
 
