@@ -39,6 +39,7 @@ public class CExcelData_SKILL_DATA_TABLE
     {
         //! 원본 데이터를 NULL 마킹한다.
         EXCELDATA_pData = null;
+        bValid = true;
         
         //! 함수 연결.
         memFunc	= new MemFunction.CMemFunc();
@@ -56,9 +57,8 @@ public class CExcelData_SKILL_DATA_TABLE
     //! 데이터의 무결성 확인.
     private bool CheckDataValid(byte[] data, int len, uint nMAC, byte[] key)
     {
-        // Non-short-circuit &: once any check fails, bValid stays false for good. It starts false
-        // and nothing shown sets it true, so the result stays false unless bValid is set
-        // elsewhere.
+        // Non-short-circuit &: once any check fails, bValid stays false for good. It starts true
+        // in the constructor.
         return bValid = bValid & memFunc.MakeMAC(data, len, key) == nMAC;
     }
     
@@ -430,10 +430,10 @@ public class CExcelData_SKILL_DATA_TABLE
         int pNextTextData = (int)memFunc.MEM_ReadUint24(pData, pNextPos);
         pTextLength = pNextTextData - pTextData;
 
-        char[] text = new char[pTextLength];
+        char[] text = new char[pTextLength / 2];
         // Copies byte lengths into a char array, so each char takes two bytes (UTF-16) and the
         // text needs an even length.
-        Buffer.BlockCopy(pData, pTextData, text, 0, pTextLength);
+        Buffer.BlockCopy(pData, pTextData, text, 0, text.Length * 2);
         string text2 = new string(text);
 
         return text2;

@@ -256,8 +256,8 @@ public class CExcelData_SKILL_ENCHANT_DATA
 
         pTextLength = pNextTextData - pTextData;
 
-        char[] text = new char[pTextLength];
-        Buffer.BlockCopy(pData, pTextData, text, 0, pTextLength);
+        char[] text = new char[pTextLength / 2];
+        Buffer.BlockCopy(pData, pTextData, text, 0, text.Length * 2);
 
         // Keeps only the text before the first carriage return (0x0d), so trailing line endings
         // and later lines are dropped.
