@@ -23,7 +23,7 @@ public class CExcelData_SKILL_ENCHANT_DATA
     private MemFunction.CMemFunc	memFunc;
     //! 랜덤생성 비트맵 변수.
     private byte[]	byBitmask;
-    private bool	bValid;
+    private bool	bValid = true;
     
     //! 게임에서 사용할 게임 데이터.
     public ushort SKILL_ENCHANT_DATABASE_nRecordCount;
