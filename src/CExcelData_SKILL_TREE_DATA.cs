@@ -18,7 +18,7 @@ public class CExcelData_SKILL_TREE_DATA
 	MemFunction.CMemFunc	memFunc = new MemFunction.CMemFunc();
 
 	byte[] byBitmask;
-	bool bValid = false;
+	bool bValid = true;
 
 	public ushort	SKILL_TREE_DATABASE_nRecordCount;
 	public ushort	SKILL_TREE_DATABASE_nRecordSize;
