@@ -18,7 +18,7 @@ public class CExcelData_SOUL_STONE_CHARGE_DATA
 	MemFunction.CMemFunc	memFunc = new MemFunction.CMemFunc();
 
 	byte[] byBitmask;
-	bool bValid = false;
+	bool bValid = true;
 
 	public ushort	SOUL_STONE_CHARGE_DATABASE_nRecordCount;
 	public ushort	SOUL_STONE_CHARGE_DATABASE_nRecordSize;
