@@ -18,7 +18,7 @@ public class CExcelData_SOUND_LIST
 	MemFunction.CMemFunc	memFunc = new MemFunction.CMemFunc();
 
 	byte[] byBitmask;
-	bool bValid = false;
+	bool bValid = true;
 
 	public ushort	SOUND_LISTBASE_nRecordCount;
 	public ushort	SOUND_LISTBASE_nRecordSize;
