@@ -17,7 +17,7 @@ public class CExcelData_STANCE_DATA
 
     private MemFunction.CMemFunc memFunc;
     private byte[] byBitmask;
-    private bool bValid;
+    private bool bValid = true;
 
     public ushort STANCE_DATABASE_nRecordCount;
     public ushort STANCE_DATABASE_nRecordSize;
