@@ -29,6 +29,7 @@ public class CExcelData_SUMMON_ACTIONGUIDE_DATA
     {
         EXCELDATA_pData = null;
         memFunc = new MemFunction.CMemFunc();
+        bValid = true;
 
         strTextFileName = "text_SUMMON_ACTIONGUIDE_DATA";
         strDataFileName = "gamedata_SUMMON_ACTIONGUIDE_DATA";
