@@ -238,16 +238,14 @@ public class CExcelData_PATTERN_NEWSUMMON_DATA
 
         nSize = pos_e - pos_s;
 
-		// Text is two bytes per char. nSize bytes fill nSize/2 chars, and the rest of the buffer
-		// stays zero.
-		char[] charBuffer = new char[nSize];
-        System.Buffer.BlockCopy(pData, (int)pos_s, charBuffer, 0, nSize);
+		// Text is two bytes per char. nSize bytes fill the nSize/2 chars of the buffer.
+		char[] charBuffer = new char[nSize / 2];
+        System.Buffer.BlockCopy(pData, (int)pos_s, charBuffer, 0, charBuffer.Length*2);
 
 		//\r/n전까지를 string으로 변환.
         for (i = 0; i < charBuffer.Length; i++)
 		{
-			// The string ends at the first '\r'. Without one, the whole buffer, including its zero
-			// tail, is kept.
+			// The string ends at the first '\r'. Without one, the whole buffer is kept.
 			if (charBuffer[i] == '\r') break;
 		}
 			

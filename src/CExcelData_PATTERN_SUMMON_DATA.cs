@@ -227,15 +227,14 @@ public class CExcelData_PATTERN_SUMMON_DATA
 
         nSize = pos_e - pos_s;
 
-		// Bytes are copied raw into UTF-16 chars, so only the first nSize/2 chars hold text.
-		char[] charBuffer = new char[nSize];
-        System.Buffer.BlockCopy(pData, (int)pos_s, charBuffer, 0, nSize);
+		// Bytes are copied raw into UTF-16 chars, so the nSize/2 chars hold the text.
+		char[] charBuffer = new char[nSize / 2];
+        System.Buffer.BlockCopy(pData, (int)pos_s, charBuffer, 0, charBuffer.Length*2);
 
 		//\r/n전까지를 string으로 변환.
         for (i = 0; i < charBuffer.Length; i++)
 		{
-			// Text stops at the first '\r'. If there is none, the zero-filled tail stays in the
-			// string.
+			// Text stops at the first '\r'. If there is none, the whole buffer stays in the string.
 			if (charBuffer[i] == '\r') break;
 		}
 			

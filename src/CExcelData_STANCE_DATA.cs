@@ -222,14 +222,12 @@ public class CExcelData_STANCE_DATA
         if (nIndex == 0)
             nIndexOffset += 2;
         nLenght = (nIndexOffset_End - nIndexOffset);
-        char[] buffer = new char[nLenght];
+        char[] buffer = new char[nLenght / 2];
         // Raw bytes are placed into a char array, so each pair of bytes becomes one UTF-16 char.
-        // The array has nLenght chars, which is twice the space needed, and the unused tail stays
-        // zero.
-        Buffer.BlockCopy(pData, nIndexOffset, buffer, 0, nLenght);
+        // The array has nLenght / 2 chars.
+        Buffer.BlockCopy(pData, nIndexOffset, buffer, 0, buffer.Length * 2);
 
-        // The text ends at the first '\r'. If there is none, the zero chars in the tail become
-        // part of the string.
+        // The text ends at the first '\r'. If there is none, the whole buffer becomes the string.
         for (i = 0; i < buffer.Length; i++)
         {
             if (buffer[i] == '\r')

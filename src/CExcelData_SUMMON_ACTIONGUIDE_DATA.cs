@@ -192,10 +192,10 @@ public class CExcelData_SUMMON_ACTIONGUIDE_DATA
         if (nIndex == 0)
             nIndexOffset += 2;
         nLenght = (nIndexOffset_End - nIndexOffset);
-        char[] buffer = new char[nLenght];
-        // The bytes are read as UTF-16 into a char array that is twice the needed size, then cut
-        // at the first '\r'.
-        Buffer.BlockCopy(pData, nIndexOffset, buffer, 0, nLenght);
+        char[] buffer = new char[nLenght / 2];
+        // The bytes are read as UTF-16 into a char array of nLenght / 2 chars, then cut at the
+        // first '\r'.
+        Buffer.BlockCopy(pData, nIndexOffset, buffer, 0, buffer.Length * 2);
 
         for (i = 0; i < buffer.Length; i++)
         {

@@ -381,14 +381,14 @@ public class CExcelData_SUMMON_DATA
 			startPoint += 2;
 		}
 		
-		// getLen is in bytes. The char buffer is sized in chars, so it is twice as large as needed
-		// and its tail stays '\0' unless a '\r' stops the scan first.
+		// getLen is in bytes. The char buffer is sized in chars, so it holds half as many
+		// elements as there are bytes.
 		getLen -= startPoint;
 
-		char[] pTextBuff = new char[getLen];
+		char[] pTextBuff = new char[getLen / 2];
 			
 		//TextBuff에 버퍼영역 복사
-		System.Buffer.BlockCopy(pData, startPoint, pTextBuff, 0, getLen);
+		System.Buffer.BlockCopy(pData, startPoint, pTextBuff, 0, pTextBuff.Length * 2);
 
 		// Line코드까지만 구하기 위해서 Length 구함
 		for(resultLen = 0; resultLen < pTextBuff.Length; resultLen++)
