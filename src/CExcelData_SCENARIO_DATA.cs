@@ -346,11 +346,11 @@ public class CExcelData_SCENARIO_DATA
 		
 		iLength = iStartNext - iStart;
 		
-		char[] textlin = new char[ iLength ];
+		char[] textlin = new char[ iLength / 2 ];
 		
 		// The byte span is copied raw into the char array. The chars are read as in-memory UTF-16
 		// units.
-		System.Buffer.BlockCopy( pData, iStart, textlin, 0, iLength );
+		System.Buffer.BlockCopy( pData, iStart, textlin, 0, textlin.Length * 2 );
 		
 		int iCountLimit = 0;
 		// The text ends at the first '\r', or at the end of the array if none is found.

@@ -261,9 +261,9 @@ public class CExcelData_SCENE_EVENT
 		
 		iLength = iStartNext - iStart;
 		
-		char[] textlin = new char[ iLength ];
+		char[] textlin = new char[ iLength / 2 ];
 		
-		System.Buffer.BlockCopy( pData, iStart, textlin, 0, iLength );
+		System.Buffer.BlockCopy( pData, iStart, textlin, 0, textlin.Length * 2 );
 		
 		int iCountLimit = 0;
 		// The string is cut at the first '\r'.

@@ -248,9 +248,9 @@ public class CExcelData_SET_ITEM_DATA
 		
 		iLength = iStartNext - iStart;
 		
-		char[] textlin = new char[ iLength ];
+		char[] textlin = new char[ iLength / 2 ];
 		
-		System.Buffer.BlockCopy( pData, iStart, textlin, 0, iLength );
+		System.Buffer.BlockCopy( pData, iStart, textlin, 0, textlin.Length * 2 );
 		
 		int iCountLimit = 0;
 		// The text stops at the first '\r'.
