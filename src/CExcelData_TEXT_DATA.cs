@@ -211,10 +211,10 @@ public class CExcelData_TEXT_DATA
 		// entries.
 		getLen -= startPoint;
 
-		char[] pTextBuff = new char[getLen];
+		char[] pTextBuff = new char[getLen / 2];
 			
 		//TextBuff에 버퍼영역 복사
-		System.Buffer.BlockCopy(pData, startPoint, pTextBuff, 0, getLen);
+		System.Buffer.BlockCopy(pData, startPoint, pTextBuff, 0, pTextBuff.Length * 2);
 
 		// Line코드까지만 구하기 위해서 Length 구함
 		for(resultLen = 0; resultLen < pTextBuff.Length; resultLen++)

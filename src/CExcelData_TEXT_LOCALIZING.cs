@@ -240,9 +240,9 @@ public class CExcelData_TEXT_LOCALIZING
 
         char[] buffer;
         char[] DstString;
-        buffer = new char[t];
+        buffer = new char[t / 2];
 
-        System.Buffer.BlockCopy (pData, start, buffer, 0, t);
+        System.Buffer.BlockCopy (pData, start, buffer, 0, buffer.Length * 2);
 
         index = 0;
         // A string ends at the first carriage-return character; anything after it is dropped.

@@ -277,9 +277,9 @@ public class CExcelData_TIME_TRIGER_DATA
 
         char[] buffer;
         char[] DstString;
-        buffer = new char[t];
+        buffer = new char[t / 2];
 
-        System.Buffer.BlockCopy (pData, start, buffer, 0, t);
+        System.Buffer.BlockCopy (pData, start, buffer, 0, buffer.Length * 2);
 
         index = 0;
         // The string is cut at the first carriage-return character.

@@ -230,9 +230,9 @@ public class CExcelData_TIP_LOADING
 
         char[] buffer;
         char[] DstString;
-        buffer = new char[t];
+        buffer = new char[t / 2];
 
-        System.Buffer.BlockCopy (pData, start, buffer, 0, t);
+        System.Buffer.BlockCopy (pData, start, buffer, 0, buffer.Length * 2);
 
         index = 0;
         // Text stops at the first carriage-return character.
