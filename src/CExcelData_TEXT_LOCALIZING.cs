@@ -30,6 +30,7 @@ public class CExcelData_TEXT_LOCALIZING
         EXCELDATA_pData = null;
         
         memFunc = new MemFunction.CMemFunc();
+        bValid = true;
         
         strTextFileName = "text_TEXT_LOCALIZING";
         strDataFileName = "gamedata_TEXT_LOCALIZING";
