@@ -27,6 +27,7 @@ public class CExcelData_TIME_TRIGER_DATA
     public CExcelData_TIME_TRIGER_DATA()
     {
         EXCELDATA_pData = null;
+        bValid = true;
         
         memFunc = new MemFunction.CMemFunc();
         
