@@ -27,6 +27,7 @@ public class CExcelData_TIP_LOADING
     public CExcelData_TIP_LOADING()
     {
         EXCELDATA_pData = null;
+        bValid = true;
         
         memFunc = new MemFunction.CMemFunc();
         
