@@ -904,10 +904,10 @@ public class CameraManager : MonoBehaviour
         m_rayCameraExceptionProcess.direction = m_v3CameraExceptionEndPosition - m_v3CameraExceptionStartPosition;
 
         // The ray starts at the character (raised by the look-at height in quarter view) and
-        // points at the camera, and it reaches one unit past the larger of the two follow
-        // distances. Only colliders on the "Occlude" layer are hit; a missing layer name makes the
+        // points at the camera, and it reaches as far as the camera itself. Only colliders on the
+        // "Occlude" layer are hit; a missing layer name makes the
         // mask 1 << -1.
-        RaycastHit[] chcCharacterController = Physics.RaycastAll(m_rayCameraExceptionProcess, Mathf.Max(m_fFarDistance,m_fDistance) + 1.0f, 1 << LayerMask.NameToLayer("Occlude"));
+        RaycastHit[] chcCharacterController = Physics.RaycastAll(m_rayCameraExceptionProcess, Vector3.Distance(m_v3CameraExceptionStartPosition, m_v3CameraExceptionEndPosition), 1 << LayerMask.NameToLayer("Occlude"));
 
         if (chcCharacterController != null && chcCharacterController.Length > 0)
         {
