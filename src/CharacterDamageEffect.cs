@@ -258,6 +258,7 @@ public class CharacterDamageEffect : ObteVex.KSMono
 			}
 		}
 
+		StopCoroutine("BuffDamageProcess");
 		m_fNextStateTime = aniTime;
 		m_bBuffDamageProcess = true;
 		// Started by name so that StopAllCoroutines in EndBuffDamageEffect can cut it short. The
@@ -324,6 +325,7 @@ public class CharacterDamageEffect : ObteVex.KSMono
 			
 			
 			// The glow lasts for the longer of the two buff times.
+			StopCoroutine("BuffDamageProcess");
 			m_fNextStateTime = Mathf.Max(buffData.m_fLifeTime, buffData.m_fSpecialTime);
 			m_bBuffDamageProcess = true;
 			StartCoroutine("BuffDamageProcess");
