@@ -38,7 +38,7 @@ public class ChatMessage
                 string strTotalMessage = NGUIText.StripSymbols(Message);
                 // StripSymbols removes NGUI markup from the user text so it is not rendered. The
                 // whole message goes into the link target as JSON.
-                return string.Format(" [url={0}][u][FFFFFF]{1}[-][/u][/url]   [FFFFFF]{2}[-]", LitJson.JsonMapper.ToJson(this), Sender, strTotalMessage);
+                return string.Format(" [url={0}][u][FFFFFF]{1}[-][/u][/url]   [FFFFFF]{2}[-]", GetLinkTarget(), NGUIText.StripSymbols(Sender), strTotalMessage);
 
             case eTYPE.SYSTEM:
                 string strSystemMessage = NGUIText.StripSymbols(Message);
@@ -46,21 +46,27 @@ public class ChatMessage
 
             case eTYPE.WHISPER:
                 string strWhisperMessage = NGUIText.StripSymbols(Message);
-                return string.Format(" [url={0}][u][966CD2]{1}[-][/u][/url]   [FFFFFF]{2}[-]", LitJson.JsonMapper.ToJson(this), Sender, strWhisperMessage);
+                return string.Format(" [url={0}][u][966CD2]{1}[-][/u][/url]   [FFFFFF]{2}[-]", GetLinkTarget(), NGUIText.StripSymbols(Sender), strWhisperMessage);
 
             case eTYPE.GUILD:
                 string strGuildMessage = NGUIText.StripSymbols(Message);
-                return string.Format(" [url={0}][u][00CC66]{1}[-][/u][/url]   [FFFFFF]{2}[-]", LitJson.JsonMapper.ToJson(this), Sender, strGuildMessage);
+                return string.Format(" [url={0}][u][00CC66]{1}[-][/u][/url]   [FFFFFF]{2}[-]", GetLinkTarget(), NGUIText.StripSymbols(Sender), strGuildMessage);
 
             case eTYPE.PARTY:
                 string strPartyMessage = NGUIText.StripSymbols(Message);
-                return string.Format(" [url={0}][u][368AFF]{1}[-][/u][/url]   [FFFFFF]{2}[-]", LitJson.JsonMapper.ToJson(this), Sender, strPartyMessage);
+                return string.Format(" [url={0}][u][368AFF]{1}[-][/u][/url]   [FFFFFF]{2}[-]", GetLinkTarget(), NGUIText.StripSymbols(Sender), strPartyMessage);
 
             
             // Any other type renders as an empty string.
             default:
                 return string.Empty;
         }
+    }
+
+    // JSON of this message with brackets written as JSON unicode escapes, so it cannot close the url tag.
+    private string GetLinkTarget()
+    {
+        return LitJson.JsonMapper.ToJson(this).Replace("[", "\\u005B").Replace("]", "\\u005D");
     }
 }
 
