@@ -113,6 +113,11 @@ public class CinemaSceneManager : IxbeTra
 
     private Cutscene GetCutScene(GameObject csObj)
     {
+        if (csObj == null)
+        {
+            return null;
+        }
+
         return csObj.GetComponent<Cutscene>();
     }
 
