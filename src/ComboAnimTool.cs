@@ -35,7 +35,7 @@ public class ComboAnimTool : MonoBehaviour
     void Update()
     {
         // The flag latches so AniEndEvent runs once when the current clip stops, not every frame.
-        if ( !bEnentEnd && !m_Anim.IsPlaying( m_AnimClips[m_CurClipIdx].name ) )
+        if ( !bEnentEnd && m_CurClipIdx < m_AnimClips.Count && !m_Anim.IsPlaying( m_AnimClips[m_CurClipIdx].name ) )
         {
             bEnentEnd = true;
 
