@@ -31,11 +31,11 @@ public class CrashReporter : MonoBehaviour
 		// uses the internal one.
 		if(NetworkManager.instance.m_strServerIp.Contains("192.168.1") == false)
 		{
-			ReportURL = "ftp://203.0.113.10/crashreport/crashreport.php";
+			ReportURL = "http://203.0.113.10/crashreport/crashreport.php";
 		}
 		else
 		{
-			ReportURL = "ftp://192.168.1.99/crashreport/crashreport.php";
+			ReportURL = "http://192.168.1.99/crashreport/crashreport.php";
 		}
 
 		// Only the first instance lives on across scenes; later copies destroy their own
@@ -50,12 +50,16 @@ public class CrashReporter : MonoBehaviour
 	
 	public void OnEnable ()
 	{
-		Application.RegisterLogCallback (HandleLog);
+		if (instance == this) {
+			Application.RegisterLogCallback (HandleLog);
+		}
 	}
 	
 	void OnDisable ()
 	{
-		Application.RegisterLogCallback (null);
+		if (instance == this) {
+			Application.RegisterLogCallback (null);
+		}
 	}
 	
 	void HandleLog (string logString, string stackTrace, LogType logType)
