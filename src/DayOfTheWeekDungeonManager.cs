@@ -114,7 +114,7 @@ public class DayOfTheWeekDungeonManager : IxbeTra
         NpcManager.instance.ClearLists();
         
         // The first stage gets its trigger index from the map table through the sequence index,
-        // while NextStageStart uses the map index directly.
+        // as NextStageStart does.
         SpawnDataManager.instance.EventTriggerIndex = (int)CExcelData_MAP_DATA.instance.MAP_DATABASE_GetEVENTTRIGGER_INDEX(CDataManager.dyMapDataSequenceIndex[(uint)DayOfTheWeekDungeonManager.instance.nMapIndex]);
         MapManager.instance.m_strSceneMapName = CExcelData_MAP_DATA.instance.MAP_DATABASE_GetSTAGE_FILE_NAME(CDataManager.dyMapDataSequenceIndex[(uint)DayOfTheWeekDungeonManager.instance.nMapIndex]);
         InGameManager.instance.m_bOffLine = true;
@@ -219,9 +219,8 @@ public class DayOfTheWeekDungeonManager : IxbeTra
     {
         SceneManager.instance.SetCurMapCreateType(SceneManager.eMAP_CREATE_TYPE.IN_GAME);
         NpcManager.instance.ClearLists();
-        // Uses the map index itself as the trigger index, unlike DungeonStart, which looks it up
-        // in the map table.
-        SpawnDataManager.instance.EventTriggerIndex = m_nMapIndex;
+        // Looks the trigger index up in the map table, as DungeonStart does.
+        SpawnDataManager.instance.EventTriggerIndex = (int)CExcelData_MAP_DATA.instance.MAP_DATABASE_GetEVENTTRIGGER_INDEX(CDataManager.dyMapDataSequenceIndex[(uint)DayOfTheWeekDungeonManager.instance.nMapIndex]);
         MapManager.instance.m_strSceneMapName = CExcelData_MAP_DATA.instance.MAP_DATABASE_GetSTAGE_FILE_NAME(CDataManager.dyMapDataSequenceIndex[(uint)DayOfTheWeekDungeonManager.instance.nMapIndex]);
         SceneManager.instance.SetCurGameMode(SceneManager.eGAMEMODE.eMODE_DAY_OF_THE_WEEK_DUNGEON);
         LoadingManager.instance.ChanageMainFlow(eMAIN_FLOW.eINGAME);
