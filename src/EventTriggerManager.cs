@@ -86,6 +86,11 @@ public class EventTriggerManager : ObteVex.IxbeTra
         m_bResetChecker = false;
         m_ExtraGroupArr = new int[EXTRA_GROUP_MAX];
         m_TgrIdxExtraGrp = new int[EXTRA_GROUP_MAX];
+        for (int i = 0; i < EXTRA_GROUP_MAX; ++i)
+        {
+            m_ExtraGroupArr[i] = EMPTY_VALUE;
+            m_TgrIdxExtraGrp[i] = EMPTY_VALUE;
+        }
         // Runs after GetEventTriggerCheckers so it can read the reset and boss positions just
         // found.
         InitExtraGroupArr();
