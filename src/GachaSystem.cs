@@ -158,7 +158,7 @@ public class GachaSystem : KSMono {
         EventDelegate.Set(kButton.onClick, callback);
         kObject.SetActive(bActive);
 
-        kTran        = m_kUiGachaTran.FindChild("Text");
+        kTran        = kObject.transform.FindChild("Text");
         // Without a "Text" child the label is left as it is.
         if (kTran == null) return;
         kLabel                      = kTran.GetComponent<UILabel>();
