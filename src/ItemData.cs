@@ -299,7 +299,7 @@ public class ItemData
                 // unknown code throws here.
                 AffectData optionData = new AffectData( CDataManager.m_dyAffectData[ int.Parse( abilitys[0] ) ] );
 
-                optionData.value = float.Parse(abilitys[1]);
+                optionData.value = float.Parse(abilitys[1], System.Globalization.CultureInfo.InvariantCulture);
                 
                 m_baseOptions.Add( optionData );
 
