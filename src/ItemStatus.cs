@@ -130,25 +130,25 @@ public class ItemStatus
 		// added stay in the dictionary, possibly at 0.
 		if (exchangeItem != null)
 		{
-			ReduceAffectValueList(exchangeItem.m_baseOptions);
-			ReduceAffectValueList(exchangeItem.m_randomOptions);
+			ReduceAffects(exchangeItem.m_baseOptions);
+			ReduceAffects(exchangeItem.m_randomOptions);
 			for(int i = 0; i < exchangeItem.m_jewels.Length; i++)
 			{
 				if(exchangeItem.m_jewels[i] != null)
 				{
-					ReduceAffectValueList(exchangeItem.m_jewels[i].m_randomOptions);
+					ReduceAffects(exchangeItem.m_jewels[i].m_randomOptions);
 				}
 			}
 		}
 
-		AddAffectValueList(item.m_baseOptions);
-		AddAffectValueList(item.m_randomOptions);
+		SetAffects(item.m_baseOptions);
+		SetAffects(item.m_randomOptions);
 
 		for(int k = 0; k < item.m_jewels.Length; k++)
 		{
 			if(item.m_jewels[k] != null)
 			{
-				AddAffectValueList(item.m_jewels[k].m_randomOptions);
+				SetAffects(item.m_jewels[k].m_randomOptions);
 			}
 		}
 	}
@@ -188,13 +188,13 @@ public class ItemStatus
 
 		if (exchangeItem != null)
 		{
-			ReduceAffectValueList(exchangeItem.m_baseOptions);
-			ReduceAffectValueList(exchangeItem.m_randomOptions);
+			ReduceAffects(exchangeItem.m_baseOptions);
+			ReduceAffects(exchangeItem.m_randomOptions);
 			for (int i = 0; i < exchangeItem.m_jewels.Length; i++)
 			{
 				if (exchangeItem.m_jewels[i] != null)
 				{
-					ReduceAffectValueList(exchangeItem.m_jewels[i].m_randomOptions);
+					ReduceAffects(exchangeItem.m_jewels[i].m_randomOptions);
 				}
 			}
 		}
@@ -274,6 +274,22 @@ public class ItemStatus
 					_data.value = affectdatas[i].value + upgradedValue;
 					affects.Add(affectdatas[i].affectCode, _data);
 				}
+			}
+		}
+	}
+
+	private void ReduceAffects(List<AffectData> affectdatas, int playerIndex = 0)
+	{
+		for (int i = 0; i < affectdatas.Count; i++)
+		{
+			if (CheckPartyAffect(affectdatas[i].affectCode))
+			{
+				PartyMemberAbilities kPartyMemberAbilities = PlayerManager.instance.GetPartyMemberAbilities();
+				kPartyMemberAbilities.RemovePartyMemberAbilities(affectdatas[i], playerIndex);
+			}
+			else if (affects.ContainsKey(affectdatas[i].affectCode))
+			{
+				affects[affectdatas[i].affectCode].value -= affectdatas[i].value;
 			}
 		}
 	}
