@@ -117,7 +117,7 @@ public class LeaderSlot : PartySlot
         // Just calculate damage
         m_kCharacterBase.damageCalculationData.Set_SetsItemOption(kItemStatus, listSetItems);
         m_kCharacterBase.damageCalculationData.Set_SetsItemOption(kItemStatus, m_listSetItems);
-        m_kCharacterBase.damageCalculationData.SetItemOptionDataOnEquip(m_kPlayerInfo.m_ItemStatus, true, kItemData, kPreItem);
+        m_kCharacterBase.damageCalculationData.SetItemOptionDataOnEquip(m_kPlayerInfo.m_ItemStatus, false, kItemData, kPreItem);
 
         InGameManager.instance.m_uiInven.Refresh();
         InGameManager.instance.m_uiInven.m_ItemPopup.Refresh();

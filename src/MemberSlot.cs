@@ -120,7 +120,7 @@ public class MemberSlot : PartySlot
         // Just calculate damage
         m_kCharacterBase.damageCalculationData.Set_SetsItemOption(kItemStatus, listSetItems);
         m_kCharacterBase.damageCalculationData.Set_SetsItemOption(kItemStatus, m_listSetItems);
-        m_kCharacterBase.damageCalculationData.SetItemOptionDataOnEquip(kItemStatus, true, kItemData, kPreItem);
+        m_kCharacterBase.damageCalculationData.SetItemOptionDataOnEquip(kItemStatus, false, kItemData, kPreItem);
 
         InGameManager.instance.m_uiInven.Refresh();
         InGameManager.instance.m_uiInven.CloseItemPopup();
