@@ -261,8 +261,11 @@ public sealed class LobbyManager : IxbeTra
 		}
 		else
 		{
-			// This branch has no ContainsKey check, so an unknown id throws KeyNotFoundException.
-			CharacterFactory.EquipAllParts( m_VillageUserInfos[Intid].m_VpInfo.playerObj ,  m_VillageUserInfos[Intid].m_VpInfo , SceneManager.eMAP_CREATE_TYPE.IN_GAME );
+			// Only users that are still tracked and already have an avatar are re-equipped.
+			if( true == m_VillageUserInfos.ContainsKey( Intid ) && null != m_VillageUserInfos[Intid].m_VpInfo.playerObj )
+			{
+				CharacterFactory.EquipAllParts( m_VillageUserInfos[Intid].m_VpInfo.playerObj ,  m_VillageUserInfos[Intid].m_VpInfo , SceneManager.eMAP_CREATE_TYPE.IN_GAME );
+			}
 		}
 		
 	}
