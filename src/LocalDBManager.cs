@@ -1035,12 +1035,12 @@ public class LocalDBManager : IxbeTra
         {
             UserManager.instance.m_CurPlayingCharInfo.playerInfo.level = m_LoadCharDB.Level;
             UserManager.instance.m_CurPlayingCharInfo.playerInfo.exp = m_LoadCharDB.Exp;
-            UserManager.instance.m_CurPlayingCharInfo.playerInfo.RebirthTimes += m_LoadCharDB.RebirthTimes;
+            UserManager.instance.m_CurPlayingCharInfo.playerInfo.RebirthTimes = m_LoadCharDB.RebirthTimes;
             UserManager.instance.m_CurPlayingCharInfo.playerInfo.m_CurFloor = m_LoadCharDB.CurFloor;
 
             PlayerManager.instance.m_PlayerInfo[0].level = m_LoadCharDB.Level;
             PlayerManager.instance.m_PlayerInfo[0].exp = m_LoadCharDB.Exp;
-            PlayerManager.instance.m_PlayerInfo[0].RebirthTimes += m_LoadCharDB.RebirthTimes;
+            PlayerManager.instance.m_PlayerInfo[0].RebirthTimes = m_LoadCharDB.RebirthTimes;
             PlayerManager.instance.m_PlayerInfo[0].m_CurFloor = m_LoadCharDB.CurFloor;
             PlayerManager.instance.m_PlayerInfo[0].MySkillPoint = (int)m_LoadCharDB.SkillPoint_1;
             
@@ -1339,7 +1339,7 @@ public class LocalDBManager : IxbeTra
         {
             yield return null;
         }
-        loadAction(m_kAccount);
+        loadAction(m_kAccountCloud);
     }
     
 
@@ -1383,6 +1383,7 @@ public class LocalDBManager : IxbeTra
         else
         {
             Debug.LogError("Error opening Saved Game" + status);
+            isProcessing = false;
         }
 
     }
@@ -1397,6 +1398,7 @@ public class LocalDBManager : IxbeTra
         else
         {
             Debug.LogError("Error opening Saved Game" + status);
+            isProcessing = false;
         }
     }
     void OnGameLoad(SavedGameRequestStatus status, byte[] bytes)
