@@ -47,7 +47,7 @@ public class MailBoxManager : ObteVex.IxbeTra
         {
             // The first access creates and initializes the instance, as a scene component when
             // MainManager exists and as a plain object otherwise.
-            if (null == m_Instance)
+            if (null == (object)m_Instance || (null == m_Instance && MainManager.instance != null))
             {
                 if (MainManager.instance != null)
                     m_Instance = ObteVex.IxbeTra.CreateManager(typeof(MailBoxManager).Name).AddComponent<MailBoxManager>();
