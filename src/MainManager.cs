@@ -770,9 +770,9 @@ public sealed class MainManager : KSMono
                 m_NoticeState = (eTOGGLESTATE)value;
                 PlayerPrefs.SetInt( m_NoticeDataName, (int)m_NoticeState);
                 
-                // Push is enabled when the notice state is not PLAYABLE. This is the reverse of
+                // Push is enabled when the notice state is PLAYABLE. This matches
                 // how the other toggles map PLAYABLE.
-                TapjoyMgr.Instance.SetEnablePush( m_NoticeState != eTOGGLESTATE.PLAYABLE );
+                TapjoyMgr.Instance.SetEnablePush( m_NoticeState == eTOGGLESTATE.PLAYABLE );
             }
             break;
             case eOPTIONVALUE.OP_NOTICE_NIGHT_TIME:
