@@ -34,7 +34,7 @@ public class MapAttributeField : ObteVex.KSMono
 		p_Pos += new Vector3(fMaxZ * 0.5f, p_Pos.y, fMaxZ * 0.5f);
 		// Rows count down from the far z edge, so a point at the top edge gives row 0 through the
 		// modulo.
-		return ((int)p_Pos.x % (int)fMaxZ) + (((int)fMaxZ - (int)p_Pos.z) % (int)fMaxZ) * (int)m_MapSize;
+		return ((int)(p_Pos.x / m_NodeSize) % (int)m_MapSize) + (((int)m_MapSize - (int)(p_Pos.z / m_NodeSize)) % (int)m_MapSize) * (int)m_MapSize;
 	}
 	
 	public Vector3 GetPosFromIndex(int p_iIndex)
