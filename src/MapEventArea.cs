@@ -17,6 +17,12 @@ public class MapEventArea : MonoBehaviour
 	{
 		m_gobjEventList = new List<GameObject> ();
 
+		m_as = GetComponent<AudioSource> ();
+		if (m_as == null)
+			m_as = gameObject.AddComponent<AudioSource> ();
+		if (m_audioclip != null)
+			m_as.clip = m_audioclip;
+
 		for (int i = 0; i < transform.childCount; i++) 
 		{
 			m_gobjEventList.Add(transform.GetChild(i).gameObject);
