@@ -61,7 +61,7 @@ namespace MemFunction
 
         public uint MEM_ReadUint24_2(byte[] ptr, int offset)
         {
-            System.Buffer.BlockCopy(ptr, offset, m_byVlue6, 0, 6);
+            System.Buffer.BlockCopy(ptr, offset, m_byVlue6, 0, 3);
             return System.BitConverter.ToUInt32(m_byVlue6, 0);
         }
 
