@@ -41,9 +41,19 @@ public class MeshCombine : MonoBehaviour
 			m_animator = null;
 		}
 		
-		// There is no check for an empty array here. With no renderers, the atlas and material
-		// steps below index an empty array.
+		// With no renderers there is nothing to combine, so the Animator is restored and the
+		// component removes itself.
 		SkinnedMeshRenderer[] smRenderers = GetComponentsInChildren<SkinnedMeshRenderer>();
+		
+		if(smRenderers.Length == 0)
+		{
+			if(m_animator != null)
+			{
+				m_animator.enabled = true;
+			}
+			Destroy(this);
+			return;
+		}
 		
 		List<AtlasInfo>	atlasInfos = new List<AtlasInfo>();
 		for(int i = 0 ; i < m_strShaderProperty.Length ; i++)
@@ -199,8 +209,7 @@ public class MeshCombine : MonoBehaviour
 	}
 	
 	/// <summary>
-	/// Same as ProcessCombine but with the second shader and property set, plus an early exit when
-	/// there are no renderers.
+	/// Same as ProcessCombine but with the second shader and property set.
 	/// </summary>
 	public void ProcessNpcCombine()
 	{
@@ -217,6 +226,10 @@ public class MeshCombine : MonoBehaviour
 		
 		if(smRenderers.Length == 0)
 		{
+			if(m_animator != null)
+			{
+				m_animator.enabled = true;
+			}
 			Destroy(this);
 			return;
 		}
