@@ -44,8 +44,9 @@ public class MissionChecker
 		// throws.
 		MissionData shouldCheckMissionData = MissionManager.instance.m_TotalStageMissions[MissionManager.instance.m_CurStageMissionIdx];
 
-		// Clears only on exact equality with the rank total, not on reaching or passing it.
-		if (UserManager.instance.m_CurPlayingCharInfo.GetAllStageRankInfo() == shouldCheckMissionData.mission_Value) {
+		// Clears once the rank total reaches or passes the goal, unless the reward was already taken.
+		if (shouldCheckMissionData.missionState != eMISSION_CLEAR_STATE.eHAVE_CLEARED
+		    && UserManager.instance.m_CurPlayingCharInfo.GetAllStageRankInfo() >= shouldCheckMissionData.mission_Value) {
 			shouldCheckMissionData.missionState = eMISSION_CLEAR_STATE.eCLEAR;
 		}
 	}
@@ -826,7 +827,7 @@ public class MissionManager : IxbeTra
 
 		// 미션 인덱스(=레벨) 순서대로 정렬
 		// 2COOL2FAST는 초기 관문 때문에 오름차순으로 만들어야 함
-		tempMissionData.Sort((a, b) => a.mission_Index >= b.mission_Index ? 1 : -1);
+		tempMissionData.Sort((a, b) => a.mission_Index.CompareTo(b.mission_Index));
 
 		for (int i = 0; i < tempMissionData.Count; i++)
 		{

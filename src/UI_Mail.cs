@@ -285,13 +285,13 @@ public class UI_Mail : BaseUIComponent {
 	void SortMailByNewOne(eMAIL_TAB Tab){
 		switch(Tab){
 		case eMAIL_TAB.RBOX:			
-			m_mails_RBox.Sort((_a, _b) => { return (_a.order_index <= _b.order_index) ? 1 : -1; });
+			m_mails_RBox.Sort((_a, _b) => { return _b.order_index.CompareTo(_a.order_index); });
 			break;
 		case eMAIL_TAB.GOODS:
-			m_mails_Goods.Sort((_a, _b) => { return (_a.order_index <= _b.order_index) ? 1 : -1; });
+			m_mails_Goods.Sort((_a, _b) => { return _b.order_index.CompareTo(_a.order_index); });
 			break;
 		case eMAIL_TAB.ETC:
-			m_mails_Etc.Sort((_a, _b) => { return (_a.order_index <= _b.order_index) ? 1 : -1; });			
+			m_mails_Etc.Sort((_a, _b) => { return _b.order_index.CompareTo(_a.order_index); });			
 			break;
 		}
 	}
