@@ -808,9 +808,9 @@ public class NetworkManager : IxbeTra {
         {
             tempMemberInfo.rMemInfo.curSkillSlots = new long[tempMemberInfo.rMemInfo.m_nCurSkillCount];
 
-            for (int ii = 0; ii < 6; ++ii)  // <<=== memberInfo.skills.Count 하지말고 6으로 해볼께요
+            for (int ii = 0; ii < 6 && ii < memberInfo.skills.Count; ++ii)  // <<=== memberInfo.skills.Count 하지말고 6으로 해볼께요
             {
-                if (memberInfo.skills[ii].slot_no <= tempMemberInfo.rMemInfo.m_nCurSkillCount)
+                if (memberInfo.skills[ii].slot_no > 0 && memberInfo.skills[ii].slot_no <= tempMemberInfo.rMemInfo.m_nCurSkillCount)
                 {
                     int skillIdx = (int)(memberInfo.skills[ii].slot_no - 1);
                     tempMemberInfo.rMemInfo.curSkillSlots[skillIdx] = memberInfo.skills[ii].id;
