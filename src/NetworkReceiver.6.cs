@@ -198,7 +198,7 @@ public partial class NetworkReceiver {
 			bool bEnemy = CharacterBase.IsEnemy(p_Srcchar ,p_Destchar);
 			for (int i = 0; i < pLinkSkillInfo.skillinfo.system_Affect_Code.Count; i++)
 			{
-				if (p_ApplyBuffList[i] == 1)
+				if (p_ApplyBuffList[0] == 1)
 				{
 					// The effect only applies if the link skill's target state matches the
 					// relation between caster and target; self-targeted skills only apply when
@@ -226,7 +226,7 @@ public partial class NetworkReceiver {
 						}
 					}
 				}
-				else if (p_ApplyBuffList[i] == 2)
+				else if (p_ApplyBuffList[0] == 2)
 				{
 					// Resist text is only shown when the local player (charUniqID 0) is caster or
 					// target.
@@ -272,7 +272,7 @@ public partial class NetworkReceiver {
 			for (int i = 0; i < pChainSkillInfo.skillinfo.system_Affect_Code.Count; i++)
 			{
 
-				if (p_ApplyBuffList[i] == 1)
+				if (p_ApplyBuffList[0] == 1)
 				{
 					p_Srcchar.m_SkillNetReturnData.m_Target = p_Destchar;
 					
@@ -654,14 +654,14 @@ public partial class NetworkReceiver {
 							case eAffectCode.ePUSHING:
 								{
 									// A push reaction is only built when the target is the local
-									// player; for anyone else the whole handler returns, so later
-									// targets in this message are not processed.
+									// player; for anyone else this target gets no extra reaction
+									// and the loop moves on to the next target.
 									if(destbase.charUniqID ==0)
 									{
 										pTemp = BuffController.CreateAttackReActionFactory(charbase, destbase.m_BuffController, eAffectCode.ePUSHING,0);
 									}
 									else
-										return;
+										continue;
 								}
 								break;
 							case eAffectCode.eSCREW:
@@ -672,7 +672,8 @@ public partial class NetworkReceiver {
 								break;
 							}
 
-							pTemp.m_AffectValue = msg.affected_targets[i].extra_affected_value;
+							if(pTemp != null)
+								pTemp.m_AffectValue = msg.affected_targets[i].extra_affected_value;
 							
 							if(pTemp != null)
 							{
