@@ -819,6 +819,12 @@ public partial class NetworkReceiver
 			{
 				ui.SetRewardItem( 1 , null , 0 );
 			}
+			else
+			{
+				ItemData rewardMaterial = NetworkManager.instance.ParseMaterialInfo( repl.getmaterial );
+				ui.SetRewardItem( 1 , rewardMaterial , 1 );
+				InventoryManager.instance.InsertItemToInventory( rewardMaterial , true );
+			}
 
 			// The gold slot is filled only for GOLD wallets. SetGoods below runs for any wallet
 			// type.
