@@ -233,6 +233,7 @@ public partial class NetworkReceiver
                 if (NpcManager.instance.m_PlayerSummonList[(int)receiveMessage.p_petcode].Acquire)
                 {
                     NpcManager.instance.m_PlayerSummonList[(int)receiveMessage.p_petcode].nCount += 1;
+                    NpcManager.instance.m_PlayerSummonProp[(int)receiveMessage.p_petcode].Summon_nCount = NpcManager.instance.m_PlayerSummonList[(int)receiveMessage.p_petcode].nCount;
                     NpcManager.instance.m_PlayerSummonList[(int)receiveMessage.p_petcode].isAcquire = NpcManager.instance.m_PlayerSummonProp[(int)receiveMessage.p_petcode].Summon_Check_isAcquire = true;
                     InGameManager.instance.m_uiIngameMenu.Set_isNewMark_Pet(true);
                 }
