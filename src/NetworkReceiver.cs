@@ -126,10 +126,9 @@ public partial class NetworkReceiver
 
     private void ClearAllPlayerDatas()
     {
-        // Returns at once when there are no rankers, so none of the later clearing runs in that
-        // case; the null check further down is never reached with a null list, because Count here
-        // would already have thrown.
-        if (InGameManager.instance.m_CurGroupRankers.Count == 0)
+        // Returns at once when the ranker list is missing, so none of the later clearing runs in
+        // that case; an empty list still goes on to clear the remaining data.
+        if (InGameManager.instance.m_CurGroupRankers == null)
             return;
 
         // Resets the fade sequence so a later scene does not resume a half-finished fade.
