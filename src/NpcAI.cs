@@ -187,9 +187,8 @@ public class NpcAI : AI
 
 	public void BattleEnd()
 	{
-		// The flag ends up true after this method.
+		// The flag ends up false after this method.
 		m_bBattleStart = false;
-		m_bBattleStart = true;
 	}
 	
 	protected override void Destroy()
@@ -1478,9 +1477,9 @@ public class NpcAI : AI
 		for( int i = 0 ; i < kListTarget.Count ; i++ )
 		{
 			DamageCalculationData damageCalculationData = kListTarget[ i ].damageCalculationData;
-			// This builds a threshold percentage times max HP, then compares it with a 0–100
-			// percentage. It is kept as written.
-			double 최소몇프로 = ( 최소HP_다 / 100 ) * damageCalculationData.fMAX_HIT_POINT;
+			// The threshold is a 0–100 percentage, compared with the target's 0–100 HP
+			// percentage.
+			double 최소몇프로 = 최소HP_다;
 
 			if( ( byte )kListTarget[ i ].m_CharState == ( byte )CHAR_STATE.IDLE )
 			{
