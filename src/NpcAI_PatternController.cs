@@ -487,6 +487,7 @@ public class NpcAI_PatternController
                 if( m_iJumpPageIndex > 0 )
                 {
                     JumpToPage( m_iJumpPageIndex );
+                    m_iJumpPageIndex = 0;
                 }
                 else if( m_CurPage.CheckPageEndCondition() == true )
                 {
