@@ -319,8 +319,8 @@ public class NpcAI_PatternInfo {
         }
 
         public void SetPattern() {
-            // m_nPlayCount is set to 0 here, so m_CurAction and the skill index below always point
-            // at the first action, whichever action was queued.
+            // m_nPlayCount starts at 0 here and is moved to the queued action, so m_CurAction and
+            // the skill index below point at the queued action (the first one if none is queued).
             m_nPlayCount				= 0;
 
             if ( m_HeroNpcAI == null ) {
@@ -332,6 +332,7 @@ public class NpcAI_PatternInfo {
                             m_NpcAI.m_ActionController.NewAddAction( m_listPatternActions[i] );
                             // Only the first READY action is queued per call because m_CurAction
                             // is non-null afterwards.
+                            m_nPlayCount = i;
                             m_CurAction = m_listPatternActions[ m_nPlayCount];
                         }
                     }
@@ -355,6 +356,7 @@ public class NpcAI_PatternInfo {
                              && m_listPatternActions[i].m_eNpcActionState == NpcAction.eNpcActionState.eREADY ) 
                         {
                             m_HeroNpcAI.m_ActionController.NewAddAction( m_listPatternActions[i] );
+                            m_nPlayCount = i;
                             m_CurAction = m_listPatternActions[ m_nPlayCount ];
                         }
                     }
