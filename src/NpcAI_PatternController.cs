@@ -559,8 +559,8 @@ public class NpcAI_PatternController
 
     public void Clear()
     {
-        // The last page is left out of the reset.
-        for( int i = 0; i < m_NpcPatternsPage.Count - 1; i++ )
+        // Every remaining page is reset, and updating restarts from the first remaining page.
+        for( int i = 0; i < m_NpcPatternsPage.Count; i++ )
         {
             m_NpcPatternsPage[i].m_bEndActionActive = false;
             m_NpcPatternsPage[i].m_ePatternState = PATTERN_TARGET_STATE.ePATTERN_TARGET_NONE;
@@ -568,6 +568,10 @@ public class NpcAI_PatternController
         }
 
         m_CurPage = null;
+        if( m_NpcPatternsPage.Count > 0 )
+        {
+            m_CurPage = m_NpcPatternsPage[0];
+        }
     }
 
     public bool IsCurPatternPageActionAllEnd()

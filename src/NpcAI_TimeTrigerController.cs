@@ -60,10 +60,12 @@ public class NpcAI_TimeTrigerController {
 
                 if ( m_CurGroup.m_bEndActionActive ) {
                     // A pending jump takes priority over the normal advance. Group index 0 cannot
-                    // be a jump target because of the > 0 test. m_iJumpGroupIndex is never reset
-                    // here, so the jump repeats each time the group finishes.
+                    // be a jump target because of the > 0 test. m_iJumpGroupIndex is reset once
+                    // the jump is taken.
                     if ( m_iJumpGroupIndex > 0 ) {
-                        JumpToGroup( m_iJumpGroupIndex );
+                        int _iJumpIndex = m_iJumpGroupIndex;
+                        m_iJumpGroupIndex = 0;
+                        JumpToGroup( _iJumpIndex );
                     }
                     else if ( m_CurGroup.CheckTimeTirgerEndCondition() ) {
                         // Advancing from the last group leaves the list empty, and then reading
@@ -109,13 +111,16 @@ public class NpcAI_TimeTrigerController {
 
     //! 해당 패턴을 리셋합니다 - 몬스터의 Respawn 시에 사용됨,
     public void Clear() {
-		// The last group is not reset by this loop. Groups removed while advancing stay removed,
-		// and with m_CurGroup set to null, updating stops.
-		for ( int i = 0; i < m_NpcTimeTrigersGroup.Count - 1; i++ ) {
+		// Every remaining group is reset by this loop. Groups removed while advancing stay removed,
+		// and updating restarts from the first remaining group.
+		for ( int i = 0; i < m_NpcTimeTrigersGroup.Count; i++ ) {
 			m_NpcTimeTrigersGroup[i].m_bEndActionActive = false;
 			m_NpcTimeTrigersGroup[i].m_eTimeTrigerState = TIME_TRIGER_TARGET_STATE.eTIME_TARGET_NONE;
 			m_NpcTimeTrigersGroup[i].Clear();
 		}
 		m_CurGroup = null;
+		if ( m_NpcTimeTrigersGroup.Count > 0 ) {
+			m_CurGroup = m_NpcTimeTrigersGroup[0];
+		}
     }
 }
