@@ -164,10 +164,9 @@ public class NpcAI_TimeTriger_Group  {
                 switch ( (int)m_eTtEndTimeTrigertype ) {
                     case (int)TTDT_EVENT_TYPE.eTTDT_ENDEVENT_TYPE_TURN:                        
                         if ( m_CurTimeTriger.m_NextTimeTrigerData != null && !m_CurTimeTriger.m_NextTimeTrigerData.m_bNpcTimeTrigerActive ) {
-                            // The next trigger is armed with the finished trigger's Event_Time,
-                            // not its own, so the delay before each trigger comes from the trigger
-                            // before it.
-                            m_CurTimeTriger.m_NextTimeTrigerData.m_fEventTime = m_CurTimeTriger.m_NpcTimeTrigerTableData.Event_Time;
+                            // The next trigger is armed with its own Event_Time, so each trigger
+                            // waits its own configured delay.
+                            m_CurTimeTriger.m_NextTimeTrigerData.m_fEventTime = m_CurTimeTriger.m_NextTimeTrigerData.m_NpcTimeTrigerTableData.Event_Time;
                             m_CurTimeTriger.m_NextTimeTrigerData.m_bNpcTimeTrigerActive = true;
                         }
                         break;
