@@ -25,7 +25,7 @@ public class NpcTestToolManager : ObteVex.IxbeTra
 	{ 
 		get 
 		{
-			if ( null == m_Instance )
+			if ( object.ReferenceEquals( null, m_Instance ) || ( null == m_Instance && null != MainManager.instance ) )
 			{
 				if( null != MainManager.instance )
 				{
