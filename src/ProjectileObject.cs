@@ -118,12 +118,14 @@ public class ProjectileObject : ObteVex.MelveLin
 
 
         // Area targets are snapped to the nearest navmesh point within 10 units on all areas; a
-        // failed sample leaves hit.position unset.
+        // failed sample keeps the original target.
         if (skillInfo.target_Type == eTargetType.eAREA)
         {
             NavMeshHit hit;
-            NavMesh.SamplePosition(m_targetPosition, out hit, 10, 255);
-            m_targetPosition = hit.position;
+            if (NavMesh.SamplePosition(m_targetPosition, out hit, 10, 255))
+            {
+                m_targetPosition = hit.position;
+            }
         }
 
         m_SkillSender = gameObject.GetComponent<SkillSender>();

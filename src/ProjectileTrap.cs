@@ -64,10 +64,9 @@ public class ProjectileTrap : ObteVex.KSMono
 			//타겟 설정이 마방진 타입인 경우 y축을 지형에 맞춘다.
 			NavMeshHit hit;
 			// Snaps the trap onto the navmesh within 10 units, using area mask 255, so an area
-			// trap follows the ground height.
-			NavMesh.SamplePosition (transform.position, out hit, 10.0f, 255);
-			
-			transform.position = hit.position;
+			// trap follows the ground height; a failed sample keeps the position.
+			if (NavMesh.SamplePosition (transform.position, out hit, 10.0f, 255))
+				transform.position = hit.position;
 		}
 		
 		//스킬 발사자 생성
