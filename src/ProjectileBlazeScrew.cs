@@ -176,8 +176,8 @@ public class ProjectileBlazeScrew : ObteVex.KSMono
 			m_skillInfo.projectTileInfo [0].pTileEndObjList [0].m_EffPrefab.transform.rotation = Quaternion.LookRotation (m_forward);
 
 			m_skillInfo.projectTileInfo [0].pTileEndObjList [0].m_EffPrefab.SetActive (true);
-			m_skillInfo.projectTileInfo [m_iHitIndex].pTileEndObjList [m_iObjListIdx].m_bIsPlaying = true;
-			m_charObject.m_EffectSkillManager.m_PlayingEffObjs.Add(m_skillInfo.projectTileInfo [m_iHitIndex].pTileEndObjList [m_iObjListIdx]);
+			m_skillInfo.projectTileInfo [0].pTileEndObjList [0].m_bIsPlaying = true;
+			m_charObject.m_EffectSkillManager.m_PlayingEffObjs.Add(m_skillInfo.projectTileInfo [0].pTileEndObjList [0]);
 		}
 
 		if(InGameManager.instance.m_bOffLine)

@@ -354,11 +354,9 @@ public class ProjectileFreezingBlaze : ObteVex.MelveLin
 
             m_skillInfo.projectTileInfo[m_iHitIndex].pTileEndObjList[0].m_EffPrefab.SetActive(true);
 
-            // Position uses end entry 0 but the playing flag and list entry use m_iObjListIdx;
-            // they are the same object only when m_iObjListIdx is 0.
-            m_skillInfo.projectTileInfo[m_iHitIndex].pTileEndObjList[m_iObjListIdx].m_bIsPlaying = true;
+            m_skillInfo.projectTileInfo[m_iHitIndex].pTileEndObjList[0].m_bIsPlaying = true;
 
-            m_charObject.m_EffectSkillManager.m_PlayingEffObjs.Add(m_skillInfo.projectTileInfo[m_iHitIndex].pTileEndObjList[m_iObjListIdx]);
+            m_charObject.m_EffectSkillManager.m_PlayingEffObjs.Add(m_skillInfo.projectTileInfo[m_iHitIndex].pTileEndObjList[0]);
         }
 
         m_iLife = 0;

@@ -26,10 +26,10 @@ public class ProjectileShadowBlade : ObteVex.KSMono
 
 	private SkillSender m_SkillSender = null;
 	/// <summary>
-	/// Static, so every blade shares it and each Init overwrites it. A non-zero value triggers the
+	/// Per blade, set by its own Init. A non-zero value triggers the
 	/// follow-up hit in EndAction.
 	/// </summary>
-	private static int m_SecondSkillIndex = 3423; //추가타격스킬가져오기
+	private int m_SecondSkillIndex = 3423; //추가타격스킬가져오기
 	private List<CharacterBase> m_dicDragedChar;
 	
 	private bool m_bLife = false;
@@ -162,9 +162,9 @@ public class ProjectileShadowBlade : ObteVex.KSMono
 			m_skillInfo.projectTileInfo [0].pTileEndObjList [0].m_EffPrefab.SetActive (true);
 			
 			//추가 (FIXED) -- 사격시 이펙트 끌패 문제
-			m_skillInfo.projectTileInfo[m_iHitIndex].pTileEndObjList[m_iObjListIdx].m_bIsPlaying = true;
+			m_skillInfo.projectTileInfo [0].pTileEndObjList [0].m_bIsPlaying = true;
 			// Registered so the character's effect cleanup can find and remove it by name later.
-			m_charObject.m_EffectSkillManager.m_PlayingEffObjs.Add (m_skillInfo.projectTileInfo[m_iHitIndex].pTileEndObjList[m_iObjListIdx]);
+			m_charObject.m_EffectSkillManager.m_PlayingEffObjs.Add (m_skillInfo.projectTileInfo [0].pTileEndObjList [0]);
 		}
 
 		//추가 타격 -- 스킬인덱스 참조
