@@ -28,6 +28,7 @@ public class ProjectileTest : MonoBehaviour {
 
 		this.forward = this.transform.forward;
 		this.up = this.transform.up;
+		this.startPosition = this.transform.position;
 
 		if ( this.parabola )
 		{
