@@ -171,8 +171,8 @@ public class ProjectileTrap : ObteVex.KSMono
 			m_skillInfo.projectTileInfo [0].pTileEndObjList [0].m_EffPrefab.SetActive (true);
 			
 			//추가 (FIXED) -- 함정시 이펙트 끌패 문제
-			m_skillInfo.projectTileInfo[m_iHitIndex].pTileEndObjList[m_iObjListIdx].m_bIsPlaying = true;
-			m_charObject.m_EffectSkillManager.m_PlayingEffObjs.Add (m_skillInfo.projectTileInfo[m_iHitIndex].pTileEndObjList[m_iObjListIdx]);
+			m_skillInfo.projectTileInfo [0].pTileEndObjList [0].m_bIsPlaying = true;
+			m_charObject.m_EffectSkillManager.m_PlayingEffObjs.Add (m_skillInfo.projectTileInfo [0].pTileEndObjList [0]);
 		}
 
 		//지속적인 디버프스킬이나 버프스킬이라 여기에 타격계산 하지 않는다
