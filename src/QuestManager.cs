@@ -295,7 +295,7 @@ public class ScenarioData
         get
         {
             string items = string.Empty;
-            string[] strRewardItems = items.Split(',');
+            string[] strRewardItems = items.Split(new char[] { ',' }, System.StringSplitOptions.RemoveEmptyEntries);
             List<ItemData> rewardItems = new List<ItemData>();
             for (int i = 0; i < strRewardItems.Length; i++)
             {
