@@ -211,10 +211,10 @@ public class RealSummonAbilities : SummonAbilities
     {
         switch (eCode)
         {
-            case ESummonAbilityCharBuff.eCHAR_PHYSICAL_ATTACK_UP_RATIO: fValue = m_fCharTotalAttack; break;
-            case ESummonAbilityCharBuff.eCHAR_PHYSICAL_DEFENSE_UP_RATIO: fValue = m_fCharTotalDefense; break;
-            case ESummonAbilityCharBuff.eCHAR_CRITICAL_RATE_RATIO: fValue = m_fCharTotalCriticalRate; break;
-            case ESummonAbilityCharBuff.eCHAR_CRITICAL_POWER_RATIO: fValue = m_fCharTotalCriticalPower; break;
+            case ESummonAbilityCharBuff.eCHAR_PHYSICAL_ATTACK_UP_RATIO: fValue += m_fCharTotalAttack; break;
+            case ESummonAbilityCharBuff.eCHAR_PHYSICAL_DEFENSE_UP_RATIO: fValue += m_fCharTotalDefense; break;
+            case ESummonAbilityCharBuff.eCHAR_CRITICAL_RATE_RATIO: fValue += m_fCharTotalCriticalRate; break;
+            case ESummonAbilityCharBuff.eCHAR_CRITICAL_POWER_RATIO: fValue += m_fCharTotalCriticalPower; break;
         }
     }
 
