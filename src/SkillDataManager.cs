@@ -1134,8 +1134,8 @@ public class SkillDataManager : ObteVex.IxbeTra
 
     /// <summary>
     /// Picks the living target with the lowest HP percent among those at or under the condition
-    /// percent. The HP check compares a percentage with an absolute value (condition percent times
-    /// max HP). A taunted character never picks a target.
+    /// percent. The HP check compares the target's HP percent with the condition percent.
+    /// A taunted character never picks a target.
     /// </summary>
     public CharacterBase SetRecoverySingleTarget(CharacterBase myCharacter, double kActionCondition_Value, List<CharacterBase> kListTarget)
     {
@@ -1153,7 +1153,7 @@ public class SkillDataManager : ObteVex.IxbeTra
         {
             DamageCalculationData cDamagecal = kListTarget[iTarget].damageCalculationData;
 
-            double cCheckInt = (cAverageHp / (double)100f) * cDamagecal.fMAX_HIT_POINT;
+            double cCheckInt = cAverageHp;
             if (kListTarget[iTarget].m_CharState == CHAR_STATE.ALIVE)
             {
                 CurrentTargetHp = (cDamagecal.fCURRENT_HIT_POINT / cDamagecal.fMAX_HIT_POINT) * (double)100f;
