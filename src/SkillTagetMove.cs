@@ -50,8 +50,8 @@ public class SkillTagetMove : MonoBehaviour
 			m_fPlayTime = 0.0f;
 			m_v3Position = p_gobTaget;
 			m_v3Position += new Vector3(0, 0.03f, 0);
-			m_v3MovePostion = m_v3Position - transform.localPosition;
-			m_v3Start = transform.localPosition;
+			m_v3MovePostion = m_v3Position - transform.position;
+			m_v3Start = transform.position;
 		}
 	
 	}
