@@ -1,6 +1,7 @@
 using UnityEngine;
 using System.Collections.Generic;
 using System.IO;
+using System.Globalization;
 
 /// <summary>
 /// Holds spawn data read from a map binary file, split into hero spawners, NPC spawners and
@@ -102,17 +103,17 @@ public class SpawnDataManager : ObteVex.IxbeTra
             //! Hero Spawner Group.
             HeroData.m_nHeroSpawnerGroup = br.ReadInt32();
             //! 스폰 Position 세팅.
-            HeroData.m_v3Position = new Vector3(float.Parse(br.ReadString()),
-                                                 float.Parse(br.ReadString()),
-                                                  float.Parse(br.ReadString()));
+            HeroData.m_v3Position = new Vector3(float.Parse(br.ReadString(), CultureInfo.InvariantCulture),
+                                                 float.Parse(br.ReadString(), CultureInfo.InvariantCulture),
+                                                  float.Parse(br.ReadString(), CultureInfo.InvariantCulture));
             //! 스폰 Angle 세팅.
-            HeroData.m_v3EulerAngles = new Vector3(float.Parse(br.ReadString()),
-                                                     float.Parse(br.ReadString()),
-                                                      float.Parse(br.ReadString()));
+            HeroData.m_v3EulerAngles = new Vector3(float.Parse(br.ReadString(), CultureInfo.InvariantCulture),
+                                                     float.Parse(br.ReadString(), CultureInfo.InvariantCulture),
+                                                      float.Parse(br.ReadString(), CultureInfo.InvariantCulture));
             //! 스폰 Scale 세팅.
-            HeroData.m_v3LocalScale = new Vector3(float.Parse(br.ReadString()),
-                                                    float.Parse(br.ReadString()),
-                                                     float.Parse(br.ReadString()));
+            HeroData.m_v3LocalScale = new Vector3(float.Parse(br.ReadString(), CultureInfo.InvariantCulture),
+                                                    float.Parse(br.ReadString(), CultureInfo.InvariantCulture),
+                                                     float.Parse(br.ReadString(), CultureInfo.InvariantCulture));
 
             //! HeroSpawnDataList 추가 하기.
             m_HeroSpawnerDataList.Add(HeroData);
@@ -149,17 +150,17 @@ public class SpawnDataManager : ObteVex.IxbeTra
                 NpcData.m_nAIGroupID = br.ReadInt32();
 
                 //! 스폰 Position 세팅.
-                NpcData.m_v3Position = new Vector3(float.Parse(br.ReadString()),
-                                                     float.Parse(br.ReadString()),
-                                                      float.Parse(br.ReadString()));
+                NpcData.m_v3Position = new Vector3(float.Parse(br.ReadString(), CultureInfo.InvariantCulture),
+                                                     float.Parse(br.ReadString(), CultureInfo.InvariantCulture),
+                                                      float.Parse(br.ReadString(), CultureInfo.InvariantCulture));
                 //! 스폰 Angle 세팅.
-                NpcData.m_v3EulerAngles = new Vector3(float.Parse(br.ReadString()),
-                                                        float.Parse(br.ReadString()),
-                                                         float.Parse(br.ReadString()));
+                NpcData.m_v3EulerAngles = new Vector3(float.Parse(br.ReadString(), CultureInfo.InvariantCulture),
+                                                        float.Parse(br.ReadString(), CultureInfo.InvariantCulture),
+                                                         float.Parse(br.ReadString(), CultureInfo.InvariantCulture));
                 //! 스폰 Scale 세팅.
-                NpcData.m_v3LocalScale = new Vector3(float.Parse(br.ReadString()),
-                                                       float.Parse(br.ReadString()),
-                                                        float.Parse(br.ReadString()));
+                NpcData.m_v3LocalScale = new Vector3(float.Parse(br.ReadString(), CultureInfo.InvariantCulture),
+                                                       float.Parse(br.ReadString(), CultureInfo.InvariantCulture),
+                                                        float.Parse(br.ReadString(), CultureInfo.InvariantCulture));
 
                 // NPCs in spawner groups 200-999 are read but not kept in the NPC list, though
                 // groups below 100 still reach the waypoint dictionary below.
