@@ -105,10 +105,10 @@ public class SummonAi_PatternController {
             // Stops the outgoing page's actions before switching so they do not keep running under
             // the new page.
             CancelPattern( null );
-            // The next page's Page_Index is used as a position in m_PatternsPage, which only lines
-            // up when page indices run 0,1,2... with no gaps.
+            // Moves to the page chained as next, so page indices need not run 0,1,2... without gaps.
             int _Index = (int)m_CurPage.m_NextPagePattern.m_nCurPatternPageIndex;
-            m_CurPage = m_PatternsPage[_Index];
+            m_nCurPageIndex = _Index;
+            m_CurPage = m_CurPage.m_NextPagePattern;
         }
     }
     // 패턴을 캔슬합니다.
