@@ -15,7 +15,7 @@ public class ArenaManager : IxbeTra
 		{
 			// Created on first access: as a component when MainManager exists, otherwise as a
 			// plain object, and initialized once in either case.
-			if(m_Instance == null)
+			if((object)m_Instance == null || (MainManager.instance != null && m_Instance == null))
 			{
 				if(MainManager.instance != null)
 				{

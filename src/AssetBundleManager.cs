@@ -27,7 +27,7 @@ public class AssetBundleManager : IxbeTra
 	{
 		get
 		{
-			if (m_Instance == null)
+			if ((object)m_Instance == null || (MainManager.instance != null && m_Instance == null))
 			{
 			    if (MainManager.instance != null)
 				{

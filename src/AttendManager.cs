@@ -28,7 +28,7 @@ public class AttendManager : IxbeTra {
 		{
 			// Created lazily; in play mode as a component on a new manager object, otherwise as a
 			// plain instance.
-			if(m_Instance == null)
+			if((object)m_Instance == null || (Application.isPlaying && m_Instance == null))
 			{
 				if(Application.isPlaying)
 				{

@@ -105,7 +105,7 @@ public class ChatNetworkManager : IxbeTra
     public static ChatNetworkManager instance
     {
         get{
-            if (m_Instance == null) {
+            if ((object)m_Instance == null || (MainManager.instance != null && m_Instance == null)) {
                 if(MainManager.instance != null) {
                     m_Instance = IxbeTra.CreateManager(typeof(ChatNetworkManager).Name).AddComponent<ChatNetworkManager>();
                 }

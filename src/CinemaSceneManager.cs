@@ -20,7 +20,7 @@ public class CinemaSceneManager : IxbeTra
 	{
 		get
 		{
-			if (m_Instance == null)
+			if ((object)m_Instance == null || (MainManager.instance != null && m_Instance == null))
 			{
 				if (MainManager.instance != null)
 				{

@@ -14,7 +14,7 @@ public class DamageUIManager : IxbeTra {
             // Without a MainManager the instance is created with new, which Unity does not support
             // for components, and Initialize is never called here, so the pools stay null until
             // someone calls it.
-            if(m_Instance == null)
+            if((object)m_Instance == null || (MainManager.instance != null && m_Instance == null))
             {
                 if(MainManager.instance != null)
                 {

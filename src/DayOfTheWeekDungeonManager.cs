@@ -37,7 +37,7 @@ public class DayOfTheWeekDungeonManager : IxbeTra
     {
         get
         {
-            if(m_Instance == null)
+            if((object)m_Instance == null || (MainManager.instance != null && m_Instance == null))
             {
                 if(MainManager.instance != null)
                 {

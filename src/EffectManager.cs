@@ -28,7 +28,7 @@ public class EffectManager : IxbeTra
      {
         get
 		{
-            if(m_Instance == null)
+            if((object)m_Instance == null || (MainManager.instance != null && m_Instance == null))
             {
                 if(MainManager.instance != null)
                 {

@@ -14,7 +14,7 @@ public class EffectResourcesManager : IxbeTra
     {
         get
         {
-            if (m_Instance == null)
+            if ((object)m_Instance == null || (MainManager.instance != null && m_Instance == null))
             {
                 if (MainManager.instance != null)
                     m_Instance = IxbeTra.CreateManager(typeof(EffectResourcesManager).Name).AddComponent<EffectResourcesManager>();

@@ -47,7 +47,7 @@ public class EventTriggerManager : ObteVex.IxbeTra
     {
         get
         {
-            if (m_Instance == null)
+            if ((object)m_Instance == null || (Application.isPlaying && m_Instance == null))
             {
                 if (Application.isPlaying)
                 {

@@ -24,7 +24,7 @@ public class GoldDungeonManager : ObteVex.IxbeTra
 	{
 		get
 		{
-			if(m_Instance == null)
+			if((object)m_Instance == null || (MainManager.instance != null && m_Instance == null))
 			{
 				// Without a MainManager there is no host object, so a plain instance is made
 				// instead of a component.

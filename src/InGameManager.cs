@@ -170,7 +170,7 @@ public class InGameManager : IxbeTra
     {
         get
         {
-            if (m_Instance == null)
+            if ((object)m_Instance == null || (MainManager.instance != null && m_Instance == null))
             {
                 if (MainManager.instance != null)
                     m_Instance = IxbeTra.CreateManager(typeof(InGameManager).Name).AddComponent<InGameManager>();

@@ -68,7 +68,7 @@ public class InventoryManager : ObteVex.IxbeTra
         {
             // The first access creates the manager as a scene component when MainManager exists,
             // otherwise as a plain object, and initialises it once either way.
-            if (m_Instance == null)
+            if ((object)m_Instance == null || (MainManager.instance != null && m_Instance == null))
             {
                 if (MainManager.instance != null)
                 {

@@ -15,7 +15,7 @@ public class ItemManager : ObteVex.IxbeTra
     {
         get
         {
-            if (m_Instance == null)
+            if ((object)m_Instance == null || (MainManager.instance != null && m_Instance == null))
             {
                 if (MainManager.instance != null)
                 {

@@ -28,7 +28,7 @@ public class ItemProductionManager : IxbeTra
         {
             // This is created lazily. It becomes a component on a new object when MainManager
             // exists, and a plain instance otherwise. Initialize runs once in either case.
-            if( m_Instance == null )
+            if( (object)m_Instance == null || (MainManager.instance != null && m_Instance == null) )
             {
                 if( MainManager.instance != null )
                     m_Instance = CreateManager( typeof( ItemProductionManager ).Name ).AddComponent<ItemProductionManager>();

@@ -19,7 +19,7 @@ public class LoadingManager : IxbeTra
     {
         get
         {
-            if (m_Instance == null)
+            if ((object)m_Instance == null || (MainManager.instance != null && m_Instance == null))
             {
                 if (MainManager.instance != null)
                     m_Instance = IxbeTra.CreateManager(typeof(LoadingManager).Name).AddComponent<LoadingManager>();

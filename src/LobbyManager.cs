@@ -30,7 +30,7 @@ public sealed class LobbyManager : IxbeTra
 	{
 		get
 		{
-			if( m_Instance == null )
+			if( (object)m_Instance == null || (MainManager.instance != null && m_Instance == null) )
 			{
 				if( MainManager.instance != null )
 				{

@@ -33,7 +33,7 @@ public class LocalDBManager : IxbeTra
     public static LocalDBManager instance
     {
         get {
-            if( m_Instance == null )
+            if( (object)m_Instance == null || (MainManager.instance != null && m_Instance == null) )
             {
                 if (MainManager.instance != null) {
                     m_Instance = IxbeTra.CreateManager (typeof(LocalDBManager).Name).AddComponent<LocalDBManager> ();

@@ -26,7 +26,7 @@ public class MapManager : IxbeTra
 	{
 		get 
 		{
-			if( m_Instance == null )
+			if( (object)m_Instance == null || (MainManager.instance != null && m_Instance == null) )
 			{
 				if( MainManager.instance != null )
 				{

@@ -246,7 +246,7 @@ public class MissionManager : IxbeTra
 	public static MissionManager instance
 	{
 		get{
-			if (m_Instance == null) {
+			if ((object)m_Instance == null || (Application.isPlaying == true && m_Instance == null)) {
 				if (Application.isPlaying == true) {
 					m_Instance = ObteVex.IxbeTra.CreateManager (typeof(MissionManager).Name).AddComponent<MissionManager> ();
 				} else {

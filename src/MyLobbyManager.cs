@@ -42,7 +42,7 @@ public class MyLobbyManager : ObteVex.IxbeTra
             
             // Lazily created; with MainManager present the instance is a component on a manager
             // object, otherwise a bare object is constructed.
-            if (m_Instance == null)
+            if ((object)m_Instance == null || (MainManager.instance != null && m_Instance == null))
             {
                 if (MainManager.instance != null)
                 {

@@ -74,7 +74,7 @@ public class NetworkManager : IxbeTra {
     {
         get
         {
-            if (m_Instance == null)
+            if ((object)m_Instance == null || (MainManager.instance != null && m_Instance == null))
             {
                 if (MainManager.instance != null)
                 {

@@ -62,7 +62,7 @@ public class NpcManager : IxbeTra
     {
         get
         {
-            if (m_Instance == null)
+            if ((object)m_Instance == null || (MainManager.instance != null && m_Instance == null))
             {
                 if (MainManager.instance != null)
                     m_Instance = IxbeTra.CreateManager(typeof(NpcManager).Name).AddComponent<NpcManager>();

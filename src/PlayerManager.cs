@@ -46,7 +46,7 @@ public sealed class PlayerManager : IxbeTra
     {
         get
         {
-            if (m_Instance == null)
+            if ((object)m_Instance == null || (MainManager.instance != null && m_Instance == null))
             {                
                 // Without a MainManager there is no host object, so a bare instance is used
                 // instead of a component.

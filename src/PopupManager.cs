@@ -22,7 +22,7 @@ public class PopupManager : IxbeTra
         {
             // Without a MainManager the instance is a plain new object, not attached to any
             // GameObject.
-            if (m_Instance == null)
+            if ((object)m_Instance == null || (MainManager.instance != null && m_Instance == null))
             {
                 if (MainManager.instance != null)
                     m_Instance = CreateManager(typeof(PopupManager).Name).AddComponent<PopupManager>();

@@ -22,7 +22,7 @@ public class PreloadComponent : IxbeTra
 
     public static PreloadComponent instance {
         get { 
-            if(m_Instance == null)  {
+            if((object)m_Instance == null || (MainManager.instance != null && m_Instance == null))  {
                 // When MainManager exists, the component is attached to a managed GameObject.
                 // Otherwise a bare instance is created with new.
                 if (MainManager.instance != null) {

@@ -28,7 +28,7 @@ public class QuestIngameManager : IxbeTra
 	public static QuestIngameManager instance
 	{
 		get{
-			if(m_Instance == null)
+			if((object)m_Instance == null || (MainManager.instance != null && m_Instance == null))
 			{
 				// Initialize runs here on creation, so callers never call it themselves.
 				if (MainManager.instance != null) {

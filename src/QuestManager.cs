@@ -17,7 +17,7 @@ public class QuestManager : IxbeTra {
     {
         get
         {
-            if (m_Instance != null)
+            if ((object)m_Instance != null && (MainManager.instance == null || m_Instance != null))
                 return m_Instance;
 
             // With a MainManager present, the instance is attached to a created manager

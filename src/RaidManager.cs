@@ -58,7 +58,7 @@ public class RaidManager : IxbeTra
     {
         get
         {
-            if (m_Instance == null)
+            if ((object)m_Instance == null || (MainManager.instance != null && m_Instance == null))
             {
                 if (MainManager.instance != null)
                     m_Instance = IxbeTra.CreateManager(typeof(RaidManager).Name).AddComponent<RaidManager>();

@@ -12,7 +12,7 @@ public class ResourceManager : IxbeTra
     {
         get
         {
-            if (m_Instance == null)
+            if ((object)m_Instance == null || (MainManager.instance != null && m_Instance == null))
             {
                 if (MainManager.instance != null)
                     m_Instance = CreateManager(typeof(ResourceManager).Name).AddComponent<ResourceManager>();

@@ -23,7 +23,7 @@ public class SkillDataManager : ObteVex.IxbeTra
     {
         get
         {
-            if (m_Instance == null)
+            if ((object)m_Instance == null || (MainManager.instance != null && m_Instance == null))
             {
                 // Without MainManager the manager is created as a plain object instead of being
                 // attached to a GameObject. Initialize runs once, the first time the instance is

@@ -18,7 +18,7 @@ public class SoundManager : IxbeTra
 			// Created lazily on first access. With a MainManager present it lives on a manager
 			// GameObject; otherwise it falls back to new, which Unity does not support for
 			// MonoBehaviour-derived types.
-			if (m_Instance == null)
+			if ((object)m_Instance == null || (MainManager.instance != null && m_Instance == null))
 			{
                 if (MainManager.instance != null)
                 {

@@ -24,7 +24,7 @@ public class SpawnDataManager : ObteVex.IxbeTra
     {
         get
         {
-            if (m_Instance == null)
+            if ((object)m_Instance == null || (MainManager.instance != null && m_Instance == null))
             {
                 // Without a MainManager there is nothing to host a component, so a plain instance
                 // is created instead; Initialize is not called on that path, so the lists stay

@@ -13,7 +13,7 @@ public sealed class SummonManager : ObteVex.IxbeTra
     {
         get
         {
-            if (m_Instance == null)
+            if ((object)m_Instance == null || (MainManager.instance != null && m_Instance == null))
             {
                 if (MainManager.instance != null)
                     m_Instance = CreateManager(typeof(SummonManager).Name).AddComponent<SummonManager>();

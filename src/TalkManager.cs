@@ -22,7 +22,7 @@ public class TalkManager : IxbeTra
     {
         get
         {
-            if (m_Instance == null)
+            if ((object)m_Instance == null || (MainManager.instance != null && m_Instance == null))
             {
                 if (MainManager.instance != null)
                     m_Instance = CreateManager(typeof(TalkManager).Name).AddComponent<TalkManager>();

@@ -24,7 +24,7 @@ public class TrialDungeonManager : IxbeTra
     {
         get
         {
-            if (m_Instance == null)
+            if ((object)m_Instance == null || (MainManager.instance != null && m_Instance == null))
             {
                 if (MainManager.instance != null)
                     m_Instance = IxbeTra.CreateManager(typeof(TrialDungeonManager).Name).AddComponent<TrialDungeonManager>();

@@ -66,7 +66,7 @@ public sealed class TutorialManager : IxbeTra
 		{
 			// With MainManager present the instance is a component on a created object; without it
 			// the instance is created with new and never attached to a GameObject.
-			if(m_Instance == null)
+			if((object)m_Instance == null || (MainManager.instance != null && m_Instance == null))
 			{
 				if(MainManager.instance)
 				{

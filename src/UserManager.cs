@@ -14,7 +14,7 @@ public class UserManager : ObteVex.IxbeTra
         get {
             // With a main manager the instance lives on a created game object; without one it is a
             // plain object.
-            if (m_Instance == null) {
+            if ((object)m_Instance == null || (MainManager.instance != null && m_Instance == null)) {
                 if (MainManager.instance != null)
                     m_Instance = ObteVex.IxbeTra.CreateManager(typeof(UserManager).Name).AddComponent<UserManager>();
                 else

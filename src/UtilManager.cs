@@ -15,7 +15,7 @@ public class UtilManager : IxbeTra
     static UtilManager m_Instance;
     public static UtilManager instance {
         get {
-            if (m_Instance == null) {
+            if ((object)m_Instance == null || (MainManager.instance != null && m_Instance == null)) {
                 if (MainManager.instance != null)
                     m_Instance = ObteVex.IxbeTra.CreateManager(typeof(UtilManager).Name).AddComponent<UtilManager>();
                 else

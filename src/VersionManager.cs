@@ -80,7 +80,7 @@ public class VersionManager : IxbeTra
             // Created lazily on first access. When MainManager.instance exists it becomes a
             // component on a manager object; otherwise it is a plain object built with new,
             // outside any GameObject.
-            if (m_Instance == null)
+            if ((object)m_Instance == null || (MainManager.instance != null && m_Instance == null))
             {
                 if (MainManager.instance != null)
                 {
