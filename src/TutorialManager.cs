@@ -344,9 +344,9 @@ public sealed class TutorialManager : IxbeTra
 	
 	public void Check_CompleteItemTutorialTutorial()
 	{
-		// Returns early only when the tutorial is complete and none has started; otherwise
-		// m_EnchantTutorial has to already exist.
-		if(m_Complete_ItemEnchantTutorial && m_TutoriaStart == false)
+		// Returns early when m_EnchantTutorial was never created, or when the tutorial is complete
+		// and none has started.
+		if(m_EnchantTutorial == null || (m_Complete_ItemEnchantTutorial && m_TutoriaStart == false))
 		{
 			return;
 		}
@@ -501,11 +501,14 @@ public sealed class TutorialManager : IxbeTra
 				
 				UIWidget Widget = transform.gameObject.GetComponent<UIWidget>();
 				
-				// When the target already has a widget, m_TutoWidget is left as it was.
+				// When the target already has a widget, no widget is added or stored.
 				if(Widget == null)
+				{
 					m_TutoWidget = transform.gameObject.AddComponent<UIWidget>();
-				
-				m_TutoWidget.depth = 1;
+					m_TutoWidget.depth = 1;
+				}
+				else
+					m_TutoWidget = null;
 			}
 			
 			

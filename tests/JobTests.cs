@@ -161,6 +161,27 @@ public class JobTests
         Assert.Contains(Smith + "UI_Enchant/UI_Result/Lb_Text", output);
     }
 
+    // A save whose enchant tutorial (and its ore) was taken before this start, as after a first enchant and a restart:
+    // the blacksmith of stage 1-1, where the floor's tutorial runs, registers the shield and enchants it.
+    [Fact]
+    public void BlacksmithEnchantsInAStageAfterARestart()
+    {
+        LocalServer save = LocalServer.Playing("resmith");
+        save.Call<syraVex.JalvaLor.SetFinishTutorialRepl>("OnSetFinishTutorial", new syraVex.JalvaLor.SetFinishTutorialReq { type = blame_messages.TutorialType.ITEM_ENCHANT });
+        const string Smith = "UIRoot/Camera/UI_BlacksmithShop/";
+        string output = Player.PlayIn(UnityEngine.EngineLoop.persistentDataPath, new[] { "--account", "resmith" },
+            new[] { "click UIRoot/Camera/UI_Title/UI_LoginPopup/Bt_Login", "frames 60" }.Concat(EnterStage).Concat(new[]
+        {
+            "click UIRoot/Camera/UI_InGameMenu/UI_ButtonGroup/Bt_Blacksmith", "frames 10",
+            "click " + Smith + "UI_MainMenu/Bt_Menu_Enchant", "frames 10",
+            "click " + Smith + "UI_Blacksmith_Equipments/UI_Blacksmith_PartySlots/UI_Equipments/UI_Slot/Sp_Slot7/Bt_Item", "frames 10",
+            "click " + Smith + "UI_Enchant/UI_Orichalcon/Bt_Orichalcon_Middle", "frames 10",
+            "click " + Smith + "UI_Enchant/UI_Enchant_Menu/Bt_Enchant", "frames 60", "show",
+        }).ToArray());
+        Assert.Contains(Smith + "UI_Enchant/UI_Result/UI_Item/UI_Icon/Lb_Name \"Training Shield \\n (Normal)\"", output);
+        Assert.Contains(Smith + "UI_Enchant/UI_Result/Lb_Text", output);  // success or failure is the game's roll
+    }
+
     [Fact]
     public void SkillIsEquippedToASlotAndStaysEquipped()
     {
