@@ -31,6 +31,7 @@ public class UI_BattleResult_Alpha : BaseUIComponent
 		slExp.value = CurExp / fMaxExp;
 
 		string.Format("{0 : 0}", fMaxExp);
+		m_lbExp.text = nExp.ToString();
 		m_lbGold.text = nGold.ToString();
 		// Drops the leading "hh:" of TimeSpan text, so 125 seconds shows as "02:05"; hours are not
 		// shown.
