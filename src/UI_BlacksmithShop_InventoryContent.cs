@@ -108,7 +108,7 @@ public class UI_BlacksmithShop_InventoryContent : MonoBehaviour {
         }
 
         //값이 있을때만 켜기
-        if(itemData.ItemKind != ItemData.eITEM_KIND.ETC) {
+        if(m_dicUiItemInfo.ContainsKey(itemData.ItemKind)) {
             SetItemLockButton(itemData);
         }
 
