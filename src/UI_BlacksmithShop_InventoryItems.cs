@@ -254,8 +254,8 @@ public class UI_BlacksmithShop_InventoryItems : BaseUIComponent
 
     void InitTable()
     {
-        // One row per five extended slots, so 23 slots give 4 rows.
-        m_tableUtill.SetInit(InitContent, (m_nTotalSlot / 5));
+        // One row per four extended slots, rounded up, so 23 slots give 6 rows.
+        m_tableUtill.SetInit(InitContent, ((m_nTotalSlot + 3) / 4));
     }
     UIButton m_BtnDecompAll;
 
