@@ -107,7 +107,7 @@ public class UI_BossDungeonLobby : BaseUIComponent
         // The unlocked level for stage 20001 becomes both the cap and the starting selection;
         // selecting above it is refused in ClickChangeLevel.
         m_CurBossLevel = (int)NpcManager.instance.m_DungeonBossInfo[20001L];
-        m_SelectBossLevel = m_CurBossLevel;
+        m_SelectBossLevel = Mathf.Min(m_CurBossLevel, 20);
         SetActiveIncBtnBlock();
 
         // 정보 설정
@@ -154,9 +154,8 @@ public class UI_BossDungeonLobby : BaseUIComponent
         {
             m_SelectBossLevel += 1;
             // 선택한 레벨이 현재 해금된 레벨을 넘어갈때
-            if (m_SelectBossLevel > m_CurBossLevel)
+            if (m_SelectBossLevel > m_CurBossLevel || m_SelectBossLevel > 20)
             {
-                m_SelectBossLevel = m_CurBossLevel;
                 // 보스의 최대 레벨은 20 
                 if (m_SelectBossLevel > 20)
                 {
@@ -166,6 +165,7 @@ public class UI_BossDungeonLobby : BaseUIComponent
                 }
                 else
                 {
+                    m_SelectBossLevel = m_CurBossLevel;
                     // 현재 레벨보다 크다
                     PopupManager.instance.ShowPopupOneButton(" 현재 레벨의 보스를 처치하면 \n다음 레벨에 도전할 수 있습니다.", CDataManager.m_LocalText["ok"], null, false);
                 }
