@@ -19,6 +19,7 @@ public class UI_Buff : MonoBehaviour
 
     UISprite m_buffIco_Direction;
     int m_buffSlotIndex;
+    BuffData m_buffDirectionData;
 
     List<UI_BuffContent> m_buffContents = new List<UI_BuffContent>();
     List<UI_BuffContent> m_deBuffContents = new List<UI_BuffContent>();
@@ -80,12 +81,11 @@ public class UI_Buff : MonoBehaviour
         m_buffDirection_TweenPos.gameObject.SetActive(false);
         BuffDirectionTweenerInit();
 
-        // If the list has shrunk so the slot equals the count, the last entry is cleared instead,
-        // avoiding an out-of-range index.
-        if (m_characterBase.m_BuffController.GetUIBuffData().Count == slot)
-            m_characterBase.m_BuffController.GetUIBuffData()[slot - 1].m_AddBuffFlag = false;
-        else
-            m_characterBase.m_BuffController.GetUIBuffData()[slot].m_AddBuffFlag = false;
+        // The flag is cleared on the buff that started the fly-in, even if the list has changed since.
+        BuffData data = m_buffDirectionData;
+        m_buffDirectionData = null;
+        if (data != null)
+            data.m_AddBuffFlag = false;
     }
 
     public void BuffCollTime_Proc(UI_BuffContent buffContents, BuffData buffData)
@@ -119,6 +119,7 @@ public class UI_Buff : MonoBehaviour
             m_buffIco_Direction.spriteName = m_characterBase.m_BuffController.GetUIBuffData()[Slot].m_strSprite;
 
             m_buffSlotIndex = Slot;
+            m_buffDirectionData = m_characterBase.m_BuffController.GetUIBuffData()[Slot];
 
             m_buffDirection_TweenPos.SetOnFinished(new EventDelegate.Callback(() => { BuffDirection_ProcEnd(Slot); }));
         }
