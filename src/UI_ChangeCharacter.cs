@@ -122,10 +122,10 @@ public class UI_ChangeCharacter : BaseScene
 				SceneManager.instance.GoPrevScene();
 			else
 			{
-				// The channel index is saved before the current character info is reset to index
-				// 0, then put back on the new info.
+				// The channel index is saved before the current character info is switched to the
+				// selected character, then put back on the new info.
 				long channelIdx = UserManager.instance.m_CurPlayingCharInfo.ChannelIDX;
-				UserManager.instance.SetCurrentPlayingCharacterInfo (0);	
+				UserManager.instance.SetCurrentPlayingCharacterInfo (UserManager.instance.m_CharacterInfos.IndexOf (m_selectedContent.CharacterInfo));	
 				UserManager.instance.m_CurPlayingCharInfo.SetChannelIndex (channelIdx);
 
 				// The old player object is destroyed and the player list emptied before the
