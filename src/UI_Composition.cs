@@ -275,7 +275,7 @@ public class UI_Composition : BaseUIComponent
 		{
 			if(itemData.ItemKind != ItemData.eITEM_KIND.JEWEL)
 			{
-				Debug.Log ("Equiped jewel???? count = " + itemData.m_jewels.Length);
+				Debug.Log ("Equiped jewel???? count = " + (itemData.m_jewels != null ? itemData.m_jewels.Length : 0));
 				UI_ItemPopup popup = (UI_ItemPopup)SceneManager.instance.SetUIComponent(SceneManager.eCOMPONENT.ItemPopup);
 				UI_Inventory_ItemPopup.eBUTTON[] btOptions = {UI_Inventory_ItemPopup.eBUTTON.REGIST_COMPOSITION};
 				popup.Init(itemData, btOptions, UI_Inventory_ItemPopup.eCOMPARE.OFF);
@@ -350,8 +350,8 @@ public class UI_Composition : BaseUIComponent
 		{
 			if(jewel0.m_jewels != null || jewel1.m_jewels != null)
 			{
-				// Reached when at least one m_jewels is non-null, so both arrays are read here.
-				if (jewel0.m_jewels.Length > 0 || jewel1.m_jewels.Length > 0)
+				// Reached when at least one m_jewels is non-null; a null array counts as empty.
+				if ((jewel0.m_jewels != null && jewel0.m_jewels.Length > 0) || (jewel1.m_jewels != null && jewel1.m_jewels.Length > 0))
 				{
 					PopupManager.instance.ShowPopupTwoButton("합성하시겠습니까?\n보석이 박혀 있습니다. 보석은 사라집니다. ", 
 					                                         "아니오", 
