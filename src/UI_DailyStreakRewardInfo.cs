@@ -88,6 +88,8 @@ public class UI_DayilyStreak_Contents : MonoBehaviour
 
     private void SetReward(ArenaManager.PvpDataInfo pvpData,int idx)
     {
+        m_SpReward[idx].gameObject.SetActive(true);
+        m_LbReward[idx].gameObject.SetActive(true);
         switch(pvpData.rewardType[idx])
         {
             case ePVP_REWARD_TYPE.eCASH:
