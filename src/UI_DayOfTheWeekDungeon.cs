@@ -225,6 +225,7 @@ public class UI_DayOfTheWeekDungeon : BaseScene
 		this.DayOfTheWeekTabToggleEnable(false);
 		DayOfTheWeekDungeonManager.instance.eDayOfTheWeek = p_eCurrentTab;
 		this.SelectDayOfTheWeekLevelOfDifficultySetting(p_eCurrentTab);
+		this.MyInformation();
 	}
 
 	/// <summary>
@@ -351,6 +352,7 @@ public class UI_DayOfTheWeekDungeon : BaseScene
 		}
 		DayOfTheWeekDungeonManager.instance.eDungeonLevel = p_eCurrentTab;
 		this.SelectLevelOfDifficulty(p_eCurrentTab);
+		this.MyInformation();
 	}
 
 	/// <summary>
