@@ -45,8 +45,8 @@ public class UI_FreeFightManagement : BaseScene
     /// Read by ChangeTab through Count, so both lists must be assigned before a tab toggle fires or
     /// it throws on null.
     /// </summary>
-    private static List<RankingInfo> m_rankings = null;
-    private static List<RankingInfo> m_Friendrankings = null;
+    private static List<RankingInfo> m_rankings = new List<RankingInfo>();
+    private static List<RankingInfo> m_Friendrankings = new List<RankingInfo>();
     /// <summary>
     /// Last info reply; Awake calls Init with it when set, so a reopened screen shows the previous
     /// values before any new reply.
@@ -70,6 +70,9 @@ public class UI_FreeFightManagement : BaseScene
         InitInfo();
         // InitButtons must also precede Init, which shows or hides m_btGetReward and m_btStart.
         InitButtons();
+        // Layers are set up before the toggles, since a toggle change reads them.
+        InitLayer();
+        InitTab();
 
         // Captured once; the countdown does not follow later changes to
         // ArenaManager.instance.RemainTime.

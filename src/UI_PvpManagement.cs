@@ -20,8 +20,8 @@ public class UI_PvpManagement : BaseScene
 	/// redraws from m_info when it exists.
 	/// </summary>
 	static DateTime m_dtResetTime	= default(DateTime);
-	static List<RankingInfo> m_leagueRankings = null;
-	static List<RankingInfo> m_FriendRankings = null;
+	static List<RankingInfo> m_leagueRankings = new List<RankingInfo>();
+	static List<RankingInfo> m_FriendRankings = new List<RankingInfo>();
 	static PvpInfoRepl m_info = null;
 	UILabel							m_lbRemainTime;
 
@@ -59,6 +59,9 @@ public class UI_PvpManagement : BaseScene
 
 		InitInfo();
 		InitButtons();
+		// Layers are set up before the toggles, since a toggle change reads them.
+		InitLayer();
+		InitTab();
 
 		m_dtSetting						= ArenaManager.instance.RemainTime;
 		Debug.Log("PVP MANAGEMENT curTime = " + (System.DateTime.Now - m_dtResetTime).Minutes);
