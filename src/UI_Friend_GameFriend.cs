@@ -81,14 +81,14 @@ public class UI_Friend_GameFriend : MonoBehaviour
             UserManager.instance.m_CurPlayingCharInfo.friends = null;
             NetworkManager.instance.networkSender.SendFriendListReq();
         }
-        MainManager.instance.StartCoroutine(CreateList());
+        StartCoroutine(CreateList());
     }
 
     IEnumerator CreateList()
     {
-        // Yielding a plain object only waits one frame; the list is then read from UserManager
-        // whatever it holds at that point.
-        yield return UserManager.instance.m_CurPlayingCharInfo.friends;
+        // Waits frame by frame until the friend list is present, then reads it from UserManager.
+        while(UserManager.instance.m_CurPlayingCharInfo.friends == null)
+            yield return null;
 
         m_friends = UserManager.instance.m_CurPlayingCharInfo.friends;
         CraeteFriendList( m_friends, m_eSortState);
@@ -185,7 +185,7 @@ public class UI_Friend_GameFriend : MonoBehaviour
         {
             for(int i = 0; i < m_contents.Count; ++i)
             {
-                if(m_contents[i].CanSend)
+                if(m_contents[i].gameObject.activeSelf && m_contents[i].CanSend)
                 {
                     lFriendUids.Add(m_contents[i].FriendData.index);
                 }
@@ -249,6 +249,7 @@ public class UI_Friend_GameFriend : MonoBehaviour
             	// only lays out the new rows.
             	GameObject.DestroyImmediate(m_contents[i].gameObject);
         	}
+            m_contents.Clear();
 		}
 
 
