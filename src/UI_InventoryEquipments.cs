@@ -545,18 +545,19 @@ public class UI_InventoryEquipments : MonoBehaviour
             m_DetailInfoTextLists.Add(new DetailInfoText(false, CDataManager.m_LocalText["summon_critical_power"], string.Empty, string.Format("{0}%", SUMMON_CRITICAL_POWER_RATIO), titleColor));
         }
         
-        // The row pool is built once, from the first list. The template object is reused as row 0
+        // The row pool grows whenever the list is longer than the pool. The template object is reused as row 0
         // and cloned for every later row. The loop below relies on each cloned row keeping the
         // component added here.
-        if (m_uiMyCharacterInfoContents.Count <= 0)
+        if (m_uiMyCharacterInfoContents.Count < m_DetailInfoTextLists.Count)
 		{
             GameObject obj = transform.FindChild("DetailInfo/UI_ScrollView/UI_Info/Tb_Info/ScrollView/Grid/MyCharacterInfo_Contents").gameObject;
-            obj.AddComponent<UI_MyCharacterInfo_Contents>();
+            if (obj.GetComponent<UI_MyCharacterInfo_Contents>() == null)
+                obj.AddComponent<UI_MyCharacterInfo_Contents>();
 
             Transform target = obj.transform;
             Transform parent = target.parent;
 
-            for (int i = 0; i < m_DetailInfoTextLists.Count; ++i)
+            for (int i = m_uiMyCharacterInfoContents.Count; i < m_DetailInfoTextLists.Count; ++i)
             {
                 if (i > 0)
                     target = ((GameObject)Instantiate(obj, parent)).transform;
