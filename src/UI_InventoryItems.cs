@@ -409,8 +409,8 @@ public class UI_InventoryItems : BaseUIComponent {
 
     void InitTable() {
         m_tableUtill = transform.Find("UI_Table").gameObject.AddComponent<KSTableUtil>();
-        // The table gets half the slot capacity. Example: 100 slots gives 50.
-        m_tableUtill.SetInit(InitContent, m_nTotalSlot / 2);
+        // The table gets one row per four slots, rounded up. Example: 100 slots gives 25.
+        m_tableUtill.SetInit(InitContent, (m_nTotalSlot + 3) / 4);
     }
 
     /// <summary>
