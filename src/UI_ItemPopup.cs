@@ -540,7 +540,8 @@ public class UI_ItemPopup : UI_Inventory_ItemPopup {
     {
         lbToughen.text = this.selectedItem.enchantLevel.ToString();
         InitStat(this.selectedItem, this.compare);
-        SetSetItemInfo(this.selectedItem);
+        if (this.selectedItem.setGroupId != 0)
+            SetSetItemInfo(this.selectedItem);
     }
 
     
