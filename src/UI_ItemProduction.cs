@@ -765,7 +765,7 @@ public class UI_ItemProduction : BaseUIComponent {
 		// rebuilds each row once, and nRealIndex / 2 turns the stored item index back into a row
 		// index (item 7 gives row 3).
 		for(int i = 0; i < nLength; i++) {
-			UnityEngine.Transform trContent = m_spSelectProductionTotalList[ i ].transform.parent.parent;
+			UnityEngine.Transform trContent = m_spSelectProductionTotalList[ i ].transform.parent;
 
 			if(trContent.GetComponent<TableItemRealIndex>() != null) {
 				InitContents(trContent.parent.gameObject, trContent.GetComponent<TableItemRealIndex>().nWrapIndex, trContent.GetComponent<TableItemRealIndex>().nRealIndex / 2);
@@ -785,7 +785,7 @@ public class UI_ItemProduction : BaseUIComponent {
 		//정렬순서 바꾸고 났을때 다시 Content 순서 맞춰주기
 		int nLength = m_spSelectProductionWeaponList.Count;
 		for(int i = 0; i < nLength; i++) {
-			UnityEngine.Transform trContent = m_spSelectProductionWeaponList[ i ].transform.parent.parent;
+			UnityEngine.Transform trContent = m_spSelectProductionWeaponList[ i ].transform.parent;
 
 			if(trContent.GetComponent<TableItemRealIndex>() != null) {
 				InitContents(trContent.parent.gameObject, trContent.GetComponent<TableItemRealIndex>().nWrapIndex, trContent.GetComponent<TableItemRealIndex>().nRealIndex / 2);
@@ -803,7 +803,7 @@ public class UI_ItemProduction : BaseUIComponent {
 		//정렬순서 바꾸고 났을때 다시 Content 순서 맞춰주기
 		int nLength = m_spSelectProductionDefenceList.Count;
 		for(int i = 0; i < nLength; i++) {
-			UnityEngine.Transform trContent = m_spSelectProductionDefenceList[ i ].transform.parent.parent;
+			UnityEngine.Transform trContent = m_spSelectProductionDefenceList[ i ].transform.parent;
 
 			if(trContent.GetComponent<TableItemRealIndex>() != null) {
 				InitContents(trContent.parent.gameObject, trContent.GetComponent<TableItemRealIndex>().nWrapIndex, trContent.GetComponent<TableItemRealIndex>().nRealIndex / 2);
