@@ -435,6 +435,10 @@ public class ItemData
     /// </summary>
     public System.Action<ItemData> LockAction
     {
+        get
+        {
+            return m_kLockAction;
+        }
         set
         {
             m_kLockAction = value;

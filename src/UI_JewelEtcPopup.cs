@@ -165,7 +165,7 @@ public class UI_JewelEtcPopup : UI_Inventory_ItemPopup
 
 		m_kLockButtonSprite = eventButton.GetComponent< UISprite >();
 
-		// The item keeps this callback, so a lock change made elsewhere redraws this button. The
+		// The item keeps this callback while the popup is open, so a lock change made elsewhere redraws this button. The
 		// callback refers to this popup instance.
 		kItemData.LockAction = ChangeLockItemUi;
 
@@ -201,6 +201,11 @@ public class UI_JewelEtcPopup : UI_Inventory_ItemPopup
 
 	public void ClickClose()
 	{
+		if( selectedItem != null && selectedItem.LockAction != null && selectedItem.LockAction.Target == (object)this )
+		{
+			selectedItem.LockAction = null;
+		}
+
 		SceneManager.instance.DeleteUIComponent( SceneManager.eCOMPONENT.JewelEtcPopup );
 
 		if( m_InvenItems != null )
