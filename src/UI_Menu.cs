@@ -416,7 +416,7 @@ public class UI_Menu : BaseUIComponent
         }
         STATE = eSTATE.NONE;
         
-        if (_estate > eSTATE.NONE && _estate < eSTATE.MAX)
+        if (_estate > eSTATE.NONE && _estate < eSTATE.MAX && _estate != eSTATE.SAVE)
         {
             STATE = _estate;
             if (m_uiMenuContents.ContainsKey (_estate))

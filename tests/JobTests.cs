@@ -359,6 +359,20 @@ public class JobTests
         Assert.Contains("UI_Ranking/Panel/MyInfo/Lb_Myrank \"1.\"", output);
     }
 
+    // The menu's save asks first; after a cancel, the save asked again uploads the save data to the save server.
+    [Fact]
+    public void MenuSaveIsAskedAgainAfterACancelAndSaves()
+    {
+        const string Save = "click UIRoot/Camera/UI_Menu/Panel/UI_ScrollView/UI_Menu/Tb_Menu/ScrollView/Grid/Bt_Menu7";
+        string output = Play("saver", EnterStage.Concat(new[]
+        {
+            "frames 50", "click UIRoot/Camera/UI_Menu/Panel/Bt_Show", "frames 30", Save, "frames 10",
+            "click UIRoot/Camera/UI_PopupTwoButton/Panel/Bt_Left", "frames 10", Save, "frames 10",
+            "click UIRoot/Camera/UI_PopupTwoButton/Panel/Bt_Right", "frames 60", "show",
+        }).ToArray());
+        Assert.Contains("UI_PopupOneButton/Panel/Lb_Message \"Saved.\"", output);
+    }
+
     // The friend screen opens with no friends, and a search for one's own character is refused.
     [Fact]
     public void FriendSearchRefusesOnesOwnCharacter()
