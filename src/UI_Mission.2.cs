@@ -181,9 +181,9 @@ public class UI_Mission : BaseUIComponent
 		{
 			nCompare = x.missionState.CompareTo(y.missionState);
 			
-			if(nCompare == 0 && x.mission_Index < y.mission_Index)
+			if(nCompare == 0)
 			{
-				return -1;
+				return x.mission_Index.CompareTo(y.mission_Index);
 			}
 		}
 		return nCompare;
@@ -265,7 +265,7 @@ public class UI_Mission : BaseUIComponent
 			if (i < _datas.Count)
 			{
 				int idx = _contents[i].m_nContentIndex;
-				_contents[i].Init(_datas[idx], idx);
+				_contents[i].Init(idx < _datas.Count ? _datas[idx] : null, idx);
 			}
 			else
 			{
