@@ -16,7 +16,7 @@ public class CExcelData_RANDOMBOX_DATA
 	private MemFunction.CMemFunc memFunc					= new MemFunction.CMemFunc();
 
 	private byte[]			byBitmask						= null;
-	private bool			bValid							= false;
+	private bool			bValid							= true;
 
 	public ushort			RANDOMBOX_DATABASE_nRecordCount;
 	public ushort			RANDOMBOX_DATABASE_nRecordSize;
@@ -215,14 +215,14 @@ pMemPos = pData;
 			Offset		+= 2;
 		
 		Len				= OffsetNext - Offset;
-		char		[]buffer		= new char[Len];
+		char		[]buffer		= new char[Len / 2];
 		
 
 		// Len counts bytes, so it fills Len / 2 two-byte chars of the buffer.
-		Buffer.BlockCopy(pData, Offset, buffer, 0, Len);
+		Buffer.BlockCopy(pData, Offset, buffer, 0, buffer.Length * 2);
 
 		i				= 0;
-		// Cut at the first carriage return; without one, the zero-filled tail stays in the string.
+		// Cut at the first carriage return; without one, the whole buffer stays in the string.
 		for (; i < buffer.Length; ++i)
 		{
 			if (buffer[i] == '\r')

@@ -25,6 +25,7 @@ public class CExcelData_CHARACTER_DATA
 	public CExcelData_CHARACTER_DATA()
 	{
 		EXCELDATA_pData = null;
+		bValid = true;
 		memFunc = new MemFunction.CMemFunc();
 		strTextFileName = "text_CHARACTER_DATA";
 		strDataFileName = "gamedata_CHARACTER_DATA";
@@ -37,8 +38,7 @@ public class CExcelData_CHARACTER_DATA
 
 	bool CheckDataValid(byte[] data, int len, uint nMAC, byte[] key)
 	{
-		// bValid starts false and is only combined with &=, so it stays false unless it is set
-		// true somewhere else.
+		// bValid starts true and is only combined with &=, so once a check fails it stays false.
 		return bValid &= memFunc.MakeMAC(data, len, key) == nMAC;
 	}
 
@@ -416,9 +416,9 @@ public class CExcelData_CHARACTER_DATA
 
 		nCount = nEnd - nStart;
 
-		char[] pTmpData = new char[nCount];
+		char[] pTmpData = new char[nCount / 2];
 		
-		Buffer.BlockCopy(pData, nStart, pTmpData, 0, nCount);
+		Buffer.BlockCopy(pData, nStart, pTmpData, 0, pTmpData.Length*2);
 
 		for(i=0; i<pTmpData.Length; i++)
 		{

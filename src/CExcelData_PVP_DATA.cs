@@ -25,6 +25,7 @@ public class CExcelData_PVP_DATA
 	public CExcelData_PVP_DATA()
 	{
 		EXCELDATA_pData = null;
+		bValid = true;
 		memFunc = new MemFunction.CMemFunc();
 		strTextFileName = "text_PVP_DATA";
 		strDataFileName = "gamedata_PVP_DATA";	
@@ -282,8 +283,8 @@ return CheckDataValid( PVP_DATABASE_pData, PVP_DATABASE_nRecordCount*PVP_DATABAS
 		}
         nLength = nTextOffset2-nTextOffset1;
         
-        char[]	temp = new char[nLength];
-        Buffer.BlockCopy( pData, nTextOffset1, temp, 0, nLength );
+        char[]	temp = new char[nLength / 2];
+        Buffer.BlockCopy( pData, nTextOffset1, temp, 0, temp.Length*2 );
 
 
 		int	nSize = 0;

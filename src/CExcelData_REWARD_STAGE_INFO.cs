@@ -37,6 +37,7 @@ public class CExcelData_REWARD_STAGE_INFO
 	public CExcelData_REWARD_STAGE_INFO()
 	{
 		this.EXCELDATA_pData = null;
+		this.bValid = true;
 		this.memFunc = new MemFunction.CMemFunc();
 		this.strTextFileName = "text_REWARD_STAGE_INFO";
 		this.strDataFileName = "gamedata_REWARD_STAGE_INFO";
@@ -192,8 +193,8 @@ public class CExcelData_REWARD_STAGE_INFO
 			num4 += 2;
 		}
 		num3 = num6 - num4;
-		char[] array = new char[num3];
-		Buffer.BlockCopy(pData, num4, array, 0, num3);
+		char[] array = new char[num3 / 2];
+		Buffer.BlockCopy(pData, num4, array, 0, array.Length * 2);
 		num5 = 0;
 		while (num5 < array.Length && array[num5] != '\r')
 		{

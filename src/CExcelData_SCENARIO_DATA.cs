@@ -24,7 +24,7 @@ public class CExcelData_SCENARIO_DATA
 	/// This is only ever combined with AND in CheckDataValid, so once it turns false it stays false
 	/// for the life of the instance.
 	/// </summary>
-	bool					bValid;	// CheckMac으로 계산하여 본 유효성 검사 값.
+	bool					bValid = true;	// CheckMac으로 계산하여 본 유효성 검사 값.
 
 	
 	public ushort SCENARIO_DATABASE_nRecordCount;
@@ -346,11 +346,11 @@ public class CExcelData_SCENARIO_DATA
 		
 		iLength = iStartNext - iStart;
 		
-		char[] textlin = new char[ iLength ];
+		char[] textlin = new char[ iLength / 2 ];
 		
 		// The byte span is copied raw into the char array. The chars are read as in-memory UTF-16
 		// units.
-		System.Buffer.BlockCopy( pData, iStart, textlin, 0, iLength );
+		System.Buffer.BlockCopy( pData, iStart, textlin, 0, textlin.Length * 2 );
 		
 		int iCountLimit = 0;
 		// The text ends at the first '\r', or at the end of the array if none is found.

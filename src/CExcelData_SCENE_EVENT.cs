@@ -19,7 +19,7 @@ public class CExcelData_SCENE_EVENT
 	/// <summary>
 	/// Combined with AND only, so once false it stays false for this instance.
 	/// </summary>
-	bool					bValid;	// CheckMac으로 계산하여 본 유효성 검사 값.
+	bool					bValid = true;	// CheckMac으로 계산하여 본 유효성 검사 값.
 
 	
 	public ushort SCENE_EVENTBASE_nRecordCount;
@@ -261,9 +261,9 @@ public class CExcelData_SCENE_EVENT
 		
 		iLength = iStartNext - iStart;
 		
-		char[] textlin = new char[ iLength ];
+		char[] textlin = new char[ iLength / 2 ];
 		
-		System.Buffer.BlockCopy( pData, iStart, textlin, 0, iLength );
+		System.Buffer.BlockCopy( pData, iStart, textlin, 0, textlin.Length * 2 );
 		
 		int iCountLimit = 0;
 		// The string is cut at the first '\r'.

@@ -38,14 +38,15 @@ public class CExcelData_SHOPITEM_LV_UP_FACTOR_DATA
 	public CExcelData_SHOPITEM_LV_UP_FACTOR_DATA ()
 	{
 		EXCELDATA_pData = null;
+		bValid = true;
 		memFunc = new MemFunction.CMemFunc ();
 		strTextFileName = "text_SHOPITEM_LV_UP_FACTOR_DATA";
 		strDataFileName = "gamedata_SHOPITEM_LV_UP_FACTOR_DATA";
 	}
 
 	/// <summary>
-	/// False until a MAC check has passed; bValid starts false and checks only clear it, so IsValid
-	/// can never become true here.
+	/// True until a MAC check fails; bValid starts true and checks only clear it, so IsValid
+	/// stays false once any check has failed.
 	/// </summary>
 	public bool IsValid ()
 	{
@@ -494,9 +495,9 @@ private bool LoadGameData()
 
 		int nSize = nOffset2 - nOffset;
 		// The byte range is copied into UTF-16 chars, so each character takes 2 bytes; an odd size
-		// leaves the last char with only one copied byte.
-		char[]	temp=new char[nSize];
-		System.Buffer.BlockCopy(pData, nOffset, temp, 0, nSize);
+		// drops the last byte.
+		char[]	temp=new char[nSize / 2];
+		System.Buffer.BlockCopy(pData, nOffset, temp, 0, temp.Length*2);
 		
 		// The text ends at the first carriage return, or at the entry end if there is none.
 		for (nFinder = 0; nFinder < temp.Length; nFinder++)

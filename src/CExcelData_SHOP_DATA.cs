@@ -29,6 +29,7 @@ public class CExcelData_SHOP_DATA
 	{
 		EXCELDATA_pData = null;
 		memFunc = new MemFunction.CMemFunc();
+		bValid = true;
 		strTextFileName = "text_SHOP_DATA";	
 		strDataFileName = "gamedata_SHOP_DATA";
 	}
@@ -312,9 +313,9 @@ public class CExcelData_SHOP_DATA
 		
 		length = ofEnd - ofStart;
 		
-		char[] txt = new char[length];
+		char[] txt = new char[length / 2];
 		
-		System.Buffer.BlockCopy(pData, ofStart, txt, 0, length);
+		System.Buffer.BlockCopy(pData, ofStart, txt, 0, txt.Length * 2);
 						
 		// Text is cut at the first carriage return, and anything after it is dropped.
 		for (i = 0; i < txt.Length; i++)

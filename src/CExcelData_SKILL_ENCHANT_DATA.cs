@@ -23,7 +23,7 @@ public class CExcelData_SKILL_ENCHANT_DATA
     private MemFunction.CMemFunc	memFunc;
     //! 랜덤생성 비트맵 변수.
     private byte[]	byBitmask;
-    private bool	bValid;
+    private bool	bValid = true;
     
     //! 게임에서 사용할 게임 데이터.
     public ushort SKILL_ENCHANT_DATABASE_nRecordCount;
@@ -256,8 +256,8 @@ public class CExcelData_SKILL_ENCHANT_DATA
 
         pTextLength = pNextTextData - pTextData;
 
-        char[] text = new char[pTextLength];
-        Buffer.BlockCopy(pData, pTextData, text, 0, pTextLength);
+        char[] text = new char[pTextLength / 2];
+        Buffer.BlockCopy(pData, pTextData, text, 0, text.Length * 2);
 
         // Keeps only the text before the first carriage return (0x0d), so trailing line endings
         // and later lines are dropped.

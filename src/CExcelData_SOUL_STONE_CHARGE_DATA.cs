@@ -18,7 +18,7 @@ public class CExcelData_SOUL_STONE_CHARGE_DATA
 	MemFunction.CMemFunc	memFunc = new MemFunction.CMemFunc();
 
 	byte[] byBitmask;
-	bool bValid = false;
+	bool bValid = true;
 
 	public ushort	SOUL_STONE_CHARGE_DATABASE_nRecordCount;
 	public ushort	SOUL_STONE_CHARGE_DATABASE_nRecordSize;
@@ -215,10 +215,10 @@ public class CExcelData_SOUL_STONE_CHARGE_DATA
 
 		nRealRecordSize = (int)(nStrEnd - nStrStart);
 
-		char[] temp = new char[nRealRecordSize];
+		char[] temp = new char[nRealRecordSize / 2];
 
 		// The bytes are copied raw into a char array, giving UTF-16 chars of two bytes each.
-		System.Buffer.BlockCopy(pData, (int)nStrStart, temp, 0, nRealRecordSize);
+		System.Buffer.BlockCopy(pData, (int)nStrStart, temp, 0, temp.Length * 2);
 
 		int nTerminatingNull = 0;
 

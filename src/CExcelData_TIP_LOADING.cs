@@ -27,6 +27,7 @@ public class CExcelData_TIP_LOADING
     public CExcelData_TIP_LOADING()
     {
         EXCELDATA_pData = null;
+        bValid = true;
         
         memFunc = new MemFunction.CMemFunc();
         
@@ -230,9 +231,9 @@ public class CExcelData_TIP_LOADING
 
         char[] buffer;
         char[] DstString;
-        buffer = new char[t];
+        buffer = new char[t / 2];
 
-        System.Buffer.BlockCopy (pData, start, buffer, 0, t);
+        System.Buffer.BlockCopy (pData, start, buffer, 0, buffer.Length * 2);
 
         index = 0;
         // Text stops at the first carriage-return character.

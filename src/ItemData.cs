@@ -299,7 +299,7 @@ public class ItemData
                 // unknown code throws here.
                 AffectData optionData = new AffectData( CDataManager.m_dyAffectData[ int.Parse( abilitys[0] ) ] );
 
-                optionData.value = float.Parse(abilitys[1]);
+                optionData.value = float.Parse(abilitys[1], System.Globalization.CultureInfo.InvariantCulture);
                 
                 m_baseOptions.Add( optionData );
 
@@ -435,6 +435,10 @@ public class ItemData
     /// </summary>
     public System.Action<ItemData> LockAction
     {
+        get
+        {
+            return m_kLockAction;
+        }
         set
         {
             m_kLockAction = value;

@@ -1,3 +1,4 @@
+using System.Globalization;
 using UnityEngine;
 using static SkillDataInfo;
 
@@ -63,10 +64,9 @@ public class ProjectileTrap : ObteVex.KSMono
 			//타겟 설정이 마방진 타입인 경우 y축을 지형에 맞춘다.
 			NavMeshHit hit;
 			// Snaps the trap onto the navmesh within 10 units, using area mask 255, so an area
-			// trap follows the ground height.
-			NavMesh.SamplePosition (transform.position, out hit, 10.0f, 255);
-			
-			transform.position = hit.position;
+			// trap follows the ground height; a failed sample keeps the position.
+			if (NavMesh.SamplePosition (transform.position, out hit, 10.0f, 255))
+				transform.position = hit.position;
 		}
 		
 		//스킬 발사자 생성
@@ -171,8 +171,8 @@ public class ProjectileTrap : ObteVex.KSMono
 			m_skillInfo.projectTileInfo [0].pTileEndObjList [0].m_EffPrefab.SetActive (true);
 			
 			//추가 (FIXED) -- 함정시 이펙트 끌패 문제
-			m_skillInfo.projectTileInfo[m_iHitIndex].pTileEndObjList[m_iObjListIdx].m_bIsPlaying = true;
-			m_charObject.m_EffectSkillManager.m_PlayingEffObjs.Add (m_skillInfo.projectTileInfo[m_iHitIndex].pTileEndObjList[m_iObjListIdx]);
+			m_skillInfo.projectTileInfo [0].pTileEndObjList [0].m_bIsPlaying = true;
+			m_charObject.m_EffectSkillManager.m_PlayingEffObjs.Add (m_skillInfo.projectTileInfo [0].pTileEndObjList [0]);
 		}
 
 		//지속적인 디버프스킬이나 버프스킬이라 여기에 타격계산 하지 않는다
@@ -200,7 +200,7 @@ public class ProjectileTrap : ObteVex.KSMono
 		{
 			// The offset is rotated by the trap's rotation, and its y is the trap's own height.
 			// Example: an unrotated trap at y 2 attacks at y 4.
-			m_charObject.attackPosition = transform.position + transform.rotation * new Vector3 (float.Parse (spplitArray [1]), transform.position.y, float.Parse (spplitArray [2]));
+			m_charObject.attackPosition = transform.position + transform.rotation * new Vector3 (float.Parse (spplitArray [1], CultureInfo.InvariantCulture), transform.position.y, float.Parse (spplitArray [2], CultureInfo.InvariantCulture));
 			m_charObject.HitPoint_Attack (int.Parse (spplitArray [0]));
 		}
 		

@@ -17,7 +17,7 @@ public class QuestManager : IxbeTra {
     {
         get
         {
-            if (m_Instance != null)
+            if ((object)m_Instance != null && (MainManager.instance == null || m_Instance != null))
                 return m_Instance;
 
             // With a MainManager present, the instance is attached to a created manager
@@ -295,7 +295,7 @@ public class ScenarioData
         get
         {
             string items = string.Empty;
-            string[] strRewardItems = items.Split(',');
+            string[] strRewardItems = items.Split(new char[] { ',' }, System.StringSplitOptions.RemoveEmptyEntries);
             List<ItemData> rewardItems = new List<ItemData>();
             for (int i = 0; i < strRewardItems.Length; i++)
             {

@@ -138,6 +138,50 @@ public class JobTests
         Assert.Contains(Smith + "UI_Enchant/UI_Result/Lb_Text", output);  // success or failure is the game's roll
     }
 
+    // An etc item that is not an orichalcon (the sign-up mail's Enchant Stone) in the bag: the enchant screen counts the
+    // orichalcons beside it, and the enchant is sent with the orichalcon used.
+    [Fact]
+    public void BlacksmithEnchantsWithAnotherEtcItemInTheBag()
+    {
+        LocalServer save = LocalServer.Playing("stoner");
+        var stone = syraVex.DsBaseMaterial.Create();
+        stone.SetIndex(1201);
+        stone.SetCount(1);
+        save.Hero.FetchBaseMaterials().Add(0, stone);
+        save.Give(10002);
+        LocalDBManager.instance.SaveAccount(save.Account);
+        const string Smith = "UIRoot/Camera/UI_BlacksmithShop/";
+        string output = Player.PlayIn(UnityEngine.EngineLoop.persistentDataPath, new[] { "--account", "stoner" },
+            "click UIRoot/Camera/UI_Title/UI_LoginPopup/Bt_Login", "frames 60",
+            "click " + Lobby + "UI_Buttons/UI_Left/Bt_Smithy", "frames 10", "click " + Smith + "UI_MainMenu/Bt_Menu_Enchant", "frames 10",
+            "click " + Smith + "UI_Blacksmith_Equipments/UI_Blacksmith_PartySlots/UI_Equipments/UI_Slot/Sp_Slot6/Bt_Item", "frames 10", "show",
+            "click " + Smith + "UI_Enchant/UI_Orichalcon/Bt_Orichalcon_Middle", "frames 10",
+            "click " + Smith + "UI_Enchant/UI_Enchant_Menu/Bt_Enchant", "frames 60", "show");
+        Assert.Contains(Smith + "UI_Enchant/UI_Orichalcon/Bt_Orichalcon_Middle/Lb_Count \"1\"", output);
+        Assert.Contains(Smith + "UI_Enchant/UI_Result/Lb_Text", output);
+    }
+
+    // A save whose enchant tutorial (and its ore) was taken before this start, as after a first enchant and a restart:
+    // the blacksmith of stage 1-1, where the floor's tutorial runs, registers the shield and enchants it.
+    [Fact]
+    public void BlacksmithEnchantsInAStageAfterARestart()
+    {
+        LocalServer save = LocalServer.Playing("resmith");
+        save.Call<syraVex.JalvaLor.SetFinishTutorialRepl>("OnSetFinishTutorial", new syraVex.JalvaLor.SetFinishTutorialReq { type = blame_messages.TutorialType.ITEM_ENCHANT });
+        const string Smith = "UIRoot/Camera/UI_BlacksmithShop/";
+        string output = Player.PlayIn(UnityEngine.EngineLoop.persistentDataPath, new[] { "--account", "resmith" },
+            new[] { "click UIRoot/Camera/UI_Title/UI_LoginPopup/Bt_Login", "frames 60" }.Concat(EnterStage).Concat(new[]
+        {
+            "click UIRoot/Camera/UI_InGameMenu/UI_ButtonGroup/Bt_Blacksmith", "frames 10",
+            "click " + Smith + "UI_MainMenu/Bt_Menu_Enchant", "frames 10",
+            "click " + Smith + "UI_Blacksmith_Equipments/UI_Blacksmith_PartySlots/UI_Equipments/UI_Slot/Sp_Slot7/Bt_Item", "frames 10",
+            "click " + Smith + "UI_Enchant/UI_Orichalcon/Bt_Orichalcon_Middle", "frames 10",
+            "click " + Smith + "UI_Enchant/UI_Enchant_Menu/Bt_Enchant", "frames 60", "show",
+        }).ToArray());
+        Assert.Contains(Smith + "UI_Enchant/UI_Result/UI_Item/UI_Icon/Lb_Name \"Training Shield \\n (Normal)\"", output);
+        Assert.Contains(Smith + "UI_Enchant/UI_Result/Lb_Text", output);  // success or failure is the game's roll
+    }
+
     [Fact]
     public void SkillIsEquippedToASlotAndStaysEquipped()
     {
@@ -313,6 +357,20 @@ public class JobTests
         }).ToArray());
         Assert.Contains("UI_Ranking/Panel/UI_MyGradeRank/Tb_MyGradeRank/ScrollView/Grid/Item_0/Lb_name \"ranker\"", output);
         Assert.Contains("UI_Ranking/Panel/MyInfo/Lb_Myrank \"1.\"", output);
+    }
+
+    // The menu's save asks first; after a cancel, the save asked again uploads the save data to the save server.
+    [Fact]
+    public void MenuSaveIsAskedAgainAfterACancelAndSaves()
+    {
+        const string Save = "click UIRoot/Camera/UI_Menu/Panel/UI_ScrollView/UI_Menu/Tb_Menu/ScrollView/Grid/Bt_Menu7";
+        string output = Play("saver", EnterStage.Concat(new[]
+        {
+            "frames 50", "click UIRoot/Camera/UI_Menu/Panel/Bt_Show", "frames 30", Save, "frames 10",
+            "click UIRoot/Camera/UI_PopupTwoButton/Panel/Bt_Left", "frames 10", Save, "frames 10",
+            "click UIRoot/Camera/UI_PopupTwoButton/Panel/Bt_Right", "frames 60", "show",
+        }).ToArray());
+        Assert.Contains("UI_PopupOneButton/Panel/Lb_Message \"Saved.\"", output);
     }
 
     // The friend screen opens with no friends, and a search for one's own character is refused.
