@@ -673,10 +673,9 @@ public partial class NetworkReceiver {
 							}
 
 							if(pTemp != null)
-								pTemp.m_AffectValue = msg.affected_targets[i].extra_affected_value;
-							
-							if(pTemp != null)
 							{
+								pTemp.m_AffectValue = msg.affected_targets[i].extra_affected_value;
+
 								BuffData_ReAction pSpecialBuff = destbase.m_BuffController.FindFrontReActionBuff();
 								if (pSpecialBuff != null && (int)pSpecialBuff.m_iReActionType == (int)BuffData.eReActionType.CC) 
 								{
