@@ -187,17 +187,16 @@ public class UI_Achievement : BaseUIComponent
 
 		for (int i = 0; i < m_Contents.Count; ++i)
 		{
-			if (i < m_DispMissions.Count)
+			int nTableIndex = m_Contents[ i ].m_nContentIndex;
+			if (nTableIndex < m_DispMissions.Count)
 			{
-				int nTableIndex = m_Contents[ i ].m_nContentIndex;
-
 				// Rows are matched by their own table index rather than by list position. An index
-				// at or beyond the display count would throw.
+				// at or beyond the display count shows as empty.
 				m_Contents[i].Init(m_DispMissions[ nTableIndex ], nTableIndex);
 			}
 			else
 			{
-				m_Contents[ i ].Init( null, i );
+				m_Contents[ i ].Init( null, nTableIndex );
 			}
 		}
 
