@@ -131,6 +131,8 @@ public class UI_NChapter : BaseUIComponent
         }
        
 
+        m_NextStageIdx = GetNextPlayableStageIdx(mapDatas);
+
         for (int i = 0; i < mapDatas.Count; i++)
         {
 
@@ -199,8 +201,7 @@ public class UI_NChapter : BaseUIComponent
                                     clickStageCallback(mapData);
                                 });
 
-              // m_NextStageIdx is never changed from 0, so the first stage always shows as in
-              // progress, even when cleared.
+              // m_NextStageIdx is the first uncleared stage, which shows as in progress.
               if (i == m_NextStageIdx)
               {
                   //현재 진행하고 있는 스테이지
@@ -250,7 +251,7 @@ public class UI_NChapter : BaseUIComponent
     }
 
     /// <summary>
-    /// Index of the first uncleared stage; returns 0 both when none are left and for an empty list.
+    /// Index of the first uncleared stage; returns -1 both when none are left and for an empty list.
     /// </summary>
     int GetNextPlayableStageIdx(List<MapData> mapDatas)
     {
@@ -262,7 +263,7 @@ public class UI_NChapter : BaseUIComponent
             }
         }
 
-        return 0;
+        return -1;
     }
 
     void ClickInventory()
