@@ -266,12 +266,12 @@ public class UI_Option : BaseUIComponent
 		if(obj.name.Equals("SL_EffSound"))
 		{
 			MainManager.instance.SaveOptionData(eOPTIONVALUE.OP_FX_VOL, m_FxSndLevel.value);
-			AudioController.SetCategoryVolume("05_Effect", m_FxSndLevel.value);
+			if(!m_tg_bFxMute.value) AudioController.SetCategoryVolume("05_Effect", m_FxSndLevel.value);
 		}
 		else if(obj.name.Equals("SL_BgSound"))
 		{
 			MainManager.instance.SaveOptionData(eOPTIONVALUE.OP_BG_VOL, m_BgSndLevel.value);
-			AudioController.SetCategoryVolume("01_Music", m_BgSndLevel.value);
+			if(!m_tg_bBgMute.value) AudioController.SetCategoryVolume("01_Music", m_BgSndLevel.value);
 
 		}
 		else if(obj.name.Equals("SL_BgAutoHp"))
@@ -308,7 +308,7 @@ public class UI_Option : BaseUIComponent
 				m_FxSndLevel.value+=0.1f;
 			}
 			MainManager.instance.SaveOptionData(eOPTIONVALUE.OP_FX_VOL, m_FxSndLevel.value);
-			AudioController.SetCategoryVolume("05_Effect", m_FxSndLevel.value);
+			if(!m_tg_bFxMute.value) AudioController.SetCategoryVolume("05_Effect", m_FxSndLevel.value);
 			break;
 		case eOPTIONVALUE.OP_BG_VOL:
 			if (kind == 1)
@@ -320,7 +320,7 @@ public class UI_Option : BaseUIComponent
 				m_BgSndLevel.value+=0.1f;
 			}
 			MainManager.instance.SaveOptionData(eOPTIONVALUE.OP_BG_VOL, m_BgSndLevel.value);;
-			AudioController.SetCategoryVolume("01_Music", m_BgSndLevel.value);
+			if(!m_tg_bBgMute.value) AudioController.SetCategoryVolume("01_Music", m_BgSndLevel.value);
 			break;
 		}
 	}
