@@ -20,6 +20,7 @@ public class UI_PotionButtons : BaseUIComponent
     private GameObject[]            m_goAdsIcons = new GameObject[3];
 
     private bool[]                  m_isCoolTimeProcess = new bool[2];
+    private bool                    m_isHpPotionProcess = false;
     private float[]                 m_fStartTimes = new float[3];
     public  bool                    m_AttackPotion_Flag = false;
     public bool                    m_coroutine_is_running = false;
@@ -67,6 +68,7 @@ public class UI_PotionButtons : BaseUIComponent
     {
         if (_pause == true)
         {
+            m_isHpPotionProcess = IsInvoking(UPDATE_HPPOTION_METHOD);
             CancelHp_Invoke();
             // Whether each cooldown poll was running is recorded before it is cancelled, so the
             // pause can tell which timers were live.
@@ -80,7 +82,8 @@ public class UI_PotionButtons : BaseUIComponent
             // On resume, both cooldowns are recomputed straight away; UpdateCoolTime re-arms a
             // poll only if time is still left, so an expired boost is turned off rather than
             // resumed.
-            AutoHpPotion();
+            if (m_isHpPotionProcess)
+                AutoHpPotion();
             UpdateCoolTimeAttack();
             UpdateCoolTimeSpeed();            
         }
