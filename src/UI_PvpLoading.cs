@@ -200,6 +200,7 @@ public class UI_PvpLoading : BaseUIComponent
 					lbOtherHpValue.text										= calItemInfo_HP.ToString();
 					lbOtherScore.text										= CDataManager.m_LocalText["pvp_score"];
 					lbOtherScoreValue.text									= RaidManager.instance.m_PartyMemberList[i].pvpScore.ToString();
+					m_lbOtherAccumulateScore.gameObject.SetActive(true);
 					lbOtherRank.text										= CDataManager.m_LocalText["rank_index"];
 					lbOtherRankValue.text									= RaidManager.instance.m_PartyMemberList[i].pvpRank.ToString();
 					#endregion
