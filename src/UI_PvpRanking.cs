@@ -184,6 +184,13 @@ public class UI_PvpRanking : BaseUIComponent
         SetActivePvpRanking(false);
     }
 
+    private void InvokeClose()
+    {
+        System.Action onClose = m_onCallbackClose;
+        m_onCallbackClose = null;
+        if (onClose != null) onClose();
+    }
+
 
     // 내부 처리 함수들
     void SetState(eSTATE _estate)
@@ -314,10 +321,10 @@ public class UI_PvpRanking : BaseUIComponent
 
                     SetActive(m_MyPvpRankingInfo, false);
                     SetActive(m_MyPvpRewardInfo, true);
-                    // Gets the reward table key for the player's band; 0 means no band matched and
+                    // Gets the reward table key for the player's band; -1 means no band matched and
                     // only the "none" label is shown.
                     int nMyRank = MyPvpRewordRanking();
-                    if (nMyRank == 0)
+                    if (nMyRank < 0)
                     {
                         SetActive(m_MyPvpRewardInfo, false);
                         m_lbNone.gameObject.SetActive(true);
@@ -432,8 +439,8 @@ public class UI_PvpRanking : BaseUIComponent
 
     /// <summary>
     /// Returns the key of the first band, in dictionary order, whose max covers the player's rank
-    /// or percent; the bands are expected to be stored from best to worst. Returns 0 when nothing
-    /// matches, so key 0 cannot mean a real band here.
+    /// or percent; the bands are expected to be stored from best to worst. Returns -1 when nothing
+    /// matches or the player has no rank yet.
     /// </summary>
     int MyPvpRewordRanking()
     {
@@ -442,6 +449,8 @@ public class UI_PvpRanking : BaseUIComponent
         ArenaManager.PvPWeeklyRewardInfo info = null;
 
         int nrankID = 0;
+
+        if (myinfo.rank == 0) return -1;
 
         //지금 몇등인지 비교한다.
 
@@ -466,7 +475,7 @@ public class UI_PvpRanking : BaseUIComponent
             }
         }
 
-        return 0;
+        return -1;
     }
 
     void ClickRecv()
@@ -500,6 +509,7 @@ public class UI_PvpRanking : BaseUIComponent
         if (gameObject.activeSelf == false) return;
 
         gameObject.SetActive(false);
+        InvokeClose();
         if (_onFinish != null)      _onFinish();
     }
 
@@ -524,6 +534,7 @@ public class UI_PvpRanking : BaseUIComponent
         else
         {            
             InGameManager.instance.SetHideUI(true);
+            InvokeClose();
         }
     }
 
