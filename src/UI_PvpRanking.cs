@@ -345,11 +345,13 @@ public class UI_PvpRanking : BaseUIComponent
                     {
                         m_lbMyrankReward.text = string.Format("{0}%", (int)myInfo.percent);
                     }
-                    for (int i = 0; i < RewordInfo.RewardType.Count; ++i)
+                    for (int i = 0; i < m_spRewordIco.Count; ++i)
                     {
-                        // A reward type of 0 marks an unused slot, and its box keeps whatever it
-                        // showed before.
-                        if ((int)RewordInfo.RewardType[i] == 0) continue;
+                        // A reward type of 0 marks an unused slot; every box is cleared first so it
+                        // shows nothing left over from a band shown before.
+                        m_spRewordIco[i].spriteName = "";
+                        m_lbRewardNum[i].text = "";
+                        if (i >= RewordInfo.RewardType.Count || (int)RewordInfo.RewardType[i] == 0) continue;
                         // Cash rewards show RewardAmount, while every other type shows
                         // RewardCount.
                         if (RewordInfo.RewardType[i] == ePVP_REWARD_TYPE.eCASH)

@@ -109,11 +109,13 @@ public class UI_PvpRanking_Contents : MonoBehaviour
 
         m_lbrewardCondition.text = str.ToString();
 
-        // Skipped slots keep their earlier icon and amount, which can be left over from a
-        // different band because rows are reused.
-        for (int i = 0; i < Reword.RewardType.Count; ++i)
+        // Every slot is cleared first so skipped slots show nothing left over from a
+        // different band, because rows are reused.
+        for (int i = 0; i < m_spRewordIco.Count; ++i)
         {
-			if ((int) Reword.RewardType[i] == 0) 	continue;
+            m_spRewordIco[i].spriteName = "";
+            m_lbRewardNum[i].text = "";
+			if (i >= Reword.RewardType.Count || (int) Reword.RewardType[i] == 0) 	continue;
 
             string atlasStr = Reword.RewardAtlas[i];
             m_spRewordIco[i].atlas = ResourceManager.instance.GetAtlas(atlasStr);
