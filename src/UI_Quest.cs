@@ -7,8 +7,9 @@ public class UI_Quest : BaseUIComponent {
 
     void Awake()
     {
-        // m_questContents is never assigned in this class, so index 0 must already exist before
-        // Reset runs.
+        // m_questContents is filled from the child UI_QuestContent components, including inactive
+        // ones, before Reset runs.
+        m_questContents = new List<UI_QuestContent>(GetComponentsInChildren<UI_QuestContent>(true));
         Reset();
     }
 
