@@ -96,6 +96,9 @@ public class UI_QuestBook : BaseScene {
         {
             lbTitle.text = scenarioData.ScenarioName;
             lbStory.text = scenarioData.ScenarioInfo;
+
+            m_btOK.GetComponent<Collider>().enabled = true;
+            UtilManager.instance.ButtonImageAllColorChange(m_btOK, Color.white);
         }
     }
 
