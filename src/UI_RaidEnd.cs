@@ -148,9 +148,8 @@ public class UI_RaidEnd : BaseUIComponent
         for (int i = 0; i < pmInfoUI.Length; ++i)
         {
             pmInfoUI[i] = new PartyMemberInfoUI();
-            // These rows are looked up under UI_Top/UI_PartyRank, not under the victory_info path
-            // used for m_goPartyMemberList.
-            pmInfoUI[i].m_goPartyMemberUI           = transform.Find("UI_Top/UI_PartyRank/UI_PartyMember"+i).gameObject;
+            // These rows are looked up under the victory_info path used for m_goPartyMemberList.
+            pmInfoUI[i].m_goPartyMemberUI           = m_goPartyMemberList.transform.Find("UI_PartyMember"+i).gameObject;
 
             pmInfoUI[i].m_spMarking                 = pmInfoUI[i].m_goPartyMemberUI.transform.Find("Sp_Marking").GetComponent<UISprite>();
             pmInfoUI[i].m_lbLevel                   = pmInfoUI[i].m_goPartyMemberUI.transform.Find("UI_UserInfo/Lb_Level").GetComponent<UILabel>();
