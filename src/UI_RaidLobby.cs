@@ -97,10 +97,15 @@ public class UI_RaidLobby : BaseScene
 			if( null == RaidManager.instance.m_PartyMemberList[iLoop].rMemInfo.strName )
 				continue;
 			
-			// A slot that already has a character keeps it, so repeated calls do not spawn
-			// duplicate previews; only the host marker is refreshed.
-			if( null == m_RaidUserInfo[uIndex].m_goCharacter )
+			// A slot that already shows this member keeps its character, so repeated calls do not
+			// spawn duplicate previews; only the host marker is refreshed.
+			if( null == m_RaidUserInfo[uIndex].m_goCharacter || !string.Equals(m_RaidUserInfo[uIndex].m_lbSlotName.text, RaidManager.instance.m_PartyMemberList[iLoop].rMemInfo.strName) )
 			{
+				if( null != m_RaidUserInfo[uIndex].m_goCharacter )
+				{
+					Object.DestroyObject(m_RaidUserInfo[uIndex].m_goCharacter);
+				}
+
 				if( true == RaidManager.instance.m_PartyMemberList[iLoop].rMemInfo.strName.Equals(PlayerManager.instance.playerInfoList[0].strName) )
 				{
 					m_RaidUserInfo[uIndex].m_spBackGround.spriteName = "raid_party_me";
@@ -113,9 +118,8 @@ public class UI_RaidLobby : BaseScene
 				m_RaidUserInfo[uIndex].m_lbSlotName.text = RaidManager.instance.m_PartyMemberList[iLoop].rMemInfo.strName;
 				m_RaidUserInfo[uIndex].m_lbSlotLevel.text = RaidManager.instance.m_PartyMemberList[iLoop].rMemInfo.level.ToString();
 				
-				// The icon is looked up by slot index in m_PartyMemberList, not by iLoop, so it
-				// matches the member only when no empty entries come before it.
-				SetCharacterIcon(uIndex);
+				// The icon is looked up by the member's index in m_PartyMemberList.
+				SetCharacterIcon(uIndex, iLoop);
 				
 				if (RaidManager.instance.m_PartyMemberList[iLoop].rMemInfo.equipedItems == null)
 				{
@@ -144,6 +148,20 @@ public class UI_RaidLobby : BaseScene
 			}
 
 			++uIndex;
+		}
+
+		for (int iSlot = uIndex ; iSlot < m_RaidUserInfo.Count ; ++iSlot)
+		{
+			m_RaidUserInfo[iSlot].m_lbSlotName.text = null;
+			m_RaidUserInfo[iSlot].m_lbSlotLevel.text = null;
+			m_RaidUserInfo[iSlot].m_spCharacterIcon.gameObject.SetActive(false);
+			m_RaidUserInfo[iSlot].m_spBackGround.spriteName = "raid_party_off";
+			m_RaidUserInfo[iSlot].m_spMaster.gameObject.SetActive(false);
+			m_RaidUserInfo[iSlot].m_lbGuest.gameObject.SetActive(false);
+			if (null != m_RaidUserInfo[iSlot].m_goCharacter)
+			{
+				Object.DestroyObject(m_RaidUserInfo[iSlot].m_goCharacter);
+			}
 		}
 
 		uIndex  = 0;
@@ -186,10 +204,10 @@ public class UI_RaidLobby : BaseScene
 		}
 	}
 
-	private void SetCharacterIcon(int nPlayerIndex)
+	private void SetCharacterIcon(int nPlayerIndex, int nMemberIndex)
 	{
 		m_RaidUserInfo[nPlayerIndex].m_spCharacterIcon.gameObject.SetActive(true);
-		switch (RaidManager.instance.m_PartyMemberList[nPlayerIndex].rMemInfo.jobType)
+		switch (RaidManager.instance.m_PartyMemberList[nMemberIndex].rMemInfo.jobType)
 		{
 		case eCharacter.eWarrior:
 			m_RaidUserInfo[nPlayerIndex].m_spCharacterIcon.spriteName = "ico_worrior_S";
