@@ -200,12 +200,19 @@ public class UI_ResultBossDungeon : BaseUIComponent
 		}
 		else
 		{
+			this.m_SpRetryBlock.gameObject.SetActive(ticketBossDG < ticket);
+			this.m_BtRetry.gameObject.SetActive(ticketBossDG >= ticket);
 			this.m_SpTryNextBlock.gameObject.SetActive(false);
 			this.m_BtTryNext.gameObject.SetActive(false);
 			this.m_LbLevelNotice.text = string.Format("* 축하합니다!! 만랩의 {0}을(를) 처치하셨군요!!", this.m_MapData.StageName);
 			this.m_LbLevelNotice.gameObject.SetActive(true);
 		}
 		this.m_LbTicketValue.text = string.Format("{0}개", ticketBossDG);
+		for (int i = 0; i < this.m_RewardInfo.Length; i++)
+		{
+			this.m_RewardInfo[i].m_SpIcon.spriteName = string.Empty;
+			this.m_RewardInfo[i].m_LbName.text = string.Empty;
+		}
 		for (int i = 0; i < rewardInfos.Count; i++)
 		{
 			this.SetRewardInfo(rewardInfos[i]);
