@@ -31,7 +31,7 @@ public class UI_RevivalPopup : BaseUIComponent {
         // Set replaces any earlier callback; the hide handler is then added after it, so the
         // caller's function runs first.
         EventDelegate.Set(m_btCenter.onClick, p_Func);
-        EventDelegate.Add(m_btCenter.onClick, () => { gameObject.SetActive(false); });
+        EventDelegate.Add(m_btCenter.onClick, () => { CancelInvoke("TimeChange"); gameObject.SetActive(false); });
 
         // Each 24-pixel line of message beyond the first 48 pixels adds 25 to the box height and
         // lowers the button 12.5; a 96-pixel message gives nHeight 2, box 260, button y -85.
