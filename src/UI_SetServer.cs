@@ -25,12 +25,13 @@ public class UI_SetServer : BaseUIComponent
     }
 
     /// <summary>
-    /// Runs on every frame, so the screen moves to the title flow on the first frame, whether or
-    /// not a server was picked.
+    /// Runs on every frame, and moves the screen to the title flow once after a server was picked.
     /// </summary>
     private void Update()
     {
-        m_bConnected = true;
+        if (!m_bConnected)
+            return;
+        m_bConnected = false;
         LoadingManager.instance.ChanageMainFlow(eMAIN_FLOW.eTITLE);
     }
 
@@ -41,6 +42,6 @@ public class UI_SetServer : BaseUIComponent
     {
         Debug.Log("selected " + strIp);
         NetworkManager.instance.Initialize();
-
+        m_bConnected = true;
     }
 }
