@@ -42,9 +42,9 @@ public class UI_ShopPkgContents : UI_ShopContent {
         
         m_lbInfo.text = _shopdata.ItemDesc;
 
-        // If the parent already holds at least as many children as there are contents, the slots
-        // were built earlier and are not rebuilt. Only the info text is refreshed.
-        if (trItemParent.childCount >= items.Count)
+        // If the parent already holds a slot for every content besides the info label, and there is
+        // more than one content, the slots were built earlier and are not rebuilt. Only the info text is refreshed.
+        if (items.Count > 1 && trItemParent.childCount > items.Count)
             return;
 
         // Centres slots spaced 50 apart: for 3 items the first sits at -50, giving -50, 0 and 50.
