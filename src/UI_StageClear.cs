@@ -168,9 +168,10 @@ public class UI_StageClear : BaseUIComponent {
 		if(playerInfo.level >= playerInfo.m_MaxLevel) {
 			//환생가능 체킹
 			int tempNeedLevel = CExcelData_RESTRICTION_DATA.instance.RESTRICTION_DATABASE_GetMAX_REBORN_LEVEL(0);
+			m_LbMaxlvMsg.text = CDataManager.m_LocalText["player_maxlevel"];
 			if(playerInfo.m_RebirthLevel < tempNeedLevel) {
-				// This appends to the label text, so repeated Init calls while at max level add
-				// the line again unless the text is reset somewhere.
+				// This appends to the label text, which is reset to the max-level message just
+				// above on every Init.
 				m_LbMaxlvMsg.text = m_LbMaxlvMsg.text + "\n환생레벨을 올려주세요!";
 			}
 			
