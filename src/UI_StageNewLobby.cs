@@ -176,7 +176,7 @@ public class UI_StageNewLobby : BaseScene
 
     void Update()
     {
-        if (Input.GetKeyDown(KeyCode.X))
+        if (Debug.isDebugBuild && Input.GetKeyDown(KeyCode.X))
         {
             // Debug shortcut: the X key flags auto-clear and enters the dungeon at once, skipping
             // the buff save done by the start button.
@@ -365,14 +365,18 @@ public class UI_StageNewLobby : BaseScene
                 case eBUFF_MINISHOP_ITEM_TYPE.eActiveSkill:
                     lbItemInfo.text = "자동으로 스킬을 사용합니다.";
                     Debug.Log( bCheck );
-                    // Only a check sets auto skill here; unchecking the skill slot does not reset
-                    // it to false.
+                    // A check sets auto skill here; unchecking the skill slot resets it to false
+                    // below.
                     PlayerManager.instance.m_bAutoPlay_SKill = bCheck;
                     break;
             }
         }
         else
         {
+            if ((eBUFF_MINISHOP_ITEM_TYPE)nIndex == eBUFF_MINISHOP_ITEM_TYPE.eActiveSkill)
+            {
+                PlayerManager.instance.m_bAutoPlay_SKill = false;
+            }
             for (int i = 0; i < PlayerInfo.eMAX_MODE_BUFF_COUNT; ++i)
             {
                 if (UserManager.instance.m_CurPlayingCharInfo.mShopInfos[_CurPlayingCharInfo.gModeName[0]].bMiniShopBuy[i] == true)

@@ -312,8 +312,7 @@ public class UI_TrialTowerLobby : BaseScene
                     break;
                 case CharacterLobbyInfo.eMINISHOP.ITEM_SKILL:
                     lbItemInfo.text = "자동으로 스킬을 사용합니다.";
-                    // Only ever set to true here; unchecking the skill slot does not clear auto
-                    // skill.
+                    // A check sets auto skill here; unchecking the skill slot clears it below.
                     PlayerManager.instance.m_bAutoPlay_SKill = bCheck;
                     break;
                 default:
@@ -322,6 +321,10 @@ public class UI_TrialTowerLobby : BaseScene
         }//if (bCheck == true)
         else
         {
+            if ((CharacterLobbyInfo.eMINISHOP)nIndex == CharacterLobbyInfo.eMINISHOP.ITEM_SKILL)
+            {
+                PlayerManager.instance.m_bAutoPlay_SKill = false;
+            }
             // 하나라도 켜져있는 상태
             for (int i = 0; i < (int)CharacterLobbyInfo.eMINISHOP.MAX; i++)
             {

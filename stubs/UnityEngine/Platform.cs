@@ -106,6 +106,7 @@ namespace UnityEngine
         public static void Log(object message) => Write(LogType.Log, message);
         public static void LogError(object message) => Write(LogType.Error, message);
         public static void LogException(Exception exception) => Write(LogType.Exception, exception);
+        public static bool isDebugBuild => false;
     }
 
     // Values live in a JSON file playerprefs.json under Application.persistentDataPath, written on every change.
