@@ -2500,9 +2500,8 @@ public class UI_SummonInfo : BaseUIComponent
 
     public void SlotChangeSelectFocusInit(bool kActive, int kSelectFocusStep)
     {        
-        // The fifth argument is SummonIndex, but it fills the kTeamSlotGroupIndex parameter, and
-        // the summon index is left at its default -1.
-        SetSelectFocusActive(kActive, kSelectFocusStep, m_SelectFocus[kSelectFocusStep].SummonListTab, m_SelectFocus[kSelectFocusStep].SummonSlotIndex, m_SelectFocus[kSelectFocusStep].SummonIndex);
+        // The stored group index and summon index are passed in their matching parameters.
+        SetSelectFocusActive(kActive, kSelectFocusStep, m_SelectFocus[kSelectFocusStep].SummonListTab, m_SelectFocus[kSelectFocusStep].SummonSlotIndex, m_SelectFocus[kSelectFocusStep].SummonTeamSlotGroupIndex, m_SelectFocus[kSelectFocusStep].SummonIndex);
     }
 
     /// <summary>
