@@ -21,10 +21,11 @@ public class UI_SummonSlotScrollView : MonoBehaviour
     }
 
     /// <summary>
-    /// Assigns the sprite from m_SummonIconSpriteName, not from the SummonSprName argument.
+    /// Stores the SummonSprName argument in m_SummonIconSpriteName and assigns it as the sprite.
     /// </summary>
     public void SetInfo(string SummonSprName)
     {
+        m_SummonIconSpriteName = SummonSprName;
         m_SummonSprIcon.spriteName = m_SummonIconSpriteName;
     }
 
