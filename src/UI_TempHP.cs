@@ -14,6 +14,9 @@ public class UI_TempHP : BaseUIComponent {
 	}
 	
 	void Update() {
+        if (m_cbBossCharacter == null) {
+            return;
+        }
         SetBossHPbarValue();
 	}
 
