@@ -206,31 +206,31 @@ public class UI_TopInfo : BaseUIComponent
             CharacterLobbyInfo m_CurPlayingCharInfo = UserManager.instance.m_CurPlayingCharInfo;
             if (m_lbRemainTimeAp.gameObject.activeSelf)
             {
-                // Starts from the world position but writes the local position, with x forced to
-                // 104 and y to 0; z carries over from world space.
-                tmpPos = m_lbAP.transform.position;
+                // Keeps the local z and writes the local position, with x forced to 104 and y to
+                // 0.
+                tmpPos = m_lbAP.transform.localPosition;
                 tmpPos.x = 104f;
                 tmpPos.y = 0f;
                 m_lbAP.transform.localPosition = tmpPos;
             }
             if (m_lbRemainTimePP.gameObject.activeSelf)
             {
-                // Unlike AP, PP, FP and GP write back world positions with only x set to 104.
-                tmpPos = m_lbPP.transform.position;
+                // Unlike AP, PP, FP and GP keep their local y and z and set only x to 104.
+                tmpPos = m_lbPP.transform.localPosition;
                 tmpPos.x = 104f;
-                m_lbPP.transform.position = tmpPos;
+                m_lbPP.transform.localPosition = tmpPos;
             }
             if (m_lbRemainTimeFP.gameObject.activeSelf)
             {
-                tmpPos = m_lbFP.transform.position;
+                tmpPos = m_lbFP.transform.localPosition;
                 tmpPos.x = 104f;
-                m_lbFP.transform.position = tmpPos;
+                m_lbFP.transform.localPosition = tmpPos;
             }
             if (m_lbRemainTimeGp.gameObject.activeSelf)
             {
-                tmpPos = m_lbGP.transform.position;
+                tmpPos = m_lbGP.transform.localPosition;
                 tmpPos.x = 104f;
-                m_lbGP.transform.position = tmpPos;
+                m_lbGP.transform.localPosition = tmpPos;
             }
             yield return new WaitForSeconds(1f);
         }
