@@ -351,7 +351,7 @@ public class UI_Toughen : BaseUIComponent
 					MaterialNextDataInfo nextDataInfo = new MaterialNextDataInfo(m_selectedItem, materials);
 					// Uses the level already projected from the current materials. Once that
 					// reaches MaxLevel, no further material is accepted.
-					if( nextDataInfo.resultLevel == itemData.MaxLevel ) {
+					if( nextDataInfo.resultLevel == m_selectedItem.MaxLevel ) {
 						PopupManager.instance.ShowPopupOneButton( "최대 강화 수치에 도달하였습니다.", CDataManager.m_LocalText["ok"], null);
 					} else {
 						// Only materials of the same ItemKind as the selected item are accepted.
