@@ -301,7 +301,7 @@ public class UI_ToughenJewel : BaseUIComponent
         MaterialNextDataInfo nextMaterialInfo = new MaterialNextDataInfo(m_selectedItem, arItem);
         // Stops once the materials already present would take the jewel to its max level, so no
         // material is wasted.
-        if (nextMaterialInfo.resultLevel == itemData.MaxLevel)
+        if (nextMaterialInfo.resultLevel == m_selectedItem.MaxLevel)
         {
             PopupManager.instance.ShowPopupOneButton("최대 강화 수치에 도달하였습니다.", CDataManager.m_LocalText["ok"]);
             return;
@@ -345,6 +345,8 @@ public class UI_ToughenJewel : BaseUIComponent
     /// </summary>
     private void ClickToughen(ItemData itemData)
     {
+        if (itemData == null)
+            return;
         // 강화 수치가 이미 MAX인지 체크
         if (itemData.enchantLevel == itemData.MaxLevel)
         {
