@@ -94,6 +94,10 @@ public class UI_TrialTowerLobby : BaseScene
         {
             nSelectIdx = 0;
         }
+        else if (nSelectIdx >= tData.Count)
+        {
+            nSelectIdx = tData.Count - 1;
+        }
 
         SetReward(tData[nSelectIdx].StageIndex);
 
@@ -157,9 +161,8 @@ public class UI_TrialTowerLobby : BaseScene
         if (UserManager.instance.m_CurPlayingCharInfo.GetModeNewMark(gameMode))
             UserManager.instance.m_CurPlayingCharInfo.SetModeNewMark(gameMode, false);
 
-        // Indexes the list with nLastFloor - 1 directly, so it needs at least nLastFloor entries
-        // and nLastFloor of at least 1.
-        StartCoroutine(SetCenter(grid.GetComponent<UICenterOnChild>(), listChild[nLastFloor - 1].transform));
+        // Centers on the same entry whose reward is shown, kept within the list.
+        StartCoroutine(SetCenter(grid.GetComponent<UICenterOnChild>(), listChild[nSelectIdx].transform));
     }// Awake()
 
 
