@@ -22,7 +22,7 @@ public class UnscaledTimeUpdater : MonoBehaviour {
 
         foreach (var particle in m_arrayParticles) {
 
-            particle.Simulate(Time.unscaledDeltaTime, true, false);
+            particle.Simulate(Time.unscaledDeltaTime, false, false);
         }
     }
 }
