@@ -445,8 +445,8 @@ public class UtilManager : IxbeTra
     public bool CheckResetTicketTime( long _lLastTime )
     {
         DateTime curWeekText = DateTime.Now;
-        // The last time is UTC while the current time is local, so the day compare mixes time
-        // zones.
+        // Server timestamps count local wall-clock seconds (DsLocalMachine.CurrentTime), so the
+        // UTC-tagged result already holds the local date and the day compare needs no shift.
         DateTime lastWeekText = FromUnixTime( _lLastTime );
 
         bool resetWeekTicket = false;
@@ -509,11 +509,9 @@ public class UtilManager : IxbeTra
 	{
 		long realNewGoodsTime = 0;
 
-        // Adds the server-to-local gap to the timestamp, offsetting delay between server and
-        // device clocks.
-        DateTime recvTime  = new DateTime(1970, 1, 1, 0, 0, 0).AddSeconds(lData);
-        TimeSpan diffTime   = DateTime.Now - recvTime;
-        realNewGoodsTime = (long)(lData + diffTime.TotalSeconds);
+        // Server timestamps count local wall-clock seconds (DsLocalMachine.CurrentTime), so the
+        // timestamp is read as local time with no zone shift.
+        realNewGoodsTime = lData;
         DateTime _return = new DateTime(1970, 1, 1, 0, 0, 0).AddSeconds(realNewGoodsTime);
 
 		return _return;
