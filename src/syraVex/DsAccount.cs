@@ -334,13 +334,14 @@ namespace syraVex {
 		}
 
 		/// <summary>
-		/// Clear runs on the old dictionary before the field is replaced, so anyone still holding
+		/// Clear runs on the old dictionary before the field is replaced by a different one, so anyone still holding
 		/// that old reference sees it emptied. The passed dictionary is then kept by reference, not
 		/// copied.
 		/// </summary>
 		public void SetMailABoxes(Dictionary<int, DsMailABox> _mailBox)
 		{
-			m_dicMailABoxes.Clear();
+			if (!ReferenceEquals(m_dicMailABoxes, _mailBox))
+				m_dicMailABoxes.Clear();
 			m_dicMailABoxes = _mailBox;
 		}
 
