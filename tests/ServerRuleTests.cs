@@ -60,6 +60,21 @@ public class CharacterRuleTests
         Assert.Equal(first + 1, skill.GetFirst());
         Assert.Equal(0, spent.remain_skill_point);
     }
+
+    // PvP tickets recovered while away (one per recovery time after the charge's end) are given at the next selection
+    // and not again at the one after it.
+    [Fact]
+    public void PvpTicketsRecoveredWhileAwayAreGivenOnce()
+    {
+        LocalServer s = LocalServer.Playing();
+        int recovery = DsDataTable.GetPvpDataTable().m_recoverySec;
+        s.Hero.SetPvpTicketCount(0);
+        s.Hero.SetPvpTicketChargeFinishTime((int)DsLocalMachine.CurrentTime() - recovery * 2 - 5);
+        s.Call<SelectCharacterRepl>("OnSelectCharacter", new R.SelectCharacterReq { character_uid = 1 });
+        Assert.Equal(2, s.Hero.GetPvpTicketCount());
+        s.Call<SelectCharacterRepl>("OnSelectCharacter", new R.SelectCharacterReq { character_uid = 1 });
+        Assert.Equal(2, s.Hero.GetPvpTicketCount());
+    }
 }
 
 public class ShopRuleTests

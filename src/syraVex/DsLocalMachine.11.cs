@@ -262,6 +262,7 @@ namespace syraVex
                     if (newTicketCount < ticketCountMax)
                     {
                         int chargeStartTime = (int)CurrentTime(0);
+                        pCharacter.SetPvpTicketChargeFinishTime(lTimeInfo + timeCount * recoverySec);
                         int chargeFinishTime = pCharacter.GetPvpTicketChargeFinishTime();
 
                         kSelectCharacterRepl.set_pvp_ticket_charge_finish_time(chargeFinishTime);
@@ -733,7 +734,7 @@ namespace syraVex
                 }
 
                 JalvaLor.DungeonBossInfo add_item = pCharacterInfo.add_dungeon_boss_info();
-                MakeDungeonBossInfo(add_item, index, item);
+                MakeDungeonBossInfo(add_item, pair.Key, item);
             }
         }
         
