@@ -53,7 +53,8 @@ public class CharacterRuleTests
         s.Call<PlayerLevelUpRepl>("OnPlayerLevelUp", new R.PlayerLevelUpReq { character_uid = 1, gain_exp = 100 });  // 1 point
         DsSkill skill = s.Hero.FetchSkills()[1101];
         int first = skill.GetFirst();
-        Assert.Null(s.Call<UpdateSkillRepl>("OnUpdateSkill", new R.UpdateSkillReq { skills = { new SkillInfo { id = 1101, first = first + 2 } } }));
+        var refused = s.Call<UpdateSkillRepl>("OnUpdateSkill", new R.UpdateSkillReq { skills = { new SkillInfo { id = 1101, first = first + 2 } } });
+        Assert.Equal(ErrorCode.InvalidSkillPoint, refused.error_code);
         Assert.Equal(first, skill.GetFirst());
 
         var spent = s.Call<UpdateSkillRepl>("OnUpdateSkill", new R.UpdateSkillReq { skills = { new SkillInfo { id = 1101, first = first + 1 } } });

@@ -750,7 +750,7 @@ namespace syraVex
 				reply.set_slot(nSlot);
 				
 				// 찾은 해당 젬을 제거한다
-				jewels.Remove(nSlot);
+				jewels.Remove(getUUID);
 				
 				if(jewels.ContainsKey(getUUID))
 					jewels.Remove(getUUID);
@@ -978,7 +978,7 @@ namespace syraVex
 				reply.set_total_skill_point(totalskillpoint);
 
 				reply.set_error_code(blame_messages.ErrorCode.InvalidSkillPoint);
-				return null;
+				return reply;
 			}
 
 			
