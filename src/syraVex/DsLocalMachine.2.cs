@@ -111,7 +111,7 @@ namespace syraVex
           {
             // The dictionary is changed while it is being enumerated. The break must follow right
             // away, because moving to the next entry after a Remove throws.
-            jewelList.Remove(socketIndex);
+            jewelList.Remove(jewel.Key);
             break;
           }
         }
