@@ -199,7 +199,7 @@ namespace syraVex
 			for (int i=0; i<lOptionCount; i++)
 			{
 				// lValue may equal WholeOptionRate; the <= test below still matches the last row
-				// with weight left. A roll of 0 picks the first row even if its weight is 0.
+				// with weight left. Rows with no weight left are never picked.
 				int		lValue	= RandomMinMax(0, WholeOptionRate);
 
 				int		lAccRate	= 0;
@@ -208,7 +208,7 @@ namespace syraVex
 				{
 					lAccRate	+= OptionRate[j];
 
-					if (lValue <= lAccRate)
+					if (OptionRate[j] > 0 && lValue <= lAccRate)
 					{
 						DsDataTable.ItemOptionDataTable	pOptionTable = DsDataTable.GetItemOptionDataTable(DsDataTable.CalcDoubleKeyDataIndex(lOptionId, j));
 
@@ -597,14 +597,14 @@ namespace syraVex
 
 				lLastLevel = pCharacter.GetEnchantDG_Level();
 
-				// The enchant level only rises on a cleared stage, and the response carries the
-				// level only then.
+				// The enchant level only rises on a cleared stage; the response always carries the
+				// current level.
 				if (bIsClear == true)
 				{
 					lLastLevel++;
 					pCharacter.SetEnchantDG_Level(lLastLevel);
-					pResponse.set_enchantdglevel(pCharacter.GetEnchantDG_Level());
 				}
+				pResponse.set_enchantdglevel(pCharacter.GetEnchantDG_Level());
 
 				DsDataTable.MapRewardInfoTable pMapInfoTable = DsDataTable.GetMapRewardInfoTable(DsDataTable.CalcDoubleKeyDataIndex(lDGIndex, lWaveCount));
 				if (pMapInfoTable == null)
