@@ -563,7 +563,7 @@ namespace syraVex
 			int basePersent = 100000;
 			int rateMAX = basePersent * 100;
 			int RAND = rand() % rateMAX + 1;
-			int repRate = (int)totalSuccessRate * basePersent;
+			int repRate = (int)(totalSuccessRate * basePersent);
 			
 			if(RAND <= repRate)
 			{
