@@ -341,7 +341,7 @@ public class ItemRuleTests
     }
 
     // Each bag extension adds 5 slots for 50 gems times the number of extensions so far; when the gems are short the
-    // bag and the gems stay as they are.
+    // bag, the gems and the count of extensions stay as they are.
     [Fact]
     public void ExtendingTheBagCostsMoreEachTimeAndNeedsTheGems()
     {
@@ -356,6 +356,10 @@ public class ItemRuleTests
         Assert.Equal(ErrorCode.CASH_SHORTAGE, second.error_code);
         Assert.Equal(slots + 5, s.Hero.GetExtendInventorySlotCount());
         Assert.Equal(50, s.Account.GetCash());
+
+        s.Account.SetCash(100);  // the refused extension doesn't count: the second still costs 100
+        Assert.Equal(ErrorCode.SUCCESS, s.Call<ExtendInvenSlotRepl>("OnExtendInvenSlot", new R.ExtendInvenSlotReq()).error_code);
+        Assert.Equal(0, s.Account.GetCash());
     }
 
     // Selling pays each item's sell price and removes it; an empty offer or one with an unknown uid is refused and

@@ -20,8 +20,9 @@ namespace syraVex {
             request.jewel_uid = nJewelUid;
             request.slot = nSlot;
             repl = OnEquipJewel(request);
-            // If OnEquipJewel returns null because a uid was missing, this access throws before
-            // the switch is reached.
+            // OnEquipJewel returns null when a uid was missing, so nothing is updated then.
+            if (repl == null)
+                return;
             switch (repl.error_code)
             {
                 case ErrorCode.SUCCESS:
@@ -601,9 +602,8 @@ namespace syraVex {
                 return repl;
             }
                 
-            // The count is incremented before the cash check, and CASH_SHORTAGE returns without
-            // rolling it back or saving. The in-memory count therefore stays raised until
-            // something else saves the account.
+            // The count is incremented before the cash check, and CASH_SHORTAGE restores it
+            // before returning.
             ptCharacter.SetExtendInventoryCount(nCount + 1);
 
             nCount = ptCharacter.GetExtendInventoryCount();
@@ -622,6 +622,7 @@ namespace syraVex {
             // 값이 젬보다 높으면 슬나..
             if (ptAccount.GetCash() - nCost < 0)
             {
+                ptCharacter.SetExtendInventoryCount(nCount - 1);
                 repl.error_code = ErrorCode.CASH_SHORTAGE;
                 return repl;
             }
