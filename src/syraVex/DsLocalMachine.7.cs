@@ -345,7 +345,7 @@ namespace syraVex
                     pRepl.set_error_code(ErrorCode.NULL_MAIL_BOX);
                     return null;
                 }
-                else if (!pMailBox.GetIsLock() && CheckExpiryDate(pMailBox.GetRemainTime()))
+                else if (!pMailBox.GetIsLock() && pMailBox.GetRemainTime() != -1 && CheckExpiryDate(pMailBox.GetRemainTime()))
                 {
                     listDel.Add(mail.Key);
                 }
@@ -464,9 +464,8 @@ namespace syraVex
 
         /// <summary>
         /// Claims each requested mail, applies its reward to the account or current character, then
-        /// removes all requested mails and saves. An unknown uid stops the loop with an error, but
-        /// the removal and save below still run and overwrite the error code with ERROR_NONE.
-        /// Rewards already applied stay applied.
+        /// removes all requested mails and saves. An unknown uid is rejected with an error before
+        /// any reward is applied.
         /// </summary>
         private syraVex.JalvaLor.ReceiveMailRepl OnReceiveMail(syraVex.JalvaLor.ReceiveMailReq pRequest)
         {
@@ -494,6 +493,15 @@ namespace syraVex
             {
                 pRepl.set_error_code(ErrorCode.USE_MAIL_INDEX_UNAVILABLE);
                 return pRepl;
+            }
+
+            foreach (long mailUId in pReq.mailuids)
+            {
+                if (!mailboxTemp.ContainsKey((int)mailUId))
+                {
+                    pRepl.set_error_code(ErrorCode.USE_MAIL_INDEX_UNAVILABLE);
+                    return pRepl;
+                }
             }
 
             foreach (long mailUId in pReq.mailuids)
@@ -553,9 +561,7 @@ namespace syraVex
                 {
                     // No remaining gold is put in the reply; only add_gold is set, and the client
                     // relies on that.
-                    nTotalReward = (int)pCurrentChar.GetGold() + pMailList.GetValue();
-
-                    pCurrentChar.SetGold(nTotalReward);
+                    pCurrentChar.SetGold(pCurrentChar.GetGold() + pMailList.GetValue());
 
                     pRepl.set_add_gold(pMailList.GetValue());
                 }
@@ -797,8 +803,7 @@ namespace syraVex
                 }
             }
 
-            // Runs only after the loop, so every requested mail is removed together, even after a
-            // break on an error.
+            // Runs only after the loop, so every requested mail is removed together.
             foreach (long mailUId in pReq.mailuids)
             {
                 pRepl.add_mailuids(mailUId);

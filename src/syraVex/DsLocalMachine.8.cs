@@ -372,7 +372,7 @@ namespace syraVex
 			{
 			case 1: // 골드
 				{
-					int myGold = (int)(character.GetGold() + myRewardValue);
+					double myGold = character.GetGold() + myRewardValue;
 					character.SetGold(myGold);
 					ret.set_reward_gold(myRewardValue);
 				}
