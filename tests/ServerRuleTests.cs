@@ -335,9 +335,9 @@ public class ItemRuleTests
         Assert.Equal(1, rage.GetCount());
         Assert.NotNull(s.Call<UsePotionRepl>("OnUsePotion", new R.UsePotionReq { potion_info = new PotionInfo { code = 2 } }));
         Assert.Equal(0, rage.GetCount());
-        Assert.Null(s.Call<UsePotionRepl>("OnUsePotion", new R.UsePotionReq { potion_info = new PotionInfo { code = 2 } }));
+        Assert.Equal(ErrorCode.NOT_ENOUGH_POTION, s.Call<UsePotionRepl>("OnUsePotion", new R.UsePotionReq { potion_info = new PotionInfo { code = 2 } }).error_code);
         Assert.Equal(0, rage.GetCount());
-        Assert.Null(s.Call<UsePotionRepl>("OnUsePotion", new R.UsePotionReq { potion_info = new PotionInfo { code = 99 } }));
+        Assert.Equal(ErrorCode.UNKNOWN_POTION_CODE, s.Call<UsePotionRepl>("OnUsePotion", new R.UsePotionReq { potion_info = new PotionInfo { code = 99 } }).error_code);
     }
 
     // Each bag extension adds 5 slots for 50 gems times the number of extensions so far; when the gems are short the

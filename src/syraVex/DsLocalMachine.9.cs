@@ -48,7 +48,7 @@ namespace syraVex
 					if( false == dicPotions.ContainsKey( iPotionCode ) )
 					{
 						resp.set_error_code( ErrorCode.UNKNOWN_POTION_CODE );
-						return null;
+						return resp;
 					}
 					
 					DsPotion potion = null;
@@ -57,7 +57,7 @@ namespace syraVex
 					if( potion.GetCount() < 1 )
 					{
 						resp.set_error_code( ErrorCode.NOT_ENOUGH_POTION );
-						return null;
+						return resp;
 					}
 					
 					int iModifiedCount = potion.GetCount() - 1;
