@@ -74,7 +74,10 @@ namespace syraVex
                 if (_CheckIndex != _list[i])
                     _Check = true;
                 else
+                {
                     _Check = false;
+                    break;
+                }
             }
             return _Check; 
         }
