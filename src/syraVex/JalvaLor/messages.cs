@@ -1106,12 +1106,13 @@ namespace syraVex.JalvaLor
 		}
 
 		/// <summary>
-		/// Returns a new HotTimeInfo without assigning it to this message, so values set on the
-		/// result are not attached to the reply.
+		/// Replaces hottime_info with a new empty HotTimeInfo on each call and returns it.
 		/// </summary>
 		public blame_messages.HotTimeInfo mutable_hottime_info()
 		{
 			blame_messages.HotTimeInfo time_info = new blame_messages.HotTimeInfo();
+
+			this.hottime_info = time_info;
 
 			return time_info;
 		}
