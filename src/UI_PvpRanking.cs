@@ -184,6 +184,13 @@ public class UI_PvpRanking : BaseUIComponent
         SetActivePvpRanking(false);
     }
 
+    private void InvokeClose()
+    {
+        System.Action onClose = m_onCallbackClose;
+        m_onCallbackClose = null;
+        if (onClose != null) onClose();
+    }
+
 
     // 내부 처리 함수들
     void SetState(eSTATE _estate)
@@ -314,10 +321,10 @@ public class UI_PvpRanking : BaseUIComponent
 
                     SetActive(m_MyPvpRankingInfo, false);
                     SetActive(m_MyPvpRewardInfo, true);
-                    // Gets the reward table key for the player's band; 0 means no band matched and
+                    // Gets the reward table key for the player's band; -1 means no band matched and
                     // only the "none" label is shown.
                     int nMyRank = MyPvpRewordRanking();
-                    if (nMyRank == 0)
+                    if (nMyRank < 0)
                     {
                         SetActive(m_MyPvpRewardInfo, false);
                         m_lbNone.gameObject.SetActive(true);
@@ -338,11 +345,13 @@ public class UI_PvpRanking : BaseUIComponent
                     {
                         m_lbMyrankReward.text = string.Format("{0}%", (int)myInfo.percent);
                     }
-                    for (int i = 0; i < RewordInfo.RewardType.Count; ++i)
+                    for (int i = 0; i < m_spRewordIco.Count; ++i)
                     {
-                        // A reward type of 0 marks an unused slot, and its box keeps whatever it
-                        // showed before.
-                        if ((int)RewordInfo.RewardType[i] == 0) continue;
+                        // A reward type of 0 marks an unused slot; every box is cleared first so it
+                        // shows nothing left over from a band shown before.
+                        m_spRewordIco[i].spriteName = "";
+                        m_lbRewardNum[i].text = "";
+                        if (i >= RewordInfo.RewardType.Count || (int)RewordInfo.RewardType[i] == 0) continue;
                         // Cash rewards show RewardAmount, while every other type shows
                         // RewardCount.
                         if (RewordInfo.RewardType[i] == ePVP_REWARD_TYPE.eCASH)
@@ -432,8 +441,8 @@ public class UI_PvpRanking : BaseUIComponent
 
     /// <summary>
     /// Returns the key of the first band, in dictionary order, whose max covers the player's rank
-    /// or percent; the bands are expected to be stored from best to worst. Returns 0 when nothing
-    /// matches, so key 0 cannot mean a real band here.
+    /// or percent; the bands are expected to be stored from best to worst. Returns -1 when nothing
+    /// matches or the player has no rank yet.
     /// </summary>
     int MyPvpRewordRanking()
     {
@@ -442,6 +451,8 @@ public class UI_PvpRanking : BaseUIComponent
         ArenaManager.PvPWeeklyRewardInfo info = null;
 
         int nrankID = 0;
+
+        if (myinfo.rank == 0) return -1;
 
         //지금 몇등인지 비교한다.
 
@@ -466,7 +477,7 @@ public class UI_PvpRanking : BaseUIComponent
             }
         }
 
-        return 0;
+        return -1;
     }
 
     void ClickRecv()
@@ -500,6 +511,7 @@ public class UI_PvpRanking : BaseUIComponent
         if (gameObject.activeSelf == false) return;
 
         gameObject.SetActive(false);
+        InvokeClose();
         if (_onFinish != null)      _onFinish();
     }
 
@@ -524,6 +536,7 @@ public class UI_PvpRanking : BaseUIComponent
         else
         {            
             InGameManager.instance.SetHideUI(true);
+            InvokeClose();
         }
     }
 

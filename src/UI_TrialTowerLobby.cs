@@ -94,6 +94,10 @@ public class UI_TrialTowerLobby : BaseScene
         {
             nSelectIdx = 0;
         }
+        else if (nSelectIdx >= tData.Count)
+        {
+            nSelectIdx = tData.Count - 1;
+        }
 
         SetReward(tData[nSelectIdx].StageIndex);
 
@@ -157,9 +161,8 @@ public class UI_TrialTowerLobby : BaseScene
         if (UserManager.instance.m_CurPlayingCharInfo.GetModeNewMark(gameMode))
             UserManager.instance.m_CurPlayingCharInfo.SetModeNewMark(gameMode, false);
 
-        // Indexes the list with nLastFloor - 1 directly, so it needs at least nLastFloor entries
-        // and nLastFloor of at least 1.
-        StartCoroutine(SetCenter(grid.GetComponent<UICenterOnChild>(), listChild[nLastFloor - 1].transform));
+        // Centers on the same entry whose reward is shown, kept within the list.
+        StartCoroutine(SetCenter(grid.GetComponent<UICenterOnChild>(), listChild[nSelectIdx].transform));
     }// Awake()
 
 
@@ -312,8 +315,7 @@ public class UI_TrialTowerLobby : BaseScene
                     break;
                 case CharacterLobbyInfo.eMINISHOP.ITEM_SKILL:
                     lbItemInfo.text = "자동으로 스킬을 사용합니다.";
-                    // Only ever set to true here; unchecking the skill slot does not clear auto
-                    // skill.
+                    // A check sets auto skill here; unchecking the skill slot clears it below.
                     PlayerManager.instance.m_bAutoPlay_SKill = bCheck;
                     break;
                 default:
@@ -322,6 +324,10 @@ public class UI_TrialTowerLobby : BaseScene
         }//if (bCheck == true)
         else
         {
+            if ((CharacterLobbyInfo.eMINISHOP)nIndex == CharacterLobbyInfo.eMINISHOP.ITEM_SKILL)
+            {
+                PlayerManager.instance.m_bAutoPlay_SKill = false;
+            }
             // 하나라도 켜져있는 상태
             for (int i = 0; i < (int)CharacterLobbyInfo.eMINISHOP.MAX; i++)
             {

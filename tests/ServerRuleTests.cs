@@ -53,12 +53,28 @@ public class CharacterRuleTests
         s.Call<PlayerLevelUpRepl>("OnPlayerLevelUp", new R.PlayerLevelUpReq { character_uid = 1, gain_exp = 100 });  // 1 point
         DsSkill skill = s.Hero.FetchSkills()[1101];
         int first = skill.GetFirst();
-        Assert.Null(s.Call<UpdateSkillRepl>("OnUpdateSkill", new R.UpdateSkillReq { skills = { new SkillInfo { id = 1101, first = first + 2 } } }));
+        var refused = s.Call<UpdateSkillRepl>("OnUpdateSkill", new R.UpdateSkillReq { skills = { new SkillInfo { id = 1101, first = first + 2 } } });
+        Assert.Equal(ErrorCode.InvalidSkillPoint, refused.error_code);
         Assert.Equal(first, skill.GetFirst());
 
         var spent = s.Call<UpdateSkillRepl>("OnUpdateSkill", new R.UpdateSkillReq { skills = { new SkillInfo { id = 1101, first = first + 1 } } });
         Assert.Equal(first + 1, skill.GetFirst());
         Assert.Equal(0, spent.remain_skill_point);
+    }
+
+    // PvP tickets recovered while away (one per recovery time after the charge's end) are given at the next selection
+    // and not again at the one after it.
+    [Fact]
+    public void PvpTicketsRecoveredWhileAwayAreGivenOnce()
+    {
+        LocalServer s = LocalServer.Playing();
+        int recovery = DsDataTable.GetPvpDataTable().m_recoverySec;
+        s.Hero.SetPvpTicketCount(0);
+        s.Hero.SetPvpTicketChargeFinishTime((int)DsLocalMachine.CurrentTime() - recovery * 2 - 5);
+        s.Call<SelectCharacterRepl>("OnSelectCharacter", new R.SelectCharacterReq { character_uid = 1 });
+        Assert.Equal(2, s.Hero.GetPvpTicketCount());
+        s.Call<SelectCharacterRepl>("OnSelectCharacter", new R.SelectCharacterReq { character_uid = 1 });
+        Assert.Equal(2, s.Hero.GetPvpTicketCount());
     }
 }
 
@@ -319,13 +335,13 @@ public class ItemRuleTests
         Assert.Equal(1, rage.GetCount());
         Assert.NotNull(s.Call<UsePotionRepl>("OnUsePotion", new R.UsePotionReq { potion_info = new PotionInfo { code = 2 } }));
         Assert.Equal(0, rage.GetCount());
-        Assert.Null(s.Call<UsePotionRepl>("OnUsePotion", new R.UsePotionReq { potion_info = new PotionInfo { code = 2 } }));
+        Assert.Equal(ErrorCode.NOT_ENOUGH_POTION, s.Call<UsePotionRepl>("OnUsePotion", new R.UsePotionReq { potion_info = new PotionInfo { code = 2 } }).error_code);
         Assert.Equal(0, rage.GetCount());
-        Assert.Null(s.Call<UsePotionRepl>("OnUsePotion", new R.UsePotionReq { potion_info = new PotionInfo { code = 99 } }));
+        Assert.Equal(ErrorCode.UNKNOWN_POTION_CODE, s.Call<UsePotionRepl>("OnUsePotion", new R.UsePotionReq { potion_info = new PotionInfo { code = 99 } }).error_code);
     }
 
     // Each bag extension adds 5 slots for 50 gems times the number of extensions so far; when the gems are short the
-    // bag and the gems stay as they are.
+    // bag, the gems and the count of extensions stay as they are.
     [Fact]
     public void ExtendingTheBagCostsMoreEachTimeAndNeedsTheGems()
     {
@@ -340,6 +356,10 @@ public class ItemRuleTests
         Assert.Equal(ErrorCode.CASH_SHORTAGE, second.error_code);
         Assert.Equal(slots + 5, s.Hero.GetExtendInventorySlotCount());
         Assert.Equal(50, s.Account.GetCash());
+
+        s.Account.SetCash(100);  // the refused extension doesn't count: the second still costs 100
+        Assert.Equal(ErrorCode.SUCCESS, s.Call<ExtendInvenSlotRepl>("OnExtendInvenSlot", new R.ExtendInvenSlotReq()).error_code);
+        Assert.Equal(0, s.Account.GetCash());
     }
 
     // Selling pays each item's sell price and removes it; an empty offer or one with an unknown uid is refused and
