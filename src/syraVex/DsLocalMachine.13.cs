@@ -752,9 +752,6 @@ namespace syraVex
 				// 찾은 해당 젬을 제거한다
 				jewels.Remove(getUUID);
 				
-				if(jewels.ContainsKey(getUUID))
-					jewels.Remove(getUUID);
-				
 				// 젬 장착 갯수를 체크한다.
 				++checkCount;
 				// Only the first jewel found in the requested socket is removed.

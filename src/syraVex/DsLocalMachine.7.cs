@@ -484,7 +484,6 @@ namespace syraVex
             Dictionary<RewardType, int> lRewardType = new Dictionary<RewardType, int>();
             Dictionary<MissionType, Dictionary<int, int>> missionData = new Dictionary<MissionType, Dictionary<int, int>>();
 
-            bool bError = false;
             // Always computed, never read.
             int systemTime = (int)CurrentTime(0);
 
@@ -508,13 +507,6 @@ namespace syraVex
             {
                 // Mail ids are stored as int keys, so uids above int range wrap around when cast.
                 int nMailId = (int)mailUId;
-                if (!mailboxTemp.ContainsKey(nMailId))
-                {
-                    bError = true;
-                    pRepl.set_error_code(ErrorCode.USE_MAIL_INDEX_UNAVILABLE);
-                    break;
-                }
-
                 DsMailABox pMailList = null;
                 mailboxTemp.TryGetValue(nMailId, out pMailList);
 
