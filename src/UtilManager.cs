@@ -507,12 +507,9 @@ public class UtilManager : IxbeTra
 	// 로컬타임 + 로컬타임과 타임스탬프의 갭을 더해준다.
 	public DateTime GetDateTime( long lData )
 	{
-		long realNewGoodsTime = 0;
-
         // Server timestamps count local wall-clock seconds (DsLocalMachine.CurrentTime), so the
         // timestamp is read as local time with no zone shift.
-        realNewGoodsTime = lData;
-        DateTime _return = new DateTime(1970, 1, 1, 0, 0, 0).AddSeconds(realNewGoodsTime);
+        DateTime _return = new DateTime(1970, 1, 1, 0, 0, 0).AddSeconds(lData);
 
 		return _return;
 	}
