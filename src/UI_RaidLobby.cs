@@ -152,16 +152,8 @@ public class UI_RaidLobby : BaseScene
 
 		for (int iSlot = uIndex ; iSlot < m_RaidUserInfo.Count ; ++iSlot)
 		{
-			m_RaidUserInfo[iSlot].m_lbSlotName.text = null;
-			m_RaidUserInfo[iSlot].m_lbSlotLevel.text = null;
-			m_RaidUserInfo[iSlot].m_spCharacterIcon.gameObject.SetActive(false);
-			m_RaidUserInfo[iSlot].m_spBackGround.spriteName = "raid_party_off";
-			m_RaidUserInfo[iSlot].m_spMaster.gameObject.SetActive(false);
+			ClearSlot(m_RaidUserInfo[iSlot]);
 			m_RaidUserInfo[iSlot].m_lbGuest.gameObject.SetActive(false);
-			if (null != m_RaidUserInfo[iSlot].m_goCharacter)
-			{
-				Object.DestroyObject(m_RaidUserInfo[iSlot].m_goCharacter);
-			}
 		}
 
 		uIndex  = 0;
@@ -178,15 +170,7 @@ public class UI_RaidLobby : BaseScene
 			{
 				if (m_RaidUserInfo[iLoop2].m_lbSlotName.text.Equals(RaidManager.instance.m_PartyMemberList[iSrcIndex].rMemInfo.strName))
 				{
-					m_RaidUserInfo[iLoop2].m_lbSlotName.text = null;
-					m_RaidUserInfo[iLoop2].m_lbSlotLevel.text = null;
-					m_RaidUserInfo[iLoop2].m_spCharacterIcon.gameObject.SetActive(false);
-					m_RaidUserInfo[iLoop2].m_spBackGround.spriteName = "raid_party_off";
-					m_RaidUserInfo[iLoop2].m_spMaster.gameObject.SetActive(false);
-					// Destroys the preview, but m_goCharacter keeps the destroyed reference;
-					// Unity's overloaded null check treats it as null, so the slot can be
-					// refilled.
-					Object.DestroyObject(m_RaidUserInfo[iLoop2].m_goCharacter);
+					ClearSlot(m_RaidUserInfo[iLoop2]);
 					
 					int iIndex = PlayerManager.instance.GetPlayerIndexByName(RaidManager.instance.m_DeletedMembers[iLoop]);
 					if ((iIndex != -1) && (PlayerManager.instance.m_PlayerInfo[iIndex].playerObj != null))
@@ -202,6 +186,19 @@ public class UI_RaidLobby : BaseScene
 			RaidManager.instance.m_PartyMemberList[iSrcIndex].rMemInfo.strName = null;
 			RaidManager.instance.m_DeletedMembers[iLoop] = null;
 		}
+	}
+
+	private void ClearSlot(RaidUserInfo tRaidUserInfo)
+	{
+		tRaidUserInfo.m_lbSlotName.text = null;
+		tRaidUserInfo.m_lbSlotLevel.text = null;
+		tRaidUserInfo.m_spCharacterIcon.gameObject.SetActive(false);
+		tRaidUserInfo.m_spBackGround.spriteName = "raid_party_off";
+		tRaidUserInfo.m_spMaster.gameObject.SetActive(false);
+		// Destroys the preview, but m_goCharacter keeps the destroyed reference;
+		// Unity's overloaded null check treats it as null, so the slot can be
+		// refilled.
+		Object.DestroyObject(tRaidUserInfo.m_goCharacter);
 	}
 
 	private void SetCharacterIcon(int nPlayerIndex, int nMemberIndex)
