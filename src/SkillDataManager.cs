@@ -485,7 +485,7 @@ public class SkillDataManager : ObteVex.IxbeTra
             {
                 case (eAffectCode.eCOOL_TIME_RATIO):   {
                     float curADDCoolTime = p_SkillInfo.skillinfo.default_coolTime;
-                    curADDCoolTime *= (float)((float)iAddVal / (float)100f);
+                    curADDCoolTime *= (float)iAddVal / 100f;
                     // The cooldown reduction is a percentage of default_coolTime, not of the
                     // current value, so applying it again does not stack. Example: a default of 20
                     // with iAddVal 25 gives 20 - (int)5.0 = 15.
@@ -495,10 +495,10 @@ public class SkillDataManager : ObteVex.IxbeTra
                 case (eAffectCode.eAREA_SIZE_RATIO): { 
                     for (int j = 0; j < p_SkillInfo.skillinfo.system_Affect_Value.Count; ++j)
                     {
-                        if (p_SkillInfo.skillinfo.system_Affect_Code[j] == (eAffectCode)addCode)
+                        if (p_SkillInfo.skillinfo.system_Affect_Code[j] == addCode)
                         {
                             float curADDAffect = p_SkillInfo.skillinfo.default_system_Affect_Value[j];
-                            curADDAffect *= (float)((float)iAddVal / (float)100f);
+                            curADDAffect *= (float)iAddVal / 100f;
                             // The bonus is truncated to int before it is added. Example: a default
                             // of 7 with iAddVal 10 gives 7 + (int)0.7 = 7, so small rates can have
                             // no effect.
@@ -509,7 +509,7 @@ public class SkillDataManager : ObteVex.IxbeTra
                 }
                 case (eAffectCode.eBUFF_TIME_RATIO): { 
                     float curADDValue = p_SkillInfo.skillinfo.default_buff_Time[0];
-                    curADDValue *= (float)((float)iAddVal / (float)100f);
+                    curADDValue *= (float)iAddVal / 100f;
                     // Only the first buff time gets the bonus. This throws if the BUFF_TIME column
                     // splits into an empty array. Example: 10.0 with iAddVal 50 gives 15.0.
                     p_SkillInfo.skillinfo.buff_Time[0] = (p_SkillInfo.skillinfo.default_buff_Time[0] + curADDValue);
@@ -519,10 +519,10 @@ public class SkillDataManager : ObteVex.IxbeTra
                 case (eAffectCode.eBUFF_POWER_UP_RATIO): { 
                     for (int j = 0; j < p_SkillInfo.skillinfo.system_Affect_Value.Count; ++j)
                     {
-                        if (p_SkillInfo.skillinfo.system_Affect_Code[j] == (eAffectCode)addCode)
+                        if (p_SkillInfo.skillinfo.system_Affect_Code[j] == addCode)
                         {
                             float curADDAffect = p_SkillInfo.skillinfo.default_system_Affect_Value[j];
-                            curADDAffect *= (float)((float)iAddVal / (float)100f);
+                            curADDAffect *= (float)iAddVal / 100f;
                             p_SkillInfo.skillinfo.system_Affect_Value[j] = p_SkillInfo.skillinfo.default_system_Affect_Value[j] + (int)curADDAffect;
                         }
                     }
@@ -532,7 +532,7 @@ public class SkillDataManager : ObteVex.IxbeTra
                     for (int j = 0; j < p_SkillInfo.skillinfo.link_Skill_Rate.Count; ++j)
                     {
                         float curADDAffect = p_SkillInfo.skillinfo.default_link_Skill_Rate[j];
-                        curADDAffect *= (float)((float)iAddVal / (float)100f);
+                        curADDAffect *= (float)iAddVal / 100f;
                         p_SkillInfo.skillinfo.link_Skill_Rate[j] = p_SkillInfo.skillinfo.default_link_Skill_Rate[j] + (int)curADDAffect;
                     }
                     break;
@@ -548,7 +548,7 @@ public class SkillDataManager : ObteVex.IxbeTra
 
                     for (int j = 0; j < myskillInfo.skillinfo.system_Affect_Value.Count; ++j)
                     {
-                        if (myskillInfo.skillinfo.system_Affect_Code[j] == (eAffectCode)addCode)
+                        if (myskillInfo.skillinfo.system_Affect_Code[j] == addCode)
                         {
                             // Adding to the default value, not the current one, keeps repeated
                             // upgrades from piling up.
@@ -565,7 +565,7 @@ public class SkillDataManager : ObteVex.IxbeTra
 
                     for (int j = 0; j < myskillInfo.skillinfo.system_Affect_Value.Count; ++j)
                     {
-                        if (myskillInfo.skillinfo.system_Affect_Code[j] == (eAffectCode)addCode)
+                        if (myskillInfo.skillinfo.system_Affect_Code[j] == addCode)
                         {
                             int iUpgradeValue = myskillInfo.skillinfo.default_system_Affect_Value[j] + iAddVal;
                             myskillInfo.skillinfo.system_Affect_Value[j] = iUpgradeValue;
@@ -577,10 +577,10 @@ public class SkillDataManager : ObteVex.IxbeTra
                 case (eAffectCode.ePHYSICAL_DAMAGE_RATIO): { 
                     for (int j = 0; j < p_SkillInfo.skillinfo.system_Affect_Value.Count; ++j)
                     {
-                        if (p_SkillInfo.skillinfo.system_Affect_Code[j] == (eAffectCode)addCode)
+                        if (p_SkillInfo.skillinfo.system_Affect_Code[j] == addCode)
                         {
                             float curADDAffect = p_SkillInfo.skillinfo.default_system_Affect_Value[j];
-                            curADDAffect *= (float)((float)iAddVal / (float)100f);
+                            curADDAffect *= (float)iAddVal / 100f;
                             p_SkillInfo.skillinfo.system_Affect_Value[j] = p_SkillInfo.skillinfo.default_system_Affect_Value[j] + (int)curADDAffect;
                         }
                     }
@@ -615,7 +615,7 @@ public class SkillDataManager : ObteVex.IxbeTra
                     {
                         for (int j = 0; j < p_SkillInfo.skillinfo.system_Affect_Value.Count; ++j)
                         {
-                            if (p_SkillInfo.skillinfo.system_Affect_Code[j] == (eAffectCode)addCode)
+                            if (p_SkillInfo.skillinfo.system_Affect_Code[j] == addCode)
                             {
                                 p_SkillInfo.skillinfo.system_Affect_Value[j] = p_SkillInfo.skillinfo.default_system_Affect_Value[j];
                             }
@@ -631,7 +631,7 @@ public class SkillDataManager : ObteVex.IxbeTra
                     {
                         for (int j = 0; j < p_SkillInfo.skillinfo.system_Affect_Value.Count; ++j)
                         {
-                            if (p_SkillInfo.skillinfo.system_Affect_Code[j] == (eAffectCode)addCode)
+                            if (p_SkillInfo.skillinfo.system_Affect_Code[j] == addCode)
                             {
                                 p_SkillInfo.skillinfo.system_Affect_Value[j] = p_SkillInfo.skillinfo.default_system_Affect_Value[j];
                             }
@@ -656,7 +656,7 @@ public class SkillDataManager : ObteVex.IxbeTra
 
                         for (int j = 0; j < myskillInfo.skillinfo.system_Affect_Value.Count; ++j)
                         {
-                            if (myskillInfo.skillinfo.system_Affect_Code[j] == (eAffectCode)addCode)
+                            if (myskillInfo.skillinfo.system_Affect_Code[j] == addCode)
                             {
                                 myskillInfo.skillinfo.system_Affect_Value[j] = myskillInfo.skillinfo.default_system_Affect_Value[j];
                             }
@@ -671,7 +671,7 @@ public class SkillDataManager : ObteVex.IxbeTra
 
                         for (int j = 0; j < myskillInfo.skillinfo.system_Affect_Value.Count; ++j)
                         {
-                            if (myskillInfo.skillinfo.system_Affect_Code[j] == (eAffectCode)addCode)
+                            if (myskillInfo.skillinfo.system_Affect_Code[j] == addCode)
                             {
                                 myskillInfo.skillinfo.system_Affect_Value[j] = myskillInfo.skillinfo.default_system_Affect_Value[j];
                             }
@@ -682,7 +682,7 @@ public class SkillDataManager : ObteVex.IxbeTra
                     {
                         for (int j = 0; j < p_SkillInfo.skillinfo.system_Affect_Value.Count; ++j)
                         {
-                            if (p_SkillInfo.skillinfo.system_Affect_Code[j] == (eAffectCode)addCode)
+                            if (p_SkillInfo.skillinfo.system_Affect_Code[j] == addCode)
                             {
                                 p_SkillInfo.skillinfo.system_Affect_Value[j] = p_SkillInfo.skillinfo.default_system_Affect_Value[j];
                             }
