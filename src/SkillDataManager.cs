@@ -458,11 +458,9 @@ public class SkillDataManager : ObteVex.IxbeTra
             attackInfo.skillinfo.nSkillGroup = CDataManager.dyPresentSkillEnchantData[iSkillIdx].usSkillGroup;
         }
 
-        int AttackPush = (int)CExcelData_SKILL_DATA.instance.SKILL_DATABASE_GetATTACK_PUSH(m_SkillCodeDic[iSkillIdx]);
-        attackInfo.skillinfo.AttackPush = AttackPush;
+        attackInfo.skillinfo.AttackPush = (int)CExcelData_SKILL_DATA.instance.SKILL_DATABASE_GetATTACK_PUSH(m_SkillCodeDic[iSkillIdx]);
 
-        int AddClassBuffIndex = (int)CExcelData_SKILL_DATA.instance.SKILL_DATABASE_GetADD_CLASS_BUFF(m_SkillCodeDic[iSkillIdx]);
-        attackInfo.skillinfo.AddClassBuff = AddClassBuffIndex;
+        attackInfo.skillinfo.AddClassBuff = (int)CExcelData_SKILL_DATA.instance.SKILL_DATABASE_GetADD_CLASS_BUFF(m_SkillCodeDic[iSkillIdx]);
         return attackInfo;
     }
 
@@ -552,8 +550,7 @@ public class SkillDataManager : ObteVex.IxbeTra
                         {
                             // Adding to the default value, not the current one, keeps repeated
                             // upgrades from piling up.
-                            int iUpgradeValue = myskillInfo.skillinfo.default_system_Affect_Value[j] + iAddVal;
-                            myskillInfo.skillinfo.system_Affect_Value[j] = iUpgradeValue;
+                            myskillInfo.skillinfo.system_Affect_Value[j] = myskillInfo.skillinfo.default_system_Affect_Value[j] + iAddVal;
                         }
                     }
                     break;
@@ -567,8 +564,7 @@ public class SkillDataManager : ObteVex.IxbeTra
                     {
                         if (myskillInfo.skillinfo.system_Affect_Code[j] == addCode)
                         {
-                            int iUpgradeValue = myskillInfo.skillinfo.default_system_Affect_Value[j] + iAddVal;
-                            myskillInfo.skillinfo.system_Affect_Value[j] = iUpgradeValue;
+                            myskillInfo.skillinfo.system_Affect_Value[j] = myskillInfo.skillinfo.default_system_Affect_Value[j] + iAddVal;
                         }
                     }
                     break;
@@ -698,7 +694,7 @@ public class SkillDataManager : ObteVex.IxbeTra
         if (m_EffectCodeDic.ContainsKey(refID))
         {
             int iEffectIdx = m_EffectCodeDic[refID];
-            EffectResInfo effInfo = new EffectResInfo(
+            return new EffectResInfo(
                 (uint)CExcelData_EFFECT_LIST.instance.EFFECT_LISTBASE_GetEFFECT_ID(iEffectIdx),
                 CExcelData_EFFECT_LIST.instance.EFFECT_LISTBASE_GetEFFECT_NAME(iEffectIdx),
                 (uint)CExcelData_EFFECT_LIST.instance.EFFECT_LISTBASE_GetEFFECT_KEY_ID(iEffectIdx),
@@ -706,8 +702,6 @@ public class SkillDataManager : ObteVex.IxbeTra
                 (int)CExcelData_EFFECT_LIST.instance.EFFECT_LISTBASE_GetEFFECT_ORPHAN(iEffectIdx),
                 1
             );
-
-            return effInfo;
         }
         return null;
     }
@@ -1180,10 +1174,8 @@ public class SkillDataManager : ObteVex.IxbeTra
     /// </summary>
     private string[] GetDataValue(string data, string delimCh)
     {
-        string[] tempslipt = null; 
         string temp = UtilManager.instance.SplitString("`", data);
-        tempslipt = UtilManager.instance.SplitStringArr(delimCh, temp);
-        return tempslipt;
+        return UtilManager.instance.SplitStringArr(delimCh, temp);
     }
 
     /// <summary>
