@@ -146,45 +146,45 @@ public class SkillDataManager : ObteVex.IxbeTra
     /// Builds a new CAttackInfo from the skill table row for this code. It also stores default_
     /// copies of the values that upgrades change, so they can be reset later.
     /// </summary>
-    public CAttackInfo Load(int iSkillIdx)
+    public CAttackInfo Load(int nSkillCode)
     {
         // The argument is a skill code, not a row index. An unknown code returns null instead of
         // throwing.
-        if (!m_SkillCodeDic.ContainsKey(iSkillIdx))
+        if (!m_SkillCodeDic.ContainsKey(nSkillCode))
             return null;
         
         CAttackInfo attackInfo = new CAttackInfo();
         attackInfo.skillinfo = new SkillInfo();
 
-        List<List<string>> stopTemp = new List<List<string>>();
+        List<List<string>> valuePairs = new List<List<string>>();
         string[] sliptData = null;
 
-        attackInfo.skillinfo.skill_Code = (int)CExcelData_SKILL_DATA.instance.SKILL_DATABASE_GetSKILL_CODE(m_SkillCodeDic[iSkillIdx]);
-        attackInfo.skillinfo.nextSkill_index = CExcelData_SKILL_DATA.instance.SKILL_DATABASE_GetNEXT_SKILL(m_SkillCodeDic[iSkillIdx]);
-        attackInfo.skillinfo.skill_Name = CExcelData_SKILL_DATA.instance.SKILL_DATABASE_GetSKILL_NAME(m_SkillCodeDic[iSkillIdx]);
-        attackInfo.skillinfo.skill_History = CExcelData_SKILL_DATA.instance.SKILL_DATABASE_GetSKILL_HISTORY(m_SkillCodeDic[iSkillIdx]);
-        attackInfo.skillinfo.skill_Affect = CExcelData_SKILL_DATA.instance.SKILL_DATABASE_GetSKILL_AFFECT(m_SkillCodeDic[iSkillIdx]);
-        attackInfo.skillinfo.class_Type = CExcelData_SKILL_DATA.instance.SKILL_DATABASE_GetCLASS_TYPE(m_SkillCodeDic[iSkillIdx]);
-        attackInfo.skillinfo.skill_lv = CExcelData_SKILL_DATA.instance.SKILL_DATABASE_GetSKILL_LV(m_SkillCodeDic[iSkillIdx]);
-        attackInfo.skillinfo.req_Use_State = (eRequireUseState)CExcelData_SKILL_DATA.instance.SKILL_DATABASE_GetREQUIRE_USE_STATE(m_SkillCodeDic[iSkillIdx]);
-        attackInfo.skillinfo.skill_Type = (eSkillActiveType)CExcelData_SKILL_DATA.instance.SKILL_DATABASE_GetSKILL_TYPE(m_SkillCodeDic[iSkillIdx]);
-        attackInfo.skillinfo.casting_Type = (eCastingType)CExcelData_SKILL_DATA.instance.SKILL_DATABASE_GetCASTING_TYPE(m_SkillCodeDic[iSkillIdx]);
+        attackInfo.skillinfo.skill_Code = (int)CExcelData_SKILL_DATA.instance.SKILL_DATABASE_GetSKILL_CODE(m_SkillCodeDic[nSkillCode]);
+        attackInfo.skillinfo.nextSkill_index = CExcelData_SKILL_DATA.instance.SKILL_DATABASE_GetNEXT_SKILL(m_SkillCodeDic[nSkillCode]);
+        attackInfo.skillinfo.skill_Name = CExcelData_SKILL_DATA.instance.SKILL_DATABASE_GetSKILL_NAME(m_SkillCodeDic[nSkillCode]);
+        attackInfo.skillinfo.skill_History = CExcelData_SKILL_DATA.instance.SKILL_DATABASE_GetSKILL_HISTORY(m_SkillCodeDic[nSkillCode]);
+        attackInfo.skillinfo.skill_Affect = CExcelData_SKILL_DATA.instance.SKILL_DATABASE_GetSKILL_AFFECT(m_SkillCodeDic[nSkillCode]);
+        attackInfo.skillinfo.class_Type = CExcelData_SKILL_DATA.instance.SKILL_DATABASE_GetCLASS_TYPE(m_SkillCodeDic[nSkillCode]);
+        attackInfo.skillinfo.skill_lv = CExcelData_SKILL_DATA.instance.SKILL_DATABASE_GetSKILL_LV(m_SkillCodeDic[nSkillCode]);
+        attackInfo.skillinfo.req_Use_State = (eRequireUseState)CExcelData_SKILL_DATA.instance.SKILL_DATABASE_GetREQUIRE_USE_STATE(m_SkillCodeDic[nSkillCode]);
+        attackInfo.skillinfo.skill_Type = (eSkillActiveType)CExcelData_SKILL_DATA.instance.SKILL_DATABASE_GetSKILL_TYPE(m_SkillCodeDic[nSkillCode]);
+        attackInfo.skillinfo.casting_Type = (eCastingType)CExcelData_SKILL_DATA.instance.SKILL_DATABASE_GetCASTING_TYPE(m_SkillCodeDic[nSkillCode]);
 
-        attackInfo.skillinfo.target_State = (eTargetState)CExcelData_SKILL_DATA.instance.SKILL_DATABASE_GetTARGET_STATE(m_SkillCodeDic[iSkillIdx]);
-        attackInfo.skillinfo.target_Type = (eTargetType)CExcelData_SKILL_DATA.instance.SKILL_DATABASE_GetTARGET_TYPE(m_SkillCodeDic[iSkillIdx]);
-        attackInfo.skillinfo.target_ConditionValue = CExcelData_SKILL_DATA.instance.SKILL_DATABASE_GetTARGET_CONDITION_VALUE(m_SkillCodeDic[iSkillIdx]);
-        attackInfo.skillinfo.action_Type = (eSkillActionType)CExcelData_SKILL_DATA.instance.SKILL_DATABASE_GetACTION_TYPE(m_SkillCodeDic[iSkillIdx]);
+        attackInfo.skillinfo.target_State = (eTargetState)CExcelData_SKILL_DATA.instance.SKILL_DATABASE_GetTARGET_STATE(m_SkillCodeDic[nSkillCode]);
+        attackInfo.skillinfo.target_Type = (eTargetType)CExcelData_SKILL_DATA.instance.SKILL_DATABASE_GetTARGET_TYPE(m_SkillCodeDic[nSkillCode]);
+        attackInfo.skillinfo.target_ConditionValue = CExcelData_SKILL_DATA.instance.SKILL_DATABASE_GetTARGET_CONDITION_VALUE(m_SkillCodeDic[nSkillCode]);
+        attackInfo.skillinfo.action_Type = (eSkillActionType)CExcelData_SKILL_DATA.instance.SKILL_DATABASE_GetACTION_TYPE(m_SkillCodeDic[nSkillCode]);
       
-        sliptData = GetDataValue(CExcelData_SKILL_DATA.instance.SKILL_DATABASE_GetCASTING_TIME(m_SkillCodeDic[iSkillIdx]), ",");
+        sliptData = GetDataValue(CExcelData_SKILL_DATA.instance.SKILL_DATABASE_GetCASTING_TIME(m_SkillCodeDic[nSkillCode]), ",");
         // CASTING_TIME must hold exactly two comma-separated parts, time and count. Fewer parts
         // throws IndexOutOfRange, and a bad number throws FormatException.
         attackInfo.skillinfo.casting_Time = float.Parse(sliptData[0]);
         attackInfo.skillinfo.casting_Time_Count = int.Parse(sliptData[1]);
 
-        attackInfo.skillinfo.skill_Cancel = CExcelData_SKILL_DATA.instance.SKILL_DATABASE_GetSKILL_CANCEL(m_SkillCodeDic[iSkillIdx]);
-        attackInfo.skillinfo.hit_Cancel = CExcelData_SKILL_DATA.instance.SKILL_DATABASE_GetHIT_CANCEL(m_SkillCodeDic[iSkillIdx]);
+        attackInfo.skillinfo.skill_Cancel = CExcelData_SKILL_DATA.instance.SKILL_DATABASE_GetSKILL_CANCEL(m_SkillCodeDic[nSkillCode]);
+        attackInfo.skillinfo.hit_Cancel = CExcelData_SKILL_DATA.instance.SKILL_DATABASE_GetHIT_CANCEL(m_SkillCodeDic[nSkillCode]);
 
-        sliptData = GetDataValue(CExcelData_SKILL_DATA.instance.SKILL_DATABASE_GetHIT_ANI(m_SkillCodeDic[iSkillIdx]), ",");
+        sliptData = GetDataValue(CExcelData_SKILL_DATA.instance.SKILL_DATABASE_GetHIT_ANI(m_SkillCodeDic[nSkillCode]), ",");
         
         attackInfo.skillinfo.hit_Ani = new List<int>();
 
@@ -194,32 +194,32 @@ public class SkillDataManager : ObteVex.IxbeTra
         }
 
 
-        attackInfo.skillinfo.coolTime = CExcelData_SKILL_DATA.instance.SKILL_DATABASE_GetCOOL_TIME(m_SkillCodeDic[iSkillIdx]);
+        attackInfo.skillinfo.coolTime = CExcelData_SKILL_DATA.instance.SKILL_DATABASE_GetCOOL_TIME(m_SkillCodeDic[nSkillCode]);
         attackInfo.skillinfo.default_coolTime = (int)attackInfo.skillinfo.coolTime;
         attackInfo.skillinfo.fCheckCoolTime = 0;
 
-        attackInfo.skillinfo.direction = (eDirTypeSelect)CExcelData_SKILL_DATA.instance.SKILL_DATABASE_GetDIRECTION(m_SkillCodeDic[iSkillIdx]);
+        attackInfo.skillinfo.direction = (eDirTypeSelect)CExcelData_SKILL_DATA.instance.SKILL_DATABASE_GetDIRECTION(m_SkillCodeDic[nSkillCode]);
         
-        attackInfo.skillinfo.area_Size = CExcelData_SKILL_DATA.instance.SKILL_DATABASE_GetAREA_SIZE(m_SkillCodeDic[iSkillIdx]);
-        attackInfo.skillinfo.area_Angle = CExcelData_SKILL_DATA.instance.SKILL_DATABASE_GetAREA_ANGLE(m_SkillCodeDic[iSkillIdx]);
-        attackInfo.skillinfo.skill_Dist = CExcelData_SKILL_DATA.instance.SKILL_DATABASE_GetSKILL_DISTANCE(m_SkillCodeDic[iSkillIdx]);
-        attackInfo.skillinfo.dist_Range = CExcelData_SKILL_DATA.instance.SKILL_DATABASE_GetDISTANCE_RANGE(m_SkillCodeDic[iSkillIdx]);
+        attackInfo.skillinfo.area_Size = CExcelData_SKILL_DATA.instance.SKILL_DATABASE_GetAREA_SIZE(m_SkillCodeDic[nSkillCode]);
+        attackInfo.skillinfo.area_Angle = CExcelData_SKILL_DATA.instance.SKILL_DATABASE_GetAREA_ANGLE(m_SkillCodeDic[nSkillCode]);
+        attackInfo.skillinfo.skill_Dist = CExcelData_SKILL_DATA.instance.SKILL_DATABASE_GetSKILL_DISTANCE(m_SkillCodeDic[nSkillCode]);
+        attackInfo.skillinfo.dist_Range = CExcelData_SKILL_DATA.instance.SKILL_DATABASE_GetDISTANCE_RANGE(m_SkillCodeDic[nSkillCode]);
 
         attackInfo.skillinfo.system_Affect_Code = new List<eAffectCode>();
         attackInfo.skillinfo.system_Affect_Value = new List<int>();
         attackInfo.skillinfo.default_system_Affect_Value = new List<int>();
-        stopTemp = GetDataVlueArr(CExcelData_SKILL_DATA.instance.SKILL_DATABASE_GetSYSTEM_AFFECT(m_SkillCodeDic[iSkillIdx]));
-        for (int i = 0; i < stopTemp.Count; i++)
+        valuePairs = GetDataVlueArr(CExcelData_SKILL_DATA.instance.SKILL_DATABASE_GetSYSTEM_AFFECT(m_SkillCodeDic[nSkillCode]));
+        for (int i = 0; i < valuePairs.Count; i++)
         {            
             // Each affect name in the table is prefixed with "e" to match an eAffectCode member.
             // An unknown name makes Enum.Parse throw, so the whole Load fails.
-            attackInfo.skillinfo.system_Affect_Code.Add((eAffectCode)(byte)System.Enum.Parse(typeof(eAffectCode), "e" + stopTemp[i][0]));
-            attackInfo.skillinfo.system_Affect_Value.Add(int.Parse(stopTemp[i][1]));
-            attackInfo.skillinfo.default_system_Affect_Value.Add(int.Parse(stopTemp[i][1]));
+            attackInfo.skillinfo.system_Affect_Code.Add((eAffectCode)(byte)System.Enum.Parse(typeof(eAffectCode), "e" + valuePairs[i][0]));
+            attackInfo.skillinfo.system_Affect_Value.Add(int.Parse(valuePairs[i][1]));
+            attackInfo.skillinfo.default_system_Affect_Value.Add(int.Parse(valuePairs[i][1]));
         }
-        stopTemp.Clear();
+        valuePairs.Clear();
 
-        sliptData = GetDataValue(CExcelData_SKILL_DATA.instance.SKILL_DATABASE_GetSTOP_TIME(m_SkillCodeDic[iSkillIdx]), ",");
+        sliptData = GetDataValue(CExcelData_SKILL_DATA.instance.SKILL_DATABASE_GetSTOP_TIME(m_SkillCodeDic[nSkillCode]), ",");
         attackInfo.skillinfo.Stop_time = new List<float>();
         for (int i = 0; i < sliptData.Length; ++i )
         {
@@ -229,16 +229,16 @@ public class SkillDataManager : ObteVex.IxbeTra
         attackInfo.skillinfo.link_Skill_Code = new List<int>();
         attackInfo.skillinfo.link_Skill_Rate = new List<int>();
         attackInfo.skillinfo.default_link_Skill_Rate = new List<int>();
-        stopTemp = GetDataVlueArr(CExcelData_SKILL_DATA.instance.SKILL_DATABASE_GetLINK_SKILL(m_SkillCodeDic[iSkillIdx]));
-        for (int i = 0; i < stopTemp.Count; i++)
+        valuePairs = GetDataVlueArr(CExcelData_SKILL_DATA.instance.SKILL_DATABASE_GetLINK_SKILL(m_SkillCodeDic[nSkillCode]));
+        for (int i = 0; i < valuePairs.Count; i++)
         {
-            attackInfo.skillinfo.link_Skill_Code.Add(int.Parse(stopTemp[i][0]));
-            attackInfo.skillinfo.link_Skill_Rate.Add(int.Parse(stopTemp[i][1]));
-            attackInfo.skillinfo.default_link_Skill_Rate.Add(int.Parse(stopTemp[i][1]));
+            attackInfo.skillinfo.link_Skill_Code.Add(int.Parse(valuePairs[i][0]));
+            attackInfo.skillinfo.link_Skill_Rate.Add(int.Parse(valuePairs[i][1]));
+            attackInfo.skillinfo.default_link_Skill_Rate.Add(int.Parse(valuePairs[i][1]));
         }
-        stopTemp.Clear();
+        valuePairs.Clear();
 
-        sliptData = GetDataValue(CExcelData_SKILL_DATA.instance.SKILL_DATABASE_GetCHAIN_CONDITION(m_SkillCodeDic[iSkillIdx]), ",");
+        sliptData = GetDataValue(CExcelData_SKILL_DATA.instance.SKILL_DATABASE_GetCHAIN_CONDITION(m_SkillCodeDic[nSkillCode]), ",");
         attackInfo.skillinfo.chain_Condition = new List<int>();
         for (int i = 0; i < sliptData.Length; ++i )
         {            
@@ -247,20 +247,20 @@ public class SkillDataManager : ObteVex.IxbeTra
 
         attackInfo.skillinfo.chain_Affect_Code = new List<int>();
         attackInfo.skillinfo.chain_Affect_Rate = new List<int>();
-        stopTemp = GetDataVlueArr(CExcelData_SKILL_DATA.instance.SKILL_DATABASE_GetCHAIN_AFFCTE(m_SkillCodeDic[iSkillIdx]));
-        for (int i = 0; i < stopTemp.Count; i++)
+        valuePairs = GetDataVlueArr(CExcelData_SKILL_DATA.instance.SKILL_DATABASE_GetCHAIN_AFFCTE(m_SkillCodeDic[nSkillCode]));
+        for (int i = 0; i < valuePairs.Count; i++)
         {
-            attackInfo.skillinfo.chain_Affect_Code.Add(int.Parse(stopTemp[i][0]));
-            attackInfo.skillinfo.chain_Affect_Rate.Add(int.Parse(stopTemp[i][1]));
+            attackInfo.skillinfo.chain_Affect_Code.Add(int.Parse(valuePairs[i][0]));
+            attackInfo.skillinfo.chain_Affect_Rate.Add(int.Parse(valuePairs[i][1]));
         }
-        stopTemp.Clear();
+        valuePairs.Clear();
 
-        attackInfo.skillinfo.buff_Type = (eBuffType)CExcelData_SKILL_DATA.instance.SKILL_DATABASE_GetBUFF_TYPE(m_SkillCodeDic[iSkillIdx]);
-        attackInfo.skillinfo.buff_trait = (eBuff_Trait)CExcelData_SKILL_DATA.instance.SKILL_DATABASE_GetBUFF_TRAIT(m_SkillCodeDic[iSkillIdx]);
-        attackInfo.skillinfo.buff_Group = CExcelData_SKILL_DATA.instance.SKILL_DATABASE_GetBUFF_GROUP(m_SkillCodeDic[iSkillIdx]);
-        attackInfo.skillinfo.buff_Lv = CExcelData_SKILL_DATA.instance.SKILL_DATABASE_GetBUFF_LV(m_SkillCodeDic[iSkillIdx]);
+        attackInfo.skillinfo.buff_Type = (eBuffType)CExcelData_SKILL_DATA.instance.SKILL_DATABASE_GetBUFF_TYPE(m_SkillCodeDic[nSkillCode]);
+        attackInfo.skillinfo.buff_trait = (eBuff_Trait)CExcelData_SKILL_DATA.instance.SKILL_DATABASE_GetBUFF_TRAIT(m_SkillCodeDic[nSkillCode]);
+        attackInfo.skillinfo.buff_Group = CExcelData_SKILL_DATA.instance.SKILL_DATABASE_GetBUFF_GROUP(m_SkillCodeDic[nSkillCode]);
+        attackInfo.skillinfo.buff_Lv = CExcelData_SKILL_DATA.instance.SKILL_DATABASE_GetBUFF_LV(m_SkillCodeDic[nSkillCode]);
 
-        sliptData = GetDataValue(CExcelData_SKILL_DATA.instance.SKILL_DATABASE_GetBUFF_TIME(m_SkillCodeDic[iSkillIdx]), ",");
+        sliptData = GetDataValue(CExcelData_SKILL_DATA.instance.SKILL_DATABASE_GetBUFF_TIME(m_SkillCodeDic[nSkillCode]), ",");
         attackInfo.skillinfo.buff_Time = new float[sliptData.Length];
         attackInfo.skillinfo.default_buff_Time = new float[sliptData.Length];
         for (int i = 0; i < sliptData.Length; i++)
@@ -269,22 +269,22 @@ public class SkillDataManager : ObteVex.IxbeTra
             attackInfo.skillinfo.default_buff_Time[i] = attackInfo.skillinfo.buff_Time[i];
         }
 
-        attackInfo.skillinfo.buff_Dead = CExcelData_SKILL_DATA.instance.SKILL_DATABASE_GetBUFF_DEAD(m_SkillCodeDic[iSkillIdx]);
-        attackInfo.skillinfo.buff_LogOut = CExcelData_SKILL_DATA.instance.SKILL_DATABASE_GetBUFF_LOGOUT(m_SkillCodeDic[iSkillIdx]);
-        attackInfo.skillinfo.buff_Stage_Out = CExcelData_SKILL_DATA.instance.SKILL_DATABASE_GetBUFF_STAGE_OUT(m_SkillCodeDic[iSkillIdx]);
+        attackInfo.skillinfo.buff_Dead = CExcelData_SKILL_DATA.instance.SKILL_DATABASE_GetBUFF_DEAD(m_SkillCodeDic[nSkillCode]);
+        attackInfo.skillinfo.buff_LogOut = CExcelData_SKILL_DATA.instance.SKILL_DATABASE_GetBUFF_LOGOUT(m_SkillCodeDic[nSkillCode]);
+        attackInfo.skillinfo.buff_Stage_Out = CExcelData_SKILL_DATA.instance.SKILL_DATABASE_GetBUFF_STAGE_OUT(m_SkillCodeDic[nSkillCode]);
 
-        attackInfo.skillinfo.buff_Hit_Cancel = CExcelData_SKILL_DATA.instance.SKILL_DATABASE_GetBUFF_HIT_CANCEL(m_SkillCodeDic[iSkillIdx]);
+        attackInfo.skillinfo.buff_Hit_Cancel = CExcelData_SKILL_DATA.instance.SKILL_DATABASE_GetBUFF_HIT_CANCEL(m_SkillCodeDic[nSkillCode]);
 		
-        attackInfo.skillinfo.buff_Atk_Control = CExcelData_SKILL_DATA.instance.SKILL_DATABASE_GetBUFF_ATT_CONTROL(m_SkillCodeDic[iSkillIdx]);
-        attackInfo.skillinfo.buff_Move_Control = CExcelData_SKILL_DATA.instance.SKILL_DATABASE_GetBUFF_MOVE_CONTROL(m_SkillCodeDic[iSkillIdx]);
-        attackInfo.skillinfo.buff_Item_Control = CExcelData_SKILL_DATA.instance.SKILL_DATABASE_GetBUFF_ITEM_CONTROL(m_SkillCodeDic[iSkillIdx]);
-        attackInfo.skillinfo.buff_Skill_Control = CExcelData_SKILL_DATA.instance.SKILL_DATABASE_GetBUFF_SKILL_CONTROL(m_SkillCodeDic[iSkillIdx]);
+        attackInfo.skillinfo.buff_Atk_Control = CExcelData_SKILL_DATA.instance.SKILL_DATABASE_GetBUFF_ATT_CONTROL(m_SkillCodeDic[nSkillCode]);
+        attackInfo.skillinfo.buff_Move_Control = CExcelData_SKILL_DATA.instance.SKILL_DATABASE_GetBUFF_MOVE_CONTROL(m_SkillCodeDic[nSkillCode]);
+        attackInfo.skillinfo.buff_Item_Control = CExcelData_SKILL_DATA.instance.SKILL_DATABASE_GetBUFF_ITEM_CONTROL(m_SkillCodeDic[nSkillCode]);
+        attackInfo.skillinfo.buff_Skill_Control = CExcelData_SKILL_DATA.instance.SKILL_DATABASE_GetBUFF_SKILL_CONTROL(m_SkillCodeDic[nSkillCode]);
 
-        attackInfo.skillinfo.skill_Icon = CExcelData_SKILL_DATA.instance.SKILL_DATABASE_GetSKILL_ICON(m_SkillCodeDic[iSkillIdx]);
+        attackInfo.skillinfo.skill_Icon = CExcelData_SKILL_DATA.instance.SKILL_DATABASE_GetSKILL_ICON(m_SkillCodeDic[nSkillCode]);
         
         attackInfo.skillinfo.skill_Animation = new List<int>();
         sliptData = GetDataValue(
-            CExcelData_SKILL_DATA.instance.SKILL_DATABASE_GetSKILL_ANIMATION(m_SkillCodeDic[iSkillIdx])
+            CExcelData_SKILL_DATA.instance.SKILL_DATABASE_GetSKILL_ANIMATION(m_SkillCodeDic[nSkillCode])
             , ","
         );
 
@@ -294,35 +294,35 @@ public class SkillDataManager : ObteVex.IxbeTra
         }
 
         attackInfo.skillinfo.skill_Sound = new List<int>();
-        sliptData = GetDataValue(CExcelData_SKILL_DATA.instance.SKILL_DATABASE_GetSKILL_SOUND(m_SkillCodeDic[iSkillIdx]), ",");
+        sliptData = GetDataValue(CExcelData_SKILL_DATA.instance.SKILL_DATABASE_GetSKILL_SOUND(m_SkillCodeDic[nSkillCode]), ",");
         for (int i = 0; i < sliptData.Length; ++i )
         {            
             attackInfo.skillinfo.skill_Sound.Add(int.Parse(sliptData[i]));
         }
 
         attackInfo.skillinfo.skill_Effect = new List<int>();
-        sliptData = GetDataValue(CExcelData_SKILL_DATA.instance.SKILL_DATABASE_GetSKILL_EFFECT(m_SkillCodeDic[iSkillIdx]), ",");
+        sliptData = GetDataValue(CExcelData_SKILL_DATA.instance.SKILL_DATABASE_GetSKILL_EFFECT(m_SkillCodeDic[nSkillCode]), ",");
         for (int i = 0; i < sliptData.Length; ++i )
         {            
             attackInfo.skillinfo.skill_Effect.Add(int.Parse(sliptData[i]));
         }
 
 		attackInfo.skillinfo.skill_Hit_Effect = new List<int>();
-		sliptData = GetDataValue( CExcelData_SKILL_DATA.instance.SKILL_DATABASE_GetSKILL_HIT_EFFECT( m_SkillCodeDic[ iSkillIdx ] ), "," );
+		sliptData = GetDataValue( CExcelData_SKILL_DATA.instance.SKILL_DATABASE_GetSKILL_HIT_EFFECT( m_SkillCodeDic[ nSkillCode ] ), "," );
 		for( int i = 0; i < sliptData.Length; ++i )
 		{
 			attackInfo.skillinfo.skill_Hit_Effect.Add( int.Parse( sliptData[ i ] ) );
 		}
 
         attackInfo.skillinfo.Buff_Effect = new List<int>();
-        sliptData = GetDataValue(CExcelData_SKILL_DATA.instance.SKILL_DATABASE_GetBUFF_EFFECT(m_SkillCodeDic[iSkillIdx]), ",");
+        sliptData = GetDataValue(CExcelData_SKILL_DATA.instance.SKILL_DATABASE_GetBUFF_EFFECT(m_SkillCodeDic[nSkillCode]), ",");
         for (int i = 0; i < sliptData.Length; i++)
         {
             attackInfo.skillinfo.Buff_Effect.Add(int.Parse(sliptData[i]));
         }
 
         attackInfo.skillinfo.projectile_Speed = new List<float>();
-        sliptData = GetDataValue(CExcelData_SKILL_DATA.instance.SKILL_DATABASE_GetPROJECTILE_SPEED(m_SkillCodeDic[iSkillIdx]), ",");
+        sliptData = GetDataValue(CExcelData_SKILL_DATA.instance.SKILL_DATABASE_GetPROJECTILE_SPEED(m_SkillCodeDic[nSkillCode]), ",");
         for (int i = 0; i < sliptData.Length; ++i )
         {
             // The table stores projectile speed scaled up by 1000. Example: 2500 becomes 2.5.
@@ -330,14 +330,14 @@ public class SkillDataManager : ObteVex.IxbeTra
         }
 
         attackInfo.skillinfo.projectile_Effect = new List<int>();
-        sliptData = GetDataValue(CExcelData_SKILL_DATA.instance.SKILL_DATABASE_GetPROJECTILE_EFFECT(m_SkillCodeDic[iSkillIdx]), ",");
+        sliptData = GetDataValue(CExcelData_SKILL_DATA.instance.SKILL_DATABASE_GetPROJECTILE_EFFECT(m_SkillCodeDic[nSkillCode]), ",");
         for (int i = 0; i < sliptData.Length; ++i )
         {            
             attackInfo.skillinfo.projectile_Effect.Add(int.Parse(sliptData[i]));
         }
 
-        attackInfo.skillinfo.target_Chase = CExcelData_SKILL_DATA.instance.SKILL_DATABASE_GetTARGET_CHASE(m_SkillCodeDic[iSkillIdx]);
-        attackInfo.skillinfo.Guide_Effect = CExcelData_SKILL_DATA.instance.SKILL_DATABASE_GetGUIDE_EFFECT(m_SkillCodeDic[iSkillIdx]);
+        attackInfo.skillinfo.target_Chase = CExcelData_SKILL_DATA.instance.SKILL_DATABASE_GetTARGET_CHASE(m_SkillCodeDic[nSkillCode]);
+        attackInfo.skillinfo.Guide_Effect = CExcelData_SKILL_DATA.instance.SKILL_DATABASE_GetGUIDE_EFFECT(m_SkillCodeDic[nSkillCode]);
 
         /////////////////////////~ 이펙트 정보 추가 ~//////////////////////////////////
         attackInfo.skillinfo.effBodyInfo = new List<EffectResInfo>();
@@ -444,7 +444,7 @@ public class SkillDataManager : ObteVex.IxbeTra
             }
         }
 
-        int _iSkillIconID = (int)CExcelData_SKILL_DATA.instance.SKILL_DATABASE_GetSKILL_ICON(m_SkillCodeDic[iSkillIdx]);
+        int _iSkillIconID = (int)CExcelData_SKILL_DATA.instance.SKILL_DATABASE_GetSKILL_ICON(m_SkillCodeDic[nSkillCode]);
         if (_iSkillIconID != 0)
         {
             // The icon ID must exist in the CDataManager icon index, or the indexer throws.
@@ -453,14 +453,14 @@ public class SkillDataManager : ObteVex.IxbeTra
             attackInfo.skillinfo.strSpriteName = CExcelData_ICON_LIST.instance.ICON_LISTBASE_GetSPRITE_NAME(iConIdx);
         }
 
-        if (CDataManager.dyPresentSkillEnchantData.ContainsKey(iSkillIdx))
+        if (CDataManager.dyPresentSkillEnchantData.ContainsKey(nSkillCode))
         {
-            attackInfo.skillinfo.nSkillGroup = CDataManager.dyPresentSkillEnchantData[iSkillIdx].usSkillGroup;
+            attackInfo.skillinfo.nSkillGroup = CDataManager.dyPresentSkillEnchantData[nSkillCode].usSkillGroup;
         }
 
-        attackInfo.skillinfo.AttackPush = (int)CExcelData_SKILL_DATA.instance.SKILL_DATABASE_GetATTACK_PUSH(m_SkillCodeDic[iSkillIdx]);
+        attackInfo.skillinfo.AttackPush = (int)CExcelData_SKILL_DATA.instance.SKILL_DATABASE_GetATTACK_PUSH(m_SkillCodeDic[nSkillCode]);
 
-        attackInfo.skillinfo.AddClassBuff = (int)CExcelData_SKILL_DATA.instance.SKILL_DATABASE_GetADD_CLASS_BUFF(m_SkillCodeDic[iSkillIdx]);
+        attackInfo.skillinfo.AddClassBuff = (int)CExcelData_SKILL_DATA.instance.SKILL_DATABASE_GetADD_CLASS_BUFF(m_SkillCodeDic[nSkillCode]);
         return attackInfo;
     }
 
