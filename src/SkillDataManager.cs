@@ -127,9 +127,9 @@ public class SkillDataManager : ObteVex.IxbeTra
 		}
 
         m_EffectSizeCodeDic = new Dictionary<uint, int>();
-        for (int iProjectIdx = 0; iProjectIdx < CExcelData_EFFECT_SIZE.instance.EFFECT_SIZEBASE_nRecordCount; ++iProjectIdx)
+        for (int iSizeIdx = 0; iSizeIdx < CExcelData_EFFECT_SIZE.instance.EFFECT_SIZEBASE_nRecordCount; ++iSizeIdx)
         {
-            m_EffectSizeCodeDic.Add((uint)CExcelData_EFFECT_SIZE.instance.EFFECT_SIZEBASE_GetEFFECT_ID(iProjectIdx), iProjectIdx);
+            m_EffectSizeCodeDic.Add((uint)CExcelData_EFFECT_SIZE.instance.EFFECT_SIZEBASE_GetEFFECT_ID(iSizeIdx), iSizeIdx);
         }
     }
 
@@ -1100,7 +1100,7 @@ public class SkillDataManager : ObteVex.IxbeTra
 
     public CharacterBase SetAttackTarGet(CharacterBase myCharacter, List<CharacterBase> kListTarget)
     {
-        int ResetTarget = -1;
+        int nearestTarget = -1;
         float NearDist = float.MaxValue;
         float CurrentTargetDist;
         // A taunt wins over distance as long as the taunter is alive.
@@ -1117,13 +1117,13 @@ public class SkillDataManager : ObteVex.IxbeTra
             if (kListTarget[iTarget].m_CharState == CHAR_STATE.ALIVE && NearDist > CurrentTargetDist)
             {
                 NearDist = CurrentTargetDist;
-                ResetTarget = iTarget;
+                nearestTarget = iTarget;
             }
         }
-        if (ResetTarget < 0)
+        if (nearestTarget < 0)
             return null;
 
-        return kListTarget[ResetTarget];
+        return kListTarget[nearestTarget];
     }
 
     /// <summary>
@@ -1133,7 +1133,7 @@ public class SkillDataManager : ObteVex.IxbeTra
     /// </summary>
     public CharacterBase SetRecoverySingleTarget(CharacterBase myCharacter, double kActionCondition_Value, List<CharacterBase> kListTarget)
     {
-        int ResetTarget = -1;
+        int weakestTarget = -1;
         double cAverageHp = kActionCondition_Value;
         // The starting value of 100 means a target at full HP is never picked.
         double NearHp = (double)100f;
@@ -1157,14 +1157,14 @@ public class SkillDataManager : ObteVex.IxbeTra
                 if (NearHp > CurrentTargetHp)
                 {
                     NearHp = CurrentTargetHp;
-                    ResetTarget = iTarget;
+                    weakestTarget = iTarget;
                 }
             }
         }
-        if (ResetTarget < 0)
+        if (weakestTarget < 0)
             return null;
 
-        return kListTarget[ResetTarget];
+        return kListTarget[weakestTarget];
     }
 
     #region GetDataValue
