@@ -130,13 +130,9 @@ public class UtilManager : IxbeTra
 
 	public string[] GetDataValue(string data, string delimCh)
     {
-		string[] value = null;
-
 		// Data is expected as "name`values"; only the part after the backtick is split.
 		string results = SplitString("`", data);
-		value = SplitStringArr(delimCh, results);
-
-		return value;
+		return SplitStringArr(delimCh, results);
 	}
 
     public List<List<string>> GetDataValueArr(string data)
@@ -155,13 +151,9 @@ public class UtilManager : IxbeTra
 
     public string[] SplitStringArr(string ch, string str)
     {
-		string s = ch;
 		// Every character of ch is a separate delimiter, not the string as a whole.
-		char[] delimCh = s.ToCharArray();
-		string[] a = null;
-		string newStr = str;
-		a = newStr.Split(delimCh);
-		return a;
+		char[] delimCh = ch.ToCharArray();
+		return str.Split(delimCh);
 	 }
 
 	public int[] SplitIntArr(string ch,string str)
@@ -287,8 +279,7 @@ public class UtilManager : IxbeTra
 
     public float CalcPow( float x, float n )
     {
-        float value = Mathf.Pow(x, n);
-        return value;
+        return Mathf.Pow(x, n);
     }
 
     public string GetSoulStoneSocketType(int p_nItemSubKindType)
@@ -416,11 +407,9 @@ public class UtilManager : IxbeTra
     // 시간 계산을 위해 사용 ( Ui_ExpeditionPopup.cs ) 
     public TimeSpan GetDiffTime( long lSendedTime )
     {
-        TimeSpan _return;
         DateTime SendTime = instance.GetDateTime( lSendedTime );
         // Positive while the server time is still in the future.
-        _return = SendTime - DateTime.Now;
-        return _return;
+        return SendTime - DateTime.Now;
     }
 
 	public Color GetColor(int p_r, int p_g, int p_b)
@@ -509,16 +498,13 @@ public class UtilManager : IxbeTra
 	{
         // Server timestamps count local wall-clock seconds (DsLocalMachine.CurrentTime), so the
         // timestamp is read as local time with no zone shift.
-        DateTime _return = new DateTime(1970, 1, 1, 0, 0, 0).AddSeconds(lData);
-
-		return _return;
+        return new DateTime(1970, 1, 1, 0, 0, 0).AddSeconds(lData);
 	}
 
     public int GetCurrentTime()
     {
         DateTime time = new DateTime(1970, 1, 1, 0, 0, 0, DateTimeKind.Utc);
-        int cur = (int)(DateTime.UtcNow - time).TotalSeconds;
-        return cur;
+        return (int)(DateTime.UtcNow - time).TotalSeconds;
     }
 
 	public void DisPlayTimer( int curTime, ref UILabel lbTimeTxt)
