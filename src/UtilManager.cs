@@ -233,7 +233,7 @@ public class UtilManager : IxbeTra
 	public Transform GetFindChildTransform(Transform p_tfParent, string p_strName)
 	{
 		Transform returnTransform = null;
-		int iChildTransform = p_tfParent.transform.childCount;
+		int iChildCount = p_tfParent.transform.childCount;
 		Transform child = null;
 
 		if( p_tfParent.name == p_strName )
@@ -242,7 +242,7 @@ public class UtilManager : IxbeTra
 		}
 		else
 		{
-			for( int i = 0; i < iChildTransform; ++i )
+			for( int i = 0; i < iChildCount; ++i )
 			{
 				// Stops once a deeper search found a match.
 				if( returnTransform != null ) break;
@@ -433,29 +433,29 @@ public class UtilManager : IxbeTra
 
     public bool CheckResetTicketTime( long _lLastTime )
     {
-        DateTime curWeekText = DateTime.Now;
+        DateTime curDate = DateTime.Now;
         // Server timestamps count local wall-clock seconds (DsLocalMachine.CurrentTime), so the
         // UTC-tagged result already holds the local date and the day compare needs no shift.
-        DateTime lastWeekText = FromUnixTime( _lLastTime );
+        DateTime lastDate = FromUnixTime( _lLastTime );
 
         bool resetWeekTicket = false;
         {
             // Resets once the calendar day differs from the last use; the same date never resets.
-            if (curWeekText.Day == lastWeekText.Day 
-             && curWeekText.Month == lastWeekText.Month 
-             && curWeekText.Year == lastWeekText.Year)
+            if (curDate.Day == lastDate.Day 
+             && curDate.Month == lastDate.Month 
+             && curDate.Year == lastDate.Year)
             {
                 resetWeekTicket = false;
             }
             else
             {
-                TimeSpan DiffTime = curWeekText - lastWeekText;
+                TimeSpan DiffTime = curDate - lastDate;
                 int diffday = DiffTime.Days;
                 if (diffday >= 1)
                 {
                     resetWeekTicket = true;
                 }
-                else if (curWeekText.Day != lastWeekText.Day)
+                else if (curDate.Day != lastDate.Day)
                 {
                     resetWeekTicket = true;
                 }
