@@ -372,9 +372,9 @@ public sealed class TutorialManager : IxbeTra
 
 		m_TutorialType = eTUTORIAL_TYPE.BASICTUTORIAL;
 		
-		switch (CurFloor)
+		switch ((eTUTORIAL_FLOOR)CurFloor)
 		{
-		case 1:
+		case eTUTORIAL_FLOOR.eTUTORIAL_FLOOR_1:
 
 			if(PlayerManager.instance.playerInfoList[0].m_MaxRebirthTimes == 0)
 			{
@@ -392,7 +392,7 @@ public sealed class TutorialManager : IxbeTra
 
 			break;
 		// Potion guide clears on sub-steps 1 and 3 only.
-		case 2:				// 1층 UI가 세팅 되면, 그때 바로 처리하는 것이므로 CheckCompleteButton에서 하는것.			
+		case eTUTORIAL_FLOOR.eTUTORIAL_FLOOR_2:				// 1층 UI가 세팅 되면, 그때 바로 처리하는 것이므로 CheckCompleteButton에서 하는것.			
 			if (m_TutoriaStep == 0)
 			{
 				// 포션.
@@ -402,7 +402,7 @@ public sealed class TutorialManager : IxbeTra
 				}
 			}
 			break;
-		case 3:		// 데스 업적을 염두해 각 플로어 에서만 해당시킴. 
+		case eTUTORIAL_FLOOR.eTUTORIAL_FLOOR_3:		// 데스 업적을 염두해 각 플로어 에서만 해당시킴. 
 			
 			if (m_TutoriaStep == 0)
 			{					
@@ -430,7 +430,7 @@ public sealed class TutorialManager : IxbeTra
 			}
 			
 			break;				
-		case 5:		// 데스 업적을 염두해 각 플로어 에서만 해당시킴. 
+		case eTUTORIAL_FLOOR.eTUTORIAL_FLOOR_5:		// 데스 업적을 염두해 각 플로어 에서만 해당시킴. 
 			if (m_TutoriaStep == 0)
 			{					
 				if (m_FoorStepInStep == 1)
@@ -445,7 +445,7 @@ public sealed class TutorialManager : IxbeTra
 				
 			}
 			break;				
-		case 10:		// 데스 업적을 염두해 각 플로어 에서만 해당시킴. 
+		case eTUTORIAL_FLOOR.eTUTORIAL_FLOOR_10:		// 데스 업적을 염두해 각 플로어 에서만 해당시킴. 
 			if (m_TutoriaStep == 0)
 			{
 				if (m_FoorStepInStep == 1)
