@@ -159,8 +159,7 @@ public sealed class SummonManager : ObteVex.IxbeTra
             int nClculateIndex = kSummonSlotData.m_SlotLavel - 1;
             NpcManager.instance.m_SummonSlavePriceData.TryGetValue(nClculateIndex, out kSummonData);
 
-            double dAdd = dExp * ((float)kSummonData.SlotLevelPerExpRatio / 100f);
-            return dAdd;
+            return dExp * ((float)kSummonData.SlotLevelPerExpRatio / 100f);
         }
 
         /// <summary>
@@ -190,13 +189,11 @@ public sealed class SummonManager : ObteVex.IxbeTra
 
         public bool SummonGainExp(NpcInfo.NpcProp kSummonProp, double dExp)
         {
-            bool bReturn = false;
             // Summons at the max level gain nothing and never report a level-up.
             if (kSummonProp.SummonExpLevel >= NpcManager.instance.SUMMON_MAX_EXP_LV) return false;
 
             kSummonProp.SummonExp += dExp;
-            bReturn = SummonGainLevelUp(kSummonProp);
-            return bReturn;
+            return SummonGainLevelUp(kSummonProp);
         }
 
         private bool SummonGainLevelUp(NpcInfo.NpcProp kSummonProp)
