@@ -57,11 +57,11 @@ public sealed class SummonManager : ObteVex.IxbeTra
 
             AI charac_ai = kSummonCharacterBase.m_CharAi;
             NpcInfo.NpcProp Summonprop = charac_ai.GetNpcProp();
-            int nslotIndex = Summonprop.Summon_EquipSlotGroupIndex;
+            int nSlotGroupIndex = Summonprop.Summon_EquipSlotGroupIndex;
 
             // The null check comes after the member accesses above, so a null argument has already
             // thrown by this point.
-            if (kSummonCharacterBase != null && nslotIndex == (int)PetSlotType.SLAVE)
+            if (kSummonCharacterBase != null && nSlotGroupIndex == (int)PetSlotType.SLAVE)
                 kSummonCharacterBase.gameObject.SetActive(false);
         }
 
