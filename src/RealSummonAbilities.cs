@@ -143,8 +143,7 @@ public class RealSummonAbilities : SummonAbilities
 
     public override SummonAbility GetSummonAbility(int nIndex)
     {
-        var kSummonAbility = m_dicSummonAbilities[nIndex];
-        return kSummonAbility;
+        return m_dicSummonAbilities[nIndex];
     }
 
     private void SumAllCharBuff()
@@ -367,8 +366,7 @@ public class RealSummonAbilities : SummonAbilities
 
     public override List<SummonAbility> GetEquipSummonAbility()
     {
-        Dictionary<int, SummonAbility>.ValueCollection kCollection = m_dicEquipSummonAbilities.Values;
-        return kCollection.ToList();
+        return m_dicEquipSummonAbilities.Values.ToList();
     }
 
     public override void SyncPlayerSummonListWithDicSummons()
