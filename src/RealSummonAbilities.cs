@@ -294,7 +294,7 @@ public class RealSummonAbilities : SummonAbilities
             SummonAbility kSummonAbility = null;
             SummonData kSummonData = null;
             CharacterBase kSummonBase = null;
-            DamageCalculationData kSummonData2 = null;
+            DamageCalculationData kDamageData = null;
             Transform kTransform = null;
             GameObject kGameObject = null;
 
@@ -310,9 +310,9 @@ public class RealSummonAbilities : SummonAbilities
                 if (kGameObject.activeSelf == false)
                     continue;
 
-                kSummonData2 = kSummonBase.damageCalculationData;
+                kDamageData = kSummonBase.damageCalculationData;
 
-                kSummonData2.SetMyPotion(0, nPosionCode);
+                kDamageData.SetMyPotion(0, nPosionCode);
 
                 SkillDataInfo.EffectResInfo kEffectResInfo = SkillDataManager.instance.GetEffectResInfoByEffID(197);
                 kSummonBase.m_EffectSkillManager.FX_BUFF(kSummonBase, kEffectResInfo, -1f, true, false);
