@@ -94,7 +94,7 @@ public class SummonAI_Pattern_Page
     {
         int i = 0;
 
-        bool ePattern_Target_State = false;
+        bool bStartConditionMet = false;
 
         if (m_NextPagePattern == null)
             return false;
@@ -102,7 +102,7 @@ public class SummonAI_Pattern_Page
         switch ((PDT_START_CONDITION)m_NextPagePattern.m_PatternPageDatas[0].m_PatternTableData.PageStart_COndition)
         {
             case PDT_START_CONDITION.ePDT_STARTCONDITION_NONE:
-                ePattern_Target_State = true;
+                bStartConditionMet = true;
                 break;
             case PDT_START_CONDITION.ePDT_STARTCONDITION_TIME:
                 {
@@ -114,7 +114,7 @@ public class SummonAI_Pattern_Page
                     if (Time.time - m_fEndConditiontime > m_PatternPageDatas[i].m_PatternTableData.PageStart_COnditionValue)
                     {
                         m_fEndConditiontime = 0.0f;
-                        ePattern_Target_State = true;
+                        bStartConditionMet = true;
                     }
                 }
                 break;
@@ -138,33 +138,33 @@ public class SummonAI_Pattern_Page
                     // or less.
                     if (fCurrHp <= fMaxHp * (m_PatternPageDatas[i].m_PatternTableData.PageStart_COnditionValue / 100.0f))
                     {
-                        ePattern_Target_State = true;
+                        bStartConditionMet = true;
                     }
                 }
                 break;
             case PDT_START_CONDITION.ePDT_STARTCONDITION_SUMMON_NPC:
-                ePattern_Target_State = true;
+                bStartConditionMet = true;
                 break;
             case PDT_START_CONDITION.ePDT_STARTCONDITION_MAP_OBJECT:
-                ePattern_Target_State = true;
+                bStartConditionMet = true;
 
                 break;
             case PDT_START_CONDITION.ePDT_STARTCONDITION_BUFF:
-                ePattern_Target_State = true;
+                bStartConditionMet = true;
                 break;
             case PDT_START_CONDITION.ePDT_STARTCONDITION_DEBUFF:
-                ePattern_Target_State = true;
+                bStartConditionMet = true;
                 break;
             case PDT_START_CONDITION.ePDT_STARTCONDITION_ENDLESS:
-                ePattern_Target_State = true;
+                bStartConditionMet = true;
                 break;
             // Unknown conditions count as met.
             default:
-                ePattern_Target_State = true;
+                bStartConditionMet = true;
                 break;
         }
 
-        return ePattern_Target_State;
+        return bStartConditionMet;
     }
 
     public bool CheckRate(int p_iRate)
