@@ -208,7 +208,7 @@ public static class SpellBookLvUpFactorData
 			plusDiff = SpellBookLvUpFactorData.BaseDefValue + (SpellBookLvUpFactorData.DefNorm * diff);
 
 		    if (_lv > SpellBookLvUpFactorData.ShopStat_Circle)
-		        plusDiff *= (float)((_lv / SpellBookLvUpFactorData.ShopStat_Circle) * Stat_Coefficent);
+		        plusDiff *= ((_lv / SpellBookLvUpFactorData.ShopStat_Circle) * Stat_Coefficent);
 			return (long)(plusDiff);
 		}
 
@@ -240,7 +240,7 @@ public static class SpellBookLvUpFactorData
 			plusDiff = SpellBookLvUpFactorData.BaseHPValue + (SpellBookLvUpFactorData.HPNorm * diff);
 
             if (_lv > SpellBookLvUpFactorData.ShopStat_Circle)
-                plusDiff *= (float)((_lv / SpellBookLvUpFactorData.ShopStat_Circle) * Stat_Coefficent);
+                plusDiff *= ((_lv / SpellBookLvUpFactorData.ShopStat_Circle) * Stat_Coefficent);
             
 			return (long)(plusDiff);
 		}
