@@ -24,8 +24,7 @@ public class QuestManager : IxbeTra {
             // GameObject. Otherwise it is constructed directly.
             if (MainManager.instance != null)
             {
-                GameObject pObj = IxbeTra.CreateManager(typeof(QuestManager).Name);
-                m_Instance = pObj.AddComponent<QuestManager>();
+                m_Instance = IxbeTra.CreateManager(typeof(QuestManager).Name).AddComponent<QuestManager>();
             }
             else
             {
