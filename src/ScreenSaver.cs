@@ -238,8 +238,8 @@ public class ScreenSaver
 
 		// True once the used slot count reaches the extended limit. The notice follows it every
 		// frame.
-		bool isEmptyInventory = InventoryManager.instance.GetCurrentInvenSlotCount() >= UserManager.instance.m_CurPlayingCharInfo.m_ExtendInvenSlotCount;	// 인벤토리 포션이 가득 참?
-		ShowInventoryFull(isEmptyInventory);
+		bool isFullInventory = InventoryManager.instance.GetCurrentInvenSlotCount() >= UserManager.instance.m_CurPlayingCharInfo.m_ExtendInvenSlotCount;	// 인벤토리 포션이 가득 참?
+		ShowInventoryFull(isFullInventory);
     }
 
 	/// <summary>
