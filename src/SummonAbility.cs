@@ -138,7 +138,7 @@ public class SummonAbility : SummonAbilityData
     private void RegisterAbility(NpcInfo.SummonPropetyOptions kSummonProperty)
     {
         eAffectCode eTemp  = kSummonProperty.AffectCode;
-        ESummonAbilityCode eCode = (ESummonAbilityCode)SummonAbilityCode.GetSummonAbilityCode<ESummonAbilityCode>(eTemp);
+        ESummonAbilityCode eCode = SummonAbilityCode.GetSummonAbilityCode<ESummonAbilityCode>(eTemp);
         if (eCode == ESummonAbilityCode.INVALID_CODE)
             return;
 
@@ -158,7 +158,7 @@ public class SummonAbility : SummonAbilityData
     private void RegisterAbilityAutoSpell(NpcInfo.SummonPropetyOptions kSummonProperty)
     {
         eAffectCode eTemp = kSummonProperty.AffectCode;
-        ESummonAbilityAutoSpell eCode = (ESummonAbilityAutoSpell)SummonAbilityCode.GetSummonAbilityCode<ESummonAbilityAutoSpell>(eTemp);
+        ESummonAbilityAutoSpell eCode = SummonAbilityCode.GetSummonAbilityCode<ESummonAbilityAutoSpell>(eTemp);
         if (eCode == ESummonAbilityAutoSpell.INVALID_CODE)
             return;
 
@@ -181,7 +181,7 @@ public class SummonAbility : SummonAbilityData
     private void RegisterAbilitySkill(NpcInfo.SummonPropetyOptions kSummonProperty)
     {
         eAffectCode eTemp = kSummonProperty.AffectCode;
-        ESummonAbilityLinkSkillCode eCode = (ESummonAbilityLinkSkillCode)SummonAbilityCode.GetSummonAbilityCode<ESummonAbilityLinkSkillCode>(eTemp);
+        ESummonAbilityLinkSkillCode eCode = SummonAbilityCode.GetSummonAbilityCode<ESummonAbilityLinkSkillCode>(eTemp);
         if (eCode == ESummonAbilityLinkSkillCode.INVALID_CODE)
             return;
 
@@ -191,7 +191,7 @@ public class SummonAbility : SummonAbilityData
     private void RegisterCharBuff(NpcInfo.SummonPropetyOptions kSummonProperty)
     {
         eAffectCode eTemp = kSummonProperty.AffectCode;
-        ESummonAbilityCharBuff eCode = (ESummonAbilityCharBuff)SummonAbilityCode.GetSummonAbilityCode<ESummonAbilityCharBuff>(eTemp);
+        ESummonAbilityCharBuff eCode = SummonAbilityCode.GetSummonAbilityCode<ESummonAbilityCharBuff>(eTemp);
         if (eCode == ESummonAbilityCharBuff.INVALID_CODE)
             return;
 
@@ -207,7 +207,7 @@ public class SummonAbility : SummonAbilityData
     private void RegisterAbilityInGameBuff(NpcInfo.SummonPropetyOptions kSummonProperty)
     {
         eAffectCode eTemp = kSummonProperty.AffectCode;
-        ESummonAbilityInGameBuff eCode = (ESummonAbilityInGameBuff)SummonAbilityCode.GetSummonAbilityCode<ESummonAbilityInGameBuff>(eTemp);
+        ESummonAbilityInGameBuff eCode = SummonAbilityCode.GetSummonAbilityCode<ESummonAbilityInGameBuff>(eTemp);
         if (eCode == ESummonAbilityInGameBuff.INVALID_CODE)
             return;
 
@@ -259,7 +259,7 @@ public class SummonAbility : SummonAbilityData
         {
             kSummonProperty = m_listSummonPropertys[i - 1];
             eTemp = kSummonProperty.AffectCode;
-            eCode = (ESummonAbilityCode)SummonAbilityCode.GetSummonAbilityCode<ESummonAbilityCode>(eTemp);
+            eCode = SummonAbilityCode.GetSummonAbilityCode<ESummonAbilityCode>(eTemp);
             if (eCode == ESummonAbilityCode.INVALID_CODE)
                 continue;
 
