@@ -137,8 +137,7 @@ public class SummonAbility : SummonAbilityData
 
     private void RegisterAbility(NpcInfo.SummonPropetyOptions kSummonProperty)
     {
-        eAffectCode eTemp  = kSummonProperty.AffectCode;
-        ESummonAbilityCode eCode = SummonAbilityCode.GetSummonAbilityCode<ESummonAbilityCode>(eTemp);
+        ESummonAbilityCode eCode = SummonAbilityCode.GetSummonAbilityCode<ESummonAbilityCode>(kSummonProperty.AffectCode);
         if (eCode == ESummonAbilityCode.INVALID_CODE)
             return;
 
@@ -157,8 +156,7 @@ public class SummonAbility : SummonAbilityData
 
     private void RegisterAbilityAutoSpell(NpcInfo.SummonPropetyOptions kSummonProperty)
     {
-        eAffectCode eTemp = kSummonProperty.AffectCode;
-        ESummonAbilityAutoSpell eCode = SummonAbilityCode.GetSummonAbilityCode<ESummonAbilityAutoSpell>(eTemp);
+        ESummonAbilityAutoSpell eCode = SummonAbilityCode.GetSummonAbilityCode<ESummonAbilityAutoSpell>(kSummonProperty.AffectCode);
         if (eCode == ESummonAbilityAutoSpell.INVALID_CODE)
             return;
 
@@ -180,8 +178,7 @@ public class SummonAbility : SummonAbilityData
 
     private void RegisterAbilitySkill(NpcInfo.SummonPropetyOptions kSummonProperty)
     {
-        eAffectCode eTemp = kSummonProperty.AffectCode;
-        ESummonAbilityLinkSkillCode eCode = SummonAbilityCode.GetSummonAbilityCode<ESummonAbilityLinkSkillCode>(eTemp);
+        ESummonAbilityLinkSkillCode eCode = SummonAbilityCode.GetSummonAbilityCode<ESummonAbilityLinkSkillCode>(kSummonProperty.AffectCode);
         if (eCode == ESummonAbilityLinkSkillCode.INVALID_CODE)
             return;
 
@@ -190,8 +187,7 @@ public class SummonAbility : SummonAbilityData
 
     private void RegisterCharBuff(NpcInfo.SummonPropetyOptions kSummonProperty)
     {
-        eAffectCode eTemp = kSummonProperty.AffectCode;
-        ESummonAbilityCharBuff eCode = SummonAbilityCode.GetSummonAbilityCode<ESummonAbilityCharBuff>(eTemp);
+        ESummonAbilityCharBuff eCode = SummonAbilityCode.GetSummonAbilityCode<ESummonAbilityCharBuff>(kSummonProperty.AffectCode);
         if (eCode == ESummonAbilityCharBuff.INVALID_CODE)
             return;
 
@@ -206,8 +202,7 @@ public class SummonAbility : SummonAbilityData
 
     private void RegisterAbilityInGameBuff(NpcInfo.SummonPropetyOptions kSummonProperty)
     {
-        eAffectCode eTemp = kSummonProperty.AffectCode;
-        ESummonAbilityInGameBuff eCode = SummonAbilityCode.GetSummonAbilityCode<ESummonAbilityInGameBuff>(eTemp);
+        ESummonAbilityInGameBuff eCode = SummonAbilityCode.GetSummonAbilityCode<ESummonAbilityInGameBuff>(kSummonProperty.AffectCode);
         if (eCode == ESummonAbilityInGameBuff.INVALID_CODE)
             return;
 
@@ -252,14 +247,12 @@ public class SummonAbility : SummonAbilityData
         int nMaxIndex = m_kNpcProperty.Grade;
 
         NpcInfo.SummonPropetyOptions kSummonProperty = null;
-        eAffectCode eTemp = eAffectCode.eNONE;
         ESummonAbilityCode eCode = ESummonAbilityCode.INVALID_CODE;
 
         for (int i = 1; i < nMaxIndex; i++)
         {
             kSummonProperty = m_listSummonPropertys[i - 1];
-            eTemp = kSummonProperty.AffectCode;
-            eCode = SummonAbilityCode.GetSummonAbilityCode<ESummonAbilityCode>(eTemp);
+            eCode = SummonAbilityCode.GetSummonAbilityCode<ESummonAbilityCode>(kSummonProperty.AffectCode);
             if (eCode == ESummonAbilityCode.INVALID_CODE)
                 continue;
 
