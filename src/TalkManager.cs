@@ -170,7 +170,7 @@ public class TalkManager : IxbeTra
         if (m_goTalkableCharacters.Count < m_nCntTalkableCharacter)		// 마을 대화 인원 제한...
         {
             Dictionary<int, LobbyManager.VillageUserInfo> villageUserInfos = LobbyManager.instance.m_VillageUserInfos;
-            List<int> tempIntList = villageUserInfos.Keys.ToList();
+            List<int> userKeys = villageUserInfos.Keys.ToList();
 
             List<OtherUserInfo> otherUserCharacters = new List<OtherUserInfo>();
 
@@ -181,18 +181,18 @@ public class TalkManager : IxbeTra
                 for (int i = 0; i < villageUserInfos.Count; i++)
                 {
                     // Skips the local player by name and users whose object is not spawned.
-                    if (villageUserInfos[tempIntList[i]].m_VpInfo.strName.Equals(PlayerManager.instance.playerInfoList[0].strName))
+                    if (villageUserInfos[userKeys[i]].m_VpInfo.strName.Equals(PlayerManager.instance.playerInfoList[0].strName))
                         continue;
-                    if (villageUserInfos[tempIntList[i]].m_VpInfo.playerObj == null)
+                    if (villageUserInfos[userKeys[i]].m_VpInfo.playerObj == null)
                         continue;
 
-                    if (IsInRange(goPlayer.transform, villageUserInfos[tempIntList[i]].m_VpInfo.playerObj.transform))
+                    if (IsInRange(goPlayer.transform, villageUserInfos[userKeys[i]].m_VpInfo.playerObj.transform))
                     {
                         otherUser = new OtherUserInfo();
 
-                        otherUser.m_fDistance = Vector3.Distance(goPlayer.transform.position, villageUserInfos[tempIntList[i]].m_VpInfo.playerObj.transform.position);
+                        otherUser.m_fDistance = Vector3.Distance(goPlayer.transform.position, villageUserInfos[userKeys[i]].m_VpInfo.playerObj.transform.position);
 
-                        otherUser.m_playerInfo = villageUserInfos[tempIntList[i]].m_VpInfo;
+                        otherUser.m_playerInfo = villageUserInfos[userKeys[i]].m_VpInfo;
 
                         otherUserCharacters.Add(otherUser);
                     }
