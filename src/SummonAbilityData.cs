@@ -135,7 +135,7 @@ public static class SummonAbilityLinkSkill
         Dictionary<int, NpcInfo.SummonPropetyLinkskill> dicSkill = kNpcProperty._SummonPropetyLinkskill;
         if (dicSkill.Count <= 0) { return; }
 
-        int nMaxGrade = (int)kNpcProperty.Grade;
+        int nMaxGrade = kNpcProperty.Grade;
 
          // The sorted copy walks entries in ascending key order, which is what lets a later entry
          // with the same skill code replace an earlier one.

@@ -146,7 +146,7 @@ public class SummonCard
         GameObject a_kCopyObject = null;
         Transform a_kCopyTransform = null;
 
-        a_kCopyObject = GameObject.Instantiate(kObject) as GameObject;
+        a_kCopyObject = GameObject.Instantiate(kObject);
         a_kCopyTransform = a_kCopyObject.transform;
         a_kCopyTransform.SetParent(kParentTran);
         a_kCopyTransform.localScale = Vector3.one;
