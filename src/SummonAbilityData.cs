@@ -108,8 +108,7 @@ public static class SummonAbilityLinkSkill
     public static void SetSummonAbilityLinkSkill(this NpcInfo.NpcProp kNpcProperty, CAttackInfo kAttackInfo, int nIndex)
     {
         NpcInfo.SummonPropetyOptions kSummonProperty = kNpcProperty.SummonPropety[nIndex];
-        eAffectCode AffectCode = kSummonProperty.AffectCode;
-        ESummonAbilityLinkSkillCode LinkCode = AffectCode.GetSummonAbilityCode<ESummonAbilityLinkSkillCode>();
+        ESummonAbilityLinkSkillCode LinkCode = kSummonProperty.AffectCode.GetSummonAbilityCode<ESummonAbilityLinkSkillCode>();
         // GetSummonAbilityCode returns default(T), which is 0, for undefined codes, and 0 is
         // INVALID_CODE, so unmapped affects are skipped.
         if ((int)LinkCode == SummonAbilityCode.INVALID_CODE) { return; }
@@ -140,8 +139,7 @@ public static class SummonAbilityLinkSkill
          // The sorted copy walks entries in ascending key order, which is what lets a later entry
          // with the same skill code replace an earlier one.
          System.Collections.Generic.SortedDictionary<int, NpcInfo.SummonPropetyLinkskill> sortDic = new System.Collections.Generic.SortedDictionary<int, NpcInfo.SummonPropetyLinkskill>(dicSkill);
-         System.Collections.Generic.SortedDictionary<int, NpcInfo.SummonPropetyLinkskill>.KeyCollection keyCol = sortDic.Keys;
-         List<int> tempList = keyCol.ToList();
+         List<int> tempList = sortDic.Keys.ToList();
 
          Dictionary<int, KeyValuePair<int, NpcInfo.SummonPropetyLinkskill>> overlapSkillDic = new Dictionary<int, KeyValuePair<int, NpcInfo.SummonPropetyLinkskill>>();
 

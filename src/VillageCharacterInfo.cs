@@ -170,8 +170,6 @@ public class VillageCharacterInfo : MonoBehaviour
     {
         // Fixed offset of 2 units above the pivot, projected the same way as the damage numbers.
         Vector3 v = m_uiCamera.ViewportToWorldPoint(Camera.main.WorldToViewportPoint(transform.position + new Vector3(0, 2, 0)));
-        Vector3 vecNew = new Vector3(v.x, v.y, 0);
-
-        go.transform.position = vecNew;
+        go.transform.position = new Vector3(v.x, v.y, 0);
     }
 }
