@@ -47,28 +47,28 @@ public class SummonCard
         GachaSummonCardAnimation a_kGachaSummonCardAnimation = null;
 
         UISprite a_PetSprite = null;
-        UILabel a_StarUILabel = null;
+        UILabel a_CountUILabel = null;
 
         Vector3 a_Pos = Vector3.zero;
 
-        Vector2 stafSize = Vector2.zero;
+        Vector2 starSize = Vector2.zero;
 
         int a_Grade = a_shopdata.Grade;
 
 
         // Summon classes 2 and 3 both map to the rare card; any other class leaves m_eCardTier at
         // its default value.
-        bool cnd = false;
+        bool bRare = false;
 
         switch( a_shopdata.m_SummonClass )
         {
             case 1: m_eCardTier = ESummonCardTier.NORMAL; break;
-            case 2: cnd = true;
+            case 2: bRare = true;
                 break;
-            case 3: cnd = true;
+            case 3: bRare = true;
                 break;
         }
-        if( cnd == true )
+        if( bRare == true )
         {
             m_eCardTier = ESummonCardTier.RARE;
         }
@@ -95,7 +95,7 @@ public class SummonCard
         a_Tran = a_kCopyPortraitTran.FindChild("Sprite_Star");
         a_PetSprite = a_Tran.GetComponent<UISprite>();
 
-        stafSize = a_PetSprite.localSize;
+        starSize = a_PetSprite.localSize;
 
         a_obj = a_Tran.gameObject;
         // Each star is copied from the previous copy, and copies are placed at the template x plus
@@ -105,7 +105,7 @@ public class SummonCard
         {
             a_kCopyStarTran = CopyObject(a_obj, a_kCopyPortraitTran);
             a_Pos = a_Tran.localPosition;
-            a_Pos.x += i * stafSize.x;
+            a_Pos.x += i * starSize.x;
             a_kCopyStarTran.localPosition = a_Pos;
 
             a_obj = a_kCopyStarTran.gameObject;
@@ -121,16 +121,16 @@ public class SummonCard
         m_nCurrentCardCount = a_shopdata.nCount - nGainTotalCardCount;
 
         a_Tran = a_kCopyPortraitTran.FindChild("Text_CurrentCardCount");
-        a_StarUILabel = a_Tran.GetComponent<UILabel>();
-        a_StarUILabel.text = "" + m_nCurrentCardCount;
+        a_CountUILabel = a_Tran.GetComponent<UILabel>();
+        a_CountUILabel.text = "" + m_nCurrentCardCount;
 
         a_Tran = a_kCopyPortraitTran.FindChild("Text_GainCardCount");
-        a_StarUILabel = a_Tran.GetComponent<UILabel>();
-        a_StarUILabel.text = string.Format("+{0}", m_nGainCardCount);
+        a_CountUILabel = a_Tran.GetComponent<UILabel>();
+        a_CountUILabel.text = string.Format("+{0}", m_nGainCardCount);
 
         a_Tran = a_kCopyPortraitTran.FindChild("Text_NextGradeCount");
-        a_StarUILabel = a_Tran.GetComponent<UILabel>();
-        a_StarUILabel.text = string.Format("/{0}", m_nNextGradeCardCount);
+        a_CountUILabel = a_Tran.GetComponent<UILabel>();
+        a_CountUILabel.text = string.Format("/{0}", m_nNextGradeCardCount);
     }
 
     /// <summary>
