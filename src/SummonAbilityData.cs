@@ -139,7 +139,7 @@ public static class SummonAbilityLinkSkill
          // The sorted copy walks entries in ascending key order, which is what lets a later entry
          // with the same skill code replace an earlier one.
          System.Collections.Generic.SortedDictionary<int, NpcInfo.SummonPropetyLinkskill> sortDic = new System.Collections.Generic.SortedDictionary<int, NpcInfo.SummonPropetyLinkskill>(dicSkill);
-         List<int> tempList = sortDic.Keys.ToList();
+         List<int> sortedKeys = sortDic.Keys.ToList();
 
          Dictionary<int, KeyValuePair<int, NpcInfo.SummonPropetyLinkskill>> overlapSkillDic = new Dictionary<int, KeyValuePair<int, NpcInfo.SummonPropetyLinkskill>>();
 
@@ -147,9 +147,9 @@ public static class SummonAbilityLinkSkill
          NpcInfo.SummonPropetyLinkskill kSkillInfo = null;
          bool bContains = false;
 
-         // Keys are read from tempList rather than from sortDic itself, because removing from a
+         // Keys are read from sortedKeys rather than from sortDic itself, because removing from a
          // collection while enumerating it throws.
-         foreach (int nKey in tempList)
+         foreach (int nKey in sortedKeys)
          {
              // With grade 3, options stored under keys 2 and 3 survive and key 4 is dropped.
              if (nKey > nMaxGrade) 
@@ -174,7 +174,7 @@ public static class SummonAbilityLinkSkill
              }
          }
 
-         tempList.Clear();
+         sortedKeys.Clear();
          sortDic.Clear();
          // This clears the property's own dictionary through the local reference; setting the
          // local to null has no effect on the property.

@@ -130,8 +130,8 @@ public class VillageCharacterInfo : MonoBehaviour
         // the reversed camera forward means the character is in front of the camera. A character
         // straight ahead gives 0.
         var vDirection = Camera.main.transform.position - transform.position;
-        var vDirection2 = -Camera.main.transform.forward;
-        float fAngle = Vector3.Angle(vDirection2, vDirection);
+        var vCameraBackward = -Camera.main.transform.forward;
+        float fAngle = Vector3.Angle(vCameraBackward, vDirection);
 
         if(fAngle <= 90.0f)
         {
