@@ -86,8 +86,7 @@ public class RandomGenerator {
         // Init Radom Percent
         for (int i = 1; i < 101; ++i)
         {
-            RandomContainer container = new RandomContainer(0, i);
-            m_RadomPercentContainers.Add(i, container);
+            m_RadomPercentContainers.Add(i, new RandomContainer(0, i));
         }
     }
 
@@ -98,8 +97,7 @@ public class RandomGenerator {
     {
         // A random start offset keeps the first draws of a new range from always starting at the
         // table head.
-        RandomContainer container = new RandomContainer(UnityEngine.Random.Range(0, 254), p_iMin, p_iMax);
-        m_RadomContainers.Add(new KeyValuePair<int, int>(p_iMin, p_iMax), container);
+        m_RadomContainers.Add(new KeyValuePair<int, int>(p_iMin, p_iMax), new RandomContainer(UnityEngine.Random.Range(0, 254), p_iMin, p_iMax));
     }
 
     /// <summary>
