@@ -26,9 +26,9 @@ public class RunningAttendReward_Contents
 	UILabel m_LbEndRewardItemName 				= null;
 
 
-    public void Initialize(Transform tRansfrom)
+    public void Initialize(Transform kTransform)
     {
-        m_Transform                             = tRansfrom;
+        m_Transform                             = kTransform;
         m_GameObjectReward                      = m_Transform.gameObject;
     }
 	
@@ -78,11 +78,11 @@ public class RunningAttendReward_Contents
 	/// RewardContents supplies the world position this slot is moved onto when bGetRewardItem is
 	/// true.
 	/// </summary>
-	public void SetRewardData(EventRewardData eVentRewardData, bool bRewardComplet, bool bGetRewardItem, RunningAttendReward_Contents RewardContents)
+	public void SetRewardData(EventRewardData eventRewardData, bool bRewardComplet, bool bGetRewardItem, RunningAttendReward_Contents RewardContents)
 	{
-        m_LbDay.text                            = string.Format("{0} {1}", eVentRewardData.Accrue_Day, CDataManager.m_LocalText["Day"]);
-		m_LbRewardItemInfo.text                 = string.Format("{0}", eVentRewardData.Reward_Quantity);
-		m_SpRewardItem.spriteName               = eVentRewardData.SpriteName;
+        m_LbDay.text                            = string.Format("{0} {1}", eventRewardData.Accrue_Day, CDataManager.m_LocalText["Day"]);
+		m_LbRewardItemInfo.text                 = string.Format("{0}", eventRewardData.Reward_Quantity);
+		m_SpRewardItem.spriteName               = eventRewardData.SpriteName;
 		
 		GameObjectActive(m_GameObjectComplete, bRewardComplet);
 		
@@ -96,14 +96,14 @@ public class RunningAttendReward_Contents
 		}
 	}
 
-	public void SetEndRewardData(EventRewardData eVentRewardData)
+	public void SetEndRewardData(EventRewardData eventRewardData)
 	{
-		m_LbRewardItemInfo.text 					= string.Format("{0}", eVentRewardData.Reward_Quantity);
+		m_LbRewardItemInfo.text 					= string.Format("{0}", eventRewardData.Reward_Quantity);
 	
 		m_LbEndRewardEnventName.text 				= string.Format("{0}", CDataManager.m_LocalText["7DayAttend"]);
-		m_LbEndRewardItemName.text 					= string.Format("{0}", eVentRewardData.Reward_Name);
+		m_LbEndRewardItemName.text 					= string.Format("{0}", eventRewardData.Reward_Name);
 		
-		m_SpRewardItem.spriteName 					= eVentRewardData.SpriteName;
+		m_SpRewardItem.spriteName 					= eventRewardData.SpriteName;
 	}
 	
 	public void SetActive_Complet(bool bRewardComplet)
@@ -133,11 +133,11 @@ public class RunningAttendReward_Contents
         GameObjectActive(m_BtGetRewardItemBlock.gameObject, bActive);
 	}
 	
-	private void GameObjectActive(GameObject gAmeObject, bool bActive)
+	private void GameObjectActive(GameObject goTarget, bool bActive)
 	{
-		if (gAmeObject.activeSelf != bActive)
+		if (goTarget.activeSelf != bActive)
 		{
-			gAmeObject.SetActive(bActive);
+			goTarget.SetActive(bActive);
 		}
 	}
 }

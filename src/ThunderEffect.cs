@@ -22,7 +22,7 @@ public class ThunderEffect : ObteVex.KSMono
 	// 광원들을 고를 때 사용할 랜덤테이블
 	private float[] m_fRandomFrequency;
 	// 광원을 지정할 때 사용할 랜덤테이블
-	private int[] m_fRandomLightType;
+	private int[] m_iRandomLightType;
 	// 번개이펙트 카운트
 	private int m_iThunderCount;
 	// 광원의 활성화 여부
@@ -54,13 +54,13 @@ public class ThunderEffect : ObteVex.KSMono
 		}
 		
 		// 세기에 범위내의 난수를 채운다.
-		m_fRandomLightType = new int[THUNDERCOUNT];
+		m_iRandomLightType = new int[THUNDERCOUNT];
 		
 		for( int i = 0; i < THUNDERCOUNT; ++i )
 		{
 			// Integer Random.Range excludes the upper bound, so with strength 3 the indices are 0,
 			// 1 or 2.
-			m_fRandomLightType[i] = Random.Range( 0, m_Strength );
+			m_iRandomLightType[i] = Random.Range( 0, m_Strength );
 		}
 
 		// 애니메이션 클립의 이름을 저장해둔다.
@@ -116,7 +116,7 @@ public class ThunderEffect : ObteVex.KSMono
 		}
 		
 		// 광원 플레이
-		m_Animation.Play( m_strAnimationClipName[ m_fRandomLightType[ m_iThunderCount ]] );
+		m_Animation.Play( m_strAnimationClipName[ m_iRandomLightType[ m_iThunderCount ]] );
 		
 		m_iThunderCount++;
 		
