@@ -34,16 +34,13 @@ public class RebirthLevelAttribute
         m_kPlayerInfo = kPlayerInfo;
         m_listLevelUpRebornData = CDataManager.m_LevelUpRebornDataList;
 
-        AffectData kAffectData = null;
         AttributeAffect kAttributeAffect = null;
         foreach (KeyValuePair<EAttributeAffect, AttributeAffect> kValuePair in m_dicAttributeAffect)
         {
             kAttributeAffect = kValuePair.Value;
             // The affect table is looked up by the code narrowed to a byte, so eAffectCode values
             // must fit 0 to 255.
-            kAffectData = CDataManager.GetAffect((byte)kAttributeAffect.Code);
-
-            kAttributeAffect.Data = kAffectData;
+            kAttributeAffect.Data = CDataManager.GetAffect((byte)kAttributeAffect.Code);
         }
     }
     

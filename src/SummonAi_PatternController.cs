@@ -106,8 +106,7 @@ public class SummonAi_PatternController {
             // the new page.
             CancelPattern( null );
             // Moves to the page chained as next, so page indices need not run 0,1,2... without gaps.
-            int _Index = (int)m_CurPage.m_NextPagePattern.m_nCurPatternPageIndex;
-            m_nCurPageIndex = _Index;
+            m_nCurPageIndex = (int)m_CurPage.m_NextPagePattern.m_nCurPatternPageIndex;
             m_CurPage = m_CurPage.m_NextPagePattern;
         }
     }
