@@ -25,46 +25,46 @@ public class SummonAi_PatternController {
         a_bHeroNpcAiType = (typeof(HeroNpcAI) == kNpcai.GetType());
 
         SummonAI_Pattern_Page Page = null;
-        NpcAI_PatternInfo.NpcAINewPatternData m_NpcAIPattern_Data = null;
-        int _Array = -1;
+        NpcAI_PatternInfo.NpcAINewPatternData patternData = null;
+        int lastPageIndex = -1;
         // 테이블의 갯수만큼 세팅을합니다.
         for ( int i = 0; i < p_Pattern_TableData.Count; i++ ) {
             // 생성 Page
-            if ( m_PatternsPage.Count == 0 || p_Pattern_TableData[i].Page_Index != m_PatternsPage[_Array].m_nCurPatternPageIndex ) {
+            if ( m_PatternsPage.Count == 0 || p_Pattern_TableData[i].Page_Index != m_PatternsPage[lastPageIndex].m_nCurPatternPageIndex ) {
                 // Rows must arrive sorted by Page_Index: a new page starts whenever the index
                 // differs from the last page's, so indices 1,2,1 would give three pages rather
                 // than two.
-                _Array++;
+                lastPageIndex++;
 
                 // Branches on m_HeroNpcAI, not on a_bHeroNpcAiType, so the passed-in owner decides
                 // which AI receives the actions.
                 if ( m_HeroNpcAI == null ) {
                     Page = new SummonAI_Pattern_Page( m_NpcAI, null, p_Pattern_TableData[i].Page_Index, kNpcai );
-                    m_NpcAIPattern_Data = new NpcAI_PatternInfo.NpcAINewPatternData( m_NpcAI, null );
-                    m_NpcAIPattern_Data.Init( p_Pattern_TableData[i], kNpcai );
-                    Page.AddPatternDataIndex( p_Pattern_TableData[i].Page_Index, m_NpcAIPattern_Data );
+                    patternData = new NpcAI_PatternInfo.NpcAINewPatternData( m_NpcAI, null );
+                    patternData.Init( p_Pattern_TableData[i], kNpcai );
+                    Page.AddPatternDataIndex( p_Pattern_TableData[i].Page_Index, patternData );
                     m_PatternsPage.Add( Page );
                 }
                 else {
                     Page = new SummonAI_Pattern_Page( null, m_HeroNpcAI, p_Pattern_TableData[i].Page_Index, kNpcai );
-                    m_NpcAIPattern_Data = new NpcAI_PatternInfo.NpcAINewPatternData( null, m_HeroNpcAI );
-                    m_NpcAIPattern_Data.Init( p_Pattern_TableData[i], kNpcai );
-                    Page.AddPatternDataIndex( p_Pattern_TableData[i].Page_Index, m_NpcAIPattern_Data );
+                    patternData = new NpcAI_PatternInfo.NpcAINewPatternData( null, m_HeroNpcAI );
+                    patternData.Init( p_Pattern_TableData[i], kNpcai );
+                    Page.AddPatternDataIndex( p_Pattern_TableData[i].Page_Index, patternData );
                     m_PatternsPage.Add( Page );
                 }
             }
             else {
                 // 같은 PageIdx 일 경우.
-                if ( p_Pattern_TableData[i].Page_Index == m_PatternsPage[_Array].m_nCurPatternPageIndex ) {
+                if ( p_Pattern_TableData[i].Page_Index == m_PatternsPage[lastPageIndex].m_nCurPatternPageIndex ) {
                     if ( m_HeroNpcAI == null ) {
-                        m_NpcAIPattern_Data = new NpcAI_PatternInfo.NpcAINewPatternData( m_NpcAI, null );
-                        m_NpcAIPattern_Data.Init( p_Pattern_TableData[i], kNpcai );
-                        m_PatternsPage[_Array].AddPatternDataIndex( p_Pattern_TableData[i].Page_Index, m_NpcAIPattern_Data );
+                        patternData = new NpcAI_PatternInfo.NpcAINewPatternData( m_NpcAI, null );
+                        patternData.Init( p_Pattern_TableData[i], kNpcai );
+                        m_PatternsPage[lastPageIndex].AddPatternDataIndex( p_Pattern_TableData[i].Page_Index, patternData );
                     }
                     else {
-                        m_NpcAIPattern_Data = new NpcAI_PatternInfo.NpcAINewPatternData( null, m_HeroNpcAI );
-                        m_NpcAIPattern_Data.Init( p_Pattern_TableData[i], kNpcai );
-                        m_PatternsPage[_Array].AddPatternDataIndex( p_Pattern_TableData[i].Page_Index, m_NpcAIPattern_Data );
+                        patternData = new NpcAI_PatternInfo.NpcAINewPatternData( null, m_HeroNpcAI );
+                        patternData.Init( p_Pattern_TableData[i], kNpcai );
+                        m_PatternsPage[lastPageIndex].AddPatternDataIndex( p_Pattern_TableData[i].Page_Index, patternData );
                     }
                 }
             }
