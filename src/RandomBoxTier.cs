@@ -8,10 +8,6 @@ public static class RandomBoxTier
     /// </summary>
     public static GameObject GetPrefab(this ERandomBoxTier eRandomBox)
     {
-        GameObject kPrefab;
-
-        kPrefab = (GameObject)Resources.Load("Gacha/Prefabs/RandomBox", typeof(GameObject));
-
-        return kPrefab;
+        return (GameObject)Resources.Load("Gacha/Prefabs/RandomBox", typeof(GameObject));
     }
 }

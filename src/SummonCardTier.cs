@@ -20,8 +20,6 @@ public static class SummonCardTier
     public static GameObject GetPrefab(this ESummonCardTier eRandomBox)
     {
         string strPrefabPath = SummonCardPrefabData[eRandomBox];
-        GameObject kPrefab = (GameObject)Resources.Load(strPrefabPath, typeof(GameObject));
-
-        return kPrefab;
+        return (GameObject)Resources.Load(strPrefabPath, typeof(GameObject));
     }
 }
