@@ -17,9 +17,9 @@ public static class SummonCardTier
     /// <summary>
     /// Only NORMAL and RARE have paths; any other tier makes the dictionary lookup throw.
     /// </summary>
-    public static GameObject GetPrefab(this ESummonCardTier eRandomBox)
+    public static GameObject GetPrefab(this ESummonCardTier eCardTier)
     {
-        string strPrefabPath = SummonCardPrefabData[eRandomBox];
+        string strPrefabPath = SummonCardPrefabData[eCardTier];
         return (GameObject)Resources.Load(strPrefabPath, typeof(GameObject));
     }
 }
