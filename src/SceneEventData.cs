@@ -19,11 +19,11 @@ public class SceneEventData
 		StageIndex = CExcelData_SCENE_EVENT.instance.SCENE_EVENTBASE_GetSTAGE_INDEX (nExcelIndex);
 		SceneCamera = CExcelData_SCENE_EVENT.instance.SCENE_EVENTBASE_GetSCENE_CAMERA (nExcelIndex);
 
-		string[] TempValue = UtilManager.instance.GetDataValue (CExcelData_SCENE_EVENT.instance.SCENE_EVENTBASE_GetEFFECT_IDX (nExcelIndex),",");
-		for (int i = 0; i < TempValue.Length; ++i) {
+		string[] effectIds = UtilManager.instance.GetDataValue (CExcelData_SCENE_EVENT.instance.SCENE_EVENTBASE_GetEFFECT_IDX (nExcelIndex),",");
+		for (int i = 0; i < effectIds.Length; ++i) {
 			// int.Parse throws on any non-numeric entry, so the table field must hold only
 			// integers separated by commas.
-			Effect_Idx.Add (int.Parse(TempValue[i]));
+			Effect_Idx.Add (int.Parse(effectIds[i]));
 		}
 	}
 }

@@ -38,7 +38,7 @@ public class SkillTagetMove : MonoBehaviour
 	}
 
 	//걍 포지션 이동
-	public void StartMove(float p_fJumpTime, float p_fMoveTime, float p_fTotalTime, Vector3 p_gobTaget)
+	public void StartMove(float p_fJumpTime, float p_fMoveTime, float p_fTotalTime, Vector3 p_v3Target)
 	{
 		// Calls made while a move is running are ignored.
 		if (m_bProcess == false)
@@ -48,7 +48,7 @@ public class SkillTagetMove : MonoBehaviour
 			m_fMoveTime = p_fMoveTime;
 			m_bProcess = true;
 			m_fPlayTime = 0.0f;
-			m_v3Position = p_gobTaget;
+			m_v3Position = p_v3Target;
 			m_v3Position += new Vector3(0, 0.03f, 0);
 			m_v3MovePostion = m_v3Position - transform.position;
 			m_v3Start = transform.position;
