@@ -372,7 +372,7 @@ public sealed class SummonManager : ObteVex.IxbeTra
             if (kSummonInfo == null) return;
             SetActivePurchasePopup(false);
 
-            nSlotIndex = (int)kConfirmSlotLevelUp.slot_index;
+            nSlotIndex = kConfirmSlotLevelUp.slot_index;
             nSlotLevel = (int)kConfirmSlotLevelUp.slot_level;
             // The server's slot index is trusted as an index into the group; an out-of-range value
             // throws.
