@@ -19,8 +19,8 @@ public class UI_Chat : BaseUIComponent
 
 	private void Awake()
 	{
-		UIButton component = base.transform.Find("Bt_Close").GetComponent<UIButton>();
-		EventDelegate.Set(component.onClick, delegate
+		UIButton closeButton = base.transform.Find("Bt_Close").GetComponent<UIButton>();
+		EventDelegate.Set(closeButton.onClick, delegate
 		{
 			this.ClickClose();
 		});
@@ -28,29 +28,29 @@ public class UI_Chat : BaseUIComponent
 		this.m_goNew_guild = base.transform.Find("UI_Tab/Tg_Guild/Sp_New").gameObject;
 		this.m_goNew_party = base.transform.Find("UI_Tab/Tg_Party/Sp_New").gameObject;
 		this.CheckNew();
-		GameObject gameObject = base.transform.Find("UI_Layer/Sp_Total").gameObject;
-		GameObject gameObject2 = base.transform.Find("UI_Layer/Sp_System").gameObject;
-		GameObject gameObject3 = base.transform.Find("UI_Layer/Sp_Whisper").gameObject;
-		GameObject gameObject4 = base.transform.Find("UI_Layer/Sp_Guild").gameObject;
-		GameObject gameObject5 = base.transform.Find("UI_Layer/Sp_Party").gameObject;
+		GameObject totalLayer = base.transform.Find("UI_Layer/Sp_Total").gameObject;
+		GameObject systemLayer = base.transform.Find("UI_Layer/Sp_System").gameObject;
+		GameObject whisperLayer = base.transform.Find("UI_Layer/Sp_Whisper").gameObject;
+		GameObject guildLayer = base.transform.Find("UI_Layer/Sp_Guild").gameObject;
+		GameObject partyLayer = base.transform.Find("UI_Layer/Sp_Party").gameObject;
 		// The layers are deactivated before AddComponent so their Awake/OnEnable do not fill the
 		// lists before this window has finished wiring them.
-		gameObject.SetActive(false);
-		gameObject2.SetActive(false);
-		gameObject3.SetActive(false);
-		gameObject4.SetActive(false);
-		gameObject5.SetActive(false);
-		this.m_layer_total = gameObject.AddComponent<UI_Chat_Total>();
-		this.m_layer_system = gameObject2.AddComponent<UI_Chat_System>();
-		this.m_layer_whisper = gameObject3.AddComponent<UI_Chat_Whisper>();
-		this.m_layer_guild = gameObject4.AddComponent<UI_Chat_Guild>();
-		this.m_layer_party = gameObject5.AddComponent<UI_Chat_Party>();
-		UILabel component2 = base.transform.Find("Sp_Channel/Label").GetComponent<UILabel>();
-		component2.text = string.Format("Ch. {0}", ChatNetworkManager.instance.Channel_Normal);
-		GameObject gameObject6 = base.transform.Find("UI_Tab/Tg_Party/Sp_Block").gameObject;
+		totalLayer.SetActive(false);
+		systemLayer.SetActive(false);
+		whisperLayer.SetActive(false);
+		guildLayer.SetActive(false);
+		partyLayer.SetActive(false);
+		this.m_layer_total = totalLayer.AddComponent<UI_Chat_Total>();
+		this.m_layer_system = systemLayer.AddComponent<UI_Chat_System>();
+		this.m_layer_whisper = whisperLayer.AddComponent<UI_Chat_Whisper>();
+		this.m_layer_guild = guildLayer.AddComponent<UI_Chat_Guild>();
+		this.m_layer_party = partyLayer.AddComponent<UI_Chat_Party>();
+		UILabel channelLabel = base.transform.Find("Sp_Channel/Label").GetComponent<UILabel>();
+		channelLabel.text = string.Format("Ch. {0}", ChatNetworkManager.instance.Channel_Normal);
+		GameObject partyBlock = base.transform.Find("UI_Tab/Tg_Party/Sp_Block").gameObject;
 		// The party tab is blocked while no party channel is set, so an empty or null channel name
 		// means no party.
-		gameObject6.SetActive(string.IsNullOrEmpty(ChatNetworkManager.instance.Channel_Party));
+		partyBlock.SetActive(string.IsNullOrEmpty(ChatNetworkManager.instance.Channel_Party));
 	}
 
 	private void Update()

@@ -12,13 +12,13 @@ public class UI_Chat_Guild : UI_ChatBase
 	{
 		UIInput input = base.transform.Find("Input").GetComponent<UIInput>();
 		this.m_textList = base.transform.Find("Lb_Text").GetComponent<UITextList>();
-		UIButton component = base.transform.Find("Bt_Send").GetComponent<UIButton>();
-		EventDelegate.Set(component.onClick, delegate
+		UIButton sendButton = base.transform.Find("Bt_Send").GetComponent<UIButton>();
+		EventDelegate.Set(sendButton.onClick, delegate
 		{
 			this.ClickSend(input, this.m_textList);
 		});
-		UIButton component2 = this.m_textList.GetComponent<UIButton>();
-		EventDelegate.Set(component2.onClick, delegate
+		UIButton textListButton = this.m_textList.GetComponent<UIButton>();
+		EventDelegate.Set(textListButton.onClick, delegate
 		{
 			this.DoUrl(this.m_textList);
 		});

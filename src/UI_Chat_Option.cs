@@ -30,8 +30,8 @@ public class UI_Chat_Option : BaseUIComponent
 		{
 			tgSystem.value = value;
 		}
-		UIButton component = base.transform.Find("Bt_Close").GetComponent<UIButton>();
-		EventDelegate.Set(component.onClick, delegate
+		UIButton closeButton = base.transform.Find("Bt_Close").GetComponent<UIButton>();
+		EventDelegate.Set(closeButton.onClick, delegate
 		{
 			this.ClickClose(tgWhisper, tgGuild, tgParty, tgSystem);
 		});

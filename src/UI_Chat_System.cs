@@ -12,8 +12,8 @@ public class UI_Chat_System : UI_ChatBase
 	private void Awake()
 	{
 		this.m_textList = base.transform.Find("Lb_Text").GetComponent<UITextList>();
-		UIButton component = this.m_textList.GetComponent<UIButton>();
-		EventDelegate.Set(component.onClick, delegate
+		UIButton textListButton = this.m_textList.GetComponent<UIButton>();
+		EventDelegate.Set(textListButton.onClick, delegate
 		{
 			this.DoUrl(this.m_textList);
 		});

@@ -11,25 +11,25 @@ public class UI_Chat_User : BaseUIComponent
 	/// </summary>
 	public void Init(ChatMessage message)
 	{
-		UIButton component = base.transform.Find("Sp_Block").GetComponent<UIButton>();
-		EventDelegate.Set(component.onClick, delegate
+		UIButton blockButton = base.transform.Find("Sp_Block").GetComponent<UIButton>();
+		EventDelegate.Set(blockButton.onClick, delegate
 		{
 			this.ClickClose();
 		});
-		UIButton component2 = base.transform.Find("Bt_Info").GetComponent<UIButton>();
-		EventDelegate.Set(component2.onClick, delegate
+		UIButton infoButton = base.transform.Find("Bt_Info").GetComponent<UIButton>();
+		EventDelegate.Set(infoButton.onClick, delegate
 		{
 			this.ClickInfo(message);
 		});
-		UIButton component3 = base.transform.Find("Bt_Whisper").GetComponent<UIButton>();
-		EventDelegate.Set(component3.onClick, delegate
+		UIButton whisperButton = base.transform.Find("Bt_Whisper").GetComponent<UIButton>();
+		EventDelegate.Set(whisperButton.onClick, delegate
 		{
 			this.ClickWhisper();
 		});
-		UILabel component4 = base.transform.Find("Sp_Name/Label").GetComponent<UILabel>();
-		component4.text = string.Format("Lv.{0} {1}", message.Level, message.Sender);
-		UISprite component5 = base.transform.Find("Sp_Name/Sp_Icon").GetComponent<UISprite>();
-		component5.spriteName = this.GetSpriteName(message.GetClass());
+		UILabel nameLabel = base.transform.Find("Sp_Name/Label").GetComponent<UILabel>();
+		nameLabel.text = string.Format("Lv.{0} {1}", message.Level, message.Sender);
+		UISprite classIcon = base.transform.Find("Sp_Name/Sp_Icon").GetComponent<UISprite>();
+		classIcon.spriteName = this.GetSpriteName(message.GetClass());
 	}
 
 	/// <summary>
