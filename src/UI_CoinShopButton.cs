@@ -36,14 +36,14 @@ public class UI_CoinShopButton : BaseUIComponent
 	{
 		this.IsShowing = false;
 		this.m_fShowStartTime = 0f;
-		Transform transform = base.transform.FindChild("Panel");
-		UIButton component = transform.FindChild("Button").GetComponent<UIButton>();
-		EventDelegate.Set(component.onClick, delegate
+		Transform panel = base.transform.FindChild("Panel");
+		UIButton button = panel.FindChild("Button").GetComponent<UIButton>();
+		EventDelegate.Set(button.onClick, delegate
 		{
 			this.ClickButton();
 		});
-		this.m_TweenPositionButton = UI_Menu.GetTweener<TweenPosition>(component.transform);
-		this.m_lbRemainTime = transform.FindChild("Button/Label").GetComponent<UILabel>();
+		this.m_TweenPositionButton = UI_Menu.GetTweener<TweenPosition>(button.transform);
+		this.m_lbRemainTime = panel.FindChild("Button/Label").GetComponent<UILabel>();
 		this.m_TweenPositionButton.gameObject.SetActive(false);
 		for (int i = 0; i < CDataManager.ShopDatas.Count; i++)
 		{
@@ -100,8 +100,8 @@ public class UI_CoinShopButton : BaseUIComponent
 	/// </summary>
 	private int GetRemainTime()
 	{
-		float num = Time.realtimeSinceStartup - this.m_fShowStartTime;
-		return (int)(180f - num);
+		float elapsed = Time.realtimeSinceStartup - this.m_fShowStartTime;
+		return (int)(180f - elapsed);
 	}
 
 	private IEnumerator UpdateCoolTime()

@@ -23,28 +23,28 @@ public class UI_ComposeJewel_RightPopup : UI_Inventory_ItemPopup
 	public void Init(ItemData itemData)
 	{
 		this.m_selectedItem = itemData;
-		UIButton component = base.transform.Find("Bt_Close").GetComponent<UIButton>();
-		EventDelegate.Set(component.onClick, delegate
+		UIButton closeButton = base.transform.Find("Bt_Close").GetComponent<UIButton>();
+		EventDelegate.Set(closeButton.onClick, delegate
 		{
 			this.ClickClose();
 		});
-		UILabel component2 = base.transform.Find("UI_Name/Lb_Name").GetComponent<UILabel>();
-		component2.text = itemData.ItemNameId;
-		UISprite component3 = base.transform.Find("UI_Item/Sp_Item").GetComponent<UISprite>();
-		component3.atlas = ResourceManager.instance.GetAtlas(itemData.AtlasName);
-		component3.spriteName = itemData.SpriteName;
-		UILabel component4 = base.transform.Find("UI_Infos/UI_Sell/Label").GetComponent<UILabel>();
-		this.InitPrice(component4, itemData);
-		UILabel component5 = base.transform.Find("UI_Stat/Lb_Toughen").GetComponent<UILabel>();
-		UISlider component6 = base.transform.Find("UI_Stat/Progress Bar").GetComponent<UISlider>();
-		this.InitToughen(component5, component6, itemData);
-		UIButton component7 = base.transform.Find("UI_Buttons/Bt_Registration").GetComponent<UIButton>();
-		EventDelegate.Set(component7.onClick, delegate
+		UILabel nameLabel = base.transform.Find("UI_Name/Lb_Name").GetComponent<UILabel>();
+		nameLabel.text = itemData.ItemNameId;
+		UISprite itemIcon = base.transform.Find("UI_Item/Sp_Item").GetComponent<UISprite>();
+		itemIcon.atlas = ResourceManager.instance.GetAtlas(itemData.AtlasName);
+		itemIcon.spriteName = itemData.SpriteName;
+		UILabel priceLabel = base.transform.Find("UI_Infos/UI_Sell/Label").GetComponent<UILabel>();
+		this.InitPrice(priceLabel, itemData);
+		UILabel toughenLabel = base.transform.Find("UI_Stat/Lb_Toughen").GetComponent<UILabel>();
+		UISlider toughenBar = base.transform.Find("UI_Stat/Progress Bar").GetComponent<UISlider>();
+		this.InitToughen(toughenLabel, toughenBar, itemData);
+		UIButton registrationButton = base.transform.Find("UI_Buttons/Bt_Registration").GetComponent<UIButton>();
+		EventDelegate.Set(registrationButton.onClick, delegate
 		{
 			this.ClickRegistration(itemData);
 		});
-		UILabel component8 = base.transform.Find("UI_Info/Label").GetComponent<UILabel>();
-		component8.text = itemData.ItemHistoryId;
+		UILabel historyLabel = base.transform.Find("UI_Info/Label").GetComponent<UILabel>();
+		historyLabel.text = itemData.ItemHistoryId;
 	}
 
 	/// <summary>

@@ -84,8 +84,8 @@ public class UI_DayOfTheWeekDungeon : BaseScene
 		this.m_lbSelectFreePassCount = transform.FindChild("UI_TabContents/Lb_FreePassCountValue").GetComponent<UILabel>();
 		this.m_lbMyAttack = transform.FindChild("UI_TabContents/Lb_AttackValue").GetComponent<UILabel>();
 		this.m_lbMyHP = transform.FindChild("UI_TabContents/Lb_HPValue").GetComponent<UILabel>();
-		UILabel component = transform.FindChild("UI_TabContents/Sp_MyLevel/Lb_MyLevel").GetComponent<UILabel>();
-		component.text = UserManager.instance.m_CurPlayingCharInfo.playerInfo.level.ToString();
+		UILabel levelLabel = transform.FindChild("UI_TabContents/Sp_MyLevel/Lb_MyLevel").GetComponent<UILabel>();
+		levelLabel.text = UserManager.instance.m_CurPlayingCharInfo.playerInfo.level.ToString();
 		this.m_OptAtkArr = transform.FindChild("UI_TabContents/Sp_AttackArr").GetComponent<UISprite>();
 		this.m_OptHPArr = transform.FindChild("UI_TabContents/Sp_HPArr").GetComponent<UISprite>();
 		this.m_btDayOfTheWeekChange = transform.FindChild("UI_TabContents/Bt_DayOfTheWeekChange").GetComponent<UIButton>();
@@ -287,16 +287,16 @@ public class UI_DayOfTheWeekDungeon : BaseScene
 	private void MyInformation()
 	{
 		PlayerInfo myPlayerInfo = PlayerManager.instance.GetMyPlayerInfo();
-		int num = 0;
-		int num2 = 0;
+		int attack = 0;
+		int hitPoints = 0;
 		EventMapData eventMapData = CDataManager.dyEventMapDataList[(int)DayOfTheWeekDungeonManager.instance.eDayOfTheWeek][(int)DayOfTheWeekDungeonManager.instance.eDungeonLevel];
 		myPlayerInfo.playerCharBase.damageCalculationData.SetCharacterInitAbility(myPlayerInfo.playerCharBase.charUniqID, myPlayerInfo.playerCharBase.m_BuffController, myPlayerInfo, myPlayerInfo.m_ItemStatus);
 		// Truncates the float stat toward zero, so 1234.9 shows and compares as 1234.
-		num = (int)myPlayerInfo.playerCharBase.damageCalculationData.fITEM_ATTACK;
-		this.m_lbMyAttack.text = num.ToString();
-		num2 = (int)myPlayerInfo.playerCharBase.damageCalculationData.fMAX_HIT_POINT;
-		this.m_lbMyHP.text = num2.ToString();
-		if (num >= eventMapData.nOptmalAtt)
+		attack = (int)myPlayerInfo.playerCharBase.damageCalculationData.fITEM_ATTACK;
+		this.m_lbMyAttack.text = attack.ToString();
+		hitPoints = (int)myPlayerInfo.playerCharBase.damageCalculationData.fMAX_HIT_POINT;
+		this.m_lbMyHP.text = hitPoints.ToString();
+		if (attack >= eventMapData.nOptmalAtt)
 		{
 			this.m_OptAtkArr.transform.localScale = this.GetArrayScale(true);
 		}
@@ -304,7 +304,7 @@ public class UI_DayOfTheWeekDungeon : BaseScene
 		{
 			this.m_OptAtkArr.transform.localScale = this.GetArrayScale(false);
 		}
-		if (num2 >= eventMapData.nOptimalHP)
+		if (hitPoints >= eventMapData.nOptimalHP)
 		{
 			this.m_OptHPArr.transform.localScale = this.GetArrayScale(true);
 		}
@@ -394,8 +394,8 @@ public class UI_DayOfTheWeekDungeon : BaseScene
 	/// </summary>
 	private void ClickStart()
 	{
-		bool flag = false;
-		int num = 0;
+		bool passUsedToday = false;
+		int price = 0;
 		if (DayOfTheWeekDungeonManager.instance.eToday == DayOfTheWeekDungeonManager.instance.eDayOfTheWeek)
 		{
 			if (!DayOfTheWeekDungeonManager.instance.bFreePassUse)
@@ -408,21 +408,21 @@ public class UI_DayOfTheWeekDungeon : BaseScene
 				this.SendEnterDayDungeon();
 				return;
 			}
-			flag = true;
+			passUsedToday = true;
 		}
 		EventMapData eventMapData = CDataManager.dyEventMapDataList[(int)DayOfTheWeekDungeonManager.instance.eDayOfTheWeek][(int)DayOfTheWeekDungeonManager.instance.eDungeonLevel];
-		if (flag)
+		if (passUsedToday)
 		{
-			num = eventMapData.nReentryPrice;
+			price = eventMapData.nReentryPrice;
 		}
 		else
 		{
-			num = eventMapData.nDifferentReentryPrice;
+			price = eventMapData.nDifferentReentryPrice;
 		}
 		// The popup is created before it is fetched, so the cast target must exist as a
 		// UI_DayOftheWeekDungeonReentry.
 		SceneManager.instance.SetUIComponent(SceneManager.eCOMPONENT.DayOftheWeekDungeonReentry);
-		((UI_DayOftheWeekDungeonReentry)SceneManager.instance.GetUIComponent(SceneManager.eCOMPONENT.DayOftheWeekDungeonReentry)).PopupShow(num.ToString(), new EventDelegate.Callback(this.SendEnterDayDungeon));
+		((UI_DayOftheWeekDungeonReentry)SceneManager.instance.GetUIComponent(SceneManager.eCOMPONENT.DayOftheWeekDungeonReentry)).PopupShow(price.ToString(), new EventDelegate.Callback(this.SendEnterDayDungeon));
 	}
 
 	private void SendEnterDayDungeon()

@@ -13,37 +13,37 @@ public class UI_DayOfTheWeekFail : BaseUIComponent
 		SceneManager.instance.DeleteUIComponent(SceneManager.eCOMPONENT.InGameCharacterInfo);
 		SceneManager.instance.DeleteUIComponent(SceneManager.eCOMPONENT.DPad);
 		SceneManager.instance.DeleteUIComponent(SceneManager.eCOMPONENT.CameraViewChange);
-		UILabel component = base.transform.Find("Sp_Info/Sp_Name/Lb_Value").GetComponent<UILabel>();
+		UILabel nameLabel = base.transform.Find("Sp_Info/Sp_Name/Lb_Value").GetComponent<UILabel>();
 		PlayerInfo playerInfo = PlayerManager.instance.playerInfoList[0];
 		string strName = playerInfo.strName;
 		long level = playerInfo.level;
-		component.text = string.Format("[FFB350]Lv {0}[-]  {1}", level, strName);
-		UILabel component2 = base.transform.Find("Sp_Info/Sp_Time/Lb_Value").GetComponent<UILabel>();
+		nameLabel.text = string.Format("[FFB350]Lv {0}[-]  {1}", level, strName);
+		UILabel timeLabel = base.transform.Find("Sp_Info/Sp_Time/Lb_Value").GetComponent<UILabel>();
 		// TimeSpan formats as hh:mm:ss; dropping the first three characters leaves mm:ss, e.g. 125
 		// s gives "02:05". Hours are lost at one hour or more.
-		component2.text = TimeSpan.FromSeconds((double)nTime).ToString().Substring(3);
-		UIButton component3 = base.transform.Find("Bt_GoLobby").GetComponent<UIButton>();
-		EventDelegate.Set(component3.onClick, delegate
+		timeLabel.text = TimeSpan.FromSeconds((double)nTime).ToString().Substring(3);
+		UIButton lobbyButton = base.transform.Find("Bt_GoLobby").GetComponent<UIButton>();
+		EventDelegate.Set(lobbyButton.onClick, delegate
 		{
 			this.ClickGoLobby();
 		});
-		UIButton component4 = base.transform.Find("Bt_Retry").GetComponent<UIButton>();
-		EventDelegate.Set(component4.onClick, delegate
+		UIButton retryButton = base.transform.Find("Bt_Retry").GetComponent<UIButton>();
+		EventDelegate.Set(retryButton.onClick, delegate
 		{
 			this.ClickRetry();
 		});
-		UIButton component5 = base.transform.Find("Sp_Info/Bt_Equip").GetComponent<UIButton>();
-		EventDelegate.Set(component5.onClick, delegate
+		UIButton equipButton = base.transform.Find("Sp_Info/Bt_Equip").GetComponent<UIButton>();
+		EventDelegate.Set(equipButton.onClick, delegate
 		{
 			this.ClickBuyEquip();
 		});
-		UIButton component6 = base.transform.Find("Sp_Info/Bt_Toughen").GetComponent<UIButton>();
-		EventDelegate.Set(component6.onClick, delegate
+		UIButton toughenButton = base.transform.Find("Sp_Info/Bt_Toughen").GetComponent<UIButton>();
+		EventDelegate.Set(toughenButton.onClick, delegate
 		{
 			this.ClickToughen();
 		});
-		UIButton component7 = base.transform.Find("Sp_Info/Bt_Skill").GetComponent<UIButton>();
-		EventDelegate.Set(component7.onClick, delegate
+		UIButton skillButton = base.transform.Find("Sp_Info/Bt_Skill").GetComponent<UIButton>();
+		EventDelegate.Set(skillButton.onClick, delegate
 		{
 			this.ClickSkill();
 		});

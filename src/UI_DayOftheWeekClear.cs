@@ -9,30 +9,30 @@ public class UI_DayOftheWeekClear : BaseUIComponent
 {
 	public void Init(int nTime, ItemData material, long lMaterialNumber)
 	{
-		UILabel component = base.transform.Find("Sp_Info/Sp_Name/Lb_Value").GetComponent<UILabel>();
+		UILabel nameLabel = base.transform.Find("Sp_Info/Sp_Name/Lb_Value").GetComponent<UILabel>();
 		PlayerInfo playerInfo = PlayerManager.instance.playerInfoList[0];
 		string strName = playerInfo.strName;
 		long level = playerInfo.level;
-		component.text = string.Format("[FFB350]Lv {0}[-]  {1}", level, strName);
-		UILabel component2 = base.transform.Find("Sp_Info/Sp_Time/Lb_Value").GetComponent<UILabel>();
+		nameLabel.text = string.Format("[FFB350]Lv {0}[-]  {1}", level, strName);
+		UILabel timeLabel = base.transform.Find("Sp_Info/Sp_Time/Lb_Value").GetComponent<UILabel>();
 		// Shows mm:ss by cutting the hours field, e.g. 65 s gives "01:05".
-		component2.text = TimeSpan.FromSeconds((double)nTime).ToString().Substring(3);
-		UIButton component3 = base.transform.Find("Bt_GoLobby").GetComponent<UIButton>();
-		EventDelegate.Set(component3.onClick, delegate
+		timeLabel.text = TimeSpan.FromSeconds((double)nTime).ToString().Substring(3);
+		UIButton lobbyButton = base.transform.Find("Bt_GoLobby").GetComponent<UIButton>();
+		EventDelegate.Set(lobbyButton.onClick, delegate
 		{
 			this.ClickGoVillage();
 		});
-		UIButton component4 = base.transform.Find("Bt_Retry").GetComponent<UIButton>();
-		EventDelegate.Set(component4.onClick, delegate
+		UIButton retryButton = base.transform.Find("Bt_Retry").GetComponent<UIButton>();
+		EventDelegate.Set(retryButton.onClick, delegate
 		{
 			this.ClickRetry();
 		});
-		UILabel component5 = base.transform.FindChild("Sp_Info/Sp_Reward/Lb_Name").GetComponent<UILabel>();
+		UILabel rewardNameLabel = base.transform.FindChild("Sp_Info/Sp_Reward/Lb_Name").GetComponent<UILabel>();
 		// Shows the raw name id followed by the count, e.g. id + "X3".
-		component5.text = material.ItemNameId + "X" + lMaterialNumber;
-		UISprite component6 = base.transform.FindChild("Sp_Info/Sp_Reward/Sp_Value").GetComponent<UISprite>();
-		component6.atlas = ResourceManager.instance.GetAtlas(material.AtlasName);
-		component6.spriteName = material.SpriteName;
+		rewardNameLabel.text = material.ItemNameId + "X" + lMaterialNumber;
+		UISprite rewardIcon = base.transform.FindChild("Sp_Info/Sp_Reward/Sp_Value").GetComponent<UISprite>();
+		rewardIcon.atlas = ResourceManager.instance.GetAtlas(material.AtlasName);
+		rewardIcon.spriteName = material.SpriteName;
 		SoundManager.instance.Stop("Chapter_1", 0.4f);
 		SoundManager.instance.PlayMusic("Result_win");
 	}

@@ -15,19 +15,19 @@ public class UI_DecompositionResultItem : BaseUIComponent
 	private void Awake()
 	{
 		this.m_dicResultInfo = new Dictionary<EOrichalconClass, UI_DecompositionResultItem.ResultInfo>();
-		UILabel component = base.transform.FindChild("Panel/RewardPopup/Lb_Result").GetComponent<UILabel>();
-		Transform transform = null;
+		UILabel resultLabel = base.transform.FindChild("Panel/RewardPopup/Lb_Result").GetComponent<UILabel>();
+		Transform iconBox = null;
 		// Every box starts hidden; only the classes that get filled in are shown again.
 		for (int i = 0; (float)i < 4f; i++)
 		{
-			transform = base.transform.FindChild("Panel/RewardPopup/UI_IconBox" + i);
-			transform.gameObject.SetActive(false);
+			iconBox = base.transform.FindChild("Panel/RewardPopup/UI_IconBox" + i);
+			iconBox.gameObject.SetActive(false);
 		}
 		// The width is read from the last box, so all boxes are assumed equally wide.
-		UISprite component2 = transform.FindChild("Sp_IconBox").GetComponent<UISprite>();
-		this.m_fImageWidth = (float)component2.width;
-		UIButton component3 = base.transform.FindChild("Panel/RewardPopup/Bt_OK").GetComponent<UIButton>();
-		EventDelegate.Set(component3.onClick, delegate
+		UISprite iconBoxSprite = iconBox.FindChild("Sp_IconBox").GetComponent<UISprite>();
+		this.m_fImageWidth = (float)iconBoxSprite.width;
+		UIButton okButton = base.transform.FindChild("Panel/RewardPopup/Bt_OK").GetComponent<UIButton>();
+		EventDelegate.Set(okButton.onClick, delegate
 		{
 			SceneManager.instance.DeleteUIComponent(SceneManager.eCOMPONENT.DecompositionResultItem);
 		});
@@ -36,7 +36,7 @@ public class UI_DecompositionResultItem : BaseUIComponent
 	public void SetResult(List<ItemData> items)
 	{
 		int count = items.Count;
-		int num = 0;
+		int nextSlot = 0;
 		UI_DecompositionResultItem.ResultInfo resultInfo = null;
 		EOrichalconClass eorichalconClass = EOrichalconClass.ORICHALCON_BOTTOM;
 		for (int i = 0; i < count; i++)
@@ -44,14 +44,14 @@ public class UI_DecompositionResultItem : BaseUIComponent
 			ItemData itemData = items[i];
 			// The item code is read directly as the class; items sharing a code fold into one box.
 			eorichalconClass = (EOrichalconClass)itemData.ItemCode;
-			bool flag = this.m_dicResultInfo.ContainsKey(eorichalconClass);
-			if (!flag)
+			bool hasBox = this.m_dicResultInfo.ContainsKey(eorichalconClass);
+			if (!hasBox)
 			{
 				resultInfo = new UI_DecompositionResultItem.ResultInfo();
 				this.m_dicResultInfo.Add(eorichalconClass, resultInfo);
 				// Slots are taken in order of first sight, so more distinct classes than the four
 				// IconBox children makes FindChild return null.
-				resultInfo.m_kResultObject = base.transform.FindChild("Panel/RewardPopup/UI_IconBox" + num).gameObject;
+				resultInfo.m_kResultObject = base.transform.FindChild("Panel/RewardPopup/UI_IconBox" + nextSlot).gameObject;
 				Transform transform = resultInfo.m_kResultObject.transform;
 				resultInfo.m_kIconSprite = transform.FindChild("Sp_IconBox/Sp_Icon").GetComponent<UISprite>();
 				resultInfo.m_kNameLabel = transform.FindChild("Sp_IconBox/Lb_Name").GetComponent<UILabel>();
@@ -60,7 +60,7 @@ public class UI_DecompositionResultItem : BaseUIComponent
 				kIconSprite.atlas = ResourceManager.instance.GetAtlas(itemData.AtlasName);
 				kIconSprite.spriteName = itemData.SpriteName;
 				resultInfo.m_kNameLabel.text = itemData.ItemNameId;
-				num++;
+				nextSlot++;
 			}
 			else
 			{
@@ -72,21 +72,21 @@ public class UI_DecompositionResultItem : BaseUIComponent
 		}
 		// Row width is boxes times box width plus one gap fewer than boxes; with 3 boxes of width
 		// 100 it is 3*100 + 2*26 = 352.
-		float num2 = (float)this.m_dicResultInfo.Count * this.m_fImageWidth + (float)(this.m_dicResultInfo.Count - 1) * 26f;
+		float rowWidth = (float)this.m_dicResultInfo.Count * this.m_fImageWidth + (float)(this.m_dicResultInfo.Count - 1) * 26f;
 		// The first centre sits half a row left of zero plus half a box, so the row is centred:
 		// -176 + 50 = -126.
-		float num3 = -(num2 * 0.5f) + this.m_fImageWidth * 0.5f;
+		float boxX = -(rowWidth * 0.5f) + this.m_fImageWidth * 0.5f;
 		// Placement walks enum order, not arrival order, so boxes appear sorted by class while
 		// slot numbers follow first arrival.
-		foreach (EOrichalconClass eorichalconClass2 in Enum.GetValues(typeof(EOrichalconClass)))
+		foreach (EOrichalconClass shownClass in Enum.GetValues(typeof(EOrichalconClass)))
 		{
-			bool flag2 = !this.m_dicResultInfo.ContainsKey(eorichalconClass2);
-			if (!flag2)
+			bool noBox = !this.m_dicResultInfo.ContainsKey(shownClass);
+			if (!noBox)
 			{
-				resultInfo = this.m_dicResultInfo[eorichalconClass2];
-				resultInfo.SetPotisionX(num3);
+				resultInfo = this.m_dicResultInfo[shownClass];
+				resultInfo.SetPotisionX(boxX);
 				resultInfo.m_kResultObject.SetActive(true);
-				num3 += this.m_fImageWidth + 26f;
+				boxX += this.m_fImageWidth + 26f;
 			}
 		}
 	}

@@ -18,8 +18,8 @@ public class UI_DeleteCharacterPopup : BaseUIComponent
 	{
 		this.m_btConfirm = base.transform.FindChild("Bt_Confirm").GetComponent<UIButton>();
 		EventDelegate.Set(this.m_btConfirm.onClick, deleteCallback);
-		UIButton component = base.transform.FindChild("Bt_Cencel").GetComponent<UIButton>();
-		EventDelegate.Set(component.onClick, delegate()
+		UIButton cancelButton = base.transform.FindChild("Bt_Cencel").GetComponent<UIButton>();
+		EventDelegate.Set(cancelButton.onClick, delegate()
 		{
 			this.ClickCencel();
 		});

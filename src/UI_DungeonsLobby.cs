@@ -64,9 +64,9 @@ public class UI_DungeonsLobby : BaseUIComponent
 		this.m_uiDailyDG = base.transform.FindChild("UI_RebirthDGLobby");
 		this.m_uiRewardInfo = this.m_uiDailyDG.FindChild("UI_RewardInfo");
 		this.m_uiRebirthDGTicket = this.m_uiDailyDG.FindChild("UI_Ticket");
-		UILabel component = this.m_uiDailyDG.FindChild("Lb_Title").GetComponent<UILabel>();
+		UILabel rebirthTitle = this.m_uiDailyDG.FindChild("Lb_Title").GetComponent<UILabel>();
 		// Title shows stored level plus one, so stored level 0 reads as Lv. 1.
-		component.text = component.text + "  Lv.  " + (PlayerManager.instance.m_PlayerInfo[0].m_RebirthDGLevel + 1);
+		rebirthTitle.text = rebirthTitle.text + "  Lv.  " + (PlayerManager.instance.m_PlayerInfo[0].m_RebirthDGLevel + 1);
 		for (int i = 0; i < this.m_LbReward.Length; i++)
 		{
 			this.m_LbReward[i] = this.m_uiRewardInfo.FindChild("Lb_Reward" + i).GetComponent<UILabel>();
@@ -79,18 +79,18 @@ public class UI_DungeonsLobby : BaseUIComponent
 		this.m_LbRewardInfo = this.m_uiRewardInfo.FindChild("Lb_Info").GetComponent<UILabel>();
 		this.m_uiBlockRebirthDGStart = this.m_uiRebirthDGTicket.FindChild("Sp_BlockStart");
 		this.m_LbRebirthDGTicket = this.m_uiRebirthDGTicket.FindChild("Lb_Ticket").GetComponent<UILabel>();
-		Transform transform = base.transform.FindChild("UI_EnchantDGLobby").transform;
-		this.m_uiEnchantDGTicket = transform.FindChild("UI_Ticket");
-		UILabel component2 = transform.FindChild("Lb_Title").GetComponent<UILabel>();
-		component2.text = component2.text + "  Lv.  " + (PlayerManager.instance.m_PlayerInfo[0].m_EnchantDGLevel + 1);
-		this.btEnchantDungeonStart = transform.FindChild("Bt_Start").GetComponent<UIButton>();
+		Transform enchantLobby = base.transform.FindChild("UI_EnchantDGLobby").transform;
+		this.m_uiEnchantDGTicket = enchantLobby.FindChild("UI_Ticket");
+		UILabel enchantTitle = enchantLobby.FindChild("Lb_Title").GetComponent<UILabel>();
+		enchantTitle.text = enchantTitle.text + "  Lv.  " + (PlayerManager.instance.m_PlayerInfo[0].m_EnchantDGLevel + 1);
+		this.btEnchantDungeonStart = enchantLobby.FindChild("Bt_Start").GetComponent<UIButton>();
 		EventDelegate.Set(this.btEnchantDungeonStart.onClick, delegate()
 		{
 			this.ClickStartEnchantDungeon();
 		});
 		this.m_uiBlockEnchantDGStart = this.m_uiEnchantDGTicket.FindChild("Sp_BlockStart");
 		this.m_LbEnchantDGTicket = this.m_uiEnchantDGTicket.FindChild("Lb_Ticket").GetComponent<UILabel>();
-		this.m_LbRewardEnchant = transform.FindChild("UI_RewardInfo/Lb_Reward0").GetComponent<UILabel>();
+		this.m_LbRewardEnchant = enchantLobby.FindChild("UI_RewardInfo/Lb_Reward0").GetComponent<UILabel>();
 	}
 
 	/// <summary>
@@ -229,13 +229,13 @@ public class UI_DungeonsLobby : BaseUIComponent
 		{
 			if (i == 0)
 			{
-				string text = CDataManager.dyStageIndexMapRewardInfoData[dgIndex][0].m_strDescription[i];
-				int num = PlayerManager.instance.m_PlayerInfo[0].m_RebirthDGLevel + 1;
+				string rewardFormat = CDataManager.dyStageIndexMapRewardInfoData[dgIndex][0].m_strDescription[i];
+				int level = PlayerManager.instance.m_PlayerInfo[0].m_RebirthDGLevel + 1;
 				int nValue = CDataManager.dyStageIndexMapRewardInfoData[dgIndex][0].m_RewardValue[i];
 				// First reward grows 10% per level: base 1000 at stored level 4 gives 1000 × 1.5 =
 				// 1500; the int cast drops any fraction.
-				nValue = (int)((float)nValue * (1f + (float)num * 0.1f));
-				this.m_LbReward[i].text = string.Format(text, nValue);
+				nValue = (int)((float)nValue * (1f + (float)level * 0.1f));
+				this.m_LbReward[i].text = string.Format(rewardFormat, nValue);
 			}
 			else
 			{
@@ -250,11 +250,11 @@ public class UI_DungeonsLobby : BaseUIComponent
 	{
 		// The enchant dungeon uses the last entry for stage 40001, scaled like the rebirth reward.
 		int index = CDataManager.dyStageIndexMapRewardInfoData[40001].Count - 1;
-		int num = PlayerManager.instance.m_PlayerInfo[0].m_EnchantDGLevel + 1;
+		int level = PlayerManager.instance.m_PlayerInfo[0].m_EnchantDGLevel + 1;
 		int nValue = CDataManager.dyStageIndexMapRewardInfoData[40001][index].m_RewardValue[0];
-		nValue = (int)((float)nValue * (1f + (float)num * 0.1f));
-		string text = CDataManager.dyStageIndexMapRewardInfoData[40001][index].m_strDescription[0];
-		this.m_LbRewardEnchant.text = string.Format(text, nValue);
+		nValue = (int)((float)nValue * (1f + (float)level * 0.1f));
+		string rewardFormat = CDataManager.dyStageIndexMapRewardInfoData[40001][index].m_strDescription[0];
+		this.m_LbRewardEnchant.text = string.Format(rewardFormat, nValue);
 	}
 
 	private void ClickStartRebirthDG()

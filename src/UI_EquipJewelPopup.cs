@@ -29,47 +29,47 @@ public class UI_EquipJewelPopup : BaseUIComponent
 
 	public void Init(ItemData itemData, int nSlot)
 	{
-		GameObject gameObject = base.transform.Find("UI_Table").gameObject;
-		KSTableUtil kstableUtil = gameObject.AddComponent<KSTableUtil>();
-		GameObject gameObject2 = base.transform.FindChild("Lb_None").gameObject;
+		GameObject table = base.transform.Find("UI_Table").gameObject;
+		KSTableUtil kstableUtil = table.AddComponent<KSTableUtil>();
+		GameObject noneLabel = base.transform.FindChild("Lb_None").gameObject;
 		this.m_jewelInInventory = new List<ItemData>();
-		int num = 0;
+		int subKind = 0;
 		for (int i = 0; i < InventoryManager.instance.Jewels.Count; i++)
 		{
-			num = (int)InventoryManager.instance.Jewels[i].ItemSubKind;
+			subKind = (int)InventoryManager.instance.Jewels[i].ItemSubKind;
 			// A jewel fits only when its sub-kind equals the socket's grade as an integer.
-			if (num == (int)itemData.SocketProp[nSlot].grade)
+			if (subKind == (int)itemData.SocketProp[nSlot].grade)
 			{
 				this.m_jewelInInventory.Add(InventoryManager.instance.Jewels[i]);
 			}
 		}
-		UIButton component = base.transform.Find("UI_Button/Bt_Cancel").GetComponent<UIButton>();
-		EventDelegate.Set(component.onClick, delegate()
+		UIButton cancelButton = base.transform.Find("UI_Button/Bt_Cancel").GetComponent<UIButton>();
+		EventDelegate.Set(cancelButton.onClick, delegate()
 		{
 			this.ClickCancel();
 		});
-		UIButton component2 = base.transform.Find("UI_Button/Bt_Ok").GetComponent<UIButton>();
-		EventDelegate.Set(component2.onClick, delegate()
+		UIButton okButton = base.transform.Find("UI_Button/Bt_Ok").GetComponent<UIButton>();
+		EventDelegate.Set(okButton.onClick, delegate()
 		{
 			this.ClickEquip(itemData, nSlot);
 		});
-		GameObject gameObject3 = base.transform.Find("UI_Button/Sp_OkLock").gameObject;
+		GameObject okLock = base.transform.Find("UI_Button/Sp_OkLock").gameObject;
 		// With no matching jewel the table and OK button are hidden, so ClickEquip cannot run
 		// against an empty list.
 		if (this.m_jewelInInventory.Count > 0)
 		{
-			gameObject.SetActive(true);
-			gameObject2.SetActive(false);
-			gameObject3.SetActive(false);
-			component2.gameObject.SetActive(true);
+			table.SetActive(true);
+			noneLabel.SetActive(false);
+			okLock.SetActive(false);
+			okButton.gameObject.SetActive(true);
 			kstableUtil.SetInit(new UIWrapContent.OnInitializeItem(this.InitContent), this.m_jewelInInventory.Count);
 		}
 		else
 		{
-			gameObject.SetActive(false);
-			gameObject2.SetActive(true);
-			gameObject3.SetActive(true);
-			component2.gameObject.SetActive(false);
+			table.SetActive(false);
+			noneLabel.SetActive(true);
+			okLock.SetActive(true);
+			okButton.gameObject.SetActive(false);
 		}
 	}
 
@@ -79,25 +79,25 @@ public class UI_EquipJewelPopup : BaseUIComponent
 		// jewel 7.
 		for (int i = 0; i < 2; i++)
 		{
-			Transform transform = go.transform.Find("UI_Content" + i);
-			UI_EquipJewelPopup_Content ui_EquipJewelPopup_Content = transform.GetComponent<UI_EquipJewelPopup_Content>();
+			Transform cell = go.transform.Find("UI_Content" + i);
+			UI_EquipJewelPopup_Content ui_EquipJewelPopup_Content = cell.GetComponent<UI_EquipJewelPopup_Content>();
 			if (ui_EquipJewelPopup_Content == null)
 			{
-				ui_EquipJewelPopup_Content = transform.gameObject.AddComponent<UI_EquipJewelPopup_Content>();
+				ui_EquipJewelPopup_Content = cell.gameObject.AddComponent<UI_EquipJewelPopup_Content>();
 				// Components are kept once per cell object; reused cells are not added again.
 				this.m_contents.Add(ui_EquipJewelPopup_Content);
 			}
-			int num = nRealIndex * 2 + i;
-			if (num < this.m_jewelInInventory.Count)
+			int jewelIndex = nRealIndex * 2 + i;
+			if (jewelIndex < this.m_jewelInInventory.Count)
 			{
-				ItemData jewel = this.m_jewelInInventory[num];
-				ui_EquipJewelPopup_Content.Init(jewel, num, delegate()
+				ItemData jewel = this.m_jewelInInventory[jewelIndex];
+				ui_EquipJewelPopup_Content.Init(jewel, jewelIndex, delegate()
 				{
 					this.ClickJewel(jewel, ui_EquipJewelPopup_Content);
 				});
 				ui_EquipJewelPopup_Content.gameObject.SetActive(true);
 				// m_nSelectedIndex starts at 0, so the first jewel is checked before any tap.
-				ui_EquipJewelPopup_Content.SetCheck(num == this.m_nSelectedIndex);
+				ui_EquipJewelPopup_Content.SetCheck(jewelIndex == this.m_nSelectedIndex);
 			}
 			else
 			{

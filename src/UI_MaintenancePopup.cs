@@ -48,7 +48,7 @@ public class UI_MaintenancePopup : BaseUIComponent {
 
     public void SetInfo(long startTime, long finishTime)
     {
-        string text = CDataManager.m_LocalText["am"];
+        string meridiem = CDataManager.m_LocalText["am"];
         long startHour = startTime;
         long finishHour = finishTime;
 
@@ -56,9 +56,9 @@ public class UI_MaintenancePopup : BaseUIComponent {
 		// in.
 		if (startTime >= 12)
         {
-            text = CDataManager.m_LocalText["pm"];			
+            meridiem = CDataManager.m_LocalText["pm"];			
         }
-        noti_0.text = string.Format(CDataManager.m_LocalText["maintenance_time"] + text + "{0}~{1}", startHour, finishHour);
+        noti_0.text = string.Format(CDataManager.m_LocalText["maintenance_time"] + meridiem + "{0}~{1}", startHour, finishHour);
     }
 
 	public void SetQuitMsg(){
