@@ -206,15 +206,15 @@ public class UI_GoldShopPopup : BaseUIComponent {
 
         uint costPrice = 0;
         uint showShopId = (uint)SHOP_PURCHASE_DATA.eINDEX.ATTACK_RATIO;
-        uint price1 = (uint)SpellBookLvUpFactorData.GetLvupPrice_AttackRatio( _playerInfo.myShopPurchaseDic[(int)SHOP_PURCHASE_DATA.eINDEX.ATTACK_RATIO].Level + 1 );
-        uint price2 = (uint)SpellBookLvUpFactorData.GetLvupPrice_AttackRatio( _playerInfo.myShopPurchaseDic[(int)SHOP_PURCHASE_DATA.eINDEX.SKILL_DAMAGE].Level + 1 );
+        uint attackRatioPrice = (uint)SpellBookLvUpFactorData.GetLvupPrice_AttackRatio( _playerInfo.myShopPurchaseDic[(int)SHOP_PURCHASE_DATA.eINDEX.ATTACK_RATIO].Level + 1 );
+        uint skillDamagePrice = (uint)SpellBookLvUpFactorData.GetLvupPrice_AttackRatio( _playerInfo.myShopPurchaseDic[(int)SHOP_PURCHASE_DATA.eINDEX.SKILL_DAMAGE].Level + 1 );
 
-        if(price1 <= price2) {
-            costPrice = price1;
+        if(attackRatioPrice <= skillDamagePrice) {
+            costPrice = attackRatioPrice;
             showShopId = (uint)SHOP_PURCHASE_DATA.eINDEX.ATTACK_RATIO;
         }
         else {
-            costPrice = price2;
+            costPrice = skillDamagePrice;
             showShopId = (uint)SHOP_PURCHASE_DATA.eINDEX.SKILL_DAMAGE;
         }
 

@@ -285,59 +285,59 @@ public class UI_InventoryEquipments : MonoBehaviour
 		ItemData ring = equipedItems.m_dicItems[ItemData.eITEM_SUB_KIND.RING];
 		ItemData earring = equipedItems.m_dicItems[ItemData.eITEM_SUB_KIND.EARRING];
 
-        List<int> list = InventoryManager.instance.GetSetItemIndexs(equipedItems);
+        List<int> setItemIndexes = InventoryManager.instance.GetSetItemIndexs(equipedItems);
 
 		// Each lambda captures its own local item, so a tap reports the item present when Init ran
 		// until the next Refresh.
 		m_slots[0].Init(helmet, () =>
 		{
 			clickEquipedItem(helmet);
-		}, InventoryManager.instance.IsSet(list, helmet));
+		}, InventoryManager.instance.IsSet(setItemIndexes, helmet));
 
 		m_slots[1].Init(chest, () =>
 		{
 			clickEquipedItem(chest);
-		}, InventoryManager.instance.IsSet(list, chest));
+		}, InventoryManager.instance.IsSet(setItemIndexes, chest));
 
 		m_slots[2].Init(gloves, () =>
 		{
 			clickEquipedItem(gloves);
-		}, InventoryManager.instance.IsSet(list, gloves));
+		}, InventoryManager.instance.IsSet(setItemIndexes, gloves));
 
 		m_slots[3].Init(pants, () =>
 		{
 			clickEquipedItem(pants);
-		}, InventoryManager.instance.IsSet(list, pants));
+		}, InventoryManager.instance.IsSet(setItemIndexes, pants));
 
 		m_slots[4].Init(shoes, () =>
 		{
 			clickEquipedItem(shoes);
-		}, InventoryManager.instance.IsSet(list, shoes));
+		}, InventoryManager.instance.IsSet(setItemIndexes, shoes));
 
 		m_slots[5].Init(handRight, () =>
 		{
 			clickEquipedItem(handRight);
-		}, InventoryManager.instance.IsSet(list, handRight));
+		}, InventoryManager.instance.IsSet(setItemIndexes, handRight));
 
 		m_slots[6].Init(handLeft, () =>
 		{
 			clickEquipedItem(handLeft);
-		}, InventoryManager.instance.IsSet(list, handLeft));
+		}, InventoryManager.instance.IsSet(setItemIndexes, handLeft));
 
 		m_slots[7].Init(necklace, () =>
 		{
 			clickEquipedItem(necklace);
-		}, InventoryManager.instance.IsSet(list, necklace));
+		}, InventoryManager.instance.IsSet(setItemIndexes, necklace));
 
 		m_slots[8].Init(ring, () =>
 		{
 			clickEquipedItem(ring);
-		}, InventoryManager.instance.IsSet(list, ring));
+		}, InventoryManager.instance.IsSet(setItemIndexes, ring));
 
 		m_slots[9].Init(earring, () =>
 		{
 			clickEquipedItem(earring);
-		}, InventoryManager.instance.IsSet(list, earring));
+		}, InventoryManager.instance.IsSet(setItemIndexes, earring));
     }
     /// <summary>
     /// Any previous preview character for this job is destroyed before a new one is created, so
