@@ -266,7 +266,7 @@ public class UI_Friend_GameFriend : MonoBehaviour
             {
                 // Each row is a clone of the hidden template, parented under the table and reset
                 // to unit scale, because parenting can change the scale.
-                UI_Friend_Game_Content  content = ((GameObject)Instantiate(m_goOriginalContent)).AddComponent< UI_Friend_Game_Content >();            
+                UI_Friend_Game_Content  content = Instantiate(m_goOriginalContent).AddComponent< UI_Friend_Game_Content >();            
                 content.transform.parent        = m_table.transform;
                 content.gameObject.SetActive(true);
                 content.transform.localScale    = Vector3.one;

@@ -59,7 +59,7 @@ public class UI_Friend_Search : MonoBehaviour
 
         // A result row is created even when friendMailInfo is null, and Init receives null in that
         // case.
-        SearchResultContent             = ((GameObject)Instantiate(m_goContentOriginal_search)).AddComponent< UI_Friend_Application_Search_Content >();            
+        SearchResultContent             = Instantiate(m_goContentOriginal_search).AddComponent< UI_Friend_Application_Search_Content >();            
         SearchResultContent.transform.parent   = m_table_search.transform;
         SearchResultContent.gameObject.SetActive(true);
         SearchResultContent.transform.localScale = Vector3.one;

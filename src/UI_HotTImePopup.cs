@@ -18,8 +18,8 @@ public class UI_HotTimePopup :BaseUIComponent{
         noti_0 = transform.FindChild ("Lb_Notice0").GetComponent<UILabel> ();
         noti_1 = transform.FindChild ("Lb_Notice1").GetComponent<UILabel> ();
 
-        UIButton btn = (UIButton)transform.FindChild ("Bt_OK").GetComponent<UIButton> ();
-        UILabel ok_txt = (UILabel) btn.transform.FindChild ("Lb_OK").GetComponent<UILabel> ();
+        UIButton btn = transform.FindChild ("Bt_OK").GetComponent<UIButton> ();
+        UILabel ok_txt = btn.transform.FindChild ("Lb_OK").GetComponent<UILabel> ();
         ok_txt.text = CDataManager.m_LocalText ["ok"];
         EventDelegate.Set (btn.onClick, () =>{
             ClickOK();

@@ -560,7 +560,7 @@ public class UI_InventoryEquipments : MonoBehaviour
             for (int i = m_uiMyCharacterInfoContents.Count; i < m_DetailInfoTextLists.Count; ++i)
             {
                 if (i > 0)
-                    target = ((GameObject)Instantiate(obj, parent)).transform;
+                    target = Instantiate(obj, parent).transform;
                 target.localPosition = Vector3.zero;
                 target.localScale = Vector3.one;
 

@@ -61,7 +61,7 @@ public class UI_Inventory_Content : MonoBehaviour
         m_goMaterialInfo = transform.Find("UI_MaterialInfo").gameObject;
 
         // Four socket markers per slot, matching Sp_Slot0 to Sp_Slot3 under UI_ItemInfo/UI_Jewels.
-        m_sockets = new Socket[(long) 4u];
+        m_sockets = new Socket[4];
 
         for (int k = 0; k < m_sockets.Length; k++)
         {

@@ -117,14 +117,14 @@ public class UI_Inventory_EquipedSlot : MonoBehaviour {
 		Transform tSet1 = transform.Find( "Bt_Item/Sp_Set1");
 		Transform tSet2 = transform.Find( "Bt_Item/Sp_Set2");
 		if ( tSet1 != null) {
-			m_spSet1bg = tSet1.GetComponent<UISprite>() as UISprite;
+			m_spSet1bg = tSet1.GetComponent<UISprite>();
 		}
 		if ( tSet2 != null) {
-			m_spSet2bg = tSet2.GetComponent<UISprite>() as UISprite;
+			m_spSet2bg = tSet2.GetComponent<UISprite>();
 		}
 
 		if(item!=null) {   
-			m_MaterialItem = transform.Find( "Bt_Item/Sp_Item").GetComponent<UISprite>() as UISprite;
+			m_MaterialItem = transform.Find( "Bt_Item/Sp_Item").GetComponent<UISprite>();
 			m_MaterialItem.atlas = ResourceManager.instance.GetAtlas(item.AtlasName);
 			m_MaterialItem.spriteName = item.SpriteName;
 			Color gradeColor = ItemManager.instance.GetGradeColorSprite(item.Grade);
@@ -158,8 +158,8 @@ public class UI_Inventory_EquipedSlot : MonoBehaviour {
 			// RARE gives "ico_grade_rare"; every grade needs a matching sprite.
 			spriteName = string.Format("ico_grade_{0}", item.Grade.ToString().ToLower());
 
-			UISprite kSpr = GetComponent<UISprite>() as UISprite;
-			UISprite kSpr2 = transform.FindChild("Sp_icon_slot_bg").GetComponent<UISprite>() as UISprite;
+			UISprite kSpr = GetComponent<UISprite>();
+			UISprite kSpr2 = transform.FindChild("Sp_icon_slot_bg").GetComponent<UISprite>();
 			kSpr2.spriteName = spriteName;
 			kSpr.color = gradeColor;
 			kSpr2.color = new Color(1.0f, 1.0f, 1.0f); 
@@ -170,8 +170,8 @@ public class UI_Inventory_EquipedSlot : MonoBehaviour {
 
 	void InitToughen( ItemData item)
 	{
-		UILabel lbEnchant = transform.Find("Bt_Item/Sp_Toughen/Lb_Toughen").GetComponent<UILabel>() as UILabel; 
-		m_spToughen = transform.FindChild("Bt_Item/Sp_Toughen").GetComponent<UISprite>() as UISprite;
+		UILabel lbEnchant = transform.Find("Bt_Item/Sp_Toughen/Lb_Toughen").GetComponent<UILabel>(); 
+		m_spToughen = transform.FindChild("Bt_Item/Sp_Toughen").GetComponent<UISprite>();
 		if(item != null)
 		{
 			// A level of 0 hides the label; otherwise it reads "+ 5" for level 5.
@@ -215,7 +215,7 @@ public class UI_Inventory_EquipedSlot : MonoBehaviour {
 
 	void InitButtons( ItemData item, EventDelegate.Callback callBack) 
 	{
-		m_btItem = transform.Find("Bt_Item").GetComponent<UIButton>() as UIButton;
+		m_btItem = transform.Find("Bt_Item").GetComponent<UIButton>();
 
 		if(item != null)
 		{	
@@ -231,8 +231,8 @@ public class UI_Inventory_EquipedSlot : MonoBehaviour {
 
 	void SetGradeColor(Color kColor)
 	{
-		UISprite sp = transform.GetComponent< UISprite>() as UISprite;
-		UISprite sp2 = transform.FindChild("Sp_icon_slot_bg").GetComponent<UISprite>() as UISprite;
+		UISprite sp = transform.GetComponent< UISprite>();
+		UISprite sp2 = transform.FindChild("Sp_icon_slot_bg").GetComponent<UISprite>();
 		
 		sp.color = kColor;
 		// The background gets the same colour at a fifth of its strength but stays fully opaque,
