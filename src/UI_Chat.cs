@@ -67,8 +67,7 @@ public class UI_Chat : BaseUIComponent
 			this.m_layer_total.AddMessage(message);
 		}
 		// TOTAL messages match no case here and go only to the total layer.
-		ChatMessage.eTYPE messageType = message.MessageType;
-		switch (messageType)
+		switch (message.MessageType)
 		{
 		case ChatMessage.eTYPE.SYSTEM:
 			this.m_layer_system.AddMessage(message);

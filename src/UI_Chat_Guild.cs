@@ -35,8 +35,7 @@ public class UI_Chat_Guild : UI_ChatBase
 		// the shared queue instead.
 		if (base.gameObject.activeSelf)
 		{
-			string message2 = message.GetMessage();
-			this.m_textList.Add(message2);
+			this.m_textList.Add(message.GetMessage());
 			message.New = false;
 		}
 	}

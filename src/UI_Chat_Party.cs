@@ -34,8 +34,7 @@ public class UI_Chat_Party : UI_ChatBase
 		// Hidden tab skips display; OnEnable later replays the whole party queue.
 		if (base.gameObject.activeSelf)
 		{
-			string message2 = message.GetMessage();
-			this.m_textList.Add(message2);
+			this.m_textList.Add(message.GetMessage());
 			message.New = false;
 		}
 	}

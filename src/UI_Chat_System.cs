@@ -29,8 +29,7 @@ public class UI_Chat_System : UI_ChatBase
 		// Nothing is added while hidden; the queue is replayed in OnEnable.
 		if (base.gameObject.activeSelf)
 		{
-			string message2 = message.GetMessage();
-			this.m_textList.Add(message2);
+			this.m_textList.Add(message.GetMessage());
 		}
 	}
 

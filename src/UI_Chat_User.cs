@@ -37,8 +37,7 @@ public class UI_Chat_User : BaseUIComponent
 	/// </summary>
 	private string GetSpriteName(eCharacter eClass)
 	{
-		eCharacter x = eClass;
-		switch (x)
+		switch (eClass)
 		{
 		case eCharacter.eWarrior:
 			return "img_chat_wface";

@@ -37,8 +37,7 @@ public class UI_Chat_Whisper : UI_ChatBase
 	{
 		if (base.gameObject.activeSelf)
 		{
-			string message2 = message.GetMessage();
-			this.m_textList.Add(message2);
+			this.m_textList.Add(message.GetMessage());
 			message.New = false;
 		}
 	}

@@ -106,20 +106,17 @@ public class UI_Mail_Content : MonoBehaviour {
 			m_spItem.atlas = ResourceManager.instance.GetAtlas("UI_IGCOMMON_A");
 			m_spItem.spriteName = "icon_gold";
 			string strItemGold = CDataManager.m_LocalText["rebirth_reward_0"];
-			long nValue = mailInfo.value;
-			return GetMailInfoText(mailInfo, strReason, strItemGold, nValue);
+			return GetMailInfoText(mailInfo, strReason, strItemGold, mailInfo.value);
 		case RewardType.ITEM_DIA:
 			m_spItem.atlas = ResourceManager.instance.GetAtlas("UI_IGCOMMON_A");
 			m_spItem.spriteName = "icon_cash";
 			string strItemDia = CDataManager.m_LocalText["reward_gem"];
-			long nValue1 = mailInfo.value;
-			return GetMailInfoText(mailInfo, strReason, strItemDia, nValue1);
+			return GetMailInfoText(mailInfo, strReason, strItemDia, mailInfo.value);
 		case RewardType.ITEM_GOLD_CHAOS:
 			m_spItem.atlas = ResourceManager.instance.GetAtlas("UI_IGCOMMON_A");
 			m_spItem.spriteName = "icon_coin";
 			string strItemGoldCoin = CDataManager.m_LocalText["rebirth_reward_1"];
-			long nValue2 = mailInfo.value;			
-			return GetMailInfoText(mailInfo, strReason, strItemGoldCoin, nValue2);
+			return GetMailInfoText(mailInfo, strReason, strItemGoldCoin, mailInfo.value);
 		case RewardType.ITEM_GOLDPACK_RAIN:
 		case RewardType.ITEM_DIA_RAIN:
 		case RewardType.ITEM_MAGICBOX:
@@ -141,35 +138,30 @@ public class UI_Mail_Content : MonoBehaviour {
 			m_spItem.atlas = ResourceManager.instance.GetAtlas("UI_IGCOMMON_A");
 			m_spItem.spriteName = "rebirthStone";
 			string strItemRebirthStone = CDataManager.m_LocalText["rebirth_reward_2"];
-			long nValue5 = mailInfo.value;			
-			return GetMailInfoText(mailInfo, strReason, strItemRebirthStone, nValue5);
+			return GetMailInfoText(mailInfo, strReason, strItemRebirthStone, mailInfo.value);
 		case RewardType.ITEM_STONE_STRONG:
 			m_spItem.atlas = ResourceManager.instance.GetAtlas("UI_IGCOMMON_A");
 			m_spItem.spriteName = "Stone_01";
 			string strItemImproveStone = CDataManager.m_LocalText["rebirth_reward_3"];
-			long nValue6 = mailInfo.value;			
-			return GetMailInfoText(mailInfo, strReason, strItemImproveStone, nValue6);
+			return GetMailInfoText(mailInfo, strReason, strItemImproveStone, mailInfo.value);
 		
 		case RewardType.ITEM_STONE_IMMORTAL:
 			m_spItem.atlas = ResourceManager.instance.GetAtlas("UI_IGCOMMON_A");
 			m_spItem.spriteName = "icon_immortal_stone";
 			string strItemImmortalStone = CDataManager.m_LocalText["reward_immotal_stone"];
-			long nValue11 = mailInfo.value;			
-			return GetMailInfoText(mailInfo, strReason, strItemImmortalStone, nValue11);
+			return GetMailInfoText(mailInfo, strReason, strItemImmortalStone, mailInfo.value);
 			
 		case RewardType.ITEM_DEADBOOK:
 			m_spItem.atlas = ResourceManager.instance.GetAtlas("UI_IGCOMMON_A");
 			m_spItem.spriteName = "icon_deadbook";
 			string strItemBossDungeonTicket = CDataManager.m_LocalText["reward_bossdg_ticket"];
-			long nValue9 = mailInfo.value;				
-			return GetMailInfoText(mailInfo, strReason, strItemBossDungeonTicket, nValue9);
+			return GetMailInfoText(mailInfo, strReason, strItemBossDungeonTicket, mailInfo.value);
 
         case RewardType.ITEM_ITEM:
 			m_spItem.atlas = ResourceManager.instance.GetAtlas("UI_IGCOMMON_A");
             m_spItem.spriteName = ItemManager.instance.GetSpriteName(mailInfo.item_index);
 			string strItemItem = ItemManager.instance.GetName(mailInfo.item_index);
-			long nValue8 = mailInfo.value;
-			return GetMailInfoText(mailInfo, strReason, strItemItem, nValue8);
+			return GetMailInfoText(mailInfo, strReason, strItemItem, mailInfo.value);
         
 		}
 		return "?";

@@ -1329,8 +1329,7 @@ public class UI_Menu : BaseUIComponent
     
     public static PlayerInfo GetCurrPlayerInfo()
     {
-        PlayerInfo info = PlayerManager.instance.m_PlayerInfo[0];
-        return info;
+        return PlayerManager.instance.m_PlayerInfo[0];
     }
 
 // Potion
@@ -1516,8 +1515,7 @@ public class UI_Menu : BaseUIComponent
     {
         // ticks 는 100 나노초
         TimeSpan    ts = new TimeSpan(_ticks);
-        long        time = (long)ts.TotalSeconds;
-        return time;
+        return (long)ts.TotalSeconds;
     }
 
     // Tick 으로 Potion Remaintime 가져오기

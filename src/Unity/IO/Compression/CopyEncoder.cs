@@ -53,8 +53,7 @@ namespace Unity.IO.Compression
         {
             output.WriteUInt16(len);
             // NLEN is the ones' complement of LEN, e.g. LEN 0x0005 gives NLEN 0xFFFA.
-            ushort num = (ushort) ~len;
-            output.WriteUInt16(num);
+            output.WriteUInt16((ushort) ~len);
         }
     }
 }
