@@ -215,20 +215,20 @@ public class UI_FriendCharacterInfo : BaseUIComponent {
 	}
 
 	private void SetDetailCharacterInfo(PlayerInfo pInfo) {
-		float nDamage = pInfo.playerCharBase.damageCalculationData.nLV_ATTACK + pInfo.playerCharBase.damageCalculationData.fITEM_ATTACK;
-		m_lbAtkValue.text      = ((int)(nDamage)).ToString();
+		float statValue = pInfo.playerCharBase.damageCalculationData.nLV_ATTACK + pInfo.playerCharBase.damageCalculationData.fITEM_ATTACK;
+		m_lbAtkValue.text      = ((int)(statValue)).ToString();
 
-		nDamage = pInfo.playerCharBase.damageCalculationData.fTOTAL_CRITICAL_RATE;
-		m_lbCriOccValue.text      = nDamage.ToString("f2")+"%";
+		statValue = pInfo.playerCharBase.damageCalculationData.fTOTAL_CRITICAL_RATE;
+		m_lbCriOccValue.text      = statValue.ToString("f2")+"%";
 
-		nDamage = pInfo.playerCharBase.damageCalculationData.fTOTAL_CRITICAL_POWER;
-		m_lbCriValue.text      = ((int)(nDamage)).ToString();
+		statValue = pInfo.playerCharBase.damageCalculationData.fTOTAL_CRITICAL_POWER;
+		m_lbCriValue.text      = ((int)(statValue)).ToString();
 
-		nDamage = pInfo.playerCharBase.damageCalculationData.fATTACK_SPEED_UP_RATIO;
-		m_lbAtkSpeed.text      = nDamage.ToString("f2")+"%";
+		statValue = pInfo.playerCharBase.damageCalculationData.fATTACK_SPEED_UP_RATIO;
+		m_lbAtkSpeed.text      = statValue.ToString("f2")+"%";
 
-		nDamage = pInfo.playerCharBase.damageCalculationData.fTOTAL_ACCURACY;
-		m_lbAccValue.text      = nDamage.ToString("f2")+"%";
+		statValue = pInfo.playerCharBase.damageCalculationData.fTOTAL_ACCURACY;
+		m_lbAccValue.text      = statValue.ToString("f2")+"%";
 
 		float nDefence = pInfo.playerCharBase.damageCalculationData.fTOTAL_DEFENSE;
 		m_lbDefValue.text      = ((int)(nDefence)).ToString();
@@ -236,23 +236,23 @@ public class UI_FriendCharacterInfo : BaseUIComponent {
 		float nHp = (float)pInfo.playerCharBase.damageCalculationData.fMAX_HIT_POINT;
 		m_lbStrValue.text      = ((int)(nHp)).ToString();
 
-		// nDamage still holds the accuracy value here, so this label repeats it.
-		m_lbDamageValue.text      = nDamage.ToString("f2")+"%";
+		// statValue still holds the accuracy value here, so this label repeats it.
+		m_lbDamageValue.text      = statValue.ToString("f2")+"%";
 
-		nDamage = pInfo.playerCharBase.damageCalculationData.fTOTAL_DODGE;
-		m_lbAvoValue.text      = nDamage.ToString("f2")+"%";
+		statValue = pInfo.playerCharBase.damageCalculationData.fTOTAL_DODGE;
+		m_lbAvoValue.text      = statValue.ToString("f2")+"%";
 
-		nDamage = pInfo.playerCharBase.damageCalculationData.fPVP_ATTACK_VALUE;
-		m_lbPvpAtkValue.text      = nDamage.ToString("f2")+"%";
+		statValue = pInfo.playerCharBase.damageCalculationData.fPVP_ATTACK_VALUE;
+		m_lbPvpAtkValue.text      = statValue.ToString("f2")+"%";
 
-		nDamage = pInfo.playerCharBase.damageCalculationData.fPVP_DEFENSE_VALUE;
-		m_lbPvpDefValue.text      = nDamage.ToString("f2")+"%";
+		statValue = pInfo.playerCharBase.damageCalculationData.fPVP_DEFENSE_VALUE;
+		m_lbPvpDefValue.text      = statValue.ToString("f2")+"%";
 		
 		// The move speed label reads the attack speed ratio.
-		nDamage = pInfo.playerCharBase.damageCalculationData.fATTACK_SPEED_UP_RATIO;
-		m_lbMoveSpeed.text      = nDamage.ToString("f2")+"%";
+		statValue = pInfo.playerCharBase.damageCalculationData.fATTACK_SPEED_UP_RATIO;
+		m_lbMoveSpeed.text      = statValue.ToString("f2")+"%";
 		
-		nDamage = pInfo.playerCharBase.damageCalculationData.fTOTAL_DEBUFF_RESIST_RATE;
-		m_lbRegValue.text      = nDamage.ToString("f2")+"%";
+		statValue = pInfo.playerCharBase.damageCalculationData.fTOTAL_DEBUFF_RESIST_RATE;
+		m_lbRegValue.text      = statValue.ToString("f2")+"%";
 	}
 }

@@ -40,7 +40,7 @@ public class UI_InGameHotTime : BaseUIComponent {
 	readonly Vector3	END_POS		= Vector3.zero;
 	long				m_lHotTimeCount;
 	long				m_lHotTimeStartTicks;
-	Vector2				m_vEctor2;
+	Vector2				m_clipOffset;
 
 
 
@@ -75,7 +75,7 @@ public class UI_InGameHotTime : BaseUIComponent {
 		m_GameObjectHoTimeInfo		= transform.FindChild("Go_HotTimeEvent/HotTimeInfo_0").gameObject;
 		m_LbHotTimeInfo				= transform.FindChild("Go_HotTimeEvent/HotTimeInfo_0/Lb_Name").GetComponent<UILabel>();
 
-		m_vEctor2 = new Vector2(0, 0);
+		m_clipOffset = new Vector2(0, 0);
 
     }
 
@@ -98,10 +98,10 @@ public class UI_InGameHotTime : BaseUIComponent {
 		Start_EndHotTime(true);																	// 핫타임 시작 
 
 		 // 핫타임 정보개방/닫힘 Clipping 실행 조건 셋팅
-		m_vEctor2		= m_Panel.clipOffset;
+		m_clipOffset		= m_Panel.clipOffset;
 		// The panel is reset to the closed clip position on each new event, whatever state the
 		// previous event left it in.
-		m_vEctor2.y		= CLIPPINGOFFSET_START_Y;
+		m_clipOffset.y		= CLIPPINGOFFSET_START_Y;
 		
 		m_bHotTimeIStart = true;
 	}
@@ -123,7 +123,7 @@ public class UI_InGameHotTime : BaseUIComponent {
 		{
 			// Starts from the panel's current offset, so pressing open while a close is still
 			// running reverses from where it is instead of jumping.
-			m_vEctor2				= m_Panel.clipOffset;
+			m_clipOffset				= m_Panel.clipOffset;
 
 			m_bHotTimeInfoClipingShow	= true;
 			m_bHotTimeInfoClipingHide	= false;
@@ -135,7 +135,7 @@ public class UI_InGameHotTime : BaseUIComponent {
 		// 창이 닫힐때 
 		else 
 		{
-			m_vEctor2					= m_Panel.clipOffset;
+			m_clipOffset					= m_Panel.clipOffset;
 
 			m_bHotTimeInfoClipingHide	= true;
 			m_bHotTimeInfoClipingShow	= false;
@@ -245,18 +245,18 @@ public class UI_InGameHotTime : BaseUIComponent {
 		if (m_bHotTimeInfoClipingShow) 
 		{
 			// 크기 조절
-			m_vEctor2.y = m_vEctor2.y - 3;
+			m_clipOffset.y = m_clipOffset.y - 3;
 			m_SpHotEventBackGround.height = m_SpHotEventBackGround.height + 3;
 
-			m_Panel.clipOffset = m_vEctor2;
+			m_Panel.clipOffset = m_clipOffset;
 
 			// Opening ends once the clip offset has moved 37 up from 303, i.e. at 266, and the
 			// background is snapped to 42 + 37 = 79 so overshoot from the 3-step never sticks.
 			if(m_Panel.clipOffset.y <= CLIPPINGOFFSET_START_Y - CLIPPINGOHEIGHT_ADDVALIE)
 			{
-				m_vEctor2.y							= CLIPPINGOFFSET_START_Y - CLIPPINGOHEIGHT_ADDVALIE;
+				m_clipOffset.y							= CLIPPINGOFFSET_START_Y - CLIPPINGOHEIGHT_ADDVALIE;
 				m_SpHotEventBackGround.height		= BACKGROUNDVERTICAL_NORMALSIZE + CLIPPINGOHEIGHT_ADDVALIE;
-				m_Panel.clipOffset					= m_vEctor2;
+				m_Panel.clipOffset					= m_clipOffset;
 
 				m_bHotTimeInfoClipingShow			= false;
 			}
@@ -271,17 +271,17 @@ public class UI_InGameHotTime : BaseUIComponent {
 		if (m_bHotTimeInfoClipingHide) 
 		{
 			// 크기 조절
-			m_vEctor2.y = m_vEctor2.y + 3;
+			m_clipOffset.y = m_clipOffset.y + 3;
 			m_SpHotEventBackGround.height = m_SpHotEventBackGround.height - 3;
 
-			m_Panel.clipOffset = m_vEctor2;
+			m_Panel.clipOffset = m_clipOffset;
 
 			// Closing ends back at 303 with the background at 42; the info panel is hidden only
 			// here, after the clip animation finishes, not when the button is pressed.
 			if(m_Panel.clipOffset.y >= CLIPPINGOFFSET_START_Y)
 			{
-				m_vEctor2.y						= CLIPPINGOFFSET_START_Y;
-				m_Panel.clipOffset				= m_vEctor2;
+				m_clipOffset.y						= CLIPPINGOFFSET_START_Y;
+				m_Panel.clipOffset				= m_clipOffset;
 				m_SpHotEventBackGround.height	= BACKGROUNDVERTICAL_NORMALSIZE;
 
 				m_bHotTimeInfoClipingHide		= false;

@@ -63,8 +63,8 @@ public class UI_Mission_Contents : MonoBehaviour {
 
 			// Only even rows show the background, which gives alternating stripes: indices 0 and 2
 			// are striped, 1 and 3 are plain.
-			bool   _bool = (_Index % 2) == 0 ? true : false;
-			m_goBackground.SetActive(_bool);
+			bool   isEvenRow = (_Index % 2) == 0 ? true : false;
+			m_goBackground.SetActive(isEvenRow);
 
 			m_goActive.SetActive(true);
 		}
