@@ -38,7 +38,7 @@ namespace MemFunction
         public byte MEM_ReadUint8(byte[] ptr, int offset)
         {
             System.Buffer.BlockCopy(ptr, offset, m_byVlue1, 0, 1);
-            return (byte)m_byVlue1[0];
+            return m_byVlue1[0];
         }
 
         public UInt16 MEM_ReadUint16(byte[] ptr, int offset)

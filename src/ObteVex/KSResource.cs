@@ -21,7 +21,7 @@ namespace ObteVex
 		{
 			GameObject org = Load(strPath) as GameObject;
 			if (org == null) return null;
-			GameObject go = Object.Instantiate(org, parent) as GameObject;
+			GameObject go = Object.Instantiate(org, parent);
 			go.name = org.name;
 			return go;
 		}
@@ -33,7 +33,7 @@ namespace ObteVex
 		{
 			T org = Load(strPath) as T;
 			if (org == null || bOnlyLoad) return org;
-			T copy = Object.Instantiate(org) as T;
+			T copy = Object.Instantiate(org);
 			copy.name = org.name;
 			return copy;
 		}
