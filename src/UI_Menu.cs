@@ -1099,7 +1099,7 @@ public class UI_Menu : BaseUIComponent
 
     public static string    NumToUnitStr2(double _num)
     {
-        string      ret = string.Empty;
+        string      scaledText = string.Empty;
 
         double      dNum = 0;
         double      dDotNum = 0;
@@ -1129,37 +1129,37 @@ public class UI_Menu : BaseUIComponent
         {
             if (dNum < 1000)
             {
-                ret = dNum.ToString();
-                nPos = ret.IndexOf(".");
+                scaledText = dNum.ToString();
+                nPos = scaledText.IndexOf(".");
 
                 if (nPos == -1)
                 {
-                    if (ret.Length == 1)
+                    if (scaledText.Length == 1)
                     {
-                        strNum = string.Format("{0}{1}{2}", ret, ".00", STR_UNITS[nIdx]);
+                        strNum = string.Format("{0}{1}{2}", scaledText, ".00", STR_UNITS[nIdx]);
                     }
-                    else if (ret.Length == 2)
+                    else if (scaledText.Length == 2)
                     {
-                        strNum = string.Format("{0}{1}{2}", ret, ".0", STR_UNITS[nIdx]);
+                        strNum = string.Format("{0}{1}{2}", scaledText, ".0", STR_UNITS[nIdx]);
                     }
                     else
                     {
-                        strNum = string.Format("{0}{1}", ret, STR_UNITS[nIdx]);
+                        strNum = string.Format("{0}{1}", scaledText, STR_UNITS[nIdx]);
                     }
                 }
                 else
                 {
                     if (nPos >= 3)
                     {
-                        strNum = string.Format("{0}{1}", ret.Substring(0, 3), STR_UNITS[nIdx]);
+                        strNum = string.Format("{0}{1}", scaledText.Substring(0, 3), STR_UNITS[nIdx]);
                     }
-                    else if (ret.Length >= 4)
+                    else if (scaledText.Length >= 4)
                     {
-                        strNum = string.Format("{0}{1}", ret.Substring(0, 4), STR_UNITS[nIdx]);
+                        strNum = string.Format("{0}{1}", scaledText.Substring(0, 4), STR_UNITS[nIdx]);
                     }
                     else
                     {
-                        strNum = string.Format("{0}{1}{2}", ret, "0", STR_UNITS[nIdx]);
+                        strNum = string.Format("{0}{1}{2}", scaledText, "0", STR_UNITS[nIdx]);
                     }
                 }
                 break;

@@ -276,10 +276,10 @@ public class UI_MyLobby : BaseScene
     /// </summary>
     void ClickShowSubMenu(bool bActive)
     {
-        Vector3 v3;
-        v3.y = 1;
-        v3.x = 1;
-        v3.z = 1;
+        Vector3 arrowScale;
+        arrowScale.y = 1;
+        arrowScale.x = 1;
+        arrowScale.z = 1;
 
         if (bActive == true)
         {
@@ -288,7 +288,7 @@ public class UI_MyLobby : BaseScene
             m_AchievmentTS.PlayReverse();
             m_FriendTS.PlayReverse();
 
-            v3.y = -1;
+            arrowScale.y = -1;
         }
         else
         {
@@ -297,30 +297,30 @@ public class UI_MyLobby : BaseScene
             m_AchievmentTS.PlayForward();
             m_FriendTS.PlayForward();
 
-            v3.y = 1;
+            arrowScale.y = 1;
         }
 
-        m_spArr.transform.localScale = v3;
+        m_spArr.transform.localScale = arrowScale;
     }
 
     void ClickSide(bool bActive, TweenPosition tp)
     {
         bool bForward = true;
-        Vector3 v3 = new Vector3(1, 1, 1);
+        Vector3 arrowScale = new Vector3(1, 1, 1);
 
         if (bActive == false)
         {
             tp.PlayReverse();
 
-            v3.y = 1;
+            arrowScale.y = 1;
         }
         else if (bActive == bForward)
         {
             tp.PlayForward();
-            v3.y = -1;
+            arrowScale.y = -1;
         }
 
-        m_spArr.transform.localScale = v3;
+        m_spArr.transform.localScale = arrowScale;
     }
      void SetLevel()
     {
