@@ -23,9 +23,9 @@ public class UI_FriendInfo : BaseUIComponent {
 
 	void ClickFriendsEquipedItem(ItemData itemData) {
 		// 팝업이 존제하면
-		UI_ItemPopup_Friend ex = SceneManager.instance.GetUIComponent( SceneManager.eCOMPONENT.ItemPopup_Friend ) as UI_ItemPopup_Friend;
+		UI_ItemPopup_Friend existingPopup = SceneManager.instance.GetUIComponent( SceneManager.eCOMPONENT.ItemPopup_Friend ) as UI_ItemPopup_Friend;
 		// Any open item popup is deleted first, so only one friend item popup exists at a time.
-		if( ex != null ) {
+		if( existingPopup != null ) {
 			SceneManager.instance.DeleteUIComponent( SceneManager.eCOMPONENT.ItemPopup_Friend );
 		}
 		UI_ItemPopup_Friend popup = SceneManager.instance.SetUIComponent( SceneManager.eCOMPONENT.ItemPopup_Friend ) as UI_ItemPopup_Friend;

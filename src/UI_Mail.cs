@@ -334,8 +334,8 @@ public class UI_Mail : BaseUIComponent {
 				switch(eTab){
 				case eTAB.LOTTERY:
 				case eTAB.ITEM:
-					int _a = (int)totalMails[i].type;
-					if(_a/10 == 2 || _a/10 == 1)
+					int typeCode = (int)totalMails[i].type;
+					if(typeCode/10 == 2 || typeCode/10 == 1)
 						resultMails.Add(totalMails[i]);
 					break;
 				case eTAB.TICKET:
