@@ -145,7 +145,7 @@ public class UI_PotionButtons : BaseUIComponent
             
         // Health as a share of maximum: 300 of 1000 gives 0.3, which heals when the threshold is
         // 0.3 or more.
-        HpRatio = (double)kDamage.fCURRENT_HIT_POINT / (double)kDamage.fMAX_HIT_POINT;
+        HpRatio = kDamage.fCURRENT_HIT_POINT / kDamage.fMAX_HIT_POINT;
 
         double HpCheck = MainManager.instance.m_AutoHpPer;
 
@@ -200,7 +200,7 @@ public class UI_PotionButtons : BaseUIComponent
         if (0 < kMyDamage.fCURRENT_HIT_POINT && kMyDamage.fCURRENT_HIT_POINT < kMyDamage.fMAX_HIT_POINT || (true == bCheck && (0 < InGameManager.instance.m_fSummonHP[0] && InGameManager.instance.m_fSummonHP[0] < 1 || 0 < InGameManager.instance.m_fSummonHP[1] && InGameManager.instance.m_fSummonHP[1] < 1 || 0 < InGameManager.instance.m_fSummonHP[2] && InGameManager.instance.m_fSummonHP[2] < 1)))
         {
             // PotionCount is above 0 here, so subtracting one cannot wrap the unsigned count.
-            UsePotion((int)EPotionCode.HP, (uint)pData.PotionCount - 1, DateTime.Now.Ticks );
+            UsePotion((int)EPotionCode.HP, pData.PotionCount - 1, DateTime.Now.Ticks );
             // Stopping all coroutines before the effect starts restarts its one-second display
             // rather than overlapping a running one.
             StopAllCoroutines();

@@ -28,7 +28,7 @@ public class UI_PvpFriendLayer : MonoBehaviour {
         // Rows are added without clearing earlier ones, so each Init call appends more.
         for (int i = 0; i < rankingInfos.Count; ++i)
         {
-            var Con = (GameObject.Instantiate(goContent) as GameObject).AddComponent<UI_PvpLeagueLayer.Content>();
+            var Con = GameObject.Instantiate(goContent).AddComponent<UI_PvpLeagueLayer.Content>();
             Con.gameObject.SetActive(true);
             Con.transform.parent = AchieveTable.transform;
             // Position and scale are reset after parenting so the clone keeps no offset from the

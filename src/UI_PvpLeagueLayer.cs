@@ -92,7 +92,7 @@ public class UI_PvpLeagueLayer : MonoBehaviour {
         {
             // Content is added to each clone at runtime, so its Awake caches the labels before
             // Init runs below.
-            var Con = (GameObject.Instantiate(goContent) as GameObject).AddComponent<Content>();
+            var Con = GameObject.Instantiate(goContent).AddComponent<Content>();
             Con.gameObject.SetActive(true);
             Con.transform.parent = AchieveTable.transform;
             Con.transform.localPosition = Vector3.zero;

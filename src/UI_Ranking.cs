@@ -159,7 +159,7 @@ public class UI_Ranking : BaseUIComponent
 		case eSTATE.MYGRADERANKING:
 			m_tableMyGradeRanking.transform.parent.transform.gameObject.SetActive(true);
 
-			m_tableMyGradeRanking.SetInit(InitContentMyGrade_Rank, (int)InGameManager.instance.m_CurGroupRankers.Count);
+			m_tableMyGradeRanking.SetInit(InitContentMyGrade_Rank, InGameManager.instance.m_CurGroupRankers.Count);
 			Vector3 gradeVecter = m_tableMyGradeRanking.WrapContent.transform.localPosition;
 			Vector3 gradeVecter2;
 			// 143 is the scroll y used when the list is at its top.

@@ -191,8 +191,8 @@ public class UI_Rebirth : BaseUIComponent
 
     public void RefreshGoodsInfo()
     {
-		this.m_Reward_0.text = string.Format(CDataManager.m_LocalText["rebirth_reward_4"], UI_Menu.NumToUnitStr((float)InGameManager.instance.m_RebirthExpReward));
-		this.m_Reward_1.text = string.Format(CDataManager.m_LocalText["rebirth_reward_1"], UI_Menu.NumToUnitStr((float)InGameManager.instance.m_RebirthCoinReward));
+		this.m_Reward_0.text = string.Format(CDataManager.m_LocalText["rebirth_reward_4"], UI_Menu.NumToUnitStr(InGameManager.instance.m_RebirthExpReward));
+		this.m_Reward_1.text = string.Format(CDataManager.m_LocalText["rebirth_reward_1"], UI_Menu.NumToUnitStr(InGameManager.instance.m_RebirthCoinReward));
     }
 
     /// <summary>

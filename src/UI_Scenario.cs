@@ -196,7 +196,7 @@ public class UI_Scenario : BaseScene
 		{
 			// Each row is a copy of the hidden template, and the copy starts inactive because the
 			// template was deactivated in Awake.
-			UI_Scenario_Content content	= (Instantiate(goContent_Original) as GameObject).AddComponent<UI_Scenario_Content>();
+			UI_Scenario_Content content	= Instantiate(goContent_Original).AddComponent<UI_Scenario_Content>();
 			content.transform.parent	= table.transform;
             content.gameObject.SetActive(true);
 			content.transform.localScale= Vector3.one;

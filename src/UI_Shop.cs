@@ -180,13 +180,13 @@ public class UI_Shop : BaseUIComponent
             {
                 Transform tfTabTmp = tfTabTransform.FindChild("Tg_Tab" + i);
                 m_goActiveTabs.Add(tfTabTmp.FindChild("On").gameObject);
-                tfTabTmp.FindChild("On/Label").GetComponent<UILabel>().text = strStateNames[(int)i];
-                tfTabTmp.FindChild("Off/Label").GetComponent<UILabel>().text = strStateNames[(int)i];
+                tfTabTmp.FindChild("On/Label").GetComponent<UILabel>().text = strStateNames[i];
+                tfTabTmp.FindChild("Off/Label").GetComponent<UILabel>().text = strStateNames[i];
 
                 m_btTabs.Add(tfTabTmp.GetComponent<UIButton>());
 
                 EventDelegate evTab = new EventDelegate(this, "OnChangeTab");
-                evTab.parameters[0].value = (int)i;
+                evTab.parameters[0].value = i;
                 EventDelegate.Set(m_btTabs[i].onClick, evTab);
             }
 

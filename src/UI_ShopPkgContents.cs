@@ -54,7 +54,7 @@ public class UI_ShopPkgContents : UI_ShopContent {
             ShopData item = items[i];
             // The first slot reuses the template itself, and each later slot is a copy of it.
             if(i > 0)
-                trItemPrefab = ((GameObject) GameObject.Instantiate(m_goItemPrefab)).transform;
+                trItemPrefab = GameObject.Instantiate(m_goItemPrefab).transform;
 
             trItemPrefab.SetParent(trItemParent);
             trItemPrefab.localScale = Vector3.one;

@@ -61,7 +61,7 @@ public class UI_Skill : BaseUIComponent
 			// open-level index i.
 			int reqLevel = PlayerManager.instance.m_PlayerStanceData[(int)info.jobType][0].m_nOpenLevels[i];
 
-			UI_Skill_Slot skill = (UI_Skill_Slot)this.m_contentsSkill[i];
+			UI_Skill_Slot skill = this.m_contentsSkill[i];
 			skill.SetState(reqLevel);
 		}
 		SetRemainPoint(StanceType.PLAYER_STANCE1);

@@ -282,7 +282,7 @@ public class UI_StageNewLobby : BaseScene
         // 드롭 아이템 리스트 생성
         for (int i = 0; i < items.Count; ++i)
         {
-            GameObject goItem = Instantiate(goOriginalContent) as GameObject;
+            GameObject goItem = Instantiate(goOriginalContent);
             UI_StageLobby_RewardContent item = goItem.AddComponent<UI_StageLobby_RewardContent>();
             // Column position of the entry in the table. Example: with 4 columns the sixth item (i
             // = 5) gets 1.

@@ -1540,7 +1540,7 @@ public class UI_SummonInfo : BaseUIComponent
                     continue;
                 }
 
-                int kGlobalIndex = (int)CDataManager.dyIconListSequenceIndex[(uint)kIconCode];
+                int kGlobalIndex = CDataManager.dyIconListSequenceIndex[(uint)kIconCode];
 
                 string kIconName = CExcelData_ICON_LIST.instance.ICON_LISTBASE_GetSPRITE_NAME(kGlobalIndex);
                 string kAtlasName = CExcelData_ICON_LIST.instance.ICON_LISTBASE_GetATLAS_NAME(kGlobalIndex);

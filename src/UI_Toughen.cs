@@ -210,8 +210,8 @@ public class UI_Toughen : BaseUIComponent
 		
 		// With no materials yet, the next stat equals the current one, so both labels show the
 		// same level.
-		m_lbStat_Current.text = InventoryManager.instance.GetItemStatValue( itemData, (int)itemData.enchantLevel );
-		m_lbStat_Next.text = InventoryManager.instance.GetItemStatValue( itemData, (int)itemData.enchantLevel );
+		m_lbStat_Current.text = InventoryManager.instance.GetItemStatValue( itemData, itemData.enchantLevel );
+		m_lbStat_Next.text = InventoryManager.instance.GetItemStatValue( itemData, itemData.enchantLevel );
 		
 		// The layout width restarts together with the cleared slots, so the next material starts
 		// again from slot 0's position.

@@ -27,7 +27,7 @@ public class UI_VillageCharacterListPopup : BaseUIComponent
 		GameObject	goButton;
 		for(int i=0; i<goListNPC.Count; i++)
 		{
-			goButton = ObteVex.KSResource.Instantiate("UI/Prefabs/UI_VillageCharacterListButton", gameObject.transform) as GameObject;
+			goButton = ObteVex.KSResource.Instantiate("UI/Prefabs/UI_VillageCharacterListButton", gameObject.transform);
 			goButton.transform.localPosition = new Vector3(0, fY, 0);
 			goButton.transform.localScale = Vector3.one;
 			
@@ -39,7 +39,7 @@ public class UI_VillageCharacterListPopup : BaseUIComponent
 		
 		for(int i=0; i<playerInfoListPC.Count; i++)
 		{
-			goButton = ObteVex.KSResource.Instantiate("UI/Prefabs/UI_VillageCharacterListButton", gameObject.transform) as GameObject;
+			goButton = ObteVex.KSResource.Instantiate("UI/Prefabs/UI_VillageCharacterListButton", gameObject.transform);
 			goButton.transform.localPosition = new Vector3(0, fY, 0);
 			goButton.transform.localScale = Vector3.one;
 			

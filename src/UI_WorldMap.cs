@@ -44,7 +44,7 @@ public class UI_WorldMap : BaseScene
 
 		// The "new" marker is shown independently of the lock state, from the saved flag named
 		// mode + "_New".
-		GameObject goNew = (GameObject)transform.FindChild("FreeFight/Sp_New").gameObject;
+		GameObject goNew = transform.FindChild("FreeFight/Sp_New").gameObject;
 		goNew.SetActive (MainManager.instance.GetNewMark (strModeName));
 
 		// 대결
@@ -56,7 +56,7 @@ public class UI_WorldMap : BaseScene
         { NetworkManager.instance.networkSender.SendPvpInfo(); });
 		SetGameModeOpen (eGAMEMODE.ePVP, ref refBtn, ref refSpr, ref refLb);
 
-		goNew = (GameObject)transform.FindChild("PvP/Sp_New").gameObject;
+		goNew = transform.FindChild("PvP/Sp_New").gameObject;
 		goNew.SetActive (MainManager.instance.GetNewMark (strModeName));
 
 		// 시련의 간
@@ -68,7 +68,7 @@ public class UI_WorldMap : BaseScene
 		{ SceneManager.instance.SetSceneState(SceneManager.eSCENE_STATE.TrialTowerLobby); });
 		SetGameModeOpen (eGAMEMODE.eTRIALDUNGEON, ref refBtn, ref refSpr, ref refLb);
 
-		goNew = (GameObject)transform.FindChild("TrialDungeon/Sp_New").gameObject;
+		goNew = transform.FindChild("TrialDungeon/Sp_New").gameObject;
 		goNew.SetActive (MainManager.instance.GetNewMark (strModeName));
 
 		// 요일 던전
@@ -80,7 +80,7 @@ public class UI_WorldMap : BaseScene
 		{ DayOfTheWeekDungeonManager.instance.LobbyDungeonJoin(); });
 		SetGameModeOpen (eGAMEMODE.eDAILYDUNGEON, ref refBtn, ref refSpr, ref refLb);
 
-		goNew = (GameObject)transform.FindChild("DailyDungeon/Sp_New").gameObject;
+		goNew = transform.FindChild("DailyDungeon/Sp_New").gameObject;
 		goNew.SetActive (MainManager.instance.GetNewMark (strModeName));
 
 		// 골드던전
@@ -115,7 +115,7 @@ public class UI_WorldMap : BaseScene
 		EventDelegate.Set(refBtn.onClick, delegate()
 		{ SetRaidDungeon(m_iStageAndBoss[20001], 20001); });
 
-		goNew = (GameObject)transform.FindChild("Raid02/Sp_New").gameObject;
+		goNew = transform.FindChild("Raid02/Sp_New").gameObject;
 		goNew.SetActive (MainManager.instance.GetNewMark (strModeName));
 
 		// Raid03 and Raid04 are only looked up; no handler or lock state is applied to them.
