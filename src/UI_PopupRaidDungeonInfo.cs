@@ -240,12 +240,12 @@ public class UI_PopupRaidDungeonInfo : BaseScene
 		public string ListSpriteOff;
 		public string SelectSprite;
 
-		public RaidStageInfo(int p_index, string str1, string str2, string str3)
+		public RaidStageInfo(int p_index, string listSpriteOn, string listSpriteOff, string selectSprite)
 		{
 			m_StageIndex = p_index;
-			ListSpriteOn = str1;
-			ListSpriteOff = str2;
-			SelectSprite = str3;
+			ListSpriteOn = listSpriteOn;
+			ListSpriteOff = listSpriteOff;
+			SelectSprite = selectSprite;
 		}
 	}
 }

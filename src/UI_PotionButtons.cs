@@ -31,11 +31,11 @@ public class UI_PotionButtons : BaseUIComponent
     const string UPDATE_HPPOTION_METHOD = "UpdateHPPotion";
     private void Awake()
     {
-        var gObject = transform.FindChild("Panel");
+        var panel = transform.FindChild("Panel");
 
         for (int i = 0; i < 3; ++i)
         {
-            var kChild  = gObject.FindChild("Button" + i);
+            var kChild  = panel.FindChild("Button" + i);
 
             m_uiButtons[i] = kChild.GetComponent<UIButton>();
             m_goOnIcons[i] = kChild.FindChild("on").gameObject;
@@ -752,7 +752,7 @@ public class UI_PotionButtons : BaseUIComponent
     #endregion
 
     #region util event   
-    void SetHaveCnt(int _idx, uint _a)
+    void SetHaveCnt(int _idx, uint _count)
     {
         m_lbHaveCnts[_idx].transform.parent.gameObject.SetActive(true);
 
@@ -760,20 +760,20 @@ public class UI_PotionButtons : BaseUIComponent
         {
             // Unlike the boosts, the heal slot stays visible at zero and shows "+", since tapping
             // it then opens the shop in chapter mode.
-            if (_a <= 0)
+            if (_count <= 0)
             {
                 m_lbHaveCnts[_idx].text = "+";
             }
             else
             {
-                m_lbHaveCnts[_idx].text = _a.ToString();
+                m_lbHaveCnts[_idx].text = _count.ToString();
             }
         }
         else
         {
-            m_lbHaveCnts[_idx].text = _a.ToString();
+            m_lbHaveCnts[_idx].text = _count.ToString();
 
-            if (_a <= 0)
+            if (_count <= 0)
             {                
                 m_lbHaveCnts[_idx].transform.parent.gameObject.SetActive(false);
             }
@@ -821,12 +821,12 @@ public class UI_PotionButtons : BaseUIComponent
 
 
 
-    void SetButtonEnable(int _idx, bool _b)
+    void SetButtonEnable(int _idx, bool _enable)
     {
         // Inactive buttons are left alone, so a hidden slot keeps its enabled state.
         if (m_uiButtons[_idx] != null && m_uiButtons[_idx].gameObject.activeSelf == true)
         {
-            m_uiButtons[_idx].isEnabled = _b;
+            m_uiButtons[_idx].isEnabled = _enable;
         }
     }
     private void GameObjectActive(GameObject kGameObject, bool kActive)

@@ -188,14 +188,14 @@ public class UI_PvpLoading : BaseUIComponent
 
 					// The totals are cast to uint for display, so a fraction is dropped, e.g. 98.7
 					// becomes "98". HP is shown as the item total alone, with no level HP added.
-					float							lv1Attack				= calStateInfo_Attack + calItemInfo_Attack;
-					float							lv1Defense				= calStateInfo_Defense + calItemInfo_Defense;
+					float							totalAttack				= calStateInfo_Attack + calItemInfo_Attack;
+					float							totalDefense				= calStateInfo_Defense + calItemInfo_Defense;
 
 					lbOtherLevel.text										= string.Format(CDataManager.m_LocalText["level_short"] + " {0}", RaidManager.instance.m_PartyMemberList[i].rMemInfo.level);
 					lbOtherAtk.text											= CDataManager.m_LocalText["status_attack"];
-					lbOtherAtkValue.text									= ((uint)lv1Attack).ToString();
+					lbOtherAtkValue.text									= ((uint)totalAttack).ToString();
 					lbOtherDef.text											= CDataManager.m_LocalText["status_defense"];
-					lbOtherDefValue.text									= ((uint)lv1Defense).ToString();
+					lbOtherDefValue.text									= ((uint)totalDefense).ToString();
 					lbOtherHp.text											= CDataManager.m_LocalText["status_hp"];
 					lbOtherHpValue.text										= calItemInfo_HP.ToString();
 					lbOtherScore.text										= CDataManager.m_LocalText["pvp_score"];

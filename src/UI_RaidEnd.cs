@@ -204,11 +204,11 @@ public class UI_RaidEnd : BaseUIComponent
     void Lose()
     {
         // On a loss the whole win panel is hidden and the retry panel is shown instead.
-        Transform l_gotemp = transform.Find("UI_Top");
+        Transform l_winPanel = transform.Find("UI_Top");
         Transform l_gooRetry = transform.Find("UI_Lose");
-        if (l_gotemp != null)
+        if (l_winPanel != null)
         {
-            l_gotemp.gameObject.SetActive(false);
+            l_winPanel.gameObject.SetActive(false);
         }
         if (l_gooRetry != null)
         {

@@ -13,9 +13,9 @@ public class UI_RankingRewardInfo_Contents : MonoBehaviour
 
         for (int i = 0; i < 3; i++)
         {
-            Transform tf2 = tf.FindChild("UI_Reward_" + i);
-            m_spRewardIcons[i] = tf2.FindChild("Sp_Reward").GetComponent<UISprite>();
-            m_lbRewardCnts[i] = tf2.FindChild("Lb_Reward").GetComponent<UILabel>();
+            Transform rewardSlot = tf.FindChild("UI_Reward_" + i);
+            m_spRewardIcons[i] = rewardSlot.FindChild("Sp_Reward").GetComponent<UISprite>();
+            m_lbRewardCnts[i] = rewardSlot.FindChild("Lb_Reward").GetComponent<UILabel>();
         }
     }
 

@@ -26,24 +26,24 @@ public class UI_ReceiveMail : BaseUIComponent
 
 	private void Awake()
 	{
-		Transform transform = base.transform.FindChild("Panel");
-		this.m_TweenScale = UI_Menu.GetTweener<TweenScale>(transform);
-		this.btClose = transform.FindChild("Bt_Close").GetComponent<UIButton>();
+		Transform panel = base.transform.FindChild("Panel");
+		this.m_TweenScale = UI_Menu.GetTweener<TweenScale>(panel);
+		this.btClose = panel.FindChild("Bt_Close").GetComponent<UIButton>();
 		EventDelegate.Set(this.btClose.onClick, new EventDelegate.Callback(this.ClickClose));
 		this.btClose.gameObject.SetActive(false);
-		Transform transform2 = transform.FindChild("RewardPopup");
+		Transform rewardPopup = panel.FindChild("RewardPopup");
 		// Five star slots, named Sp_PetStar_0 to Sp_PetStar_4; m_PetStar must stay within 0..5 or
 		// Update indexes past the array.
 		this.m_uiPetStarArr = new GameObject[5];
-		this.m_uiPetStar = transform2.FindChild("Sp_IconBox/UI_PetStar");
+		this.m_uiPetStar = rewardPopup.FindChild("Sp_IconBox/UI_PetStar");
 		for (int i = 0; i < this.m_uiPetStarArr.Length; i++)
 		{
 			this.m_uiPetStarArr[i] = this.m_uiPetStar.FindChild("Sp_PetStar_" + i).gameObject;
 			this.m_uiPetStarArr[i].SetActive(false);
 		}
-		this.m_SpIconBox = transform2.FindChild("Sp_IconBox").GetComponent<UISprite>();
-		this.m_lbRewardInfo = transform2.FindChild("Lb_RewardTxt").GetComponent<UILabel>();
-		this.uiRewardBox = transform2.FindChild("UI_RandomBox");
+		this.m_SpIconBox = rewardPopup.FindChild("Sp_IconBox").GetComponent<UISprite>();
+		this.m_lbRewardInfo = rewardPopup.FindChild("Lb_RewardTxt").GetComponent<UILabel>();
+		this.uiRewardBox = rewardPopup.FindChild("UI_RandomBox");
 		// The prefab is loaded, then replaced by the instance parented under UI_RandomBox, so
 		// m_RewardBoxObj always refers to the instance after this line.
 		this.m_RewardBoxObj = (Resources.Load("Reward_Spine/reward_chestPrefab", typeof(GameObject)) as GameObject);

@@ -70,8 +70,8 @@ public class UI_ResultBossDungeon : BaseUIComponent
 			this.m_RewardInfo[0].m_SpIcon.atlas = ResourceManager.instance.GetAtlas("UI_IGCOMMON_A");
 			this.m_RewardInfo[0].m_SpIcon.spriteName = ItemManager.instance.GetSpriteNameByItemCode(rewardInfo.index);
 			// Indexing the dictionary throws if the item code has no entry.
-			string text = ItemManager.instance.m_dicItemdataByItemCode[(uint)rewardInfo.index].ItemNameId;
-			this.m_RewardInfo[0].m_LbName.text = string.Format("{0}x{1}", text, rewardInfo.count);
+			string itemName = ItemManager.instance.m_dicItemdataByItemCode[(uint)rewardInfo.index].ItemNameId;
+			this.m_RewardInfo[0].m_LbName.text = string.Format("{0}x{1}", itemName, rewardInfo.count);
 			break;
 		}
 		case RewardType.REWARD_FOREVER_STONE:
@@ -127,8 +127,8 @@ public class UI_ResultBossDungeon : BaseUIComponent
 			this.m_RewardInfo[i].m_SpIcon = base.transform.FindChild("UI_Reward/UI_Reward" + i + "/Sp_Icon").GetComponent<UISprite>();
 			this.m_RewardInfo[i].m_LbName = base.transform.FindChild("UI_Reward/UI_Reward" + i + "/Lb_Name").GetComponent<UILabel>();
 		}
-		UIButton component = base.transform.FindChild("UI_Buttons/Bt_OK").GetComponent<UIButton>();
-		EventDelegate.Set(component.onClick, delegate
+		UIButton btOk = base.transform.FindChild("UI_Buttons/Bt_OK").GetComponent<UIButton>();
+		EventDelegate.Set(btOk.onClick, delegate
 		{
 			this.ClickExit();
 		});
@@ -169,11 +169,11 @@ public class UI_ResultBossDungeon : BaseUIComponent
 		// selectedBossDGLevel, e.g. level 5 reads entry 5 for the level 6 cost.
 		if (selectedBossDGLevel < 20)
 		{
-			int ticket2 = CDataManager.m_MapBossInfoDic[20001][selectedBossDGLevel].m_Ticket;
+			int nextTicket = CDataManager.m_MapBossInfoDic[20001][selectedBossDGLevel].m_Ticket;
 			UILabel tryNextCostLabel = this.m_LbTryNextCost;
-			string text = string.Format("x{0}", ticket2);
-			this.m_LbTryNextBlkCost.text = text;
-			tryNextCostLabel.text = text;
+			string nextCostText = string.Format("x{0}", nextTicket);
+			this.m_LbTryNextBlkCost.text = nextCostText;
+			tryNextCostLabel.text = nextCostText;
 			// Retry needs the current level's ticket cost; with fewer tickets the button is
 			// swapped for its blocked sprite.
 			if (ticketBossDG < ticket)
@@ -186,7 +186,7 @@ public class UI_ResultBossDungeon : BaseUIComponent
 				this.m_SpRetryBlock.gameObject.SetActive(false);
 				this.m_BtRetry.gameObject.SetActive(true);
 			}
-			if (ticketBossDG < ticket2)
+			if (ticketBossDG < nextTicket)
 			{
 				this.m_SpTryNextBlock.gameObject.SetActive(true);
 				this.m_BtTryNext.gameObject.SetActive(false);

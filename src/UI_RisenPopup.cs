@@ -13,19 +13,19 @@ public class UI_RisenPopup : BaseUIComponent
 	private void Awake()
 	{
 		this.m_lbCount = base.transform.FindChild("Panel/Lb_Count").GetComponent<UILabel>();
-		UILabel component = base.transform.FindChild("Panel/Lb_Message").GetComponent<UILabel>();
-		component.text = string.Format(CDataManager.m_LocalText["risen_popup"], CExcelData_RESTRICTION_DATA.instance.RESTRICTION_DATABASE_GetSURVIVAL_CASH(0));
-		UIButton component2 = base.transform.FindChild("Panel/Bt_OK").GetComponent<UIButton>();
-		UILabel component3 = component2.transform.FindChild("Lb_OK").GetComponent<UILabel>();
-		component3.text = CDataManager.m_LocalText["ok"];
-		EventDelegate.Set(component2.onClick, delegate
+		UILabel lbMessage = base.transform.FindChild("Panel/Lb_Message").GetComponent<UILabel>();
+		lbMessage.text = string.Format(CDataManager.m_LocalText["risen_popup"], CExcelData_RESTRICTION_DATA.instance.RESTRICTION_DATABASE_GetSURVIVAL_CASH(0));
+		UIButton btOk = base.transform.FindChild("Panel/Bt_OK").GetComponent<UIButton>();
+		UILabel lbOk = btOk.transform.FindChild("Lb_OK").GetComponent<UILabel>();
+		lbOk.text = CDataManager.m_LocalText["ok"];
+		EventDelegate.Set(btOk.onClick, delegate
 		{
 			this.ClickOK();
 		});
-		UIButton component4 = base.transform.FindChild("Panel/Bt_NO").GetComponent<UIButton>();
-		UILabel component5 = component4.transform.FindChild("Lb_NO").GetComponent<UILabel>();
-		component5.text = CDataManager.m_LocalText["no"];
-		EventDelegate.Set(component4.onClick, delegate
+		UIButton btNo = base.transform.FindChild("Panel/Bt_NO").GetComponent<UIButton>();
+		UILabel lbNo = btNo.transform.FindChild("Lb_NO").GetComponent<UILabel>();
+		lbNo.text = CDataManager.m_LocalText["no"];
+		EventDelegate.Set(btNo.onClick, delegate
 		{
 			this.ClickNO();
 		});

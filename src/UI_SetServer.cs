@@ -14,14 +14,14 @@ public class UI_SetServer : BaseUIComponent
     //. setup methods.
     private void	Awake()
     {
-        UIButton        Example0    = transform.Find("Sprite0").GetComponent<UIButton>();
-        EventDelegate.Set(Example0.onClick, () => { Click("192.168.1.6"); });
+        UIButton        btServer    = transform.Find("Sprite0").GetComponent<UIButton>();
+        EventDelegate.Set(btServer.onClick, () => { Click("192.168.1.6"); });
         
-        Example0    = transform.Find("Sprite1").GetComponent<UIButton>();
-        EventDelegate.Set(Example0.onClick, () => { Click("192.168.1.99"); });
+        btServer    = transform.Find("Sprite1").GetComponent<UIButton>();
+        EventDelegate.Set(btServer.onClick, () => { Click("192.168.1.99"); });
 
-        Example0    = transform.Find("Sprite2").GetComponent<UIButton>();
-        EventDelegate.Set(Example0.onClick, () => { Click("game-dev.example"); });
+        btServer    = transform.Find("Sprite2").GetComponent<UIButton>();
+        EventDelegate.Set(btServer.onClick, () => { Click("game-dev.example"); });
     }
 
     /// <summary>

@@ -1418,11 +1418,11 @@ public class UI_Shop : BaseUIComponent
             _shopdata.ItemType == ShopData.eNITEM_TYPE.POTION_SPEED ||
             _shopdata.ItemType == ShopData.eNITEM_TYPE.POTION_AUTOSKILL)
         {
-            long nTempTick0 = 0;
-            long nTempTick1 = 0;
-            UI_Menu.GetShopDataCoolTimeInfo(_shopdata.ItemType, out nTempTick0, out nTempTick1);
+            long nRemain = 0;
+            long nCool = 0;
+            UI_Menu.GetShopDataCoolTimeInfo(_shopdata.ItemType, out nRemain, out nCool);
 
-            return nTempTick0; 
+            return nRemain; 
         }
         return 0;
     }

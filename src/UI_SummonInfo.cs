@@ -1524,11 +1524,11 @@ public class UI_SummonInfo : BaseUIComponent
         {
             if (i < tmpSkillInfo.Count)
             {
-                string tmpStringCheck = tmpSkillInfo[i].ToString();
-                int kStringLength = tmpStringCheck.Length;
+                string skillIdText = tmpSkillInfo[i].ToString();
+                int kStringLength = skillIdText.Length;
 
                 // Skill ids beginning with digit 9 get no icon.
-                if (tmpStringCheck.StartsWith("9"))
+                if (skillIdText.StartsWith("9"))
                 {
                     continue;
                 }

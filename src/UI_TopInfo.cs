@@ -75,35 +75,35 @@ public class UI_TopInfo : BaseUIComponent
         m_btGP = base.transform.Find("Bt_GP").GetComponent<UIButton>();
         m_lbGP = m_btGP.transform.Find("Lb_Value").GetComponent<UILabel>();
         m_lbRemainTimeGp = m_btGP.transform.Find("Lb_Time").GetComponent<UILabel>();
-        UIButton component = base.transform.Find("Bt_Gold").GetComponent<UIButton>();
-        EventDelegate.Set(component.onClick, delegate
+        UIButton btGold = base.transform.Find("Bt_Gold").GetComponent<UIButton>();
+        EventDelegate.Set(btGold.onClick, delegate
         {
             GoShop(ShopData.eSHOP_TYPE.GOLD);
         });
-        m_lbGold = component.transform.Find("Label").GetComponent<UILabel>();
-        UIButton component2 = base.transform.Find("Bt_Cash").GetComponent<UIButton>();
-        EventDelegate.Set(component2.onClick, delegate
+        m_lbGold = btGold.transform.Find("Label").GetComponent<UILabel>();
+        UIButton btCash = base.transform.Find("Bt_Cash").GetComponent<UIButton>();
+        EventDelegate.Set(btCash.onClick, delegate
         {
             GoShop(ShopData.eSHOP_TYPE.CASH);
         });
-        m_lbCash = component2.transform.Find("Label").GetComponent<UILabel>();
-        UIButton component3 = base.transform.Find("Bt_Option").GetComponent<UIButton>();
-        EventDelegate.Set(component3.onClick, delegate
+        m_lbCash = btCash.transform.Find("Label").GetComponent<UILabel>();
+        UIButton btOption = base.transform.Find("Bt_Option").GetComponent<UIButton>();
+        EventDelegate.Set(btOption.onClick, delegate
         {
             ClickOption();
         });
-        UIButton component4 = base.transform.Find("Bt_Chatting").GetComponent<UIButton>();
-        EventDelegate.Set(component4.onClick, delegate
+        UIButton btChatting = base.transform.Find("Bt_Chatting").GetComponent<UIButton>();
+        EventDelegate.Set(btChatting.onClick, delegate
         {
             ClickChatting();
         });
-        UIButton component5 = base.transform.Find("Bt_Post").GetComponent<UIButton>();
-        EventDelegate.Set(component5.onClick, delegate
+        UIButton btPost = base.transform.Find("Bt_Post").GetComponent<UIButton>();
+        EventDelegate.Set(btPost.onClick, delegate
         {
             ClickPost();
         });
-        GameObject gameObject = base.transform.Find("Bt_Post/Sp_Block").gameObject;
-        m_goPostNew = component5.transform.Find("Sp_Icon/Sp_New").gameObject;
+        GameObject goPostBlock = base.transform.Find("Bt_Post/Sp_Block").gameObject;
+        m_goPostNew = btPost.transform.Find("Sp_Icon/Sp_New").gameObject;
         SetNewMark();
         // Maximums are read once with argument 0; later changes to the restriction data are not
         // picked up until the component wakes again.

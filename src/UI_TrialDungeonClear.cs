@@ -158,15 +158,15 @@ public class UI_TrialDungeonClear : BaseUIComponent {
         LoadingManager.instance.ChanageMainFlow(eMAIN_FLOW.eCONTENTS);
     }
 
-    private IEnumerator StartAni(GameObject go0, GameObject go1, GameObject go2)
+    private IEnumerator StartAni(GameObject goDeco0, GameObject goDeco1, GameObject goClear)
     {
-        go0.SetActive(true);
-        go1.SetActive(true);
+        goDeco0.SetActive(true);
+        goDeco1.SetActive(true);
 
         // The clear banner appears 0.2 seconds after the decorations.
         yield return new WaitForSeconds(0.2f);
 
-        go2.SetActive(true);
+        goClear.SetActive(true);
 
         yield return new WaitForSeconds(0.2f);
     }

@@ -48,14 +48,14 @@ public class UI_WorldMap_old : BaseScene
     //------------------------------------------------------------------------------------
     void SetBaseButton()
     {
-        UIButton temp = base.transform.Find("Button/QuestButton/Bt_ChangeMission").GetComponent<UIButton>();
-        EventDelegate.Set(temp.onClick, ChangeQuest);
+        UIButton button = base.transform.Find("Button/QuestButton/Bt_ChangeMission").GetComponent<UIButton>();
+        EventDelegate.Set(button.onClick, ChangeQuest);
 
-        temp = base.transform.Find("Button/QuestButton/Bt_Enter").GetComponent<UIButton>();
-        EventDelegate.Set(temp.onClick, Enter);
+        button = base.transform.Find("Button/QuestButton/Bt_Enter").GetComponent<UIButton>();
+        EventDelegate.Set(button.onClick, Enter);
 
-        temp = base.transform.Find("Button/VillageButton/Bt_Village").GetComponent<UIButton>();
-        EventDelegate.Set(temp.onClick, BackToVillage);
+        button = base.transform.Find("Button/VillageButton/Bt_Village").GetComponent<UIButton>();
+        EventDelegate.Set(button.onClick, BackToVillage);
     }
     //------------------------------------------------------------------------------------
     void ChangeQuest()
