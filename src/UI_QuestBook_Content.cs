@@ -63,7 +63,6 @@ public class UI_QuestBook_Content : MonoBehaviour {
 
     string GetQuestInfo1(ScenarioData scenarioData)
     {
-        string str = string.Empty;
-        return str;
+        return string.Empty;
     }
 }

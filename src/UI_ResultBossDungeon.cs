@@ -50,8 +50,7 @@ public class UI_ResultBossDungeon : BaseUIComponent
 	{
 		if (this.m_bStartExitTimer)
 		{
-			bool flag = UtilManager.instance.CheckExitTimer(this.m_bStartExitTimer);
-			if (flag)
+			if (UtilManager.instance.CheckExitTimer(this.m_bStartExitTimer))
 			{
 				this.m_bStartExitTimer = false;
 				this.ClickExit();

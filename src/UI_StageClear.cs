@@ -212,8 +212,7 @@ public class UI_StageClear : BaseUIComponent {
 		SetReward (spReward, lbCoin);
 
 		
-		string strTemp = "Chapter_" + MapManager.instance.LastPlayMapData.ThemeIndex;
-		SoundManager.instance.Stop(strTemp, 0.4f);
+		SoundManager.instance.Stop("Chapter_" + MapManager.instance.LastPlayMapData.ThemeIndex, 0.4f);
 		SoundManager.instance.PlayMusic ("Result_win");
 
 		UIButton btNext 		= this.transform.FindChild ("Panel/Bt_Next").GetComponent<UIButton> ();

@@ -77,8 +77,7 @@ public class UI_StageFail : BaseUIComponent {
 			ClickSkill ();
 		});
 
-		string strTemp = "Chapter_" + MapManager.instance.LastPlayMapData.ThemeIndex;
-		SoundManager.instance.Stop(strTemp, 0.4f);
+		SoundManager.instance.Stop("Chapter_" + MapManager.instance.LastPlayMapData.ThemeIndex, 0.4f);
 		SoundManager.instance.PlayMusic ("Result_lose");
 	}
  

@@ -42,8 +42,7 @@ public class UI_WorldMap_old : BaseScene
     {
         // Theme indices start at 1 while position children start at 0, so theme 3 picks
         // "Position2"; a missing child gives null and SetStageInfo throws.
-        Transform positionGroup =  base.transform.Find("BackGround/Sp_Shore/PositionGroup/Position" + (CExcelData_MAP_DATA.instance.MAP_DATABASE_GetTHEME_INDEX(CDataManager.dyMapDataSequenceIndex[(uint)nStageIndex]) - 1).ToString());
-        return positionGroup;
+        return base.transform.Find("BackGround/Sp_Shore/PositionGroup/Position" + (CExcelData_MAP_DATA.instance.MAP_DATABASE_GetTHEME_INDEX(CDataManager.dyMapDataSequenceIndex[(uint)nStageIndex]) - 1).ToString());
     }
     //------------------------------------------------------------------------------------
     void SetBaseButton()
