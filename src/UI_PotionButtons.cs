@@ -322,7 +322,7 @@ public class UI_PotionButtons : BaseUIComponent
         if( false == InGameManager.instance.CanAccessState() )
             return;
 
-        ClickPotion(1);
+        ClickPotion((int)EPotionCode.ATTACKPOWER);
     }
 
     void ClickSpeed()
@@ -330,7 +330,7 @@ public class UI_PotionButtons : BaseUIComponent
         if( false == InGameManager.instance.CanAccessState() )
             return;
 
-        ClickPotion(2);
+        ClickPotion((int)EPotionCode.SPEEDUP);
     }
 
     void ClickPotion(int _idx)
@@ -352,11 +352,11 @@ public class UI_PotionButtons : BaseUIComponent
         // use
         UsePotion(_idx, pData.PotionCount - 1, DateTime.Now.Ticks);
 
-        if (_idx == 1)
+        if (_idx == (int)EPotionCode.ATTACKPOWER)
         {
             UpdateCoolTimeAttack();
         }
-        else if (_idx == 2)
+        else if (_idx == (int)EPotionCode.SPEEDUP)
         {
             UpdateCoolTimeSpeed();
         }
