@@ -26,7 +26,7 @@ public class UI_TempHP : BaseUIComponent {
     UILabel m_lbBossHP = null;
 
     BuffData m_BuffData = null;
-    float m_fTempValue = 0f;
+    float m_fAppliedValue = 0f;
     int m_nValue = 0;
     float m_fCurHP = -1f;
 
@@ -49,8 +49,8 @@ public class UI_TempHP : BaseUIComponent {
 
         // m_nValue is compared against the last applied value, so the buff is rebuilt only after a
         // change.
-        if (m_nValue != m_fTempValue) {
-            m_fTempValue = m_nValue;
+        if (m_nValue != m_fAppliedValue) {
+            m_fAppliedValue = m_nValue;
             MoveSpeed(m_nValue);
         }
 
