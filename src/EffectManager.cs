@@ -97,7 +97,7 @@ public class EffectManager : IxbeTra
     {
         PlayEffect = new createEffect();
         // Clones obj as a sibling with the same local pose, then starts all its particle systems.
-        PlayEffect.prefab = Instantiate(obj) as GameObject;
+        PlayEffect.prefab = Instantiate(obj);
         PlayEffect.prefab.transform.parent = obj.transform.parent;
         PlayEffect.prefab.transform.localPosition = obj.transform.localPosition;
         PlayEffect.prefab.transform.localRotation = obj.transform.localRotation;

@@ -36,7 +36,7 @@ public class EffectSkillManager : MonoBehaviour
             SkillDataInfo.EffObjInfo kSrc = kInfo.m_EffObjList[i];
             if (kSrc == null || kSrc.m_EffPrefab == null)
                 continue;
-            GameObject kObj = Instantiate(kSrc.m_EffPrefab) as GameObject;
+            GameObject kObj = Instantiate(kSrc.m_EffPrefab);
             kObj.transform.parent = kBone;
             kObj.transform.localPosition = Vector3.zero;
             kObj.transform.localScale = Vector3.one * (kInfo.fEffectScale > 0 ? kInfo.fEffectScale : 1.0f);

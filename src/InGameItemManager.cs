@@ -1130,7 +1130,7 @@ public class InGameItemManager : ObteVex.IxbeTra
 		// The stage-clear screen is built from the totals gathered during the run, then summons
 		// are stopped.
 		int time = (int)InGameManager.instance.m_fGameDurationTime;
-		long exp = (long)InGameManager.instance.m_nTotalGainExp;
+		long exp = InGameManager.instance.m_nTotalGainExp;
 		double gold = InGameManager.instance.m_TotalGainGold;
 		int cre = InGameManager.instance.m_TotalGainCoin;
         int cash = InGameManager.instance.m_TotalGainCash;

@@ -270,7 +270,7 @@ public class KSPopupList : MonoBehaviour
 		}
 		for (int i = 0; i < dataBases.Count; i++)
 		{
-			GameObject goButton			= (GameObject)Instantiate(goOriginContent);
+			GameObject goButton			= Instantiate(goOriginContent);
 			goButton.transform.parent		= trPopupList;
 			goButton.transform.localPosition	= Vector3.zero;
 			goButton.transform.localEulerAngles	= Vector3.zero;

@@ -48,7 +48,7 @@ public	class	Loading	: ObteVex.KSMono {
 				if (m_Instance == null)
 				{
 					GameObject singletonObj		= new GameObject("Loading");
-					m_Instance					= singletonObj.AddComponent<Loading>() as Loading;
+					m_Instance					= singletonObj.AddComponent<Loading>();
 				}
 	      return m_Instance;
 	    }

@@ -144,7 +144,7 @@ public sealed class LobbyManager : IxbeTra
 			}
 		}
 		
-		curInfo.startPos = new Vector3((float)startPos.x , (float)startPos.y , (float)startPos.z ) ;
+		curInfo.startPos = new Vector3(startPos.x , startPos.y , startPos.z ) ;
 		// Dictionary.Add throws if the same position id arrives twice, and by then the id has
 		// already been appended to the list.
 		m_VillageUserIDList.Add( (int)userInfo.position );

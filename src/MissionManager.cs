@@ -467,8 +467,8 @@ public class MissionManager : IxbeTra
 			// 이 인덱스번호는 Kind에서 1000로 나눈 몫임
 			uint enumKind = 0;
 			uint converter = 0;
-			enumKind = (uint)(index / 1000);
-			converter = (uint)(index % 1000);
+			enumKind = index / 1000;
+			converter = index % 1000;
 			newMission.mission_Kind = (eMISSION_KIND)enumKind;
 
 			//미션 시트와 적합하지 않은 타입이 있을시 패스하게끔 처리
@@ -588,8 +588,8 @@ public class MissionManager : IxbeTra
 
 		newMission.mission_Index = CExcelData_MISSION_DATA.instance.MISSION_DATABASE_GetINDEX(mIndex);
 
-		mCurrMissonType = (uint)newMission.mission_Index / 1000;
-		mCurrMissionNum = (uint)newMission.mission_Index % 1000;
+		mCurrMissonType = newMission.mission_Index / 1000;
+		mCurrMissionNum = newMission.mission_Index % 1000;
 
 		newMission.mission_Kind = (eMISSION_KIND)mCurrMissonType;
 

@@ -669,7 +669,7 @@ public class NetworkManager : IxbeTra {
         tempItemData.m_eState = itemInfo.status;
         tempItemData.SocketProp = itemInfo.socketProps;
         tempItemData.itemIsLock = itemInfo.islock;
-        tempItemData.enchantLevel = (int)itemInfo.enchant_level;
+        tempItemData.enchantLevel = itemInfo.enchant_level;
         tempItemData.SocketCount = (uint)itemInfo.socketProps.Count;
         tempItemData.m_SocketChangeCount = (int)itemInfo.socket_change_count;
         tempItemData.m_ItemOwner = (ItemOwner)itemInfo.owner;

@@ -576,10 +576,10 @@ public class NpcAI : AI
             case eMoveType.eSIDE:
 				// Walk and side moves scale the move speed by Walk_Speed/Run_Speed. For example,
 				// move 4 with walk 2 and run 5 gives 1.6.
-				m_NavMeshAgent.speed = (m_CharBaseScr.damageCalculationData.fMOVE_SPEED + m_CharBaseScr.damageCalculationData.fCOMBOMOVE_SPEED) * ((float)m_NpcProp.Walk_Speed / (float)m_NpcProp.Run_Speed);
+				m_NavMeshAgent.speed = (m_CharBaseScr.damageCalculationData.fMOVE_SPEED + m_CharBaseScr.damageCalculationData.fCOMBOMOVE_SPEED) * (m_NpcProp.Walk_Speed / m_NpcProp.Run_Speed);
                 break;
             case eMoveType.eRUN:
-                float totalMovespeedRatio = m_CharBaseScr.damageCalculationData.fTOTAL_MOVESPEED_RATIO + (float)m_CharBaseScr.damageCalculationData.dSUMMONATTRIBUTE_RUN_SPEED_RATIO;
+                float totalMovespeedRatio = m_CharBaseScr.damageCalculationData.fTOTAL_MOVESPEED_RATIO + m_CharBaseScr.damageCalculationData.dSUMMONATTRIBUTE_RUN_SPEED_RATIO;
 				// Run speed uses percent bonuses. For example, a base of 5 with a 20% total ratio
 				// gives 5 × 1.2 = 6.
 				m_NavMeshAgent.speed = m_CharBaseScr.damageCalculationData.fTOTAL_MOVESPEED_ADD * (1.0f + (totalMovespeedRatio * 0.01f));

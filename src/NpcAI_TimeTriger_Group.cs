@@ -100,7 +100,7 @@ public class NpcAI_TimeTriger_Group  {
                         m_NpcTimeTrigerGroupDatas[0].m_bNpcTimeTrigerActive = true;
 						// Arms only the first trigger with its own Event_Time as the countdown;
 						// the later triggers are armed in turn as each one finishes.
-						m_NpcTimeTrigerGroupDatas[0].m_fEventTime = (float)m_NpcTimeTrigerGroupDatas[0].m_NpcTimeTrigerTableData.Event_Time;
+						m_NpcTimeTrigerGroupDatas[0].m_fEventTime = m_NpcTimeTrigerGroupDatas[0].m_NpcTimeTrigerTableData.Event_Time;
                         break;
                 }
             }

@@ -106,7 +106,7 @@ public class NpcManager : IxbeTra
             return;
         NpcInfo.NpcModelList kModel = GetNpcModel(kProp);
         GameObject kPrefab = kModel != null ? Resources.Load(kModel.Model_Data_route + "/" + kModel.Model_Prefabs_Name, typeof(GameObject)) as GameObject : null;
-        GameObject kObj = kPrefab != null ? Instantiate(kPrefab) as GameObject : new GameObject("Npc_" + kProp.Npc_Code);
+        GameObject kObj = kPrefab != null ? Instantiate(kPrefab) : new GameObject("Npc_" + kProp.Npc_Code);
         kObj.transform.position = kSpawner.m_v3Position;
         kObj.transform.eulerAngles = kSpawner.m_v3EulerAngles;
         kObj.transform.localScale = kSpawner.m_v3LocalScale * (kProp.Npc_Scale > 0 ? kProp.Npc_Scale : 1.0f);
@@ -691,7 +691,7 @@ public class NpcManager : IxbeTra
     public void LoadPlayerSummonPrefabObj(string strPath, NpcInfo.NpcProp kProp, NpcInfo.NpcModelList kModel, int nSummonIndex, bool bEquip, SummonData kSummonData)
     {
         GameObject kPrefab = Resources.Load(strPath, typeof(GameObject)) as GameObject;
-        GameObject kObj = kPrefab != null ? Instantiate(kPrefab) as GameObject : new GameObject(kModel != null ? kModel.Model_Prefabs_Name : strPath);
+        GameObject kObj = kPrefab != null ? Instantiate(kPrefab) : new GameObject(kModel != null ? kModel.Model_Prefabs_Name : strPath);
         CharacterBase kChar = kObj.GetComponent<CharacterBase>() ?? kObj.AddComponent<CharacterBase>();
         kChar.SetCharType(eCharacter.eHERONPC);
         kChar.m_SummonSlotIndex = nSummonIndex;

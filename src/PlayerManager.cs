@@ -323,7 +323,7 @@ public sealed class PlayerManager : IxbeTra
 		Copy_playerInfo.gold = info.gold;
 		Copy_playerInfo.coin = info.coin;
 		// The PvP ticket count always starts at 5. The value from the incoming info is not copied.
-		Copy_playerInfo.pvpTicket = (int)5;
+		Copy_playerInfo.pvpTicket = 5;
 
 		if (Copy_playerInfo.jobType == eCharacter.eWizard)
         {
