@@ -130,8 +130,7 @@ public class FixedPriceManager : IncreasementData
 
     private bool IsFixedPrice(ShopData a_kShopData)
     {
-        bool a_bResult = a_kShopData.ItemFixedRangeType > 0;
-        return a_bResult;
+        return a_kShopData.ItemFixedRangeType > 0;
     }
 
     /// <summary>

@@ -30,15 +30,13 @@ public static class GachaLocalTextKey
     public static string GetObjectName(this EGachaLocalTextKey eKey)
     {
         int nIndex = (int)eKey;
-        string strResult = m_arrayGachaObject[nIndex];
-        return strResult;
+        return m_arrayGachaObject[nIndex];
     }
 
     public static string GetObjectName(this EGachaPopupLocalTextKey eKey)
     {
         int nIndex = (int)eKey;
-        string strResult = m_arrayGachaPopupObject[nIndex];
-        return strResult;
+        return m_arrayGachaPopupObject[nIndex];
     }
 
     /// <summary>

@@ -939,8 +939,7 @@ public class InGameItemManager : ObteVex.IxbeTra
 		calcFactor = UtilManager.instance.CalcPow(n64Level, Defense_Quot);
 
         // 방어력 = (기본 방어력 + 등급계수 * 강화계수) * 방어구 파츠부위 계수
-		float ReturnDeffnese = (Defense_Value + normGen * calcFactor) * rate + itemDefVal;
-        return ReturnDeffnese;
+		return (Defense_Value + normGen * calcFactor) * rate + itemDefVal;
     }
     
 	public float GetLevelUp_HP(ItemData.eITEM_SUB_KIND itemSubKind, int level, float itemHPVal, ItemData.eGRADE itemGrade = ItemData.eGRADE.IMMORTAL)
@@ -1000,8 +999,7 @@ public class InGameItemManager : ObteVex.IxbeTra
 		calcFactor = UtilManager.instance.CalcPow(n64Level, HP_Quot);
 
 		// 체력 = (기본체력 + 등급계수 * 강화계수) * 방어구 파츠부위 계수
-		float ReturnHP = (HP_Value + normGen * calcFactor) * rate + itemHPVal;
-        return ReturnHP;
+		return (HP_Value + normGen * calcFactor) * rate + itemHPVal;
     }
     
 	/// <summary>

@@ -265,8 +265,7 @@ public class InventoryManager : ObteVex.IxbeTra
         // not.
         int emptyInvenSlotCount = instance.GetUnEquipItemCount(ItemData.eITEM_KIND.NONE);
         int etcSlotCount = instance.GetUnEquipItemCount(ItemData.eITEM_KIND.ETC);
-        int totalItemsCount = emptyInvenSlotCount + etcSlotCount;
-        return totalItemsCount;
+        return emptyInvenSlotCount + etcSlotCount;
     }
     public int GetUnEquipItemCount(ItemData.eITEM_KIND itemKind)
     {
@@ -701,29 +700,25 @@ public class InventoryManager : ObteVex.IxbeTra
                 {
                     float fJewelValue = itemData.m_randomOptions[0].value;
                     string str = CDataManager.m_affectCodeValFormatDic[itemData.m_randomOptions[0].affectCode];
-                    string returnStr = string.Format(str, fJewelValue);
-                    return returnStr;
+                    return string.Format(str, fJewelValue);
                 }
             case ItemData.eITEM_KIND.EQUIP:
                 if (itemData.ItemSubKind == ItemData.eITEM_SUB_KIND.HAND_RIGHT
                     || itemData.ItemSubKind == ItemData.eITEM_SUB_KIND.HAND_LEFT)
                 {
                     // 무기 - 공격력
-                    string temp = UI_Menu.NumToUnitStr(itemData.unItemAttack);
-                    return temp;
+                    return UI_Menu.NumToUnitStr(itemData.unItemAttack);
                 }
                 else if(itemData.ItemSubKind == ItemData.eITEM_SUB_KIND.EARRING
                      || itemData.ItemSubKind == ItemData.eITEM_SUB_KIND.NECKLACE
                      || itemData.ItemSubKind == ItemData.eITEM_SUB_KIND.RING)
                 {
                     // 장신구 - 최대 체력
-                    string temp = UI_Menu.NumToUnitStr(Mathf.Round(itemData.fITEM_FIX_MAX_HP));
-                    return temp;
+                    return UI_Menu.NumToUnitStr(Mathf.Round(itemData.fITEM_FIX_MAX_HP));
                 }
                 else{
                     // 방어력
-                    string temp = UI_Menu.NumToUnitStr(Mathf.Round(itemData.fITEM_FIX_DEFENSE));
-                    return temp;
+                    return UI_Menu.NumToUnitStr(Mathf.Round(itemData.fITEM_FIX_DEFENSE));
                 }
             default:
                 return "?";
@@ -785,14 +780,12 @@ public class InventoryManager : ObteVex.IxbeTra
                      || itemData.ItemSubKind == ItemData.eITEM_SUB_KIND.EARRING)
                 {
                     // 장신구 - 최대 체력
-                    float FIX_MAX_HP = itemData.fITEM_FIX_MAX_HP;
-                    return FIX_MAX_HP;
+                    return itemData.fITEM_FIX_MAX_HP;
                 }
                 else
                 {
                     // 방어력
-                    float FIX_DEFENSE = itemData.fITEM_FIX_DEFENSE;
-                    return FIX_DEFENSE;
+                    return itemData.fITEM_FIX_DEFENSE;
                 }
             default:
                 return 0;

@@ -99,8 +99,7 @@ public class NpcAI_TimeTrigerInfo
             else
             {
                 // Without table data a single zero parameter is returned instead of null.
-                float[] actionInfo = new float[1];
-                return actionInfo;
+                return new float[1];
             }
         }
 

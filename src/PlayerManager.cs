@@ -749,8 +749,7 @@ public sealed class PlayerManager : IxbeTra
 		}
 		// Attack is (start + norm * CalcPow(level, quot)) * LvPow. With start 100, norm 2,
 		// CalcPow(level, quot) = 50 and LvPow 1.0, the result is 200.
-		double dbAttack = (kPlayerFactorDataInfo.m_AttackStart + kPlayerFactorDataInfo.m_AttackNorm * UtilManager.instance.CalcPow(kPlayerInfo.level, kPlayerFactorDataInfo.m_AttackQuot)) * LvPow;
-		return dbAttack;
+		return (kPlayerFactorDataInfo.m_AttackStart + kPlayerFactorDataInfo.m_AttackNorm * UtilManager.instance.CalcPow(kPlayerInfo.level, kPlayerFactorDataInfo.m_AttackQuot)) * LvPow;
 	}
 	public double SetFactorInfoDefense(PlayerInfo kPlayerInfo)
 	{
@@ -767,8 +766,7 @@ public sealed class PlayerManager : IxbeTra
 			LvPow = kPlayerInfo.level / kPlayerFactorDataInfo.m_LvIncreaseCycle * kPlayerFactorDataInfo.m_LvIncreaseCoefficient;
 		}
 
-		double dbDefense = (kPlayerFactorDataInfo.m_DefenseStart + kPlayerFactorDataInfo.m_DefenseNorm * UtilManager.instance.CalcPow(kPlayerInfo.level, kPlayerFactorDataInfo.m_DefenseQuot)) * LvPow;
-		return dbDefense;
+		return (kPlayerFactorDataInfo.m_DefenseStart + kPlayerFactorDataInfo.m_DefenseNorm * UtilManager.instance.CalcPow(kPlayerInfo.level, kPlayerFactorDataInfo.m_DefenseQuot)) * LvPow;
 	}
 	public double SetFactorInfoHp(PlayerInfo kPlayerInfo)
 	{
@@ -782,14 +780,12 @@ public sealed class PlayerManager : IxbeTra
 			// scale in the same steps.
 			LvPow = kPlayerInfo.level / kPlayerFactorDataInfo.m_LvIncreaseCycle * kPlayerFactorDataInfo.m_LvIncreaseCoefficient;
 		}
-		double dbHp = (kPlayerFactorDataInfo.m_HPStart + kPlayerFactorDataInfo.m_HPNorm * UtilManager.instance.CalcPow(kPlayerInfo.level, kPlayerFactorDataInfo.m_HPQuot)) * LvPow;
-		return dbHp;
+		return (kPlayerFactorDataInfo.m_HPStart + kPlayerFactorDataInfo.m_HPNorm * UtilManager.instance.CalcPow(kPlayerInfo.level, kPlayerFactorDataInfo.m_HPQuot)) * LvPow;
 	}
 
 	public float SetFactorInfoAExp(PlayerInfo kPlayerInfo)
 	{
-		float fMaxExp = HeroMedalLvUpFactorData.GetSummonMaxExp((int)kPlayerInfo.level);
-		return fMaxExp;
+		return HeroMedalLvUpFactorData.GetSummonMaxExp((int)kPlayerInfo.level);
 	}
 
 	public int GetBasicFactorByLevel(eCharacter jobType, eFACTORTYPE type, int level)
