@@ -359,44 +359,37 @@ public class LocalDBManager : IxbeTra
 
     string MakeTutorialStringData()
     {
-        string retString = JsonUtility.ToJson(m_DbDataInfo_Tutorial, true);
-        return retString;
+        return JsonUtility.ToJson(m_DbDataInfo_Tutorial, true);
     }
 
     string MakeCharacterStringData()
     {
-        string retString = JsonUtility.ToJson(m_DbDataInfo_Character, true);
-        return retString;
+        return JsonUtility.ToJson(m_DbDataInfo_Character, true);
     }
 
     string MakeGoodsStringData()
     {
-        string retString = JsonUtility.ToJson(m_DbData_Info_Goods, true);
-        return retString;
+        return JsonUtility.ToJson(m_DbData_Info_Goods, true);
     }
 
     string MakeSummonStringData(DBDataInfo_Summon summDBInfo)
     {
-        string retString = JsonUtility.ToJson(summDBInfo, true);
-        return retString;
+        return JsonUtility.ToJson(summDBInfo, true);
     }
 
     string MakePvpDBData(PlayerPvpInfo pvpDBInfo)
     {
-        string retString = JsonUtility.ToJson(pvpDBInfo, true);
-        return retString;
+        return JsonUtility.ToJson(pvpDBInfo, true);
     }
 
     string MakePotionDBData(DBData_Potion potionDBInfo)
     {
-        string retString = JsonUtility.ToJson(potionDBInfo, true);
-        return retString;
+        return JsonUtility.ToJson(potionDBInfo, true);
     }
 
     string MakeMyShopDBData(DBData_MyShop myShopDBInfo)
     {
-        string retString = JsonUtility.ToJson(myShopDBInfo, true);
-        return retString;
+        return JsonUtility.ToJson(myShopDBInfo, true);
     }
 
     #endregion
@@ -424,43 +417,36 @@ public class LocalDBManager : IxbeTra
     #region Get Db Data
     public string GetCharacterDBData()
     {
-        string charDBData = MakeCharacterStringData();
-        return charDBData;
+        return MakeCharacterStringData();
     }
 
     public string GetGoodsDBData()
     {
-        string goodsDBData = MakeGoodsStringData();
-        return goodsDBData;
+        return MakeGoodsStringData();
     }
 
     string GetSummonDBData(DBDataInfo_Summon summonDBData)
     {
-        string strFinal = MakeSummonStringData(summonDBData);
-        return strFinal;
+        return MakeSummonStringData(summonDBData);
     }
 
     public string GetPlayerPvpDBData(PlayerPvpInfo pvpDBData)
     {
-        string pvpDBValue = MakePvpDBData(pvpDBData);
-        return pvpDBValue;
+        return MakePvpDBData(pvpDBData);
     }
 
     public string GetPotionDBData(DBData_Potion potionDBData)
     {
-        string potionDbValue = MakePotionDBData(potionDBData);
-        return potionDbValue;
+        return MakePotionDBData(potionDBData);
     }
     public string GetMyShopDBData(DBData_MyShop myShopDBData)
     {
-        string myShopDbValue = MakeMyShopDBData(myShopDBData);
-        return myShopDbValue;
+        return MakeMyShopDBData(myShopDBData);
     }
 
     public string GetTutorialDBData()
     {
-        string retString = MakeTutorialStringData();
-        return retString;
+        return MakeTutorialStringData();
     }
 
     #endregion
