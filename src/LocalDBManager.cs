@@ -1217,8 +1217,8 @@ public class LocalDBManager : IxbeTra
 
         string _Filestr = Application.persistentDataPath + "/Account_" + _id + ".n3f";
         
-        FileInfo _FileInfofdsa = new FileInfo(_Filestr);
-        if (_FileInfofdsa.Exists == true)
+        FileInfo _FileInfo = new FileInfo(_Filestr);
+        if (_FileInfo.Exists == true)
         {
         }
         else if(m_bIsAccount == true)
@@ -1239,8 +1239,8 @@ public class LocalDBManager : IxbeTra
     {
         bool b = false;
         string _Filestr = Application.persistentDataPath + "/Account_" + _userid + ".n3f";
-        FileInfo _FileInfofdsa = new FileInfo(_Filestr);
-        if (_FileInfofdsa.Exists == true)
+        FileInfo _FileInfo = new FileInfo(_Filestr);
+        if (_FileInfo.Exists == true)
         {
             Debug.LogError("_Filestr == " + _Filestr);
             b = true;
