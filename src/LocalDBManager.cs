@@ -725,16 +725,16 @@ public class LocalDBManager : IxbeTra
         if (CheckPlayerDBData(PlayerManager.instance.m_PlayerInfo[0]))
         {
             string regKeyPlayer = SaveKey_Char + PlayerManager.instance.m_PlayerInfo[0].jobType;
-            string playerBase64 = GetCharacterDBData();
-            PlayerPrefs.SetString(regKeyPlayer, playerBase64);
+            string playerJson = GetCharacterDBData();
+            PlayerPrefs.SetString(regKeyPlayer, playerJson);
         }
     }
 
     public void SaveGoods()
     {
         string regKeyPlayer = SaveKey_Goods;
-        string goodsBase64 = GetGoodsDBData();
-        PlayerPrefs.SetString(regKeyPlayer, goodsBase64);
+        string goodsJson = GetGoodsDBData();
+        PlayerPrefs.SetString(regKeyPlayer, goodsJson);
     }
 
 	public void SaveSummon()
@@ -834,15 +834,15 @@ public class LocalDBManager : IxbeTra
     public void SavePlayerPvpData()
     {
         string regKeyPlayer = "pvpData_" + PlayerManager.instance.m_PlayerInfo[0].jobType;
-        string playerPvpBase64 = GetPlayerPvpDBData(PlayerManager.instance.m_PlayerInfo[0].m_PvpInfo);
-        PlayerPrefs.SetString(regKeyPlayer, playerPvpBase64);
+        string playerPvpJson = GetPlayerPvpDBData(PlayerManager.instance.m_PlayerInfo[0].m_PvpInfo);
+        PlayerPrefs.SetString(regKeyPlayer, playerPvpJson);
     }
 
     public void SaveTutorial()
     {
         string regKeyPlayer = SaveKey_Tutorial + PlayerManager.instance.m_PlayerInfo[0].jobType;
-        string tutorialStatBase64 = GetTutorialDBData();
-        PlayerPrefs.SetString(regKeyPlayer, tutorialStatBase64);
+        string tutorialStatJson = GetTutorialDBData();
+        PlayerPrefs.SetString(regKeyPlayer, tutorialStatJson);
     }
 
     public void LoadCharacter()
@@ -858,7 +858,7 @@ public class LocalDBManager : IxbeTra
 
         string regKeyPlayer = SaveKey_Char + PlayerManager.instance.m_PlayerInfo[0].jobType;
 
-        string playerBase64 = null;
+        string playerJson = null;
         string charDB = null;
 
         if (!PlayerPrefs.HasKey(regKeyPlayer))
@@ -866,13 +866,13 @@ public class LocalDBManager : IxbeTra
             return;
         }
 
-        playerBase64 = PlayerPrefs.GetString(regKeyPlayer);
+        playerJson = PlayerPrefs.GetString(regKeyPlayer);
 
-        if (playerBase64 == null)
+        if (playerJson == null)
         {
             return;
         }
-        charDB = playerBase64;
+        charDB = playerJson;
 
         if (charDB == null)
         {
@@ -918,11 +918,11 @@ public class LocalDBManager : IxbeTra
 
             if (PlayerPrefs.HasKey(key))
             {
-                string summonBase64 = PlayerPrefs.GetString(key);
+                string potionJson = PlayerPrefs.GetString(key);
 
-                if (summonBase64 != null)
+                if (potionJson != null)
                 {
-                    string summonDB = summonBase64;
+                    string summonDB = potionJson;
 
                     DBData_Potion loadedSummonDb = GetPotionDBInfo(summonDB);
                     m_LoadPotionDB.Add(loadedSummonDb);
@@ -970,11 +970,11 @@ public class LocalDBManager : IxbeTra
 
             if (PlayerPrefs.HasKey(key))
             {
-                string summonBase64 = PlayerPrefs.GetString(key);
+                string myShopJson = PlayerPrefs.GetString(key);
                 
-                if (summonBase64 != null)
+                if (myShopJson != null)
                 {
-                    string summonDB = summonBase64;
+                    string summonDB = myShopJson;
                     
                     DBData_MyShop loadedSummonDb = GetMyShopDBInfo(summonDB);
                     m_LoadMyShopDB.Add(loadedSummonDb);
@@ -994,12 +994,12 @@ public class LocalDBManager : IxbeTra
             return;
         }
 
-        string playerPvpBase64 = PlayerPrefs.GetString(regKeyPlayerPvp);
-        if (playerPvpBase64 == null)
+        string playerPvpJson = PlayerPrefs.GetString(regKeyPlayerPvp);
+        if (playerPvpJson == null)
         {
             return;
         }
-        string pvpDB = playerPvpBase64;
+        string pvpDB = playerPvpJson;
         if (pvpDB == null)
         {
             return;
