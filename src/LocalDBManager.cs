@@ -732,9 +732,9 @@ public class LocalDBManager : IxbeTra
 
     public void SaveGoods()
     {
-        string regKeyPlayer = SaveKey_Goods;
+        string regKeyGoods = SaveKey_Goods;
         string goodsJson = GetGoodsDBData();
-        PlayerPrefs.SetString(regKeyPlayer, goodsJson);
+        PlayerPrefs.SetString(regKeyGoods, goodsJson);
     }
 
 	public void SaveSummon()
@@ -789,15 +789,15 @@ public class LocalDBManager : IxbeTra
                 }
                 string potionCode = m_DbDataInfo_Potion[j].Code.ToString();
                 pivotCode = pivotCode + potionCode + sep;
-                string regKeySummon = SaveKey_Potion + potionCode;
-                string summonString = GetPotionDBData(m_DbDataInfo_Potion[j]);
+                string regKeyPotion = SaveKey_Potion + potionCode;
+                string potionString = GetPotionDBData(m_DbDataInfo_Potion[j]);
 
-                PlayerPrefs.SetString(regKeySummon, summonString);
+                PlayerPrefs.SetString(regKeyPotion, potionString);
             }
             
-            string regKeySummonCode = SaveKey_Potion + PlayerManager.instance.m_PlayerInfo[0].jobType;
+            string regKeyPotionCode = SaveKey_Potion + PlayerManager.instance.m_PlayerInfo[0].jobType;
             
-            PlayerPrefs.SetString(regKeySummonCode, pivotCode);
+            PlayerPrefs.SetString(regKeyPotionCode, pivotCode);
         } 
     }
 
@@ -818,31 +818,31 @@ public class LocalDBManager : IxbeTra
 
                 string myShopCode = m_DbDataInfo_MyShop[j].Code.ToString();
                 pivotCode = pivotCode + myShopCode + sep;
-                string regKeySummon = SaveKey_MyShop + myShopCode;
-                string summonString = GetMyShopDBData(m_DbDataInfo_MyShop[j]);
+                string regKeyMyShop = SaveKey_MyShop + myShopCode;
+                string myShopString = GetMyShopDBData(m_DbDataInfo_MyShop[j]);
                 
-                PlayerPrefs.SetString(regKeySummon, summonString);
+                PlayerPrefs.SetString(regKeyMyShop, myShopString);
             }
             
-            string regKeySummonCode = SaveKey_MyShop + PlayerManager.instance.m_PlayerInfo[0].jobType;
+            string regKeyMyShopCode = SaveKey_MyShop + PlayerManager.instance.m_PlayerInfo[0].jobType;
             
-            PlayerPrefs.SetString(regKeySummonCode, pivotCode);
+            PlayerPrefs.SetString(regKeyMyShopCode, pivotCode);
         } 
     }
 
 
     public void SavePlayerPvpData()
     {
-        string regKeyPlayer = "pvpData_" + PlayerManager.instance.m_PlayerInfo[0].jobType;
+        string regKeyPlayerPvp = "pvpData_" + PlayerManager.instance.m_PlayerInfo[0].jobType;
         string playerPvpJson = GetPlayerPvpDBData(PlayerManager.instance.m_PlayerInfo[0].m_PvpInfo);
-        PlayerPrefs.SetString(regKeyPlayer, playerPvpJson);
+        PlayerPrefs.SetString(regKeyPlayerPvp, playerPvpJson);
     }
 
     public void SaveTutorial()
     {
-        string regKeyPlayer = SaveKey_Tutorial + PlayerManager.instance.m_PlayerInfo[0].jobType;
+        string regKeyTutorial = SaveKey_Tutorial + PlayerManager.instance.m_PlayerInfo[0].jobType;
         string tutorialStatJson = GetTutorialDBData();
-        PlayerPrefs.SetString(regKeyPlayer, tutorialStatJson);
+        PlayerPrefs.SetString(regKeyTutorial, tutorialStatJson);
     }
 
     public void LoadCharacter()
@@ -883,12 +883,12 @@ public class LocalDBManager : IxbeTra
 
     public void LoadPotionData()
     {
-        string regKeySummonCode         = null;
-        string[] aSummonCount = null;
+        string regKeyPotionCode         = null;
+        string[] aPotionCodes = null;
 
-        regKeySummonCode = SaveKey_Potion + PlayerManager.instance.m_PlayerInfo[0].jobType;
+        regKeyPotionCode = SaveKey_Potion + PlayerManager.instance.m_PlayerInfo[0].jobType;
 
-        if (!PlayerPrefs.HasKey(regKeySummonCode))
+        if (!PlayerPrefs.HasKey(regKeyPotionCode))
         {
             return;
         }
@@ -898,23 +898,23 @@ public class LocalDBManager : IxbeTra
             m_LoadPotionDB = new List<DBData_Potion>();
         }
 
-        string summCodeKeys = PlayerPrefs.GetString(regKeySummonCode);
+        string potionCodeKeys = PlayerPrefs.GetString(regKeyPotionCode);
 
-        if (summCodeKeys == null)
+        if (potionCodeKeys == null)
         {
             return;
         }
 
-        aSummonCount = UtilManager.instance.GetDataValue(summCodeKeys, ",");
+        aPotionCodes = UtilManager.instance.GetDataValue(potionCodeKeys, ",");
 
-        if (aSummonCount == null)
+        if (aPotionCodes == null)
         {
             return;
         }
 
-        for (int i = 0; i < aSummonCount.Length; ++i)
+        for (int i = 0; i < aPotionCodes.Length; ++i)
         {
-            string key = SaveKey_Potion + aSummonCount[i];
+            string key = SaveKey_Potion + aPotionCodes[i];
 
             if (PlayerPrefs.HasKey(key))
             {
@@ -922,10 +922,10 @@ public class LocalDBManager : IxbeTra
 
                 if (potionJson != null)
                 {
-                    string summonDB = potionJson;
+                    string potionDB = potionJson;
 
-                    DBData_Potion loadedSummonDb = GetPotionDBInfo(summonDB);
-                    m_LoadPotionDB.Add(loadedSummonDb);
+                    DBData_Potion loadedPotionDb = GetPotionDBInfo(potionDB);
+                    m_LoadPotionDB.Add(loadedPotionDb);
                 }
             }
         }
@@ -935,12 +935,12 @@ public class LocalDBManager : IxbeTra
 
     public void LoadMyShopData()
     {
-        string regKeySummonCode = null;
-        string[] aSummonCount = null;
+        string regKeyMyShopCode = null;
+        string[] aMyShopCodes = null;
 
-        regKeySummonCode = SaveKey_MyShop + PlayerManager.instance.m_PlayerInfo[0].jobType;
+        regKeyMyShopCode = SaveKey_MyShop + PlayerManager.instance.m_PlayerInfo[0].jobType;
 
-        if (!PlayerPrefs.HasKey(regKeySummonCode))
+        if (!PlayerPrefs.HasKey(regKeyMyShopCode))
         {
             return;
         }
@@ -950,23 +950,23 @@ public class LocalDBManager : IxbeTra
             m_LoadMyShopDB = new List<DBData_MyShop>();
         }
         
-        string summCodeKeys = PlayerPrefs.GetString(regKeySummonCode);
+        string myShopCodeKeys = PlayerPrefs.GetString(regKeyMyShopCode);
         
-        if (summCodeKeys == null)
+        if (myShopCodeKeys == null)
         {
             return;
         }
         
-        aSummonCount = UtilManager.instance.GetDataValue(summCodeKeys, ",");
+        aMyShopCodes = UtilManager.instance.GetDataValue(myShopCodeKeys, ",");
         
-        if (aSummonCount == null)
+        if (aMyShopCodes == null)
         {
             return;
         }
 
-        for (int i = 0; i < aSummonCount.Length; ++i)
+        for (int i = 0; i < aMyShopCodes.Length; ++i)
         {
-            string key = SaveKey_MyShop + aSummonCount[i];
+            string key = SaveKey_MyShop + aMyShopCodes[i];
 
             if (PlayerPrefs.HasKey(key))
             {
@@ -974,10 +974,10 @@ public class LocalDBManager : IxbeTra
                 
                 if (myShopJson != null)
                 {
-                    string summonDB = myShopJson;
+                    string myShopDB = myShopJson;
                     
-                    DBData_MyShop loadedSummonDb = GetMyShopDBInfo(summonDB);
-                    m_LoadMyShopDB.Add(loadedSummonDb);
+                    DBData_MyShop loadedMyShopDb = GetMyShopDBInfo(myShopDB);
+                    m_LoadMyShopDB.Add(loadedMyShopDb);
                 }
             }
         }
