@@ -72,13 +72,13 @@ public class EffectManager : IxbeTra
         // substring and overrides this parent when found.
         PlayEffect.prefab.transform.parent = obj.transform.FindChild(BoneName);
         Transform[] AllBoneObj = obj.GetComponentsInChildren<Transform>();
-        for (int cl = 0; cl < AllBoneObj.Length; cl++)
+        for (int boneIndex = 0; boneIndex < AllBoneObj.Length; boneIndex++)
         {
             // A substring match, so a bone named like another plus a suffix can be picked first,
             // in GetComponentsInChildren order.
-            if (AllBoneObj[cl].name.Contains(BoneName))
+            if (AllBoneObj[boneIndex].name.Contains(BoneName))
             {
-                PlayEffect.prefab.transform.parent = AllBoneObj[cl].transform;
+                PlayEffect.prefab.transform.parent = AllBoneObj[boneIndex].transform;
                 PlayEffect.prefab.transform.localPosition = Pos;
                 ParticleSystem[] pSystems = PlayEffect.prefab.GetComponentsInChildren<ParticleSystem>();
                 foreach (ParticleSystem child in pSystems)

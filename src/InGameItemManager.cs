@@ -1130,12 +1130,12 @@ public class InGameItemManager : ObteVex.IxbeTra
 		int time = (int)InGameManager.instance.m_fGameDurationTime;
 		long exp = InGameManager.instance.m_nTotalGainExp;
 		double gold = InGameManager.instance.m_TotalGainGold;
-		int cre = InGameManager.instance.m_TotalGainCoin;
+		int coin = InGameManager.instance.m_TotalGainCoin;
         int cash = InGameManager.instance.m_TotalGainCash;
 
         CinemaSceneManager.instance.m_bBossCutScenePlaying = false;
 
-        InGameManager.instance.m_uiStageClear.Init(time, gold, cre, cash, exp, InGameManager.instance.m_BossDropItem);
+        InGameManager.instance.m_uiStageClear.Init(time, gold, coin, cash, exp, InGameManager.instance.m_BossDropItem);
 
 		// 소환수 애니메이션
 		NpcManager.instance.SetSummonAllEffect_Init();

@@ -132,13 +132,13 @@ public class MaterialNextDataInfo
 
         // Uses up level costs in turn until one cannot be paid. With 250 exp and costs of 100 then
         // 200, the item gains one level and 150 exp is left over.
-        for (int zz = p_Item.m_lLevel; zz <= p_Item.MaxLevel; zz++)
+        for (int level = p_Item.m_lLevel; level <= p_Item.MaxLevel; level++)
         {
-            int Tgl = ItemManager.instance.GetTgl(p_Item, zz);
+            int Tgl = ItemManager.instance.GetTgl(p_Item, level);
 
             // Set before the check, so the level where the exp runs out becomes the result. If the
             // start level is above MaxLevel the loop never runs and resultLevel stays 0.
-            resultLevel = zz;
+            resultLevel = level;
 
             if (ItemManager.instance.ItemLvPriceByTgl[Tgl].Exp <= totalExp)
             {

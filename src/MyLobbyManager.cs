@@ -249,10 +249,10 @@ public class MyLobbyManager : ObteVex.IxbeTra
             RaycastHit[] hits = Physics.RaycastAll(ray.origin, ray.direction);
             foreach (RaycastHit hit in hits)
             {
-                var cg = hit.transform.GetComponent<CharacterBase>();
+                var character = hit.transform.GetComponent<CharacterBase>();
                 // Every non-front hero hit by the ray triggers a switch, so overlapping hits can
                 // send more than one request.
-                if (cg != null && !cg.m_bFront)
+                if (character != null && !character.m_bFront)
                 {
                     QuickChangeCharacter();
                 }
