@@ -1164,8 +1164,8 @@ public sealed class PlayerManager : IxbeTra
                 continue;
             }
 
-            ShopData newPotionData = GetMyShopData(myShop[i]);
-            m_PlayerInfo[playerIndex].myShopPurchaseDic.Add((int)myShop[i].code, newPotionData);
+            ShopData newShopData = GetMyShopData(myShop[i]);
+            m_PlayerInfo[playerIndex].myShopPurchaseDic.Add((int)myShop[i].code, newShopData);
         }
     }
 
