@@ -355,16 +355,16 @@ public class NetworkSender
         pkt.total_gold = playerInfo.gold;
 
         ISummonAbilities iSummon = PlayerManager.instance.GetPlayerSummonAbilities();
-        Dictionary<int, SummonAbility> testSummon = iSummon.GetEquipSummons();
-        SummonAbility teststMony = null;
-        PetInfo getInformation = null;
+        Dictionary<int, SummonAbility> equipSummons = iSummon.GetEquipSummons();
+        SummonAbility summonAbility = null;
+        PetInfo petInfo = null;
 
-         foreach(var content in testSummon)
+         foreach(var content in equipSummons)
          {
-             teststMony = content.Value;
-             getInformation = GetPetExpLevelUpInfo(teststMony.NpcProperty);
+             summonAbility = content.Value;
+             petInfo = GetPetExpLevelUpInfo(summonAbility.NpcProperty);
 
-             pkt.petinfo.Add(getInformation);
+             pkt.petinfo.Add(petInfo);
          }
 
         MainManager main = MainManager.instance;
