@@ -1044,9 +1044,9 @@ public sealed class PlayerManager : IxbeTra
             // 파티섬멸전, 인게임에서 착용중인 장비 셋업 정보를 넘겨주는 부분
             if (SceneManager.instance.GetCurGameMode() == SceneManager.eGAMEMODE.eMODE_CHAPTER)
             {
-                PlayerInfo TestInfo = UI_Menu.GetCurrPlayerInfo();
-                InGameManager.instance.m_uiInven.LeaderEquipItemSetIndexs = InventoryManager.instance.GetSetItemIndexs(TestInfo.curEquipItems);
-                InGameManager.instance.m_uiInven.LeaderSetItems = InventoryManager.instance.GetSetItemDatas(TestInfo.curEquipItems);
+                PlayerInfo curPlayerInfo = UI_Menu.GetCurrPlayerInfo();
+                InGameManager.instance.m_uiInven.LeaderEquipItemSetIndexs = InventoryManager.instance.GetSetItemIndexs(curPlayerInfo.curEquipItems);
+                InGameManager.instance.m_uiInven.LeaderSetItems = InventoryManager.instance.GetSetItemDatas(curPlayerInfo.curEquipItems);
             }
 
             m_PlayerInfo[playerIdx].playerCharBase.InitAttackInfos();
