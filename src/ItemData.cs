@@ -241,14 +241,14 @@ public class ItemData
 
         fItemDefense = CExcelData_ITEM_DATA.instance.ITEM_DATABASE_GetITEM_DEFENSE(nExcelIndex);
         string defRatio = CExcelData_ITEM_DATA.instance.ITEM_DATABASE_GetITEM_DEF_MAX_RATIO(nExcelIndex);
-        string attacRatios = UtilManager.instance.SplitString("`", defRatio);
-        itemDefRatios = UtilManager.instance.SplitFloatArr(",", attacRatios);
+        string defRatios = UtilManager.instance.SplitString("`", defRatio);
+        itemDefRatios = UtilManager.instance.SplitFloatArr(",", defRatios);
         itemDefenseRatio = UnityEngine.Random.Range(itemDefRatios[0], itemDefRatios[1]);
         usItemMaxHP = (float)CExcelData_ITEM_DATA.instance.ITEM_DATABASE_GetITEM_MAX_HP(nExcelIndex);
 
         string hpratio = CExcelData_ITEM_DATA.instance.ITEM_DATABASE_GetITEM_HP_MAX_RATIO(nExcelIndex);
-        string attackRatio = UtilManager.instance.SplitString("`", hpratio);
-        itemHPRatios = UtilManager.instance.SplitFloatArr(",", attackRatio);
+        string hpRatios = UtilManager.instance.SplitString("`", hpratio);
+        itemHPRatios = UtilManager.instance.SplitFloatArr(",", hpRatios);
         itemMaxHPRatio = UnityEngine.Random.Range(itemHPRatios[0], itemHPRatios[1]);
 
         // The base values copy the table values before any level-up changes them.

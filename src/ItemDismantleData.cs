@@ -16,10 +16,10 @@ public class ItemDismantleData
         // The count cell looks like "`min,max", e.g. "`2,5". Fewer than two numbers makes the
         // index reads throw.
         string itemCount = CExcelData_ITEM_DISMANTLE_DATA.instance.ITEM_DISMANTL_DATABASE_GetMATERIAL_COUNT(nExcelIndex);
-        string attackRatio = UtilManager.instance.SplitString("`",itemCount);
-        int[] attactRatio = UtilManager.instance.SplitIntArr(",",attackRatio);
+        string countRange = UtilManager.instance.SplitString("`",itemCount);
+        int[] counts = UtilManager.instance.SplitIntArr(",",countRange);
 
-        m_OutPutItemMinCount = attactRatio[0];
-        m_OutPutItemMaxCount = attactRatio[1];
+        m_OutPutItemMinCount = counts[0];
+        m_OutPutItemMaxCount = counts[1];
     } 
 }
