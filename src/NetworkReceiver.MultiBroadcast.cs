@@ -442,8 +442,7 @@ public partial class NetworkReceiver {
 		if (tempObj == null) return;
 		blame_messages.PcMoveRepl msg = tempObj as blame_messages.PcMoveRepl;
 		
-		blame_messages.ErrorCode ec = msg.@error_code;
-		switch(ec)
+		switch(msg.@error_code)
 		{
 		case ErrorCode.ERR_OK:
 
@@ -459,8 +458,7 @@ public partial class NetworkReceiver {
 		if (tempObj == null) return;
 		blame_messages.PcAttackRepl msg = tempObj as blame_messages.PcAttackRepl;
 		
-		blame_messages.ErrorCode ec = msg.@error_code;
-		switch(ec)
+		switch(msg.@error_code)
 		{
 		case ErrorCode.ERR_OK:
 			break;
@@ -477,8 +475,7 @@ public partial class NetworkReceiver {
 		if (tempObj == null) return;
 		blame_messages.PcActiveSkillRepl msg = tempObj as blame_messages.PcActiveSkillRepl;
 		
-		blame_messages.ErrorCode ec = msg.@error_code;
-		switch(ec)
+		switch(msg.@error_code)
 		{
 		case ErrorCode.ERR_OK:
 			break;
@@ -801,8 +798,7 @@ public partial class NetworkReceiver {
 		if (tempObj == null) return;
 		blame_messages.ComposeJewelRepl msg = tempObj as blame_messages.ComposeJewelRepl;
 		
-		blame_messages.ErrorCode ec = msg.@error_code;
-		switch(ec)
+		switch(msg.@error_code)
 		{
 		case ErrorCode.ERR_OK:
 			break;

@@ -31,8 +31,7 @@ public partial class NetworkReceiver
     {
         string ResultString = MiniJSON.Json.Serialize(json as Dictionary<string, object>);
 
-		Dictionary<string, object> dicResult = (Dictionary<string, object>)MiniJSON.Json.Deserialize(ResultString);
-		return dicResult;
+		return (Dictionary<string, object>)MiniJSON.Json.Deserialize(ResultString);
 	}
 
 

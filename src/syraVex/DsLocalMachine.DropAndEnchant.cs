@@ -262,9 +262,7 @@ namespace syraVex
 			Dictionary<int, DsBaseMaterial> BaseMaterials = pCharacter.FetchBaseMaterials();
 			
 			int unEquipItemCount = GetUnEquipItemCount(MyItems);
-			int baseMatCount =  BaseMaterials.Count;
-			
-			return unEquipItemCount + baseMatCount;
+			return unEquipItemCount + BaseMaterials.Count;
 		}
 		
 		private int GetUnEquipItemCount(Dictionary<int, DsItem> items)

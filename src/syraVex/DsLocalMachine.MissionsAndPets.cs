@@ -21,8 +21,7 @@ namespace syraVex
 
 			replInfo = OnRewardMission(reqInfo);
 			
-			var t1 = replInfo.error_code;
-			switch (t1)
+			switch (replInfo.error_code)
 			{
 			case blame_messages.ErrorCode.NO_ERROR:
 			{
@@ -452,8 +451,7 @@ namespace syraVex
 			reqInfo.total_gold = PlayerManager.instance.m_PlayerInfo[0].gold;
 			replInfo = OnPetEnchantLevelUp(reqInfo);
 			
-			var t1 = replInfo.error_code;
-			switch (t1)
+			switch (replInfo.error_code)
 			{
 			case blame_messages.ErrorCode.NO_ERROR:
 				{
@@ -645,8 +643,7 @@ namespace syraVex
 			}
 			replInfo = OnPetExpLevelUp(reqInfo);
 			
-			var t1 = replInfo.error_code;
-			switch (t1)
+			switch (replInfo.error_code)
 			{
 			case blame_messages.ErrorCode.NO_ERROR:
 				{
@@ -755,8 +752,7 @@ namespace syraVex
 
 			replInfo = SendPetGradeUpReq(reqInfo);
 
-			var t2 = replInfo.error_code;
-			switch (t2)
+			switch (replInfo.error_code)
 			{
 			case blame_messages.ErrorCode.NO_ERROR:
 				{
@@ -863,8 +859,7 @@ namespace syraVex
 			reqInfo.slot_index = slotIndex;
 			replInfo = OnPetSlotLevelUp(reqInfo);
 			
-			var t1 = replInfo.error_code;
-			switch (t1)
+			switch (replInfo.error_code)
 			{
 			case blame_messages.ErrorCode.NO_ERROR:
 				
@@ -1055,8 +1050,7 @@ namespace syraVex
 
 			replInfo = OnPlayerLevelUp(reqInfo);
 
-			var t2 = replInfo.error_code;
-			switch (t2)
+			switch (replInfo.error_code)
 			{
 			case blame_messages.ErrorCode.NO_ERROR:
 				{
@@ -1238,8 +1232,7 @@ namespace syraVex
 			
 			replInfo = OnUsePotion(reqInfo);
 			
-			var t1 = replInfo.error_code;
-			switch (t1)
+			switch (replInfo.error_code)
 			{
 			case blame_messages.ErrorCode.NO_ERROR:
 			{				

@@ -661,9 +661,7 @@ namespace syraVex
             // Exp is floor + coef × floor^quot, truncated to int. Example: with coef 2 and quot
             // 1.5, floor 100 gives 100 + 2 × 1000 = 2100.
             var pv = Mathf.Pow(curFloor, (float)mfDT.m_StageReborn_ExpQuot);
-            int resultExp = (int)(curFloor + mfDT.m_StageReborn_ExpCoef * pv);
-
-            return resultExp;
+            return (int)(curFloor + mfDT.m_StageReborn_ExpCoef * pv);
         }
 
         private int GetCoinBonus(int coinStatLevel)
@@ -673,8 +671,7 @@ namespace syraVex
 
             // The medal bonus is value + norm × round(level^quot), rounded to an int percentage.
             var powValue = Mathf.Round(Mathf.Pow(coinStatLevel, (float)(dt.m_lCoinBQuot)));
-            int value = (int)Mathf.Round((float)(dt.m_lCoinBValue + dt.m_lCoinBNorm * powValue));
-            return value;
+            return (int)Mathf.Round((float)(dt.m_lCoinBValue + dt.m_lCoinBNorm * powValue));
         }
 
         private float GetRebirthLevelAttribute_CoinGainRatio(DsCharacter pCharacter)

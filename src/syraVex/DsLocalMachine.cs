@@ -23,8 +23,7 @@ namespace syraVex
         /// </summary>
         public static long CurrentTime(int nAddTime = 0)
         {
-            long lSecond = ToUnixtime(DateTime.Now);
-            return lSecond;
+            return ToUnixtime(DateTime.Now);
         }
         public static long ToUnixtime(DateTime date)
         {
@@ -56,8 +55,7 @@ namespace syraVex
             // succession do not share a time-based seed.
             int iSeed = Guid.NewGuid().GetHashCode();
             System.Random gRandom = new System.Random(iSeed);
-            int r = gRandom.Next(lMin, lMax + 1);
-            return r;
+            return gRandom.Next(lMin, lMax + 1);
         }
         public static int rand()
         {

@@ -112,8 +112,7 @@ namespace syraVex
 		
 		public double CurrentTime (double dValue)
 		{
-			double dCurrentTime = 0;
-			return dCurrentTime;
+			return 0;
 		}
 		
 	}
