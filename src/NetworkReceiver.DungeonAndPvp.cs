@@ -49,7 +49,7 @@ public partial class NetworkReceiver
 			}
 			break;
 		default:
-			PopupManager.instance.ShowPopupOneButton( ((ErrorCode)repl.error_code).ToString(), CDataManager.m_LocalText["ok"], null );
+			PopupManager.instance.ShowPopupOneButton( repl.error_code.ToString(), CDataManager.m_LocalText["ok"], null );
 			break;
 		}
 	}
@@ -122,7 +122,7 @@ public partial class NetworkReceiver
 			break;
 
 		default:
-			PopupManager.instance.ShowPopupOneButton( ((ErrorCode)repl.error_code).ToString(), CDataManager.m_LocalText["ok"], null );
+			PopupManager.instance.ShowPopupOneButton( repl.error_code.ToString(), CDataManager.m_LocalText["ok"], null );
 
 			break;
 		}
@@ -167,7 +167,7 @@ public partial class NetworkReceiver
 			break;
 
 		default:
-			PopupManager.instance.ShowPopupOneButton( ((ErrorCode)repl.error_code).ToString(), CDataManager.m_LocalText["ok"], null );
+			PopupManager.instance.ShowPopupOneButton( repl.error_code.ToString(), CDataManager.m_LocalText["ok"], null );
 
 			break;
 		}
@@ -199,7 +199,7 @@ public partial class NetworkReceiver
 			break;
 
 		default:
-			PopupManager.instance.ShowPopupOneButton( ((ErrorCode)repl.error_code).ToString(), CDataManager.m_LocalText["ok"], null );
+			PopupManager.instance.ShowPopupOneButton( repl.error_code.ToString(), CDataManager.m_LocalText["ok"], null );
 
 			break;
 		}
@@ -224,7 +224,7 @@ public partial class NetworkReceiver
 			break;
 
 		default:
-			PopupManager.instance.ShowPopupOneButton( ((ErrorCode)repl.error_code).ToString(), CDataManager.m_LocalText["ok"], null );
+			PopupManager.instance.ShowPopupOneButton( repl.error_code.ToString(), CDataManager.m_LocalText["ok"], null );
 
 			break;
 		}
@@ -269,7 +269,7 @@ public partial class NetworkReceiver
 			SceneManager.instance.SetSceneState( SceneManager.eSCENE_STATE.Scenario );
 			break;
 		default:
-			PopupManager.instance.ShowPopupOneButton( ((ErrorCode)repl.error_code).ToString(), CDataManager.m_LocalText["ok"], null );
+			PopupManager.instance.ShowPopupOneButton( repl.error_code.ToString(), CDataManager.m_LocalText["ok"], null );
 
 			break;
 		}
@@ -317,7 +317,7 @@ public partial class NetworkReceiver
 		var repl = message as blame_messages.FreeFightResultRepl;
 
 		UI_FreeFightEnd ui = (UI_FreeFightEnd)SceneManager.instance.SetUIComponent(SceneManager.eCOMPONENT.FreeFightEnd);
-		ui.Init( (int)repl.score );
+		ui.Init( repl.score );
 
 	}
 
@@ -376,7 +376,7 @@ public partial class NetworkReceiver
 			break;
 
 		default:
-			PopupManager.instance.ShowPopupOneButton( ((ErrorCode)repl.error_code).ToString(), CDataManager.m_LocalText["ok"], null );
+			PopupManager.instance.ShowPopupOneButton( repl.error_code.ToString(), CDataManager.m_LocalText["ok"], null );
 			break;
 		}
 	}
@@ -398,7 +398,7 @@ public partial class NetworkReceiver
 			break;
 
 		default:
-			PopupManager.instance.ShowPopupOneButton( ((ErrorCode)repl.error_code).ToString(), CDataManager.m_LocalText["ok"], null );
+			PopupManager.instance.ShowPopupOneButton( repl.error_code.ToString(), CDataManager.m_LocalText["ok"], null );
 			
 			break;
 		}
@@ -438,7 +438,7 @@ public partial class NetworkReceiver
 
 			break;
 		default:
-			PopupManager.instance.ShowPopupOneButton( ((ErrorCode)repl.error_code).ToString(), CDataManager.m_LocalText["ok"], null );
+			PopupManager.instance.ShowPopupOneButton( repl.error_code.ToString(), CDataManager.m_LocalText["ok"], null );
 
 			break;
 		}
@@ -458,7 +458,7 @@ public partial class NetworkReceiver
 		case ErrorCode.NONE:
 			break;
 		default:
-			PopupManager.instance.ShowPopupOneButton(((ErrorCode)repl.error_code).ToString(), CDataManager.m_LocalText["ok"], null );
+			PopupManager.instance.ShowPopupOneButton(repl.error_code.ToString(), CDataManager.m_LocalText["ok"], null );
 			break;
 		}
 	}
@@ -598,7 +598,7 @@ public partial class NetworkReceiver
 				// the inventory popup.
 				InGameManager.instance.m_uiInven.m_inventoryItems.inventoryStep = 1;
 
-				string msg = CDataManager.m_LocalText["wrong_request"] + "\n" + ((ErrorCode)repl.error_code).ToString();
+				string msg = CDataManager.m_LocalText["wrong_request"] + "\n" + repl.error_code.ToString();
 				PopupManager.instance.ShowPopupOneButton( msg, CDataManager.m_LocalText["ok"], 
 				                                         () => 
 				                                         {

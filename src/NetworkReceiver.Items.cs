@@ -39,7 +39,7 @@ public partial class NetworkReceiver
                             // The ticket count is only overwritten when the server sent it;
                             // otherwise the old count stays.
                             if (check4v4PvpTicketTimeRepl.remain_pvp_ticketSpecified == true)
-                                PlayerManager.instance.m_PlayerInfo[0].pvpTicket = (int)check4v4PvpTicketTimeRepl.remain_pvp_ticket;
+                                PlayerManager.instance.m_PlayerInfo[0].pvpTicket = check4v4PvpTicketTimeRepl.remain_pvp_ticket;
 
                             // The lobby may not exist when this reply comes in, so it is refreshed
                             // only if present.

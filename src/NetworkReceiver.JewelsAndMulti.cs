@@ -558,7 +558,7 @@ public partial class NetworkReceiver
             RaidManager.instance.m_RaidPcInfo[i].imax_hp = repl.pcs[i].max_hp;
             // The stance is shifted down by one, so a server stance of 1 is stored as 0.
             RaidManager.instance.m_RaidPcInfo[i].istance = repl.pcs[i].stance - 1;
-            RaidManager.instance.m_RaidPcInfo[i].iStartPos = new Vector3((float)repl.pcs[i].start_pos.x, (float)repl.pcs[i].start_pos.y, (float)repl.pcs[i].start_pos.z);
+            RaidManager.instance.m_RaidPcInfo[i].iStartPos = new Vector3(repl.pcs[i].start_pos.x, repl.pcs[i].start_pos.y, repl.pcs[i].start_pos.z);
         }
 
         // The event trigger and scene file name are looked up by the dungeon's sequence index and

@@ -40,9 +40,9 @@ public partial class NetworkReceiver {
 						}
 					}
 
-					Vector3 endpos = new Vector3((float)msg.end_pos.x,(float)msg.end_pos.y,(float)msg.end_pos.z);
-					Vector3 currentpos = new Vector3((float)msg.current_pos.x,(float)msg.current_pos.y,(float)msg.current_pos.z);
-					Vector3 direction = new Vector3((float)msg.direction.x,(float)msg.direction.y,(float)msg.direction.z);
+					Vector3 endpos = new Vector3(msg.end_pos.x,msg.end_pos.y,msg.end_pos.z);
+					Vector3 currentpos = new Vector3(msg.current_pos.x,msg.current_pos.y,msg.current_pos.z);
+					Vector3 direction = new Vector3(msg.direction.x,msg.direction.y,msg.direction.z);
 
 					if(msg.type ==(byte)eMoveType.eJUMP)
 					{
@@ -340,9 +340,9 @@ public partial class NetworkReceiver {
 		// charUniqID 0 is the local player, which moves itself; only remote copies are turned and
 		// snapped.
 		if(charbase.charUniqID != 0)
-			charbase.LookAtY(charbase.transform.position+new Vector3((float)msg.new_pos.x,(float)msg.new_pos.y,(float)msg.new_pos.z));
+			charbase.LookAtY(charbase.transform.position+new Vector3(msg.new_pos.x,msg.new_pos.y,msg.new_pos.z));
 		
-		Vector3 serverpos =  new Vector3((float)msg.pos.x,(float)msg.pos.y,(float)msg.pos.z);
+		Vector3 serverpos =  new Vector3(msg.pos.x,msg.pos.y,msg.pos.z);
 		Vector3 currentpos = charbase.m_MyObj.transform.position;
 		
 		float fTemp = (serverpos-currentpos).sqrMagnitude;
@@ -391,11 +391,11 @@ public partial class NetworkReceiver {
 					//연계속성기 발동(시전시바로)1
 
 					if(msg.normal_attack_type < pSkillInfo.skillinfo.link_Skill_Code.Count && pSkillInfo.skillinfo.link_Skill_Code[(int)msg.normal_attack_type] > 0)
-						LinkSkillProcess(msg.targets[h].buff_list,charbase,destbase,pSkillInfo.skillinfo,msg.normal_attack_type , new Vector3((float)msg.targets[h].current_pos.x,(float)msg.targets[h].current_pos.y,(float)msg.targets[h].current_pos.z),serverpos);
+						LinkSkillProcess(msg.targets[h].buff_list,charbase,destbase,pSkillInfo.skillinfo,msg.normal_attack_type , new Vector3(msg.targets[h].current_pos.x,msg.targets[h].current_pos.y,msg.targets[h].current_pos.z),serverpos);
 
 					
 					if(msg.normal_attack_type < pSkillInfo.skillinfo.chain_Affect_Code.Count && pSkillInfo.skillinfo.chain_Affect_Code[(int)msg.normal_attack_type] > 0)
-						ChainSkillProcess(msg.targets[h].buff_list,charbase,destbase,pSkillInfo.skillinfo,msg.normal_attack_type , new Vector3((float)msg.targets[h].current_pos.x,(float)msg.targets[h].current_pos.y,(float)msg.targets[h].current_pos.z),serverpos);
+						ChainSkillProcess(msg.targets[h].buff_list,charbase,destbase,pSkillInfo.skillinfo,msg.normal_attack_type , new Vector3(msg.targets[h].current_pos.x,msg.targets[h].current_pos.y,msg.targets[h].current_pos.z),serverpos);
 					
 					destbase.damageCalculationData.fCURRENT_HIT_POINT = msg.targets[h].remain_hp;
 					
@@ -502,11 +502,11 @@ public partial class NetworkReceiver {
 		if(charbase==null)
 			return;
 
-		Vector3 area = new Vector3 ((float)msg.area.x,(float)msg.area.y,(float)msg.area.z);
-		Vector3 serverpos =  new Vector3((float)msg.pos.x,(float)msg.pos.y,(float)msg.pos.z);
+		Vector3 area = new Vector3 (msg.area.x,msg.area.y,msg.area.z);
+		Vector3 serverpos =  new Vector3(msg.pos.x,msg.pos.y,msg.pos.z);
 		Vector3 pos = charbase.m_MyObj.transform.position;
 
-		CAttackInfo pSkillInfo = charbase.GetAttackInfo((int)msg.skill_code);
+		CAttackInfo pSkillInfo = charbase.GetAttackInfo(msg.skill_code);
 
 		charbase.damageCalculationData.fCURRENT_HIT_POINT = msg.remain_hp;
 
@@ -523,7 +523,7 @@ public partial class NetworkReceiver {
 				charbase.attackTarget=charbase;
 
 			if(charbase.charUniqID !=0)
-				charbase.LookAtY(charbase.transform.position+new Vector3((float)msg.new_pos.x,(float)msg.new_pos.y,(float)msg.new_pos.z));
+				charbase.LookAtY(charbase.transform.position+new Vector3(msg.new_pos.x,msg.new_pos.y,msg.new_pos.z));
 
 			float fTemp = (serverpos-pos).sqrMagnitude;
 			if(fTemp<0)
@@ -572,7 +572,7 @@ public partial class NetworkReceiver {
 
 				if(charbase.m_CharAi.m_eType == eAIType.eNPC || charbase.m_CharAi.m_eType == eAIType.eHERONPC)
 				{
-					((NpcAI)(charbase.m_CharAi)).SetSkillState((int)msg.skill_code);
+					((NpcAI)(charbase.m_CharAi)).SetSkillState(msg.skill_code);
 				}
 				else if (charbase.m_CharAi.m_eType == eAIType.ePC)
 				{
@@ -585,11 +585,11 @@ public partial class NetworkReceiver {
 							((AutoAI)(charbase.m_CharAi)).SetRevivalState();
 						}
 						else
-							((AutoAI)(charbase.m_CharAi)).SetSkillState((int)msg.skill_code);
+							((AutoAI)(charbase.m_CharAi)).SetSkillState(msg.skill_code);
 					}
 					else
 					{
-						((AutoAI)(charbase.m_CharAi)).SetSkillState((int)msg.skill_code);
+						((AutoAI)(charbase.m_CharAi)).SetSkillState(msg.skill_code);
 
 					}
 				}					
@@ -598,7 +598,7 @@ public partial class NetworkReceiver {
 		else	//스킬 명중 처리
 		{
 			//스킬을 시전하고 명중처리가 됬다. 네트웍 처리 완료
-			if(charbase.m_SkillNetReturnData.m_Waiting  && charbase.m_SkillNetReturnData.m_iSkillCode == (int)msg.skill_code)
+			if(charbase.m_SkillNetReturnData.m_Waiting  && charbase.m_SkillNetReturnData.m_iSkillCode == msg.skill_code)
 			{
 				charbase.m_SkillNetReturnData.m_Waiting = false;
 				charbase.m_SkillNetReturnData.m_bPacketReceive = true;
@@ -622,14 +622,14 @@ public partial class NetworkReceiver {
 						//연계속성기 발동(시전시바로)
 						if(msg.normal_attack_type < pSkillInfo.skillinfo.link_Skill_Code.Count && pSkillInfo.skillinfo.link_Skill_Code[(int)msg.normal_attack_type] > 0)
 						{
-							LinkSkillProcess(msg.affected_targets[i].buff_list,charbase,destbase,pSkillInfo.skillinfo,msg.normal_attack_type , new Vector3((float)msg.affected_targets[i].current_pos.x,(float)msg.affected_targets[i].current_pos.y,(float)msg.affected_targets[i].current_pos.z),serverpos);
+							LinkSkillProcess(msg.affected_targets[i].buff_list,charbase,destbase,pSkillInfo.skillinfo,msg.normal_attack_type , new Vector3(msg.affected_targets[i].current_pos.x,msg.affected_targets[i].current_pos.y,msg.affected_targets[i].current_pos.z),serverpos);
 						}
 
 						//체인
 						if(msg.normal_attack_type < pSkillInfo.skillinfo.chain_Affect_Code.Count && pSkillInfo.skillinfo.chain_Affect_Code[(int)msg.normal_attack_type] > 0)
-							ChainSkillProcess(msg.affected_targets[i].buff_list,charbase,destbase,pSkillInfo.skillinfo,msg.normal_attack_type , new Vector3((float)msg.affected_targets[i].current_pos.x,(float)msg.affected_targets[i].current_pos.y,(float)msg.affected_targets[i].current_pos.z),serverpos);
+							ChainSkillProcess(msg.affected_targets[i].buff_list,charbase,destbase,pSkillInfo.skillinfo,msg.normal_attack_type , new Vector3(msg.affected_targets[i].current_pos.x,msg.affected_targets[i].current_pos.y,msg.affected_targets[i].current_pos.z),serverpos);
 
-						destbase.GetHitSkill(charbase,charbase.m_AttackInfos[(int)msg.skill_code].skillinfo,(int)msg.normal_attack_type,false);
+						destbase.GetHitSkill(charbase,charbase.m_AttackInfos[msg.skill_code].skillinfo,(int)msg.normal_attack_type,false);
 					}
 
 					if(msg.affected_targets[i].status_effect == blame_messages.StatusEffect.GUARDBREAK)
@@ -685,7 +685,7 @@ public partial class NetworkReceiver {
 								}
 
 								pTemp.m_bDontprevent = true;
-								destbase.AddExtraBuff((int)msg.skill_code, pTemp, msg.affected_targets[i].extra_affected_value2);
+								destbase.AddExtraBuff(msg.skill_code, pTemp, msg.affected_targets[i].extra_affected_value2);
 							}
 
 						}

@@ -399,7 +399,7 @@ public partial class NetworkReceiver
             ChatNetworkManager.instance.JoinChannel(receiveMessage.chat_channel, ChatNetworkManager.eCHANNEL.PARTY);
 
         // When no map matches dungeon_uid, the generic raid label is used as the name.
-        MapData mapData = MapManager.instance.GetMapDataByStageIndex((int)receiveMessage.dungeon_uid);
+        MapData mapData = MapManager.instance.GetMapDataByStageIndex(receiveMessage.dungeon_uid);
 
         string mapname = "레이드";
         if (mapData != null)
@@ -413,7 +413,7 @@ public partial class NetworkReceiver
             {
                 // Accepting sends the dungeon index and invitation key from this reply. The lambda
                 // captures receiveMessage.
-                RaidManager.instance.InviateRaid((int)receiveMessage.dungeon_uid, receiveMessage.invitation_key);
+                RaidManager.instance.InviateRaid(receiveMessage.dungeon_uid, receiveMessage.invitation_key);
             }); // 예
     }
 

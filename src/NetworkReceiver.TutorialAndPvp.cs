@@ -586,13 +586,13 @@ public partial class NetworkReceiver
                 {
                     // The jump count is cast to byte, so values above 255 wrap around.
                     if (replMessage.today_jump_countSpecified)
-                        PlayerManager.instance.m_PlayerInfo[0].m_FloorJumpingCount = (byte)replMessage.today_jump_count;
+                        PlayerManager.instance.m_PlayerInfo[0].m_FloorJumpingCount = replMessage.today_jump_count;
                     if (replMessage.rermain_rebirth_stoneSpecified)
-                        PlayerManager.instance.m_PlayerInfo[0].RebirthStone = (int)replMessage.rermain_rebirth_stone;
+                        PlayerManager.instance.m_PlayerInfo[0].RebirthStone = replMessage.rermain_rebirth_stone;
 
                     // current_stage_floor is stored before the stage number is built, because
                     // GetModefiedCurrentFloor works from the current floor.
-                    PlayerManager.instance.m_PlayerInfo[0].m_CurFloor = (int)replMessage.current_stage_floor;
+                    PlayerManager.instance.m_PlayerInfo[0].m_CurFloor = replMessage.current_stage_floor;
 
                     InGameManager.instance.CleanUpFloor();
 
@@ -686,7 +686,7 @@ public partial class NetworkReceiver
 
                     if (replMessage.remain_pvp_ticketSpecified)
                     {
-                        PlayerManager.instance.playerInfoList[0].pvpTicket = (int)replMessage.remain_pvp_ticket;
+                        PlayerManager.instance.playerInfoList[0].pvpTicket = replMessage.remain_pvp_ticket;
                     }
 
                     // The lobby is activated before it is filled, then the menu and combo UI are
@@ -925,7 +925,7 @@ public partial class NetworkReceiver
 
                     if (replMessage.remain_pvp_ticketSpecified)
                     {
-                        PlayerManager.instance.playerInfoList[0].pvpTicket = (int)replMessage.remain_pvp_ticket;
+                        PlayerManager.instance.playerInfoList[0].pvpTicket = replMessage.remain_pvp_ticket;
                     }
 
                     // 젬으로 입장해도, 상대방 Info는 표시바람.

@@ -530,7 +530,7 @@ namespace syraVex
       Characters.Add(pNewChar.GetObjectId(), pNewChar);
 
       CExcelData_RESTRICTION_DATA pRestrictionData = CExcelData_RESTRICTION_DATA.instance;
-      uint lCash = (uint)pRestrictionData.RESTRICTION_DATABASE_GetSTART_CASH(0);
+      uint lCash = pRestrictionData.RESTRICTION_DATABASE_GetSTART_CASH(0);
       // The starting cash is added to the existing balance, and the reply carries that total
       // rather than the bonus alone.
       int Cash = (int)pAccount.GetCash() + (int)lCash;

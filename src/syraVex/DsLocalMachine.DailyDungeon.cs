@@ -548,8 +548,8 @@ namespace syraVex
 						SendMailToMailBox(dicMail, iMailBoxOrder, eMailTarget, (int)MailTapType.ITEM, (int)MailCategoryType.REWARD, (int)MailContentType.REWARD_SYSTEM_REBIRTH_STONE, iRewardValue, strReason, lExpireTime);
 						pAccount.SetMailBoxTapNew_2(true);
 						pResponse.set_mailbox_tab_new_2(true);
-						pResponse.set_add_rebirth_stone((int)iRewardValue);
-						pResponse.set_remain_rebirth_stone((int)pCharacter.GetRebirthStone());
+						pResponse.set_add_rebirth_stone(iRewardValue);
+						pResponse.set_remain_rebirth_stone(pCharacter.GetRebirthStone());
 					}
 					else if (iRewardType == (int)RewardType.EXP_WEAPON)
 					{
@@ -567,7 +567,7 @@ namespace syraVex
 					pAccount.SetMailBoxOrder(iMailBoxOrder);
 
 					// Ends up holding the last row's reward value, whatever its type.
-					pResponse.set_randombox_index((int)iRewardValue);
+					pResponse.set_randombox_index(iRewardValue);
 				}
 
 
@@ -644,8 +644,8 @@ namespace syraVex
 						// Here the mail order is advanced only when a mail is actually sent.
 						pAccount.SetMailBoxOrder(iMailBoxOrder);
 						pResponse.set_mailbox_tab_new_2(true);
-						pResponse.set_add_enchant_stone((int)iRewardValue);
-						pResponse.set_remain_enchant_stone((int)pCharacter.GetEnchantStone());
+						pResponse.set_add_enchant_stone(iRewardValue);
+						pResponse.set_remain_enchant_stone(pCharacter.GetEnchantStone());
 					}
 				}
 

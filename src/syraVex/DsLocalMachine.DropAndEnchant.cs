@@ -17,7 +17,7 @@ namespace syraVex
 			syraVex.JalvaLor.DropItemReq request = pRequest;
 			blame_messages.DropType DropType = request.drop_type;
 
-			int RewardGroupID = (int)request.drop_reward_group_id;
+			int RewardGroupID = request.drop_reward_group_id;
 			bool isBoss = request.is_boss;
 
 			DsCharacter Character = account.GetCharacter(account.GetCurrentCharacter());
@@ -863,7 +863,7 @@ namespace syraVex
 			syraVex.JalvaLor.EquipItemReq request = pRequest;
 			int uid = (int)request.item_uid;
 			blame_messages.ItemStatus status = request.want_status;
-			int owner = (int)request.owner;
+			int owner = request.owner;
 			
 			bool isExist = items.ContainsKey(uid);
 			if(isExist == false)
@@ -896,7 +896,7 @@ namespace syraVex
 			if(status == blame_messages.ItemStatus.IS_EQUIP)
 			{
 				int changeItemType = tableData.m_lClassKind;
-				int changePlayerClass = (int)character.GetAttrClass();
+				int changePlayerClass = character.GetAttrClass();
 				
 				if(tableData.m_lClassKind != (int)blame_messages.ItemClassKind.ITEM_CLASS_KIND_ALL && tableData.m_lClassKind != character.GetAttrClass() )
 				{

@@ -116,7 +116,7 @@ namespace syraVex {
 
             EquipJewelReq req = pRequest;
             int nItemUid = (int)req.item_uid;
-            int nSlot = (int)req.slot;
+            int nSlot = req.slot;
             int nJewelUid = (int)req.jewel_uid;
             Dictionary<int, DsItem> itemDBMap = ptCharacter.FetchItems();
 
@@ -319,9 +319,9 @@ namespace syraVex {
             DsCharacter ptCharacter = ptAccount.GetCharacter(ptAccount.GetCurrentCharacter());
 
             EquipPetSlotReq req = pRequest;
-            int nPetIndex = (int)req.pet_index;
+            int nPetIndex = req.pet_index;
             PetSlotType slotType = req.slot_type;
-            int nSlotIndex = (int)req.slot_index;
+            int nSlotIndex = req.slot_index;
 
             // Slot types at or below 0 are rejected here. Indices above 2 pass this check but
             // match no branch below, so no slot is written, yet the reply still reports SUCCESS.
@@ -827,7 +827,7 @@ namespace syraVex {
             {
                 // Maps the three consecutive potion drop types to potion codes 1, 2 and 3, with HP
                 // giving 1. This relies on the enum values being adjacent and in HP, SP, SV order.
-                potionCode = (int)eType - (int)((int)eDROP_TYPE.POINT_POTION_HP_REWARD - 1); 
+                potionCode = (int)eType - ((int)eDROP_TYPE.POINT_POTION_HP_REWARD - 1); 
 
                 if (playerPotionMap.ContainsKey(potionCode) == false)
                 {

@@ -276,11 +276,11 @@ namespace syraVex
 						// The jump count and stones are overwritten only when the reply carries
 						// them. Otherwise the client keeps its current values.
 						if (kRepl.today_jump_countSpecified == true)
-							PlayerManager.instance.m_PlayerInfo[0].m_FloorJumpingCount = (byte)kRepl.today_jump_count;
+							PlayerManager.instance.m_PlayerInfo[0].m_FloorJumpingCount = kRepl.today_jump_count;
 
 						if (kRepl.rermain_rebirth_stoneSpecified == true)
-							PlayerManager.instance.m_PlayerInfo[0].RebirthStone = (int)kRepl.rermain_rebirth_stone;
-						PlayerManager.instance.m_PlayerInfo[0].m_CurFloor = (int)kRepl.current_stage_floor;
+							PlayerManager.instance.m_PlayerInfo[0].RebirthStone = kRepl.rermain_rebirth_stone;
+						PlayerManager.instance.m_PlayerInfo[0].m_CurFloor = kRepl.current_stage_floor;
 
 						// The current floor is torn down before the next stage data is built from
 						// the floor number just stored.
@@ -337,7 +337,7 @@ namespace syraVex
 			syraVex.JalvaLor.JumpStageFloorReq kReq = pRequest;
 
 
-			int reqFloor = (int)kReq.request_floor;
+			int reqFloor = kReq.request_floor;
 			int currentFloor = kCharacter.GetCurrentStage();
 			// The stone cost is one plus one per full ten floors jumped, with integer division
 			// truncating toward zero. From floor 100 to 135 that is 35 / 10 + 1 = 4 stones, and a

@@ -319,7 +319,7 @@ namespace syraVex
             // enumeration.
             foreach (KeyValuePair<int, DsMailABox> info in mailboxTemp)
             {
-                var mailbox = info.Value as DsMailABox;
+                var mailbox = info.Value;
                 if (mailbox == null)
                 {
                     listDel.Add(info.Key);
@@ -336,7 +336,7 @@ namespace syraVex
             foreach (var mail in mailboxTemp)
             {
                 nIndex = mail.Key;
-                DsMailABox pMailBox = mail.Value as DsMailABox;
+                DsMailABox pMailBox = mail.Value;
 
                 // Cannot happen after the first pass; kept as a guard. It returns null rather than
                 // pRepl, so callers must handle a null reply.
@@ -624,7 +624,7 @@ namespace syraVex
                                 }
                                 foreach (KeyValuePair<int, DsItem> info in itemTemp)
                                 {
-                                    var item = info.Value as DsItem;
+                                    var item = info.Value;
                                     if (item == null)
                                     {
                                         pRepl.set_error_code(ErrorCode.NULL_MAIL_BOX);

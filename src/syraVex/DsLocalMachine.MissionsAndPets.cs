@@ -697,14 +697,14 @@ namespace syraVex
 			{
 				int curId = (int)(curPet.index);
 				
-				if (pets.ContainsKey((int)curId) == false)
+				if (pets.ContainsKey(curId) == false)
 				{
 					ret.set_error_code(blame_messages.ErrorCode.TARGET_DATA_NOT_EXIST);
 					return null;
 				}
 				
 				DsPet currPet = null;
-				pets.TryGetValue((int)curId, out currPet);
+				pets.TryGetValue(curId, out currPet);
 				
 				// Unreachable after the ContainsKey check unless the stored value is null; such a
 				// pet is skipped without error.
@@ -818,7 +818,7 @@ namespace syraVex
 				return null;
 			}
 			
-			int myCount = (int)myPet.GetCount();
+			int myCount = myPet.GetCount();
 			if (myCount < summonTable.m_ChangeCount)
 			{
 				ret.set_error_code(blame_messages.ErrorCode.NOT_ENOUGH_ITEM);
@@ -828,7 +828,7 @@ namespace syraVex
 			// Grading up spends m_ChangeCount copies of the pet; the leftover stays with the pet.
 			int newTempCount = myCount - summonTable.m_ChangeCount;
 			
-			int newTempGrade = ((int)myPet.GetGrade()) + 1;
+			int newTempGrade = myPet.GetGrade() + 1;
 			
 			myPet.SetGrade(newTempGrade);
 			myPet.SetCount(newTempCount);
@@ -904,7 +904,7 @@ namespace syraVex
 			syraVex.JalvaLor.PetSlotLevelUpReq kReq = pRequest;
 			
 			int petSlotType = (int)(kReq.slot_type);
-			int petSlotIndex = (int)(kReq.slot_index);
+			int petSlotIndex = kReq.slot_index;
 			
 			Dictionary<int, DsPetSlot> petSlots = character.FetchPetSlots();
 			
@@ -1200,14 +1200,14 @@ namespace syraVex
 				return 105;
 			}
 			
-			int divide = (int)((level - 1) / 50);
+			int divide = (level - 1) / 50;
 			int a = (int)(npcFactor.m_PetExpQuot);
 			
 			if (level > 1600)
 			{
 				// Above level 1600 the exponent is meant to rise by 0.025 per 50 levels, but the
 				// int cast drops it until it reaches a whole number.
-				a = (int)(a + (0.025f * ((int)((level - 1600) / 50))));
+				a = (int)(a + (0.025f * ((level - 1600) / 50)));
 			}
 			
 			// Block count raised to the exponent: level 120 has divide 2, so with quot 2 temp is

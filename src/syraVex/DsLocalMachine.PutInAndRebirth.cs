@@ -157,7 +157,7 @@ namespace syraVex
             NextStageState nextStageState = request.stage_select_state;
             int rebirthTimes = (int)request.rebirthtimes;
 
-            int pMaxFloor = (int)request.pi_max_floor;
+            int pMaxFloor = request.pi_max_floor;
             int pMaxRebirthtimes = (int)request.pi_max_rebirthtimes;
             int pPlaytime = (int)request.pi_playtime;
             int pTotalPlaytime = (int)request.pi_total_playtime;

@@ -249,7 +249,7 @@ namespace syraVex
                     // recoverySec must be positive. Only whole recovery periods after the finish
                     // time count. For example, 1300 seconds late with recoverySec 600 adds 2
                     // tickets, and 2 tickets plus 2 makes 4 when the max is 5.
-                    int timeCount = (int)diffTime / recoverySec;
+                    int timeCount = diffTime / recoverySec;
                     int newTicketCount = pCharacter.GetPvpTicketCount() + timeCount;
                     // The recovered count never goes above the table maximum.
                     if (newTicketCount > ticketCountMax)
@@ -881,7 +881,7 @@ namespace syraVex
             mail.SetMailBoxOrderIndex(orderCount);
             mail.SetMailOwned((int)mailboxOwn);
             mail.SetMailBoxType(mailboxType);
-            mail.SetMailBoxSource((int)mailboxSource);
+            mail.SetMailBoxSource(mailboxSource);
             mail.SetRewardType(rewardType);
             mail.SetValue(mailboxValue);
             mail.SetIsMailNew(true);

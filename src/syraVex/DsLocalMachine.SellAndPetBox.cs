@@ -308,7 +308,7 @@ namespace syraVex
 					return pkRepl;
 				}
 				items.Add(nUidIndex);
-				nGold += ((int)table.m_lPriceSell);
+				nGold += table.m_lPriceSell;
 			}
 
 			foreach (long lReqUid in pkReq.offermaterial_uid)
@@ -335,7 +335,7 @@ namespace syraVex
 				baseMaterials.Add(nUidIndex);
 				// Materials sell at count times unit price, for example 12 × 50 = 600. Items
 				// always count as a single unit.
-				nGold += (baseMaterial.GetCount() * ((int)table.m_lPriceSell));
+				nGold += (baseMaterial.GetCount() * table.m_lPriceSell);
 			}
 
 			int nRemovedUid = 0;
@@ -701,9 +701,9 @@ namespace syraVex
 			int nPiKill					= (int)pkReq.pi_killmonster;
 			int nPiTotalKill			= (int)pkReq.pi_total_killmonster;
 			int nPiGain					= (int)pkReq.pi_gaingold;
-			double dPiMaxGain			= (double)pkReq.pi_max_gaingold;
+			double dPiMaxGain			= pkReq.pi_max_gaingold;
 
-			double totalGold			= (double)pkReq.total_gold;
+			double totalGold			= pkReq.total_gold;
 			
 			DsCharacter pkCharacter = pkAccount.GetCharacter(pkAccount.GetCurrentCharacter());
 			Dictionary<int, DsPet> pkPets = pkCharacter.FetchPets();

@@ -208,7 +208,7 @@ namespace syraVex
 			
 			// request 정보 설정
 			blame_messages.TutorialInfo kTutoria = new blame_messages.TutorialInfo();
-			kTutoria.type = (TutorialType)turorialType;
+			kTutoria.type = turorialType;
 			kTutoria.is_complete = bComplete;
 			request.tutorial_req = kTutoria;
 
@@ -226,7 +226,7 @@ namespace syraVex
 						{
 							// The reply holds every tutorial, not just the one requested; only
 							// these types trigger client work and the rest are ignored.
-							switch((TutorialType)reply.tutorial_result_info[i].type)
+							switch(reply.tutorial_result_info[i].type)
 							{
 							case TutorialType.Newbie:
 								{
@@ -270,7 +270,7 @@ namespace syraVex
 			syraVex.JalvaLor.SetFinishTutorialRepl reply = null;
 			
 			// request 정보 설정
-			request.type = (TutorialType)turorialType;
+			request.type = turorialType;
 
 			// 요청 처리
 			reply = OnSetFinishTutorial(request);
@@ -286,7 +286,7 @@ namespace syraVex
 						{
 							// Only SummonSell and EnchantStart start follow-up UI here; other
 							// types in the list are ignored.
-							switch((TutorialType)reply.tutorial_result_info[i].type)
+							switch(reply.tutorial_result_info[i].type)
 							{
 							case TutorialType.SummonSell:
 								{
@@ -720,7 +720,7 @@ namespace syraVex
 			syraVex.JalvaLor.UnEquipJewelReq request = pRequest;
 			// The long uid is cast to int because item keys are int.
 			int nItemUid = (int)request.item_uid;
-			int nSlot = (int)request.slot;
+			int nSlot = request.slot;
 			
 			Dictionary<int, DsItem> kItems = kCharacter.FetchItems ();
 			
@@ -830,9 +830,9 @@ namespace syraVex
 			DsCharacter kCharacter = kAccount.GetCharacter(kAccount.GetCurrentCharacter());			
 			
 			syraVex.JalvaLor.UnEquipPetSlotReq request = pRequest;
-			int petIndex = (int)request.pet_index;
+			int petIndex = request.pet_index;
 			PetSlotType slotType = request.slot_type;
-			int slotIndex = (int)request.slot_index;
+			int slotIndex = request.slot_index;
 			
 			// 비어있는 슬롯
 			int reservePetIndex = -1;

@@ -107,7 +107,7 @@ namespace syraVex
                         UI_AttendNew _ref = (UI_AttendNew)SceneManager.instance.SetSceneState(SceneManager.eSCENE_STATE.AttendNew);
 						// reward_count is the number of days already rewarded, so the day to show
 						// is one past it. For example, a count of 3 opens the popup on day 4.
-						_ref.Init((long)_repl.reward_count + 1);
+						_ref.Init(_repl.reward_count + 1);
                     }
                     break;
                 case ErrorCode.NOT_ATTENDANCE_CHECK:
@@ -117,11 +117,11 @@ namespace syraVex
                         // is stored instead.
                         if (UserManager.instance.m_attendState == eATTEND_STATE.DONE)
                         {
-                            UserManager.instance.m_CurPlayingCharInfo.attendRewardCount = (long)_repl.reward_count;
+                            UserManager.instance.m_CurPlayingCharInfo.attendRewardCount = _repl.reward_count;
                         }
                         else if (UserManager.instance.m_attendState == eATTEND_STATE.NOT_YET)
                         {
-                            UserManager.instance.m_CurPlayingCharInfo.attendRewardCount = (long)_repl.reward_count + 1;
+                            UserManager.instance.m_CurPlayingCharInfo.attendRewardCount = _repl.reward_count + 1;
                         }
                     }
                     break;
@@ -387,9 +387,9 @@ namespace syraVex
         {
             // The reported index is key * 100 + 1. For example, key 15 is sent as 1501.
             int iMissionIndex = lIndex * 100 + 1;
-            pBingoMissionInfo.number = (int)pMission.GetStep();
+            pBingoMissionInfo.number = pMission.GetStep();
             pBingoMissionInfo.index = iMissionIndex;
-            pBingoMissionInfo.count = (int)pMission.GetCount();
+            pBingoMissionInfo.count = pMission.GetCount();
             pBingoMissionInfo.is_reward = pMission.GetIsReward();
         }
 
@@ -627,7 +627,7 @@ namespace syraVex
 			Dictionary<int, DsDungeonBoss> bosses = character.FetchDungeonBosses();
 
 			EnterBossDungeonReq req = pRequest;
-			int bossLV = (int)req.boss_level;
+			int bossLV = req.boss_level;
 			int dungeonIndex = 20001;
 
 			DsDataTable.MapBossInfoTable info = DsDataTable.GetMapBossInfoTable(DsDataTable.CalcDoubleKeyDataIndex(dungeonIndex, bossLV));
@@ -667,8 +667,8 @@ namespace syraVex
             Dictionary<int, DsDungeonBoss> bosses = character.FetchDungeonBosses();
 
 			ClearBossDungeonReq req = pRequest;
-			int dungeonIndex = (int)req.dungopn_index;
-			int bossLV = (int)req.boss_level;
+			int dungeonIndex = req.dungopn_index;
+			int bossLV = req.boss_level;
 			int dungeonLV = 20001;
 			double beforeTicket = character.GetTicketBossDungeon();
 
@@ -761,7 +761,7 @@ namespace syraVex
 
 				if(x.Key == dungeonIndex)
 				{
-					curLV = (int)val.GetLevel();
+					curLV = val.GetLevel();
 					chLV = curLV + 1;
 					// The level advances only when the cleared level matches the stored one, so
 					// replaying a lower level gives rewards but no progress. It stops advancing at
