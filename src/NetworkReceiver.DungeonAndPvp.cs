@@ -291,8 +291,8 @@ public partial class NetworkReceiver
 		// being loaded again.
 		if(SceneManager.instance.GetCurSceneState() == SceneManager.eSCENE_STATE.PvpManagement)
 	    {
-   			UI_PvpManagement ui1 = (UI_PvpManagement)SceneManager.instance.GetCurrentScene();
- 	  		ui1.Init(repl);
+   			UI_PvpManagement ui = (UI_PvpManagement)SceneManager.instance.GetCurrentScene();
+ 	  		ui.Init(repl);
 	    }
         else
 		{

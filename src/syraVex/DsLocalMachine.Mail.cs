@@ -674,7 +674,7 @@ namespace syraVex
                     var RandomBoxData = DsDataTable.GetRandomBoxDataTable(DsDataTable.CalcDoubleKeyDataIndex(nTier, nRealDataIndex));
                     var pSummonIndex = 0;
 
-                    int nCount2 = 0;
+                    int nPetCount = 0;
 
                     // Item type 15 names a pet directly: tier 1 becomes pet index 0. Other types
                     // pick a pet randomly from their tier.
@@ -698,7 +698,7 @@ namespace syraVex
                         syraVex.JalvaLor.PetInfo pPetInfo = pRepl.mutable_pet_info();
                         MakePetInfo(pSummonIndex, pPetInfo, pPet);
 
-                        nCount2 = pPet.GetCount();
+                        nPetCount = pPet.GetCount();
                     }
                     else
                     {
@@ -710,7 +710,7 @@ namespace syraVex
                         syraVex.JalvaLor.PetInfo pPetInfo2 = pRepl.mutable_pet_info();
                         MakePetInfo(pSummonIndex, pPetInfo2, pPetAdd);
 
-                        nCount2 = pPetAdd.GetCount();
+                        nPetCount = pPetAdd.GetCount();
                     }
 
 

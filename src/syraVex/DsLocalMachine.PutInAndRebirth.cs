@@ -630,15 +630,15 @@ namespace syraVex
 
             // Gems are deducted only for a doubled reward. Sufficiency was already checked, so the
             // clamp to 0 only guards the cast.
-            double curCash2 = 0;
+            double clampedCash = 0;
             if (isDouble == true)
             {
                 curCash -= addCash;
-                curCash2 = curCash;
-                if (curCash2 < 0)
-                    curCash2 = 0;
+                clampedCash = curCash;
+                if (clampedCash < 0)
+                    clampedCash = 0;
 
-                account.SetCash((long)curCash2);               
+                account.SetCash((long)clampedCash);               
                 repl.set_remain_cash(account.GetCash());
             }
            

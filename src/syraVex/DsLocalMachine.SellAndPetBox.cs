@@ -502,12 +502,12 @@ namespace syraVex
 			}
 			
 			//랜덤박스 처리
-			int nIndex2 = 0;
+			int nRowIndex = 0;
 			// The second pass walks the same rows again. Only rows whose item type is 13 grant
 			// pets, once for each of their give counts.
-			for (nIndex2 = 0; nIndex2 < 5; ++nIndex2)
+			for (nRowIndex = 0; nRowIndex < 5; ++nRowIndex)
 			{
-				DsDataTable.ShopDataTable shopDataTable = DsDataTable.GetShopDataTable(DsDataTable.CalcDoubleKeyDataIndex(randomBoxIndex, nIndex2));
+				DsDataTable.ShopDataTable shopDataTable = DsDataTable.GetShopDataTable(DsDataTable.CalcDoubleKeyDataIndex(randomBoxIndex, nRowIndex));
 				if (null == shopDataTable)
 					break;
 				
