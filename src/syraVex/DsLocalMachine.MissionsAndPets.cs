@@ -750,7 +750,7 @@ namespace syraVex
 			
 			reqInfo.petinfo = petInfo;
 
-			replInfo = SendPetGradeUpReq(reqInfo);
+			replInfo = OnPetGradeUp(reqInfo);
 
 			switch (replInfo.error_code)
 			{
@@ -780,7 +780,7 @@ namespace syraVex
 			}
 		}
 		
-		syraVex.JalvaLor.PetGradeUpRepl SendPetGradeUpReq(syraVex.JalvaLor.PetGradeUpReq pRequest)
+		syraVex.JalvaLor.PetGradeUpRepl OnPetGradeUp(syraVex.JalvaLor.PetGradeUpReq pRequest)
 		{
 			syraVex.JalvaLor.PetGradeUpRepl ret = new syraVex.JalvaLor.PetGradeUpRepl();
 			
