@@ -1,4 +1,4 @@
-// Stand-in for Best HTTP (BestHTTP): syraVex/DsLocalMachine.10.cs imports the namespace and sends no request through it.
+// Stand-in for Best HTTP (BestHTTP): syraVex/DsLocalMachine.PutInAndRebirth.cs imports the namespace and sends no request through it.
 namespace BestHTTP
 {
     public class HTTPRequest { }
