@@ -37,7 +37,7 @@ public class RaidManager : IxbeTra
     public SelectedMode m_SelectedMode = SelectedMode.NONE;
     public eRaidQuickPlay m_eQuickPlay = eRaidQuickPlay.NONE;
     public int dungeonID;
-    public int m_strLastDungeonIndex;
+    public int m_nLastDungeonIndex;
     public string m_strDungeonKey;
     public string m_MasterRaidName = string.Empty;
     public bool m_bPublicRaid;

@@ -152,16 +152,16 @@ public class UI_PopupRaidDungeonInfo : BaseScene
 				  () => ClickRaidMap(heroicMap, heroicBtn));
 
 		// Reselects the stage chosen last time when its row is built.
-		if(RaidManager.instance.m_strLastDungeonIndex == normalMap.StageIndex)
+		if(RaidManager.instance.m_nLastDungeonIndex == normalMap.StageIndex)
 		{
 			ClickRaidMap(normalMap, normalBtn);
 		}
-		if(RaidManager.instance.m_strLastDungeonIndex == heroicMap.StageIndex)
+		if(RaidManager.instance.m_nLastDungeonIndex == heroicMap.StageIndex)
 		{
 			ClickRaidMap(heroicMap, heroicBtn);
 		}
 		//최초 진입시에는
-		if(RaidManager.instance.m_strLastDungeonIndex == 0)
+		if(RaidManager.instance.m_nLastDungeonIndex == 0)
 		{
 			ClickRaidMap(normalMap, normalBtn);
 		}
@@ -211,7 +211,7 @@ public class UI_PopupRaidDungeonInfo : BaseScene
 		SelectRaidDungeonInfo(p_mapData);
 
 		// Remembered so reopening the popup reselects the same stage.
-		RaidManager.instance.m_strLastDungeonIndex = p_mapData.StageIndex;
+		RaidManager.instance.m_nLastDungeonIndex = p_mapData.StageIndex;
 	}
 
 	private void ClickCashShop()

@@ -148,7 +148,7 @@ public class UI_WorldMap : BaseScene
 		{
 			case RaidManager.eRaidQuickPlay.QUICK:
 				{
-					SetRaidDungeon(m_iStageAndBoss[RaidManager.instance.m_strLastDungeonIndex], RaidManager.instance.m_strLastDungeonIndex);
+					SetRaidDungeon(m_iStageAndBoss[RaidManager.instance.m_nLastDungeonIndex], RaidManager.instance.m_nLastDungeonIndex);
 					break;
 				}
 			case RaidManager.eRaidQuickPlay.RETRY:
@@ -157,7 +157,7 @@ public class UI_WorldMap : BaseScene
 				}
 			case RaidManager.eRaidQuickPlay.INVITE:
 				{
-					SetRaidDungeon(m_iStageAndBoss[RaidManager.instance.m_strLastDungeonIndex], RaidManager.instance.m_strLastDungeonIndex);
+					SetRaidDungeon(m_iStageAndBoss[RaidManager.instance.m_nLastDungeonIndex], RaidManager.instance.m_nLastDungeonIndex);
 					break;
 				}
 		}	
@@ -179,7 +179,7 @@ public class UI_WorldMap : BaseScene
 		int nBossCode = (int)NpcManager.instance.m_NpcDataIndexs [bossIdx];
 		SetPopupRaidDungeonInfo (mapData, nBossCode);
 		// Stores the stage so Start can reopen it after the raid ends.
-		RaidManager.instance.m_strLastDungeonIndex = stageIdx;
+		RaidManager.instance.m_nLastDungeonIndex = stageIdx;
 	}
 	//---------------------------------------------------------------------------------------------------
 	void SetRaidActive(eGAMEMODE mode, ref UIButton refBtn, ref UISprite refSpr, ref UILabel refLb)
