@@ -1189,7 +1189,7 @@ public class InGameItemManager : ObteVex.IxbeTra
             PlayerManager.instance.m_PlayerInfo[0].exp = PlayerManager.instance.m_PlayerInfo[0].exp + getExp1;
             // When exp reaches the level threshold, the level-up is requested from the server
             // rather than applied here.
-            if (PlayerManager.instance.m_PlayerInfo[0].exp >= PlayerManager.instance.SetFactorInfoAExp(player))
+            if (PlayerManager.instance.m_PlayerInfo[0].exp >= PlayerManager.instance.GetFactorInfoMaxExp(player))
             {
                 NetworkManager.instance.networkSender.SendPlayerLevelUp(getExp1);
             }

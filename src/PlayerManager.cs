@@ -713,9 +713,9 @@ public sealed class PlayerManager : IxbeTra
 		FactorListInfo list = new FactorListInfo();
 		// Attack, defense and HP come from the factor formulas and ignore the level cap. The rest
 		// are table lookups by the capped level.
-		list.m_nLV_ATTACK = (float)SetFactorInfoAttack(pInfo);
-		list.m_fLV_DEFENSE = (float)SetFactorInfoDefense(pInfo);
-		list.m_nLV_MAX_HP = (float)SetFactorInfoHp(pInfo);
+		list.m_nLV_ATTACK = (float)GetFactorInfoAttack(pInfo);
+		list.m_fLV_DEFENSE = (float)GetFactorInfoDefense(pInfo);
+		list.m_nLV_MAX_HP = (float)GetFactorInfoHp(pInfo);
 
 		// Levels above the restriction table's cap use the cap's row, because m_playerLevelupData
 		// only has keys 1 to CHARACTER_MAX_LEVEL.
@@ -730,7 +730,7 @@ public sealed class PlayerManager : IxbeTra
 		return list;
 	}
 
-	public double SetFactorInfoAttack(PlayerInfo kPlayerInfo)
+	public double GetFactorInfoAttack(PlayerInfo kPlayerInfo)
 	{
 		PlayerFactorDataInfo kPlayerFactorDataInfo = new PlayerFactorDataInfo();
 		// Factor rows are stored under keys 0 and 1 only, so the job value minus one has to land
@@ -751,7 +751,7 @@ public sealed class PlayerManager : IxbeTra
 		// CalcPow(level, quot) = 50 and LvPow 1.0, the result is 200.
 		return (kPlayerFactorDataInfo.m_AttackStart + kPlayerFactorDataInfo.m_AttackNorm * UtilManager.instance.CalcPow(kPlayerInfo.level, kPlayerFactorDataInfo.m_AttackQuot)) * LvPow;
 	}
-	public double SetFactorInfoDefense(PlayerInfo kPlayerInfo)
+	public double GetFactorInfoDefense(PlayerInfo kPlayerInfo)
 	{
 		PlayerFactorDataInfo kPlayerFactorDataInfo = new PlayerFactorDataInfo();
 		int nJobIndex = (int)kPlayerInfo.jobType - 1;
@@ -768,7 +768,7 @@ public sealed class PlayerManager : IxbeTra
 
 		return (kPlayerFactorDataInfo.m_DefenseStart + kPlayerFactorDataInfo.m_DefenseNorm * UtilManager.instance.CalcPow(kPlayerInfo.level, kPlayerFactorDataInfo.m_DefenseQuot)) * LvPow;
 	}
-	public double SetFactorInfoHp(PlayerInfo kPlayerInfo)
+	public double GetFactorInfoHp(PlayerInfo kPlayerInfo)
 	{
 		PlayerFactorDataInfo kPlayerFactorDataInfo = new PlayerFactorDataInfo();
 		int nJobIndex = (int)kPlayerInfo.jobType - 1;
@@ -783,7 +783,7 @@ public sealed class PlayerManager : IxbeTra
 		return (kPlayerFactorDataInfo.m_HPStart + kPlayerFactorDataInfo.m_HPNorm * UtilManager.instance.CalcPow(kPlayerInfo.level, kPlayerFactorDataInfo.m_HPQuot)) * LvPow;
 	}
 
-	public float SetFactorInfoAExp(PlayerInfo kPlayerInfo)
+	public float GetFactorInfoMaxExp(PlayerInfo kPlayerInfo)
 	{
 		return HeroMedalLvUpFactorData.GetSummonMaxExp((int)kPlayerInfo.level);
 	}

@@ -25,7 +25,7 @@ public class UI_BattleResult_Alpha : BaseUIComponent
 
 		long CurExp = Info.exp;
 		// Dividing by a float keeps the bar a fraction, e.g. 450 of 1000 gives 0.45.
-		float fMaxExp = PlayerManager.instance.SetFactorInfoAExp(PlayerManager.instance.m_PlayerInfo[0]);
+		float fMaxExp = PlayerManager.instance.GetFactorInfoMaxExp(PlayerManager.instance.m_PlayerInfo[0]);
 
 
 		slExp.value = CurExp / fMaxExp;

@@ -858,7 +858,7 @@ public class UI_CharacterSelect : BaseUIComponent
             {
                 UISlider expSlider = attackType.FindChild("UI_Stats/UI_Stat3/Progress Bar").GetComponent<UISlider>();
 
-                float maxExp = PlayerManager.instance.SetFactorInfoAExp(m_Select_CharacterInfo.playerInfo);
+                float maxExp = PlayerManager.instance.GetFactorInfoMaxExp(m_Select_CharacterInfo.playerInfo);
 
                 // The slider gets a fraction of maxExp, for example 300 exp out of 1200 gives
                 // 0.25. Zero or negative exp shows an empty bar and skips the division.
@@ -867,9 +867,9 @@ public class UI_CharacterSelect : BaseUIComponent
                 else
                     expSlider.value = 0.0f;
             }
-            attackType.FindChild("UI_Stats/stats/UI_Stat0/Value").GetComponent<UILabel>().text = UI_Menu.NumToUnitStr(PlayerManager.instance.SetFactorInfoAttack(m_Select_CharacterInfo.playerInfo));
-            attackType.FindChild("UI_Stats/stats/UI_Stat1/Value").GetComponent<UILabel>().text = UI_Menu.NumToUnitStr(PlayerManager.instance.SetFactorInfoDefense(m_Select_CharacterInfo.playerInfo));
-            attackType.FindChild("UI_Stats/stats/UI_Stat2/Value").GetComponent<UILabel>().text = UI_Menu.NumToUnitStr(PlayerManager.instance.SetFactorInfoHp(m_Select_CharacterInfo.playerInfo));
+            attackType.FindChild("UI_Stats/stats/UI_Stat0/Value").GetComponent<UILabel>().text = UI_Menu.NumToUnitStr(PlayerManager.instance.GetFactorInfoAttack(m_Select_CharacterInfo.playerInfo));
+            attackType.FindChild("UI_Stats/stats/UI_Stat1/Value").GetComponent<UILabel>().text = UI_Menu.NumToUnitStr(PlayerManager.instance.GetFactorInfoDefense(m_Select_CharacterInfo.playerInfo));
+            attackType.FindChild("UI_Stats/stats/UI_Stat2/Value").GetComponent<UILabel>().text = UI_Menu.NumToUnitStr(PlayerManager.instance.GetFactorInfoHp(m_Select_CharacterInfo.playerInfo));
         }
         // The stats panel is hidden when p_bVisible is false, and its labels are only filled when
         // it is shown.

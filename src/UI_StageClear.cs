@@ -151,7 +151,7 @@ public class UI_StageClear : BaseUIComponent {
 
 		// maxExp is the experience needed for the current level and is the divisor for the gauge;
 		// a zero value would make the gauge NaN or infinite.
-		float maxExp 		= PlayerManager.instance.SetFactorInfoAExp(playerInfo);
+		float maxExp 		= PlayerManager.instance.GetFactorInfoMaxExp(playerInfo);
 
 		UISlider slExp 		= this.transform.Find ("Panel/Exp/Gauge").GetComponent<UISlider> ();
 		UILabel lbExp 		= this.transform.Find ("Panel/Exp/Lb_point").GetComponent<UILabel> ();

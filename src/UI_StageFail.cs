@@ -28,7 +28,7 @@ public class UI_StageFail : BaseUIComponent {
 		lbName.text = string.Format ("{0}", playerInfo.strName);
 
 		UISlider slExp 		= this.transform.Find ("UI_Infos/UI_Exp/Sl").GetComponent<UISlider> ();
-		float maxExp 		= PlayerManager.instance.SetFactorInfoAExp(playerInfo);
+		float maxExp 		= PlayerManager.instance.GetFactorInfoMaxExp(playerInfo);
 		
 		UILabel lbExp 		= this.transform.Find ("UI_Infos/UI_Exp/Lb_Value").GetComponent<UILabel> ();
 

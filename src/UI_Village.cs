@@ -146,7 +146,7 @@ public class UI_Village : BaseScene
 	void	SetEXP()
 	{
 		long nEXPPoint = PlayerManager.instance.m_PlayerInfo[0].exp;
-		float	fEXPMax = PlayerManager.instance.SetFactorInfoAExp(PlayerManager.instance.m_PlayerInfo[0]);
+		float	fEXPMax = PlayerManager.instance.GetFactorInfoMaxExp(PlayerManager.instance.m_PlayerInfo[0]);
 		if (nEXPPoint != m_fCurEXP)
 		{
 			m_sliderEXP.value = (float)nEXPPoint / fEXPMax;
