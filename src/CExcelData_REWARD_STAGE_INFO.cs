@@ -109,27 +109,27 @@ public class CExcelData_REWARD_STAGE_INFO
 	/// </summary>
 	private bool LoadGameData()
 	{
-		byte[] array = null;
-		this.EXCELDATA_LoadFullFile(this.strDataFileName, out array);
-		byte[] array2 = new byte[4];
+		byte[] fileData = null;
+		this.EXCELDATA_LoadFullFile(this.strDataFileName, out fileData);
+		byte[] key = new byte[4];
 		for (int i = 0; i < 4; i++)
 		{
-			array2[i] = array[array.Length - 8 + i];
+			key[i] = fileData[fileData.Length - 8 + i];
 		}
-		uint nMAC = BitConverter.ToUInt32(array2, 0);
+		uint nMAC = BitConverter.ToUInt32(key, 0);
 		for (int j = 0; j < 4; j++)
 		{
-			array2[j] = array[array.Length - 4 + j];
+			key[j] = fileData[fileData.Length - 4 + j];
 		}
-		this.CheckDataValid(array, array.Length - 8, nMAC, array2);
+		this.CheckDataValid(fileData, fileData.Length - 8, nMAC, key);
 		for (int k = 0; k < 4; k++)
 		{
 			// Each byte is mixed with the next one (wrapping from the last byte to the first) and
 			// a random value.
-			array2[k] = (byte)(array2[k] ^ array2[(k + 1) % 4] ^ (byte)UnityEngine.Random.Range(0, 255));
+			key[k] = (byte)(key[k] ^ key[(k + 1) % 4] ^ (byte)UnityEngine.Random.Range(0, 255));
 		}
-		this.byBitmask = array2;
-		this.EXCELDATA_pData = array;
+		this.byBitmask = key;
+		this.EXCELDATA_pData = fileData;
 		return true;
 	}
 
@@ -140,26 +140,26 @@ public class CExcelData_REWARD_STAGE_INFO
 		{
 			return false;
 		}
-		byte[] eXCELDATA_pData = this.EXCELDATA_pData;
-		byte[] array = eXCELDATA_pData;
-		int num = 0;
-		uint num2 = (uint)(ushort)this.memFunc.MEM_ReadUint16_S(array, ref num);
-		if ((long)nSheetIndex >= (long)((ulong)num2))
+		byte[] source = this.EXCELDATA_pData;
+		byte[] buffer = source;
+		int offset = 0;
+		uint sheetCount = (uint)(ushort)this.memFunc.MEM_ReadUint16_S(buffer, ref offset);
+		if ((long)nSheetIndex >= (long)((ulong)sheetCount))
 		{
 			return false;
 		}
-		this.memFunc.MEM_Skip_S(array, ref num, nSheetIndex * 3);
-		uint num3 = (uint)this.memFunc.MEM_ReadUint24_S(array, ref num);
-		uint num4 = (uint)this.memFunc.MEM_ReadUint24_S(array, ref num) - num3;
-		num = 0;
+		this.memFunc.MEM_Skip_S(buffer, ref offset, nSheetIndex * 3);
+		uint sheetStart = (uint)this.memFunc.MEM_ReadUint24_S(buffer, ref offset);
+		uint sheetSize = (uint)this.memFunc.MEM_ReadUint24_S(buffer, ref offset) - sheetStart;
+		offset = 0;
 		// Data begins after the 2-byte count, count+1 three-byte offsets, and the sheet's own
 		// offset.
-		this.memFunc.MEM_Skip_S(array, ref num, (int)(2u + 3u * (num2 + 1u) + num3));
+		this.memFunc.MEM_Skip_S(buffer, ref offset, (int)(2u + 3u * (sheetCount + 1u) + sheetStart));
 		// The 32-bit count is cut to 16 bits. The record buffer is count × size bytes.
-		pRecordCount = (ushort)this.memFunc.MEM_ReadUint32_S(array, ref num);
-		pRecordSize = this.memFunc.MEM_ReadUint16_S(array, ref num);
+		pRecordCount = (ushort)this.memFunc.MEM_ReadUint32_S(buffer, ref offset);
+		pRecordSize = this.memFunc.MEM_ReadUint16_S(buffer, ref offset);
 		ppGameData = new byte[pRecordCount * pRecordSize];
-		Buffer.BlockCopy(array, num, ppGameData, 0, (int)(pRecordCount * pRecordSize));
+		Buffer.BlockCopy(buffer, offset, ppGameData, 0, (int)(pRecordCount * pRecordSize));
 		pMAC = this.memFunc.MakeMAC(ppGameData, (int)(pRecordCount * pRecordSize), this.byBitmask);
 		return true;
 	}
@@ -181,48 +181,48 @@ public class CExcelData_REWARD_STAGE_INFO
 	private string EXCELDATA_GetMemoryText(byte[] pData, int nIndex)
 	{
 		// The 3-byte offsets start after the 4-byte count. Entry n's end is entry n+1's start.
-		int num = 4 + nIndex * 3;
-		int num2 = 4 + (nIndex + 1) * 3;
-		int num3 = 0;
-		int num5;
-		int num4 = (int)this.memFunc.MEM_ReadUint24(pData, num);
-		int num6 = (int)this.memFunc.MEM_ReadUint24(pData, num2);
+		int startPos = 4 + nIndex * 3;
+		int endPos = 4 + (nIndex + 1) * 3;
+		int byteCount = 0;
+		int length;
+		int textStart = (int)this.memFunc.MEM_ReadUint24(pData, startPos);
+		int textEnd = (int)this.memFunc.MEM_ReadUint24(pData, endPos);
 		// The first entry's text begins 2 bytes after its stored offset.
 		if (nIndex == 0)
 		{
-			num4 += 2;
+			textStart += 2;
 		}
-		num3 = num6 - num4;
-		char[] array = new char[num3 / 2];
-		Buffer.BlockCopy(pData, num4, array, 0, array.Length * 2);
-		num5 = 0;
-		while (num5 < array.Length && array[num5] != '\r')
+		byteCount = textEnd - textStart;
+		char[] buffer = new char[byteCount / 2];
+		Buffer.BlockCopy(pData, textStart, buffer, 0, buffer.Length * 2);
+		length = 0;
+		while (length < buffer.Length && buffer[length] != '\r')
 		{
-			num5++;
+			length++;
 		}
-		char[] array2 = new char[num5];
-		Buffer.BlockCopy(array, 0, array2, 0, array2.Length * 2);
-		string result = new string(array2);
+		char[] chars = new char[length];
+		Buffer.BlockCopy(buffer, 0, chars, 0, chars.Length * 2);
+		string result = new string(chars);
 		return result;
 	}
 
 	private bool EXCELDATA_LoadMemoryText(string pName, out byte[] ppData, ref ushort pRecordCount)
 	{
-		int num;
-		byte[] array = null;
+		int fileSize;
+		byte[] fileData = null;
 		ppData = null;
-		int num2 = 0;
-		num = 0;
-		num = this.EXCELDATA_LoadFullFile(pName, out array);
-		if (num < 0)
+		int offset = 0;
+		fileSize = 0;
+		fileSize = this.EXCELDATA_LoadFullFile(pName, out fileData);
+		if (fileSize < 0)
 		{
 			return false;
 		}
-		ppData = new byte[num];
-		Buffer.BlockCopy(array, 0, ppData, 0, num);
-		num2 = 0;
+		ppData = new byte[fileSize];
+		Buffer.BlockCopy(fileData, 0, ppData, 0, fileSize);
+		offset = 0;
 		// Count from the first 4 bytes, cut to 16 bits.
-		pRecordCount = (ushort)this.memFunc.MEM_ReadUint32_S(array, ref num2);
+		pRecordCount = (ushort)this.memFunc.MEM_ReadUint32_S(fileData, ref offset);
 		return true;
 	}
 
@@ -231,15 +231,15 @@ public class CExcelData_REWARD_STAGE_INFO
 		TextAsset textAsset = AssetBundleManager.instance.GetObjectInAssetbundle("Data/" + pName) as TextAsset;
 		Stream stream = new MemoryStream(textAsset.bytes);
 		ppData = null;
-		int num = (int)stream.Length;
-		ppData = new byte[num];
-		int num2 = 0;
+		int length = (int)stream.Length;
+		ppData = new byte[length];
+		int pos = 0;
 		while (stream.Position < stream.Length)
 		{
-			ppData[num2] = (byte)stream.ReadByte();
-			num2++;
+			ppData[pos] = (byte)stream.ReadByte();
+			pos++;
 		}
 		stream.Close();
-		return num;
+		return length;
 	}
 }
