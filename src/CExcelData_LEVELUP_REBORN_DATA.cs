@@ -183,22 +183,22 @@ public class CExcelData_LEVELUP_REBORN_DATA
     /// </summary>
     private bool LoadGameData()
     {
-        byte[] bitmask;
-        this.EXCELDATA_LoadFullFile(this.strDataFileName, out bitmask);
+        byte[] fileData;
+        this.EXCELDATA_LoadFullFile(this.strDataFileName, out fileData);
         byte[] key = new byte[4];
         for (int i = 0; i < 4; i++)
         {
             // For example, in a 100-byte file the MAC is read from bytes 92 to 95 and the key from
             // bytes 96 to 99.
-            key[i] = bitmask[bitmask.Length - 8 + i];
+            key[i] = fileData[fileData.Length - 8 + i];
         }
         uint nMAC = BitConverter.ToUInt32(key, 0);
         for (int j = 0; j < 4; j++)
         {
-            key[j] = bitmask[bitmask.Length - 4 + j];
+            key[j] = fileData[fileData.Length - 4 + j];
         }
         // Its result is not used to stop loading; it only feeds bValid.
-        this.CheckDataValid(bitmask, bitmask.Length - 8, nMAC, key);
+        this.CheckDataValid(fileData, fileData.Length - 8, nMAC, key);
         // Scrambles the key with random bytes, so every instance hashes with a different key. MACs
         // made with byBitmask can therefore only be compared within this instance, never with
         // stored values.
@@ -209,7 +209,7 @@ public class CExcelData_LEVELUP_REBORN_DATA
             key[k] = (byte)(key[k] ^ key[(k + 1) % 4] ^ (byte)UnityEngine.Random.Range(0, 255));
         }
         this.byBitmask = key;
-        this.EXCELDATA_pData = bitmask;
+        this.EXCELDATA_pData = fileData;
         return true;
     }
     /// <summary>

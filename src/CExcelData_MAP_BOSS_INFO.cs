@@ -107,21 +107,21 @@ public class CExcelData_MAP_BOSS_INFO
     }
     private bool LoadGameData()
     {
-        byte[] bitmask;
+        byte[] fileData;
         // The last 8 bytes hold the expected MAC and then the key. The MAC covers Length - 8
         // bytes.
-        this.EXCELDATA_LoadFullFile(this.strDataFileName, out bitmask);
+        this.EXCELDATA_LoadFullFile(this.strDataFileName, out fileData);
         byte[] key = new byte[4];
         for (int i = 0; i < 4; i++)
         {
-            key[i] = bitmask[bitmask.Length - 8 + i];
+            key[i] = fileData[fileData.Length - 8 + i];
         }
         uint nMAC = BitConverter.ToUInt32(key, 0);
         for (int j = 0; j < 4; j++)
         {
-            key[j] = bitmask[bitmask.Length - 4 + j];
+            key[j] = fileData[fileData.Length - 4 + j];
         }
-        this.CheckDataValid(bitmask, bitmask.Length - 8, nMAC, key);
+        this.CheckDataValid(fileData, fileData.Length - 8, nMAC, key);
         for (int k = 0; k < 4; k++)
         {
             // After this step byBitmask differs per instance, so only MACs made inside this
@@ -129,7 +129,7 @@ public class CExcelData_MAP_BOSS_INFO
             key[k] = (byte)(key[k] ^ key[(k + 1) % 4] ^ (byte)UnityEngine.Random.Range(0, 255));
         }
         this.byBitmask = key;
-        this.EXCELDATA_pData = bitmask;
+        this.EXCELDATA_pData = fileData;
         return true;
     }
     private bool CreateGameData(int nSheetIndex, out byte[] ppGameData, ref ushort pRecordCount, ref ushort pRecordSize, ref uint pMAC)
