@@ -251,7 +251,7 @@ public string NPC_DATABASE_GetNOT_SHAPE_NAME(int nIndex) { return MEMORYTEXT_Get
         // The record count is stored in 4 bytes but kept as 16 bits, so only the low 16 bits
         // survive.
         pRecordCount = (UInt16)memFunc.MEM_ReadUint32_S(pSrcData, ref nSrcPos);
-        pRecordSize = (UInt16)memFunc.MEM_ReadUint16_S(pSrcData, ref nSrcPos);
+        pRecordSize = memFunc.MEM_ReadUint16_S(pSrcData, ref nSrcPos);
         
 
 
@@ -275,7 +275,7 @@ public string NPC_DATABASE_GetNOT_SHAPE_NAME(int nIndex) { return MEMORYTEXT_Get
     public string MEMORYTEXT_GetText(int nIndex)
     {
         if (nIndex < MEMORYTEXT_nRecordCount)
-            return EXCELDATA_GetMemoryText(MEMORYTEXT_pData, (int)nIndex);
+            return EXCELDATA_GetMemoryText(MEMORYTEXT_pData, nIndex);
         return null;
     }
 

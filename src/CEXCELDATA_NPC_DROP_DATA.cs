@@ -178,7 +178,7 @@ public byte NPC_DROP_DATABASE_GetNOT_NPC_TYPE(int nIndex) { return memFunc.MEM_R
 
         // The 4-byte record count is truncated to 16 bits.
         pRecordCount = (UInt16)memFunc.MEM_ReadUint32_S(pSrcData, ref nSrcPos);
-        pRecordSize = (UInt16)memFunc.MEM_ReadUint16_S(pSrcData, ref nSrcPos);
+        pRecordSize = memFunc.MEM_ReadUint16_S(pSrcData, ref nSrcPos);
         
 
 
@@ -197,7 +197,7 @@ public byte NPC_DROP_DATABASE_GetNOT_NPC_TYPE(int nIndex) { return memFunc.MEM_R
     public string MEMORYTEXT_GetText(int nIndex)
     {
         if (nIndex < MEMORYTEXT_nRecordCount)
-            return EXCELDATA_GetMemoryText(MEMORYTEXT_pData, (int)nIndex);
+            return EXCELDATA_GetMemoryText(MEMORYTEXT_pData, nIndex);
         return null;
     }
 

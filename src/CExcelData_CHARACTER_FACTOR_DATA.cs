@@ -400,7 +400,7 @@ public class CExcelData_CHARACTER_FACTOR_DATA
 		Buffer.BlockCopy(pBuffer, nPos, ppGameData, 0, (pRecordCount * pRecordSize));
 		// The MAC is taken over the in-memory copy with the run's byBitmask. The CheckValid
 		// methods later compare against this value.
-		pMAC = memFunc.MakeMAC(ppGameData, (int)(pRecordCount * pRecordSize), byBitmask);
+		pMAC = memFunc.MakeMAC(ppGameData, pRecordCount * pRecordSize, byBitmask);
 		
 
 		return true;

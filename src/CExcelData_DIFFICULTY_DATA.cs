@@ -251,7 +251,7 @@ public class CExcelData_DIFFICULTY_DATA
 		ppGameData = new byte[pRecordCount * pRecordSize];
 		Buffer.BlockCopy(pBuffer, nPos, ppGameData, 0, (pRecordCount * pRecordSize));
 		// This must use the same length that DIFFICULTY_DATABASE_CheckValid passes, count * size.
-		pMAC = memFunc.MakeMAC(ppGameData, (int)(pRecordCount * pRecordSize), byBitmask);
+		pMAC = memFunc.MakeMAC(ppGameData, pRecordCount * pRecordSize, byBitmask);
 		
 
 		return true;

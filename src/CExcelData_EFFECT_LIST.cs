@@ -52,7 +52,7 @@ public class CExcelData_EFFECT_LIST
 		// This recomputes the MAC of the copied records with the same byBitmask that
 		// CreateGameData used. It matches only if neither the records nor byBitmask have changed
 		// since Create.
-		return CheckDataValid(EFFECT_LISTBASE_pData, (int)(EFFECT_LISTBASE_nRecordCount*EFFECT_LISTBASE_nRecordSize), EFFECT_LISTBASE_nMAC, byBitmask);
+		return CheckDataValid(EFFECT_LISTBASE_pData, EFFECT_LISTBASE_nRecordCount*EFFECT_LISTBASE_nRecordSize, EFFECT_LISTBASE_nMAC, byBitmask);
 	}
 
 	// __________________________
@@ -197,7 +197,7 @@ public class CExcelData_EFFECT_LIST
 
 		// The record count is stored as a uint32 but kept as a ushort. Counts above 65535 wrap.
 		pRecordCount = (ushort)memFunc.MEM_ReadUint32_S(data, ref cur);
-		pRecordSize = (ushort)memFunc.MEM_ReadUint16_S(data, ref cur);
+		pRecordSize = memFunc.MEM_ReadUint16_S(data, ref cur);
 
 		ppGameData = new byte[pRecordCount * pRecordSize];
 		Buffer.BlockCopy(data, cur, ppGameData, 0, pRecordCount * pRecordSize);

@@ -49,7 +49,7 @@ public class CExcelData_EFFECT_SIZE
 	{
 		// This reuses byBitmask from load. The records must stay unchanged after Create for the
 		// MAC to match.
-		return CheckDataValid(EFFECT_SIZEBASE_pData, (int)(EFFECT_SIZEBASE_nRecordCount*EFFECT_SIZEBASE_nRecordSize), EFFECT_SIZEBASE_nMAC, byBitmask);
+		return CheckDataValid(EFFECT_SIZEBASE_pData, EFFECT_SIZEBASE_nRecordCount*EFFECT_SIZEBASE_nRecordSize, EFFECT_SIZEBASE_nMAC, byBitmask);
 	}
 
 	// ___________________________
@@ -182,7 +182,7 @@ public class CExcelData_EFFECT_SIZE
 		// The record count is narrowed to ushort, and pRecordCount * pRecordSize bytes are copied
 		// from here.
 		pRecordCount = (ushort)memFunc.MEM_ReadUint32_S(data, ref cur);
-		pRecordSize = (ushort)memFunc.MEM_ReadUint16_S(data, ref cur);
+		pRecordSize = memFunc.MEM_ReadUint16_S(data, ref cur);
 
 		ppGameData = new byte[pRecordCount * pRecordSize];
 		Buffer.BlockCopy(data, cur, ppGameData, 0, pRecordCount * pRecordSize);

@@ -49,7 +49,7 @@ public class CExcelData_EVENT_MAP_DATA
 	{
 		// The length is recount * size as int. The stored MAC was taken over the same span in
 		// CreateGameData.
-		return CheckDataValid(EVENT_MAP_DATABASE_pData, (int)(EVENT_MAP_DATABASE_nRecordCount*EVENT_MAP_DATABASE_nRecordSize), EVENT_MAP_DATABASE_nMAC, byBitmask);
+		return CheckDataValid(EVENT_MAP_DATABASE_pData, EVENT_MAP_DATABASE_nRecordCount*EVENT_MAP_DATABASE_nRecordSize, EVENT_MAP_DATABASE_nMAC, byBitmask);
 	}
 
 	// _________________________________
@@ -212,7 +212,7 @@ public class CExcelData_EVENT_MAP_DATA
 		// The sheet begins with a uint32 record count, narrowed to ushort, then a uint16 record
 		// size.
 		pRecordCount = (ushort)memFunc.MEM_ReadUint32_S(data, ref cur);
-		pRecordSize = (ushort)memFunc.MEM_ReadUint16_S(data, ref cur);
+		pRecordSize = memFunc.MEM_ReadUint16_S(data, ref cur);
 
 		ppGameData = new byte[pRecordCount * pRecordSize];
 		Buffer.BlockCopy(data, cur, ppGameData, 0, pRecordCount * pRecordSize);

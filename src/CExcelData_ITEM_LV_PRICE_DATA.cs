@@ -181,7 +181,7 @@ public class CExcelData_ITEM_LV_PRICE_DATA
 		
 		// The uint32 count is cast down to 16 bits, so counts of 65536 or more wrap.
 		pRecordCount = (ushort)memFunc.MEM_ReadUint32_S(pData, ref pIndex);
-		pRecordSize = (ushort)memFunc.MEM_ReadUint16_S(pData, ref pIndex);
+		pRecordSize = memFunc.MEM_ReadUint16_S(pData, ref pIndex);
 		
 		ppGameData = new byte[pRecordCount * pRecordSize];
 		Buffer.BlockCopy(pData, pIndex, ppGameData,0 , pRecordCount * pRecordSize);

@@ -155,7 +155,7 @@ public class CExcelData_ITEM_LV_UPGRADE_DATA
 		
 		// A uint32 on disk, truncated to 16 bits here.
 		pRecordCount = (ushort)memFunc.MEM_ReadUint32_S(pData, ref pIndex);
-		pRecordSize = (ushort)memFunc.MEM_ReadUint16_S(pData, ref pIndex);
+		pRecordSize = memFunc.MEM_ReadUint16_S(pData, ref pIndex);
 		
 		ppGameData = new byte[pRecordCount * pRecordSize];
 		Buffer.BlockCopy(pData, pIndex, ppGameData,0 , pRecordCount * pRecordSize);

@@ -132,12 +132,12 @@ public class CExcelData_ITEM_SEAL_DATA
 
 		for (int i = 0; i < 4; ++i)
 		{
-			byMAC[i] = (byte)pData[pData.Length - 8 + i];
+			byMAC[i] = pData[pData.Length - 8 + i];
 		}
 		nMAC = BitConverter.ToUInt32(byMAC, 0);
 		for (int i = 0; i < 4; ++i)
 		{
-			byMAC[i] = (byte)pData[pData.Length - 4 + i];
+			byMAC[i] = pData[pData.Length - 4 + i];
 		}
 		// The file ends in two 4-byte fields: the stored MAC, then the key. The MAC covers
 		// everything before those last 8 bytes.
@@ -190,7 +190,7 @@ public class CExcelData_ITEM_SEAL_DATA
 		}	
 
 		// Skip Sheet Start Positions
-		memFunc.MEM_Skip_S(p, ref iOffset, (int)(nSheetIndex * 3));
+		memFunc.MEM_Skip_S(p, ref iOffset, nSheetIndex * 3);
 
 		// Get Sheet Start & End Positions
 		nSheetRecordStart = memFunc.MEM_ReadUint24_S(p, ref iOffset);
@@ -296,7 +296,7 @@ public class CExcelData_ITEM_SEAL_DATA
 		nLoadBytes = 0;
 
 
-		nLoadBytes = (int)EXCELDATA_LoadFullFile(pName, out pData);
+		nLoadBytes = EXCELDATA_LoadFullFile(pName, out pData);
 
 		if (nLoadBytes < 0)
 		{

@@ -117,7 +117,7 @@ public class CExcelData_Item
 	{
 		// The length must equal count*size, the same length used when the checksum was made in
 		// CreateGameData.
-		return CheckDataValid(EQUIPBASE_pData, (int)(EQUIPBASE_nRecordCount * EQUIPBASE_nRecordSize), EQUIPBASE_nMAC, byBitmask);
+		return CheckDataValid(EQUIPBASE_pData, EQUIPBASE_nRecordCount * EQUIPBASE_nRecordSize, EQUIPBASE_nMAC, byBitmask);
 	}
 	/// <summary>
 	/// nIndex is a row number from 0 to EQUIPBASE_nRecordCount-1, not an item id. Field address =
@@ -260,7 +260,7 @@ public class CExcelData_Item
 	{
 		// The check covers SUPPLIESBASE_nRecordCount * SUPPLIESBASE_nRecordSize bytes and folds
 		// its result into the shared bValid flag.
-		return CheckDataValid(SUPPLIESBASE_pData, (int)(SUPPLIESBASE_nRecordCount * SUPPLIESBASE_nRecordSize), SUPPLIESBASE_nMAC, byBitmask);
+		return CheckDataValid(SUPPLIESBASE_pData, SUPPLIESBASE_nRecordCount * SUPPLIESBASE_nRecordSize, SUPPLIESBASE_nMAC, byBitmask);
 	}
 	public int SUPPLIESBASE_GetItem_idx(int nIndex)
 	{
@@ -378,7 +378,7 @@ public class CExcelData_Item
 
 	public bool MODEL3DBASE_CheckValid()
 	{
-		return CheckDataValid(MODEL3DBASE_pData, (int)(MODEL3DBASE_nRecordCount * MODEL3DBASE_nRecordSize), MODEL3DBASE_nMAC, byBitmask);
+		return CheckDataValid(MODEL3DBASE_pData, MODEL3DBASE_nRecordCount * MODEL3DBASE_nRecordSize, MODEL3DBASE_nMAC, byBitmask);
 	}
 	public int MODEL3DBASE_GetItem_Model_idx(int nIndex)
 	{
@@ -397,7 +397,7 @@ public class CExcelData_Item
 
 	public bool RARITY_SETTINGBASE_CheckValid()
 	{
-		return CheckDataValid(RARITY_SETTINGBASE_pData, (int)(RARITY_SETTINGBASE_nRecordCount * RARITY_SETTINGBASE_nRecordSize), RARITY_SETTINGBASE_nMAC, byBitmask);
+		return CheckDataValid(RARITY_SETTINGBASE_pData, RARITY_SETTINGBASE_nRecordCount * RARITY_SETTINGBASE_nRecordSize, RARITY_SETTINGBASE_nMAC, byBitmask);
 	}
 	public int RARITY_SETTINGBASE_GetIndex(int nIndex)
 	{
@@ -451,7 +451,7 @@ public class CExcelData_Item
 	
 	public bool OPTION_LISTBASE_CheckValid()
 	{
-		return CheckDataValid(OPTION_LISTBASE_pData, (int)(OPTION_LISTBASE_nRecordCount * OPTION_LISTBASE_nRecordSize), OPTION_LISTBASE_nMAC, byBitmask);
+		return CheckDataValid(OPTION_LISTBASE_pData, OPTION_LISTBASE_nRecordCount * OPTION_LISTBASE_nRecordSize, OPTION_LISTBASE_nMAC, byBitmask);
 	}
 	public int OPTION_LISTBASE_GetIndex(int nIndex)
 	{
@@ -528,7 +528,7 @@ public class CExcelData_Item
  
 	public bool OPTION_FIXBASE_CheckValid()
 	{
-		return CheckDataValid(OPTION_FIXBASE_pData, (int)(OPTION_FIXBASE_nRecordCount * OPTION_FIXBASE_nRecordSize), OPTION_FIXBASE_nMAC, byBitmask);
+		return CheckDataValid(OPTION_FIXBASE_pData, OPTION_FIXBASE_nRecordCount * OPTION_FIXBASE_nRecordSize, OPTION_FIXBASE_nMAC, byBitmask);
 	}
 	public int OPTION_FIXBASE_GetItem_Index(int nIndex)
 	{
@@ -592,7 +592,7 @@ public class CExcelData_Item
 
 	public bool OPTION_SETITEMBASE_CheckValid()
 	{
-		return CheckDataValid(OPTION_SETITEMBASE_pData, (int)(OPTION_SETITEMBASE_nRecordCount * OPTION_SETITEMBASE_nRecordSize), OPTION_SETITEMBASE_nMAC, byBitmask);
+		return CheckDataValid(OPTION_SETITEMBASE_pData, OPTION_SETITEMBASE_nRecordCount * OPTION_SETITEMBASE_nRecordSize, OPTION_SETITEMBASE_nMAC, byBitmask);
 	}
 	public int OPTION_SETITEMBASE_GetIndex(int nIndex)
 	{
@@ -637,7 +637,7 @@ public class CExcelData_Item
 	
 	public bool PACKAGEBASE_CheckValid()
 	{
-		return CheckDataValid(PACKAGEBASE_pData, (int)(PACKAGEBASE_nRecordCount * PACKAGEBASE_nRecordSize), PACKAGEBASE_nMAC, byBitmask);
+		return CheckDataValid(PACKAGEBASE_pData, PACKAGEBASE_nRecordCount * PACKAGEBASE_nRecordSize, PACKAGEBASE_nMAC, byBitmask);
 	}
 	public int PACKAGEBASE_GetIndex(int nIndex)
 	{
@@ -688,7 +688,7 @@ public class CExcelData_Item
 	
 	public bool CASHSHOPBASE_CheckValid()
 	{
-		return CheckDataValid(CASHSHOPBASE_pData, (int)(CASHSHOPBASE_nRecordCount * CASHSHOPBASE_nRecordSize), CASHSHOPBASE_nMAC, byBitmask);
+		return CheckDataValid(CASHSHOPBASE_pData, CASHSHOPBASE_nRecordCount * CASHSHOPBASE_nRecordSize, CASHSHOPBASE_nMAC, byBitmask);
 	}
 	public int CASHSHOPBASE_GetIndex(int nIndex)
 	{

@@ -57,7 +57,7 @@ public class CExcelData_LEVELUP_REBORN_DATA
     {
         // Length is count times size, the same span CreateGameData hashed. For example, 10 records
         // of 62 bytes give 620.
-        return this.CheckDataValid(this.LEVELUP_REBORN_DATABASE_pData, (int)(this.LEVELUP_REBORN_DATABASE_nRecordCount * this.LEVELUP_REBORN_DATABASE_nRecordSize), this.LEVELUP_REBORN_DATABASE_nMAC, this.byBitmask);
+        return this.CheckDataValid(this.LEVELUP_REBORN_DATABASE_pData, this.LEVELUP_REBORN_DATABASE_nRecordCount * this.LEVELUP_REBORN_DATABASE_nRecordSize, this.LEVELUP_REBORN_DATABASE_nMAC, this.byBitmask);
     }
     /// <summary>
     /// Record layout: each record starts at nIndex * nRecordSize, and each getter adds a fixed
@@ -241,7 +241,7 @@ public class CExcelData_LEVELUP_REBORN_DATA
                 // record-count fields.
                 pRecordCount = (ushort)this.memFunc.MEM_ReadUint32_S(buffer, ref offset);
                 pRecordSize = this.memFunc.MEM_ReadUint16_S(buffer, ref offset);
-                ppGameData = new byte[(int)(pRecordCount * pRecordSize)];
+                ppGameData = new byte[pRecordCount * pRecordSize];
                 Buffer.BlockCopy(buffer, offset, ppGameData, 0, (int)pRecordCount * (int)pRecordSize);
                 // Hashed with the already scrambled key, so CheckValid must use the same
                 // byBitmask.

@@ -50,7 +50,7 @@ public class CExcelData_MAP_BOSS_INFO
     /// </summary>
     public bool MAP_BOSS_INFOBASE_CheckValid()
     {
-        return this.CheckDataValid(this.MAP_BOSS_INFOBASE_pData, (int)(this.MAP_BOSS_INFOBASE_nRecordCount * this.MAP_BOSS_INFOBASE_nRecordSize), this.MAP_BOSS_INFOBASE_nMAC, this.byBitmask);
+        return this.CheckDataValid(this.MAP_BOSS_INFOBASE_pData, this.MAP_BOSS_INFOBASE_nRecordCount * this.MAP_BOSS_INFOBASE_nRecordSize, this.MAP_BOSS_INFOBASE_nMAC, this.byBitmask);
     }
     /// <summary>
     /// Record layout: a 32-bit stage index at 0, 16-bit boss level at 4, 16-bit ticket count at 6,
@@ -154,7 +154,7 @@ public class CExcelData_MAP_BOSS_INFO
                 // The 32-bit stored count is truncated to ushort.
                 pRecordCount = (ushort)this.memFunc.MEM_ReadUint32_S(buffer, ref offset);
                 pRecordSize = this.memFunc.MEM_ReadUint16_S(buffer, ref offset);
-                ppGameData = new byte[(int)(pRecordCount * pRecordSize)];
+                ppGameData = new byte[pRecordCount * pRecordSize];
                 Buffer.BlockCopy(buffer, offset, ppGameData, 0, (int)pRecordCount * (int)pRecordSize);
                 pMAC = this.memFunc.MakeMAC(ppGameData, (int)pRecordCount * (int)pRecordSize, this.byBitmask);
                 return true;

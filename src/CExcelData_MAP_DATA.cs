@@ -329,7 +329,7 @@ bool CreateGameData (int nSheetIndex, out byte[] ppGameData, ref UInt16 pRecordC
 	if (nSheetIndex >= nItemCount) {
 		return false;
 	}
-	memFunc.MEM_Skip_S (pData, ref idx, (int)nSheetIndex * 3);
+	memFunc.MEM_Skip_S (pData, ref idx, nSheetIndex * 3);
 	offset = memFunc.MEM_ReadUint24_S (pData, ref idx);
 	offset2 = memFunc.MEM_ReadUint24_S (pData, ref idx) - offset;
 	

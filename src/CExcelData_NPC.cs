@@ -1107,7 +1107,7 @@ public class CExcelData_NPC
         ppData = new byte[nLen];
         // Keeps a separate copy of the file bytes. The count is read from the original buffer,
         // which has the same content.
-        System.Buffer.BlockCopy(szSource, (int)0, ppData, 0, (int)nLen);
+        System.Buffer.BlockCopy(szSource, 0, ppData, 0, nLen);
 
         // 추출한 데이터에 접근
         pos = 0;

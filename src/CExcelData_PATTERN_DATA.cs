@@ -96,7 +96,7 @@ public class CExcelData_PATTERN_DATA
 
 	public float PATTERN_DATABASE_GetCOOL_TIME(int nIndex){
 		// Reads a 4-byte float at an unaligned offset within the record.
-		return (float)memFunc.MEM_ReadFloat32(PATTERN_DATABASE_pData, nIndex*PATTERN_DATABASE_nRecordSize + 16);
+		return memFunc.MEM_ReadFloat32(PATTERN_DATABASE_pData, nIndex*PATTERN_DATABASE_nRecordSize + 16);
 	}
 
 	public byte PATTERN_DATABASE_GetREPEAT_TYPE(int nIndex){
@@ -104,7 +104,7 @@ public class CExcelData_PATTERN_DATA
 	}
 
 	public float PATTERN_DATABASE_GetREPEAT_TIME(int nIndex){
-		return (float)memFunc.MEM_ReadFloat32(PATTERN_DATABASE_pData, nIndex*PATTERN_DATABASE_nRecordSize + 21);
+		return memFunc.MEM_ReadFloat32(PATTERN_DATABASE_pData, nIndex*PATTERN_DATABASE_nRecordSize + 21);
 	}
 
 	public string PATTERN_DATABASE_GetACTION_TYPE(int nIndex){

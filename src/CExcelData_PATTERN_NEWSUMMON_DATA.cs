@@ -38,7 +38,7 @@ public class CExcelData_PATTERN_NEWSUMMON_DATA
     {
         // Validity is sticky: the new result is ANDed into bValid, so once any check fails,
         // IsValid and later checks stay false.
-        return bValid = bValid & (memFunc.MakeMAC(data, (int)len, key) == nMAC);
+        return bValid = bValid & (memFunc.MakeMAC(data, len, key) == nMAC);
     }
 
     public bool CheckAllData()
@@ -55,23 +55,23 @@ public class CExcelData_PATTERN_NEWSUMMON_DATA
 	/// 43 (last field at offset 42). For example, record 2 of size 43 starts at byte 86. No bounds
 	/// check is made on nIndex.
 	/// </summary>
-	public uint PATTERN_NEWSUMMON_DATABASE_GetINDEX(int nIndex){ return (uint)(memFunc.MEM_ReadUint32( PATTERN_NEWSUMMON_DATABASE_pData, nIndex * PATTERN_NEWSUMMON_DATABASE_nRecordSize + 0));}
-	public uint PATTERN_NEWSUMMON_DATABASE_GetPAGE_INDEX(int nIndex){ return (uint)(memFunc.MEM_ReadUint32( PATTERN_NEWSUMMON_DATABASE_pData, nIndex * PATTERN_NEWSUMMON_DATABASE_nRecordSize + 4));}
-	public uint PATTERN_NEWSUMMON_DATABASE_GetPAGESTART_CONDITION(int nIndex){ return (uint)(memFunc.MEM_ReadUint32( PATTERN_NEWSUMMON_DATABASE_pData, nIndex * PATTERN_NEWSUMMON_DATABASE_nRecordSize + 8));}
-	public uint PATTERN_NEWSUMMON_DATABASE_GetPAGESTART_CONDITIONVALUE(int nIndex){ return (uint)(memFunc.MEM_ReadUint32( PATTERN_NEWSUMMON_DATABASE_pData, nIndex * PATTERN_NEWSUMMON_DATABASE_nRecordSize + 12));}
-	public byte PATTERN_NEWSUMMON_DATABASE_GetACTION_INDEX(int nIndex){ return (byte)(memFunc.MEM_ReadUint8( PATTERN_NEWSUMMON_DATABASE_pData, nIndex * PATTERN_NEWSUMMON_DATABASE_nRecordSize + 16));}
-	public uint PATTERN_NEWSUMMON_DATABASE_GetACTIONSTART_CONDITION(int nIndex){ return (uint)(memFunc.MEM_ReadUint32( PATTERN_NEWSUMMON_DATABASE_pData, nIndex * PATTERN_NEWSUMMON_DATABASE_nRecordSize + 17));}
-	public byte PATTERN_NEWSUMMON_DATABASE_GetACTIONCONDITION_VALUE(int nIndex){ return (byte)(memFunc.MEM_ReadUint8( PATTERN_NEWSUMMON_DATABASE_pData, nIndex * PATTERN_NEWSUMMON_DATABASE_nRecordSize + 21));}
-	public byte PATTERN_NEWSUMMON_DATABASE_GetACTIONCONDITION_STANDARDS(int nIndex){ return (byte)(memFunc.MEM_ReadUint8( PATTERN_NEWSUMMON_DATABASE_pData, nIndex * PATTERN_NEWSUMMON_DATABASE_nRecordSize + 22));}
-	public byte PATTERN_NEWSUMMON_DATABASE_GetACTIONCONDITION_TYPE(int nIndex){ return (byte)(memFunc.MEM_ReadUint8( PATTERN_NEWSUMMON_DATABASE_pData, nIndex * PATTERN_NEWSUMMON_DATABASE_nRecordSize + 23));}
-	public byte PATTERN_NEWSUMMON_DATABASE_GetACTIONCONDITION_RATE(int nIndex){ return (byte)(memFunc.MEM_ReadUint8( PATTERN_NEWSUMMON_DATABASE_pData, nIndex * PATTERN_NEWSUMMON_DATABASE_nRecordSize + 24));}
+	public uint PATTERN_NEWSUMMON_DATABASE_GetINDEX(int nIndex){ return memFunc.MEM_ReadUint32( PATTERN_NEWSUMMON_DATABASE_pData, nIndex * PATTERN_NEWSUMMON_DATABASE_nRecordSize + 0);}
+	public uint PATTERN_NEWSUMMON_DATABASE_GetPAGE_INDEX(int nIndex){ return memFunc.MEM_ReadUint32( PATTERN_NEWSUMMON_DATABASE_pData, nIndex * PATTERN_NEWSUMMON_DATABASE_nRecordSize + 4);}
+	public uint PATTERN_NEWSUMMON_DATABASE_GetPAGESTART_CONDITION(int nIndex){ return memFunc.MEM_ReadUint32( PATTERN_NEWSUMMON_DATABASE_pData, nIndex * PATTERN_NEWSUMMON_DATABASE_nRecordSize + 8);}
+	public uint PATTERN_NEWSUMMON_DATABASE_GetPAGESTART_CONDITIONVALUE(int nIndex){ return memFunc.MEM_ReadUint32( PATTERN_NEWSUMMON_DATABASE_pData, nIndex * PATTERN_NEWSUMMON_DATABASE_nRecordSize + 12);}
+	public byte PATTERN_NEWSUMMON_DATABASE_GetACTION_INDEX(int nIndex){ return memFunc.MEM_ReadUint8( PATTERN_NEWSUMMON_DATABASE_pData, nIndex * PATTERN_NEWSUMMON_DATABASE_nRecordSize + 16);}
+	public uint PATTERN_NEWSUMMON_DATABASE_GetACTIONSTART_CONDITION(int nIndex){ return memFunc.MEM_ReadUint32( PATTERN_NEWSUMMON_DATABASE_pData, nIndex * PATTERN_NEWSUMMON_DATABASE_nRecordSize + 17);}
+	public byte PATTERN_NEWSUMMON_DATABASE_GetACTIONCONDITION_VALUE(int nIndex){ return memFunc.MEM_ReadUint8( PATTERN_NEWSUMMON_DATABASE_pData, nIndex * PATTERN_NEWSUMMON_DATABASE_nRecordSize + 21);}
+	public byte PATTERN_NEWSUMMON_DATABASE_GetACTIONCONDITION_STANDARDS(int nIndex){ return memFunc.MEM_ReadUint8( PATTERN_NEWSUMMON_DATABASE_pData, nIndex * PATTERN_NEWSUMMON_DATABASE_nRecordSize + 22);}
+	public byte PATTERN_NEWSUMMON_DATABASE_GetACTIONCONDITION_TYPE(int nIndex){ return memFunc.MEM_ReadUint8( PATTERN_NEWSUMMON_DATABASE_pData, nIndex * PATTERN_NEWSUMMON_DATABASE_nRecordSize + 23);}
+	public byte PATTERN_NEWSUMMON_DATABASE_GetACTIONCONDITION_RATE(int nIndex){ return memFunc.MEM_ReadUint8( PATTERN_NEWSUMMON_DATABASE_pData, nIndex * PATTERN_NEWSUMMON_DATABASE_nRecordSize + 24);}
 	/// <summary>
 	/// The float sits at an unaligned offset (25), so it has to be read through memFunc rather than
 	/// cast from the buffer.
 	/// </summary>
 	public float PATTERN_NEWSUMMON_DATABASE_GetACTIONCOOL_TIME(int nIndex){ return memFunc.MEM_ReadFloat32( PATTERN_NEWSUMMON_DATABASE_pData, nIndex * PATTERN_NEWSUMMON_DATABASE_nRecordSize + 25);}
-	public byte PATTERN_NEWSUMMON_DATABASE_GetACTIONREPEAT_TYPE(int nIndex){ return (byte)(memFunc.MEM_ReadUint8( PATTERN_NEWSUMMON_DATABASE_pData, nIndex * PATTERN_NEWSUMMON_DATABASE_nRecordSize + 29));}
-	public byte PATTERN_NEWSUMMON_DATABASE_GetACTIONCOUNT(int nIndex){ return (byte)(memFunc.MEM_ReadUint8( PATTERN_NEWSUMMON_DATABASE_pData, nIndex * PATTERN_NEWSUMMON_DATABASE_nRecordSize + 30));}
+	public byte PATTERN_NEWSUMMON_DATABASE_GetACTIONREPEAT_TYPE(int nIndex){ return memFunc.MEM_ReadUint8( PATTERN_NEWSUMMON_DATABASE_pData, nIndex * PATTERN_NEWSUMMON_DATABASE_nRecordSize + 29);}
+	public byte PATTERN_NEWSUMMON_DATABASE_GetACTIONCOUNT(int nIndex){ return memFunc.MEM_ReadUint8( PATTERN_NEWSUMMON_DATABASE_pData, nIndex * PATTERN_NEWSUMMON_DATABASE_nRecordSize + 30);}
 	/// <summary>
 	/// Text fields hold a 16-bit index into the text table, not the text itself. They return null
 	/// when that index is not below MEMORYTEXT_nRecordCount, which includes the case where
@@ -82,8 +82,8 @@ public class CExcelData_PATTERN_NEWSUMMON_DATA
 	public string PATTERN_NEWSUMMON_DATABASE_GetSEARCHTARGET_TYPE(int nIndex){ return MEMORYTEXT_GetText(memFunc.MEM_ReadUint16( PATTERN_NEWSUMMON_DATABASE_pData, nIndex * PATTERN_NEWSUMMON_DATABASE_nRecordSize + 35));}
 	public string PATTERN_NEWSUMMON_DATABASE_GetTARGET_INFO(int nIndex){ return MEMORYTEXT_GetText(memFunc.MEM_ReadUint16( PATTERN_NEWSUMMON_DATABASE_pData, nIndex * PATTERN_NEWSUMMON_DATABASE_nRecordSize + 37));}
 	public string PATTERN_NEWSUMMON_DATABASE_GetWARNING_ID(int nIndex){ return MEMORYTEXT_GetText(memFunc.MEM_ReadUint16( PATTERN_NEWSUMMON_DATABASE_pData, nIndex * PATTERN_NEWSUMMON_DATABASE_nRecordSize + 39));}
-	public byte PATTERN_NEWSUMMON_DATABASE_GetPATTERN_SKIP(int nIndex){ return (byte)(memFunc.MEM_ReadUint8( PATTERN_NEWSUMMON_DATABASE_pData, nIndex * PATTERN_NEWSUMMON_DATABASE_nRecordSize + 41));}
-	public byte PATTERN_NEWSUMMON_DATABASE_GetPATTERN_CANCEL(int nIndex){ return (byte)(memFunc.MEM_ReadUint8( PATTERN_NEWSUMMON_DATABASE_pData, nIndex * PATTERN_NEWSUMMON_DATABASE_nRecordSize + 42));}
+	public byte PATTERN_NEWSUMMON_DATABASE_GetPATTERN_SKIP(int nIndex){ return memFunc.MEM_ReadUint8( PATTERN_NEWSUMMON_DATABASE_pData, nIndex * PATTERN_NEWSUMMON_DATABASE_nRecordSize + 41);}
+	public byte PATTERN_NEWSUMMON_DATABASE_GetPATTERN_CANCEL(int nIndex){ return memFunc.MEM_ReadUint8( PATTERN_NEWSUMMON_DATABASE_pData, nIndex * PATTERN_NEWSUMMON_DATABASE_nRecordSize + 42);}
 
 
     public static CExcelData_PATTERN_NEWSUMMON_DATA instance
@@ -197,7 +197,7 @@ public class CExcelData_PATTERN_NEWSUMMON_DATA
         pRecordSize = memFunc.MEM_ReadUint16_S(pData2, ref offset);
 
         ppGameData = new byte[pRecordCount * pRecordSize];
-        System.Buffer.BlockCopy(pData2, (int)offset, ppGameData, 0, pRecordCount * pRecordSize);
+        System.Buffer.BlockCopy(pData2, offset, ppGameData, 0, pRecordCount * pRecordSize);
 
 		// The MAC of the copied records is taken with the scrambled key, so CheckValid compares
 		// against this value rather than the file trailer.
@@ -240,7 +240,7 @@ public class CExcelData_PATTERN_NEWSUMMON_DATA
 
 		// Text is two bytes per char. nSize bytes fill the nSize/2 chars of the buffer.
 		char[] charBuffer = new char[nSize / 2];
-        System.Buffer.BlockCopy(pData, (int)pos_s, charBuffer, 0, charBuffer.Length*2);
+        System.Buffer.BlockCopy(pData, pos_s, charBuffer, 0, charBuffer.Length*2);
 
 		//\r/n전까지를 string으로 변환.
         for (i = 0; i < charBuffer.Length; i++)

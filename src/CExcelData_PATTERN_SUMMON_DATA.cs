@@ -38,7 +38,7 @@ public class CExcelData_PATTERN_SUMMON_DATA
     {
         // Validity is sticky: each result is ANDed into bValid, so one failed check keeps IsValid
         // false from then on.
-        return bValid = bValid & (memFunc.MakeMAC(data, (int)len, key) == nMAC);
+        return bValid = bValid & (memFunc.MakeMAC(data, len, key) == nMAC);
     }
 
     public bool CheckAllData()
@@ -55,18 +55,18 @@ public class CExcelData_PATTERN_SUMMON_DATA
 	/// (ACTION_GUIDE occupies 37-40). For example, record 3 of size 41 starts at byte 123. nIndex
 	/// is not bounds-checked.
 	/// </summary>
-	public uint PATTERN_DATABASE_GetINDEX(int nIndex){ return (uint)(memFunc.MEM_ReadUint32( PATTERN_DATABASE_pData, nIndex * PATTERN_DATABASE_nRecordSize + 0));}
-	public uint PATTERN_DATABASE_GetPAGE_INDEX(int nIndex){ return (uint)(memFunc.MEM_ReadUint32( PATTERN_DATABASE_pData, nIndex * PATTERN_DATABASE_nRecordSize + 4));}
-	public uint PATTERN_DATABASE_GetEND_CONDITION(int nIndex){ return (uint)(memFunc.MEM_ReadUint32( PATTERN_DATABASE_pData, nIndex * PATTERN_DATABASE_nRecordSize + 8));}
-	public byte PATTERN_DATABASE_GetCONDITION_VALUE(int nIndex){ return (byte)(memFunc.MEM_ReadUint8( PATTERN_DATABASE_pData, nIndex * PATTERN_DATABASE_nRecordSize + 12));}
-	public byte PATTERN_DATABASE_GetPATTERN_TYPE(int nIndex){ return (byte)(memFunc.MEM_ReadUint8( PATTERN_DATABASE_pData, nIndex * PATTERN_DATABASE_nRecordSize + 13));}
-	public byte PATTERN_DATABASE_GetACTION_INDEX(int nIndex){ return (byte)(memFunc.MEM_ReadUint8( PATTERN_DATABASE_pData, nIndex * PATTERN_DATABASE_nRecordSize + 14));}
-	public byte PATTERN_DATABASE_GetACTION_RATE(int nIndex){ return (byte)(memFunc.MEM_ReadUint8( PATTERN_DATABASE_pData, nIndex * PATTERN_DATABASE_nRecordSize + 15));}
+	public uint PATTERN_DATABASE_GetINDEX(int nIndex){ return memFunc.MEM_ReadUint32( PATTERN_DATABASE_pData, nIndex * PATTERN_DATABASE_nRecordSize + 0);}
+	public uint PATTERN_DATABASE_GetPAGE_INDEX(int nIndex){ return memFunc.MEM_ReadUint32( PATTERN_DATABASE_pData, nIndex * PATTERN_DATABASE_nRecordSize + 4);}
+	public uint PATTERN_DATABASE_GetEND_CONDITION(int nIndex){ return memFunc.MEM_ReadUint32( PATTERN_DATABASE_pData, nIndex * PATTERN_DATABASE_nRecordSize + 8);}
+	public byte PATTERN_DATABASE_GetCONDITION_VALUE(int nIndex){ return memFunc.MEM_ReadUint8( PATTERN_DATABASE_pData, nIndex * PATTERN_DATABASE_nRecordSize + 12);}
+	public byte PATTERN_DATABASE_GetPATTERN_TYPE(int nIndex){ return memFunc.MEM_ReadUint8( PATTERN_DATABASE_pData, nIndex * PATTERN_DATABASE_nRecordSize + 13);}
+	public byte PATTERN_DATABASE_GetACTION_INDEX(int nIndex){ return memFunc.MEM_ReadUint8( PATTERN_DATABASE_pData, nIndex * PATTERN_DATABASE_nRecordSize + 14);}
+	public byte PATTERN_DATABASE_GetACTION_RATE(int nIndex){ return memFunc.MEM_ReadUint8( PATTERN_DATABASE_pData, nIndex * PATTERN_DATABASE_nRecordSize + 15);}
 	/// <summary>
 	/// The floats at offsets 16 and 21 are unaligned and are read byte-wise through memFunc.
 	/// </summary>
 	public float PATTERN_DATABASE_GetCOOL_TIME(int nIndex){ return memFunc.MEM_ReadFloat32( PATTERN_DATABASE_pData, nIndex * PATTERN_DATABASE_nRecordSize + 16);}
-	public byte PATTERN_DATABASE_GetREPEAT_TYPE(int nIndex){ return (byte)(memFunc.MEM_ReadUint8( PATTERN_DATABASE_pData, nIndex * PATTERN_DATABASE_nRecordSize + 20));}
+	public byte PATTERN_DATABASE_GetREPEAT_TYPE(int nIndex){ return memFunc.MEM_ReadUint8( PATTERN_DATABASE_pData, nIndex * PATTERN_DATABASE_nRecordSize + 20);}
 	public float PATTERN_DATABASE_GetREPEAT_TIME(int nIndex){ return memFunc.MEM_ReadFloat32( PATTERN_DATABASE_pData, nIndex * PATTERN_DATABASE_nRecordSize + 21);}
 	/// <summary>
 	/// This stores a 16-bit index into the text table. It returns null when the index is not below
@@ -77,9 +77,9 @@ public class CExcelData_PATTERN_SUMMON_DATA
 	public string PATTERN_DATABASE_GetTARGET_TYPE(int nIndex){ return MEMORYTEXT_GetText(memFunc.MEM_ReadUint16( PATTERN_DATABASE_pData, nIndex * PATTERN_DATABASE_nRecordSize + 29));}
 	public string PATTERN_DATABASE_GetTARGET_INFO(int nIndex){ return MEMORYTEXT_GetText(memFunc.MEM_ReadUint16( PATTERN_DATABASE_pData, nIndex * PATTERN_DATABASE_nRecordSize + 31));}
 	public string PATTERN_DATABASE_GetWARNING_ID(int nIndex){ return MEMORYTEXT_GetText(memFunc.MEM_ReadUint16( PATTERN_DATABASE_pData, nIndex * PATTERN_DATABASE_nRecordSize + 33));}
-	public byte PATTERN_DATABASE_GetPATTERN_SKIP(int nIndex){ return (byte)(memFunc.MEM_ReadUint8( PATTERN_DATABASE_pData, nIndex * PATTERN_DATABASE_nRecordSize + 35));}
-	public byte PATTERN_DATABASE_GetPATTERN_CANCEL(int nIndex){ return (byte)(memFunc.MEM_ReadUint8( PATTERN_DATABASE_pData, nIndex * PATTERN_DATABASE_nRecordSize + 36));}
-	public uint PATTERN_DATABASE_GetACTION_GUIDE(int nIndex){ return (uint)(memFunc.MEM_ReadUint32( PATTERN_DATABASE_pData, nIndex * PATTERN_DATABASE_nRecordSize + 37));}
+	public byte PATTERN_DATABASE_GetPATTERN_SKIP(int nIndex){ return memFunc.MEM_ReadUint8( PATTERN_DATABASE_pData, nIndex * PATTERN_DATABASE_nRecordSize + 35);}
+	public byte PATTERN_DATABASE_GetPATTERN_CANCEL(int nIndex){ return memFunc.MEM_ReadUint8( PATTERN_DATABASE_pData, nIndex * PATTERN_DATABASE_nRecordSize + 36);}
+	public uint PATTERN_DATABASE_GetACTION_GUIDE(int nIndex){ return memFunc.MEM_ReadUint32( PATTERN_DATABASE_pData, nIndex * PATTERN_DATABASE_nRecordSize + 37);}
 
 
     public static CExcelData_PATTERN_SUMMON_DATA instance
@@ -187,7 +187,7 @@ public class CExcelData_PATTERN_SUMMON_DATA
         pRecordSize = memFunc.MEM_ReadUint16_S(pData2, ref offset);
 
         ppGameData = new byte[pRecordCount * pRecordSize];
-        System.Buffer.BlockCopy(pData2, (int)offset, ppGameData, 0, pRecordCount * pRecordSize);
+        System.Buffer.BlockCopy(pData2, offset, ppGameData, 0, pRecordCount * pRecordSize);
 
 		// This is the reference MAC of the record copy under the scrambled key, which CheckValid
 		// recomputes.
@@ -229,7 +229,7 @@ public class CExcelData_PATTERN_SUMMON_DATA
 
 		// Bytes are copied raw into UTF-16 chars, so the nSize/2 chars hold the text.
 		char[] charBuffer = new char[nSize / 2];
-        System.Buffer.BlockCopy(pData, (int)pos_s, charBuffer, 0, charBuffer.Length*2);
+        System.Buffer.BlockCopy(pData, pos_s, charBuffer, 0, charBuffer.Length*2);
 
 		//\r/n전까지를 string으로 변환.
         for (i = 0; i < charBuffer.Length; i++)

@@ -293,8 +293,8 @@ return CheckDataValid( PROJECTILE_LISTBASE_pData, PROJECTILE_LISTBASE_nRecordCou
 
         // The string table has a 4-byte count followed by 3-byte offsets. For entry 2, the offsets
         // are read at 10 and 13, and the length is their difference.
-        nAddress1 = (int)(4 + nIndex * 3 );
-        nAddress2 = (int)(4 + (nIndex+1) * 3);        
+        nAddress1 = 4 + nIndex * 3;
+        nAddress2 = 4 + (nIndex+1) * 3;        
 
         int	nTextOffset1, nTextOffset2;
 

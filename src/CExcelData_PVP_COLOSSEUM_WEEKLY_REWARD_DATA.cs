@@ -252,8 +252,8 @@ return CheckDataValid( PVP_COLOSSEUM_WEEKLY_REWARD_DATABASE_pData, PVP_COLOSSEUM
         int     nLength=0;        
 
         // Entry n's offsets are at 4+3n and 4+3(n+1). For example, entry 0 reads bytes 4 and 7.
-        nAddress1 = (int)(4 + nIndex * 3 );
-        nAddress2 = (int)(4 + (nIndex+1) * 3);        
+        nAddress1 = 4 + nIndex * 3;
+        nAddress2 = 4 + (nIndex+1) * 3;        
 
         int	nTextOffset1, nTextOffset2;
 

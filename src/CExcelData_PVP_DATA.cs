@@ -268,8 +268,8 @@ return CheckDataValid( PVP_DATABASE_pData, PVP_DATABASE_nRecordCount*PVP_DATABAS
 
         // Offsets in the string table are 3 bytes each, after a 4-byte count. Entry 5 reads bytes
         // 19 and 22.
-        nAddress1 = (int)(4 + nIndex * 3 );
-        nAddress2 = (int)(4 + (nIndex+1) * 3);        
+        nAddress1 = 4 + nIndex * 3;
+        nAddress2 = 4 + (nIndex+1) * 3;        
 
         int	nTextOffset1, nTextOffset2;
 

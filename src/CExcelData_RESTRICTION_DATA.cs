@@ -242,12 +242,12 @@ public bool CheckAllData(){
 		// The sheet header is a uint32 record count, truncated to 16 bits here, followed by a
 		// uint16 record size. The records follow immediately, 6 bytes into the sheet.
 		pRecordCount = (UInt16)memFunc.MEM_ReadUint32_S( pTempData, ref Position );
-		pRecordSize	= (UInt16)memFunc.MEM_ReadUint16_S( pTempData, ref Position );
+		pRecordSize	= memFunc.MEM_ReadUint16_S( pTempData, ref Position );
 
 
 		// The product is computed in int, so 65535 * 65535 still fits without overflow.
 		ppGameData = new byte[  pRecordCount * pRecordSize ];
-		Buffer.BlockCopy( pTempData, (int)Position, ppGameData, 0, pRecordCount * pRecordSize );
+		Buffer.BlockCopy( pTempData, Position, ppGameData, 0, pRecordCount * pRecordSize );
 
 
 		// Records a MAC of the freshly copied block under the session key; CheckValid later
@@ -334,7 +334,7 @@ public bool CheckAllData(){
 				return false;
 
 			ppData = new byte[nSizeGameSheet];
-			Buffer.BlockCopy( pAllFile, 0, ppData, 0, (int)nSizeGameSheet );
+			Buffer.BlockCopy( pAllFile, 0, ppData, 0, nSizeGameSheet );
 
 
 			i = 0;
@@ -351,7 +351,7 @@ public bool CheckAllData(){
 
 			// The asset is looked up under "Data/" in the loaded bundles. A missing or
 			// non-TextAsset object makes CurrentTextData null, which throws on .bytes.
-			CurrentTextData = (((UnityEngine.Object) AssetBundleManager.instance.GetObjectInAssetbundle( "Data/" + pName ) as TextAsset ));
+			CurrentTextData = ((AssetBundleManager.instance.GetObjectInAssetbundle( "Data/" + pName ) as TextAsset ));
 			Stream fsFile = new MemoryStream(CurrentTextData.bytes);
 
 			ppData= null;

@@ -170,11 +170,11 @@ public bool CheckAllData(){
 		memFunc.MEM_Skip_S( pTempData, ref Position, 2 + 3 * ((int)nCount + 1 ) + (int)Position2);
 
 		pRecordCount = (UInt16)memFunc.MEM_ReadUint32_S( pTempData, ref Position );
-		pRecordSize	= (UInt16)memFunc.MEM_ReadUint16_S( pTempData, ref Position );
+		pRecordSize	= memFunc.MEM_ReadUint16_S( pTempData, ref Position );
 
 
 		ppGameData = new byte[  pRecordCount * pRecordSize ];
-		Buffer.BlockCopy( pTempData, (int)Position, ppGameData, 0, pRecordCount * pRecordSize );
+		Buffer.BlockCopy( pTempData, Position, ppGameData, 0, pRecordCount * pRecordSize );
 
 
 		pMAC = memFunc.MakeMAC( ppGameData, pRecordCount * pRecordSize, byBitmask );
@@ -251,7 +251,7 @@ public bool CheckAllData(){
 				return false;
 
 			ppData = new byte[nSizeGameSheet];
-			Buffer.BlockCopy( pAllFile, 0, ppData, 0, (int)nSizeGameSheet );
+			Buffer.BlockCopy( pAllFile, 0, ppData, 0, nSizeGameSheet );
 
 
 			i = 0;
@@ -266,7 +266,7 @@ public bool CheckAllData(){
 			int nCurrentPosition;
 			TextAsset CurrentTextData;
 
-			CurrentTextData = (((UnityEngine.Object) AssetBundleManager.instance.GetObjectInAssetbundle( "Data/" + pName ) as TextAsset ));
+			CurrentTextData = ((AssetBundleManager.instance.GetObjectInAssetbundle( "Data/" + pName ) as TextAsset ));
 			Stream fsFile = new MemoryStream(CurrentTextData.bytes);
 
 			ppData= null;

@@ -67,7 +67,7 @@ public class CExcelData_REWARD_DATA
 	{
 		// Recomputes the code over the record copy with the runtime key and compares it with the
 		// code taken at load. Any change to the record bytes after Create clears bValid.
-		return this.CheckDataValid(this.REWARD_DATABASE_pData, (int)(this.REWARD_DATABASE_nRecordCount * this.REWARD_DATABASE_nRecordSize), this.REWARD_DATABASE_nMAC, this.byBitmask);
+		return this.CheckDataValid(this.REWARD_DATABASE_pData, this.REWARD_DATABASE_nRecordCount * this.REWARD_DATABASE_nRecordSize, this.REWARD_DATABASE_nMAC, this.byBitmask);
 	}
 
 	public ushort REWARD_DATABASE_GetINDEX_GROUP(int nIndex)
@@ -171,21 +171,21 @@ public class CExcelData_REWARD_DATA
 		byte[] source = this.EXCELDATA_pData;
 		byte[] buffer = source;
 		int offset = 0;
-		uint sheetCount = (uint)(ushort)this.memFunc.MEM_ReadUint16_S(buffer, ref offset);
+		uint sheetCount = (uint)this.memFunc.MEM_ReadUint16_S(buffer, ref offset);
 		if ((long)nSheetIndex >= (long)((ulong)sheetCount))
 		{
 			return false;
 		}
 		this.memFunc.MEM_Skip_S(buffer, ref offset, nSheetIndex * 3);
-		uint sheetStart = (uint)this.memFunc.MEM_ReadUint24_S(buffer, ref offset);
-		uint sheetSize = (uint)this.memFunc.MEM_ReadUint24_S(buffer, ref offset) - sheetStart;
+		uint sheetStart = this.memFunc.MEM_ReadUint24_S(buffer, ref offset);
+		uint sheetSize = this.memFunc.MEM_ReadUint24_S(buffer, ref offset) - sheetStart;
 		offset = 0;
 		this.memFunc.MEM_Skip_S(buffer, ref offset, (int)(2u + 3u * (sheetCount + 1u) + sheetStart));
 		pRecordCount = (ushort)this.memFunc.MEM_ReadUint32_S(buffer, ref offset);
 		pRecordSize = this.memFunc.MEM_ReadUint16_S(buffer, ref offset);
 		ppGameData = new byte[pRecordCount * pRecordSize];
-		Buffer.BlockCopy(buffer, offset, ppGameData, 0, (int)(pRecordCount * pRecordSize));
-		pMAC = this.memFunc.MakeMAC(ppGameData, (int)(pRecordCount * pRecordSize), this.byBitmask);
+		Buffer.BlockCopy(buffer, offset, ppGameData, 0, pRecordCount * pRecordSize);
+		pMAC = this.memFunc.MakeMAC(ppGameData, pRecordCount * pRecordSize, this.byBitmask);
 		return true;
 	}
 

@@ -65,7 +65,7 @@ public class CExcelData_REWARD_STAGE_DATA
 	{
 		// Compares a fresh code over the record copy with the one made in CreateGameData. Editing
 		// the record bytes in memory makes this fail.
-		return this.CheckDataValid(this.REWARD_STAGE_DATABASE_pData, (int)(this.REWARD_STAGE_DATABASE_nRecordCount * this.REWARD_STAGE_DATABASE_nRecordSize), this.REWARD_STAGE_DATABASE_nMAC, this.byBitmask);
+		return this.CheckDataValid(this.REWARD_STAGE_DATABASE_pData, this.REWARD_STAGE_DATABASE_nRecordCount * this.REWARD_STAGE_DATABASE_nRecordSize, this.REWARD_STAGE_DATABASE_nMAC, this.byBitmask);
 	}
 
 	public ushort REWARD_STAGE_DATABASE_GetINDEX_GROUP(int nIndex)
@@ -176,14 +176,14 @@ public class CExcelData_REWARD_STAGE_DATA
 		byte[] source = this.EXCELDATA_pData;
 		byte[] buffer = source;
 		int offset = 0;
-		uint sheetCount = (uint)(ushort)this.memFunc.MEM_ReadUint16_S(buffer, ref offset);
+		uint sheetCount = (uint)this.memFunc.MEM_ReadUint16_S(buffer, ref offset);
 		if ((long)nSheetIndex >= (long)((ulong)sheetCount))
 		{
 			return false;
 		}
 		this.memFunc.MEM_Skip_S(buffer, ref offset, nSheetIndex * 3);
-		uint sheetStart = (uint)this.memFunc.MEM_ReadUint24_S(buffer, ref offset);
-		uint sheetSize = (uint)this.memFunc.MEM_ReadUint24_S(buffer, ref offset) - sheetStart;
+		uint sheetStart = this.memFunc.MEM_ReadUint24_S(buffer, ref offset);
+		uint sheetSize = this.memFunc.MEM_ReadUint24_S(buffer, ref offset) - sheetStart;
 		offset = 0;
 		// The position is reset to 0 so the skip counts from the start of the file, not from after
 		// the offsets just read.
@@ -191,8 +191,8 @@ public class CExcelData_REWARD_STAGE_DATA
 		pRecordCount = (ushort)this.memFunc.MEM_ReadUint32_S(buffer, ref offset);
 		pRecordSize = this.memFunc.MEM_ReadUint16_S(buffer, ref offset);
 		ppGameData = new byte[pRecordCount * pRecordSize];
-		Buffer.BlockCopy(buffer, offset, ppGameData, 0, (int)(pRecordCount * pRecordSize));
-		pMAC = this.memFunc.MakeMAC(ppGameData, (int)(pRecordCount * pRecordSize), this.byBitmask);
+		Buffer.BlockCopy(buffer, offset, ppGameData, 0, pRecordCount * pRecordSize);
+		pMAC = this.memFunc.MakeMAC(ppGameData, pRecordCount * pRecordSize, this.byBitmask);
 		return true;
 	}
 

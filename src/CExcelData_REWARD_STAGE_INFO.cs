@@ -64,7 +64,7 @@ public class CExcelData_REWARD_STAGE_INFO
 	public bool REWARD_STAGE_INFOBASE_CheckValid()
 	{
 		// Rechecks the record copy against the code taken at load, using the runtime key.
-		return this.CheckDataValid(this.REWARD_STAGE_INFOBASE_pData, (int)(this.REWARD_STAGE_INFOBASE_nRecordCount * this.REWARD_STAGE_INFOBASE_nRecordSize), this.REWARD_STAGE_INFOBASE_nMAC, this.byBitmask);
+		return this.CheckDataValid(this.REWARD_STAGE_INFOBASE_pData, this.REWARD_STAGE_INFOBASE_nRecordCount * this.REWARD_STAGE_INFOBASE_nRecordSize, this.REWARD_STAGE_INFOBASE_nMAC, this.byBitmask);
 	}
 
 	public uint REWARD_STAGE_INFOBASE_GetINDEX(int nIndex)
@@ -143,14 +143,14 @@ public class CExcelData_REWARD_STAGE_INFO
 		byte[] source = this.EXCELDATA_pData;
 		byte[] buffer = source;
 		int offset = 0;
-		uint sheetCount = (uint)(ushort)this.memFunc.MEM_ReadUint16_S(buffer, ref offset);
+		uint sheetCount = (uint)this.memFunc.MEM_ReadUint16_S(buffer, ref offset);
 		if ((long)nSheetIndex >= (long)((ulong)sheetCount))
 		{
 			return false;
 		}
 		this.memFunc.MEM_Skip_S(buffer, ref offset, nSheetIndex * 3);
-		uint sheetStart = (uint)this.memFunc.MEM_ReadUint24_S(buffer, ref offset);
-		uint sheetSize = (uint)this.memFunc.MEM_ReadUint24_S(buffer, ref offset) - sheetStart;
+		uint sheetStart = this.memFunc.MEM_ReadUint24_S(buffer, ref offset);
+		uint sheetSize = this.memFunc.MEM_ReadUint24_S(buffer, ref offset) - sheetStart;
 		offset = 0;
 		// Data begins after the 2-byte count, count+1 three-byte offsets, and the sheet's own
 		// offset.
@@ -159,8 +159,8 @@ public class CExcelData_REWARD_STAGE_INFO
 		pRecordCount = (ushort)this.memFunc.MEM_ReadUint32_S(buffer, ref offset);
 		pRecordSize = this.memFunc.MEM_ReadUint16_S(buffer, ref offset);
 		ppGameData = new byte[pRecordCount * pRecordSize];
-		Buffer.BlockCopy(buffer, offset, ppGameData, 0, (int)(pRecordCount * pRecordSize));
-		pMAC = this.memFunc.MakeMAC(ppGameData, (int)(pRecordCount * pRecordSize), this.byBitmask);
+		Buffer.BlockCopy(buffer, offset, ppGameData, 0, pRecordCount * pRecordSize);
+		pMAC = this.memFunc.MakeMAC(ppGameData, pRecordCount * pRecordSize, this.byBitmask);
 		return true;
 	}
 

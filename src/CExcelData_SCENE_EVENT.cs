@@ -224,7 +224,7 @@ public class CExcelData_SCENE_EVENT
 		System.Buffer.BlockCopy( buffer_backup, iNowOffset, ppGameData, 0, pRecordCount * pRecordSize );
 		
 		//	지정된 Sheet 의 유효성 값(MAC) 계산.
-		pMAC = memFunc.MakeMAC ( ppGameData, (int)( pRecordCount * pRecordSize ), byBitmask );
+		pMAC = memFunc.MakeMAC ( ppGameData, pRecordCount * pRecordSize, byBitmask );
 		return true;
 	} // End of bool CreateGameData(int nSheetIndex, out byte[] ppGameData, ref ushort pRecordCount, ref ushort pRecordSize, ref uint pMAC) {
 	

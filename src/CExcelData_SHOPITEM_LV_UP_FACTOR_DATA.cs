@@ -446,10 +446,10 @@ private bool LoadGameData()
 		
 		ppGameData = new byte[pRecordCount * pRecordSize];
 		
-		System.Buffer.BlockCopy(pTemp, nTemp, ppGameData, 0, (int)(pRecordCount*pRecordSize));
+		System.Buffer.BlockCopy(pTemp, nTemp, ppGameData, 0, pRecordCount*pRecordSize);
 		// The MAC is taken over the copied records with byBitmask as key, so LoadGameData must
 		// have run first; CheckValid later recomputes it with the same key and compares.
-		pMAC=memFunc.MakeMAC(ppGameData, (int)(pRecordCount*pRecordSize), byBitmask);
+		pMAC=memFunc.MakeMAC(ppGameData, pRecordCount*pRecordSize, byBitmask);
 
 
 

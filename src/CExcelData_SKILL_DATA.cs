@@ -61,7 +61,7 @@ public class CExcelData_SKILL_DATA
 	public bool SKILL_DATABASE_CheckValid()
 	{
 		// The checked length is count times size, the same span that CreateGameData hashed.
-		return CheckDataValid((byte[])SKILL_DATABASE_pData, SKILL_DATABASE_nRecordCount * SKILL_DATABASE_nRecordSize, SKILL_DATABASE_nMAC, byBitmask);
+		return CheckDataValid(SKILL_DATABASE_pData, SKILL_DATABASE_nRecordCount * SKILL_DATABASE_nRecordSize, SKILL_DATABASE_nMAC, byBitmask);
 	}
 
 	/// <summary>

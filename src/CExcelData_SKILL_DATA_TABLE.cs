@@ -386,7 +386,7 @@ public class CExcelData_SKILL_DATA_TABLE
         
         // The count is stored as 32 bits but cut to 16; counts above 65535 wrap.
         pRecordCount	= (ushort)memFunc.MEM_ReadUint32_S(pTempData, ref nPoint);
-        pRecordSize		= (ushort)memFunc.MEM_ReadUint16_S(pTempData, ref nPoint);
+        pRecordSize		= memFunc.MEM_ReadUint16_S(pTempData, ref nPoint);
         
         // Copies only the record bytes, so getters index from 0 within this sheet.
         ppGameData = new byte[pRecordCount * pRecordSize];

@@ -207,7 +207,7 @@ public class CExcelData_SKILL_ENCHANT_DATA
         memFunc.MEM_Skip_S(pTempData, ref nPoint, 2 + 3 * (((int)nSheetCount) +1) + (int)nSheetStart);
         
         pRecordCount	= (ushort)memFunc.MEM_ReadUint32_S(pTempData, ref nPoint);
-        pRecordSize		= (ushort)memFunc.MEM_ReadUint16_S(pTempData, ref nPoint);
+        pRecordSize		= memFunc.MEM_ReadUint16_S(pTempData, ref nPoint);
         
         ppGameData = new byte[pRecordCount * pRecordSize];
         Buffer.BlockCopy(pTempData, nPoint, ppGameData, 0, pRecordCount * pRecordSize );

@@ -173,7 +173,7 @@ public class CExcelData_STANCE_DATA
 
         //Data Read
         pRecordCount = (ushort)memFunc.MEM_ReadUint32_S(pData, ref pOffset);
-        pRecordSize = (ushort)memFunc.MEM_ReadUint16_S(pData, ref pOffset);
+        pRecordSize = memFunc.MEM_ReadUint16_S(pData, ref pOffset);
 
         //Data Table
         ppGameData = new byte[pRecordCount * pRecordSize];

@@ -225,8 +225,8 @@ public class CExcelData_TEXT_LOCALIZING
 
         // The offset table starts after a 4-byte record count and has 3-byte entries. For nIndex
         // 2, the start is read at byte 10 and the end at byte 13.
-        strS = 4 + (int)(nIndex * 3);
-        strE = 4 + (int)((nIndex+1) * 3);
+        strS = 4 + (nIndex * 3);
+        strE = 4 + ((nIndex+1) * 3);
 
         t = 0;
         start = (int)memFunc.MEM_ReadUint24(pData, strS);

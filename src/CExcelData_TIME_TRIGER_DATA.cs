@@ -263,8 +263,8 @@ public class CExcelData_TIME_TRIGER_DATA
 
         // The 3-byte offsets start after the 4-byte count. Entry n gives the start and entry n+1
         // gives the end. For n = 0, these are read at bytes 4 and 7.
-        strS = 4 + (int)(nIndex * 3);
-        strE = 4 + (int)((nIndex+1) * 3);
+        strS = 4 + (nIndex * 3);
+        strE = 4 + ((nIndex+1) * 3);
 
         t = 0;
         start = (int)memFunc.MEM_ReadUint24(pData, strS);

@@ -216,8 +216,8 @@ public class CExcelData_TIP_LOADING
 
         // The offsets start after a 4-byte count and are 3 bytes each. For nIndex 1, they are read
         // at bytes 7 and 10.
-        strS = 4 + (int)(nIndex * 3);
-        strE = 4 + (int)((nIndex+1) * 3);
+        strS = 4 + (nIndex * 3);
+        strE = 4 + ((nIndex+1) * 3);
 
         t = 0;
         start = (int)memFunc.MEM_ReadUint24(pData, strS);
