@@ -583,7 +583,7 @@ public class BlacksmithShopState_Enchant : BlacksmithShopState
 			return;
 		}
 
-		m_kSelectedItem.enchantLevel = (int)kMessage.item.enchant_level;
+		m_kSelectedItem.enchantLevel = kMessage.item.enchant_level;
 
 		// Only items equipped in the party need the hero's damage data refreshed.
 		if (m_kSelectedItem.m_eState != blame_messages.ItemStatus.GRID_PARTY_EQUIP)

@@ -368,7 +368,7 @@ public class BuffController
             BuffData_ReAction frontReactionBuff;
             // A REACTION-type effect is checked against the active front reaction. For any other
             // type, an existing matching effect is refreshed instead.
-            if ((BuffData_ReAction.eReActionType)((BuffData_ReAction)p_kBuffInfo).m_iReActionType == BuffData_ReAction.eReActionType.REACTION)
+            if (((BuffData_ReAction)p_kBuffInfo).m_iReActionType == BuffData_ReAction.eReActionType.REACTION)
 			{
                 {
 					bool bApply = false;

@@ -12,7 +12,7 @@ public static class CharacterFactory
 	public static GameObject CreateCharacter(PlayerInfo kInfo, SceneManager.eMAP_CREATE_TYPE eType)
 	{
 		GameObject kPrefab = Resources.Load(CHARACTER_PATH + kInfo.jobType, typeof(GameObject)) as GameObject;
-		GameObject kObj = kPrefab != null ? Object.Instantiate(kPrefab) as GameObject : new GameObject(kInfo.jobType.ToString());
+		GameObject kObj = kPrefab != null ? Object.Instantiate(kPrefab) : new GameObject(kInfo.jobType.ToString());
 		if (kObj.GetComponent<KSAnimation>() == null)
 			kObj.AddComponent<KSAnimation>();
 		// 플레이어는 충돌체를 가진다. 충돌체가 먼저 있어야 CharacterBase 가 데미지 숫자를 붙인다.
@@ -69,7 +69,7 @@ public static class CharacterFactory
 		if (string.IsNullOrEmpty(kItem.ModelFileName))
 			return;
 		GameObject kPrefab = Resources.Load(kItem.ModelFileName, typeof(GameObject)) as GameObject;
-		GameObject kPart = kPrefab != null ? Object.Instantiate(kPrefab) as GameObject : new GameObject(kItem.ModelFileName);
+		GameObject kPart = kPrefab != null ? Object.Instantiate(kPrefab) : new GameObject(kItem.ModelFileName);
 		kPart.transform.parent = kObj.transform;
 		kPart.transform.localPosition = Vector3.zero;
 		kPart.transform.localRotation = Quaternion.identity;

@@ -542,7 +542,7 @@ public class CharacterLobbyInfo
 
         PlayerManager.instance.SetPlayerItemOwner(characterInfo.attrclass);
 
-        playerInfo.MySkillPoint = (int)characterInfo.skillpoint2;
+        playerInfo.MySkillPoint = characterInfo.skillpoint2;
         playerInfo.curEquipItems = new EquipedItems();
         playerInfo.equipedItems = new Dictionary<ItemData.eITEM_SUB_KIND, GameObject>();
 
@@ -577,18 +577,18 @@ public class CharacterLobbyInfo
         if (characterInfo.coinSpecified)
 		    playerInfo.coin = characterInfo.coin;
 
-		playerInfo.pvpTicket = (int)characterInfo.pvp_ticket_count;
-        playerInfo.m_MaxFloor = (int)characterInfo.max_floor;
+		playerInfo.pvpTicket = characterInfo.pvp_ticket_count;
+        playerInfo.m_MaxFloor = characterInfo.max_floor;
 		playerInfo.m_MaxRebirthTimes = (uint)characterInfo.max_rebirthtimes;
         playerInfo.m_lRebirthFloor = characterInfo.rebirth_floor;
 
         playerInfo.InsertRebirthStone(characterInfo.rebirth_stone);
 		playerInfo.hasEnteredRebirthDG = characterInfo.has_entered_rebirthdg;
-        playerInfo.enterCountRebirthDG = (int)characterInfo.enter_count_rebirthdg;
+        playerInfo.enterCountRebirthDG = characterInfo.enter_count_rebirthdg;
 
         playerInfo.InsertEnchantStone(characterInfo.enchant_stone);
         playerInfo.hasEnteredEnchantDG = characterInfo.has_entered_enchantdg;
-        playerInfo.enterCountEnchantDG = (int)characterInfo.enter_count_enchantdg;
+        playerInfo.enterCountEnchantDG = characterInfo.enter_count_enchantdg;
 
         playerInfo.InsertImmotalStone(characterInfo.immotal_stone);
         playerInfo.InsertTicketBossDG(characterInfo.ticket_boss_dungeon);

@@ -168,7 +168,7 @@ public class CrashReporter : MonoBehaviour
 		for (int px = 0; px < rpixels.Length; px++) {
 			// px walks the result row by row: px % width is the column and px / width the row,
 			// scaled into 0 to 1 UV coordinates.
-			rpixels [px] = source.GetPixelBilinear (incX * ((float)px % targetWidth), incY * ((float)Mathf.Floor (px / targetWidth)));
+			rpixels [px] = source.GetPixelBilinear (incX * ((float)px % targetWidth), incY * Mathf.Floor (px / targetWidth));
 		}
 		
 		result.SetPixels (rpixels, 0);

@@ -261,7 +261,7 @@ public class DPadMovePlayer : MonoBehaviour {
             // 파란불이 이동속도, 버프 계수 - 옵션 공략과 무관
             float fOptionValue = pCalData.fCOMBOMOVE_SPEED
 							   + pCalData.fTOTAL_MOVESPEED_RATIO
-							   + (float)pCalData.dSUMMONATTRIBUTE_RUN_SPEED_RATIO;
+							   + pCalData.dSUMMONATTRIBUTE_RUN_SPEED_RATIO;
 
             // The option sum is a percentage. For example, an add speed of 4 with options
             // totalling 25 moves at 4 × 1.25 = 5 units per second.

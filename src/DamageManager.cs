@@ -55,7 +55,7 @@ public class DamageManager : ObteVex.IxbeTra
 	/// </summary>
 	public bool AccuracyValid(DamageCalculationData p_AttackerData, DamageCalculationData p_DefenderData, SkillDataInfo.SkillInfo p_SkillInfo, int p_HitIndex)
 	{
-		float fHitValue = (100.0f + p_AttackerData.fTOTAL_ACCURACY + (float)p_AttackerData.dSUMMONATTRIBUTE_ACCURACY_RATIO) - (p_DefenderData.fTOTAL_DODGE + (float)p_DefenderData.dSUMMONATTRIBUTE_DODGE_RATIO);
+		float fHitValue = (100.0f + p_AttackerData.fTOTAL_ACCURACY + p_AttackerData.dSUMMONATTRIBUTE_ACCURACY_RATIO) - (p_DefenderData.fTOTAL_DODGE + p_DefenderData.dSUMMONATTRIBUTE_DODGE_RATIO);
 
 		if (fHitValue > 100f)
 		{
@@ -145,7 +145,7 @@ public class DamageManager : ObteVex.IxbeTra
 		// which is +20%. Values of 1 or less add nothing.
 		if( attackerType != eCharacter.eNPC )
 		{
-			int identifier = (int)kAttacker.m_IngameObjectID;
+			int identifier = kAttacker.m_IngameObjectID;
 			PlayerInfo attacker = PlayerManager.instance.m_PlayerInfo[identifier];
 			if(attacker.playerCharBase.damageCalculationData.fPHYSICAL_ATTACK_MULTI > 1)
 			{
@@ -170,7 +170,7 @@ public class DamageManager : ObteVex.IxbeTra
 
 		if( defenderType != eCharacter.eNPC )
 		{
-			int identifier = (int)kDefender.m_IngameObjectID;
+			int identifier = kDefender.m_IngameObjectID;
 			PlayerInfo defender = PlayerManager.instance.m_PlayerInfo[identifier];
 			if(defender.playerCharBase.damageCalculationData.fPHYSICAL_DEFENCE_MULTI > 1)
 			{
@@ -205,7 +205,7 @@ public class DamageManager : ObteVex.IxbeTra
 			}
 
 			dCriDmgClampValue = kAttackerData.fTOTAL_CRITICL_POWER_ADD * (1+ (kAttackerData.fTOTAL_CRITICAL_POWER_RATIO 
-																			  + (float)kAttackerData.dSUMMONATTRIBUTE_CRITICAL_POWER_RATIO
+																			  + kAttackerData.dSUMMONATTRIBUTE_CRITICAL_POWER_RATIO
 																			  + (float)dTmpCriPowerBuff)* 0.01f);
 
 
@@ -268,7 +268,7 @@ public class DamageManager : ObteVex.IxbeTra
 		double dFinalAttackValue;
         // Uses the PHYSICAL_ATTACK_UP fields, PvP and party attack instead of the TOTAL fields
         // DamageProcess uses.
-        float fPhysicalAttack = (float)kData.nCHAR_BASE_PHYSICAL_ATTACK + kData.PHYSICAL_ATTACK_UP_ADD + kData.fINC_ATTACK + UnityEngine.Random.Range(kData.fITEM_FIX_ATTACK_MIN, kData.fITEM_FIX_ATTACK_MAX);					  //기본 물리 공격력
+        float fPhysicalAttack = kData.nCHAR_BASE_PHYSICAL_ATTACK + kData.PHYSICAL_ATTACK_UP_ADD + kData.fINC_ATTACK + UnityEngine.Random.Range(kData.fITEM_FIX_ATTACK_MIN, kData.fITEM_FIX_ATTACK_MAX);					  //기본 물리 공격력
 
 		if(bIsAttackerSynced)
 		{
@@ -314,7 +314,7 @@ public class DamageManager : ObteVex.IxbeTra
 		double dTmpDefenseBuff = 0;
 
         // Like DamageProcess, this overwrites fPHYSICAL_ATTACK on the attacker's data.
-        kAttackerData.fPHYSICAL_ATTACK = (float)kAttackerData.nCHAR_BASE_PHYSICAL_ATTACK 
+        kAttackerData.fPHYSICAL_ATTACK = kAttackerData.nCHAR_BASE_PHYSICAL_ATTACK 
                                               + kAttackerData.fTOTAL_PHYSICAL_ATTACK_ADD
                                               + kAttackerData.fINC_ATTACK
                                               + kAttackerData.nSKILL_PHYSICAL_DAMAGE_ADD

@@ -136,7 +136,7 @@ public class DropItemInfo{
             m_RandDirList.Add(m_dirDropObj[cnt]);
         }
             
-        GameObject cloneObj = Object.Instantiate(dropObj) as GameObject;
+        GameObject cloneObj = Object.Instantiate(dropObj);
         randCount = Random.Range(0, m_RandDirList.Count);
         cloneObj.transform.eulerAngles = new Vector3(0.0f, m_RandDirList[randCount], 0.0f);
         cloneObj.transform.position = pos;
@@ -164,7 +164,7 @@ public class DropItemInfo{
         
         //* Capsule을 흔든돈을 랜덤으로 생성한다.
         for(int i = 0; i < loopCnt; i++) {            
-            GameObject cloneObj = Object.Instantiate(dropObj) as GameObject;
+            GameObject cloneObj = Object.Instantiate(dropObj);
             randCount = Random.Range(0, m_RandDirList.Count);
             cloneObj.transform.eulerAngles = new Vector3(0.0f, m_RandDirList[randCount], 0.0f);
             cloneObj.transform.position = pos;
