@@ -320,8 +320,7 @@ public string NPC_DATABASE_GetNOT_SHAPE_NAME(int nIndex) { return MEMORYTEXT_Get
 
         char[] rt = new char[nLen];
         System.Buffer.BlockCopy(ary, 0, rt, 0, (rt.Length) * 2);
-        string s = new string(rt);
-        return s;
+        return new string(rt);
     }
 
     private bool EXCELDATA_LoadMemoryText(string pName, out byte[] ppData, ref UInt16 pRecordCount)

@@ -240,8 +240,7 @@ public byte NPC_DROP_DATABASE_GetNOT_NPC_TYPE(int nIndex) { return memFunc.MEM_R
 
         char[] rt = new char[nLen];
         System.Buffer.BlockCopy(ary, 0, rt, 0, (rt.Length) * 2);
-        string s = new string(rt);
-        return s;
+        return new string(rt);
     }
 
     private bool EXCELDATA_LoadMemoryText(string pName, out byte[] ppData, ref UInt16 pRecordCount)

@@ -253,9 +253,7 @@ public class CExcelData_TOTAL_RANDOMBOX_DATA
         char[] szDisplayText = new char[i];
         System.Buffer.BlockCopy(szText, 0, szDisplayText, 0, szDisplayText.Length * 2);
 
-        string s = new string(szDisplayText);
-
-        return s;
+        return new string(szDisplayText);
     }
 
     private bool EXCELDATA_LoadMemoryText(string pName, out byte[] ppData, ref ushort pRecordCount)

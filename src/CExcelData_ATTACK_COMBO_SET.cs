@@ -229,9 +229,7 @@ public class CExcelData_ATTACK_COMBO_SET
 		
 		char[] pDest = new char[i];
 		System.Buffer.BlockCopy( pSrc, 0, pDest, 0, pDest.Length*2 ); // char는 2바이트임.
-		string strText = new string( pDest );
-		
-		return strText;
+		return new string( pDest );
 	}
 
 

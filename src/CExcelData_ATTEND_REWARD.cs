@@ -276,9 +276,7 @@ public class CExcelData_ATTEND_REWARD
 		char[] pTmpData2 = new char[i];
 		Buffer.BlockCopy(pTmpData, 0, pTmpData2, 0, pTmpData2.Length*2);
 
-		string str = new string(pTmpData2);
-
-		return str;
+		return new string(pTmpData2);
 	}
 
 	bool EXCELDATA_LoadMemoryText(string pName, out byte[] ppData, ref ushort pRecordCount)

@@ -430,9 +430,7 @@ public class CExcelData_CHARACTER_DATA
 		// Copies i chars, which is 2*i bytes, stopping before the first '\r'.
 		Buffer.BlockCopy(pTmpData, 0, pTmpData2, 0, pTmpData2.Length*2);
 
-		string str = new string(pTmpData2);
-
-		return str;
+		return new string(pTmpData2);
 	}
 
 	bool EXCELDATA_LoadMemoryText(string pName, out byte[] ppData, ref ushort pRecordCount)

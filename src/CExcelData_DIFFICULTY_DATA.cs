@@ -308,8 +308,7 @@ public class CExcelData_DIFFICULTY_DATA
 		// The copy length is in bytes, 2 per char, and covers only the part before the first '\r'.
 		Buffer.BlockCopy(pText, 0, temp, 0, temp.Length * 2);
 		
-		string dest = new string(temp);
-		return dest;
+		return new string(temp);
 	}	
 	
 	private bool EXCELDATA_LoadMemoryText(string pName, out byte[] ppData, ref ushort pRecordCount)

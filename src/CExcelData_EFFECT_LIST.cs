@@ -248,8 +248,7 @@ public class CExcelData_EFFECT_LIST
 		char[] endData = new char[i];
 		// The count is in bytes, so it is chars times 2. The text ends at the first '\r'.
 		Buffer.BlockCopy(data, 0, endData, 0, endData.Length*2);
-		string sHAHAROI = new string(endData);
-		return sHAHAROI;
+		return new string(endData);
 
 	}
 

@@ -229,8 +229,7 @@ public class CExcelData_EFFECT_SIZE
 		char[] endData = new char[i];
 		// Only the chars before the first '\r' are kept.
 		Buffer.BlockCopy(data, 0, endData, 0, endData.Length*2);
-		string sHAHAROI = new string(endData);
-		return sHAHAROI;
+		return new string(endData);
 
 	}
 

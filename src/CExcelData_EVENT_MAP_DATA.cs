@@ -264,8 +264,7 @@ public class CExcelData_EVENT_MAP_DATA
 		// endData.Length*2 converts the char count to bytes. The string stops before the first
 		// '\r'.
 		Buffer.BlockCopy(data, 0, endData, 0, endData.Length*2);
-		string sHAHAROI = new string(endData);
-		return sHAHAROI;
+		return new string(endData);
 
 	}
 

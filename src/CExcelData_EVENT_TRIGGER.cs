@@ -323,8 +323,7 @@ public class CExcelData_EVENT_TRIGGER
 		char[] newText = new char[nPos];
 		// The copy length is in bytes, so it is 2 per char.
 		Buffer.BlockCopy (text, 0, newText, 0, newText.Length * 2);
-		string cString = new string (newText);
-		return cString;
+		return new string (newText);
 	}
 
 	private bool EXCELDATA_LoadMemoryText (string pName, out byte[] ppData, ref ushort pRecordCount)

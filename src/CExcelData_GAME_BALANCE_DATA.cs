@@ -239,8 +239,7 @@ public class CExcelData_GAME_BALANCE_DATA
 
 		char[] newText = new char[nPos];
 		Buffer.BlockCopy (text, 0, newText, 0, newText.Length * 2);
-		string cString = new string (newText);
-		return cString;
+		return new string (newText);
 	}
 
 	private bool EXCELDATA_LoadMemoryText (string pName, out byte[] ppData, ref ushort pRecordCount)

@@ -249,8 +249,7 @@ public class CExcelData_ICON_LIST
 
 		char[] newText = new char[nPos];
 		Buffer.BlockCopy (text, 0, newText, 0, newText.Length * 2);
-		string cString = new string (newText);
-		return cString;
+		return new string (newText);
 	}
 
 	/// <summary>

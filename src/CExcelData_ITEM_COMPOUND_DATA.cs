@@ -245,9 +245,7 @@ public class CExcelData_ITEM_COMPOUND_DATA{
 		// Length*2 because BlockCopy takes a byte count and each char is 2 bytes.
 		Buffer.BlockCopy(string1, 0, string2, 0, string2.Length*2);
 		
-		string str = new string(string2);
-		
-		return str;
+		return new string(string2);
 	}
 	
 	private bool EXCELDATA_LoadMemoryText(string pName, out byte[] ppData, ref ushort pRecordCount) {

@@ -453,9 +453,7 @@ public class CExcelData_ITEM_DATA{
 		// BlockCopy counts bytes, hence two per char.
 		Buffer.BlockCopy(string1, 0, string2, 0, string2.Length*2);
 		
-		string str = new string(string2);
-		
-		return str;
+		return new string(string2);
 	}
 	
 	private bool EXCELDATA_LoadMemoryText(string pName, out byte[] ppData, ref ushort pRecordCount) {

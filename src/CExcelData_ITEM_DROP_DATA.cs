@@ -290,9 +290,7 @@ public class CExcelData_ITEM_DROP_DATA
 
         Buffer.BlockCopy(buf, 0, dest, 0, dest.Length * sizeof(char));
 
-        string res = new string(dest);
-
-        return res;
+        return new string(dest);
     }
 
     //------

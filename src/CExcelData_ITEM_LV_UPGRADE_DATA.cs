@@ -211,8 +211,7 @@ public class CExcelData_ITEM_LV_UPGRADE_DATA
 		char[] chDummy = new char[nCnt];
 		Buffer.BlockCopy(chTextData, 0, chDummy,0, chDummy.Length * 2);
 		
-		string szData = new string(chDummy);
-		return szData;
+		return new string(chDummy);
 	}
 	
 	

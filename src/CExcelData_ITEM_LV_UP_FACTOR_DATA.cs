@@ -580,8 +580,7 @@ public class CExcelData_ITEM_LV_UP_FACTOR_DATA {
 		// BlockCopy counts in bytes, so copying tempCount chars takes tempCount*2 bytes.
 		System.Buffer.BlockCopy(ret , 0 , realret , 0 , (realret.Length * 2));
 		
-		string output = new string(realret);
-		return output;
+		return new string(realret);
 	}
 
 

@@ -280,9 +280,7 @@ public class CExcelData_ITEM_SEAL_DATA
 
 		Buffer.BlockCopy(TempPtr, 0, TempPtr2, 0, TempPtr2.Length * 2);
 
-		string myStr = new string(TempPtr2);
-
-		return myStr;
+		return new string(TempPtr2);
 	}
 
 	private bool EXCELDATA_LoadMemoryText(string pName, out byte[] ppData, ref ushort pRecordCount)

@@ -978,10 +978,7 @@ public class CExcelData_Item
 		// The byte count is chars * 2, because BlockCopy works in bytes.
 		Buffer.BlockCopy(temp, 0, temp2, 0, temp2.Length * 2);
 		
-		string output = new string(temp2);
-		
-		
-		return output;
+		return new string(temp2);
 	}
 	
 	private bool EXCELDATA_LoadMemoryText(string pName, out byte[] ppData, ref ushort pRecordCount)

@@ -233,8 +233,7 @@ public class CExcelData_JEWEL_SOCKET_CHANGE_DATA
 
         char[] realBuffer = new char[len];
         Buffer.BlockCopy(buffer, 0, realBuffer, 0, realBuffer.Length * 2);
-        string pName = new string(realBuffer);
-        return pName;
+        return new string(realBuffer);
     }
 
     bool EXCELDATA_LoadMemoryText(string pName, out byte[] ppData, ref ushort pRecordCount)

@@ -286,8 +286,7 @@ public class CExcelData_LEVELUP_DATA
 
         char[] realBuffer = new char[len];
         Buffer.BlockCopy(buffer, 0, realBuffer, 0, realBuffer.Length * 2);
-        string pName = new string(realBuffer);
-        return pName;
+        return new string(realBuffer);
     }
 
     bool EXCELDATA_LoadMemoryText(string pName, out byte[] ppData, ref ushort pRecordCount)

@@ -291,8 +291,7 @@ public class CExcelData_LEVELUP_REBORN_DATA
         }
         char[] chars = new char[length];
         Buffer.BlockCopy(buffer, 0, chars, 0, chars.Length * 2);
-        string result = new string(chars);
-        return result;
+        return new string(chars);
     }
     /// <summary>
     /// The returned count is the first 4 bytes of the file, cut to 16 bits.

@@ -191,8 +191,7 @@ public class CExcelData_MAP_BOSS_INFO
         }
         char[] chars = new char[length];
         Buffer.BlockCopy(buffer, 0, chars, 0, chars.Length * 2);
-        string result = new string(chars);
-        return result;
+        return new string(chars);
     }
     private bool EXCELDATA_LoadMemoryText(string pName, out byte[] ppData, ref ushort pRecordCount)
     {

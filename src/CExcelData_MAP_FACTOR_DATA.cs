@@ -319,9 +319,7 @@ String EXCELDATA_GetMemoryText (byte[] pData, int nIndex)
 	char[] szRet = new char[nLen];
 	Buffer.BlockCopy (buff, 0, szRet, 0, szRet.Length*2);
 	
-	string sz = new string (szRet);
-	
-	return sz;
+	return new string (szRet);
 }
     
 bool EXCELDATA_LoadMemoryText (    String pName,  out byte[] ppData, ref UInt16 pRecordCount)

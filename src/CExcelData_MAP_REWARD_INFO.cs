@@ -243,8 +243,7 @@ public class CExcelData_MAP_REWARD_INFO
 		char[] real_char = new char[sputn];
 		System.Buffer.BlockCopy(tmp_char, 0, real_char, 0, real_char.Length * 2);
 
-		string strText = new string(real_char);
-		return strText;
+		return new string(real_char);
 	}
 
 	bool EXCELDATA_LoadMemoryText(string pName, out byte[] ppData, ref ushort pRecordCount)

@@ -260,8 +260,7 @@ public class CExcelData_MISSION_DATA
 		// BlockCopy counts bytes, so the length is twice the char count.
 		System.Buffer.BlockCopy(tmp_char, 0, real_char, 0, real_char.Length * 2);
 
-		string strText = new string(real_char);
-		return strText;
+		return new string(real_char);
 	}
 
 	bool EXCELDATA_LoadMemoryText(string pName, out byte[] ppData, ref ushort pRecordCount)

@@ -667,8 +667,7 @@ public class CExcelData_Map
 		// The length is doubled because BlockCopy works in bytes and each char is 2 bytes.
 		System.Buffer.BlockCopy( cTempString, 0, cFinalString, 0, cFinalString.Length * 2 );
 
-		string strResult = new string( cFinalString );
-		return strResult;
+		return new string( cFinalString );
 	}
 	
 	/// <summary>

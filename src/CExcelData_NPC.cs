@@ -1085,8 +1085,7 @@ public class CExcelData_NPC
         // bytes.
         System.Buffer.BlockCopy(buf, 0, pText, 0, (pText.Length * 2)); // copy 시에는 byte 단위 조정
 
-        string pStr = new string(pText);
-        return pStr;
+        return new string(pText);
     }
 
     bool EXCELDATA_LoadMemoryText(string pName, out byte[] ppData, ref ushort pRecordCount)

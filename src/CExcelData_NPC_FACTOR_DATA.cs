@@ -643,9 +643,7 @@ public class CExcelData_NPC_FACTOR_DATA {
         System.Buffer.BlockCopy(pChars, 0, pCharsNew, 0, pCharsNew.Length*(sizeof(char)));
 
 
-        string strGetText = new string(pCharsNew);
-
-        return strGetText;
+        return new string(pCharsNew);
     }
 
 

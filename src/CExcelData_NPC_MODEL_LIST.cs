@@ -293,9 +293,7 @@ public class CExcelData_NPC_MODEL_LIST {
         System.Buffer.BlockCopy(pChars, 0, pCharsNew, 0, pCharsNew.Length*(sizeof(char)));
 
 
-        string strGetText = new string(pCharsNew);
-
-        return strGetText;
+        return new string(pCharsNew);
     }
 
 

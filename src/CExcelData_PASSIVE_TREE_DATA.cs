@@ -273,8 +273,7 @@ public class CExcelData_PASSIVE_TREE_DATA
 		char[] pValue2 = new char[ nLen ];
 		System.Buffer.BlockCopy( pValue, 0, pValue2, 0, pValue2.Length*2 );
 		
-		string strValue = new string( pValue2 );
-		return strValue;
+		return new string( pValue2 );
 	}
 
 	private bool EXCELDATA_LoadMemoryText( string pName,  out byte[] ppData, ref ushort pRecordCount ) {

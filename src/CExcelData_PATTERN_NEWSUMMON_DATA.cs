@@ -253,8 +253,7 @@ public class CExcelData_PATTERN_NEWSUMMON_DATA
 		// BlockCopy counts bytes, hence the length times 2.
 		System.Buffer.BlockCopy(charBuffer, 0, convert, 0, convert.Length*2);
 		
-		string newString = new string(convert);
-		return newString;
+		return new string(convert);
 	}
 	
 	private bool EXCELDATA_LoadMemoryText(string pName, out byte[] ppData, out ushort pRecordCount)

@@ -242,8 +242,7 @@ public class CExcelData_PATTERN_SUMMON_DATA
 		// The length is given in bytes, two per char.
 		System.Buffer.BlockCopy(charBuffer, 0, convert, 0, convert.Length*2);
 		
-		string newString = new string(convert);
-		return newString;
+		return new string(convert);
 	}
 	
 	private bool EXCELDATA_LoadMemoryText(string pName, out byte[] ppData, out ushort pRecordCount)

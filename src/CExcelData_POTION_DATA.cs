@@ -220,9 +220,7 @@ public class CExcelData_POTION_DATA {
 
 		System.Buffer.BlockCopy( charArray, 0, result, 0, result.Length * 2 );
 		
-		string value = new string( result );
-
-		return value;
+		return new string( result );
 	}
 	
 	private bool EXCELDATA_LoadMemoryText( string pName, out byte[] ppData, ref ushort pRecordCount )

@@ -323,9 +323,7 @@ return CheckDataValid( PROJECTILE_LISTBASE_pData, PROJECTILE_LISTBASE_nRecordCou
 		char[]	ret = new char[nSize];
 		// BlockCopy counts bytes, and each char is 2 bytes.
 		Buffer.BlockCopy( temp, 0, ret, 0, ret.Length*2 );
-		String	str = new string( ret );
-
-      return str;
+		return new string( ret );
     }
 
     private bool EXCELDATA_LoadMemoryText( string pName, out byte[] ppData, ref ushort pRecordCount )

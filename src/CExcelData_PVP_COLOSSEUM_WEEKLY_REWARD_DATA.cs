@@ -283,9 +283,7 @@ return CheckDataValid( PVP_COLOSSEUM_WEEKLY_REWARD_DATABASE_pData, PVP_COLOSSEUM
 		char[]	ret = new char[nSize];
 		// BlockCopy works in bytes, so the char count is doubled.
 		Buffer.BlockCopy( temp, 0, ret, 0, ret.Length*2 );
-		String	str = new string( ret );
-
-      return str;
+		return new string( ret );
     }
 
     private bool EXCELDATA_LoadMemoryText( string pName, out byte[] ppData, ref ushort pRecordCount )

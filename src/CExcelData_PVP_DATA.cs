@@ -298,9 +298,7 @@ return CheckDataValid( PVP_DATABASE_pData, PVP_DATABASE_nRecordCount*PVP_DATABAS
 		char[]	ret = new char[nSize];
 		// The byte count is twice the char count.
 		Buffer.BlockCopy( temp, 0, ret, 0, ret.Length*2 );
-		String	str = new string( ret );
-
-      return str;
+		return new string( ret );
     }
 
     private bool EXCELDATA_LoadMemoryText( string pName, out byte[] ppData, ref ushort pRecordCount )

@@ -232,9 +232,7 @@ public bool CheckAllData(){
 			Buffer.BlockCopy( array, 0, newarray, 0, newarray.Length * 2 );
 	
 
-			string output = new string(newarray);
-	
-			return output;
+			return new string(newarray);
 		}
 
 		bool EXCELDATA_LoadMemoryText( string pName, out byte[] ppData, ref UInt16 pRecordCount ){

@@ -238,8 +238,7 @@ public class CExcelData_REWARD_STAGE_DATA
 		}
 		char[] chars = new char[length];
 		Buffer.BlockCopy(buffer, 0, chars, 0, chars.Length * 2);
-		string result = new string(chars);
-		return result;
+		return new string(chars);
 	}
 
 	private bool EXCELDATA_LoadMemoryText(string pName, out byte[] ppData, ref ushort pRecordCount)

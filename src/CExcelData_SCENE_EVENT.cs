@@ -276,9 +276,7 @@ public class CExcelData_SCENE_EVENT
 		
 		System.Buffer.BlockCopy( textlin, 0, textlin2, 0, textlin2.Length * 2 );
 		
-		string szText = new string ( textlin2 );
-		
-		return szText;
+		return new string ( textlin2 );
 	} // End of string EXCELDATA_GetMemoryText ( byte[] pData, int nIndex ) {
 	
 

@@ -263,9 +263,7 @@ public class CExcelData_SET_ITEM_DATA
 		
 		System.Buffer.BlockCopy( textlin, 0, textlin2, 0, textlin2.Length * 2 );
 		
-		string szText = new string ( textlin2 );
-		
-		return szText;
+		return new string ( textlin2 );
 	} // End of string EXCELDATA_GetMemoryText ( byte[] pData, int nIndex ) {
 	
 

@@ -509,8 +509,7 @@ private bool LoadGameData()
 		// Length is in chars, so the byte count for BlockCopy is doubled.
 		System.Buffer.BlockCopy(temp, 0, tempFormatText, 0, tempFormatText.Length*2);
 		
-		string strResult = new string(tempFormatText);
-		return strResult;
+		return new string(tempFormatText);
 	}
 
 	private bool EXCELDATA_LoadMemoryText(string pName, out byte[] ppData, ref ushort pRecordCount)

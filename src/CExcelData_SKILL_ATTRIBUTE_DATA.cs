@@ -258,9 +258,7 @@ public class CExcelData_SKILL_ATTRIBUTE_DATA
 		
 		System.Buffer.BlockCopy(txt, 0, str, 0, str.Length * 2);
 		
-		string trueStr = new string(str);
-		
-		return trueStr;
+		return new string(str);
 	}
 
 	bool EXCELDATA_LoadMemoryText(string pName, out byte[] ppData, ref ushort pRecordCount)

@@ -579,9 +579,7 @@ public class CExcelData_SKILL_DATA
 		// The copy length is in bytes, and a char takes 2 bytes, hence the factor of two.
 		Buffer.BlockCopy(pBlock, 0, pNewBlock, 0, pNewBlock.Length * 2);
 
-		string pRet = new string(pNewBlock);
-
-		return pRet;
+		return new string(pNewBlock);
 	}
 	
 	private bool EXCELDATA_LoadMemoryText(string pName, out byte[] ppData, ref ushort pRecordCount)

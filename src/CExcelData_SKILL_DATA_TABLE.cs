@@ -434,9 +434,7 @@ public class CExcelData_SKILL_DATA_TABLE
         // Copies byte lengths into a char array, so each char takes two bytes (UTF-16) and the
         // text needs an even length.
         Buffer.BlockCopy(pData, pTextData, text, 0, text.Length * 2);
-        string text2 = new string(text);
-
-        return text2;
+        return new string(text);
     }
     
     //!데이터 파일을 로드하는 함수(파일명, 원본 버퍼, 전체사이즈.).

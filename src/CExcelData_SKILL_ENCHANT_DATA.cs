@@ -273,9 +273,7 @@ public class CExcelData_SKILL_ENCHANT_DATA
         // The count is in bytes: two per char.
         Buffer.BlockCopy(text, 0, text2, 0, text2.Length * 2);
 
-        string text3 = new string(text2);
-
-        return text3;
+        return new string(text2);
     }
     
     //!데이터 파일을 로드하는 함수(파일명, 원본 버퍼, 전체사이즈.).

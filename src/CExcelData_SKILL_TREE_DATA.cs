@@ -249,9 +249,7 @@ public class CExcelData_SKILL_TREE_DATA
 		// The count is given in bytes, so two bytes are copied per char.
 		System.Buffer.BlockCopy(temp, 0, newtemp, 0, newtemp.Length * 2);
 
-		string convert = new string (newtemp);
-
-		return convert;
+		return new string (newtemp);
 	}
 
 	bool EXCELDATA_LoadMemoryText(string pName, out byte[] ppData, ref ushort pRecordCount)

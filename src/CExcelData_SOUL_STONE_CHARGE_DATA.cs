@@ -233,9 +233,7 @@ public class CExcelData_SOUL_STONE_CHARGE_DATA
 
 		System.Buffer.BlockCopy(temp, 0, newtemp, 0, newtemp.Length * 2);
 
-		string convert = new string (newtemp);
-
-		return convert;
+		return new string (newtemp);
 	}
 
 	bool EXCELDATA_LoadMemoryText(string pName, out byte[] ppData, ref ushort pRecordCount)

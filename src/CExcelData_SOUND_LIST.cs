@@ -231,9 +231,7 @@ public class CExcelData_SOUND_LIST
 		// Copies two bytes per kept char.
 		System.Buffer.BlockCopy(temp, 0, newtemp, 0, newtemp.Length * 2);
 
-		string convert = new string (newtemp);
-
-		return convert;
+		return new string (newtemp);
 	}
 
 	bool EXCELDATA_LoadMemoryText(string pName, out byte[] ppData, ref ushort pRecordCount)

@@ -239,9 +239,7 @@ public class CExcelData_STANCE_DATA
         // The length is given in bytes, so i chars need i * 2 bytes.
         Buffer.BlockCopy(buffer, 0, buffer2, 0, buffer2.Length * 2);
 
-        string strBuffer = new string(buffer2);
-
-        return strBuffer;
+        return new string(buffer2);
     }
 
     private bool EXCELDATA_LoadMemoryText(string pName, out byte[] ppData, ref ushort pRecordCount)

@@ -208,9 +208,7 @@ public class CExcelData_SUMMON_ACTIONGUIDE_DATA
         // The length here is in bytes, which is two per char.
         Buffer.BlockCopy(buffer, 0, buffer2, 0, buffer2.Length * 2);
 
-        string strBuffer = new string(buffer2);
-
-        return strBuffer;
+        return new string(buffer2);
     }
 
     private bool EXCELDATA_LoadMemoryText(string pName, out byte[] ppData, ref ushort pRecordCount)

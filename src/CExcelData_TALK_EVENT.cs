@@ -255,8 +255,7 @@ public class CExcelData_TALK_EVENT
 		// BlockCopy counts bytes, so chars times 2. For example, 5 chars copy 10 bytes.
 		System.Buffer.BlockCopy(pTextBuff, 0, pResultBuff, 0, pResultBuff.Length * 2);	// char형은 2byte니까 보정						
 
-		string returnText = new string(pResultBuff);
-		return returnText;
+		return new string(pResultBuff);
 	}
 
 

@@ -225,8 +225,7 @@ public class CExcelData_TEXT_DATA
 		char[] pResultBuff = new char[resultLen];
 		System.Buffer.BlockCopy(pTextBuff, 0, pResultBuff, 0, pResultBuff.Length * 2);	// char형은 2byte니까 보정						
 
-		string returnText = new string(pResultBuff);
-		return returnText;
+		return new string(pResultBuff);
 	}
 
 
