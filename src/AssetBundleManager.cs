@@ -68,16 +68,12 @@ public class AssetBundleManager : IxbeTra
 
 	public UnityEngine.Object Tmp_GetObjectInAssetbundle(string strPath)
 	{
-        var obj = Resources.Load(strPath);
-
-        return obj;
+        return Resources.Load(strPath);
 	}
 
 	public UnityEngine.Object GetObjectInAssetbundle(string strPath)
 	{
-        var obj = Resources.Load(strPath);
-
-        return obj;
+        return Resources.Load(strPath);
     }
 
 
@@ -143,9 +139,7 @@ public class AssetBundleManager : IxbeTra
 
 	string GetTargetFolder()
 	{
-		string strTargetFolder = "android";
-		
-		return strTargetFolder;
+		return "android";
 	}
 
 	string GetSavedFilePath(PatchForm.AssetBundleData patchData)

@@ -1394,9 +1394,7 @@ public class BuffController
     {
         // The stored total is a long, but it is cast down to int here, so a total beyond the int
         // range wraps.
-        int iValue = (int)m_BuffAffectData[(int)p_kCode];
-
-        return iValue;
+        return (int)m_BuffAffectData[(int)p_kCode];
     }
 
     /// <summary>
