@@ -352,7 +352,7 @@ public class CharacterBase : KSMono
 
     public void ShieldGuard_Unlock()
     {
-        m_GuardState = (SHIELDGUARD_STATE)0;
+        m_GuardState = SHIELDGUARD_STATE.eNONE;
         m_bGuardPress = false;
     }
 
@@ -490,7 +490,7 @@ public class CharacterBase : KSMono
         m_CharState = CHAR_STATE.ALIVE;
         if (damageCalculationData != null)
             damageCalculationData.fCURRENT_HIT_POINT = damageCalculationData.fMAX_HIT_POINT;
-        SetChangeMotionState((MOTION_STATE)0);
+        SetChangeMotionState(MOTION_STATE.eMOTION_NONE);
         gameObject.SetActive(true);
     }
 
