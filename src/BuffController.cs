@@ -1314,25 +1314,25 @@ public class BuffController
 
 			if(skillIndex != 0)
 			{
-				for(int efbediIndex = 0; efbediIndex < p_Affect.m_SourceChar.m_AttackInfos[skillIndex].skillinfo.effBuffInfo.Count; efbediIndex++)
+				for(int buffInfoIndex = 0; buffInfoIndex < p_Affect.m_SourceChar.m_AttackInfos[skillIndex].skillinfo.effBuffInfo.Count; buffInfoIndex++)
 				{
-					for(int efedIndex = 0; efedIndex < p_Affect.m_SourceChar.m_AttackInfos[skillIndex].skillinfo.effBuffInfo[efbediIndex].m_EffObjList.Count; efedIndex++)
+					for(int effObjIndex = 0; effObjIndex < p_Affect.m_SourceChar.m_AttackInfos[skillIndex].skillinfo.effBuffInfo[buffInfoIndex].m_EffObjList.Count; effObjIndex++)
 					{
 						// 루핑 이펙트가 아닌 것들만 지울 수 있음 아하
-						if(!p_Affect.m_SourceChar.m_AttackInfos[skillIndex].skillinfo.effBuffInfo[efbediIndex].m_EffObjList[efedIndex].m_bLooping)
+						if(!p_Affect.m_SourceChar.m_AttackInfos[skillIndex].skillinfo.effBuffInfo[buffInfoIndex].m_EffObjList[effObjIndex].m_bLooping)
 						{
 							// 기본 타입에 의한 삭제~
-							p_Affect.m_SourceChar.m_AttackInfos[skillIndex].skillinfo.effBuffInfo[efbediIndex].m_EffObjList[efedIndex].m_fPlayTime = 0.0f;
+							p_Affect.m_SourceChar.m_AttackInfos[skillIndex].skillinfo.effBuffInfo[buffInfoIndex].m_EffObjList[effObjIndex].m_fPlayTime = 0.0f;
 							
-							if(p_Affect.m_SourceChar.m_AttackInfos[skillIndex].skillinfo.effBuffInfo[efbediIndex].m_EffObjList[efedIndex].m_EffPrefab == null)
+							if(p_Affect.m_SourceChar.m_AttackInfos[skillIndex].skillinfo.effBuffInfo[buffInfoIndex].m_EffObjList[effObjIndex].m_EffPrefab == null)
 							{
 								continue;
 							}
 
 							// 머티리얼 체인지 이펙트일 경우의 기본~ 흙~
-							if(p_Affect.m_SourceChar.m_AttackInfos[skillIndex].skillinfo.effBuffInfo[efbediIndex].m_EffObjList[efedIndex].m_EffPrefab.CompareTag("BuffMat") == true )
+							if(p_Affect.m_SourceChar.m_AttackInfos[skillIndex].skillinfo.effBuffInfo[buffInfoIndex].m_EffObjList[effObjIndex].m_EffPrefab.CompareTag("BuffMat") == true )
 							{
-								p_Affect.m_SourceChar.m_AttackInfos[skillIndex].skillinfo.effBuffInfo[efbediIndex].m_EffObjList[efedIndex].m_EffPrefab.GetComponent<AddMaterialOnHit>().UpdateMaterial(p_Affect.m_SourceChar.m_AttackInfos[skillIndex].skillinfo.effBuffInfo[efbediIndex].m_EffObjList[efedIndex].m_EffPrefab.transform.parent, p_Affect.m_SourceChar.m_AttackInfos[skillIndex].skillinfo.effBuffInfo[efbediIndex].m_EffObjList[efedIndex].m_fLifeTime);
+								p_Affect.m_SourceChar.m_AttackInfos[skillIndex].skillinfo.effBuffInfo[buffInfoIndex].m_EffObjList[effObjIndex].m_EffPrefab.GetComponent<AddMaterialOnHit>().UpdateMaterial(p_Affect.m_SourceChar.m_AttackInfos[skillIndex].skillinfo.effBuffInfo[buffInfoIndex].m_EffObjList[effObjIndex].m_EffPrefab.transform.parent, p_Affect.m_SourceChar.m_AttackInfos[skillIndex].skillinfo.effBuffInfo[buffInfoIndex].m_EffObjList[effObjIndex].m_fLifeTime);
 							}		
 						}
 					}
