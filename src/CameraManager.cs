@@ -1331,25 +1331,25 @@ public class CameraManager : MonoBehaviour
         // The default preset depends on the game mode: PVP near for non-sync PVP, raid near for
         // raid, and middle for every other mode. The first read writes the default into
         // PlayerPrefs so later reads return the same value.
-        CAME_DIST_MODE idefualtData = CAME_DIST_MODE.ePVP_NEAR;
+        CAME_DIST_MODE defaultMode = CAME_DIST_MODE.ePVP_NEAR;
 
         if (SceneManager.instance.GetCurGameMode() == SceneManager.eGAMEMODE.eNONSYNC_PVP)
         {
-            idefualtData = CAME_DIST_MODE.ePVP_NEAR;
+            defaultMode = CAME_DIST_MODE.ePVP_NEAR;
         }
         else if (SceneManager.instance.GetCurGameMode() == SceneManager.eGAMEMODE.eMODE_RAID)
         {
-            idefualtData = CAME_DIST_MODE.eRAID_NEAR;
+            defaultMode = CAME_DIST_MODE.eRAID_NEAR;
         }
         else
         {
-            idefualtData = CAME_DIST_MODE.eMIDDLE;
+            defaultMode = CAME_DIST_MODE.eMIDDLE;
         }
         // 파일으 쎄이브되있지 않으면.
         if( !PlayerPrefs.HasKey( Filename ) )
         {
-            PlayerPrefs.SetInt( Filename, (int)idefualtData );
-            return (int)idefualtData;
+            PlayerPrefs.SetInt( Filename, (int)defaultMode );
+            return (int)defaultMode;
         }
 
         return PlayerPrefs.GetInt( Filename );
