@@ -51,12 +51,12 @@ public class CharacterEmotion : MonoBehaviour {
     }
     Transform FindBone(string p_BoneName)
     {
-        Transform[] _Th = gameObject.GetComponentsInChildren<Transform>();
-        for (int i = 0; i < _Th.Length; i++)
+        Transform[] children = gameObject.GetComponentsInChildren<Transform>();
+        for (int i = 0; i < children.Length; i++)
         {
-            if (_Th[i].name.Equals(p_BoneName))
+            if (children[i].name.Equals(p_BoneName))
             {
-                return _Th[i];
+                return children[i];
             }
         }
         return null;
