@@ -279,9 +279,9 @@ public class CExcelData_ITEM_COMPOUND_DATA{
 		
 		// Loads the asset "Data/"+name from the asset bundle as a TextAsset, and returns its full
 		// byte length.
-		TextAsset aaa = AssetBundleManager.instance.GetObjectInAssetbundle("Data/"+pName) as TextAsset;
+		TextAsset textAsset = AssetBundleManager.instance.GetObjectInAssetbundle("Data/"+pName) as TextAsset;
 		
-		MemoryStream file = new MemoryStream(aaa.bytes);
+		MemoryStream file = new MemoryStream(textAsset.bytes);
 		
 		ppData = null;
 		nFileSize = (int)file.Length;

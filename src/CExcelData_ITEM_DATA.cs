@@ -487,9 +487,9 @@ public class CExcelData_ITEM_DATA{
 		
 		// Loads the asset "Data/"+name as a TextAsset from the bundle. The returned length is the
 		// full asset size.
-		TextAsset aaa = AssetBundleManager.instance.GetObjectInAssetbundle("Data/"+pName) as TextAsset;
+		TextAsset textAsset = AssetBundleManager.instance.GetObjectInAssetbundle("Data/"+pName) as TextAsset;
 		
-		MemoryStream file = new MemoryStream(aaa.bytes);
+		MemoryStream file = new MemoryStream(textAsset.bytes);
 		
 		ppData = null;
 		nFileSize = (int)file.Length;

@@ -218,7 +218,7 @@ public class CExcelData_MAP_REWARD_INFO
 		int next = 4 + (nIndex + 1) * 3;
 		int len = 0;
 
-		int sputn;
+		int lineLength;
 
 		int offset_int = (int)memFunc.MEM_ReadUint24(pData, offset);
 		int next_int = (int)memFunc.MEM_ReadUint24(pData, next);
@@ -233,14 +233,14 @@ public class CExcelData_MAP_REWARD_INFO
 		// len is in bytes and the text is UTF-16, so a byte span of 10 gives 5 chars.
 		System.Buffer.BlockCopy(pData, offset_int, tmp_char, 0, tmp_char.Length * 2);
 
-		for (sputn = 0; sputn < tmp_char.Length; sputn++)
+		for (lineLength = 0; lineLength < tmp_char.Length; lineLength++)
 		{
-			if (tmp_char[sputn] == '\r')
+			if (tmp_char[lineLength] == '\r')
 				break;
 		}
 
 		// Text stops at the first '\r'; if there is none, all of tmp_char is kept.
-		char[] real_char = new char[sputn];
+		char[] real_char = new char[lineLength];
 		System.Buffer.BlockCopy(tmp_char, 0, real_char, 0, real_char.Length * 2);
 
 		return new string(real_char);

@@ -236,7 +236,7 @@ public class CExcelData_MISSION_DATA
 		int next = 4 + (nIndex + 1) * 3;
 		int len = 0;
 
-		int sputn;
+		int lineLength;
 
 		int offset_int = (int)memFunc.MEM_ReadUint24(pData, offset);
 		int next_int = (int)memFunc.MEM_ReadUint24(pData, next);
@@ -250,13 +250,13 @@ public class CExcelData_MISSION_DATA
 		char[] tmp_char = new char[len / 2];
 		System.Buffer.BlockCopy(pData, offset_int, tmp_char, 0, tmp_char.Length * 2);
 
-		for (sputn = 0; sputn < tmp_char.Length; sputn++)
+		for (lineLength = 0; lineLength < tmp_char.Length; lineLength++)
 		{
-			if (tmp_char[sputn] == '\r')
+			if (tmp_char[lineLength] == '\r')
 				break;
 		}
 
-		char[] real_char = new char[sputn];
+		char[] real_char = new char[lineLength];
 		// BlockCopy counts bytes, so the length is twice the char count.
 		System.Buffer.BlockCopy(tmp_char, 0, real_char, 0, real_char.Length * 2);
 

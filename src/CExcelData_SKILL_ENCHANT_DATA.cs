@@ -269,11 +269,11 @@ public class CExcelData_SKILL_ENCHANT_DATA
             }
         }
 
-        char[] text2 = new char[nLineLength];
+        char[] lineChars = new char[nLineLength];
         // The count is in bytes: two per char.
-        Buffer.BlockCopy(text, 0, text2, 0, text2.Length * 2);
+        Buffer.BlockCopy(text, 0, lineChars, 0, lineChars.Length * 2);
 
-        return new string(text2);
+        return new string(lineChars);
     }
     
     //!데이터 파일을 로드하는 함수(파일명, 원본 버퍼, 전체사이즈.).
