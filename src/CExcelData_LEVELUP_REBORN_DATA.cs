@@ -223,8 +223,7 @@ public class CExcelData_LEVELUP_REBORN_DATA
         int offset = 0;
         if (nSheetIndex >= 0 && this.EXCELDATA_pData != null)
         {
-            byte[] source = this.EXCELDATA_pData;
-            byte[] buffer = source;
+            byte[] buffer = this.EXCELDATA_pData;
             uint sheetCount = (uint)this.memFunc.MEM_ReadUint16_S(buffer, ref offset);
             if ((long)nSheetIndex < (long)((ulong)sheetCount))
             {

@@ -168,8 +168,7 @@ public class CExcelData_REWARD_DATA
 		{
 			return false;
 		}
-		byte[] source = this.EXCELDATA_pData;
-		byte[] buffer = source;
+		byte[] buffer = this.EXCELDATA_pData;
 		int offset = 0;
 		uint sheetCount = (uint)this.memFunc.MEM_ReadUint16_S(buffer, ref offset);
 		if ((long)nSheetIndex >= (long)((ulong)sheetCount))

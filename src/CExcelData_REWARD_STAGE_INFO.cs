@@ -140,8 +140,7 @@ public class CExcelData_REWARD_STAGE_INFO
 		{
 			return false;
 		}
-		byte[] source = this.EXCELDATA_pData;
-		byte[] buffer = source;
+		byte[] buffer = this.EXCELDATA_pData;
 		int offset = 0;
 		uint sheetCount = (uint)this.memFunc.MEM_ReadUint16_S(buffer, ref offset);
 		if ((long)nSheetIndex >= (long)((ulong)sheetCount))
