@@ -63,7 +63,7 @@ public class CExcelData_ITEM_MAKE_DATA
 
 	public bool ITEM_MAKE_DATABASE_CheckValid()
 	{
-		return this.CheckDataValid(this.ITEM_MAKE_DATABASE_pData, (int)this.ITEM_MAKE_DATABASE_nRecordCount * (int)this.ITEM_MAKE_DATABASE_nRecordSize, this.ITEM_MAKE_DATABASE_nMAC, this.byBitmask);
+		return this.CheckDataValid(this.ITEM_MAKE_DATABASE_pData, this.ITEM_MAKE_DATABASE_nRecordCount * this.ITEM_MAKE_DATABASE_nRecordSize, this.ITEM_MAKE_DATABASE_nMAC, this.byBitmask);
 	}
 
 	/// <summary>
@@ -72,85 +72,85 @@ public class CExcelData_ITEM_MAKE_DATA
 	/// </summary>
 	public uint ITEM_MAKE_DATABASE_GetINDEX(int nIndex)
 	{
-		return this.memFunc.MEM_ReadUint32(this.ITEM_MAKE_DATABASE_pData, nIndex * (int)this.ITEM_MAKE_DATABASE_nRecordSize + 0);
+		return this.memFunc.MEM_ReadUint32(this.ITEM_MAKE_DATABASE_pData, nIndex * this.ITEM_MAKE_DATABASE_nRecordSize + 0);
 	}
 
 	public uint ITEM_MAKE_DATABASE_GetMAKE_ITEM(int nIndex)
 	{
-		return this.memFunc.MEM_ReadUint32(this.ITEM_MAKE_DATABASE_pData, nIndex * (int)this.ITEM_MAKE_DATABASE_nRecordSize + 4);
+		return this.memFunc.MEM_ReadUint32(this.ITEM_MAKE_DATABASE_pData, nIndex * this.ITEM_MAKE_DATABASE_nRecordSize + 4);
 	}
 
 	public uint ITEM_MAKE_DATABASE_GetMAKE_ITEM_2(int nIndex)
 	{
-		return this.memFunc.MEM_ReadUint32(this.ITEM_MAKE_DATABASE_pData, nIndex * (int)this.ITEM_MAKE_DATABASE_nRecordSize + 8);
+		return this.memFunc.MEM_ReadUint32(this.ITEM_MAKE_DATABASE_pData, nIndex * this.ITEM_MAKE_DATABASE_nRecordSize + 8);
 	}
 
 	public string ITEM_MAKE_DATABASE_GetNOT_NAME(int nIndex)
 	{
 		// The stored ushort is an index into the text table, not text itself.
-		return this.MEMORYTEXT_GetText((int)this.memFunc.MEM_ReadUint16(this.ITEM_MAKE_DATABASE_pData, nIndex * (int)this.ITEM_MAKE_DATABASE_nRecordSize + 12));
+		return this.MEMORYTEXT_GetText(this.memFunc.MEM_ReadUint16(this.ITEM_MAKE_DATABASE_pData, nIndex * this.ITEM_MAKE_DATABASE_nRecordSize + 12));
 	}
 
 	public string ITEM_MAKE_DATABASE_GetNOT_TIER(int nIndex)
 	{
-		return this.MEMORYTEXT_GetText((int)this.memFunc.MEM_ReadUint16(this.ITEM_MAKE_DATABASE_pData, nIndex * (int)this.ITEM_MAKE_DATABASE_nRecordSize + 14));
+		return this.MEMORYTEXT_GetText(this.memFunc.MEM_ReadUint16(this.ITEM_MAKE_DATABASE_pData, nIndex * this.ITEM_MAKE_DATABASE_nRecordSize + 14));
 	}
 
 	public byte ITEM_MAKE_DATABASE_GetITEM_SUBKIND(int nIndex)
 	{
-		return this.memFunc.MEM_ReadUint8(this.ITEM_MAKE_DATABASE_pData, nIndex * (int)this.ITEM_MAKE_DATABASE_nRecordSize + 16);
+		return this.memFunc.MEM_ReadUint8(this.ITEM_MAKE_DATABASE_pData, nIndex * this.ITEM_MAKE_DATABASE_nRecordSize + 16);
 	}
 
 	public uint ITEM_MAKE_DATABASE_GetMAKE_PRICE(int nIndex)
 	{
 		// Starts at 17, straight after the one-byte subkind at 16. With a record size of 51,
 		// record 2 reads from 2 * 51 + 17 = 119.
-		return this.memFunc.MEM_ReadUint32(this.ITEM_MAKE_DATABASE_pData, nIndex * (int)this.ITEM_MAKE_DATABASE_nRecordSize + 17);
+		return this.memFunc.MEM_ReadUint32(this.ITEM_MAKE_DATABASE_pData, nIndex * this.ITEM_MAKE_DATABASE_nRecordSize + 17);
 	}
 
 	public uint ITEM_MAKE_DATABASE_GetNOT_MATERIAL_1(int nIndex)
 	{
-		return this.memFunc.MEM_ReadUint32(this.ITEM_MAKE_DATABASE_pData, nIndex * (int)this.ITEM_MAKE_DATABASE_nRecordSize + 21);
+		return this.memFunc.MEM_ReadUint32(this.ITEM_MAKE_DATABASE_pData, nIndex * this.ITEM_MAKE_DATABASE_nRecordSize + 21);
 	}
 
 	public uint ITEM_MAKE_DATABASE_GetNOT_MATERIAL_1_COUNT(int nIndex)
 	{
-		return this.memFunc.MEM_ReadUint32(this.ITEM_MAKE_DATABASE_pData, nIndex * (int)this.ITEM_MAKE_DATABASE_nRecordSize + 25);
+		return this.memFunc.MEM_ReadUint32(this.ITEM_MAKE_DATABASE_pData, nIndex * this.ITEM_MAKE_DATABASE_nRecordSize + 25);
 	}
 
 	public string ITEM_MAKE_DATABASE_GetMATERIAL_ITME_1(int nIndex)
 	{
-		return this.MEMORYTEXT_GetText((int)this.memFunc.MEM_ReadUint16(this.ITEM_MAKE_DATABASE_pData, nIndex * (int)this.ITEM_MAKE_DATABASE_nRecordSize + 29));
+		return this.MEMORYTEXT_GetText(this.memFunc.MEM_ReadUint16(this.ITEM_MAKE_DATABASE_pData, nIndex * this.ITEM_MAKE_DATABASE_nRecordSize + 29));
 	}
 
 	public uint ITEM_MAKE_DATABASE_GetNOT_MATERIAL_2(int nIndex)
 	{
-		return this.memFunc.MEM_ReadUint32(this.ITEM_MAKE_DATABASE_pData, nIndex * (int)this.ITEM_MAKE_DATABASE_nRecordSize + 31);
+		return this.memFunc.MEM_ReadUint32(this.ITEM_MAKE_DATABASE_pData, nIndex * this.ITEM_MAKE_DATABASE_nRecordSize + 31);
 	}
 
 	public uint ITEM_MAKE_DATABASE_GetNOT_MATERIAL_2_COUNT(int nIndex)
 	{
-		return this.memFunc.MEM_ReadUint32(this.ITEM_MAKE_DATABASE_pData, nIndex * (int)this.ITEM_MAKE_DATABASE_nRecordSize + 35);
+		return this.memFunc.MEM_ReadUint32(this.ITEM_MAKE_DATABASE_pData, nIndex * this.ITEM_MAKE_DATABASE_nRecordSize + 35);
 	}
 
 	public string ITEM_MAKE_DATABASE_GetMATERIAL_ITME_2(int nIndex)
 	{
-		return this.MEMORYTEXT_GetText((int)this.memFunc.MEM_ReadUint16(this.ITEM_MAKE_DATABASE_pData, nIndex * (int)this.ITEM_MAKE_DATABASE_nRecordSize + 39));
+		return this.MEMORYTEXT_GetText(this.memFunc.MEM_ReadUint16(this.ITEM_MAKE_DATABASE_pData, nIndex * this.ITEM_MAKE_DATABASE_nRecordSize + 39));
 	}
 
 	public uint ITEM_MAKE_DATABASE_GetNOT_MATERIAL_3(int nIndex)
 	{
-		return this.memFunc.MEM_ReadUint32(this.ITEM_MAKE_DATABASE_pData, nIndex * (int)this.ITEM_MAKE_DATABASE_nRecordSize + 41);
+		return this.memFunc.MEM_ReadUint32(this.ITEM_MAKE_DATABASE_pData, nIndex * this.ITEM_MAKE_DATABASE_nRecordSize + 41);
 	}
 
 	public uint ITEM_MAKE_DATABASE_GetNOT_MATERIAL_3_COUNT(int nIndex)
 	{
-		return this.memFunc.MEM_ReadUint32(this.ITEM_MAKE_DATABASE_pData, nIndex * (int)this.ITEM_MAKE_DATABASE_nRecordSize + 45);
+		return this.memFunc.MEM_ReadUint32(this.ITEM_MAKE_DATABASE_pData, nIndex * this.ITEM_MAKE_DATABASE_nRecordSize + 45);
 	}
 
 	public string ITEM_MAKE_DATABASE_GetMATERIAL_ITME_3(int nIndex)
 	{
-		return this.MEMORYTEXT_GetText((int)this.memFunc.MEM_ReadUint16(this.ITEM_MAKE_DATABASE_pData, nIndex * (int)this.ITEM_MAKE_DATABASE_nRecordSize + 49));
+		return this.MEMORYTEXT_GetText(this.memFunc.MEM_ReadUint16(this.ITEM_MAKE_DATABASE_pData, nIndex * this.ITEM_MAKE_DATABASE_nRecordSize + 49));
 	}
 
 	/// <summary>
@@ -227,7 +227,7 @@ public class CExcelData_ITEM_MAKE_DATA
 		int option = 0;
 		byte[] data_Buffer = source;
 		ushort sheetCount = this.memFunc.MEM_ReadUint16_S(data_Buffer, ref option);
-		if (nSheetIndex >= (int)sheetCount)
+		if (nSheetIndex >= sheetCount)
 		{
 			return false;
 		}
@@ -241,11 +241,11 @@ public class CExcelData_ITEM_MAKE_DATA
 		// The record count is stored in 32 bits but kept in 16, so counts above 65535 wrap.
 		pRecordCount = (ushort)this.memFunc.MEM_ReadUint32_S(data_Buffer, ref option);
 		pRecordSize = this.memFunc.MEM_ReadUint16_S(data_Buffer, ref option);
-		ppGameData = new byte[(int)pRecordCount * (int)pRecordSize];
-		Buffer.BlockCopy(data_Buffer, option, ppGameData, 0, (int)pRecordCount * (int)pRecordSize);
+		ppGameData = new byte[pRecordCount * pRecordSize];
+		Buffer.BlockCopy(data_Buffer, option, ppGameData, 0, pRecordCount * pRecordSize);
 		// The MAC is computed over the private copy, so CheckAllData can detect any later change
 		// to it in memory.
-		pMAC = this.memFunc.MakeMAC(ppGameData, (int)pRecordCount * (int)pRecordSize, this.byBitmask);
+		pMAC = this.memFunc.MakeMAC(ppGameData, pRecordCount * pRecordSize, this.byBitmask);
 		return true;
 	}
 
@@ -260,7 +260,7 @@ public class CExcelData_ITEM_MAKE_DATA
 	/// </summary>
 	public string MEMORYTEXT_GetText(int nIndex)
 	{
-		if (nIndex < (int)this.MEMORYTEXT_nRecordCount)
+		if (nIndex < this.MEMORYTEXT_nRecordCount)
 		{
 			return this.EXCELDATA_GetMemoryText(this.MEMORYTEXT_pData, nIndex);
 		}
@@ -396,12 +396,12 @@ public class CExcelData_ITEM_MODEL_LIST
 
 	public bool ITEM_MODEL_LISTBASE_CheckValid()
 	{
-		return this.CheckDataValid(this.ITEM_MODEL_LISTBASE_pData, (int)this.ITEM_MODEL_LISTBASE_nRecordCount * (int)this.ITEM_MODEL_LISTBASE_nRecordSize, this.ITEM_MODEL_LISTBASE_nMAC, this.byBitmask);
+		return this.CheckDataValid(this.ITEM_MODEL_LISTBASE_pData, this.ITEM_MODEL_LISTBASE_nRecordCount * this.ITEM_MODEL_LISTBASE_nRecordSize, this.ITEM_MODEL_LISTBASE_nMAC, this.byBitmask);
 	}
 
 	public uint ITEM_MODEL_LISTBASE_GetINDEX(int nIndex)
 	{
-		return this.memFunc.MEM_ReadUint32(this.ITEM_MODEL_LISTBASE_pData, nIndex * (int)this.ITEM_MODEL_LISTBASE_nRecordSize + 0);
+		return this.memFunc.MEM_ReadUint32(this.ITEM_MODEL_LISTBASE_pData, nIndex * this.ITEM_MODEL_LISTBASE_nRecordSize + 0);
 	}
 
 	/// <summary>
@@ -409,32 +409,32 @@ public class CExcelData_ITEM_MODEL_LIST
 	/// </summary>
 	public string ITEM_MODEL_LISTBASE_GetNOT_DOC_1(int nIndex)
 	{
-		return this.MEMORYTEXT_GetText((int)this.memFunc.MEM_ReadUint16(this.ITEM_MODEL_LISTBASE_pData, nIndex * (int)this.ITEM_MODEL_LISTBASE_nRecordSize + 4));
+		return this.MEMORYTEXT_GetText(this.memFunc.MEM_ReadUint16(this.ITEM_MODEL_LISTBASE_pData, nIndex * this.ITEM_MODEL_LISTBASE_nRecordSize + 4));
 	}
 
 	public string ITEM_MODEL_LISTBASE_GetNOT_DOC_2(int nIndex)
 	{
-		return this.MEMORYTEXT_GetText((int)this.memFunc.MEM_ReadUint16(this.ITEM_MODEL_LISTBASE_pData, nIndex * (int)this.ITEM_MODEL_LISTBASE_nRecordSize + 6));
+		return this.MEMORYTEXT_GetText(this.memFunc.MEM_ReadUint16(this.ITEM_MODEL_LISTBASE_pData, nIndex * this.ITEM_MODEL_LISTBASE_nRecordSize + 6));
 	}
 
 	public string ITEM_MODEL_LISTBASE_GetNOT_DOC_3(int nIndex)
 	{
-		return this.MEMORYTEXT_GetText((int)this.memFunc.MEM_ReadUint16(this.ITEM_MODEL_LISTBASE_pData, nIndex * (int)this.ITEM_MODEL_LISTBASE_nRecordSize + 8));
+		return this.MEMORYTEXT_GetText(this.memFunc.MEM_ReadUint16(this.ITEM_MODEL_LISTBASE_pData, nIndex * this.ITEM_MODEL_LISTBASE_nRecordSize + 8));
 	}
 
 	public string ITEM_MODEL_LISTBASE_GetMODEL_DATA_ROUTE(int nIndex)
 	{
-		return this.MEMORYTEXT_GetText((int)this.memFunc.MEM_ReadUint16(this.ITEM_MODEL_LISTBASE_pData, nIndex * (int)this.ITEM_MODEL_LISTBASE_nRecordSize + 10));
+		return this.MEMORYTEXT_GetText(this.memFunc.MEM_ReadUint16(this.ITEM_MODEL_LISTBASE_pData, nIndex * this.ITEM_MODEL_LISTBASE_nRecordSize + 10));
 	}
 
 	public string ITEM_MODEL_LISTBASE_GetNOT_DOCUMENT(int nIndex)
 	{
-		return this.MEMORYTEXT_GetText((int)this.memFunc.MEM_ReadUint16(this.ITEM_MODEL_LISTBASE_pData, nIndex * (int)this.ITEM_MODEL_LISTBASE_nRecordSize + 12));
+		return this.MEMORYTEXT_GetText(this.memFunc.MEM_ReadUint16(this.ITEM_MODEL_LISTBASE_pData, nIndex * this.ITEM_MODEL_LISTBASE_nRecordSize + 12));
 	}
 
 	public string ITEM_MODEL_LISTBASE_GetNOT_DOCUMENT_1(int nIndex)
 	{
-		return this.MEMORYTEXT_GetText((int)this.memFunc.MEM_ReadUint16(this.ITEM_MODEL_LISTBASE_pData, nIndex * (int)this.ITEM_MODEL_LISTBASE_nRecordSize + 14));
+		return this.MEMORYTEXT_GetText(this.memFunc.MEM_ReadUint16(this.ITEM_MODEL_LISTBASE_pData, nIndex * this.ITEM_MODEL_LISTBASE_nRecordSize + 14));
 	}
 
 	public static CExcelData_ITEM_MODEL_LIST instance
@@ -492,7 +492,7 @@ public class CExcelData_ITEM_MODEL_LIST
 		int option = 0;
 		byte[] data_Buffer = source;
 		ushort sheetCount = this.memFunc.MEM_ReadUint16_S(data_Buffer, ref option);
-		if (nSheetIndex >= (int)sheetCount)
+		if (nSheetIndex >= sheetCount)
 		{
 			return false;
 		}
@@ -505,9 +505,9 @@ public class CExcelData_ITEM_MODEL_LIST
 		this.memFunc.MEM_Skip_S(data_Buffer, ref option, (int)(2 + 3 * (sheetCount + 1) + sheetOffset));
 		pRecordCount = (ushort)this.memFunc.MEM_ReadUint32_S(data_Buffer, ref option);
 		pRecordSize = this.memFunc.MEM_ReadUint16_S(data_Buffer, ref option);
-		ppGameData = new byte[(int)pRecordCount * (int)pRecordSize];
-		Buffer.BlockCopy(data_Buffer, option, ppGameData, 0, (int)pRecordCount * (int)pRecordSize);
-		pMAC = this.memFunc.MakeMAC(ppGameData, (int)pRecordCount * (int)pRecordSize, this.byBitmask);
+		ppGameData = new byte[pRecordCount * pRecordSize];
+		Buffer.BlockCopy(data_Buffer, option, ppGameData, 0, pRecordCount * pRecordSize);
+		pMAC = this.memFunc.MakeMAC(ppGameData, pRecordCount * pRecordSize, this.byBitmask);
 		return true;
 	}
 
@@ -518,7 +518,7 @@ public class CExcelData_ITEM_MODEL_LIST
 
 	public string MEMORYTEXT_GetText(int nIndex)
 	{
-		if (nIndex < (int)this.MEMORYTEXT_nRecordCount)
+		if (nIndex < this.MEMORYTEXT_nRecordCount)
 		{
 			return this.EXCELDATA_GetMemoryText(this.MEMORYTEXT_pData, nIndex);
 		}
@@ -643,69 +643,69 @@ public class CExcelData_ITEM_OPTION_DATA
 
 	public bool ITEM_OPTION_DATABASE_CheckValid()
 	{
-		return this.CheckDataValid(this.ITEM_OPTION_DATABASE_pData, (int)this.ITEM_OPTION_DATABASE_nRecordCount * (int)this.ITEM_OPTION_DATABASE_nRecordSize, this.ITEM_OPTION_DATABASE_nMAC, this.byBitmask);
+		return this.CheckDataValid(this.ITEM_OPTION_DATABASE_pData, this.ITEM_OPTION_DATABASE_nRecordCount * this.ITEM_OPTION_DATABASE_nRecordSize, this.ITEM_OPTION_DATABASE_nMAC, this.byBitmask);
 	}
 
 	public uint ITEM_OPTION_DATABASE_GetGROUP_INDEX(int nIndex)
 	{
-		return this.memFunc.MEM_ReadUint32(this.ITEM_OPTION_DATABASE_pData, nIndex * (int)this.ITEM_OPTION_DATABASE_nRecordSize + 0);
+		return this.memFunc.MEM_ReadUint32(this.ITEM_OPTION_DATABASE_pData, nIndex * this.ITEM_OPTION_DATABASE_nRecordSize + 0);
 	}
 
 	public float ITEM_OPTION_DATABASE_GetOPTION_RATE(int nIndex)
 	{
 		// Float fields are 4 bytes, so the next field starts at 8.
-		return this.memFunc.MEM_ReadFloat32(this.ITEM_OPTION_DATABASE_pData, nIndex * (int)this.ITEM_OPTION_DATABASE_nRecordSize + 4);
+		return this.memFunc.MEM_ReadFloat32(this.ITEM_OPTION_DATABASE_pData, nIndex * this.ITEM_OPTION_DATABASE_nRecordSize + 4);
 	}
 
 	public string ITEM_OPTION_DATABASE_GetNOT_OPTION_ABILITY(int nIndex)
 	{
-		return this.MEMORYTEXT_GetText((int)this.memFunc.MEM_ReadUint16(this.ITEM_OPTION_DATABASE_pData, nIndex * (int)this.ITEM_OPTION_DATABASE_nRecordSize + 8));
+		return this.MEMORYTEXT_GetText(this.memFunc.MEM_ReadUint16(this.ITEM_OPTION_DATABASE_pData, nIndex * this.ITEM_OPTION_DATABASE_nRecordSize + 8));
 	}
 
 	public byte ITEM_OPTION_DATABASE_GetOPTION_ABILITY(int nIndex)
 	{
-		return this.memFunc.MEM_ReadUint8(this.ITEM_OPTION_DATABASE_pData, nIndex * (int)this.ITEM_OPTION_DATABASE_nRecordSize + 10);
+		return this.memFunc.MEM_ReadUint8(this.ITEM_OPTION_DATABASE_pData, nIndex * this.ITEM_OPTION_DATABASE_nRecordSize + 10);
 	}
 
 	public byte ITEM_OPTION_DATABASE_GetNOT_GRADE(int nIndex)
 	{
-		return this.memFunc.MEM_ReadUint8(this.ITEM_OPTION_DATABASE_pData, nIndex * (int)this.ITEM_OPTION_DATABASE_nRecordSize + 11);
+		return this.memFunc.MEM_ReadUint8(this.ITEM_OPTION_DATABASE_pData, nIndex * this.ITEM_OPTION_DATABASE_nRecordSize + 11);
 	}
 
 	public byte ITEM_OPTION_DATABASE_GetNOT_CLASS(int nIndex)
 	{
-		return this.memFunc.MEM_ReadUint8(this.ITEM_OPTION_DATABASE_pData, nIndex * (int)this.ITEM_OPTION_DATABASE_nRecordSize + 12);
+		return this.memFunc.MEM_ReadUint8(this.ITEM_OPTION_DATABASE_pData, nIndex * this.ITEM_OPTION_DATABASE_nRecordSize + 12);
 	}
 
 	public byte ITEM_OPTION_DATABASE_GetNOT_PART(int nIndex)
 	{
-		return this.memFunc.MEM_ReadUint8(this.ITEM_OPTION_DATABASE_pData, nIndex * (int)this.ITEM_OPTION_DATABASE_nRecordSize + 13);
+		return this.memFunc.MEM_ReadUint8(this.ITEM_OPTION_DATABASE_pData, nIndex * this.ITEM_OPTION_DATABASE_nRecordSize + 13);
 	}
 
 	public float ITEM_OPTION_DATABASE_GetNOT_BASE_ABILITY(int nIndex)
 	{
 		// Starts at 14, right after four single-byte fields at 10 to 13.
-		return this.memFunc.MEM_ReadFloat32(this.ITEM_OPTION_DATABASE_pData, nIndex * (int)this.ITEM_OPTION_DATABASE_nRecordSize + 14);
+		return this.memFunc.MEM_ReadFloat32(this.ITEM_OPTION_DATABASE_pData, nIndex * this.ITEM_OPTION_DATABASE_nRecordSize + 14);
 	}
 
 	public string ITEM_OPTION_DATABASE_GetNOT_DOC_1(int nIndex)
 	{
-		return this.MEMORYTEXT_GetText((int)this.memFunc.MEM_ReadUint16(this.ITEM_OPTION_DATABASE_pData, nIndex * (int)this.ITEM_OPTION_DATABASE_nRecordSize + 18));
+		return this.MEMORYTEXT_GetText(this.memFunc.MEM_ReadUint16(this.ITEM_OPTION_DATABASE_pData, nIndex * this.ITEM_OPTION_DATABASE_nRecordSize + 18));
 	}
 
 	public string ITEM_OPTION_DATABASE_GetNOT_DOC_3(int nIndex)
 	{
-		return this.MEMORYTEXT_GetText((int)this.memFunc.MEM_ReadUint16(this.ITEM_OPTION_DATABASE_pData, nIndex * (int)this.ITEM_OPTION_DATABASE_nRecordSize + 20));
+		return this.MEMORYTEXT_GetText(this.memFunc.MEM_ReadUint16(this.ITEM_OPTION_DATABASE_pData, nIndex * this.ITEM_OPTION_DATABASE_nRecordSize + 20));
 	}
 
 	public float ITEM_OPTION_DATABASE_GetABILITY_VALUE_MIN(int nIndex)
 	{
-		return this.memFunc.MEM_ReadFloat32(this.ITEM_OPTION_DATABASE_pData, nIndex * (int)this.ITEM_OPTION_DATABASE_nRecordSize + 22);
+		return this.memFunc.MEM_ReadFloat32(this.ITEM_OPTION_DATABASE_pData, nIndex * this.ITEM_OPTION_DATABASE_nRecordSize + 22);
 	}
 
 	public float ITEM_OPTION_DATABASE_GetABILITY_VALUE_MAX(int nIndex)
 	{
-		return this.memFunc.MEM_ReadFloat32(this.ITEM_OPTION_DATABASE_pData, nIndex * (int)this.ITEM_OPTION_DATABASE_nRecordSize + 26);
+		return this.memFunc.MEM_ReadFloat32(this.ITEM_OPTION_DATABASE_pData, nIndex * this.ITEM_OPTION_DATABASE_nRecordSize + 26);
 	}
 
 	public static CExcelData_ITEM_OPTION_DATA instance
@@ -762,7 +762,7 @@ public class CExcelData_ITEM_OPTION_DATA
 		int option = 0;
 		byte[] data_Buffer = source;
 		ushort sheetCount = this.memFunc.MEM_ReadUint16_S(data_Buffer, ref option);
-		if (nSheetIndex >= (int)sheetCount)
+		if (nSheetIndex >= sheetCount)
 		{
 			return false;
 		}
@@ -774,9 +774,9 @@ public class CExcelData_ITEM_OPTION_DATA
 		// The uint32 record count is truncated to ushort.
 		pRecordCount = (ushort)this.memFunc.MEM_ReadUint32_S(data_Buffer, ref option);
 		pRecordSize = this.memFunc.MEM_ReadUint16_S(data_Buffer, ref option);
-		ppGameData = new byte[(int)pRecordCount * (int)pRecordSize];
-		Buffer.BlockCopy(data_Buffer, option, ppGameData, 0, (int)pRecordCount * (int)pRecordSize);
-		pMAC = this.memFunc.MakeMAC(ppGameData, (int)pRecordCount * (int)pRecordSize, this.byBitmask);
+		ppGameData = new byte[pRecordCount * pRecordSize];
+		Buffer.BlockCopy(data_Buffer, option, ppGameData, 0, pRecordCount * pRecordSize);
+		pMAC = this.memFunc.MakeMAC(ppGameData, pRecordCount * pRecordSize, this.byBitmask);
 		return true;
 	}
 
@@ -787,7 +787,7 @@ public class CExcelData_ITEM_OPTION_DATA
 
 	public string MEMORYTEXT_GetText(int nIndex)
 	{
-		if (nIndex < (int)this.MEMORYTEXT_nRecordCount)
+		if (nIndex < this.MEMORYTEXT_nRecordCount)
 		{
 			return this.EXCELDATA_GetMemoryText(this.MEMORYTEXT_pData, nIndex);
 		}

@@ -86,19 +86,19 @@ public class CExcelData_EVENT_TRIGGER
 	{
 		// String fields hold a 16-bit index into the text table, not the text itself. An index
 		// past the table's count returns null.
-		return MEMORYTEXT_GetText ((int)memFunc.MEM_ReadUint16 (EVENT_TRIGGERBASE_pData,
+		return MEMORYTEXT_GetText (memFunc.MEM_ReadUint16 (EVENT_TRIGGERBASE_pData,
 		                                                        nIndex * EVENT_TRIGGERBASE_nRecordSize + 5));
 	}
 
 	public string EVENT_TRIGGERBASE_GetNOT_NOTE (int nIndex)
 	{
-		return MEMORYTEXT_GetText ((int)memFunc.MEM_ReadUint16 (EVENT_TRIGGERBASE_pData,
+		return MEMORYTEXT_GetText (memFunc.MEM_ReadUint16 (EVENT_TRIGGERBASE_pData,
 		                                                        nIndex * EVENT_TRIGGERBASE_nRecordSize + 7));
 	}
 
 	public string EVENT_TRIGGERBASE_GetCONDITION_TYPE (int nIndex)
 	{
-		return MEMORYTEXT_GetText ((int)memFunc.MEM_ReadUint16 (EVENT_TRIGGERBASE_pData,
+		return MEMORYTEXT_GetText (memFunc.MEM_ReadUint16 (EVENT_TRIGGERBASE_pData,
 		                                                        nIndex * EVENT_TRIGGERBASE_nRecordSize + 9));
 	}
 
@@ -110,13 +110,13 @@ public class CExcelData_EVENT_TRIGGER
 
 	public string EVENT_TRIGGERBASE_GetCONDITION_TARGET (int nIndex)
 	{
-		return MEMORYTEXT_GetText ((int)memFunc.MEM_ReadUint16 (EVENT_TRIGGERBASE_pData,
+		return MEMORYTEXT_GetText (memFunc.MEM_ReadUint16 (EVENT_TRIGGERBASE_pData,
 		                                                        nIndex * EVENT_TRIGGERBASE_nRecordSize + 12));
 	}
 
 	public string EVENT_TRIGGERBASE_GetCONDITION_AREA (int nIndex)
 	{
-		return MEMORYTEXT_GetText ((int)memFunc.MEM_ReadUint16 (EVENT_TRIGGERBASE_pData,
+		return MEMORYTEXT_GetText (memFunc.MEM_ReadUint16 (EVENT_TRIGGERBASE_pData,
 		                                                        nIndex * EVENT_TRIGGERBASE_nRecordSize + 14));
 	}
 
@@ -128,7 +128,7 @@ public class CExcelData_EVENT_TRIGGER
 
 	public string EVENT_TRIGGERBASE_GetACTION_TYPE (int nIndex)
 	{
-		return MEMORYTEXT_GetText ((int)memFunc.MEM_ReadUint16 (EVENT_TRIGGERBASE_pData,
+		return MEMORYTEXT_GetText (memFunc.MEM_ReadUint16 (EVENT_TRIGGERBASE_pData,
 		                                                        nIndex * EVENT_TRIGGERBASE_nRecordSize + 18));
 	}
 
@@ -140,25 +140,25 @@ public class CExcelData_EVENT_TRIGGER
 
 	public string EVENT_TRIGGERBASE_GetACTION_TARGET (int nIndex)
 	{
-		return MEMORYTEXT_GetText ((int)memFunc.MEM_ReadUint16 (EVENT_TRIGGERBASE_pData,
+		return MEMORYTEXT_GetText (memFunc.MEM_ReadUint16 (EVENT_TRIGGERBASE_pData,
 		                                                        nIndex * EVENT_TRIGGERBASE_nRecordSize + 22));
 	}
 
 	public string EVENT_TRIGGERBASE_GetACTION_VALUE (int nIndex)
 	{
-		return MEMORYTEXT_GetText ((int)memFunc.MEM_ReadUint16 (EVENT_TRIGGERBASE_pData,
+		return MEMORYTEXT_GetText (memFunc.MEM_ReadUint16 (EVENT_TRIGGERBASE_pData,
 		                                                        nIndex * EVENT_TRIGGERBASE_nRecordSize + 24));
 	}
 
 	public string EVENT_TRIGGERBASE_GetTRIGGER_ON (int nIndex)
 	{
-		return MEMORYTEXT_GetText ((int)memFunc.MEM_ReadUint16 (EVENT_TRIGGERBASE_pData,
+		return MEMORYTEXT_GetText (memFunc.MEM_ReadUint16 (EVENT_TRIGGERBASE_pData,
 		                                                        nIndex * EVENT_TRIGGERBASE_nRecordSize + 26));
 	}
 
 	public string EVENT_TRIGGERBASE_GetTRIGGER_OFF (int nIndex)
 	{
-		return MEMORYTEXT_GetText ((int)memFunc.MEM_ReadUint16 (EVENT_TRIGGERBASE_pData,
+		return MEMORYTEXT_GetText (memFunc.MEM_ReadUint16 (EVENT_TRIGGERBASE_pData,
 		                                                        nIndex * EVENT_TRIGGERBASE_nRecordSize + 28));
 	}
 	
@@ -266,7 +266,7 @@ public class CExcelData_EVENT_TRIGGER
 		pRecordSize = memFunc.MEM_ReadUint16_S (pMemory, ref nPos);
 
 		ppGameData = new byte[pRecordCount * pRecordSize];
-		Buffer.BlockCopy (pMemory, nPos, ppGameData, 0, (int)pRecordCount * pRecordSize);
+		Buffer.BlockCopy (pMemory, nPos, ppGameData, 0, pRecordCount * pRecordSize);
 
         // This MAC uses the session-scrambled byBitmask, so CheckValid can later tell whether the
         // in-memory copy has changed since load.

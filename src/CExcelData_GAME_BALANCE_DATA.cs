@@ -76,7 +76,7 @@ public class CExcelData_GAME_BALANCE_DATA
 
 	public string GAME_BALANCE_DATABASE_GetCOEFFICIENT_TYPE (int nIndex)
 	{
-		return MEMORYTEXT_GetText ((int)memFunc.MEM_ReadUint16 (GAME_BALANCE_DATABASE_pData,
+		return MEMORYTEXT_GetText (memFunc.MEM_ReadUint16 (GAME_BALANCE_DATABASE_pData,
 		                                                        nIndex * GAME_BALANCE_DATABASE_nRecordSize + 4));
 	}
 
@@ -89,7 +89,7 @@ public class CExcelData_GAME_BALANCE_DATA
 
 	public string GAME_BALANCE_DATABASE_GetNOT_NOTE (int nIndex)
 	{
-		return MEMORYTEXT_GetText ((int)memFunc.MEM_ReadUint16 (GAME_BALANCE_DATABASE_pData,
+		return MEMORYTEXT_GetText (memFunc.MEM_ReadUint16 (GAME_BALANCE_DATABASE_pData,
 		                                                        nIndex * GAME_BALANCE_DATABASE_nRecordSize + 10));
 	}
 	
@@ -187,7 +187,7 @@ public class CExcelData_GAME_BALANCE_DATA
 		pRecordSize = memFunc.MEM_ReadUint16_S (pMemory, ref nPos);
 
 		ppGameData = new byte[pRecordCount * pRecordSize];
-		Buffer.BlockCopy (pMemory, nPos, ppGameData, 0, (int)pRecordCount * pRecordSize);
+		Buffer.BlockCopy (pMemory, nPos, ppGameData, 0, pRecordCount * pRecordSize);
 
         // This must run after LoadGameData has set byBitmask, or MakeMAC gets a null key.
         pMAC = memFunc.MakeMAC(ppGameData, pRecordCount * pRecordSize, byBitmask);

@@ -77,31 +77,31 @@ public class CExcelData_ICON_LIST
 	{
 		// Atlas and sprite names are indices into the text table. An index at or above its count
 		// yields null rather than an exception.
-		return MEMORYTEXT_GetText ((int)memFunc.MEM_ReadUint16 (ICON_LISTBASE_pData,
+		return MEMORYTEXT_GetText (memFunc.MEM_ReadUint16 (ICON_LISTBASE_pData,
 		                                                        nIndex * ICON_LISTBASE_nRecordSize + 4));
 	}
 
 	public string ICON_LISTBASE_GetSPRITE_NAME (int nIndex)
 	{
-		return MEMORYTEXT_GetText ((int)memFunc.MEM_ReadUint16 (ICON_LISTBASE_pData,
+		return MEMORYTEXT_GetText (memFunc.MEM_ReadUint16 (ICON_LISTBASE_pData,
 		                                                        nIndex * ICON_LISTBASE_nRecordSize + 6));
 	}
 
 	public string ICON_LISTBASE_GetNOT_DOCUMENT (int nIndex)
 	{
-		return MEMORYTEXT_GetText ((int)memFunc.MEM_ReadUint16 (ICON_LISTBASE_pData,
+		return MEMORYTEXT_GetText (memFunc.MEM_ReadUint16 (ICON_LISTBASE_pData,
 		                                                        nIndex * ICON_LISTBASE_nRecordSize + 8));
 	}
 
 	public string ICON_LISTBASE_GetNOT_DOCUMENT1 (int nIndex)
 	{
-		return MEMORYTEXT_GetText ((int)memFunc.MEM_ReadUint16 (ICON_LISTBASE_pData,
+		return MEMORYTEXT_GetText (memFunc.MEM_ReadUint16 (ICON_LISTBASE_pData,
 		                                                        nIndex * ICON_LISTBASE_nRecordSize + 10));
 	}
 
 	public string ICON_LISTBASE_GetNOT_MEMO1 (int nIndex)
 	{
-		return MEMORYTEXT_GetText ((int)memFunc.MEM_ReadUint16 (ICON_LISTBASE_pData,
+		return MEMORYTEXT_GetText (memFunc.MEM_ReadUint16 (ICON_LISTBASE_pData,
 		                                                        nIndex * ICON_LISTBASE_nRecordSize + 12));
 	}
 	
@@ -199,7 +199,7 @@ public class CExcelData_ICON_LIST
 
 		ppGameData = new byte[pRecordCount * pRecordSize];
 		// The records are copied out of the loaded file, so that copy is what later checks rehash.
-		Buffer.BlockCopy (pMemory, nPos, ppGameData, 0, (int)pRecordCount * pRecordSize);
+		Buffer.BlockCopy (pMemory, nPos, ppGameData, 0, pRecordCount * pRecordSize);
 
         pMAC = memFunc.MakeMAC(ppGameData, pRecordCount * pRecordSize, byBitmask);
 

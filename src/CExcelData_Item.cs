@@ -134,7 +134,7 @@ public class CExcelData_Item
 	/// </summary>
 	public string EQUIPBASE_GetName(int nIndex)
 	{
-		return MEMORYTEXT_GetText((int)memFunc.MEM_ReadUint16(EQUIPBASE_pData, nIndex * EQUIPBASE_nRecordSize + 4));
+		return MEMORYTEXT_GetText(memFunc.MEM_ReadUint16(EQUIPBASE_pData, nIndex * EQUIPBASE_nRecordSize + 4));
 	}
 	/// <summary>
 	/// Fields are packed without padding. The two 2-byte text indexes at 4 and 6 place the first
@@ -142,7 +142,7 @@ public class CExcelData_Item
 	/// </summary>
 	public string EQUIPBASE_GetDescription(int nIndex)
 	{
-		return MEMORYTEXT_GetText((int)memFunc.MEM_ReadUint16(EQUIPBASE_pData, nIndex * EQUIPBASE_nRecordSize + 6));
+		return MEMORYTEXT_GetText(memFunc.MEM_ReadUint16(EQUIPBASE_pData, nIndex * EQUIPBASE_nRecordSize + 6));
 	}
 	public int EQUIPBASE_GetIcon(int nIndex)
 	{
@@ -268,11 +268,11 @@ public class CExcelData_Item
 	}
 	public string SUPPLIESBASE_GetName(int nIndex)
 	{
-		return MEMORYTEXT_GetText((int)memFunc.MEM_ReadUint16(SUPPLIESBASE_pData, nIndex * SUPPLIESBASE_nRecordSize + 4));
+		return MEMORYTEXT_GetText(memFunc.MEM_ReadUint16(SUPPLIESBASE_pData, nIndex * SUPPLIESBASE_nRecordSize + 4));
 	}
 	public string SUPPLIESBASE_GetDescription(int nIndex)
 	{
-		return MEMORYTEXT_GetText((int)memFunc.MEM_ReadUint16(SUPPLIESBASE_pData, nIndex * SUPPLIESBASE_nRecordSize + 6));
+		return MEMORYTEXT_GetText(memFunc.MEM_ReadUint16(SUPPLIESBASE_pData, nIndex * SUPPLIESBASE_nRecordSize + 6));
 	}
 	public int SUPPLIESBASE_GetIcon(int nIndex)
 	{
@@ -387,12 +387,12 @@ public class CExcelData_Item
 	public string MODEL3DBASE_GetNot_Dev_Note(int nIndex)
 	{
 		// The text index is 2 bytes wide, so the next field begins 2 bytes later.
-		return MEMORYTEXT_GetText((int)memFunc.MEM_ReadUint16(MODEL3DBASE_pData, nIndex * MODEL3DBASE_nRecordSize + 4));
+		return MEMORYTEXT_GetText(memFunc.MEM_ReadUint16(MODEL3DBASE_pData, nIndex * MODEL3DBASE_nRecordSize + 4));
 	}
 	public string MODEL3DBASE_GetModel_FileName(int nIndex)
 	{
 		// A model record holds an int and two text indexes, 8 bytes in all.
-		return MEMORYTEXT_GetText((int)memFunc.MEM_ReadUint16(MODEL3DBASE_pData, nIndex * MODEL3DBASE_nRecordSize + 6));
+		return MEMORYTEXT_GetText(memFunc.MEM_ReadUint16(MODEL3DBASE_pData, nIndex * MODEL3DBASE_nRecordSize + 6));
 	}
 
 	public bool RARITY_SETTINGBASE_CheckValid()
@@ -407,7 +407,7 @@ public class CExcelData_Item
 	{
 		// The 2-byte text index leaves every later field in this record at an offset of 2 modulo
 		// 4: 6, 10, 14 and so on.
-		return MEMORYTEXT_GetText((int)memFunc.MEM_ReadUint16(RARITY_SETTINGBASE_pData, nIndex * RARITY_SETTINGBASE_nRecordSize + 4));
+		return MEMORYTEXT_GetText(memFunc.MEM_ReadUint16(RARITY_SETTINGBASE_pData, nIndex * RARITY_SETTINGBASE_nRecordSize + 4));
 	}
 	public int RARITY_SETTINGBASE_GetRarity_Decision(int nIndex)
 	{
@@ -461,7 +461,7 @@ public class CExcelData_Item
 	{
 		// Like the rarity table, the text index at 4 shifts every later field to 6, 10, 14 and so
 		// on.
-		return MEMORYTEXT_GetText((int)memFunc.MEM_ReadUint16(OPTION_LISTBASE_pData, nIndex * OPTION_LISTBASE_nRecordSize + 4));
+		return MEMORYTEXT_GetText(memFunc.MEM_ReadUint16(OPTION_LISTBASE_pData, nIndex * OPTION_LISTBASE_nRecordSize + 4));
 	}
 	public int OPTION_LISTBASE_GetGroup(int nIndex)
 	{
@@ -537,7 +537,7 @@ public class CExcelData_Item
 	public string OPTION_FIXBASE_GetNot_Dev_Note(int nIndex)
 	{
 		// The text index at 4 shifts the rate fields to 6, 10 and so on.
-		return MEMORYTEXT_GetText((int)memFunc.MEM_ReadUint16(OPTION_FIXBASE_pData, nIndex * OPTION_FIXBASE_nRecordSize + 4));
+		return MEMORYTEXT_GetText(memFunc.MEM_ReadUint16(OPTION_FIXBASE_pData, nIndex * OPTION_FIXBASE_nRecordSize + 4));
 	}
 	public int OPTION_FIXBASE_GetRank_C_Rate(int nIndex)
 	{
@@ -647,7 +647,7 @@ public class CExcelData_Item
 	{
 		// The text index at 4 shifts the later fields to 6, 10 and so on. The record ends at 42
 		// bytes.
-		return MEMORYTEXT_GetText((int)memFunc.MEM_ReadUint16(PACKAGEBASE_pData, nIndex * PACKAGEBASE_nRecordSize + 4));
+		return MEMORYTEXT_GetText(memFunc.MEM_ReadUint16(PACKAGEBASE_pData, nIndex * PACKAGEBASE_nRecordSize + 4));
 	}
 	public int PACKAGEBASE_GetKeyItem_Index(int nIndex)
 	{
@@ -698,11 +698,11 @@ public class CExcelData_Item
 	{
 		// The two text indexes at 4 and 6 leave the int fields aligned from 8. The record ends at
 		// 92 bytes.
-		return MEMORYTEXT_GetText((int)memFunc.MEM_ReadUint16(CASHSHOPBASE_pData, nIndex * CASHSHOPBASE_nRecordSize + 4));
+		return MEMORYTEXT_GetText(memFunc.MEM_ReadUint16(CASHSHOPBASE_pData, nIndex * CASHSHOPBASE_nRecordSize + 4));
 	}
 	public string CASHSHOPBASE_GetDescription(int nIndex)
 	{
-		return MEMORYTEXT_GetText((int)memFunc.MEM_ReadUint16(CASHSHOPBASE_pData, nIndex * CASHSHOPBASE_nRecordSize + 6));
+		return MEMORYTEXT_GetText(memFunc.MEM_ReadUint16(CASHSHOPBASE_pData, nIndex * CASHSHOPBASE_nRecordSize + 6));
 	}
 	public int CASHSHOPBASE_GetIcon(int nIndex)
 	{
@@ -934,7 +934,7 @@ public class CExcelData_Item
 	{
 		// An index at or past the record count gives null. The index is read from a uint16, so it
 		// is never negative.
-		if (nIndex < (int)MEMORYTEXT_nRecordCount)
+		if (nIndex < MEMORYTEXT_nRecordCount)
 			return EXCELDATA_GetMemoryText(MEMORYTEXT_pData, nIndex);
 			
 		return null;

@@ -65,55 +65,55 @@ public class CExcelData_LEVELUP_REBORN_DATA
     /// </summary>
     public ushort LEVELUP_REBORN_DATABASE_GetLEVEL_INDEX(int nIndex)
     {
-        return this.memFunc.MEM_ReadUint16(this.LEVELUP_REBORN_DATABASE_pData, nIndex * (int)this.LEVELUP_REBORN_DATABASE_nRecordSize);
+        return this.memFunc.MEM_ReadUint16(this.LEVELUP_REBORN_DATABASE_pData, nIndex * this.LEVELUP_REBORN_DATABASE_nRecordSize);
     }
     public uint LEVELUP_REBORN_DATABASE_GetNEXT_EXP(int nIndex)
     {
-        return this.memFunc.MEM_ReadUint32(this.LEVELUP_REBORN_DATABASE_pData, nIndex * (int)this.LEVELUP_REBORN_DATABASE_nRecordSize + 2);
+        return this.memFunc.MEM_ReadUint32(this.LEVELUP_REBORN_DATABASE_pData, nIndex * this.LEVELUP_REBORN_DATABASE_nRecordSize + 2);
     }
     public ushort LEVELUP_REBORN_DATABASE_GetCHARACTER_MAX_LV(int nIndex)
     {
-        return this.memFunc.MEM_ReadUint16(this.LEVELUP_REBORN_DATABASE_pData, nIndex * (int)this.LEVELUP_REBORN_DATABASE_nRecordSize + 6);
+        return this.memFunc.MEM_ReadUint16(this.LEVELUP_REBORN_DATABASE_pData, nIndex * this.LEVELUP_REBORN_DATABASE_nRecordSize + 6);
     }
     public ushort LEVELUP_REBORN_DATABASE_GetADD_CHARACTER_MAX_LV(int nIndex)
     {
-        return this.memFunc.MEM_ReadUint16(this.LEVELUP_REBORN_DATABASE_pData, nIndex * (int)this.LEVELUP_REBORN_DATABASE_nRecordSize + 8);
+        return this.memFunc.MEM_ReadUint16(this.LEVELUP_REBORN_DATABASE_pData, nIndex * this.LEVELUP_REBORN_DATABASE_nRecordSize + 8);
     }
     public ushort LEVELUP_REBORN_DATABASE_GetSERVER_ADD_CHARACTER_MAX_LV(int nIndex)
     {
-        return this.memFunc.MEM_ReadUint16(this.LEVELUP_REBORN_DATABASE_pData, nIndex * (int)this.LEVELUP_REBORN_DATABASE_nRecordSize + 10);
+        return this.memFunc.MEM_ReadUint16(this.LEVELUP_REBORN_DATABASE_pData, nIndex * this.LEVELUP_REBORN_DATABASE_nRecordSize + 10);
     }
     public ushort LEVELUP_REBORN_DATABASE_GetSUMMON_MAX_LV(int nIndex)
     {
-        return this.memFunc.MEM_ReadUint16(this.LEVELUP_REBORN_DATABASE_pData, nIndex * (int)this.LEVELUP_REBORN_DATABASE_nRecordSize + 12);
+        return this.memFunc.MEM_ReadUint16(this.LEVELUP_REBORN_DATABASE_pData, nIndex * this.LEVELUP_REBORN_DATABASE_nRecordSize + 12);
     }
     public ushort LEVELUP_REBORN_DATABASE_GetADD_SUMMON_MAX_LV(int nIndex)
     {
-        return this.memFunc.MEM_ReadUint16(this.LEVELUP_REBORN_DATABASE_pData, nIndex * (int)this.LEVELUP_REBORN_DATABASE_nRecordSize + 14);
+        return this.memFunc.MEM_ReadUint16(this.LEVELUP_REBORN_DATABASE_pData, nIndex * this.LEVELUP_REBORN_DATABASE_nRecordSize + 14);
     }
     public ushort LEVELUP_REBORN_DATABASE_GetSERVER_ADD_SUMMON_MAX_LV(int nIndex)
     {
-        return this.memFunc.MEM_ReadUint16(this.LEVELUP_REBORN_DATABASE_pData, nIndex * (int)this.LEVELUP_REBORN_DATABASE_nRecordSize + 16);
+        return this.memFunc.MEM_ReadUint16(this.LEVELUP_REBORN_DATABASE_pData, nIndex * this.LEVELUP_REBORN_DATABASE_nRecordSize + 16);
     }
     public ushort LEVELUP_REBORN_DATABASE_GetADD_ENCHANT_MAX_LV(int nIndex)
     {
-        return this.memFunc.MEM_ReadUint16(this.LEVELUP_REBORN_DATABASE_pData, nIndex * (int)this.LEVELUP_REBORN_DATABASE_nRecordSize + 18);
+        return this.memFunc.MEM_ReadUint16(this.LEVELUP_REBORN_DATABASE_pData, nIndex * this.LEVELUP_REBORN_DATABASE_nRecordSize + 18);
     }
     public ushort LEVELUP_REBORN_DATABASE_GetOPEN_MODE(int nIndex)
     {
-        return this.memFunc.MEM_ReadUint16(this.LEVELUP_REBORN_DATABASE_pData, nIndex * (int)this.LEVELUP_REBORN_DATABASE_nRecordSize + 20);
+        return this.memFunc.MEM_ReadUint16(this.LEVELUP_REBORN_DATABASE_pData, nIndex * this.LEVELUP_REBORN_DATABASE_nRecordSize + 20);
     }
     public ushort LEVELUP_REBORN_DATABASE_GetMEDALSHOP_STAT_MAX_LV(int nIndex)
     {
-        return this.memFunc.MEM_ReadUint16(this.LEVELUP_REBORN_DATABASE_pData, nIndex * (int)this.LEVELUP_REBORN_DATABASE_nRecordSize + 22);
+        return this.memFunc.MEM_ReadUint16(this.LEVELUP_REBORN_DATABASE_pData, nIndex * this.LEVELUP_REBORN_DATABASE_nRecordSize + 22);
     }
     public ushort LEVELUP_REBORN_DATABASE_GetMEDALSHOP_GOLD_MAX_LV(int nIndex)
     {
-        return this.memFunc.MEM_ReadUint16(this.LEVELUP_REBORN_DATABASE_pData, nIndex * (int)this.LEVELUP_REBORN_DATABASE_nRecordSize + 24);
+        return this.memFunc.MEM_ReadUint16(this.LEVELUP_REBORN_DATABASE_pData, nIndex * this.LEVELUP_REBORN_DATABASE_nRecordSize + 24);
     }
     public ushort LEVELUP_REBORN_DATABASE_GetMEDALSHOP_COIN_MAX_LV(int nIndex)
     {
-        return this.memFunc.MEM_ReadUint16(this.LEVELUP_REBORN_DATABASE_pData, nIndex * (int)this.LEVELUP_REBORN_DATABASE_nRecordSize + 26);
+        return this.memFunc.MEM_ReadUint16(this.LEVELUP_REBORN_DATABASE_pData, nIndex * this.LEVELUP_REBORN_DATABASE_nRecordSize + 26);
     }
     /// <summary>
     /// Stored as a 16-bit index into the text table rather than as characters. It returns null when
@@ -121,42 +121,42 @@ public class CExcelData_LEVELUP_REBORN_DATA
     /// </summary>
     public string LEVELUP_REBORN_DATABASE_GetATTRIBUTE(int nIndex)
     {
-        return this.MEMORYTEXT_GetText((int)this.memFunc.MEM_ReadUint16(this.LEVELUP_REBORN_DATABASE_pData, nIndex * (int)this.LEVELUP_REBORN_DATABASE_nRecordSize + 28));
+        return this.MEMORYTEXT_GetText(this.memFunc.MEM_ReadUint16(this.LEVELUP_REBORN_DATABASE_pData, nIndex * this.LEVELUP_REBORN_DATABASE_nRecordSize + 28));
     }
     /// <summary>
     /// Floats from offset 30 onward are 4 bytes each: 30, 34, 38 and so on up to 58.
     /// </summary>
     public float LEVELUP_REBORN_DATABASE_GetVALUE(int nIndex)
     {
-        return this.memFunc.MEM_ReadFloat32(this.LEVELUP_REBORN_DATABASE_pData, nIndex * (int)this.LEVELUP_REBORN_DATABASE_nRecordSize + 30);
+        return this.memFunc.MEM_ReadFloat32(this.LEVELUP_REBORN_DATABASE_pData, nIndex * this.LEVELUP_REBORN_DATABASE_nRecordSize + 30);
     }
     public float LEVELUP_REBORN_DATABASE_GetLV_COIN_GAIN_RATIO(int nIndex)
     {
-        return this.memFunc.MEM_ReadFloat32(this.LEVELUP_REBORN_DATABASE_pData, nIndex * (int)this.LEVELUP_REBORN_DATABASE_nRecordSize + 34);
+        return this.memFunc.MEM_ReadFloat32(this.LEVELUP_REBORN_DATABASE_pData, nIndex * this.LEVELUP_REBORN_DATABASE_nRecordSize + 34);
     }
     public float LEVELUP_REBORN_DATABASE_GetLV_GOLD_GAIN_RATIO(int nIndex)
     {
-        return this.memFunc.MEM_ReadFloat32(this.LEVELUP_REBORN_DATABASE_pData, nIndex * (int)this.LEVELUP_REBORN_DATABASE_nRecordSize + 38);
+        return this.memFunc.MEM_ReadFloat32(this.LEVELUP_REBORN_DATABASE_pData, nIndex * this.LEVELUP_REBORN_DATABASE_nRecordSize + 38);
     }
     public float LEVELUP_REBORN_DATABASE_GetLV_ATTACK_UP_ALL_RATIO(int nIndex)
     {
-        return this.memFunc.MEM_ReadFloat32(this.LEVELUP_REBORN_DATABASE_pData, nIndex * (int)this.LEVELUP_REBORN_DATABASE_nRecordSize + 42);
+        return this.memFunc.MEM_ReadFloat32(this.LEVELUP_REBORN_DATABASE_pData, nIndex * this.LEVELUP_REBORN_DATABASE_nRecordSize + 42);
     }
     public float LEVELUP_REBORN_DATABASE_GetLV_DEFENSE_UP_ALL_RATIO(int nIndex)
     {
-        return this.memFunc.MEM_ReadFloat32(this.LEVELUP_REBORN_DATABASE_pData, nIndex * (int)this.LEVELUP_REBORN_DATABASE_nRecordSize + 46);
+        return this.memFunc.MEM_ReadFloat32(this.LEVELUP_REBORN_DATABASE_pData, nIndex * this.LEVELUP_REBORN_DATABASE_nRecordSize + 46);
     }
     public float LEVELUP_REBORN_DATABASE_GetLV_MAX_HP_ALL_RATIO(int nIndex)
     {
-        return this.memFunc.MEM_ReadFloat32(this.LEVELUP_REBORN_DATABASE_pData, nIndex * (int)this.LEVELUP_REBORN_DATABASE_nRecordSize + 50);
+        return this.memFunc.MEM_ReadFloat32(this.LEVELUP_REBORN_DATABASE_pData, nIndex * this.LEVELUP_REBORN_DATABASE_nRecordSize + 50);
     }
     public float LEVELUP_REBORN_DATABASE_GetLV_MONSTOR_LV_REDUCE(int nIndex)
     {
-        return this.memFunc.MEM_ReadFloat32(this.LEVELUP_REBORN_DATABASE_pData, nIndex * (int)this.LEVELUP_REBORN_DATABASE_nRecordSize + 54);
+        return this.memFunc.MEM_ReadFloat32(this.LEVELUP_REBORN_DATABASE_pData, nIndex * this.LEVELUP_REBORN_DATABASE_nRecordSize + 54);
     }
     public float LEVELUP_REBORN_DATABASE_GetLV_JUMPFLOOR_MAXRATIO_ADD(int nIndex)
     {
-        return this.memFunc.MEM_ReadFloat32(this.LEVELUP_REBORN_DATABASE_pData, nIndex * (int)this.LEVELUP_REBORN_DATABASE_nRecordSize + 58);
+        return this.memFunc.MEM_ReadFloat32(this.LEVELUP_REBORN_DATABASE_pData, nIndex * this.LEVELUP_REBORN_DATABASE_nRecordSize + 58);
     }
     public static CExcelData_LEVELUP_REBORN_DATA instance
     {
@@ -224,8 +224,8 @@ public class CExcelData_LEVELUP_REBORN_DATA
         if (nSheetIndex >= 0 && this.EXCELDATA_pData != null)
         {
             byte[] buffer = this.EXCELDATA_pData;
-            uint sheetCount = (uint)this.memFunc.MEM_ReadUint16_S(buffer, ref offset);
-            if ((long)nSheetIndex < (long)((ulong)sheetCount))
+            uint sheetCount = this.memFunc.MEM_ReadUint16_S(buffer, ref offset);
+            if (nSheetIndex < (long)((ulong)sheetCount))
             {
                 // Each offset entry is 3 bytes, so sheet n's start offset lies at byte 2 + 3n.
                 this.memFunc.MEM_Skip_S(buffer, ref offset, nSheetIndex * 3);
@@ -241,10 +241,10 @@ public class CExcelData_LEVELUP_REBORN_DATA
                 pRecordCount = (ushort)this.memFunc.MEM_ReadUint32_S(buffer, ref offset);
                 pRecordSize = this.memFunc.MEM_ReadUint16_S(buffer, ref offset);
                 ppGameData = new byte[pRecordCount * pRecordSize];
-                Buffer.BlockCopy(buffer, offset, ppGameData, 0, (int)pRecordCount * (int)pRecordSize);
+                Buffer.BlockCopy(buffer, offset, ppGameData, 0, pRecordCount * pRecordSize);
                 // Hashed with the already scrambled key, so CheckValid must use the same
                 // byBitmask.
-                pMAC = this.memFunc.MakeMAC(ppGameData, (int)pRecordCount * (int)pRecordSize, this.byBitmask);
+                pMAC = this.memFunc.MakeMAC(ppGameData, pRecordCount * pRecordSize, this.byBitmask);
                 return true;
             }
         }
@@ -260,7 +260,7 @@ public class CExcelData_LEVELUP_REBORN_DATA
     /// </summary>
     public string MEMORYTEXT_GetText(int nIndex)
     {
-        if (nIndex < (int)this.MEMORYTEXT_nRecordCount)
+        if (nIndex < this.MEMORYTEXT_nRecordCount)
         {
             return this.EXCELDATA_GetMemoryText(this.MEMORYTEXT_pData, nIndex);
         }

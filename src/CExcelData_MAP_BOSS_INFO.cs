@@ -59,19 +59,19 @@ public class CExcelData_MAP_BOSS_INFO
     /// </summary>
     public uint MAP_BOSS_INFOBASE_GetSTAGE_INDEX(int nIndex)
     {
-        return this.memFunc.MEM_ReadUint32(this.MAP_BOSS_INFOBASE_pData, nIndex * (int)this.MAP_BOSS_INFOBASE_nRecordSize);
+        return this.memFunc.MEM_ReadUint32(this.MAP_BOSS_INFOBASE_pData, nIndex * this.MAP_BOSS_INFOBASE_nRecordSize);
     }
     public ushort MAP_BOSS_INFOBASE_GetBOSS_LV(int nIndex)
     {
-        return this.memFunc.MEM_ReadUint16(this.MAP_BOSS_INFOBASE_pData, nIndex * (int)this.MAP_BOSS_INFOBASE_nRecordSize + 4);
+        return this.memFunc.MEM_ReadUint16(this.MAP_BOSS_INFOBASE_pData, nIndex * this.MAP_BOSS_INFOBASE_nRecordSize + 4);
     }
     public ushort MAP_BOSS_INFOBASE_GetENTER_TICKET_NUM(int nIndex)
     {
-        return this.memFunc.MEM_ReadUint16(this.MAP_BOSS_INFOBASE_pData, nIndex * (int)this.MAP_BOSS_INFOBASE_nRecordSize + 6);
+        return this.memFunc.MEM_ReadUint16(this.MAP_BOSS_INFOBASE_pData, nIndex * this.MAP_BOSS_INFOBASE_nRecordSize + 6);
     }
     public uint MAP_BOSS_INFOBASE_GetDIFFICULTY(int nIndex)
     {
-        return this.memFunc.MEM_ReadUint32(this.MAP_BOSS_INFOBASE_pData, nIndex * (int)this.MAP_BOSS_INFOBASE_nRecordSize + 8);
+        return this.memFunc.MEM_ReadUint32(this.MAP_BOSS_INFOBASE_pData, nIndex * this.MAP_BOSS_INFOBASE_nRecordSize + 8);
     }
     /// <summary>
     /// Each reward is a text-table index. It yields null when the index is at or past the loaded
@@ -79,15 +79,15 @@ public class CExcelData_MAP_BOSS_INFO
     /// </summary>
     public string MAP_BOSS_INFOBASE_GetREWARD_1(int nIndex)
     {
-        return this.MEMORYTEXT_GetText((int)this.memFunc.MEM_ReadUint16(this.MAP_BOSS_INFOBASE_pData, nIndex * (int)this.MAP_BOSS_INFOBASE_nRecordSize + 12));
+        return this.MEMORYTEXT_GetText(this.memFunc.MEM_ReadUint16(this.MAP_BOSS_INFOBASE_pData, nIndex * this.MAP_BOSS_INFOBASE_nRecordSize + 12));
     }
     public string MAP_BOSS_INFOBASE_GetREWARD_2(int nIndex)
     {
-        return this.MEMORYTEXT_GetText((int)this.memFunc.MEM_ReadUint16(this.MAP_BOSS_INFOBASE_pData, nIndex * (int)this.MAP_BOSS_INFOBASE_nRecordSize + 14));
+        return this.MEMORYTEXT_GetText(this.memFunc.MEM_ReadUint16(this.MAP_BOSS_INFOBASE_pData, nIndex * this.MAP_BOSS_INFOBASE_nRecordSize + 14));
     }
     public string MAP_BOSS_INFOBASE_GetREWARD_3(int nIndex)
     {
-        return this.MEMORYTEXT_GetText((int)this.memFunc.MEM_ReadUint16(this.MAP_BOSS_INFOBASE_pData, nIndex * (int)this.MAP_BOSS_INFOBASE_nRecordSize + 16));
+        return this.MEMORYTEXT_GetText(this.memFunc.MEM_ReadUint16(this.MAP_BOSS_INFOBASE_pData, nIndex * this.MAP_BOSS_INFOBASE_nRecordSize + 16));
     }
     public static CExcelData_MAP_BOSS_INFO instance
     {
@@ -139,8 +139,8 @@ public class CExcelData_MAP_BOSS_INFO
         if (nSheetIndex >= 0 && this.EXCELDATA_pData != null)
         {
             byte[] buffer = this.EXCELDATA_pData;
-            uint sheetCount = (uint)this.memFunc.MEM_ReadUint16_S(buffer, ref offset);
-            if ((long)nSheetIndex < (long)((ulong)sheetCount))
+            uint sheetCount = this.memFunc.MEM_ReadUint16_S(buffer, ref offset);
+            if (nSheetIndex < (long)((ulong)sheetCount))
             {
                 this.memFunc.MEM_Skip_S(buffer, ref offset, nSheetIndex * 3);
                 uint sheetStart = this.memFunc.MEM_ReadUint24_S(buffer, ref offset);
@@ -154,8 +154,8 @@ public class CExcelData_MAP_BOSS_INFO
                 pRecordCount = (ushort)this.memFunc.MEM_ReadUint32_S(buffer, ref offset);
                 pRecordSize = this.memFunc.MEM_ReadUint16_S(buffer, ref offset);
                 ppGameData = new byte[pRecordCount * pRecordSize];
-                Buffer.BlockCopy(buffer, offset, ppGameData, 0, (int)pRecordCount * (int)pRecordSize);
-                pMAC = this.memFunc.MakeMAC(ppGameData, (int)pRecordCount * (int)pRecordSize, this.byBitmask);
+                Buffer.BlockCopy(buffer, offset, ppGameData, 0, pRecordCount * pRecordSize);
+                pMAC = this.memFunc.MakeMAC(ppGameData, pRecordCount * pRecordSize, this.byBitmask);
                 return true;
             }
         }
@@ -167,7 +167,7 @@ public class CExcelData_MAP_BOSS_INFO
     }
     public string MEMORYTEXT_GetText(int nIndex)
     {
-        if (nIndex < (int)this.MEMORYTEXT_nRecordCount)
+        if (nIndex < this.MEMORYTEXT_nRecordCount)
         {
             return this.EXCELDATA_GetMemoryText(this.MEMORYTEXT_pData, nIndex);
         }

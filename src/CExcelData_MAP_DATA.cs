@@ -299,7 +299,7 @@ bool LoadGameData ()
 	for (int i = 0; i < 4; i ++) {
 		// The key is re-mixed with random bytes, so the per-sheet MAC is computed with a key that
 		// differs on each run. The file key is used only for the whole-file check above.
-		arr [i] = (byte)((int)arr [i] ^ (int)arr [((i + 1) % 4)] ^ UnityEngine.Random.Range(0, 255));
+		arr [i] = (byte)(arr [i] ^ arr [((i + 1) % 4)] ^ UnityEngine.Random.Range(0, 255));
 	}
 	byBitmask = arr;
 
@@ -346,7 +346,7 @@ bool CreateGameData (int nSheetIndex, out byte[] ppGameData, ref UInt16 pRecordC
 	System.Buffer.BlockCopy (pData, idx, ppGameData, 0, pRecordCount * pRecordSize);
 	
 	// The MAC is kept so that CheckAllData can later detect changes to the in-memory copy.
-	pMAC = memFunc.MakeMAC (ppGameData, (int)pRecordCount * pRecordSize, byBitmask);
+	pMAC = memFunc.MakeMAC (ppGameData, pRecordCount * pRecordSize, byBitmask);
 
 	return true;
 }

@@ -221,7 +221,7 @@ bool LoadGameData ()
 	for (int i = 0; i < 4; i ++) {
 		// Random mixing gives a per-run key. It stays fixed afterwards, so the stored and
 		// recomputed MACs match unless the data changes.
-		arr [i] = (byte)((int)arr [i] ^ (int)arr [((i + 1) % 4)] ^ UnityEngine.Random.Range(0, 255));
+		arr [i] = (byte)(arr [i] ^ arr [((i + 1) % 4)] ^ UnityEngine.Random.Range(0, 255));
 	}
 	byBitmask = arr;
 
@@ -266,7 +266,7 @@ bool CreateGameData (int nSheetIndex, out byte[] ppGameData, ref UInt16 pRecordC
 	ppGameData = new byte[pRecordCount * pRecordSize];
 	System.Buffer.BlockCopy (pData, idx, ppGameData, 0, pRecordCount * pRecordSize);
 	
-	pMAC = memFunc.MakeMAC (ppGameData, (int)pRecordCount * pRecordSize, byBitmask);
+	pMAC = memFunc.MakeMAC (ppGameData, pRecordCount * pRecordSize, byBitmask);
 
 	return true;
 }

@@ -75,34 +75,34 @@ public class CExcelData_REWARD_DATA
 		// Record layout: group at +0 (2 bytes), slot type at +2 (1), slot value at +3 (2), three
 		// text indexes at +5, +7 and +9. For example, with a record size of 11, record 2 starts at
 		// byte 22.
-		return this.memFunc.MEM_ReadUint16(this.REWARD_DATABASE_pData, nIndex * (int)this.REWARD_DATABASE_nRecordSize);
+		return this.memFunc.MEM_ReadUint16(this.REWARD_DATABASE_pData, nIndex * this.REWARD_DATABASE_nRecordSize);
 	}
 
 	public byte REWARD_DATABASE_GetSLOT_GROUP_TYPE(int nIndex)
 	{
-		return this.memFunc.MEM_ReadUint8(this.REWARD_DATABASE_pData, nIndex * (int)this.REWARD_DATABASE_nRecordSize + 2);
+		return this.memFunc.MEM_ReadUint8(this.REWARD_DATABASE_pData, nIndex * this.REWARD_DATABASE_nRecordSize + 2);
 	}
 
 	public ushort REWARD_DATABASE_GetSLOT_LATE(int nIndex)
 	{
-		return this.memFunc.MEM_ReadUint16(this.REWARD_DATABASE_pData, nIndex * (int)this.REWARD_DATABASE_nRecordSize + 3);
+		return this.memFunc.MEM_ReadUint16(this.REWARD_DATABASE_pData, nIndex * this.REWARD_DATABASE_nRecordSize + 3);
 	}
 
 	public string REWARD_DATABASE_GetCLASS_KIND1(int nIndex)
 	{
 		// The stored 16-bit value is an index into the text table, not the text itself.
 		// Out-of-range indexes return null.
-		return this.MEMORYTEXT_GetText((int)this.memFunc.MEM_ReadUint16(this.REWARD_DATABASE_pData, nIndex * (int)this.REWARD_DATABASE_nRecordSize + 5));
+		return this.MEMORYTEXT_GetText(this.memFunc.MEM_ReadUint16(this.REWARD_DATABASE_pData, nIndex * this.REWARD_DATABASE_nRecordSize + 5));
 	}
 
 	public string REWARD_DATABASE_GetCLASS_KIND2(int nIndex)
 	{
-		return this.MEMORYTEXT_GetText((int)this.memFunc.MEM_ReadUint16(this.REWARD_DATABASE_pData, nIndex * (int)this.REWARD_DATABASE_nRecordSize + 7));
+		return this.MEMORYTEXT_GetText(this.memFunc.MEM_ReadUint16(this.REWARD_DATABASE_pData, nIndex * this.REWARD_DATABASE_nRecordSize + 7));
 	}
 
 	public string REWARD_DATABASE_GetNOT_NOTE1(int nIndex)
 	{
-		return this.MEMORYTEXT_GetText((int)this.memFunc.MEM_ReadUint16(this.REWARD_DATABASE_pData, nIndex * (int)this.REWARD_DATABASE_nRecordSize + 9));
+		return this.MEMORYTEXT_GetText(this.memFunc.MEM_ReadUint16(this.REWARD_DATABASE_pData, nIndex * this.REWARD_DATABASE_nRecordSize + 9));
 	}
 
 	public static CExcelData_REWARD_DATA instance
@@ -170,8 +170,8 @@ public class CExcelData_REWARD_DATA
 		}
 		byte[] buffer = this.EXCELDATA_pData;
 		int offset = 0;
-		uint sheetCount = (uint)this.memFunc.MEM_ReadUint16_S(buffer, ref offset);
-		if ((long)nSheetIndex >= (long)((ulong)sheetCount))
+		uint sheetCount = this.memFunc.MEM_ReadUint16_S(buffer, ref offset);
+		if (nSheetIndex >= (long)((ulong)sheetCount))
 		{
 			return false;
 		}
@@ -198,7 +198,7 @@ public class CExcelData_REWARD_DATA
 	/// </summary>
 	public string MEMORYTEXT_GetText(int nIndex)
 	{
-		if ((int)this.MEMORYTEXT_nRecordCount > nIndex)
+		if (this.MEMORYTEXT_nRecordCount > nIndex)
 		{
 			return this.EXCELDATA_GetMemoryText(this.MEMORYTEXT_pData, nIndex);
 		}

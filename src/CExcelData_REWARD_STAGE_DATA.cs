@@ -73,44 +73,44 @@ public class CExcelData_REWARD_STAGE_DATA
 		// Layout: group +0 (2 bytes), rate +2 (2), tier +4, grade +5, parts +6, note text index +7
 		// (2), rotate +9, level +10. For example, with a record size of 11, record 3's tier is at
 		// byte 37.
-		return this.memFunc.MEM_ReadUint16(this.REWARD_STAGE_DATABASE_pData, nIndex * (int)this.REWARD_STAGE_DATABASE_nRecordSize);
+		return this.memFunc.MEM_ReadUint16(this.REWARD_STAGE_DATABASE_pData, nIndex * this.REWARD_STAGE_DATABASE_nRecordSize);
 	}
 
 	public ushort REWARD_STAGE_DATABASE_GetSLOT_RATE(int nIndex)
 	{
-		return this.memFunc.MEM_ReadUint16(this.REWARD_STAGE_DATABASE_pData, nIndex * (int)this.REWARD_STAGE_DATABASE_nRecordSize + 2);
+		return this.memFunc.MEM_ReadUint16(this.REWARD_STAGE_DATABASE_pData, nIndex * this.REWARD_STAGE_DATABASE_nRecordSize + 2);
 	}
 
 	public byte REWARD_STAGE_DATABASE_GetITEM_TIER(int nIndex)
 	{
-		return this.memFunc.MEM_ReadUint8(this.REWARD_STAGE_DATABASE_pData, nIndex * (int)this.REWARD_STAGE_DATABASE_nRecordSize + 4);
+		return this.memFunc.MEM_ReadUint8(this.REWARD_STAGE_DATABASE_pData, nIndex * this.REWARD_STAGE_DATABASE_nRecordSize + 4);
 	}
 
 	public byte REWARD_STAGE_DATABASE_GetITEM_GRADE(int nIndex)
 	{
-		return this.memFunc.MEM_ReadUint8(this.REWARD_STAGE_DATABASE_pData, nIndex * (int)this.REWARD_STAGE_DATABASE_nRecordSize + 5);
+		return this.memFunc.MEM_ReadUint8(this.REWARD_STAGE_DATABASE_pData, nIndex * this.REWARD_STAGE_DATABASE_nRecordSize + 5);
 	}
 
 	public byte REWARD_STAGE_DATABASE_GetPARTS_GROUP(int nIndex)
 	{
-		return this.memFunc.MEM_ReadUint8(this.REWARD_STAGE_DATABASE_pData, nIndex * (int)this.REWARD_STAGE_DATABASE_nRecordSize + 6);
+		return this.memFunc.MEM_ReadUint8(this.REWARD_STAGE_DATABASE_pData, nIndex * this.REWARD_STAGE_DATABASE_nRecordSize + 6);
 	}
 
 	public string REWARD_STAGE_DATABASE_GetNOT_NOTE1(int nIndex)
 	{
 		// This field is a text-table index, resolved through MEMORYTEXT_GetText, which returns
 		// null past the end.
-		return this.MEMORYTEXT_GetText((int)this.memFunc.MEM_ReadUint16(this.REWARD_STAGE_DATABASE_pData, nIndex * (int)this.REWARD_STAGE_DATABASE_nRecordSize + 7));
+		return this.MEMORYTEXT_GetText(this.memFunc.MEM_ReadUint16(this.REWARD_STAGE_DATABASE_pData, nIndex * this.REWARD_STAGE_DATABASE_nRecordSize + 7));
 	}
 
 	public byte REWARD_STAGE_DATABASE_GetNOT_ROTATE_STAGE(int nIndex)
 	{
-		return this.memFunc.MEM_ReadUint8(this.REWARD_STAGE_DATABASE_pData, nIndex * (int)this.REWARD_STAGE_DATABASE_nRecordSize + 9);
+		return this.memFunc.MEM_ReadUint8(this.REWARD_STAGE_DATABASE_pData, nIndex * this.REWARD_STAGE_DATABASE_nRecordSize + 9);
 	}
 
 	public byte REWARD_STAGE_DATABASE_GetNOT_REWARD_LV(int nIndex)
 	{
-		return this.memFunc.MEM_ReadUint8(this.REWARD_STAGE_DATABASE_pData, nIndex * (int)this.REWARD_STAGE_DATABASE_nRecordSize + 10);
+		return this.memFunc.MEM_ReadUint8(this.REWARD_STAGE_DATABASE_pData, nIndex * this.REWARD_STAGE_DATABASE_nRecordSize + 10);
 	}
 
 	public static CExcelData_REWARD_STAGE_DATA instance
@@ -175,8 +175,8 @@ public class CExcelData_REWARD_STAGE_DATA
 		}
 		byte[] buffer = this.EXCELDATA_pData;
 		int offset = 0;
-		uint sheetCount = (uint)this.memFunc.MEM_ReadUint16_S(buffer, ref offset);
-		if ((long)nSheetIndex >= (long)((ulong)sheetCount))
+		uint sheetCount = this.memFunc.MEM_ReadUint16_S(buffer, ref offset);
+		if (nSheetIndex >= (long)((ulong)sheetCount))
 		{
 			return false;
 		}
@@ -203,7 +203,7 @@ public class CExcelData_REWARD_STAGE_DATA
 	public string MEMORYTEXT_GetText(int nIndex)
 	{
 		// Negative indexes are not rejected here.
-		if ((int)this.MEMORYTEXT_nRecordCount > nIndex)
+		if (this.MEMORYTEXT_nRecordCount > nIndex)
 		{
 			return this.EXCELDATA_GetMemoryText(this.MEMORYTEXT_pData, nIndex);
 		}

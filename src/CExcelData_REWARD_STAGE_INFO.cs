@@ -71,18 +71,18 @@ public class CExcelData_REWARD_STAGE_INFO
 	{
 		// Layout: a 4-byte index at +0, then two 2-byte text indexes at +4 and +6. For example,
 		// with a record size of 8, record 5 starts at byte 40.
-		return this.memFunc.MEM_ReadUint32(this.REWARD_STAGE_INFOBASE_pData, nIndex * (int)this.REWARD_STAGE_INFOBASE_nRecordSize);
+		return this.memFunc.MEM_ReadUint32(this.REWARD_STAGE_INFOBASE_pData, nIndex * this.REWARD_STAGE_INFOBASE_nRecordSize);
 	}
 
 	public string REWARD_STAGE_INFOBASE_GetREWARD_CLASS_1(int nIndex)
 	{
 		// Returns null when the stored text index is at or past the text entry count.
-		return this.MEMORYTEXT_GetText((int)this.memFunc.MEM_ReadUint16(this.REWARD_STAGE_INFOBASE_pData, nIndex * (int)this.REWARD_STAGE_INFOBASE_nRecordSize + 4));
+		return this.MEMORYTEXT_GetText(this.memFunc.MEM_ReadUint16(this.REWARD_STAGE_INFOBASE_pData, nIndex * this.REWARD_STAGE_INFOBASE_nRecordSize + 4));
 	}
 
 	public string REWARD_STAGE_INFOBASE_GetREWARD_CLASS_2(int nIndex)
 	{
-		return this.MEMORYTEXT_GetText((int)this.memFunc.MEM_ReadUint16(this.REWARD_STAGE_INFOBASE_pData, nIndex * (int)this.REWARD_STAGE_INFOBASE_nRecordSize + 6));
+		return this.MEMORYTEXT_GetText(this.memFunc.MEM_ReadUint16(this.REWARD_STAGE_INFOBASE_pData, nIndex * this.REWARD_STAGE_INFOBASE_nRecordSize + 6));
 	}
 
 	public static CExcelData_REWARD_STAGE_INFO instance
@@ -142,8 +142,8 @@ public class CExcelData_REWARD_STAGE_INFO
 		}
 		byte[] buffer = this.EXCELDATA_pData;
 		int offset = 0;
-		uint sheetCount = (uint)this.memFunc.MEM_ReadUint16_S(buffer, ref offset);
-		if ((long)nSheetIndex >= (long)((ulong)sheetCount))
+		uint sheetCount = this.memFunc.MEM_ReadUint16_S(buffer, ref offset);
+		if (nSheetIndex >= (long)((ulong)sheetCount))
 		{
 			return false;
 		}
@@ -170,7 +170,7 @@ public class CExcelData_REWARD_STAGE_INFO
 
 	public string MEMORYTEXT_GetText(int nIndex)
 	{
-		if ((int)this.MEMORYTEXT_nRecordCount > nIndex)
+		if (this.MEMORYTEXT_nRecordCount > nIndex)
 		{
 			return this.EXCELDATA_GetMemoryText(this.MEMORYTEXT_pData, nIndex);
 		}

@@ -540,7 +540,7 @@ public class CExcelData_SKILL_DATA
 	{
 		// An index at or past the record count returns null instead of reading beyond the offset
 		// table. Before MEMORYTEXT_Create has run, the count is 0, so every lookup returns null.
-		if (nIndex < (int)MEMORYTEXT_nRecordCount)
+		if (nIndex < MEMORYTEXT_nRecordCount)
 			return EXCELDATA_GetMemoryText(MEMORYTEXT_pData, nIndex);
 		else
 			return null;

@@ -169,7 +169,7 @@ public class CExcelData_SKILL_TREE_DATA
 		// n + 1 marks the end of sheet n.
 		uint nSheetNum = memFunc.MEM_ReadUint16_S(pTemp, ref index);
 
-		if (nSheetIndex >= (long)nSheetNum)
+		if (nSheetIndex >= nSheetNum)
 			return false;
 
 		memFunc.MEM_Skip_S(pTemp, ref index, nSheetIndex * 3);

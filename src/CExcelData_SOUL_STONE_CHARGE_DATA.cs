@@ -156,7 +156,7 @@ public class CExcelData_SOUL_STONE_CHARGE_DATA
 		// plus one final end offset.
 		uint nSheetNum = memFunc.MEM_ReadUint16_S(pTemp, ref index);
 
-		if (nSheetIndex >= (long)nSheetNum)
+		if (nSheetIndex >= nSheetNum)
 			return false;
 
 		memFunc.MEM_Skip_S(pTemp, ref index, nSheetIndex * 3);

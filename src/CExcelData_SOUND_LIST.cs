@@ -155,7 +155,7 @@ public class CExcelData_SOUND_LIST
 
 		uint nSheetNum = memFunc.MEM_ReadUint16_S(pTemp, ref index);
 
-		if (nSheetIndex >= (long)nSheetNum)
+		if (nSheetIndex >= nSheetNum)
 			return false;
 
 		memFunc.MEM_Skip_S(pTemp, ref index, nSheetIndex * 3);
