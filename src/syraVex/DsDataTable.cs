@@ -702,7 +702,7 @@ namespace syraVex
 			{
 				ItemOptionDataTable d = new ItemOptionDataTable();
 				d.m_lOptionRate = (int)t.ITEM_OPTION_DATABASE_GetOPTION_RATE(i);
-				d.m_lOptionAbility = (int)t.ITEM_OPTION_DATABASE_GetOPTION_ABILITY(i);
+				d.m_lOptionAbility = t.ITEM_OPTION_DATABASE_GetOPTION_ABILITY(i);
 				d.m_dAbilityValueMin = t.ITEM_OPTION_DATABASE_GetABILITY_VALUE_MIN(i);
 				d.m_dAbilityValueMax = t.ITEM_OPTION_DATABASE_GetABILITY_VALUE_MAX(i);
 				Add(m_ItemOptionDataTable, NextKey(order, t.ITEM_OPTION_DATABASE_GetGROUP_INDEX(i)), d);

@@ -267,7 +267,7 @@ namespace syraVex
       JalvaLor.ClearDungeonRepl pReply = null;
 
 
-      pMessage.dungeon_id = (long)MapManager.instance.LastPlayMapData.StageIndex;
+      pMessage.dungeon_id = MapManager.instance.LastPlayMapData.StageIndex;
       pReply = this.OnClearDungeon(pMessage);
 
       switch (pReply.error_code)
@@ -553,7 +553,7 @@ namespace syraVex
         MakePotionInfo(el.Key, pPotionInfo, pPotionData);
       }
 
-      long Pet = (int)pInstance.CHARACTER_DATABASE_GetPET_FIRST(ClassIndex);
+      long Pet = pInstance.CHARACTER_DATABASE_GetPET_FIRST(ClassIndex);
       pAnswer.set_first_pet_index(Pet);
 
       Dictionary<int, DsPet> istPet = pNewChar.FetchPets();
@@ -571,11 +571,11 @@ namespace syraVex
           true,
           false,
 
-          (int)pInstance.CHARACTER_DATABASE_GetPET_FIRST(ClassIndex) - 1,
+          pInstance.CHARACTER_DATABASE_GetPET_FIRST(ClassIndex) - 1,
           1);
 
       // The pet key is PET_FIRST minus 1, matching the content index passed just above.
-      istPet.Add((int)pInstance.CHARACTER_DATABASE_GetPET_FIRST(ClassIndex) - 1, pPet);
+      istPet.Add(pInstance.CHARACTER_DATABASE_GetPET_FIRST(ClassIndex) - 1, pPet);
 
       pAnswer.set_error_code(ErrorCode.SUCCESS);
 

@@ -369,7 +369,7 @@ namespace syraVex
 				if( pair.Value <= 0 ) continue;
 
 				blame_messages.BaseMaterialInfo matInfo = new blame_messages.BaseMaterialInfo();
-				matInfo.item_index = (long)pair.Key;
+				matInfo.item_index = pair.Key;
 				matInfo.value = pair.Value;
 
 				requestMsg.materials.Add( matInfo );
@@ -699,7 +699,7 @@ namespace syraVex
 							
 							if(affectIndex == affect)
 							{
-								resultValue += (int)kSetItemData.m_AffectValue;
+								resultValue += kSetItemData.m_AffectValue;
 							}
 						}
 					}

@@ -746,7 +746,7 @@ namespace syraVex {
         {
             TakeFreeGiftReq request = new TakeFreeGiftReq();
             TakeFreeGiftRepl repl = null;
-            request.gift_info = (blame_messages.FreeGiftInfo)info;
+            request.gift_info = info;
             repl = OnTakeFreeGift(request);
 
             switch (repl.error_code)

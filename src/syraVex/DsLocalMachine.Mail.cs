@@ -42,7 +42,7 @@ namespace syraVex
                             string UnitStr = UI_Menu.NumToUnitStr(add_gold);
                             string addGoldMsg = string.Format(CDataManager.m_LocalText["rebirth_reward_0"], UnitStr);
 
-                            UserManager.instance.SetGoods(RewardType.Gold, (double)add_gold);
+                            UserManager.instance.SetGoods(RewardType.Gold, add_gold);
                             pUIReward.ShowGoods(RewardType.Gold, addGoldMsg);
                         }
 

@@ -122,8 +122,8 @@ namespace syraVex
 					syraVex.JalvaLor.PurchaseShopItemReq req = new syraVex.JalvaLor.PurchaseShopItemReq();
 					syraVex.JalvaLor.PurchaseShopItemRepl resp = null;
 					
-					req.market_type = (string)marketType;
-					req.shopindex = (long)shopIndex;
+					req.market_type = marketType;
+					req.shopindex = shopIndex;
 					req.p_id = gl_productID;
 					req.p_tocken = gl_productTocken;
 					req.os_txid = os_xid;
@@ -217,43 +217,43 @@ namespace syraVex
 
 						if( resp.p_skillpointSpecified )
 						{
-							PlayerManager.instance.m_PlayerInfo[0].MySkillPoint = (int)(resp.p_skillpoint);
+							PlayerManager.instance.m_PlayerInfo[0].MySkillPoint = (resp.p_skillpoint);
 							PlayerManager.instance.m_PlayerInfo[0].MyTotalSkillPoint = (int)(resp.total_skillpoint);
 						}
 
 						if( resp.p_petcodeSpecified )
 						{
 							if( NpcManager.instance.m_PlayerSummonList[
-							    (int)resp.p_petcode]
+							    resp.p_petcode]
 							    .Acquire  == true ) {
 								
-								NpcManager.instance.m_PlayerSummonList[(int)resp.p_petcode].nCount++;
-								NpcManager.instance.m_PlayerSummonList[(int)resp.p_petcode].isAcquire
-									= NpcManager.instance.m_PlayerSummonProp[(int)resp.p_petcode].Summon_Check_isAcquire  	= true;
+								NpcManager.instance.m_PlayerSummonList[resp.p_petcode].nCount++;
+								NpcManager.instance.m_PlayerSummonList[resp.p_petcode].isAcquire
+									= NpcManager.instance.m_PlayerSummonProp[resp.p_petcode].Summon_Check_isAcquire  	= true;
 								
 								InGameManager.instance.m_uiIngameMenu.Set_isNewMark_Pet(true);
 								
-								NpcManager.instance.m_PlayerSummonProp[(int)resp.p_petcode].Summon_nCount	+= resp.petCount;
+								NpcManager.instance.m_PlayerSummonProp[resp.p_petcode].Summon_nCount	+= resp.petCount;
 							}
 							else {
-								NpcManager.instance.m_PlayerSummonList[(int)resp.p_petcode].Acquire	
-									= NpcManager.instance.m_PlayerSummonProp[(int)resp.p_petcode].Summon_Check_Acquire 		= true;
+								NpcManager.instance.m_PlayerSummonList[resp.p_petcode].Acquire	
+									= NpcManager.instance.m_PlayerSummonProp[resp.p_petcode].Summon_Check_Acquire 		= true;
 								
-								NpcManager.instance.m_PlayerSummonList[(int)resp.p_petcode].isAcquire
-									= NpcManager.instance.m_PlayerSummonProp[(int)resp.p_petcode].Summon_Check_isAcquire 	= true;
+								NpcManager.instance.m_PlayerSummonList[resp.p_petcode].isAcquire
+									= NpcManager.instance.m_PlayerSummonProp[resp.p_petcode].Summon_Check_isAcquire 	= true;
 								
-								NpcManager.instance.m_PlayerSummonList[(int)resp.p_petcode].nCount
-									= NpcManager.instance.m_PlayerSummonProp[(int)resp.p_petcode].Summon_nCount
+								NpcManager.instance.m_PlayerSummonList[resp.p_petcode].nCount
+									= NpcManager.instance.m_PlayerSummonProp[resp.p_petcode].Summon_nCount
 									= resp.petCount;
 
 								UI_SummonInfo SummonInfoUI = InGameManager.instance.m_uiSummon.m_SummonInfo;
 
-								SummonInfoUI.contents[ (int)resp.p_petcode ].SetActiveAcquire( SummonInfoUI.contents[(int)resp.p_petcode].m_spSummonBackAcquireOff.gameObject, false );
+								SummonInfoUI.contents[ resp.p_petcode ].SetActiveAcquire( SummonInfoUI.contents[resp.p_petcode].m_spSummonBackAcquireOff.gameObject, false );
 																
 								InGameManager.instance.m_uiIngameMenu.Set_isNewMark_Pet(true);
 							}
 							
-							InGameManager.instance.m_uiIngameMenu.Set_isUpMark_Pet(true, NpcManager.instance.m_PlayerSummonProp[(int)resp.p_petcode]);
+							InGameManager.instance.m_uiIngameMenu.Set_isUpMark_Pet(true, NpcManager.instance.m_PlayerSummonProp[resp.p_petcode]);
 
 							LocalDBManager.instance.SaveSummon();
 						}

@@ -457,7 +457,7 @@ namespace syraVex
             int addStone = (maxFloor - curFloor) / 50;
             // Gem cost of a doubled reward is 5% of the current floor, rounded. Example: floor 237
             // gives 11.85, rounded to 12. It is capped at 500 only when isDouble is true.
-            int addCash = (int)Mathf.Round((float)curFloor * 0.05f);
+            int addCash = (int)Mathf.Round(curFloor * 0.05f);
 
             if (addStone < 1)
             {

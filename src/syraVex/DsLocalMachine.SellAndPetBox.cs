@@ -369,7 +369,7 @@ namespace syraVex
 		{
 			syraVex.JalvaLor.UsePetRandomBoxReq pReq = new syraVex.JalvaLor.UsePetRandomBoxReq ();
 			syraVex.JalvaLor.UsePetRandomBoxRepl pRepl = null;
-			pReq.shop_index = (long)shopIndex;
+			pReq.shop_index = shopIndex;
 			
 			
 			pRepl = OnUsePetRandomBox (pReq);
@@ -617,8 +617,8 @@ namespace syraVex
 			
 			pReq.skillpoint_1 = playerInfo.MySkillPoint;
 			
-			pReq.pi_playtime = (double)playerInfo.m_PlayTime;
-			pReq.pi_total_playtime = (double)playerInfo.m_TotalPlayTime;
+			pReq.pi_playtime = playerInfo.m_PlayTime;
+			pReq.pi_total_playtime = playerInfo.m_TotalPlayTime;
 			pReq.pi_killmonster = playerInfo.m_KillMonsterCount;
 			pReq.pi_total_killmonster = playerInfo.m_MaxKillMonsterCount;
 			pReq.pi_gaingold = playerInfo.m_GainGold;
@@ -641,7 +641,7 @@ namespace syraVex
 			
 			MainManager mainManager = MainManager.instance;
 			PotionCoolDownTimer CoolDownTimer = mainManager.PotionCoolDownTimer;
-			CoolDownTimer.SendPotionCoolDownData((blame_messages.SimpleCharacterInfoReq)pReq);
+			CoolDownTimer.SendPotionCoolDownData(pReq);
 			
 			pRepl = OnSimpleCharacterInfo (pReq);
 			

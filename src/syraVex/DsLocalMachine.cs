@@ -39,7 +39,7 @@ namespace syraVex
         public static DateTime FromUnixTime(long lUnixTime)
         {
             DateTime utc = new DateTime(0x7b2, 1, 1, 0, 0, 0, DateTimeKind.Utc);
-            return utc.AddSeconds((double)lUnixTime);
+            return utc.AddSeconds(lUnixTime);
         }
         /// <summary>
         /// Both bounds are inclusive, because Random.Next excludes its upper bound and lMax + 1 is
@@ -373,7 +373,7 @@ namespace syraVex
                     // Steps the enumerator to position iIndex and removes that value, so the same
                     // entry is not drawn again this round. Remove deletes the first equal value,
                     // which is the same entry unless the list holds duplicates.
-                    IEnumerator<int> em = (IEnumerator<int>)missionArray.GetEnumerator();
+                    IEnumerator<int> em = missionArray.GetEnumerator();
                     for (int x = 0; x <= iIndex; ++x)
                     { em.MoveNext(); }
                     missionArray.Remove(em.Current);
@@ -808,7 +808,7 @@ namespace syraVex
 
 			for ( int i = 0; i < socketIndex.Count; i++ ) {
 				// The socket indices are widened to long for the request field.
-				_req.change_socket_index.Add ((long)socketIndex [i]);
+				_req.change_socket_index.Add (socketIndex [i]);
 			}
 
 			_repl = OnChangeItemSocket (_req);
