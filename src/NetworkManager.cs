@@ -324,7 +324,7 @@ public class NetworkManager : IxbeTra {
 
         if (newTransport == null && protocol == TransportProtocol.kTcp)
         {
-            newTransport = new FunapiTcpTransport(m_strServerIp, (ushort)svrPORT, encoding);
+            newTransport = new FunapiTcpTransport(m_strServerIp, svrPORT, encoding);
             newTransport.AutoReconnect = false;
             newTransport.SetEncryption(EncryptionType.kIFunEngine1Encryption);
 

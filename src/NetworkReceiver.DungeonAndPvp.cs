@@ -161,8 +161,8 @@ public partial class NetworkReceiver
 			// neither.
 			if( repl.expSpecified == true )
 			{
-				PlayerManager.instance.m_PlayerInfo[ 0 ].exp = (long)repl.exp;
-				UserManager.instance.m_CurPlayingCharInfo.playerInfo.exp = (long)repl.exp;
+				PlayerManager.instance.m_PlayerInfo[ 0 ].exp = repl.exp;
+				UserManager.instance.m_CurPlayingCharInfo.playerInfo.exp = repl.exp;
 			}
 			break;
 
@@ -564,7 +564,7 @@ public partial class NetworkReceiver
 				UserManager.instance.InsertGoods((blame_messages.RewardType.GOLD), repl.total_gold);
 				// The explicit UnityEngine.Object casts make the null test use Unity's overloaded
 				// equality, which also catches destroyed objects.
-				if (((UnityEngine.Object)InGameManager.instance.m_uiInven.m_ItemPopup != (UnityEngine.Object)null) && InGameManager.instance.m_uiInven.m_ItemPopup.GetActiveItemPopup())
+				if ((InGameManager.instance.m_uiInven.m_ItemPopup != null) && InGameManager.instance.m_uiInven.m_ItemPopup.GetActiveItemPopup())
 				{
 					InGameManager.instance.m_uiInven.m_ItemPopup.ClickClose();
 					InGameManager.instance.m_uiInven.Refresh();
@@ -581,7 +581,7 @@ public partial class NetworkReceiver
 				}
 
 				UI_JewelEtcPopup jewelEtc = (UI_JewelEtcPopup)SceneManager.instance.GetUIComponent(SceneManager.eCOMPONENT.JewelEtcPopup);
-				if ((UnityEngine.Object)jewelEtc != (UnityEngine.Object)null)
+				if (jewelEtc != null)
 				{
 					InGameManager.instance.m_uiInven.Refresh();
 					jewelEtc.ClickClose();

@@ -361,7 +361,7 @@ public partial class NetworkReceiver
         {
             // Gold is set to the sent value rather than added; the value goes through long before
             // double.
-            UserManager.instance.SetGoods(blame_messages.RewardType.GOLD, (double)(long)broadCastRestApiGoldRepl.add_gold);
+            UserManager.instance.SetGoods(blame_messages.RewardType.GOLD, broadCastRestApiGoldRepl.add_gold);
         }
     }
     /// <summary>
@@ -381,7 +381,7 @@ public partial class NetworkReceiver
         {
             // The sent total coin is given to InsertGoods; nothing changes when the field is
             // missing.
-            UserManager.instance.InsertGoods(blame_messages.RewardType.COIN, (long)broadCastRestApiCoinRepl.total_coin);
+            UserManager.instance.InsertGoods(blame_messages.RewardType.COIN, broadCastRestApiCoinRepl.total_coin);
         }
     }
     /// <summary>
@@ -401,7 +401,7 @@ public partial class NetworkReceiver
         {
             // The sent total cash is given to InsertGoods; nothing changes when the field is
             // missing.
-            UserManager.instance.InsertGoods(blame_messages.RewardType.CASH, (long)broadCastRestApiCashRepl.total_cash);
+            UserManager.instance.InsertGoods(blame_messages.RewardType.CASH, broadCastRestApiCashRepl.total_cash);
         }
     }
     /// <summary>

@@ -459,7 +459,7 @@ public partial class NetworkReceiver
                     {
                         var resultPoint = data.remain_coin;
                         string strCoin = UI_Menu.NumToUnitStr(data.add_coin);
-                        string strCoin2 = string.Format(CDataManager.m_LocalText["rebirth_reward_1"], UI_Menu.NumToUnitStr((float)data.add_coin));
+                        string strCoin2 = string.Format(CDataManager.m_LocalText["rebirth_reward_1"], UI_Menu.NumToUnitStr(data.add_coin));
                         UserManager.instance.InsertGoods(blame_messages.RewardType.RT_COIN, resultPoint);
                         receiveMailUI.ShowGoods(blame_messages.RewardType.RT_COIN, strCoin2);
                     }

@@ -221,7 +221,7 @@ public partial class NetworkReceiver
             {
                 // Both skill point values are taken from the reply when p_skillpoint is present.
                 // total_skillpoint is read without checking its own Specified flag.
-                PlayerManager.instance.m_PlayerInfo[0].MySkillPoint = (int)receiveMessage.p_skillpoint;
+                PlayerManager.instance.m_PlayerInfo[0].MySkillPoint = receiveMessage.p_skillpoint;
                 PlayerManager.instance.m_PlayerInfo[0].MyTotalSkillPoint = (int)receiveMessage.total_skillpoint;
             }
 
@@ -230,27 +230,27 @@ public partial class NetworkReceiver
             {
                 // A pet the player already owns gains one more copy. A new pet is marked acquired
                 // with a count of exactly 1.
-                if (NpcManager.instance.m_PlayerSummonList[(int)receiveMessage.p_petcode].Acquire)
+                if (NpcManager.instance.m_PlayerSummonList[receiveMessage.p_petcode].Acquire)
                 {
-                    NpcManager.instance.m_PlayerSummonList[(int)receiveMessage.p_petcode].nCount += 1;
-                    NpcManager.instance.m_PlayerSummonProp[(int)receiveMessage.p_petcode].Summon_nCount = NpcManager.instance.m_PlayerSummonList[(int)receiveMessage.p_petcode].nCount;
-                    NpcManager.instance.m_PlayerSummonList[(int)receiveMessage.p_petcode].isAcquire = NpcManager.instance.m_PlayerSummonProp[(int)receiveMessage.p_petcode].Summon_Check_isAcquire = true;
+                    NpcManager.instance.m_PlayerSummonList[receiveMessage.p_petcode].nCount += 1;
+                    NpcManager.instance.m_PlayerSummonProp[receiveMessage.p_petcode].Summon_nCount = NpcManager.instance.m_PlayerSummonList[receiveMessage.p_petcode].nCount;
+                    NpcManager.instance.m_PlayerSummonList[receiveMessage.p_petcode].isAcquire = NpcManager.instance.m_PlayerSummonProp[receiveMessage.p_petcode].Summon_Check_isAcquire = true;
                     InGameManager.instance.m_uiIngameMenu.Set_isNewMark_Pet(true);
                 }
                 else
                 {
-                    NpcManager.instance.m_PlayerSummonList[(int)receiveMessage.p_petcode].Acquire = NpcManager.instance.m_PlayerSummonProp[(int)receiveMessage.p_petcode].Summon_Check_Acquire = true;
-                    NpcManager.instance.m_PlayerSummonList[(int)receiveMessage.p_petcode].isAcquire = NpcManager.instance.m_PlayerSummonProp[(int)receiveMessage.p_petcode].Summon_Check_isAcquire = true;
+                    NpcManager.instance.m_PlayerSummonList[receiveMessage.p_petcode].Acquire = NpcManager.instance.m_PlayerSummonProp[receiveMessage.p_petcode].Summon_Check_Acquire = true;
+                    NpcManager.instance.m_PlayerSummonList[receiveMessage.p_petcode].isAcquire = NpcManager.instance.m_PlayerSummonProp[receiveMessage.p_petcode].Summon_Check_isAcquire = true;
                     // For a new pet, the count is assigned rather than added, so any earlier local
                     // count is overwritten with 1.
-                    NpcManager.instance.m_PlayerSummonList[(int)receiveMessage.p_petcode].nCount = NpcManager.instance.m_PlayerSummonProp[(int)receiveMessage.p_petcode].Summon_nCount = 1;
+                    NpcManager.instance.m_PlayerSummonList[receiveMessage.p_petcode].nCount = NpcManager.instance.m_PlayerSummonProp[receiveMessage.p_petcode].Summon_nCount = 1;
 
                     UI_SummonInfo Card = InGameManager.instance.m_uiSummon.m_SummonInfo;
-                    Card.contents[(int)receiveMessage.p_petcode].SetActiveAcquire(Card.contents[(int)receiveMessage.p_petcode].m_spSummonBackAcquireOff.gameObject, false);
+                    Card.contents[receiveMessage.p_petcode].SetActiveAcquire(Card.contents[receiveMessage.p_petcode].m_spSummonBackAcquireOff.gameObject, false);
                     InGameManager.instance.m_uiIngameMenu.Set_isNewMark_Pet(true);
                 }
 
-                InGameManager.instance.m_uiIngameMenu.Set_isUpMark_Pet(true, NpcManager.instance.m_PlayerSummonProp[(int)receiveMessage.p_petcode]);
+                InGameManager.instance.m_uiIngameMenu.Set_isUpMark_Pet(true, NpcManager.instance.m_PlayerSummonProp[receiveMessage.p_petcode]);
                 // The summon data is saved locally only when a pet was part of this purchase.
                 LocalDBManager.instance.SaveSummon();
             }

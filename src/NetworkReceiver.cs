@@ -476,7 +476,7 @@ public partial class NetworkReceiver
                     // characters, and only when the field is present.
                     if (!MyLobbyManager.instance.m_bChangeChar)
                     {
-                        if (receiveMessage.start_cashSpecified) { UserManager.instance.SetGoods(blame_messages.RewardType.REWARD_CASH, (double)receiveMessage.start_cash); }
+                        if (receiveMessage.start_cashSpecified) { UserManager.instance.SetGoods(blame_messages.RewardType.REWARD_CASH, receiveMessage.start_cash); }
                     }
 
                     //캐릭터 정보 설정 
@@ -674,7 +674,7 @@ public partial class NetworkReceiver
                     LocalDBManager.instance.PutCharacterData(PlayerManager.instance.m_PlayerInfo[0]);
 
                     // Cash is written from the server's remaining amount.
-                    UserManager.instance.InsertGoods(blame_messages.RewardType.REWARD_CASH, (double)receiveMessage.remain_cash);
+                    UserManager.instance.InsertGoods(blame_messages.RewardType.REWARD_CASH, receiveMessage.remain_cash);
 
                     //유니크 ID로 다 바뀔때까지 일부 Manager에서 카운팅 변수만 계속 사용
                     InGameItemManager.instance.m_bUseUniqueIDCount = false;

@@ -135,22 +135,22 @@ public class NetworkSender
 
         {
             StatInfo statData = new StatInfo();
-            statData.type = (uint)1;
+            statData.type = 1;
             statData.value = InventoryManager.instance.inventoryItems[idx].itemAttackMinRatio;
             peritem.statInfo.Add(statData);
 
             statData = new StatInfo();
-            statData.type = (uint)2;
+            statData.type = 2;
             statData.value = InventoryManager.instance.inventoryItems[idx].itemAttackMaxRatio;
             peritem.statInfo.Add(statData);
 
             statData = new StatInfo();
-            statData.type = (uint)4;
+            statData.type = 4;
             statData.value = InventoryManager.instance.inventoryItems[idx].itemMaxHPRatio;
             peritem.statInfo.Add(statData);
 
             statData = new StatInfo();
-            statData.type = (uint)3;
+            statData.type = 3;
             statData.value = InventoryManager.instance.inventoryItems[idx].itemDefenseRatio;
             peritem.statInfo.Add(statData);
         }
@@ -402,7 +402,7 @@ public class NetworkSender
         PetInfo petInfo = new PetInfo();
         petInfo.exp_level = kNpcProp.SummonExpLevel;
         petInfo.exp = kNpcProp.SummonExp;
-        petInfo.index = (long)kNpcProp.Summon_nContentIndex;
+        petInfo.index = kNpcProp.Summon_nContentIndex;
 
         return petInfo;
     }
@@ -1191,7 +1191,7 @@ public class NetworkSender
     {
         WorkSealReq pkt = new WorkSealReq();
         pkt.base_skill_index = p_nBaseSkill;
-        pkt.item_uid = (long)p_nItemUniqueID;
+        pkt.item_uid = p_nItemUniqueID;
         pkt.seal_slot = p_nSealSlot;
 
         NetworkManager.instance.SendMessageToNetwork(pkt, MessageType.MSG_WORK_SEAL_REQ);
@@ -1409,7 +1409,7 @@ public class NetworkSender
         ClearGoldDungeonReq pkt = new ClearGoldDungeonReq();
 
         pkt.is_clear = p_bClear;
-        pkt.reward_gold = (long)p_nRewardGold;
+        pkt.reward_gold = p_nRewardGold;
         NetworkManager.instance.SendMessageToNetwork(pkt, MessageType.MSG_CLEAR_GOLD_DUNGEON_REQ);
     }
 
