@@ -22,7 +22,7 @@ public class UI_ActiveSkillIcon : MonoBehaviour
     /// </summary>
     public void IconChange( int p_nSkillCode )
     {
-        int nRow    = CDataManager.dyIconListSequenceIndex[ ( uint )CExcelData_SKILL_DATA.instance.SKILL_DATABASE_GetSKILL_ICON( SkillDataManager.instance.skillCodeDic[ p_nSkillCode ] ) ];
+        int nRow    = CDataManager.dyIconListSequenceIndex[ CExcelData_SKILL_DATA.instance.SKILL_DATABASE_GetSKILL_ICON( SkillDataManager.instance.skillCodeDic[ p_nSkillCode ] ) ];
         string Sp_Atl		=  CExcelData_ICON_LIST.instance.ICON_LISTBASE_GetATLAS_NAME( nRow );
 
         m_spSkillIcon.atlas         = ResourceManager.instance.GetAtlas( Sp_Atl );

@@ -43,7 +43,7 @@ public class UI_ActiveSkillIcon2 : MonoBehaviour
     /// </summary>
     public void IconChange(int p_nSkillCode, bool p_bEquip, bool p_bLearn)
     {
-        int nRow = CDataManager.dyIconListSequenceIndex[(uint)CExcelData_SKILL_DATA.instance.SKILL_DATABASE_GetSKILL_ICON(SkillDataManager.instance.skillCodeDic[p_nSkillCode])];        
+        int nRow = CDataManager.dyIconListSequenceIndex[CExcelData_SKILL_DATA.instance.SKILL_DATABASE_GetSKILL_ICON(SkillDataManager.instance.skillCodeDic[p_nSkillCode])];        
         string Sp_Atl = CExcelData_ICON_LIST.instance.ICON_LISTBASE_GetATLAS_NAME(nRow);
 
         m_spSkillIcon.atlas = ResourceManager.instance.GetAtlas(Sp_Atl);

@@ -62,19 +62,19 @@ public class UI_AttendNew : BaseScene {
 		public string m_strSpecialDescription { get; private set; }
 
 		public AttendData( int nExcelIndex ){
-			m_eUserType					= (eUSER_TYPE)CExcelData_ATTEND_REWARD.instance.ATTEND_REWARDBASE_GetUSER_TYPE( (int)nExcelIndex );
-			m_byAccrueDay				= CExcelData_ATTEND_REWARD.instance.ATTEND_REWARDBASE_GetACCRUE_DAY( (int)nExcelIndex );
-			m_byRewardType				= CExcelData_ATTEND_REWARD.instance.ATTEND_REWARDBASE_GetREWARD_TYPE( (int)nExcelIndex );
-			m_unRewardQuantity			= CExcelData_ATTEND_REWARD.instance.ATTEND_REWARDBASE_GetREWARD_QUANTITY( (int)nExcelIndex );
-			m_RewardName				= CExcelData_ATTEND_REWARD.instance.ATTEND_REWARDBASE_GetREWARD_NAME( (int)nExcelIndex );
+			m_eUserType					= (eUSER_TYPE)CExcelData_ATTEND_REWARD.instance.ATTEND_REWARDBASE_GetUSER_TYPE( nExcelIndex );
+			m_byAccrueDay				= CExcelData_ATTEND_REWARD.instance.ATTEND_REWARDBASE_GetACCRUE_DAY( nExcelIndex );
+			m_byRewardType				= CExcelData_ATTEND_REWARD.instance.ATTEND_REWARDBASE_GetREWARD_TYPE( nExcelIndex );
+			m_unRewardQuantity			= CExcelData_ATTEND_REWARD.instance.ATTEND_REWARDBASE_GetREWARD_QUANTITY( nExcelIndex );
+			m_RewardName				= CExcelData_ATTEND_REWARD.instance.ATTEND_REWARDBASE_GetREWARD_NAME( nExcelIndex );
 			// The icon field holds "atlas,sprite". Without a comma, Split(',')[1] throws
 			// IndexOutOfRangeException.
-			string unit					= CExcelData_ATTEND_REWARD.instance.ATTEND_REWARDBASE_GetITEM_ICON( (int)nExcelIndex );
+			string unit					= CExcelData_ATTEND_REWARD.instance.ATTEND_REWARDBASE_GetITEM_ICON( nExcelIndex );
 			string atlasName 	 		= unit.Split(',')[0];
 			m_atlas						= ResourceManager.instance.GetAtlas( atlasName );
 			m_strSprite					= unit.Split(',')[1];
-			m_strDescription			= CExcelData_ATTEND_REWARD.instance.ATTEND_REWARDBASE_GetDESCRIPTION( (int)nExcelIndex );
-			m_strSpecialDescription		= CExcelData_ATTEND_REWARD.instance.ATTEND_REWARDBASE_GetDESCRIPTION2( (int)nExcelIndex );
+			m_strDescription			= CExcelData_ATTEND_REWARD.instance.ATTEND_REWARDBASE_GetDESCRIPTION( nExcelIndex );
+			m_strSpecialDescription		= CExcelData_ATTEND_REWARD.instance.ATTEND_REWARDBASE_GetDESCRIPTION2( nExcelIndex );
 		}
 	}
 

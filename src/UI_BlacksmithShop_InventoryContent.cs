@@ -123,8 +123,8 @@ public class UI_BlacksmithShop_InventoryContent : MonoBehaviour {
             m_btItemSlot.onClick.Clear();
         } else {
             m_goItemInfo.SetActive(true);
-            double statValue = InventoryManager.instance.GetItemStatValueAsDouble(itemData, (int)itemData.enchantLevel);
-            string strItemStat = InventoryManager.instance.GetItemStatValue(itemData, (int)itemData.enchantLevel);
+            double statValue = InventoryManager.instance.GetItemStatValueAsDouble(itemData, itemData.enchantLevel);
+            string strItemStat = InventoryManager.instance.GetItemStatValue(itemData, itemData.enchantLevel);
 
             EventDelegate.Set(m_btItemSlot.onClick, callBack);
             int i = 0;
@@ -176,7 +176,7 @@ public class UI_BlacksmithShop_InventoryContent : MonoBehaviour {
         }
     }
     private void SetToughen(ItemData itemData, UILabel lbToughen) {
-        int iToughen = (int)itemData.enchantLevel;
+        int iToughen = itemData.enchantLevel;
         // Enchant level 0 hides both the level and the value labels instead of showing "0".
         if(iToughen == 0) {
             m_lbLevel.gameObject.SetActive(false);
@@ -191,7 +191,7 @@ public class UI_BlacksmithShop_InventoryContent : MonoBehaviour {
 
     private void SetItemStat(ItemData itemData) {
         if(itemData.ItemKind == ItemData.eITEM_KIND.JEWEL) {
-            string strItemStat = InventoryManager.instance.GetItemStatValue(itemData, (int)itemData.enchantLevel);
+            string strItemStat = InventoryManager.instance.GetItemStatValue(itemData, itemData.enchantLevel);
             SetToughen(itemData, m_lbToughen);
         } else {
             SetToughen(itemData, m_lbToughen);

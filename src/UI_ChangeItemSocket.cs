@@ -383,11 +383,11 @@ public class UI_ChangeItemSocket : BaseUIComponent
 
             // 보석 아이콘, 이름, 옵션 이름 담기
             m_ItemJewelSocketInfo[i].m_spJewel_Icon.atlas = ResourceManager.instance.GetAtlas("GEMSTONE_B");
-            m_ItemJewelSocketInfo[i].m_spJewel_Icon.spriteName = ItemManager.instance.m_JewelSpriteNameDic[(int)item.SocketProp[i].grade];
+            m_ItemJewelSocketInfo[i].m_spJewel_Icon.spriteName = ItemManager.instance.m_JewelSpriteNameDic[item.SocketProp[i].grade];
             // jewelGroupName is indexed by socket grade minus 11, so grade 11 maps to element 0. A
             // grade below 11 gives a negative index.
             m_ItemJewelSocketInfo[i].m_lbJewelName.text = item.jewelGroupName[item.SocketProp[i].grade - 11];
-            m_ItemJewelSocketInfo[i].m_lbOption.text = CDataManager.m_affectCodeNameDic[(eAffectCode)ItemManager.instance.m_JewelAffectDic[(int)item.SocketProp[i].grade]];
+            m_ItemJewelSocketInfo[i].m_lbOption.text = CDataManager.m_affectCodeNameDic[(eAffectCode)ItemManager.instance.m_JewelAffectDic[item.SocketProp[i].grade]];
 
             // 교체 체크 해제
             m_ItemJewelSocketInfo[i].m_tgCheckBox.value = false;
@@ -408,7 +408,7 @@ public class UI_ChangeItemSocket : BaseUIComponent
             {
                 // This copies the loop variable, because every delegate made in a for loop
                 // captures the same i and would otherwise see its final value.
-                int index = (int)i;
+                int index = i;
                 EventDelegate.Set(m_ItemJewelSocketInfo[i].m_tgCheckBox.onChange, delegate
                 {
                     SetSocketChange(m_ItemJewelSocketInfo[index].m_tgCheckBox, item.SocketCount);
@@ -464,9 +464,9 @@ public class UI_ChangeItemSocket : BaseUIComponent
 
             // 보석 아이콘, 이름, 옵션 이름 담기
             m_OldItemInfo[i].m_spJewel_Icon.atlas = ResourceManager.instance.GetAtlas("GEMSTONE_B");
-            m_OldItemInfo[i].m_spJewel_Icon.spriteName = ItemManager.instance.m_JewelSpriteNameDic[(int)m_CurItemData.SocketProp[i].grade];
+            m_OldItemInfo[i].m_spJewel_Icon.spriteName = ItemManager.instance.m_JewelSpriteNameDic[m_CurItemData.SocketProp[i].grade];
             m_OldItemInfo[i].m_lbJewelName.text = m_CurItemData.jewelGroupName[m_CurItemData.SocketProp[i].grade - 11];
-            m_OldItemInfo[i].m_lbOption.text = CDataManager.m_affectCodeNameDic[(eAffectCode)ItemManager.instance.m_JewelAffectDic[(int)m_CurItemData.SocketProp[i].grade]];
+            m_OldItemInfo[i].m_lbOption.text = CDataManager.m_affectCodeNameDic[(eAffectCode)ItemManager.instance.m_JewelAffectDic[m_CurItemData.SocketProp[i].grade]];
         }
 
         for (int i = 0; i < newItem.SocketCount; i++)
@@ -476,9 +476,9 @@ public class UI_ChangeItemSocket : BaseUIComponent
 
             // 보석 아이콘, 이름, 옵션 이름 담기
             m_NewItemInfo[i].m_spJewel_Icon.atlas = ResourceManager.instance.GetAtlas("GEMSTONE_B");
-            m_NewItemInfo[i].m_spJewel_Icon.spriteName = ItemManager.instance.m_JewelSpriteNameDic[(int)newItem.SocketProp[i].grade];
+            m_NewItemInfo[i].m_spJewel_Icon.spriteName = ItemManager.instance.m_JewelSpriteNameDic[newItem.SocketProp[i].grade];
             m_NewItemInfo[i].m_lbJewelName.text = newItem.jewelGroupName[newItem.SocketProp[i].grade - 11];
-            m_NewItemInfo[i].m_lbOption.text = CDataManager.m_affectCodeNameDic[(eAffectCode)ItemManager.instance.m_JewelAffectDic[(int)newItem.SocketProp[i].grade]];
+            m_NewItemInfo[i].m_lbOption.text = CDataManager.m_affectCodeNameDic[(eAffectCode)ItemManager.instance.m_JewelAffectDic[newItem.SocketProp[i].grade]];
         }
     }
 

@@ -104,7 +104,7 @@ public class UI_ChangeJewelPopup : BaseUIComponent
         m_spEquipJewelIcon.atlas = ResourceManager.instance.GetAtlas("GEMSTONE_B");
         // An empty socket has no jewel, so its icon and group name come from the socket's grade.
         // The same grade value is also the sub-kind used to filter bag jewels.
-        m_spEquipJewelIcon.spriteName = ItemManager.instance.m_JewelSpriteNameDic[(int)baseItem.SocketProp[socketIndex].grade];
+        m_spEquipJewelIcon.spriteName = ItemManager.instance.m_JewelSpriteNameDic[baseItem.SocketProp[socketIndex].grade];
         // Group names are indexed from grade 11. Grade 11 maps to entry 0, and a grade below 11
         // would give a negative index.
         m_lbEquipJewelName.text = baseItem.jewelGroupName[baseItem.SocketProp[socketIndex].grade - 11] + " : " + CDataManager.m_LocalText["enable_equip"]; //장착가능
@@ -180,7 +180,7 @@ public class UI_ChangeJewelPopup : BaseUIComponent
         // no jewel is listed.
         m_SelectedJewel = m_jewelInInventory[m_nSelectedIndex];
 
-		NetworkManager.instance.networkSender.SendEquipJewel(m_BaseItem.m_lServerUniqueId, (Int64)m_jewelInInventory[m_nSelectedIndex].m_lServerUniqueId, m_CurEquipJewelSocketIndex);
+		NetworkManager.instance.networkSender.SendEquipJewel(m_BaseItem.m_lServerUniqueId, m_jewelInInventory[m_nSelectedIndex].m_lServerUniqueId, m_CurEquipJewelSocketIndex);
     }
 
     void ClickCancel()
@@ -231,7 +231,7 @@ public class UI_ChangeJewelPopup : BaseUIComponent
             }
             else 
             {
-                if (nJewelCount == (int)baseItem.SocketProp[socketIndex].grade)
+                if (nJewelCount == baseItem.SocketProp[socketIndex].grade)
                 {
                     m_jewelInInventory.Add(InventoryManager.instance.Jewels[i]);
                     Debug.Log("===================== grade = " + baseItem.SocketProp[socketIndex].grade);

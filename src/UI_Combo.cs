@@ -93,8 +93,8 @@ public class UI_Combo : BaseUIComponent
 		// The bonus is capped at the stance maximum; for example a value of 2 with a max of 10 and
 		// a 15 hit combo shows "20.0%".
 		ComboCount = ((ComboCount <= ComboStanceInfo.m_nStanceComboEffect_Max) ? ComboCount : ComboStanceInfo.m_nStanceComboEffect_Max);
-		float bonusPerHit = (float)ComboStanceInfo.m_nStanceComboEffect_Value;
-		string bonusText = (bonusPerHit * (float)ComboCount).ToString("n1") + "%";
+		float bonusPerHit = ComboStanceInfo.m_nStanceComboEffect_Value;
+		string bonusText = (bonusPerHit * ComboCount).ToString("n1") + "%";
 		// Needs at least two affect entries; both lines show the same percentage.
 		this.m_goComboOptionTxt.text = AffectDatalist[0].text + bonusText;
 		this.m_goComboOptionTxt1.text = AffectDatalist[1].text + bonusText;

@@ -292,7 +292,7 @@ public class UI_DayOfTheWeekDungeon : BaseScene
 		EventMapData eventMapData = CDataManager.dyEventMapDataList[(int)DayOfTheWeekDungeonManager.instance.eDayOfTheWeek][(int)DayOfTheWeekDungeonManager.instance.eDungeonLevel];
 		myPlayerInfo.playerCharBase.damageCalculationData.SetCharacterInitAbility(myPlayerInfo.playerCharBase.charUniqID, myPlayerInfo.playerCharBase.m_BuffController, myPlayerInfo, myPlayerInfo.m_ItemStatus);
 		// Truncates the float stat toward zero, so 1234.9 shows and compares as 1234.
-		attack = (int)myPlayerInfo.playerCharBase.damageCalculationData.fITEM_ATTACK;
+		attack = myPlayerInfo.playerCharBase.damageCalculationData.fITEM_ATTACK;
 		this.m_lbMyAttack.text = attack.ToString();
 		hitPoints = (int)myPlayerInfo.playerCharBase.damageCalculationData.fMAX_HIT_POINT;
 		this.m_lbMyHP.text = hitPoints.ToString();

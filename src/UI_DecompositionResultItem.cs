@@ -18,14 +18,14 @@ public class UI_DecompositionResultItem : BaseUIComponent
 		UILabel resultLabel = base.transform.FindChild("Panel/RewardPopup/Lb_Result").GetComponent<UILabel>();
 		Transform iconBox = null;
 		// Every box starts hidden; only the classes that get filled in are shown again.
-		for (int i = 0; (float)i < 4f; i++)
+		for (int i = 0; i < 4f; i++)
 		{
 			iconBox = base.transform.FindChild("Panel/RewardPopup/UI_IconBox" + i);
 			iconBox.gameObject.SetActive(false);
 		}
 		// The width is read from the last box, so all boxes are assumed equally wide.
 		UISprite iconBoxSprite = iconBox.FindChild("Sp_IconBox").GetComponent<UISprite>();
-		this.m_fImageWidth = (float)iconBoxSprite.width;
+		this.m_fImageWidth = iconBoxSprite.width;
 		UIButton okButton = base.transform.FindChild("Panel/RewardPopup/Bt_OK").GetComponent<UIButton>();
 		EventDelegate.Set(okButton.onClick, delegate
 		{
@@ -67,12 +67,12 @@ public class UI_DecompositionResultItem : BaseUIComponent
 				resultInfo = this.m_dicResultInfo[eorichalconClass];
 			}
 			// Counts add up across calls too, because the dictionary is never cleared.
-			resultInfo.m_lCount += (long)itemData.m_nAddStackCount;
-			resultInfo.m_kCountLabel.text = string.Format("x{0}", UI_Menu.NumToUnitStr((float)resultInfo.m_lCount));
+			resultInfo.m_lCount += itemData.m_nAddStackCount;
+			resultInfo.m_kCountLabel.text = string.Format("x{0}", UI_Menu.NumToUnitStr(resultInfo.m_lCount));
 		}
 		// Row width is boxes times box width plus one gap fewer than boxes; with 3 boxes of width
 		// 100 it is 3*100 + 2*26 = 352.
-		float rowWidth = (float)this.m_dicResultInfo.Count * this.m_fImageWidth + (float)(this.m_dicResultInfo.Count - 1) * 26f;
+		float rowWidth = this.m_dicResultInfo.Count * this.m_fImageWidth + (this.m_dicResultInfo.Count - 1) * 26f;
 		// The first centre sits half a row left of zero plus half a box, so the row is centred:
 		// -176 + 50 = -126.
 		float boxX = -(rowWidth * 0.5f) + this.m_fImageWidth * 0.5f;

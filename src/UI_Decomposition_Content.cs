@@ -92,7 +92,7 @@ public class UI_Decomposition_Content : MonoBehaviour
 		{
 			this.m_goSocket[i].SetActive(false);
 		}
-		for (uint num = 0u; num < (uint)itemData.SocketCount; num += 1u)
+		for (uint num = 0u; num < itemData.SocketCount; num += 1u)
 		{
 			this.m_goSocket[(int)num].SetActive(true);
 			// m_jewels must have at least SocketCount entries; a null entry means the socket is

@@ -234,7 +234,7 @@ public class UI_DungeonsLobby : BaseUIComponent
 				int nValue = CDataManager.dyStageIndexMapRewardInfoData[dgIndex][0].m_RewardValue[i];
 				// First reward grows 10% per level: base 1000 at stored level 4 gives 1000 × 1.5 =
 				// 1500; the int cast drops any fraction.
-				nValue = (int)((float)nValue * (1f + (float)level * 0.1f));
+				nValue = (int)(nValue * (1f + level * 0.1f));
 				this.m_LbReward[i].text = string.Format(rewardFormat, nValue);
 			}
 			else
@@ -252,7 +252,7 @@ public class UI_DungeonsLobby : BaseUIComponent
 		int index = CDataManager.dyStageIndexMapRewardInfoData[40001].Count - 1;
 		int level = PlayerManager.instance.m_PlayerInfo[0].m_EnchantDGLevel + 1;
 		int nValue = CDataManager.dyStageIndexMapRewardInfoData[40001][index].m_RewardValue[0];
-		nValue = (int)((float)nValue * (1f + (float)level * 0.1f));
+		nValue = (int)(nValue * (1f + level * 0.1f));
 		string rewardFormat = CDataManager.dyStageIndexMapRewardInfoData[40001][index].m_strDescription[0];
 		this.m_LbRewardEnchant.text = string.Format(rewardFormat, nValue);
 	}

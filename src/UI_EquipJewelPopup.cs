@@ -38,7 +38,7 @@ public class UI_EquipJewelPopup : BaseUIComponent
 		{
 			subKind = (int)InventoryManager.instance.Jewels[i].ItemSubKind;
 			// A jewel fits only when its sub-kind equals the socket's grade as an integer.
-			if (subKind == (int)itemData.SocketProp[nSlot].grade)
+			if (subKind == itemData.SocketProp[nSlot].grade)
 			{
 				this.m_jewelInInventory.Add(InventoryManager.instance.Jewels[i]);
 			}

@@ -72,7 +72,7 @@ public class UI_FixedPrice
         GameObject a_kCopyObject = null;
         Transform a_kCopyTransform = null;
 
-        a_kCopyObject = GameObject.Instantiate(kObject) as GameObject;
+        a_kCopyObject = GameObject.Instantiate(kObject);
         a_kCopyTransform = a_kCopyObject.transform;
         a_kCopyTransform.SetParent(kParentTran);
         a_kCopyTransform.name = strName;

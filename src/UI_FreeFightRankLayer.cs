@@ -30,7 +30,7 @@ public class UI_FreeFightRankLayer : MonoBehaviour
         // An empty list leaves the table empty.
         for (int i = 0; i < rankingInfos.Count; ++i)
         {
-            var Con = (GameObject.Instantiate(goContent) as GameObject).AddComponent<UI_PvpLeagueLayer.Content>();
+            var Con = GameObject.Instantiate(goContent).AddComponent<UI_PvpLeagueLayer.Content>();
             Con.gameObject.SetActive(true);
             // localScale is reset after parenting so each row keeps unit scale under the table;
             // Reposition then lays the rows out.

@@ -146,7 +146,7 @@ public class UI_FreeGiftButton : BaseUIComponent
     {
         // The float overload of Random.Range includes both ends; when the bounds are ints, the
         // maximum is excluded.
-        double result = (double)UnityEngine.Random.Range(_data.ValueCnt_Min, _data.ValueCnt_Max);
+        double result = UnityEngine.Random.Range(_data.ValueCnt_Min, _data.ValueCnt_Max);
         // Group 0 returns the raw roll unscaled, and may be 0 or less.
         if (_data.DropRewardGroupID == 0)
         {
@@ -165,12 +165,12 @@ public class UI_FreeGiftButton : BaseUIComponent
                 result /= 100.0;
                 break;
             case eDROP_TYPE.COIN:
-                result *= (double)UI_Menu.GetUserShopDataPriceMinStatItem();
+                result *= UI_Menu.GetUserShopDataPriceMinStatItem();
                 // A roll of 10 with a minimum shop price of 500 gives 20 coins.
                 result /= 250.0;
                 break;
             case eDROP_TYPE.COIN_AD:
-                result *= (double)UI_Menu.GetUserShopDataPriceMinStatItem();
+                result *= UI_Menu.GetUserShopDataPriceMinStatItem();
                 result /= 250.0;
                 break;
         }

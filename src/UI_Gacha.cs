@@ -69,7 +69,7 @@ public class UI_Gacha
         {
             if( i > 0 )
             {
-                a_kCopyObject = GameObject.Instantiate(a_gocontents) as GameObject;
+                a_kCopyObject = GameObject.Instantiate(a_gocontents);
                 a_kContentsTrans = a_kCopyObject.transform;
             }
             a_kContentsTrans.name = "GachaContents" + i;
@@ -180,7 +180,7 @@ public class UI_Gacha
         GameObject a_kCopyObject = null;
         Transform a_kCopyTransform = null;
 
-        a_kCopyObject = GameObject.Instantiate(kObject) as GameObject;
+        a_kCopyObject = GameObject.Instantiate(kObject);
         a_kCopyTransform = a_kCopyObject.transform;
         a_kCopyTransform.SetParent(kParentTran);
         a_kCopyTransform.localScale = Vector3.one;

@@ -222,7 +222,7 @@ public class UI_GoldShopPopup : BaseUIComponent {
         // 295.
         float fSpellCost = 150 * UtilManager.instance.CalcPow(1.07f, _playerInfo.myShopPurchaseDic[(int)showShopId].Level); // 150 * pow(1.07, 구매레벨)
         m_CostValue = (uint)Mathf.Round( fSpellCost );
-        m_CoinValue = (uint)costPrice;
+        m_CoinValue = costPrice;
     }
     public void SetActive(bool _active) {
         gameObject.SetActive( _active );

@@ -154,7 +154,7 @@ public class UI_InGameCharacterInfo : BaseUIComponent{
 
     void SetEXP(){
         // The cast drops any fraction of exp before the ratio is taken.
-        long fCurExp = (long)PlayerManager.instance.m_PlayerInfo[0].exp;
+        long fCurExp = PlayerManager.instance.m_PlayerInfo[0].exp;
         float fMaxExp = PlayerManager.instance.GetFactorInfoMaxExp(PlayerManager.instance.m_PlayerInfo[0]);
         float fPer = fCurExp / fMaxExp;
         int Per = (int)(fPer * 100.0f);

@@ -158,7 +158,7 @@ public class UI_InGameEnchant : BaseUIComponent {
 
         // For example, a base of 10 at dungeon level 4 gives a factor of 1.5 and a reward of 15.
         // The cast truncates, and the result is raised to at least 1.
-        lRewardValue = (int)((float)lRewardValue * (1.0f + ((float)lDGEnchantLevel * 0.1f)));
+        lRewardValue = (int)(lRewardValue * (1.0f + (lDGEnchantLevel * 0.1f)));
 
         if (lRewardValue < 1) {
             lRewardValue = 1;

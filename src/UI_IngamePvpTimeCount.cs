@@ -44,8 +44,8 @@ public class UI_IngamePvpTimeCount : BaseUIComponent
         if (m_dTime >= 0)
         {
             // Each digit is written separately to zero-pad, e.g. 65 seconds shows "01 : 05".
-            m_lbCountDown.text = (((int)ts.Minutes / 10)) + "" + (((int)ts.Minutes % 10)) + " : "
-                + (((int)ts.Seconds / 10) + "" + (((int)ts.Seconds % 10)));
+            m_lbCountDown.text = ((ts.Minutes / 10)) + "" + ((ts.Minutes % 10)) + " : "
+                + ((ts.Seconds / 10) + "" + ((ts.Seconds % 10)));
         }
         else
         {

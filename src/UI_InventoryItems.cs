@@ -511,7 +511,7 @@ public class UI_InventoryItems : BaseUIComponent {
 
 
         // The button is hidden once the extension count reaches the table limit.
-        if (UserManager.instance.m_CurPlayingCharInfo.m_ExtendInvenCount >= (int)CExcelData_RESTRICTION_DATA.instance.RESTRICTION_DATABASE_GetADD_INVEN_COUNT(0)) {
+        if (UserManager.instance.m_CurPlayingCharInfo.m_ExtendInvenCount >= CExcelData_RESTRICTION_DATA.instance.RESTRICTION_DATABASE_GetADD_INVEN_COUNT(0)) {
             m_ExtendInvenSlotObj.SetActive(false);
         } else {
             m_ExtendInvenSlotObj.SetActive(true);
@@ -667,7 +667,7 @@ public class UI_InventoryItems : BaseUIComponent {
     /// </summary>
     int GetPayCashOnInvenExtend() {
         int nExtendCount = (int)UserManager.instance.m_CurPlayingCharInfo.m_ExtendInvenCount;// 현재 인벤토리 슬롯 확장을 한 횟수
-        int nPayCash = (int)(((nExtendCount + 1) * (int)CExcelData_RESTRICTION_DATA.instance.RESTRICTION_DATABASE_GetADD_INVEN_CASH(0)));
+        int nPayCash = (((nExtendCount + 1) * CExcelData_RESTRICTION_DATA.instance.RESTRICTION_DATABASE_GetADD_INVEN_CASH(0)));
         int nPayCashLimit = CExcelData_RESTRICTION_DATA.instance.RESTRICTION_DATABASE_GetADD_INVEN_COUNT_LIMIT(0) * CExcelData_RESTRICTION_DATA.instance.RESTRICTION_DATABASE_GetADD_INVEN_CASH(0);
         if (nPayCash >= nPayCashLimit) {
             nPayCash = nPayCashLimit;
@@ -849,7 +849,7 @@ public class UI_InventoryItems : BaseUIComponent {
         long nCount = UserManager.instance.m_CurPlayingCharInfo.m_ExtendInvenSlotCount;
         // Shows the capacity now and after purchase, using NGUI colour tags. Example: 100 current
         // plus 10 per purchase shows "100 > [00ff00]110[-]".
-        long nCount2 = nCount + (int)CExcelData_RESTRICTION_DATA.instance.RESTRICTION_DATABASE_GetADD_INVEN_SLOT(0);
+        long nCount2 = nCount + CExcelData_RESTRICTION_DATA.instance.RESTRICTION_DATABASE_GetADD_INVEN_SLOT(0);
 
         m_kInventorySlotCount.text = string.Format("{0} > [00ff00]{1}[-]", nCount, nCount2);
     }
@@ -897,7 +897,7 @@ public class UI_InventoryItems : BaseUIComponent {
     }
 
     public void SetGoodsData(long price) {
-        UserManager.instance.SetGoods(blame_messages.RewardType.GOLD, (double)price);
+        UserManager.instance.SetGoods(blame_messages.RewardType.GOLD, price);
     }
 
     public void ShowSoldPopup(long gainGold) {

@@ -140,10 +140,10 @@ public class UI_Inventory_ItemPopup : BaseUIComponent
 		}
 		else 
 		{
-			slExp.value = itemData.m_fExp / (float)MaxExp;
+			slExp.value = itemData.m_fExp / MaxExp;
 			// The percentage is truncated, not rounded: 45 of 60 exp gives 75, and 59 of 60 gives
 			// 98.
-			lbExp.text = string.Format("강화 +{0}%",(int)((itemData.m_fExp / (float)MaxExp) * 100f));
+			lbExp.text = string.Format("강화 +{0}%",(int)((itemData.m_fExp / MaxExp) * 100f));
 		}
 	}
 	

@@ -127,7 +127,7 @@ public class UI_ItemPopup_Friend : UI_Inventory_ItemPopup
 			labelExp.text = "100%";
 		} else {
 			// Truncates toward zero, so an exp of 249 out of 500 shows as "49%".
-			labelExp.text = (int)(( itemdata.m_fExp * 1.0f / (float)MaxExp ) * 100.0f) + "%";
+			labelExp.text = (int)(( itemdata.m_fExp * 1.0f / MaxExp ) * 100.0f) + "%";
 		}
 	}
 

@@ -109,7 +109,7 @@ public class UI_JewelEtcPopup : UI_Inventory_ItemPopup
 
 			m_SellBlockObj.SetActive( itemdata.itemIsLock );
 
-			labelSellValue.text = UI_Menu.NumToUnitStr( (float)itemdata.PriceSell );
+			labelSellValue.text = UI_Menu.NumToUnitStr( itemdata.PriceSell );
 				
 			Color gradeColor = ItemManager.instance.GetColorOfGrade( itemdata.Grade );
 
@@ -135,7 +135,7 @@ public class UI_JewelEtcPopup : UI_Inventory_ItemPopup
 
 			// The total is worked out as a long, so price times stack count does not overflow int.
 			// For example, 150 × 40 gives 6000.
-			labelSellValue.text = UI_Menu.NumToUnitStr( (float)( (long)itemdata.PriceSell * itemdata.m_nCurrentStackCount ) );
+			labelSellValue.text = UI_Menu.NumToUnitStr( ( itemdata.PriceSell * itemdata.m_nCurrentStackCount ) );
 		}
 	}
 

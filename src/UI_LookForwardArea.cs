@@ -13,7 +13,7 @@ public class UI_LookForwardArea : BaseUIComponent
         
         // The handler is bound by name through UIButtonMessage, so renaming DoDoubleClick breaks
         // the double-tap silently.
-        UIButtonMessage btnmessage = transform.FindChild("Area").gameObject.AddComponent<UIButtonMessage>() as UIButtonMessage;
+        UIButtonMessage btnmessage = transform.FindChild("Area").gameObject.AddComponent<UIButtonMessage>();
         btnmessage.target = this.gameObject;
         btnmessage.functionName = "DoDoubleClick";
         btnmessage.trigger = UIButtonMessage.Trigger.OnDoubleClick;

@@ -540,15 +540,15 @@ public class UI_Menu : BaseUIComponent
                 UnityEngine.Debug.Log("N[" + i + "][rank] = " + (string)jsonTuple["ranklist"][i]["rank"] + ",  N[" + i + "][name] = " + (string)jsonTuple["ranklist"][i]["name"] + ",  N[" + i + "][floor] = " + (string)jsonTuple["ranklist"][i]["floor"]);
                     InGameManager.instance.m_CurGroupRankers.Add(new RankerInfo()
                     {
-                        rank = (long)jsonTuple["ranklist"][i]["rank"].AsInt,
+                        rank = jsonTuple["ranklist"][i]["rank"].AsInt,
                         name = jsonTuple["ranklist"][i]["name"].Value,
-                        floor = (long)jsonTuple["ranklist"][i]["floor"].AsInt
+                        floor = jsonTuple["ranklist"][i]["floor"].AsInt
                     });
             }
 
             InGameManager.instance.m_MyRankers.name = (string)jsonTuple["myrank"][0]["name"];
             InGameManager.instance.m_MyRankers.rank = jsonTuple["myrank"][0]["rank"].AsInt;
-            InGameManager.instance.m_MyRankers.floor = (long)jsonTuple["myrank"][0]["floor"].AsInt;
+            InGameManager.instance.m_MyRankers.floor = jsonTuple["myrank"][0]["floor"].AsInt;
             InGameManager.instance.m_MyRankers.total_rankers_count = jsonTuple["count"][0]["count"].AsInt;
             SetMyGrade_Name_Number(InGameManager.instance.m_MyRankers.floor );
             SetMyRanking_Info(myRankIndex);

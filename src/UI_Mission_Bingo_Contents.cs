@@ -92,7 +92,7 @@ public class UI_Mission_Bingo_Contents : MonoBehaviour
 	{
 		m_Achiev_Title.text = data.mission_Desc;
 		// Fraction filled, e.g. progress 3 of value 10 gives 0.3 and the text "3/10".
-		m_GageBar.value = (float)data.currentProgress / (float)data.mission_Value;
+		m_GageBar.value = (float)data.currentProgress / data.mission_Value;
 		m_GageTxt.text = data.currentProgress + "/" + data.mission_Value;
 	}
 

@@ -382,7 +382,7 @@ public class UI_MyCharacterItemInfo : UI_Inventory_ItemPopup
         int nTotalWidth     = (nIconWidth + 10 + nCostWidth);
         // Integer division drops the half unit, so an odd total such as 91 still gives an offset
         // of 45.
-        int nPosOffset      = (int)(nTotalWidth / 2);
+        int nPosOffset      = (nTotalWidth / 2);
         
         Vector3 vResultPos  = _icon.transform.localPosition;
         vResultPos.x        = -nPosOffset;

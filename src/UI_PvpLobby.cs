@@ -228,9 +228,9 @@ public class UI_PvpLobby : BaseUIComponent
 		// Example: 3 wins, 1 loss, 0 draws gives 3 / 4 = 0.75, shown as "75.00%".
 		if(winCount > 0)
 		{
-			float d_winCount = (float)winCount;
-			float d_loseCount = (float)loseCount;
-			float d_drawCount = (float)drawCount;
+			float d_winCount = winCount;
+			float d_loseCount = loseCount;
+			float d_drawCount = drawCount;
 			float d_winRate = (float)(d_winCount / (d_winCount + d_loseCount + d_drawCount));
 			winRate = d_winRate * 100.0f;
 		}

@@ -351,7 +351,7 @@ public class UI_PvpRanking : BaseUIComponent
                         // shows nothing left over from a band shown before.
                         m_spRewordIco[i].spriteName = "";
                         m_lbRewardNum[i].text = "";
-                        if (i >= RewordInfo.RewardType.Count || (int)RewordInfo.RewardType[i] == 0) continue;
+                        if (i >= RewordInfo.RewardType.Count || RewordInfo.RewardType[i] == 0) continue;
                         // Cash rewards show RewardAmount, while every other type shows
                         // RewardCount.
                         if (RewordInfo.RewardType[i] == ePVP_REWARD_TYPE.eCASH)

@@ -115,7 +115,7 @@ public class UI_PvpRanking_Contents : MonoBehaviour
         {
             m_spRewordIco[i].spriteName = "";
             m_lbRewardNum[i].text = "";
-			if (i >= Reword.RewardType.Count || (int) Reword.RewardType[i] == 0) 	continue;
+			if (i >= Reword.RewardType.Count || Reword.RewardType[i] == 0) 	continue;
 
             string atlasStr = Reword.RewardAtlas[i];
             m_spRewordIco[i].atlas = ResourceManager.instance.GetAtlas(atlasStr);

@@ -185,7 +185,7 @@ public class UI_RaidEnd : BaseUIComponent
             pmInfoUI[i].m_lbName.text = PlayerManager.instance.playerInfoList[PlayerManager.instance.GetPlayerIndexByObjID(m_listRaidDamageInfo[i].m_nObjID)].strName;
             // Share of the boss's max HP, truncated: 2500 damage against 10000 HP shows "25%".
             // Totals can be above or below 100%.
-            pmInfoUI[i].m_lbLevelOfContribution.text = ((int)(((float)m_listRaidDamageInfo[i].m_nDamage / NpcManager.instance.NpcBoss.damageCalculationData.fMAX_HIT_POINT) * 100)).ToString()+"%";
+            pmInfoUI[i].m_lbLevelOfContribution.text = ((int)((m_listRaidDamageInfo[i].m_nDamage / NpcManager.instance.NpcBoss.damageCalculationData.fMAX_HIT_POINT) * 100)).ToString()+"%";
             ++nSetCount;
         }
         // Hides the rows left unused when fewer than four members dealt damage.

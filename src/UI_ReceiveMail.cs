@@ -226,7 +226,7 @@ public class UI_ReceiveMail : BaseUIComponent
 			break;
 		}
 		this.m_lbTitle.text = _title;
-		this.m_lbRewardInfo.text = string.Format(CDataManager.m_LocalText["get_reward"], UI_Menu.GetGoodsName(_reward_type, _reward_idx), UI_Menu.NumToUnitStr((float)_reward_value));
+		this.m_lbRewardInfo.text = string.Format(CDataManager.m_LocalText["get_reward"], UI_Menu.GetGoodsName(_reward_type, _reward_idx), UI_Menu.NumToUnitStr(_reward_value));
 		// Scale starts at zero so the tween grows the panel in, and is pinned to one when it ends.
 		this.m_TweenScale.transform.localScale = Vector3.zero;
 		UI_Menu.PlayTweenScale(this.m_TweenScale, delegate()

@@ -70,42 +70,42 @@ public class UI_ShopPkgContents : UI_ShopContent {
                 case ShopData.eNITEM_TYPE.GOLD:
                     {
                         icon.spriteName = "icon_s_gold";
-                        label.text = UI_Menu.NumToUnitStr((float)itemGainValue);
+                        label.text = UI_Menu.NumToUnitStr(itemGainValue);
                         icon.MakePixelPerfect();
                     }
                     break;
                 case ShopData.eNITEM_TYPE.CASH:
                     {
                         icon.spriteName = "icon_s_gem";
-                        label.text = UI_Menu.NumToUnitStr((float)itemGainValue);
+                        label.text = UI_Menu.NumToUnitStr(itemGainValue);
                         icon.MakePixelPerfect();
                     }
                     break;
                 case ShopData.eNITEM_TYPE.COIN:
                     {
                         icon.spriteName = "icon_s_coin";
-                        label.text = UI_Menu.NumToUnitStr((float)itemGainValue);
+                        label.text = UI_Menu.NumToUnitStr(itemGainValue);
                         icon.MakePixelPerfect();
                     }
                     break;
                 case ShopData.eNITEM_TYPE.LOTTO:
                     {
                         icon.spriteName = "icon_Treasure_s";
-                        label.text = UI_Menu.NumToUnitStr((float)itemGainValue);
+                        label.text = UI_Menu.NumToUnitStr(itemGainValue);
                         icon.MakePixelPerfect();
                     }
                     break;
                 case ShopData.eNITEM_TYPE.POTION_ATTACK:
                     {
                         icon.spriteName = "icon_potion_power_s";
-                        label.text = UI_Menu.NumToUnitStr((float)itemGainValue);
+                        label.text = UI_Menu.NumToUnitStr(itemGainValue);
                         icon.MakePixelPerfect();
                     }
                     break;
                 case ShopData.eNITEM_TYPE.POTION_SPEED:
                     {
                         icon.spriteName = "icon_potion_speed_s";
-                        label.text = UI_Menu.NumToUnitStr((float)itemGainValue);
+                        label.text = UI_Menu.NumToUnitStr(itemGainValue);
                         icon.MakePixelPerfect();
                     }
                     break;

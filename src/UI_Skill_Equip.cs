@@ -134,7 +134,7 @@ public class UI_Skill_Equip : BaseUIComponent
 		{
 			EquipedSkill skill = this.m_rightSkills[i];
 			// Slots are numbered from 1, so every key 1 to 4 must exist in the sorted map.
-			int skillCode = (int)(sortedSkills[(long)(i+1)].id);
+			int skillCode = (int)(sortedSkills[(i+1)].id);
 			this.m_rightSkills[i].Init(skillCode, () => ClickRightSkill(skill));
 		}
 
@@ -159,7 +159,7 @@ public class UI_Skill_Equip : BaseUIComponent
 		for(int i = 0; i < rightSkills.Length; ++i)
 		{
 			EquipedSkill equipedSkill = this.transform.Find("Sp_Equiped/Bt_Slot" + i).gameObject.AddComponent<EquipedSkill>();
-			int skillCode = (int)(sortedSkills[(long)(i+1)].id);
+			int skillCode = (int)(sortedSkills[(i+1)].id);
 			equipedSkill.Init(skillCode, () => ClickRightSkill(equipedSkill));
 			rightSkills[i] = equipedSkill;
 		}

@@ -438,7 +438,7 @@ public class UI_StageClear : BaseUIComponent {
 		slExp.value = 0;
 		for (int i=0; i<100; i++) {
 			slExp.value += (float)((nCurrentExp/nMaxExp)/100f);
-			lbExp.text = string.Format (" +{0}", (long)UnityEngine.Random.Range (0f, (float)nGainExp));
+			lbExp.text = string.Format (" +{0}", (long)UnityEngine.Random.Range (0f, nGainExp));
 			yield return new WaitForSeconds (0.01f);
 		}
 		slExp.value = nCurrentExp/nMaxExp;

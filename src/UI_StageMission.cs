@@ -34,7 +34,7 @@ public class UI_StageMission : BaseUIComponent
         UISprite sp_Gauge = this.transform.Find("UI_SimpleInfo/UI_Gauge/Sp_Gauge").GetComponent<UISprite>();
         // Gauge fill is stars over the required count, e.g. 7 of 20 gives 0.35; a mission_Value of
         // 0 gives Infinity or NaN.
-        sp_Gauge.fillAmount = (float)m_NumOfStarPoint / m_CurStageMission.mission_Value;
+        sp_Gauge.fillAmount = m_NumOfStarPoint / m_CurStageMission.mission_Value;
         UILabel lb_Value = this.transform.Find("UI_SimpleInfo/UI_Gauge/Lb_Value").GetComponent<UILabel>();
         lb_Value.text = string.Format("{0}/{1}", m_NumOfStarPoint, m_CurStageMission.mission_Value);
 

@@ -449,7 +449,7 @@ public class UI_StageNewLobby : BaseScene
 
         // Percent gap from the optimum. Example: 1,100 against 1,000 gives 10. An optimum of 0
         // gives infinity or NaN.
-        m_AttkPer = (float)dif / (float)optiAttack * 100f;
+        m_AttkPer = dif / (float)optiAttack * 100f;
 
         return string.Format("{0} ({1}{2}{3}[-])", optiAttack.ToString("n0"), Color, sPlusSign, Mathf.Abs(dif).ToString("n0"));
     }
@@ -466,7 +466,7 @@ public class UI_StageNewLobby : BaseScene
         string Color = (0 >= curDefense - optiDefense) ? "[008CFF]" : "[FF370A]";
         string sPlusSign = (0 >= curDefense - optiDefense) ? "-" : "+";
 
-        m_DefPer = (float)dif / (float)optiDefense * 100f;
+        m_DefPer = dif / (float)optiDefense * 100f;
 
         return string.Format("{0} ({1}{2}{3}[-])", optiDefense.ToString("n0"), Color, sPlusSign, Mathf.Abs(dif).ToString("n0"));
     }
@@ -525,7 +525,7 @@ public class UI_StageNewLobby : BaseScene
         int nCount = GetRewardNumber(MapManager.instance.LastPlayMapData.ThemeIndex);
 
         UISlider slProgress = transform.Find("UI_ClearReward/Sl_ClearReward_GaugeBg").GetComponent<UISlider>();
-        slProgress.value = (float)nCount / 5f;
+        slProgress.value = nCount / 5f;
 
         UILabel lbMax = transform.Find("UI_ClearReward/Lb_Progress").GetComponent<UILabel>();
         lbMax.text = string.Format("{0}/5", nCount);

@@ -631,10 +631,10 @@ public class UI_Toughen : BaseUIComponent
 			m_lbExpPercent.gameObject.SetActive( false );
 		} else {
 			// Example: m_fExp 30 with max 120 gives fillAmount 0.25 and "25%".
-			m_spExp.fillAmount = itemdata.m_fExp/(float)nMaxExp;
+			m_spExp.fillAmount = itemdata.m_fExp/nMaxExp;
 			m_lbExpPercent.gameObject.SetActive( true );
 			
-			m_lbExpPercent.text = string.Format( "{0}%", (int)(itemdata.m_fExp/(float)nMaxExp*100.0f ));
+			m_lbExpPercent.text = string.Format( "{0}%", (int)(itemdata.m_fExp/nMaxExp*100.0f ));
 		}
 	}
 

@@ -149,7 +149,7 @@ public class UI_Village : BaseScene
 		float	fEXPMax = PlayerManager.instance.GetFactorInfoMaxExp(PlayerManager.instance.m_PlayerInfo[0]);
 		if (nEXPPoint != m_fCurEXP)
 		{
-			m_sliderEXP.value = (float)nEXPPoint / fEXPMax;
+			m_sliderEXP.value = nEXPPoint / fEXPMax;
 			m_fCurEXP = nEXPPoint;
 		}
 	}

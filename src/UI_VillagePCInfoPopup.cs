@@ -32,7 +32,7 @@ public class UI_VillagePCInfoPopup : BaseUIComponent
 		UISlider item_Exp = transform.Find("UI_Stat/Progress Bar").GetComponent<UISlider>();
 		uint MaxExp = ItemManager.instance.GetExp(itemData);
 		// Zero max EXP shows a full bar instead of dividing by zero.
-		item_Exp.value = MaxExp==0? 1.0f : (itemData.m_fExp/(float)MaxExp);
+		item_Exp.value = MaxExp==0? 1.0f : (itemData.m_fExp/MaxExp);
 		
 		UILabel	lbItemStat		= transform.Find("UI_Stat/Label_Value").GetComponent<UILabel>();
 		lbItemStat.text = InventoryManager.instance.GetItemStatName(itemData) + " " + InventoryManager.instance.GetItemStatValue(itemData, itemData.enchantLevel);

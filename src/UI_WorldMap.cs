@@ -187,7 +187,7 @@ public class UI_WorldMap : BaseScene
 		MapData mapData = MapManager.instance.GetMapDataByStageIndex (20001);
 		// The open-level table is indexed by mode minus one, e.g. a mode value of 5 reads row 4;
 		// the byte cast wraps for values outside 1..256.
-		int openLevel = (int)CExcelData_MODE_OPEN_LEVEL.instance.MODE_OPEN_LEVELBASE_GetOPEN_LEVEL ((byte)(mode - 1));
+		int openLevel = CExcelData_MODE_OPEN_LEVEL.instance.MODE_OPEN_LEVELBASE_GetOPEN_LEVEL ((byte)(mode - 1));
 
 		if(null != mapData)
 		{
@@ -215,7 +215,7 @@ public class UI_WorldMap : BaseScene
 	//---------------------------------------------------------------------------------------------------
 	void SetGameModeOpen(eGAMEMODE mode, ref UIButton refBtn, ref UISprite refSpr, ref UILabel refLb)
 	{
-		int openLevel = (int)CExcelData_MODE_OPEN_LEVEL.instance.MODE_OPEN_LEVELBASE_GetOPEN_LEVEL ((byte)(mode - 1));
+		int openLevel = CExcelData_MODE_OPEN_LEVEL.instance.MODE_OPEN_LEVELBASE_GetOPEN_LEVEL ((byte)(mode - 1));
 		if(UserManager.instance.m_CurPlayingCharInfo.playerInfo.level >= openLevel)
 		{
 			refBtn.gameObject.SetActive(true);
