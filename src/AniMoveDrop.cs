@@ -86,7 +86,7 @@ public class AniMoveDrop : MonoBehaviour {
 	{
 		// Integer division happens before the cast: Random.Range(10,40) gives 10 to 39, so Range
 		// is 1, 2 or 3. For example, 25 gives 2.
-		float Range = (float)(Random.Range( 10, 40 ) / 10);
+		float Range = (Random.Range( 10, 40 ) / 10);
 		m_MoveTime = 1.0666667f;
 		Vector3 mov = myObj.forward;
 		// Speed covers Range in m_MoveTime: 3 units over 1.0667 seconds is about 2.81 units per

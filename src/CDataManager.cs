@@ -229,7 +229,7 @@ public static class CDataManager
         int nRecordCount = CExcelData_AFFECT_DATA.instance.AFFECT_DATABASE_nRecordCount;
         for (int i = 0; i < nRecordCount; i++)
         {
-            m_dyAffectData.Add((int)CExcelData_AFFECT_DATA.instance.AFFECT_DATABASE_GetINDEX(i), i);
+            m_dyAffectData.Add(CExcelData_AFFECT_DATA.instance.AFFECT_DATABASE_GetINDEX(i), i);
 
             m_affectCodeNameDic.Add((eAffectCode)CExcelData_AFFECT_DATA.instance.AFFECT_DATABASE_GetINDEX(i), CExcelData_AFFECT_DATA.instance.AFFECT_DATABASE_GetUI_TEXT(i));
             m_affectCodeValFormatDic.Add((eAffectCode)CExcelData_AFFECT_DATA.instance.AFFECT_DATABASE_GetINDEX(i), CExcelData_AFFECT_DATA.instance.AFFECT_DATABASE_GetUI_VALUE(i));
@@ -265,11 +265,11 @@ public static class CDataManager
         int nRecordCount = CExcelData_EFFECT_LIST.instance.EFFECT_LISTBASE_nRecordCount;
         for (int i = 0; i < nRecordCount; i++)
         {
-            if (m_dyEffectListSequenceIndex.ContainsKey((uint)CExcelData_EFFECT_LIST.instance.EFFECT_LISTBASE_GetEFFECT_ID(i)) == false)
-                m_dyEffectListSequenceIndex.Add((uint)CExcelData_EFFECT_LIST.instance.EFFECT_LISTBASE_GetEFFECT_ID(i), i);
+            if (m_dyEffectListSequenceIndex.ContainsKey(CExcelData_EFFECT_LIST.instance.EFFECT_LISTBASE_GetEFFECT_ID(i)) == false)
+                m_dyEffectListSequenceIndex.Add(CExcelData_EFFECT_LIST.instance.EFFECT_LISTBASE_GetEFFECT_ID(i), i);
 
             if (m_dyEffectListEffectID.ContainsKey(CExcelData_EFFECT_LIST.instance.EFFECT_LISTBASE_GetEFFECT_NAME(i)) == false)
-                m_dyEffectListEffectID.Add(CExcelData_EFFECT_LIST.instance.EFFECT_LISTBASE_GetEFFECT_NAME(i), (uint)CExcelData_EFFECT_LIST.instance.EFFECT_LISTBASE_GetEFFECT_ID(i));
+                m_dyEffectListEffectID.Add(CExcelData_EFFECT_LIST.instance.EFFECT_LISTBASE_GetEFFECT_NAME(i), CExcelData_EFFECT_LIST.instance.EFFECT_LISTBASE_GetEFFECT_ID(i));
         }
     }
     private static void LoadItemMakeDataExcelSequence()
@@ -1131,7 +1131,7 @@ public static class CDataManager
 
         for (int i = 0; i < CExcelData_JEWEL_SOCKET_CHANGE_DATA.instance.JEWEL_SOCKET_CHANGE_DATABASE_nRecordCount; ++i)
         {
-            m_JewelSocketChangeDataDic.Add((int)CExcelData_JEWEL_SOCKET_CHANGE_DATA.instance.JEWEL_SOCKET_CHANGE_DATABASE_GetGRADE(i), new JewelSocketChangeData(i));
+            m_JewelSocketChangeDataDic.Add(CExcelData_JEWEL_SOCKET_CHANGE_DATA.instance.JEWEL_SOCKET_CHANGE_DATABASE_GetGRADE(i), new JewelSocketChangeData(i));
         }
     }
     /// <summary>
@@ -1156,7 +1156,7 @@ public static class CDataManager
             oEventRewardData.Attend_Type = CExcelData_ATTEND_REWARD.instance.ATTEND_REWARDBASE_GetATTEND_TYPE(i);
             oEventRewardData.Accrue_Day = CExcelData_ATTEND_REWARD.instance.ATTEND_REWARDBASE_GetACCRUE_DAY(i);
             oEventRewardData.Reward_Index = CExcelData_ATTEND_REWARD.instance.ATTEND_REWARDBASE_GetINDEX(i);
-            oEventRewardData.Reward_Quantity = (float)CExcelData_ATTEND_REWARD.instance.ATTEND_REWARDBASE_GetREWARD_QUANTITY(i);
+            oEventRewardData.Reward_Quantity = CExcelData_ATTEND_REWARD.instance.ATTEND_REWARDBASE_GetREWARD_QUANTITY(i);
             oEventRewardData.Reward_Name = CExcelData_ATTEND_REWARD.instance.ATTEND_REWARDBASE_GetREWARD_NAME(i);
             oEventRewardData.SpriteName = CExcelData_ATTEND_REWARD.instance.ATTEND_REWARDBASE_GetITEM_ICON(i);
             oEventRewardData.Description = CExcelData_ATTEND_REWARD.instance.ATTEND_REWARDBASE_GetDESCRIPTION(i);

@@ -212,7 +212,7 @@ public class CharacterBase : KSMono
 
     public void SetCharacterHide(eSTATE_HIDE eHide)
     {
-        bool bShow = eHide == (eSTATE_HIDE)0;
+        bool bShow = eHide == 0;
         foreach (Renderer kRenderer in GetComponentsInChildren<Renderer>())
             kRenderer.enabled = bShow;
     }
@@ -506,7 +506,7 @@ public class CharacterBase : KSMono
     public void SendRisenPkt()
     {
         InGameManager.instance.m_bRisenPopup = false;
-        NetworkManager.instance.networkSender.SendRisenReq((RisenMode)0);
+        NetworkManager.instance.networkSender.SendRisenReq(0);
     }
 
     // 부활하지 않으면 판은 실패로 끝납니다: 실패 결과 창의 버튼이 들어오기 전 화면으로 돌아갑니다.

@@ -593,8 +593,8 @@ public class CharacterLobbyInfo
         playerInfo.InsertImmotalStone(characterInfo.immotal_stone);
         playerInfo.InsertTicketBossDG(characterInfo.ticket_boss_dungeon);
 
-        playerInfo.m_PlayTime = (float)characterInfo.playtime;
-        playerInfo.m_TotalPlayTime = (float)characterInfo.total_playtime;
+        playerInfo.m_PlayTime = characterInfo.playtime;
+        playerInfo.m_TotalPlayTime = characterInfo.total_playtime;
         playerInfo.m_KillMonsterCount = characterInfo.killmonster;
         playerInfo.m_MaxKillMonsterCount = characterInfo.total_killmonster;
 

@@ -163,8 +163,8 @@ public class CrashReporter : MonoBehaviour
 		Texture2D result = new Texture2D (targetWidth, targetHeight, source.format, true);
 		Color[] rpixels = result.GetPixels (0);
 		
-		float incX = ((1.0f / (float)targetWidth));
-		float incY = ((1.0f / (float)targetHeight));
+		float incX = ((1.0f / targetWidth));
+		float incY = ((1.0f / targetHeight));
 		for (int px = 0; px < rpixels.Length; px++) {
 			// px walks the result row by row: px % width is the column and px / width the row,
 			// scaled into 0 to 1 UV coordinates.

@@ -1179,8 +1179,8 @@ public class InGameItemManager : ObteVex.IxbeTra
         {
             // Below max level, the bonus is indexed by the count directly. 200 exp with two
             // summons gives 230.
-            getExp1 = (long)(exp * expRate[equipCount1] / (float)100);
-            getExp2 = (long)(exp * expRate[equipCount2] / (float)100);
+            getExp1 = (long)(exp * expRate[equipCount1] / 100);
+            getExp2 = (long)(exp * expRate[equipCount2] / 100);
 
             kSummonMgr.GainSummonExp(getExp1, getExp2);
             player.GainedExp += getExp1;
@@ -1203,10 +1203,10 @@ public class InGameItemManager : ObteVex.IxbeTra
                 return;
 
             if (equipCount1 > 0)
-                getExp1 = (long)(exp * expRate[equipCount1 - 1] / (float)100);
+                getExp1 = (long)(exp * expRate[equipCount1 - 1] / 100);
 
             if (equipCount2 > 0)
-                getExp2 = (long)(exp * expRate[equipCount2 - 1] / (float)100);
+                getExp2 = (long)(exp * expRate[equipCount2 - 1] / 100);
 
             kSummonMgr.GainSummonExp(getExp1, getExp2);
 		}

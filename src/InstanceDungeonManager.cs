@@ -142,7 +142,7 @@ public class InstanceDungeonManager : ObteVex.IxbeTra
     public void SetDungeonTimerInit(ushort TimeLimit)
     {
         // TimeLimit is a whole number of seconds that counts down by frame time in UpdateTime.
-        m_fTimeLimit = (float)TimeLimit;
+        m_fTimeLimit = TimeLimit;
 
         if (SetUITimerActive(true))
         {

@@ -222,7 +222,7 @@ public class ItemData
         StackCount = CExcelData_ITEM_DATA.instance.ITEM_DATABASE_GetSTACK_COUNT(nExcelIndex);
         PriceSell = CExcelData_ITEM_DATA.instance.ITEM_DATABASE_GetPRICE_SELL(nExcelIndex);
 
-        unItemAttack = (float)CExcelData_ITEM_DATA.instance.ITEM_DATABASE_GetITEM_ATTACK(nExcelIndex);
+        unItemAttack = CExcelData_ITEM_DATA.instance.ITEM_DATABASE_GetITEM_ATTACK(nExcelIndex);
         baseItemAttack = unItemAttack;
 
         strItemAttackMinRatio = CExcelData_ITEM_DATA.instance.ITEM_DATABASE_GetITEM_ATTACK_MIN_RATIO(nExcelIndex);
@@ -244,7 +244,7 @@ public class ItemData
         string defRatios = UtilManager.instance.SplitString("`", defRatio);
         itemDefRatios = UtilManager.instance.SplitFloatArr(",", defRatios);
         itemDefenseRatio = UnityEngine.Random.Range(itemDefRatios[0], itemDefRatios[1]);
-        usItemMaxHP = (float)CExcelData_ITEM_DATA.instance.ITEM_DATABASE_GetITEM_MAX_HP(nExcelIndex);
+        usItemMaxHP = CExcelData_ITEM_DATA.instance.ITEM_DATABASE_GetITEM_MAX_HP(nExcelIndex);
 
         string hpratio = CExcelData_ITEM_DATA.instance.ITEM_DATABASE_GetITEM_HP_MAX_RATIO(nExcelIndex);
         string hpRatios = UtilManager.instance.SplitString("`", hpratio);

@@ -338,7 +338,7 @@ public class ItemManager : ObteVex.IxbeTra
             case ItemData.eITEM_SUB_KIND.HAND_RIGHT:
             case ItemData.eITEM_SUB_KIND.HAND_LEFT:
                 // Average of min and max attack, truncated by the uint cast: 10 and 15 give 12.
-                item.baseItemAttack = (float)(uint)((float)(item.fITEM_FIX_ATTACK_MIN + item.fITEM_FIX_ATTACK_MAX) / 2);
+                item.baseItemAttack = (uint)((float)(item.fITEM_FIX_ATTACK_MIN + item.fITEM_FIX_ATTACK_MAX) / 2);
                 item.unItemAttack = item.baseItemAttack;
                 break;
             case ItemData.eITEM_SUB_KIND.HELMET:
@@ -347,7 +347,7 @@ public class ItemManager : ObteVex.IxbeTra
             case ItemData.eITEM_SUB_KIND.PANTS:
             case ItemData.eITEM_SUB_KIND.SHOES:
                 // Defense is truncated to a whole number while max HP is kept as is.
-                item.baseItemDefense = (float)(uint)(item.fITEM_FIX_DEFENSE);
+                item.baseItemDefense = (uint)(item.fITEM_FIX_DEFENSE);
                 item.fItemDefense = item.baseItemDefense;
                 item.baseItemMaxHP = (item.fITEM_FIX_MAX_HP);
                 item.usItemMaxHP = item.baseItemMaxHP;

@@ -240,7 +240,7 @@ public class ItemProductionManager : IxbeTra
     public int SortBaseCompare( ProductionItemData a, ProductionItemData b )
     {
         // Orders by Excel sequence and then by item name. Equal or null entries compare as 0.
-        if( ( object )a != ( object )b )
+        if( a != b )
         {
             if( a != null && b != null )
             {
@@ -276,7 +276,7 @@ public class ItemProductionManager : IxbeTra
         if( m_eSortGradeCompare == KSPopupList.eVECTOR.DOWN )
             nScale  = -1;
 
-        if( ( object )a != ( object )b )
+        if( a != b )
         {
             if( a != null && b != null )
             {
@@ -311,7 +311,7 @@ public class ItemProductionManager : IxbeTra
         if( m_eSortProductionCompare == KSPopupList.eVECTOR.DOWN )
             nScale  = -1;
 
-        if( ( object )a != ( object )b )
+        if( a != b )
         {
             if( a != null && b != null )
             {

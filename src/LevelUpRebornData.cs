@@ -44,19 +44,19 @@ public class LevelUpRebornData
 		// 12.
 		m_NextExp 				= (int)CExcelData_LEVELUP_REBORN_DATA.instance.LEVELUP_REBORN_DATABASE_GetNEXT_EXP(level);
 		
-		m_MaxLv_Char 			= (int)CExcelData_LEVELUP_REBORN_DATA.instance.LEVELUP_REBORN_DATABASE_GetCHARACTER_MAX_LV(level);
-		m_AddMaxLv_Char			= (int)CExcelData_LEVELUP_REBORN_DATA.instance.LEVELUP_REBORN_DATABASE_GetADD_CHARACTER_MAX_LV(level);
-		m_StackMaxLv_Char 		= (int)CExcelData_LEVELUP_REBORN_DATA.instance.LEVELUP_REBORN_DATABASE_GetSERVER_ADD_CHARACTER_MAX_LV(level);
+		m_MaxLv_Char 			= CExcelData_LEVELUP_REBORN_DATA.instance.LEVELUP_REBORN_DATABASE_GetCHARACTER_MAX_LV(level);
+		m_AddMaxLv_Char			= CExcelData_LEVELUP_REBORN_DATA.instance.LEVELUP_REBORN_DATABASE_GetADD_CHARACTER_MAX_LV(level);
+		m_StackMaxLv_Char 		= CExcelData_LEVELUP_REBORN_DATA.instance.LEVELUP_REBORN_DATABASE_GetSERVER_ADD_CHARACTER_MAX_LV(level);
 		
-		m_MaxLv_Summon			= (int)CExcelData_LEVELUP_REBORN_DATA.instance.LEVELUP_REBORN_DATABASE_GetSUMMON_MAX_LV(level);
-		m_AddMaxLv_Summon		= (int)CExcelData_LEVELUP_REBORN_DATA.instance.LEVELUP_REBORN_DATABASE_GetADD_SUMMON_MAX_LV(level);
-		m_StackMaxLv_Summon 	= (int)CExcelData_LEVELUP_REBORN_DATA.instance.LEVELUP_REBORN_DATABASE_GetSERVER_ADD_SUMMON_MAX_LV(level);
+		m_MaxLv_Summon			= CExcelData_LEVELUP_REBORN_DATA.instance.LEVELUP_REBORN_DATABASE_GetSUMMON_MAX_LV(level);
+		m_AddMaxLv_Summon		= CExcelData_LEVELUP_REBORN_DATA.instance.LEVELUP_REBORN_DATABASE_GetADD_SUMMON_MAX_LV(level);
+		m_StackMaxLv_Summon 	= CExcelData_LEVELUP_REBORN_DATA.instance.LEVELUP_REBORN_DATABASE_GetSERVER_ADD_SUMMON_MAX_LV(level);
 		
-		m_AddMaxLv_Enchant 		= (int)CExcelData_LEVELUP_REBORN_DATA.instance.LEVELUP_REBORN_DATABASE_GetADD_ENCHANT_MAX_LV(level);
-		m_OpenMode 				= (int)CExcelData_LEVELUP_REBORN_DATA.instance.LEVELUP_REBORN_DATABASE_GetOPEN_MODE(level);
-		m_StatMaxLv_Base 		= (int)CExcelData_LEVELUP_REBORN_DATA.instance.LEVELUP_REBORN_DATABASE_GetMEDALSHOP_STAT_MAX_LV(level);
-		m_StatMaxLv_Gold 		= (int)CExcelData_LEVELUP_REBORN_DATA.instance.LEVELUP_REBORN_DATABASE_GetMEDALSHOP_GOLD_MAX_LV(level);
-		m_StatMaxLv_Coin 		= (int)CExcelData_LEVELUP_REBORN_DATA.instance.LEVELUP_REBORN_DATABASE_GetMEDALSHOP_COIN_MAX_LV(level);
+		m_AddMaxLv_Enchant 		= CExcelData_LEVELUP_REBORN_DATA.instance.LEVELUP_REBORN_DATABASE_GetADD_ENCHANT_MAX_LV(level);
+		m_OpenMode 				= CExcelData_LEVELUP_REBORN_DATA.instance.LEVELUP_REBORN_DATABASE_GetOPEN_MODE(level);
+		m_StatMaxLv_Base 		= CExcelData_LEVELUP_REBORN_DATA.instance.LEVELUP_REBORN_DATABASE_GetMEDALSHOP_STAT_MAX_LV(level);
+		m_StatMaxLv_Gold 		= CExcelData_LEVELUP_REBORN_DATA.instance.LEVELUP_REBORN_DATABASE_GetMEDALSHOP_GOLD_MAX_LV(level);
+		m_StatMaxLv_Coin 		= CExcelData_LEVELUP_REBORN_DATA.instance.LEVELUP_REBORN_DATABASE_GetMEDALSHOP_COIN_MAX_LV(level);
 		
 		// m_Attribute and m_AttributeValue form one pair: a named attribute and its amount.
 		m_Attribute				= CExcelData_LEVELUP_REBORN_DATA.instance.LEVELUP_REBORN_DATABASE_GetATTRIBUTE(level);

@@ -640,7 +640,7 @@ public sealed class MainManager : KSMono
         #region PVP속도 설정
         if (PlayerPrefs.HasKey( m_PvpSpeedDataName ) == false)
         {
-            SaveOptionData( eOPTIONVALUE.OP_PVPSPEED, (float)(1));//PVP기본배속
+            SaveOptionData( eOPTIONVALUE.OP_PVPSPEED, (1));//PVP기본배속
         }
         else
         {

@@ -159,7 +159,7 @@ public class MaterialNextDataInfo
         else
         {
             // Leftover exp over the cost of the result level, e.g. 150/200 = 0.75.
-            expPercent = ((float)totalExp / (float)ItemManager.instance.ItemLvPriceByTgl[TglForName].Exp);
+            expPercent = (totalExp / (float)ItemManager.instance.ItemLvPriceByTgl[TglForName].Exp);
         }
 
         int Tgl_Price = ItemManager.instance.GetTgl(p_Item, p_Item.m_lLevel);

@@ -256,13 +256,13 @@ public class MapData
 		if (idx < 3) {
 			switch (idx) {
 			case 0:
-				nBuffIndex = CDataManager.dyIconListSequenceIndex[(uint)CExcelData_SKILL_DATA.instance.SKILL_DATABASE_GetSKILL_ICON (SkillDataManager.instance.skillCodeDic [(int)mData.MiniShop_1st_SkillCode])];
+				nBuffIndex = CDataManager.dyIconListSequenceIndex[CExcelData_SKILL_DATA.instance.SKILL_DATABASE_GetSKILL_ICON (SkillDataManager.instance.skillCodeDic [(int)mData.MiniShop_1st_SkillCode])];
 				break;
 			case 1:
-				nBuffIndex = CDataManager.dyIconListSequenceIndex[(uint)CExcelData_SKILL_DATA.instance.SKILL_DATABASE_GetSKILL_ICON (SkillDataManager.instance.skillCodeDic [(int)mData.MiniShop_2nd_SkillCode])];
+				nBuffIndex = CDataManager.dyIconListSequenceIndex[CExcelData_SKILL_DATA.instance.SKILL_DATABASE_GetSKILL_ICON (SkillDataManager.instance.skillCodeDic [(int)mData.MiniShop_2nd_SkillCode])];
 				break;
 			case 2:
-				nBuffIndex = CDataManager.dyIconListSequenceIndex[(uint)CExcelData_SKILL_DATA.instance.SKILL_DATABASE_GetSKILL_ICON (SkillDataManager.instance.skillCodeDic [(int)mData.MiniShop_3rd_SkillCode])];
+				nBuffIndex = CDataManager.dyIconListSequenceIndex[CExcelData_SKILL_DATA.instance.SKILL_DATABASE_GetSKILL_ICON (SkillDataManager.instance.skillCodeDic [(int)mData.MiniShop_3rd_SkillCode])];
 				break;
 			}
 

@@ -1216,7 +1216,7 @@ public class NpcAI : AI
 						// taking a square root.
 						if( sqrMagnitude <= m_NpcProp.Search_Range * m_NpcProp.Search_Range )
 						{
-							if( ( byte )kListTarget[ i ].m_CharState == ( byte )CHAR_STATE.IDLE )
+							if( kListTarget[ i ].m_CharState == ( byte )CHAR_STATE.IDLE )
 							{
 								if ( sqrMagnitude < fMinDistance )
 								{
@@ -1240,7 +1240,7 @@ public class NpcAI : AI
 					float sqrMagnitude = ( m_NpcObj.position - kListTarget[ i ].m_MyObj.position ).sqrMagnitude;
 					if( sqrMagnitude <= ( m_NpcProp.Search_Range * m_NpcProp.Search_Range ) )
 					{
-						if ( ( byte )kListTarget[i].m_CharState == ( byte )CHAR_STATE.IDLE )
+						if ( kListTarget[i].m_CharState == ( byte )CHAR_STATE.IDLE )
 						{
 							if( sqrMagnitude < fMinDistance )
 							{
@@ -1444,7 +1444,7 @@ public class NpcAI : AI
 		for( int i = 0 ; i < kListTarget.Count ; i++ )
 		{
 			float sqrMagnitude = ( kListTarget[ i ].m_MyObj.position - m_CharBaseScr.m_MyObj.position ).sqrMagnitude;
-			if ( ( byte )kListTarget[ i ].m_CharState == ( byte )CHAR_STATE.IDLE )
+			if ( kListTarget[ i ].m_CharState == ( byte )CHAR_STATE.IDLE )
 			{
 				if( fNearDistance > sqrMagnitude )
 				{
@@ -1481,7 +1481,7 @@ public class NpcAI : AI
 			// percentage.
 			double 최소몇프로 = 최소HP_다;
 
-			if( ( byte )kListTarget[ i ].m_CharState == ( byte )CHAR_STATE.IDLE )
+			if( kListTarget[ i ].m_CharState == ( byte )CHAR_STATE.IDLE )
 			{
 				double fNowHPratio = damageCalculationData.fCURRENT_HIT_POINT / damageCalculationData.fMAX_HIT_POINT;
 				double 대상자의_퍼센트 = fNowHPratio * 100;
@@ -1525,7 +1525,7 @@ public class NpcAI : AI
 			double fNowHPratio = damageCalculationData.fCURRENT_HIT_POINT / damageCalculationData.fMAX_HIT_POINT;
 			double 대상자의_퍼센트 = fNowHPratio * 100;
 
-			if( ( byte )kListTarget[ i ].m_CharState == ( byte )CHAR_STATE.IDLE )
+			if( kListTarget[ i ].m_CharState == ( byte )CHAR_STATE.IDLE )
 			{
 				if( 대상자의_퍼센트 > 최소HP_다 )
 				{
@@ -1704,7 +1704,7 @@ public class NpcAI : AI
 			return;
 		}
 
-		if( m_bUsePatternAI == true && ( byte )m_CharBaseScr.m_CharState == ( byte )CHAR_STATE.IDLE )
+		if( m_bUsePatternAI == true && m_CharBaseScr.m_CharState == ( byte )CHAR_STATE.IDLE )
 		{
 			m_bUsePatternAI = false;
 			if( m_npcState != eNpcState.eSPWAN )
@@ -1778,7 +1778,7 @@ public class NpcAI : AI
 		if( m_bBattleStart == false )
 		{
 			if( Check_IsThereTargets() == true ||
-				( m_CharBaseScr.attackTarget != null && ( byte )m_CharBaseScr.attackTarget.m_CharState == ( byte )CHAR_STATE.IDLE ) )
+				( m_CharBaseScr.attackTarget != null && m_CharBaseScr.attackTarget.m_CharState == ( byte )CHAR_STATE.IDLE ) )
 			{
 				// Ai_Type 1 attacks at once, type 2 waits one attack cooldown half of the time,
 				// and type 3 always waits it.
@@ -1819,7 +1819,7 @@ public class NpcAI : AI
 						// The offset is a random heading with a length between 1.5 and
 						// nFreeActivityRadius, measured from the spawn point, not from the current
 						// position.
-						v3Offset = Quaternion.Euler( 0.0f, ( float )UtilManager.instance.Random( 0, 360 ), 0.0f ) * new Vector3( 0.0f, 0.0f, 1.0f ) * UtilManager.instance.Random( 1.5f, ( float )nFreeActivityRadius );
+						v3Offset = Quaternion.Euler( 0.0f, UtilManager.instance.Random( 0, 360 ), 0.0f ) * new Vector3( 0.0f, 0.0f, 1.0f ) * UtilManager.instance.Random( 1.5f, nFreeActivityRadius );
 						nTryCount--;
 						if( nTryCount == 0 )
 						{
@@ -1952,7 +1952,7 @@ public class NpcAI : AI
 
 		m_CharBaseScr.SetAttackTarget( m_CharBaseScr.attackTarget, true );
 
-		if( GetAvailableRange( ( float )m_CharBaseScr.m_AttackInfos[ m_CharBaseScr.m_currSkillIndex ].skillinfo.skill_Dist ) == false )
+		if( GetAvailableRange( m_CharBaseScr.m_AttackInfos[ m_CharBaseScr.m_currSkillIndex ].skillinfo.skill_Dist ) == false )
 		{
 			SetAttackReadyTraceState();
 		}
@@ -1964,7 +1964,7 @@ public class NpcAI : AI
 
 	private void Proc_AttackReadyTraceState()
 	{
-		if( GetAvailableRange( ( float )m_CharBaseScr.m_AttackInfos[ m_CharBaseScr.m_currSkillIndex ].skillinfo.skill_Dist ) == true )
+		if( GetAvailableRange( m_CharBaseScr.m_AttackInfos[ m_CharBaseScr.m_currSkillIndex ].skillinfo.skill_Dist ) == true )
 		{
 			SetAttackReadyCompleteState( m_CharBaseScr.m_currSkillIndex );
 		}
@@ -1989,7 +1989,7 @@ public class NpcAI : AI
 		if( m_ActionController.GetCurActionState() == NpcAction.eNpcActionState.eEND )
 		{
 			List<CharacterBase> kListTarget = null;
-			if( m_CharBaseScr.attackTarget != null && ( byte )m_CharBaseScr.attackTarget.m_CharState == ( byte )CHAR_STATE.IDLE )
+			if( m_CharBaseScr.attackTarget != null && m_CharBaseScr.attackTarget.m_CharState == ( byte )CHAR_STATE.IDLE )
 			{
 				SetGuardState();
 			}

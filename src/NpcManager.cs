@@ -473,7 +473,7 @@ public class NpcManager : IxbeTra
     public eBOSS_DIFFICULTY GetBossDifficulty()
     {
         if (NpcBoss == null)
-            return (eBOSS_DIFFICULTY)0;
+            return 0;
         return (eBOSS_DIFFICULTY)NpcBoss.m_CharAi.GetNpcProp().Grade;
     }
     #endregion

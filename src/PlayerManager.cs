@@ -114,10 +114,10 @@ public sealed class PlayerManager : IxbeTra
 
 		for (int i = 0; i < CExcelData_LEVELUP_DATA.instance.LEVELUP_DATABASE_nRecordCount; i++)
 		{
-			if (classGroupID == (int)CExcelData_LEVELUP_DATA.instance.LEVELUP_DATABASE_GetCLASS_GROUP(i))
+			if (classGroupID == CExcelData_LEVELUP_DATA.instance.LEVELUP_DATABASE_GetCLASS_GROUP(i))
 			{
 				// A class group that lists the same level twice makes Add throw.
-				m_LvIndexDic.Add((int)CExcelData_LEVELUP_DATA.instance.LEVELUP_DATABASE_GetLEVEL_INDEX(i), i);
+				m_LvIndexDic.Add(CExcelData_LEVELUP_DATA.instance.LEVELUP_DATABASE_GetLEVEL_INDEX(i), i);
 			}
 		}
 	}
@@ -136,10 +136,10 @@ public sealed class PlayerManager : IxbeTra
 		kPlayerDataInfo.ratio_Aggro = CExcelData_CHARACTER_DATA.instance.CHARACTER_DATABASE_GetAGG_RATIO(nIndex);
 		kPlayerDataInfo.deadZone_Dist = CExcelData_CHARACTER_DATA.instance.CHARACTER_DATABASE_GetDEAD_ZONE(nIndex);
 		kPlayerDataInfo.semiTarget_Area = (int)CExcelData_CHARACTER_DATA.instance.CHARACTER_DATABASE_GetSEMI_TARGET_AREA(nIndex);
-		kPlayerDataInfo.semiTarget_Angle = (int)CExcelData_CHARACTER_DATA.instance.CHARACTER_DATABASE_GetSEMI_TARGET_ANGLE(nIndex);
+		kPlayerDataInfo.semiTarget_Angle = CExcelData_CHARACTER_DATA.instance.CHARACTER_DATABASE_GetSEMI_TARGET_ANGLE(nIndex);
 		kPlayerDataInfo.maxTarget_Area = (int)CExcelData_CHARACTER_DATA.instance.CHARACTER_DATABASE_GetMAX_TARGET_AREA(nIndex);		
 		kPlayerDataInfo.autoTarget_Area = CExcelData_CHARACTER_DATA.instance.CHARACTER_DATABASE_GetAUTO_TARGET_AREA(nIndex);
-		kPlayerDataInfo.resurrectionID = (int)CExcelData_CHARACTER_DATA.instance.CHARACTER_DATABASE_GetRESURRECTION(nIndex);
+		kPlayerDataInfo.resurrectionID = CExcelData_CHARACTER_DATA.instance.CHARACTER_DATABASE_GetRESURRECTION(nIndex);
 		kPlayerDataInfo.inven_FirstNum = CExcelData_CHARACTER_DATA.instance.CHARACTER_DATABASE_GetINVENTORY_FIRST(nIndex);
 		kPlayerDataInfo.inven_AddNum = CExcelData_CHARACTER_DATA.instance.CHARACTER_DATABASE_GetADD_INVENTORY(nIndex);
 		kPlayerDataInfo.inven_MaxNum = CExcelData_CHARACTER_DATA.instance.CHARACTER_DATABASE_GetMAX_INVENTORY(nIndex);
@@ -232,8 +232,8 @@ public sealed class PlayerManager : IxbeTra
 				kPlayerStanceInfo.system_ComboAffect_Code.Add((eAffectCode)(byte)Enum.Parse(typeof(eAffectCode), "e" + list[j][0]));
 			}
 			kPlayerStanceInfo.m_nStanceComboEffect_Value = (int)CExcelData_STANCE_DATA.instance.STANCE_DATABASE_GetCOMBO_EFFECT_VALUE(nStanceIndex);
-			kPlayerStanceInfo.m_nStanceComboEffect_Max = (int)CExcelData_STANCE_DATA.instance.STANCE_DATABASE_GetCOMBO_EFFECT_MAX(nStanceIndex);
-			kPlayerStanceInfo.m_nStanceComboDuration = (int)CExcelData_STANCE_DATA.instance.STANCE_DATABASE_GetCOMBO_DURATION(nStanceIndex);
+			kPlayerStanceInfo.m_nStanceComboEffect_Max = CExcelData_STANCE_DATA.instance.STANCE_DATABASE_GetCOMBO_EFFECT_MAX(nStanceIndex);
+			kPlayerStanceInfo.m_nStanceComboDuration = CExcelData_STANCE_DATA.instance.STANCE_DATABASE_GetCOMBO_DURATION(nStanceIndex);
 
 			kPlayerStanceData.Add(kPlayerStanceInfo);
 		}
@@ -250,20 +250,20 @@ public sealed class PlayerManager : IxbeTra
 			// lookup throws KeyNotFoundException.
 			nIndex = m_LvIndexDic[i];
 			PlayerLevelUpData kPlayerLevelUpData = new PlayerLevelUpData();
-			kPlayerLevelUpData.m_nClassGroup = (int)CExcelData_LEVELUP_DATA.instance.LEVELUP_DATABASE_GetCLASS_GROUP(nIndex);
-			kPlayerLevelUpData.m_nLevelIndex = (int)CExcelData_LEVELUP_DATA.instance.LEVELUP_DATABASE_GetLEVEL_INDEX(nIndex);
+			kPlayerLevelUpData.m_nClassGroup = CExcelData_LEVELUP_DATA.instance.LEVELUP_DATABASE_GetCLASS_GROUP(nIndex);
+			kPlayerLevelUpData.m_nLevelIndex = CExcelData_LEVELUP_DATA.instance.LEVELUP_DATABASE_GetLEVEL_INDEX(nIndex);
 			kPlayerLevelUpData.m_nNextExp = (int)CExcelData_LEVELUP_DATA.instance.LEVELUP_DATABASE_GetNEXT_EXP(nIndex);
-			kPlayerLevelUpData.m_nSkillPoint = (int)CExcelData_LEVELUP_DATA.instance.LEVELUP_DATABASE_GetSKILL_POINT(nIndex);
-			kPlayerLevelUpData.m_nLVAttack = (int)CExcelData_LEVELUP_DATA.instance.LEVELUP_DATABASE_GetLV_ATTACK(nIndex);
+			kPlayerLevelUpData.m_nSkillPoint = CExcelData_LEVELUP_DATA.instance.LEVELUP_DATABASE_GetSKILL_POINT(nIndex);
+			kPlayerLevelUpData.m_nLVAttack = CExcelData_LEVELUP_DATA.instance.LEVELUP_DATABASE_GetLV_ATTACK(nIndex);
 			kPlayerLevelUpData.m_fLVDefense = CExcelData_LEVELUP_DATA.instance.LEVELUP_DATABASE_GetLV_DEFENSE(nIndex);
-			kPlayerLevelUpData.m_nLVMaxHP = (int)CExcelData_LEVELUP_DATA.instance.LEVELUP_DATABASE_GetLV_MAX_HP(nIndex);
+			kPlayerLevelUpData.m_nLVMaxHP = CExcelData_LEVELUP_DATA.instance.LEVELUP_DATABASE_GetLV_MAX_HP(nIndex);
 			kPlayerLevelUpData.m_fLVCriticalRate = CExcelData_LEVELUP_DATA.instance.LEVELUP_DATABASE_GetLV_CRITICAL_RATE(nIndex);
 			kPlayerLevelUpData.m_fLVCriticalPower = CExcelData_LEVELUP_DATA.instance.LEVELUP_DATABASE_GetLV_CRITICAL_POWER(nIndex);
 			kPlayerLevelUpData.m_fLVAccuracy = CExcelData_LEVELUP_DATA.instance.LEVELUP_DATABASE_GetLV_ACCURACY(nIndex);
 			kPlayerLevelUpData.m_fLVDodge = CExcelData_LEVELUP_DATA.instance.LEVELUP_DATABASE_GetLV_DODGE(nIndex);
 			kPlayerLevelUpData.m_fLVDebuffResist = CExcelData_LEVELUP_DATA.instance.LEVELUP_DATABASE_GetLV_DEBUFF_RESIST(nIndex);
 			kPlayerLevelUpData.m_fLVHpDrain = CExcelData_LEVELUP_DATA.instance.LEVELUP_DATABASE_GetLV_HP_DRAIN(nIndex);
-			kPlayerLevelUpData.m_nAP = (int)CExcelData_LEVELUP_DATA.instance.LEVELUP_DATABASE_GetLV_AP(nIndex);
+			kPlayerLevelUpData.m_nAP = CExcelData_LEVELUP_DATA.instance.LEVELUP_DATABASE_GetLV_AP(nIndex);
 			kPlayerLevelUpData.m_nGetSkill = (int)CExcelData_LEVELUP_DATA.instance.LEVELUP_DATABASE_GetGET_SKILL(nIndex);
 			m_playerLevelupData.Add(i, kPlayerLevelUpData);
 		}
@@ -276,7 +276,7 @@ public sealed class PlayerManager : IxbeTra
 		for (int i = 0; i < 2; ++i)
 		{
 			PlayerFactorDataInfo kPlayerFactorDataInfo = new PlayerFactorDataInfo();
-			kPlayerFactorDataInfo.m_ClassGroup = (int)CExcelData_CHARACTER_FACTOR_DATA.instance.CHARACTER_FACTOR_DATABASE_GetCLASS_GROUP(i);
+			kPlayerFactorDataInfo.m_ClassGroup = CExcelData_CHARACTER_FACTOR_DATA.instance.CHARACTER_FACTOR_DATABASE_GetCLASS_GROUP(i);
 			kPlayerFactorDataInfo.m_AttackStart = (int)CExcelData_CHARACTER_FACTOR_DATA.instance.CHARACTER_FACTOR_DATABASE_GetATTACK_START(i);
 			kPlayerFactorDataInfo.m_AttackQuot = CExcelData_CHARACTER_FACTOR_DATA.instance.CHARACTER_FACTOR_DATABASE_GetATTACK_QUOT(i);
 			kPlayerFactorDataInfo.m_AttackNorm = CExcelData_CHARACTER_FACTOR_DATA.instance.CHARACTER_FACTOR_DATABASE_GetATTACK_NORM(i);
@@ -287,7 +287,7 @@ public sealed class PlayerManager : IxbeTra
 			kPlayerFactorDataInfo.m_HPStart = (int)CExcelData_CHARACTER_FACTOR_DATA.instance.CHARACTER_FACTOR_DATABASE_GetHP_START(i);
 			kPlayerFactorDataInfo.m_HPQuot = CExcelData_CHARACTER_FACTOR_DATA.instance.CHARACTER_FACTOR_DATABASE_GetHP_QUOT(i);
 			kPlayerFactorDataInfo.m_LvIncreaseCoefficient = CExcelData_CHARACTER_FACTOR_DATA.instance.CHARACTER_FACTOR_DATABASE_GetLV_INCREASE_COEFFICENT(i);
-			kPlayerFactorDataInfo.m_LvIncreaseCycle = (int)CExcelData_CHARACTER_FACTOR_DATA.instance.CHARACTER_FACTOR_DATABASE_GetLV_INCREASE_CYCLE(i);
+			kPlayerFactorDataInfo.m_LvIncreaseCycle = CExcelData_CHARACTER_FACTOR_DATA.instance.CHARACTER_FACTOR_DATABASE_GetLV_INCREASE_CYCLE(i);
 			m_playerFactorData.Add(i, kPlayerFactorDataInfo);
 		}
 	}
@@ -807,13 +807,13 @@ public sealed class PlayerManager : IxbeTra
 		switch (type)
 		{
 			case eFACTORTYPE.ATTACK:
-				returnValue = (int)CExcelData_LEVELUP_DATA.instance.LEVELUP_DATABASE_GetLV_ATTACK(levelIndex);
+				returnValue = CExcelData_LEVELUP_DATA.instance.LEVELUP_DATABASE_GetLV_ATTACK(levelIndex);
 				break;
 			case eFACTORTYPE.DEFENSE:
 				returnValue = (int)CExcelData_LEVELUP_DATA.instance.LEVELUP_DATABASE_GetLV_DEFENSE(levelIndex);
 				break;
 			case eFACTORTYPE.HP:
-				returnValue = (int)CExcelData_LEVELUP_DATA.instance.LEVELUP_DATABASE_GetLV_MAX_HP(levelIndex);
+				returnValue = CExcelData_LEVELUP_DATA.instance.LEVELUP_DATABASE_GetLV_MAX_HP(levelIndex);
 				break;
 		}
 		return returnValue;

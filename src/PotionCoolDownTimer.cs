@@ -326,7 +326,7 @@ public class PotionCoolDownTimer
 	private PotionInfo CreatePotionInfo( PotionData kPotionData )
 	{
 		PotionInfo kPotionInfo		= new PotionInfo();
-		kPotionInfo.code			= (long)kPotionData.PotionCode;
+		kPotionInfo.code			= kPotionData.PotionCode;
 		kPotionInfo.start_time		= kPotionData.StartTime;
 		kPotionInfo.elapsed_time	= kPotionData.ElapsedTime;
 

@@ -22,7 +22,7 @@ public class ReserveCharacterLobbyInfo : CharacterLobbyInfo
 		// lines would hit a null reference.
 		playerInfo = ParseCharacterInfo(kCharacterInfo);
 		// This cast throws if the record is not a blame_messages.CharacterInfo at runtime.
-		InventoryItems = GetInven((blame_messages.CharacterInfo)kCharacterInfo);
+		InventoryItems = GetInven(kCharacterInfo);
 
 		UniqueIndex = kCharacterInfo.uid;
 	}

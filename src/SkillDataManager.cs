@@ -92,19 +92,19 @@ public class SkillDataManager : ObteVex.IxbeTra
         m_EffectCodeDic = new Dictionary<int, int>();
         for (int iEffectIdx = 0; iEffectIdx < CExcelData_EFFECT_LIST.instance.EFFECT_LISTBASE_nRecordCount; ++iEffectIdx)
         {
-            m_EffectCodeDic.Add((int)CExcelData_EFFECT_LIST.instance.EFFECT_LISTBASE_GetEFFECT_ID(iEffectIdx), iEffectIdx);
+            m_EffectCodeDic.Add(CExcelData_EFFECT_LIST.instance.EFFECT_LISTBASE_GetEFFECT_ID(iEffectIdx), iEffectIdx);
         }
 
         m_AnimCodeDic = new Dictionary<int, int>();
         for (int iAnimIdx = 0; iAnimIdx < CExcelData_ANIMATION_LIST.instance.ANIMATION_LISTBASE_nRecordCount; ++iAnimIdx)
         {
-            m_AnimCodeDic.Add((int)CExcelData_ANIMATION_LIST.instance.ANIMATION_LISTBASE_GetEFFECT_ID(iAnimIdx), iAnimIdx);
+            m_AnimCodeDic.Add(CExcelData_ANIMATION_LIST.instance.ANIMATION_LISTBASE_GetEFFECT_ID(iAnimIdx), iAnimIdx);
         }
 
         m_ProjectTileCodeDic = new Dictionary<int, int>();
         for (int iProjectIdx = 0; iProjectIdx < CExcelData_PROJECTILE_LIST.instance.PROJECTILE_LISTBASE_nRecordCount; ++iProjectIdx)
         {
-            m_ProjectTileCodeDic.Add((int)CExcelData_PROJECTILE_LIST.instance.PROJECTILE_LISTBASE_GetPROJECTILE_ID(iProjectIdx), iProjectIdx);
+            m_ProjectTileCodeDic.Add(CExcelData_PROJECTILE_LIST.instance.PROJECTILE_LISTBASE_GetPROJECTILE_ID(iProjectIdx), iProjectIdx);
         }
 
 
@@ -129,7 +129,7 @@ public class SkillDataManager : ObteVex.IxbeTra
         m_EffectSizeCodeDic = new Dictionary<uint, int>();
         for (int iSizeIdx = 0; iSizeIdx < CExcelData_EFFECT_SIZE.instance.EFFECT_SIZEBASE_nRecordCount; ++iSizeIdx)
         {
-            m_EffectSizeCodeDic.Add((uint)CExcelData_EFFECT_SIZE.instance.EFFECT_SIZEBASE_GetEFFECT_ID(iSizeIdx), iSizeIdx);
+            m_EffectSizeCodeDic.Add(CExcelData_EFFECT_SIZE.instance.EFFECT_SIZEBASE_GetEFFECT_ID(iSizeIdx), iSizeIdx);
         }
     }
 
@@ -381,11 +381,11 @@ public class SkillDataManager : ObteVex.IxbeTra
                 // The lookup through m_ProjectTileCodeDic throws KeyNotFoundException if a
                 // projectile ID is not in the projectile table.
                 attackInfo.skillinfo.effProjectTileInfo.Add(new EffectResInfo(
-                    (uint)CExcelData_PROJECTILE_LIST.instance.PROJECTILE_LISTBASE_GetPROJECTILE_ID(m_ProjectTileCodeDic[projectileID]),
+                    CExcelData_PROJECTILE_LIST.instance.PROJECTILE_LISTBASE_GetPROJECTILE_ID(m_ProjectTileCodeDic[projectileID]),
                     CExcelData_PROJECTILE_LIST.instance.PROJECTILE_LISTBASE_GetPROJECTILE_INFO(m_ProjectTileCodeDic[projectileID]),
                     1,
                     UtilManager.instance.SplitString("`", CExcelData_PROJECTILE_LIST.instance.PROJECTILE_LISTBASE_GetEFFECT_TARGET_POSITION(m_ProjectTileCodeDic[projectileID])),
-                    (int)CExcelData_PROJECTILE_LIST.instance.PROJECTILE_LISTBASE_GetEFFECT_ORPHAN(m_ProjectTileCodeDic[projectileID]),
+                    CExcelData_PROJECTILE_LIST.instance.PROJECTILE_LISTBASE_GetEFFECT_ORPHAN(m_ProjectTileCodeDic[projectileID]),
                     1
                 ));
                 // This patches the entry that was just added, which is always the last one in the
@@ -444,7 +444,7 @@ public class SkillDataManager : ObteVex.IxbeTra
             }
         }
 
-        int _iSkillIconID = (int)CExcelData_SKILL_DATA.instance.SKILL_DATABASE_GetSKILL_ICON(m_SkillCodeDic[nSkillCode]);
+        int _iSkillIconID = CExcelData_SKILL_DATA.instance.SKILL_DATABASE_GetSKILL_ICON(m_SkillCodeDic[nSkillCode]);
         if (_iSkillIconID != 0)
         {
             // The icon ID must exist in the CDataManager icon index, or the indexer throws.
@@ -458,9 +458,9 @@ public class SkillDataManager : ObteVex.IxbeTra
             attackInfo.skillinfo.nSkillGroup = CDataManager.dyPresentSkillEnchantData[nSkillCode].usSkillGroup;
         }
 
-        attackInfo.skillinfo.AttackPush = (int)CExcelData_SKILL_DATA.instance.SKILL_DATABASE_GetATTACK_PUSH(m_SkillCodeDic[nSkillCode]);
+        attackInfo.skillinfo.AttackPush = CExcelData_SKILL_DATA.instance.SKILL_DATABASE_GetATTACK_PUSH(m_SkillCodeDic[nSkillCode]);
 
-        attackInfo.skillinfo.AddClassBuff = (int)CExcelData_SKILL_DATA.instance.SKILL_DATABASE_GetADD_CLASS_BUFF(m_SkillCodeDic[nSkillCode]);
+        attackInfo.skillinfo.AddClassBuff = CExcelData_SKILL_DATA.instance.SKILL_DATABASE_GetADD_CLASS_BUFF(m_SkillCodeDic[nSkillCode]);
         return attackInfo;
     }
 
@@ -483,7 +483,7 @@ public class SkillDataManager : ObteVex.IxbeTra
             {
                 case (eAffectCode.eCOOL_TIME_RATIO):   {
                     float curADDCoolTime = p_SkillInfo.skillinfo.default_coolTime;
-                    curADDCoolTime *= (float)iAddVal / 100f;
+                    curADDCoolTime *= iAddVal / 100f;
                     // The cooldown reduction is a percentage of default_coolTime, not of the
                     // current value, so applying it again does not stack. Example: a default of 20
                     // with iAddVal 25 gives 20 - (int)5.0 = 15.
@@ -496,7 +496,7 @@ public class SkillDataManager : ObteVex.IxbeTra
                         if (p_SkillInfo.skillinfo.system_Affect_Code[j] == addCode)
                         {
                             float curADDAffect = p_SkillInfo.skillinfo.default_system_Affect_Value[j];
-                            curADDAffect *= (float)iAddVal / 100f;
+                            curADDAffect *= iAddVal / 100f;
                             // The bonus is truncated to int before it is added. Example: a default
                             // of 7 with iAddVal 10 gives 7 + (int)0.7 = 7, so small rates can have
                             // no effect.
@@ -507,7 +507,7 @@ public class SkillDataManager : ObteVex.IxbeTra
                 }
                 case (eAffectCode.eBUFF_TIME_RATIO): { 
                     float curADDValue = p_SkillInfo.skillinfo.default_buff_Time[0];
-                    curADDValue *= (float)iAddVal / 100f;
+                    curADDValue *= iAddVal / 100f;
                     // Only the first buff time gets the bonus. This throws if the BUFF_TIME column
                     // splits into an empty array. Example: 10.0 with iAddVal 50 gives 15.0.
                     p_SkillInfo.skillinfo.buff_Time[0] = (p_SkillInfo.skillinfo.default_buff_Time[0] + curADDValue);
@@ -520,7 +520,7 @@ public class SkillDataManager : ObteVex.IxbeTra
                         if (p_SkillInfo.skillinfo.system_Affect_Code[j] == addCode)
                         {
                             float curADDAffect = p_SkillInfo.skillinfo.default_system_Affect_Value[j];
-                            curADDAffect *= (float)iAddVal / 100f;
+                            curADDAffect *= iAddVal / 100f;
                             p_SkillInfo.skillinfo.system_Affect_Value[j] = p_SkillInfo.skillinfo.default_system_Affect_Value[j] + (int)curADDAffect;
                         }
                     }
@@ -530,7 +530,7 @@ public class SkillDataManager : ObteVex.IxbeTra
                     for (int j = 0; j < p_SkillInfo.skillinfo.link_Skill_Rate.Count; ++j)
                     {
                         float curADDAffect = p_SkillInfo.skillinfo.default_link_Skill_Rate[j];
-                        curADDAffect *= (float)iAddVal / 100f;
+                        curADDAffect *= iAddVal / 100f;
                         p_SkillInfo.skillinfo.link_Skill_Rate[j] = p_SkillInfo.skillinfo.default_link_Skill_Rate[j] + (int)curADDAffect;
                     }
                     break;
@@ -576,7 +576,7 @@ public class SkillDataManager : ObteVex.IxbeTra
                         if (p_SkillInfo.skillinfo.system_Affect_Code[j] == addCode)
                         {
                             float curADDAffect = p_SkillInfo.skillinfo.default_system_Affect_Value[j];
-                            curADDAffect *= (float)iAddVal / 100f;
+                            curADDAffect *= iAddVal / 100f;
                             p_SkillInfo.skillinfo.system_Affect_Value[j] = p_SkillInfo.skillinfo.default_system_Affect_Value[j] + (int)curADDAffect;
                         }
                     }
@@ -695,11 +695,11 @@ public class SkillDataManager : ObteVex.IxbeTra
         {
             int iEffectIdx = m_EffectCodeDic[refID];
             return new EffectResInfo(
-                (uint)CExcelData_EFFECT_LIST.instance.EFFECT_LISTBASE_GetEFFECT_ID(iEffectIdx),
+                CExcelData_EFFECT_LIST.instance.EFFECT_LISTBASE_GetEFFECT_ID(iEffectIdx),
                 CExcelData_EFFECT_LIST.instance.EFFECT_LISTBASE_GetEFFECT_NAME(iEffectIdx),
-                (uint)CExcelData_EFFECT_LIST.instance.EFFECT_LISTBASE_GetEFFECT_KEY_ID(iEffectIdx),
+                CExcelData_EFFECT_LIST.instance.EFFECT_LISTBASE_GetEFFECT_KEY_ID(iEffectIdx),
                 UtilManager.instance.SplitString("`", CExcelData_EFFECT_LIST.instance.EFFECT_LISTBASE_GetEFFECT_TARGET_POSITION(iEffectIdx)),
-                (int)CExcelData_EFFECT_LIST.instance.EFFECT_LISTBASE_GetEFFECT_ORPHAN(iEffectIdx),
+                CExcelData_EFFECT_LIST.instance.EFFECT_LISTBASE_GetEFFECT_ORPHAN(iEffectIdx),
                 1
             );
         }

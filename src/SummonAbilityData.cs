@@ -111,7 +111,7 @@ public static class SummonAbilityLinkSkill
         ESummonAbilityLinkSkillCode LinkCode = kSummonProperty.AffectCode.GetSummonAbilityCode<ESummonAbilityLinkSkillCode>();
         // GetSummonAbilityCode returns default(T), which is 0, for undefined codes, and 0 is
         // INVALID_CODE, so unmapped affects are skipped.
-        if ((int)LinkCode == SummonAbilityCode.INVALID_CODE) { return; }
+        if (LinkCode == SummonAbilityCode.INVALID_CODE) { return; }
 
         NpcInfo.SummonPropetyLinkskill kSummonPropertyLinkSkill = new NpcInfo.SummonPropetyLinkskill(kSummonProperty);
         // The key is nIndex + 2, so option 0 is stored under 2; the level sort later compares

@@ -159,7 +159,7 @@ public sealed class SummonManager : ObteVex.IxbeTra
             int nClculateIndex = kSummonSlotData.m_SlotLavel - 1;
             NpcManager.instance.m_SummonSlavePriceData.TryGetValue(nClculateIndex, out kSummonData);
 
-            return dExp * ((float)kSummonData.SlotLevelPerExpRatio / 100f);
+            return dExp * (kSummonData.SlotLevelPerExpRatio / 100f);
         }
 
         /// <summary>

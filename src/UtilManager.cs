@@ -93,7 +93,7 @@ public class UtilManager : IxbeTra
         for( int i = 0; i < m_SinTable.Length; ++i )
         {
             // One entry per whole degree, 0 to 359, converted to radians.
-            m_SinTable[i] = Mathf.Sin((float)i * 0.0174532924F);
+            m_SinTable[i] = Mathf.Sin(i * 0.0174532924F);
         }
 
         m_RandomGenerator = new RandomGenerator();
@@ -472,7 +472,7 @@ public class UtilManager : IxbeTra
     public float Random( float p_fMin, float p_fMax )
     {
         // Works in thousandths, so precision stops at 0.001.
-        return (float)m_RandomGenerator.Random((int)(p_fMin * 1000), (int)(p_fMax * 1000)) / 1000f;
+        return m_RandomGenerator.Random((int)(p_fMin * 1000), (int)(p_fMax * 1000)) / 1000f;
     }
 
     public bool RandomPercent( int p_iPercent )
