@@ -25,12 +25,12 @@ public class AniMoveDrop : MonoBehaviour {
 	void Update ()
 	{
 		// Nothing moves while the player info or player object is missing.
-		if (PlayerManager.instance.m_PlayerInfo[0] == null)
+		if (PlayerManager.instance.m_PlayerInfo[PlayerManager.MYPLAYER_INDEX] == null)
 		{
 			return;
 		}
 
-		if (PlayerManager.instance.m_PlayerInfo[0].playerObj == null)
+		if (PlayerManager.instance.m_PlayerInfo[PlayerManager.MYPLAYER_INDEX].playerObj == null)
 		{
 			return;
 		}
@@ -106,9 +106,9 @@ public class AniMoveDrop : MonoBehaviour {
 
 	Vector3 GetTargetPos()
 	{
-		Vector3 Pos = PlayerManager.instance.m_PlayerInfo[0].playerObj.transform.position;
+		Vector3 Pos = PlayerManager.instance.m_PlayerInfo[PlayerManager.MYPLAYER_INDEX].playerObj.transform.position;
 		// Aims 1 unit above the player's pivot.
-		return new Vector3( Pos.x , ( PlayerManager.instance.m_PlayerInfo[0].playerObj.transform.position.y + 1.0f ) , Pos.z);
+		return new Vector3( Pos.x , ( PlayerManager.instance.m_PlayerInfo[PlayerManager.MYPLAYER_INDEX].playerObj.transform.position.y + 1.0f ) , Pos.z);
 	}
 
 	float GetDistance()

@@ -43,7 +43,7 @@ public class BlacksmithShopEnchant : System.IDisposable
         }
 
         // Always reads the first entry of the player info list.
-        m_kPlayerInfo = PlayerManager.instance.m_PlayerInfo[0];
+        m_kPlayerInfo = PlayerManager.instance.m_PlayerInfo[PlayerManager.MYPLAYER_INDEX];
     }
 
     public ItemDataExtension CurrentItem

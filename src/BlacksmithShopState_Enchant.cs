@@ -265,7 +265,7 @@ public class BlacksmithShopState_Enchant : BlacksmithShopState
 		}
 
 		// 골드부족.
-		if (PlayerManager.instance.m_PlayerInfo[0].gold < iMinLowRate)
+		if (PlayerManager.instance.m_PlayerInfo[PlayerManager.MYPLAYER_INDEX].gold < iMinLowRate)
 		{
 			kAlertMessage = "골드가 부족하여 아이템을 등록할 수 없습니다.";
 			PopupManager.instance.ShowPopupOneButton(kAlertMessage, CDataManager.m_LocalText["ok"]);

@@ -43,7 +43,7 @@ public class BlacksmithShopState_MainMenu : BlacksmithShopState
 
 	protected override void OnState()
 	{
-		string name = PlayerManager.instance.m_PlayerInfo[0].strName;
+		string name = PlayerManager.instance.m_PlayerInfo[PlayerManager.MYPLAYER_INDEX].strName;
 
 
 		// Range with integers excludes the upper bound, so with Length-1 the last entry, index 6,

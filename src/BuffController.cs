@@ -503,7 +503,7 @@ public class BuffController
 								m_CharBase.m_bGuardPress = false;
 								
 								m_CharBase.ShieldGuard_Unlock();
-								if(m_CharBase.m_IngameObjectID == PlayerManager.instance.m_PlayerInfo[0].playerCharBase.m_IngameObjectID)
+								if(m_CharBase.m_IngameObjectID == PlayerManager.instance.m_PlayerInfo[PlayerManager.MYPLAYER_INDEX].playerCharBase.m_IngameObjectID)
 								{
 								}
 								

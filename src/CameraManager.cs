@@ -539,7 +539,7 @@ public class CameraManager : MonoBehaviour
             temp = new Vector3(temp.x, 0, m_tfCameraMove.forward.z);
 
             // 임시방편
-            switch (PlayerManager.instance.m_PlayerInfo[0].jobType)
+            switch (PlayerManager.instance.m_PlayerInfo[PlayerManager.MYPLAYER_INDEX].jobType)
             {
                 case eCharacter.eWarrior:
                     m_CharacterController = PlayerManager.instance.m_MyCharScrObj.GetComponent<MyCharacterController>();
@@ -1047,7 +1047,7 @@ public class CameraManager : MonoBehaviour
 	/// </summary>
 	private void TargetFocusOff()
 	{
-		m_CenterPosObj.transform.position = PlayerManager.instance.m_PlayerInfo[0].playerCharBase.m_MyObj.transform.position;
+		m_CenterPosObj.transform.position = PlayerManager.instance.m_PlayerInfo[PlayerManager.MYPLAYER_INDEX].playerCharBase.m_MyObj.transform.position;
 		m_gobjTarget = m_gobjCharacter;
 		
 		ChangeCameraMode(m_ePreCameraViewType);

@@ -231,7 +231,7 @@ public class CharacterBase : KSMono
         m_AttackInfos.Clear();
         m_currSkillIndex = 0;
         // 내 캐릭터는 가진 스킬을 모두 올려 둡니다 (스킬 창은 슬롯의 스킬 코드로 바로 찾습니다).
-        if (PlayerManager.instance.m_PlayerInfo[0].playerCharBase == this)
+        if (PlayerManager.instance.m_PlayerInfo[PlayerManager.MYPLAYER_INDEX].playerCharBase == this)
             foreach (int nSkill in SkillDataManager.instance.MySkills.Keys)
                 GetAttackInfo(nSkill);
         // NPC 는 행이 잇는 스킬을 올려 둡니다 (NpcAI 는 m_AttackInfos 를 스킬 코드로 바로 읽습니다).
@@ -470,7 +470,7 @@ public class CharacterBase : KSMono
             MissionManager.instance.CheckMission_NpcType(kNpcAI.GetNpcProp());
             // 튜토리얼의 몬스터 처치 단계(1층)는 쓰러진 몬스터를 셉니다.
             if (TutorialManager.instance.m_TutorialStepType == eTUTORIAL_STEP.NPCKILL)
-                TutorialManager.instance.Check_CompleteTutorial(PlayerManager.instance.playerInfoList[0].m_CurFloor);
+                TutorialManager.instance.Check_CompleteTutorial(PlayerManager.instance.playerInfoList[PlayerManager.MYPLAYER_INDEX].m_CurFloor);
         }
     }
 
@@ -481,7 +481,7 @@ public class CharacterBase : KSMono
         m_AttackTarget = null;
         if (m_BuffController != null)
             m_BuffController.AllBuffEnd();
-        if (m_CharacterType != eCharacter.eNPC && m_CharacterType != eCharacter.eHERONPC && PlayerManager.instance.m_PlayerInfo.Count > 0 && this == PlayerManager.instance.m_PlayerInfo[0].playerCharBase)
+        if (m_CharacterType != eCharacter.eNPC && m_CharacterType != eCharacter.eHERONPC && PlayerManager.instance.m_PlayerInfo.Count > 0 && this == PlayerManager.instance.m_PlayerInfo[PlayerManager.MYPLAYER_INDEX].playerCharBase)
             ShowRisenPopup();
     }
 

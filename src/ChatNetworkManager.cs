@@ -190,7 +190,7 @@ public class ChatNetworkManager : IxbeTra
 
             // Sender is not put in the JSON. The receiver takes it from the channel's sender
             // field.
-            m_chat.sender = PlayerManager.instance.m_PlayerInfo[0].strName;
+            m_chat.sender = PlayerManager.instance.m_PlayerInfo[PlayerManager.MYPLAYER_INDEX].strName;
 
             string strChatMessage = LitJson.JsonMapper.ToJson(chat);
 

@@ -549,7 +549,7 @@ public class CinemaSceneManager : IxbeTra
 
 		if (!InGameManager.instance.m_bLastAttackEffect)
 		{
-			PlayerManager.instance.m_PlayerInfo[0].naviObj.SetActive(true);
+			PlayerManager.instance.m_PlayerInfo[PlayerManager.MYPLAYER_INDEX].naviObj.SetActive(true);
 		}
 
 		CharacterBase player = PlayerManager.instance.GetMyPlayerInfo().playerCharBase;
@@ -573,7 +573,7 @@ public class CinemaSceneManager : IxbeTra
 
 		if (!InGameManager.instance.m_bLastAttackEffect)
 		{
-			PlayerManager.instance.m_PlayerInfo[0].naviObj.SetActive(true);
+			PlayerManager.instance.m_PlayerInfo[PlayerManager.MYPLAYER_INDEX].naviObj.SetActive(true);
 		}
 
 		CharacterBase player = PlayerManager.instance.GetMyPlayerInfo().playerCharBase;

@@ -160,7 +160,7 @@ public class CommandObject : DebugObject
                 List<CharacterBase> cbList = new List<CharacterBase>();
                 if( p_strOption[1].Equals("player"))
                 {
-                    CharacterBase player = PlayerManager.instance.m_PlayerInfo[0].playerObj.GetComponent<CharacterBase>();
+                    CharacterBase player = PlayerManager.instance.m_PlayerInfo[PlayerManager.MYPLAYER_INDEX].playerObj.GetComponent<CharacterBase>();
                     if( null != player)
                     {
                         cbList.Add( player );
@@ -168,7 +168,7 @@ public class CommandObject : DebugObject
                 }
                 else if( p_strOption[1].Equals("all") )
                 {
-                    CharacterBase player = PlayerManager.instance.m_PlayerInfo[0].playerObj.GetComponent<CharacterBase>();
+                    CharacterBase player = PlayerManager.instance.m_PlayerInfo[PlayerManager.MYPLAYER_INDEX].playerObj.GetComponent<CharacterBase>();
                     List<CharacterBase> listTargets = player.m_CharAi.FindTarget( eTargetState.eFRIENDLY , null , 0 );
                     if(null != listTargets && 0<listTargets.Count)
                     {

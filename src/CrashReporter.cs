@@ -202,9 +202,9 @@ public class CrashReporter : MonoBehaviour
 			{
 				// Only the first player entry supplies the name; an empty string is returned when
 				// it or a parent is null.
-				if(PlayerManager.instance.m_PlayerInfo[0] != null)
+				if(PlayerManager.instance.m_PlayerInfo[PlayerManager.MYPLAYER_INDEX] != null)
 				{
-					strCharacterName = PlayerManager.instance.m_PlayerInfo[0].strName;
+					strCharacterName = PlayerManager.instance.m_PlayerInfo[PlayerManager.MYPLAYER_INDEX].strName;
 				}
 			}
 		}

@@ -185,7 +185,7 @@ public class DropItemInfo{
             //돈으로 다 생성했다. 첫번째 돈에 닿았을때만 값을 추가해준다.
             if(i == 0) {
                 m_MoveDrop[i].Init(delegate() {
-                    PlayerManager.instance.m_PlayerInfo[0].playerCharBase.ShowDropGold(goldVal);
+                    PlayerManager.instance.m_PlayerInfo[PlayerManager.MYPLAYER_INDEX].playerCharBase.ShowDropGold(goldVal);
                 });
             }
         }

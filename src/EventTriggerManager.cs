@@ -162,7 +162,7 @@ public class EventTriggerManager : ObteVex.IxbeTra
         {
             m_cameraManager.ChangeCameraMode(CameraManager.CAMERA_VIEW.eNONE);
 
-            Transform target = PlayerManager.instance.m_PlayerInfo[0].playerObj.transform;
+            Transform target = PlayerManager.instance.m_PlayerInfo[PlayerManager.MYPLAYER_INDEX].playerObj.transform;
 
             CinemaSceneManager.instance.SetCutSceneTransform(Cutscene_Victory, target);
             CinemaSceneManager.instance.CutScenePlay(Cutscene_Victory);
@@ -423,9 +423,9 @@ public class EventTriggerManager : ObteVex.IxbeTra
                 {
                     InGameManager.instance.isCinema = true;
                     Run_StartSceneEvent(checker.EventData, Cutscene_Boss);
-                    if (PlayerManager.instance.playerInfoList[0].playerObj != null)
+                    if (PlayerManager.instance.playerInfoList[PlayerManager.MYPLAYER_INDEX].playerObj != null)
                     {
-                        AutoAI pAI = PlayerManager.instance.playerInfoList[0].playerObj.GetComponent<AutoAI>();
+                        AutoAI pAI = PlayerManager.instance.playerInfoList[PlayerManager.MYPLAYER_INDEX].playerObj.GetComponent<AutoAI>();
                         if (pAI.CheckMontionStateChange())
                         {
                             pAI.SetAutoPlayState(AutoAI.eAutoProcessState.eEnding);
@@ -643,7 +643,7 @@ public class EventTriggerManager : ObteVex.IxbeTra
                     int nSkillNum = int.Parse(data.ActionValue);
                     List<long> characterStatusIDs = new List<long>();
                     int nStatusNum = 0;
-                    CharacterBase OwnerCharObj = PlayerManager.instance.m_PlayerInfo[0].playerCharBase;
+                    CharacterBase OwnerCharObj = PlayerManager.instance.m_PlayerInfo[PlayerManager.MYPLAYER_INDEX].playerCharBase;
                     List<GameObject> checkers = areaChecker.Targets;
                     for (int i = 0; i < checkers.Count; ++i)
                     {
@@ -666,7 +666,7 @@ public class EventTriggerManager : ObteVex.IxbeTra
                     int nSkillNum = int.Parse(data.ActionValue);
                     List<long> characterStatusIDs = new List<long>();
                     int nStatusNum = 0;
-                    CharacterBase OwnerCharObj = PlayerManager.instance.m_PlayerInfo[0].playerCharBase;
+                    CharacterBase OwnerCharObj = PlayerManager.instance.m_PlayerInfo[PlayerManager.MYPLAYER_INDEX].playerCharBase;
 
                     for (int i = 0; i < PlayerManager.instance.m_PlayerInfo.Count; ++i)
                     {
@@ -689,7 +689,7 @@ public class EventTriggerManager : ObteVex.IxbeTra
                     int nSkillNum = int.Parse(data.ActionValue);
                     List<long> characterStatusIDs = new List<long>();
                     int nStatusNum = 0;
-                    CharacterBase OwnerCharObj = PlayerManager.instance.m_PlayerInfo[0].playerCharBase;
+                    CharacterBase OwnerCharObj = PlayerManager.instance.m_PlayerInfo[PlayerManager.MYPLAYER_INDEX].playerCharBase;
                     List<CharacterBase> npcTargets = NpcManager.instance.GetNpcTargetsBySpwaned();
                     for (int i = 0; i < npcTargets.Count; ++i)
                     {
@@ -712,7 +712,7 @@ public class EventTriggerManager : ObteVex.IxbeTra
                     int nSkillNum = int.Parse(data.ActionValue);
                     List<long> characterStatusIDs = new List<long>();
                     int nStatusNum = 0;
-                    CharacterBase OwnerCharObj = PlayerManager.instance.m_PlayerInfo[0].playerCharBase;
+                    CharacterBase OwnerCharObj = PlayerManager.instance.m_PlayerInfo[PlayerManager.MYPLAYER_INDEX].playerCharBase;
                     for (int i = 0; i < data.ActionTargets.Count; ++i)
                     {
                         if (NpcManager.instance.m_NpcSpawnGroupInfos.ContainsKey(data.ActionTargets[i]))
@@ -735,7 +735,7 @@ public class EventTriggerManager : ObteVex.IxbeTra
                     int nSkillNum = int.Parse(data.ActionValue);
                     List<long> characterStatusIDs = new List<long>();
                     int nStatusNum = 0;
-                    CharacterBase OwnerCharObj = PlayerManager.instance.m_PlayerInfo[0].playerCharBase;
+                    CharacterBase OwnerCharObj = PlayerManager.instance.m_PlayerInfo[PlayerManager.MYPLAYER_INDEX].playerCharBase;
                     List<CharacterBase> npcTargets = NpcManager.instance.GetNpcTargetsBySpwaned();
 
                     for (int i = 0; i < npcTargets.Count; ++i)
@@ -849,9 +849,9 @@ public class EventTriggerManager : ObteVex.IxbeTra
                             }
 
 
-                            if (PlayerManager.instance.playerInfoList[0].playerObj != null)
+                            if (PlayerManager.instance.playerInfoList[PlayerManager.MYPLAYER_INDEX].playerObj != null)
                             {
-                                AutoAI pAI = PlayerManager.instance.playerInfoList[0].playerObj.GetComponent<AutoAI>();
+                                AutoAI pAI = PlayerManager.instance.playerInfoList[PlayerManager.MYPLAYER_INDEX].playerObj.GetComponent<AutoAI>();
                                 // Auto-play resumes after the talk only when auto was switched on
                                 // for the current game mode. The mode value is used as a byte
                                 // index.
@@ -928,7 +928,7 @@ public class EventTriggerManager : ObteVex.IxbeTra
         {
             SceneManager.instance.GetUIComponent(SceneManager.eCOMPONENT.Timer).gameObject.SetActive(false);
         }
-        PlayerManager.instance.m_PlayerInfo[0].playerCharBase.SetChangeMotionState(MOTION_STATE.VICTORY);
+        PlayerManager.instance.m_PlayerInfo[PlayerManager.MYPLAYER_INDEX].playerCharBase.SetChangeMotionState(MOTION_STATE.VICTORY);
         List<CharacterBase> monsterCharObjects = NpcManager.instance.GetMonsterCharObjects();
         for (int i=0;i < monsterCharObjects.Count; ++i)
         {
@@ -1089,7 +1089,7 @@ public class EventTriggerManager : ObteVex.IxbeTra
             // 되돌릴 곳 인덱스를 잘 가져왔다면 처리
             if (nIndex != -1)
             {
-                PlayerManager.instance.m_PlayerInfo[0].playerCharBase.attackTarget = null;
+                PlayerManager.instance.m_PlayerInfo[PlayerManager.MYPLAYER_INDEX].playerCharBase.attackTarget = null;
                 m_bResetChecker = true;
                 SpawnDataManager.instance.m_WayPointIdx = 1;
 
@@ -1204,12 +1204,12 @@ public class EventTriggerManager : ObteVex.IxbeTra
 
         if (SceneManager.instance.GetCurGameMode() == SceneManager.eGAMEMODE.eMODE_CHAPTER)
         {
-            AutoAI pAI = PlayerManager.instance.playerInfoList[0].playerObj.GetComponent<AutoAI>();
+            AutoAI pAI = PlayerManager.instance.playerInfoList[PlayerManager.MYPLAYER_INDEX].playerObj.GetComponent<AutoAI>();
             pAI.SetAutoPlayState(AutoAI.eAutoProcessState.eNone);
             InGameManager.instance.HideUI();
             InGameManager.instance.SetActiveAllUI(false);
 
-            Transform target = PlayerManager.instance.m_PlayerInfo[0].playerObj.transform;
+            Transform target = PlayerManager.instance.m_PlayerInfo[PlayerManager.MYPLAYER_INDEX].playerObj.transform;
         }
         else if( SceneManager.instance.GetCurGameMode() == SceneManager.eGAMEMODE.eNPC_TEST_TOOL )
         {

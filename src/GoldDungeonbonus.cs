@@ -31,7 +31,7 @@ public class GoldDungeonbonus : MonoBehaviour
     void OnTriggerStay(Collider p_Collider)
     {
         // Only the first player's character can take the bonus, and only once.
-        if (p_Collider.GetComponent<CharacterBase>() == PlayerManager.instance.playerInfoList[0].playerCharBase && !m_bUse)
+        if (p_Collider.GetComponent<CharacterBase>() == PlayerManager.instance.playerInfoList[PlayerManager.MYPLAYER_INDEX].playerCharBase && !m_bUse)
         {                                                   //0이면 e치트 1이면 q치트
             // Random.Range with integers excludes the upper bound, so the index is 0 or 1.
             p_Collider.GetComponent<CharacterBase>().Cheat(GoldDungeonManager.instance.kcKeyCodeList[Random.Range(0,2)]);

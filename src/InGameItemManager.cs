@@ -436,7 +436,7 @@ public class InGameItemManager : ObteVex.IxbeTra
     {
         double drop = 0;
 
-        PlayerInfo player = PlayerManager.instance.m_PlayerInfo[0];
+        PlayerInfo player = PlayerManager.instance.m_PlayerInfo[PlayerManager.MYPLAYER_INDEX];
         int val = Random.Range(CDataManager.m_NpcDropDataDic[npcDropIdx][dropIdx].ValueCnt_Min, CDataManager.m_NpcDropDataDic[npcDropIdx][dropIdx].ValueCnt_Max + 1);
 
 		// 재화 획득 보상 효과 계수
@@ -529,7 +529,7 @@ public class InGameItemManager : ObteVex.IxbeTra
 
     int GetRealIndex(int groupID, int idx)
     {
-        PlayerInfo player = PlayerManager.instance.m_PlayerInfo[0];
+        PlayerInfo player = PlayerManager.instance.m_PlayerInfo[PlayerManager.MYPLAYER_INDEX];
 
         //정상적으로 들어 왔을 때
         if(player.m_CurFloor >= CDataManager.m_RandomBoxDataDic[groupID][idx].limitStage)
@@ -565,7 +565,7 @@ public class InGameItemManager : ObteVex.IxbeTra
         }
         else
         {
-            int job = (int)PlayerManager.instance.m_PlayerInfo[0].jobType;
+            int job = (int)PlayerManager.instance.m_PlayerInfo[PlayerManager.MYPLAYER_INDEX].jobType;
 
             string idx1 = job.ToString();
             // The "0" prefix gives a two-digit field only while itemTier is a single digit.
@@ -705,7 +705,7 @@ public class InGameItemManager : ObteVex.IxbeTra
 	/// <returns>레벨업 가격</returns>
 	public double GetLevelUpPrice(ItemData itemData)
 	{
-		PlayerInfo player = PlayerManager.instance.m_PlayerInfo[0];
+		PlayerInfo player = PlayerManager.instance.m_PlayerInfo[PlayerManager.MYPLAYER_INDEX];
 
 		int newLv = itemData.enchantLevel + 1;
 		double tmpPrice = GetItemPrice(itemData, newLv);
@@ -1155,7 +1155,7 @@ public class InGameItemManager : ObteVex.IxbeTra
 	/// <param name="exp">획득할 경험치</param>
 	public void GainExp(float exp)
 	{
-		PlayerInfo player = PlayerManager.instance.m_PlayerInfo[0];
+		PlayerInfo player = PlayerManager.instance.m_PlayerInfo[PlayerManager.MYPLAYER_INDEX];
 
 		long getExp1 = 0;
 		long getExp2 = 0;
@@ -1186,10 +1186,10 @@ public class InGameItemManager : ObteVex.IxbeTra
             player.GainedExp += getExp1;
 
             InGameManager.instance.m_nTotalGainExp += getExp1;
-            PlayerManager.instance.m_PlayerInfo[0].exp = PlayerManager.instance.m_PlayerInfo[0].exp + getExp1;
+            PlayerManager.instance.m_PlayerInfo[PlayerManager.MYPLAYER_INDEX].exp = PlayerManager.instance.m_PlayerInfo[PlayerManager.MYPLAYER_INDEX].exp + getExp1;
             // When exp reaches the level threshold, the level-up is requested from the server
             // rather than applied here.
-            if (PlayerManager.instance.m_PlayerInfo[0].exp >= PlayerManager.instance.GetFactorInfoMaxExp(player))
+            if (PlayerManager.instance.m_PlayerInfo[PlayerManager.MYPLAYER_INDEX].exp >= PlayerManager.instance.GetFactorInfoMaxExp(player))
             {
                 NetworkManager.instance.networkSender.SendPlayerLevelUp(getExp1);
             }
@@ -1220,7 +1220,7 @@ public class InGameItemManager : ObteVex.IxbeTra
         // Copies the new level and exp into the current character info before abilities are
         // recalculated.
         InGameManager.instance.m_GameSaveState = InGameManager.eGAME_SAVE_STATE.NONE;
-		PlayerInfo player = PlayerManager.instance.m_PlayerInfo[0];
+		PlayerInfo player = PlayerManager.instance.m_PlayerInfo[PlayerManager.MYPLAYER_INDEX];
 		InGameManager.instance.m_bLevelUp = true;
 
 		UserManager.instance.m_CurPlayingCharInfo.playerInfo.level	= player.level;
@@ -1267,7 +1267,7 @@ public class InGameItemManager : ObteVex.IxbeTra
         bool isTranslator = false;
         int petIndex = 0;
 
-        PlayerInfo player = PlayerManager.instance.m_PlayerInfo[0];
+        PlayerInfo player = PlayerManager.instance.m_PlayerInfo[PlayerManager.MYPLAYER_INDEX];
 
         // dropIdx is used unchecked here, so a -1 from GetDropIndexInGroup fails at this lookup.
         var drop = CDataManager.m_NpcDropDataDic[drop_id][dropIdx].DropType;

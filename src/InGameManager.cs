@@ -539,7 +539,7 @@ public class InGameManager : IxbeTra
         {
             if (PlayerManager.instance.m_PlayerInfo == null || PlayerManager.instance.m_PlayerInfo.Count == 0)
                 return null;
-            return PlayerManager.instance.m_PlayerInfo[0];
+            return PlayerManager.instance.m_PlayerInfo[PlayerManager.MYPLAYER_INDEX];
         }
     }
 
@@ -697,7 +697,7 @@ public class InGameManager : IxbeTra
     // 환생 창이 열릴 때: 지금 층에서 환생하면 받을 보상입니다 (로컬 서버 OnRebirthReward 와 같은 식).
     public void SetRebirthGoodsReward()
     {
-        PlayerInfo kInfo = PlayerManager.instance.m_PlayerInfo[0];
+        PlayerInfo kInfo = PlayerManager.instance.m_PlayerInfo[PlayerManager.MYPLAYER_INDEX];
         CExcelData_MAP_FACTOR_DATA kFactor = CExcelData_MAP_FACTOR_DATA.instance;
         int nFloor = kInfo.m_CurFloor;
         m_RebirthExpReward = (int)(nFloor + kFactor.MAP_FACTOR_DATABASE_GetSTAGE_REBORN_EXP_COEF(0) * Mathf.Pow(nFloor, kFactor.MAP_FACTOR_DATABASE_GetSTAGE_REBORN_EXP_QUOT(0)));

@@ -796,7 +796,7 @@ public class InventoryManager : ObteVex.IxbeTra
     {
         // The lookup uses the indexer, so a sub-kind missing from the dictionary throws instead of
         // returning null; a null value means the slot is empty.
-        return PlayerManager.instance.m_PlayerInfo[0].curEquipItems.m_dicItems[item.ItemSubKind];
+        return PlayerManager.instance.m_PlayerInfo[PlayerManager.MYPLAYER_INDEX].curEquipItems.m_dicItems[item.ItemSubKind];
     }
 
 
@@ -1017,7 +1017,7 @@ public class InventoryManager : ObteVex.IxbeTra
         if (equipItem.m_ItemOwner == blame_messages.ItemOwner.IO_PLAYER)
         {
             //Player 의 장비를 찾아 넣어준다.
-            PlayerManager.instance.m_PlayerInfo[0].curEquipItems.SetEquip(equipItem);
+            PlayerManager.instance.m_PlayerInfo[PlayerManager.MYPLAYER_INDEX].curEquipItems.SetEquip(equipItem);
         }
         else
         {

@@ -27,7 +27,7 @@ public class LeaderSlot : PartySlot
 
         // PlayerInfo is only cached for a non-null character, so GetItemStatus and GetEquipedItems
         // are valid only after a character has been inserted.
-        m_kPlayerInfo = PlayerManager.instance.m_PlayerInfo[0];
+        m_kPlayerInfo = PlayerManager.instance.m_PlayerInfo[PlayerManager.MYPLAYER_INDEX];
         m_kPotrait.spriteName = m_kPlayerInfo.jobType.ToString();
     }
 

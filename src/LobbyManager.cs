@@ -372,7 +372,7 @@ public sealed class LobbyManager : IxbeTra
 		{
 			if( true == m_VillageUserInfos.ContainsKey( m_VillageUserIDList[i] ) )
 			{
-				if( false == m_VillageUserInfos[m_VillageUserIDList[i]].m_VpInfo.strName.Equals( PlayerManager.instance.m_PlayerInfo[0].strName ) )
+				if( false == m_VillageUserInfos[m_VillageUserIDList[i]].m_VpInfo.strName.Equals( PlayerManager.instance.m_PlayerInfo[PlayerManager.MYPLAYER_INDEX].strName ) )
 				{
 					if(  null != m_VillageUserInfos[m_VillageUserIDList[i]].m_VpInfo.playerObj )
 					{
@@ -421,7 +421,7 @@ public sealed class LobbyManager : IxbeTra
 		
 		if( true == m_VillageUserInfos.ContainsKey( objID ) )
 		{
-			if( false == m_VillageUserInfos[objID].m_VpInfo.strName.Equals( PlayerManager.instance.m_PlayerInfo[0].strName ) )
+			if( false == m_VillageUserInfos[objID].m_VpInfo.strName.Equals( PlayerManager.instance.m_PlayerInfo[PlayerManager.MYPLAYER_INDEX].strName ) )
 			{
 				m_VillageUserInfos[objID].m_VpInfo.playerObj = CharacterFactory.CreateCharacter( m_VillageUserInfos[objID].m_VpInfo , SceneManager.eMAP_CREATE_TYPE.VILLAGE ) ;
 				m_VillageUserInfos[objID].m_VpInfo.playerObj.SetActive( false );		

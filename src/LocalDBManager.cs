@@ -453,7 +453,7 @@ public class LocalDBManager : IxbeTra
 
     bool CheckSavedVersion()
     {
-        string sVersion = string.Concat("sVersion_", PlayerManager.instance.m_PlayerInfo[0].jobType);
+        string sVersion = string.Concat("sVersion_", PlayerManager.instance.m_PlayerInfo[PlayerManager.MYPLAYER_INDEX].jobType);
         long nVersion = 0;
         string strVer = string.Empty;
 
@@ -464,7 +464,7 @@ public class LocalDBManager : IxbeTra
 
         strVer = PlayerPrefs.GetString(sVersion);
         nVersion = Int64.Parse(strVer);
-        if (nVersion >= PlayerManager.instance.m_PlayerInfo[0].m_SavedVersion)
+        if (nVersion >= PlayerManager.instance.m_PlayerInfo[PlayerManager.MYPLAYER_INDEX].m_SavedVersion)
         {
             return true;
         }
@@ -542,7 +542,7 @@ public class LocalDBManager : IxbeTra
             m_DbData_Info_Goods = new DBDataInfo_Goods();
         }
         
-        m_DbData_Info_Goods.Gold               = (uint)PlayerManager.instance.m_PlayerInfo[0].gold;
+        m_DbData_Info_Goods.Gold               = (uint)PlayerManager.instance.m_PlayerInfo[PlayerManager.MYPLAYER_INDEX].gold;
     }
 
     public void PutAllGoodsData()
@@ -629,14 +629,14 @@ public class LocalDBManager : IxbeTra
     /// </summary>
     public void PutPotionLocalDB()
     {
-        var potionKeys = PlayerManager.instance.m_PlayerInfo[0].myPotionDic.Keys;
+        var potionKeys = PlayerManager.instance.m_PlayerInfo[PlayerManager.MYPLAYER_INDEX].myPotionDic.Keys;
         foreach (var pCode in potionKeys)
         {
             DBData_Potion dbData = new DBData_Potion();
             
             dbData.Code = pCode;
-            dbData.Count = PlayerManager.instance.m_PlayerInfo[0].myPotionDic[pCode].PotionCount;
-            dbData.StartTime = PlayerManager.instance.m_PlayerInfo[0].myPotionDic[pCode].StartTime;
+            dbData.Count = PlayerManager.instance.m_PlayerInfo[PlayerManager.MYPLAYER_INDEX].myPotionDic[pCode].PotionCount;
+            dbData.StartTime = PlayerManager.instance.m_PlayerInfo[PlayerManager.MYPLAYER_INDEX].myPotionDic[pCode].StartTime;
 
             bool find = false;
             for (int i = 0; i < m_DbDataInfo_Potion.Count; i++)
@@ -661,15 +661,15 @@ public class LocalDBManager : IxbeTra
     /// </summary>
     public void PutMyShopLocalDB()
     {
-        var potionKeys = PlayerManager.instance.m_PlayerInfo[0].myShopPurchaseDic.Keys;
+        var potionKeys = PlayerManager.instance.m_PlayerInfo[PlayerManager.MYPLAYER_INDEX].myShopPurchaseDic.Keys;
         
         foreach (var pCode in potionKeys)
         {
             DBData_MyShop dbData = new DBData_MyShop();
             
             dbData.Code = pCode;
-            dbData.Level = PlayerManager.instance.m_PlayerInfo[0].myShopPurchaseDic[pCode].Level;
-            dbData.StartTime = PlayerManager.instance.m_PlayerInfo[0].myShopPurchaseDic[pCode].StartTime;
+            dbData.Level = PlayerManager.instance.m_PlayerInfo[PlayerManager.MYPLAYER_INDEX].myShopPurchaseDic[pCode].Level;
+            dbData.StartTime = PlayerManager.instance.m_PlayerInfo[PlayerManager.MYPLAYER_INDEX].myShopPurchaseDic[pCode].StartTime;
 
             bool find = false;
             for (int i = 0; i < m_DbDataInfo_MyShop.Count; i++)
@@ -709,7 +709,7 @@ public class LocalDBManager : IxbeTra
     
     public string GetCharacterSaveKey()
     {
-        return SaveKey_Char + PlayerManager.instance.m_PlayerInfo[0].jobType;
+        return SaveKey_Char + PlayerManager.instance.m_PlayerInfo[PlayerManager.MYPLAYER_INDEX].jobType;
     }
 
     public void SaveCharacter()
@@ -722,9 +722,9 @@ public class LocalDBManager : IxbeTra
         {
             return;
         }
-        if (CheckPlayerDBData(PlayerManager.instance.m_PlayerInfo[0]))
+        if (CheckPlayerDBData(PlayerManager.instance.m_PlayerInfo[PlayerManager.MYPLAYER_INDEX]))
         {
-            string regKeyPlayer = SaveKey_Char + PlayerManager.instance.m_PlayerInfo[0].jobType;
+            string regKeyPlayer = SaveKey_Char + PlayerManager.instance.m_PlayerInfo[PlayerManager.MYPLAYER_INDEX].jobType;
             string playerJson = GetCharacterDBData();
             PlayerPrefs.SetString(regKeyPlayer, playerJson);
         }
@@ -766,7 +766,7 @@ public class LocalDBManager : IxbeTra
                 PlayerPrefs.SetString(regKeySummon, summonString);
             }
             
-            string regKeySummonCode = SaveKey_SummonCode + PlayerManager.instance.m_PlayerInfo[0].jobType;
+            string regKeySummonCode = SaveKey_SummonCode + PlayerManager.instance.m_PlayerInfo[PlayerManager.MYPLAYER_INDEX].jobType;
             
             PlayerPrefs.SetString(regKeySummonCode, pivotCode);
         } 
@@ -795,7 +795,7 @@ public class LocalDBManager : IxbeTra
                 PlayerPrefs.SetString(regKeyPotion, potionString);
             }
             
-            string regKeyPotionCode = SaveKey_Potion + PlayerManager.instance.m_PlayerInfo[0].jobType;
+            string regKeyPotionCode = SaveKey_Potion + PlayerManager.instance.m_PlayerInfo[PlayerManager.MYPLAYER_INDEX].jobType;
             
             PlayerPrefs.SetString(regKeyPotionCode, pivotCode);
         } 
@@ -824,7 +824,7 @@ public class LocalDBManager : IxbeTra
                 PlayerPrefs.SetString(regKeyMyShop, myShopString);
             }
             
-            string regKeyMyShopCode = SaveKey_MyShop + PlayerManager.instance.m_PlayerInfo[0].jobType;
+            string regKeyMyShopCode = SaveKey_MyShop + PlayerManager.instance.m_PlayerInfo[PlayerManager.MYPLAYER_INDEX].jobType;
             
             PlayerPrefs.SetString(regKeyMyShopCode, pivotCode);
         } 
@@ -833,14 +833,14 @@ public class LocalDBManager : IxbeTra
 
     public void SavePlayerPvpData()
     {
-        string regKeyPlayerPvp = "pvpData_" + PlayerManager.instance.m_PlayerInfo[0].jobType;
-        string playerPvpJson = GetPlayerPvpDBData(PlayerManager.instance.m_PlayerInfo[0].m_PvpInfo);
+        string regKeyPlayerPvp = "pvpData_" + PlayerManager.instance.m_PlayerInfo[PlayerManager.MYPLAYER_INDEX].jobType;
+        string playerPvpJson = GetPlayerPvpDBData(PlayerManager.instance.m_PlayerInfo[PlayerManager.MYPLAYER_INDEX].m_PvpInfo);
         PlayerPrefs.SetString(regKeyPlayerPvp, playerPvpJson);
     }
 
     public void SaveTutorial()
     {
-        string regKeyTutorial = SaveKey_Tutorial + PlayerManager.instance.m_PlayerInfo[0].jobType;
+        string regKeyTutorial = SaveKey_Tutorial + PlayerManager.instance.m_PlayerInfo[PlayerManager.MYPLAYER_INDEX].jobType;
         string tutorialStatJson = GetTutorialDBData();
         PlayerPrefs.SetString(regKeyTutorial, tutorialStatJson);
     }
@@ -856,7 +856,7 @@ public class LocalDBManager : IxbeTra
             return;
         }
 
-        string regKeyPlayer = SaveKey_Char + PlayerManager.instance.m_PlayerInfo[0].jobType;
+        string regKeyPlayer = SaveKey_Char + PlayerManager.instance.m_PlayerInfo[PlayerManager.MYPLAYER_INDEX].jobType;
 
         string playerJson = null;
         string charDB = null;
@@ -886,7 +886,7 @@ public class LocalDBManager : IxbeTra
         string regKeyPotionCode         = null;
         string[] aPotionCodes = null;
 
-        regKeyPotionCode = SaveKey_Potion + PlayerManager.instance.m_PlayerInfo[0].jobType;
+        regKeyPotionCode = SaveKey_Potion + PlayerManager.instance.m_PlayerInfo[PlayerManager.MYPLAYER_INDEX].jobType;
 
         if (!PlayerPrefs.HasKey(regKeyPotionCode))
         {
@@ -938,7 +938,7 @@ public class LocalDBManager : IxbeTra
         string regKeyMyShopCode = null;
         string[] aMyShopCodes = null;
 
-        regKeyMyShopCode = SaveKey_MyShop + PlayerManager.instance.m_PlayerInfo[0].jobType;
+        regKeyMyShopCode = SaveKey_MyShop + PlayerManager.instance.m_PlayerInfo[PlayerManager.MYPLAYER_INDEX].jobType;
 
         if (!PlayerPrefs.HasKey(regKeyMyShopCode))
         {
@@ -987,7 +987,7 @@ public class LocalDBManager : IxbeTra
 
     public void LoadPlayerPvpData()
     {
-        string regKeyPlayerPvp = "pvpData_" + PlayerManager.instance.m_PlayerInfo[0].jobType;
+        string regKeyPlayerPvp = "pvpData_" + PlayerManager.instance.m_PlayerInfo[PlayerManager.MYPLAYER_INDEX].jobType;
 
         if (!PlayerPrefs.HasKey(regKeyPlayerPvp))
         {
@@ -1004,11 +1004,11 @@ public class LocalDBManager : IxbeTra
         {
             return;
         }
-        if (PlayerManager.instance.m_PlayerInfo[0].m_PvpInfo == null)
+        if (PlayerManager.instance.m_PlayerInfo[PlayerManager.MYPLAYER_INDEX].m_PvpInfo == null)
         {
-            PlayerManager.instance.m_PlayerInfo[0].m_PvpInfo = new PlayerPvpInfo();
+            PlayerManager.instance.m_PlayerInfo[PlayerManager.MYPLAYER_INDEX].m_PvpInfo = new PlayerPvpInfo();
         }
-        PlayerManager.instance.m_PlayerInfo[0].m_PvpInfo = JsonUtility.FromJson <PlayerPvpInfo>(pvpDB);
+        PlayerManager.instance.m_PlayerInfo[PlayerManager.MYPLAYER_INDEX].m_PvpInfo = JsonUtility.FromJson <PlayerPvpInfo>(pvpDB);
     }
 
     public void LoadTutorial()
@@ -1024,13 +1024,13 @@ public class LocalDBManager : IxbeTra
             UserManager.instance.m_CurPlayingCharInfo.playerInfo.RebirthTimes = m_LoadCharDB.RebirthTimes;
             UserManager.instance.m_CurPlayingCharInfo.playerInfo.m_CurFloor = m_LoadCharDB.CurFloor;
 
-            PlayerManager.instance.m_PlayerInfo[0].level = m_LoadCharDB.Level;
-            PlayerManager.instance.m_PlayerInfo[0].exp = m_LoadCharDB.Exp;
-            PlayerManager.instance.m_PlayerInfo[0].RebirthTimes = m_LoadCharDB.RebirthTimes;
-            PlayerManager.instance.m_PlayerInfo[0].m_CurFloor = m_LoadCharDB.CurFloor;
-            PlayerManager.instance.m_PlayerInfo[0].MySkillPoint = (int)m_LoadCharDB.SkillPoint_1;
+            PlayerManager.instance.m_PlayerInfo[PlayerManager.MYPLAYER_INDEX].level = m_LoadCharDB.Level;
+            PlayerManager.instance.m_PlayerInfo[PlayerManager.MYPLAYER_INDEX].exp = m_LoadCharDB.Exp;
+            PlayerManager.instance.m_PlayerInfo[PlayerManager.MYPLAYER_INDEX].RebirthTimes = m_LoadCharDB.RebirthTimes;
+            PlayerManager.instance.m_PlayerInfo[PlayerManager.MYPLAYER_INDEX].m_CurFloor = m_LoadCharDB.CurFloor;
+            PlayerManager.instance.m_PlayerInfo[PlayerManager.MYPLAYER_INDEX].MySkillPoint = (int)m_LoadCharDB.SkillPoint_1;
             
-            PutCharacterData(PlayerManager.instance.m_PlayerInfo[0]);
+            PutCharacterData(PlayerManager.instance.m_PlayerInfo[PlayerManager.MYPLAYER_INDEX]);
         }
     }
 
@@ -1059,8 +1059,8 @@ public class LocalDBManager : IxbeTra
         if (m_LoadPotionDB != null)
         {
             m_DbDataInfo_Potion.Clear();
-            PlayerManager.instance.m_PlayerInfo[0].myPotionDic = null;
-            PlayerManager.instance.m_PlayerInfo[0].myPotionDic = new Dictionary<int, PotionData>();
+            PlayerManager.instance.m_PlayerInfo[PlayerManager.MYPLAYER_INDEX].myPotionDic = null;
+            PlayerManager.instance.m_PlayerInfo[PlayerManager.MYPLAYER_INDEX].myPotionDic = new Dictionary<int, PotionData>();
 
             for (int i = 0; i < m_LoadPotionDB.Count; ++i)
             {
@@ -1068,16 +1068,16 @@ public class LocalDBManager : IxbeTra
                 {
                     PotionData newPotionData = GetPotionLoadedDBData(m_LoadPotionDB[i]);
                     
-                    if (PlayerManager.instance.m_PlayerInfo[0].myPotionDic.ContainsKey(m_LoadPotionDB[i].Code))
+                    if (PlayerManager.instance.m_PlayerInfo[PlayerManager.MYPLAYER_INDEX].myPotionDic.ContainsKey(m_LoadPotionDB[i].Code))
                     {
 
-                        PlayerManager.instance.m_PlayerInfo[0].myPotionDic[m_LoadPotionDB[i].Code].PotionCount = newPotionData.PotionCount;
-                        PlayerManager.instance.m_PlayerInfo[0].myPotionDic[m_LoadPotionDB[i].Code].StartTime = newPotionData.StartTime;
+                        PlayerManager.instance.m_PlayerInfo[PlayerManager.MYPLAYER_INDEX].myPotionDic[m_LoadPotionDB[i].Code].PotionCount = newPotionData.PotionCount;
+                        PlayerManager.instance.m_PlayerInfo[PlayerManager.MYPLAYER_INDEX].myPotionDic[m_LoadPotionDB[i].Code].StartTime = newPotionData.StartTime;
 
                     }
                     else
                     {
-                        PlayerManager.instance.m_PlayerInfo[0].myPotionDic.Add(m_LoadPotionDB[i].Code, newPotionData);
+                        PlayerManager.instance.m_PlayerInfo[PlayerManager.MYPLAYER_INDEX].myPotionDic.Add(m_LoadPotionDB[i].Code, newPotionData);
                     }
                 }
             }
@@ -1089,21 +1089,21 @@ public class LocalDBManager : IxbeTra
         if (m_LoadMyShopDB != null)
         {
             m_DbDataInfo_MyShop.Clear();
-            PlayerManager.instance.m_PlayerInfo[0].myShopPurchaseDic = null;
-            PlayerManager.instance.m_PlayerInfo[0].myShopPurchaseDic = new Dictionary<int, ShopData>();
+            PlayerManager.instance.m_PlayerInfo[PlayerManager.MYPLAYER_INDEX].myShopPurchaseDic = null;
+            PlayerManager.instance.m_PlayerInfo[PlayerManager.MYPLAYER_INDEX].myShopPurchaseDic = new Dictionary<int, ShopData>();
 
             for (int i = 0; i < m_LoadMyShopDB.Count; ++i)
             {
                 if (m_LoadMyShopDB[i] != null)
                 {
                     ShopData newShopData = GetMyShopLoadedDBData(m_LoadMyShopDB[i]);
-                    if (!PlayerManager.instance.m_PlayerInfo[0].myShopPurchaseDic.ContainsKey(m_LoadMyShopDB[i].Code))
+                    if (!PlayerManager.instance.m_PlayerInfo[PlayerManager.MYPLAYER_INDEX].myShopPurchaseDic.ContainsKey(m_LoadMyShopDB[i].Code))
                     {
-                        PlayerManager.instance.m_PlayerInfo[0].myShopPurchaseDic.Add(m_LoadMyShopDB[i].Code, newShopData);
+                        PlayerManager.instance.m_PlayerInfo[PlayerManager.MYPLAYER_INDEX].myShopPurchaseDic.Add(m_LoadMyShopDB[i].Code, newShopData);
                     }
                     else
                     {
-                        PlayerManager.instance.m_PlayerInfo[0].myShopPurchaseDic[m_LoadMyShopDB[i].Code] = newShopData;
+                        PlayerManager.instance.m_PlayerInfo[PlayerManager.MYPLAYER_INDEX].myShopPurchaseDic[m_LoadMyShopDB[i].Code] = newShopData;
                     }
                 }
             }
@@ -1122,7 +1122,7 @@ public class LocalDBManager : IxbeTra
             return;
         }
         
-        string regKeyPlayer = SaveKey_Char + PlayerManager.instance.m_PlayerInfo[0].jobType;
+        string regKeyPlayer = SaveKey_Char + PlayerManager.instance.m_PlayerInfo[PlayerManager.MYPLAYER_INDEX].jobType;
 
         if (PlayerPrefs.HasKey(regKeyPlayer))
         {
@@ -1194,9 +1194,9 @@ public class LocalDBManager : IxbeTra
 
     public void SaveVersion()
     {
-        string sVersion = string.Concat("sVersion_", PlayerManager.instance.m_PlayerInfo[0].jobType);
+        string sVersion = string.Concat("sVersion_", PlayerManager.instance.m_PlayerInfo[PlayerManager.MYPLAYER_INDEX].jobType);
 
-        string nVersion = (++PlayerManager.instance.m_PlayerInfo[0].m_SavedVersion).ToString();
+        string nVersion = (++PlayerManager.instance.m_PlayerInfo[PlayerManager.MYPLAYER_INDEX].m_SavedVersion).ToString();
 
         PlayerPrefs.SetString(sVersion, nVersion);
     }

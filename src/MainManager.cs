@@ -1058,7 +1058,7 @@ public sealed class MainManager : KSMono
     public string GetSaveTimeKey()
     {
         // Builds the same per-job key that the background time methods build inline.
-        return m_BgTimeKey + PlayerManager.instance.m_PlayerInfo[0].jobType;
+        return m_BgTimeKey + PlayerManager.instance.m_PlayerInfo[PlayerManager.MYPLAYER_INDEX].jobType;
     }
 
 
@@ -1078,7 +1078,7 @@ public sealed class MainManager : KSMono
             return;
         }
         string cTime = System.DateTime.Now.Ticks.ToString();
-        string strKey = m_BgTimeKey + PlayerManager.instance.m_PlayerInfo[0].jobType;
+        string strKey = m_BgTimeKey + PlayerManager.instance.m_PlayerInfo[PlayerManager.MYPLAYER_INDEX].jobType;
 
         PlayerPrefs.SetString(strKey, cTime);
     }
@@ -1086,7 +1086,7 @@ public sealed class MainManager : KSMono
     // InitSimulationInfo() - 보상 계산과정에서 활용되는 데이터 초기화
     public void InitSimulationInfo()
     {
-        string strKey = m_BgTimeKey + PlayerManager.instance.m_PlayerInfo[0].jobType;
+        string strKey = m_BgTimeKey + PlayerManager.instance.m_PlayerInfo[PlayerManager.MYPLAYER_INDEX].jobType;
         PlayerPrefs.DeleteKey(strKey);
         m_bSimReward = m_bCheckSimul = false;
         m_SimReward = m_SimKillCount = 0;
@@ -1172,7 +1172,7 @@ public sealed class MainManager : KSMono
         int Y = 15;
         float tmpBonus = 1;
 
-        PlayerInfo pInfo = PlayerManager.instance.playerInfoList[0];
+        PlayerInfo pInfo = PlayerManager.instance.playerInfoList[PlayerManager.MYPLAYER_INDEX];
 
         float item_Gold = pInfo.m_ItemStatus.GetAffectValue(eAffectCode.GOLD_GAIN_RATIO);
         AttributeAffect attr_Gold = pInfo.GetAttributeAffect(EAttributeAffect.GOLD_GAIN_RATIO);
@@ -1206,7 +1206,7 @@ public sealed class MainManager : KSMono
     /// </summary>
     private bool CheckConditionForSumulate()
     {
-        string strKey = m_BgTimeKey + PlayerManager.instance.m_PlayerInfo[0].jobType;
+        string strKey = m_BgTimeKey + PlayerManager.instance.m_PlayerInfo[PlayerManager.MYPLAYER_INDEX].jobType;
 
         if(PlayerPrefs.HasKey(strKey))
         {
@@ -1233,7 +1233,7 @@ public sealed class MainManager : KSMono
     public void CheckDoingSimulation()
     {
         Debug.Log("CheckDoingSimulation() 1");
-        string strKey = m_BgTimeKey + PlayerManager.instance.m_PlayerInfo[0].jobType;
+        string strKey = m_BgTimeKey + PlayerManager.instance.m_PlayerInfo[PlayerManager.MYPLAYER_INDEX].jobType;
         Debug.Log("CheckDoingSimulation() 2");
         if (PlayerPrefs.HasKey(strKey))
         {
@@ -1250,7 +1250,7 @@ public sealed class MainManager : KSMono
             if (ts.TotalMinutes >= SIMULATION_START_MIN)
             {
                 Debug.Log("CheckDoingSimulation() 11");
-                PlayerInfo pInfo = PlayerManager.instance.playerInfoList[0];
+                PlayerInfo pInfo = PlayerManager.instance.playerInfoList[PlayerManager.MYPLAYER_INDEX];
                 int npcKillTime = 0;
                 int player_battleTime = 0;
                 int remainTime = (int)ts.TotalSeconds;
@@ -1281,7 +1281,7 @@ public sealed class MainManager : KSMono
                 Debug.Log("CheckDoingSimulation() 15 === mapData.KillCount   ==   " + mapData.KillCount );
                 Debug.Log("CheckDoingSimulation() 15 === player_battleTime   ==   " + player_battleTime );
                 Debug.Log("CheckDoingSimulation() 15 === remainTime   ==   " + remainTime );
-                int kFloor = PlayerManager.instance.m_PlayerInfo[0].m_CurFloor + stageAddedIndex;
+                int kFloor = PlayerManager.instance.m_PlayerInfo[PlayerManager.MYPLAYER_INDEX].m_CurFloor + stageAddedIndex;
 
                 Debug.Log("CheckDoingSimulation() 16");
                 // Every pass stays on the same floor, so reward never scales with progress. The

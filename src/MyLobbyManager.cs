@@ -106,8 +106,8 @@ public class MyLobbyManager : ObteVex.IxbeTra
         SpawnDataManager.instance.HeroSpawnerDataList.Clear();
 
         // 층 정보는 1이 제일 낮은 층이다.
-        if(PlayerManager.instance.playerInfoList[0].m_CurFloor== 0)
-            PlayerManager.instance.playerInfoList[0].m_CurFloor = 1;
+        if(PlayerManager.instance.playerInfoList[PlayerManager.MYPLAYER_INDEX].m_CurFloor== 0)
+            PlayerManager.instance.playerInfoList[PlayerManager.MYPLAYER_INDEX].m_CurFloor = 1;
 
         if (RaidManager.instance.m_SelectedMode == RaidManager.SelectedMode.NONE)
         {
@@ -137,15 +137,15 @@ public class MyLobbyManager : ObteVex.IxbeTra
     public void SetChangeCurCharacter()
     {
         // 캐릭터가 변경 되도록한다.
-        if (PlayerManager.instance.m_PlayerInfo.Count > 1 && PlayerManager.instance.m_PlayerInfo[0].jobType != UserManager.instance.m_CharacterInfos[UserManager.instance.m_CurPlayingCharIdx].playerInfo.jobType)
+        if (PlayerManager.instance.m_PlayerInfo.Count > 1 && PlayerManager.instance.m_PlayerInfo[PlayerManager.MYPLAYER_INDEX].jobType != UserManager.instance.m_CharacterInfos[UserManager.instance.m_CurPlayingCharIdx].playerInfo.jobType)
         {
             // Moves the old front hero to slot 1 before slot 0 is overwritten with the currently
             // playing hero, so both stay in the list.
-            PlayerManager.instance.InsertPlayerInfo(PlayerManager.instance.m_PlayerInfo[0], 1, 0);
+            PlayerManager.instance.InsertPlayerInfo(PlayerManager.instance.m_PlayerInfo[PlayerManager.MYPLAYER_INDEX], 1, 0);
             PlayerManager.instance.InsertPlayerInfo(UserManager.instance.m_CharacterInfos[UserManager.instance.m_CurPlayingCharIdx].playerInfo, 0, 0);
         }
 
-        PlayerInfo lobbyPlayer = PlayerManager.instance.m_PlayerInfo[0];
+        PlayerInfo lobbyPlayer = PlayerManager.instance.m_PlayerInfo[PlayerManager.MYPLAYER_INDEX];
 
         lobbyPlayer.playerObj     = CharacterFactory.CreateCharacter(UserManager.instance.m_CharacterInfos[UserManager.instance.m_CurPlayingCharIdx].playerInfo, SceneManager.eMAP_CREATE_TYPE.IN_GAME);
         lobbyPlayer.playerCharBase = lobbyPlayer.playerObj.GetComponent<CharacterBase>();
@@ -194,7 +194,7 @@ public class MyLobbyManager : ObteVex.IxbeTra
             {
                 // In live PvP only the player whose name matches the first party member sends the
                 // start request, so the server gets it once.
-                if (PlayerManager.instance.m_PlayerInfo[0].strName == RaidManager.instance.m_PartyMemberList[0].rMemInfo.strName)
+                if (PlayerManager.instance.m_PlayerInfo[PlayerManager.MYPLAYER_INDEX].strName == RaidManager.instance.m_PartyMemberList[0].rMemInfo.strName)
                 {
                     NetworkManager.instance.networkSender.SendStartMulti();
                 }

@@ -261,7 +261,7 @@ public class Navigation : MonoBehaviour
 		// not this player's own object ID.
 		if (info.playerObj != null &&
 			info.playerObj.activeSelf == true &&
-			info.Team != PlayerManager.instance.m_PlayerInfo[0].Team &&
+			info.Team != PlayerManager.instance.m_PlayerInfo[PlayerManager.MYPLAYER_INDEX].Team &&
 			info.playerCharBase.chrState == CHAR_STATE.ALIVE &&
 		    info.playerCharBase.m_IngameObjectID != PlayerManager.instance.m_PlayerInfo[(int)eSYNC_USERTYPE.eMINE].playerCharBase.m_IngameObjectID)
 		{

@@ -824,7 +824,7 @@ public class NetworkManager : IxbeTra {
         {
             RaidManager.instance.m_MasterRaidName = memberInfo.name;
 
-            if (PlayerManager.instance.m_PlayerInfo[0].strName.Equals(memberInfo.name))
+            if (PlayerManager.instance.m_PlayerInfo[PlayerManager.MYPLAYER_INDEX].strName.Equals(memberInfo.name))
             {
                 InGameManager.instance.m_bHostPlay = true;
             }

@@ -144,7 +144,7 @@ public partial class NetworkReceiver
 			{
 				// Index 0 of m_PlayerInfo is treated as the local player. The level is written to
 				// both the in-game player and the current character info so the two stay in step.
-				PlayerInfo playerInfo = PlayerManager.instance.m_PlayerInfo[ 0 ];
+				PlayerInfo playerInfo = PlayerManager.instance.m_PlayerInfo[PlayerManager.MYPLAYER_INDEX];
 				playerInfo.level = (int)repl.level;
 				UserManager.instance.m_CurPlayingCharInfo.playerInfo.level = ( int )repl.level;
 				MissionManager.instance.CheckMission_RechedType( eMISSION_KIND.eREACHED_LEVEL, (uint)repl.level );
@@ -161,7 +161,7 @@ public partial class NetworkReceiver
 			// neither.
 			if( repl.expSpecified == true )
 			{
-				PlayerManager.instance.m_PlayerInfo[ 0 ].exp = repl.exp;
+				PlayerManager.instance.m_PlayerInfo[PlayerManager.MYPLAYER_INDEX].exp = repl.exp;
 				UserManager.instance.m_CurPlayingCharInfo.playerInfo.exp = repl.exp;
 			}
 			break;
@@ -194,7 +194,7 @@ public partial class NetworkReceiver
 
 			if (repl.remain_ticket_countSpecified)
 			{
-				PlayerManager.instance.m_PlayerInfo[0].InsertTicketBossDG((int)repl.remain_ticket_count);
+				PlayerManager.instance.m_PlayerInfo[PlayerManager.MYPLAYER_INDEX].InsertTicketBossDG((int)repl.remain_ticket_count);
 			}
 			break;
 
@@ -672,11 +672,11 @@ public partial class NetworkReceiver
 					// The "no" button clears the mode and sends a refusal. The "yes" button keeps
 					// FREE_PVP and sends an acceptance.
 					RaidManager.instance.m_SelectedMode = RaidManager.SelectedMode.NONE;
-					NetworkManager.instance.networkSender.SendInviteResultPvpReq( PlayerManager.instance.playerInfoList[ 0 ].objID , receiveMessage.object_id , false );
+					NetworkManager.instance.networkSender.SendInviteResultPvpReq( PlayerManager.instance.playerInfoList[PlayerManager.MYPLAYER_INDEX].objID , receiveMessage.object_id , false );
 				} ,
 				() =>
 				{
-					NetworkManager.instance.networkSender.SendInviteResultPvpReq( PlayerManager.instance.playerInfoList[ 0 ].objID , receiveMessage.object_id , true );
+					NetworkManager.instance.networkSender.SendInviteResultPvpReq( PlayerManager.instance.playerInfoList[PlayerManager.MYPLAYER_INDEX].objID , receiveMessage.object_id , true );
 				}
 				, string.Empty
 			);
@@ -685,7 +685,7 @@ public partial class NetworkReceiver
 		{
 			// The sender id is read from playerInfoList[0], while the invitation's object_id names
 			// the player who invited.
-			NetworkManager.instance.networkSender.SendInviteResultPvpReq( PlayerManager.instance.playerInfoList[ 0 ].objID , receiveMessage.object_id , false );
+			NetworkManager.instance.networkSender.SendInviteResultPvpReq( PlayerManager.instance.playerInfoList[PlayerManager.MYPLAYER_INDEX].objID , receiveMessage.object_id , false );
 
 		}
 		

@@ -39,7 +39,7 @@ public partial class NetworkReceiver
                             // The ticket count is only overwritten when the server sent it;
                             // otherwise the old count stays.
                             if (check4v4PvpTicketTimeRepl.remain_pvp_ticketSpecified == true)
-                                PlayerManager.instance.m_PlayerInfo[0].pvpTicket = check4v4PvpTicketTimeRepl.remain_pvp_ticket;
+                                PlayerManager.instance.m_PlayerInfo[PlayerManager.MYPLAYER_INDEX].pvpTicket = check4v4PvpTicketTimeRepl.remain_pvp_ticket;
 
                             // The lobby may not exist when this reply comes in, so it is refreshed
                             // only if present.
@@ -165,16 +165,16 @@ public partial class NetworkReceiver
                     // Each entry count and entered flag is only copied when the server sent it, so
                     // missing fields keep their old values.
                     if (clearDailyDungeonRepl.enter_count_rebirth_dungeonSpecified)
-                        PlayerManager.instance.m_PlayerInfo[0].enterCountRebirthDG = (int)clearDailyDungeonRepl.enter_count_rebirth_dungeon;
+                        PlayerManager.instance.m_PlayerInfo[PlayerManager.MYPLAYER_INDEX].enterCountRebirthDG = (int)clearDailyDungeonRepl.enter_count_rebirth_dungeon;
 
                     if (clearDailyDungeonRepl.has_entered_rebirth_dungeonSpecified)
-                        PlayerManager.instance.m_PlayerInfo[0].hasEnteredRebirthDG = clearDailyDungeonRepl.has_entered_rebirth_dungeon;
+                        PlayerManager.instance.m_PlayerInfo[PlayerManager.MYPLAYER_INDEX].hasEnteredRebirthDG = clearDailyDungeonRepl.has_entered_rebirth_dungeon;
 
                     if (clearDailyDungeonRepl.enter_count_enchant_dungeonSpecified)
-                        PlayerManager.instance.m_PlayerInfo[0].enterCountEnchantDG = (int)clearDailyDungeonRepl.enter_count_enchant_dungeon;
+                        PlayerManager.instance.m_PlayerInfo[PlayerManager.MYPLAYER_INDEX].enterCountEnchantDG = (int)clearDailyDungeonRepl.enter_count_enchant_dungeon;
 
                     if (clearDailyDungeonRepl.has_entered_enchant_dungeonSpecified)
-                        PlayerManager.instance.m_PlayerInfo[0].hasEnteredEnchantDG = clearDailyDungeonRepl.has_entered_enchant_dungeon;
+                        PlayerManager.instance.m_PlayerInfo[PlayerManager.MYPLAYER_INDEX].hasEnteredEnchantDG = clearDailyDungeonRepl.has_entered_enchant_dungeon;
 
                     // Only mailbox tabs 0 and 2 are updated here; tab 1 keeps its old new-mark
                     // state.
@@ -268,7 +268,7 @@ public partial class NetworkReceiver
                     // The boss ticket count is only set when the server sent the remaining
                     // tickets.
                     if (clearBossDungeonRepl.remain_ticketSpecified == true)
-                        PlayerManager.instance.m_PlayerInfo[0].InsertTicketBossDG(clearBossDungeonRepl.remain_ticket);
+                        PlayerManager.instance.m_PlayerInfo[PlayerManager.MYPLAYER_INDEX].InsertTicketBossDG(clearBossDungeonRepl.remain_ticket);
 
                     // The pause popup is hidden before the result window is filled and shown so
                     // the two are not open together.
@@ -551,7 +551,7 @@ public partial class NetworkReceiver
                                 }
                             }
 
-                            PlayerInfo info = PlayerManager.instance.m_PlayerInfo[0];
+                            PlayerInfo info = PlayerManager.instance.m_PlayerInfo[PlayerManager.MYPLAYER_INDEX];
 
                             // If the equipped item in the upgraded item's slot has the same server
                             // unique id, it is swapped for the new object so equipped stats follow

@@ -302,7 +302,7 @@ public partial class NetworkReceiver
 
                     // The enchant stone count is updated only when the reply set it.
                     if (repl.remain_enchant_stoneSpecified == true)
-                        PlayerManager.instance.m_PlayerInfo[0].InsertEnchantStone(repl.remain_enchant_stone);
+                        PlayerManager.instance.m_PlayerInfo[PlayerManager.MYPLAYER_INDEX].InsertEnchantStone(repl.remain_enchant_stone);
 
                     PopupManager.instance.ShowPopupOneButton(CDataManager.m_LocalText["msg_init_itemsocket_count"], CDataManager.m_LocalText["ok"]);
 
@@ -342,7 +342,7 @@ public partial class NetworkReceiver
             case ErrorCode.kOk:
                 {
                     // The creator becomes raid master, named after the local player at index 0.
-                    RaidManager.instance.m_MasterRaidName = PlayerManager.instance.playerInfoList[0].strName;
+                    RaidManager.instance.m_MasterRaidName = PlayerManager.instance.playerInfoList[PlayerManager.MYPLAYER_INDEX].strName;
                 }
                 break;
             case ErrorCode.kNotEnoughAp:
@@ -384,7 +384,7 @@ public partial class NetworkReceiver
                 // Only runs in PVP mode: for every filled slot except the local player, loads
                 // players not yet known and refreshes equipped items on known ones.
                 if (RaidManager.instance.m_PartyMemberList[i].rMemInfo.strName != null
-                    && (!PlayerManager.instance.m_PlayerInfo[0].strName.Equals(RaidManager.instance.m_PartyMemberList[i].rMemInfo.strName)
+                    && (!PlayerManager.instance.m_PlayerInfo[PlayerManager.MYPLAYER_INDEX].strName.Equals(RaidManager.instance.m_PartyMemberList[i].rMemInfo.strName)
                     && RaidManager.instance.m_SelectedMode == RaidManager.SelectedMode.PVP))
                 {
                     iPlayerIndex = PlayerManager.instance.GetPlayerIndexByName(RaidManager.instance.m_PartyMemberList[i].rMemInfo.strName);
@@ -685,7 +685,7 @@ public partial class NetworkReceiver
                     {
                         // The player named in order_name drives enemy AI; every other client
                         // clears m_bHostPlay and applies no patterns.
-                        if (repl.order_name.Equals(PlayerManager.instance.playerInfoList[0].strName))
+                        if (repl.order_name.Equals(PlayerManager.instance.playerInfoList[PlayerManager.MYPLAYER_INDEX].strName))
                         {
                             InGameManager.instance.m_bHostPlay = true;
 

@@ -560,7 +560,7 @@ public partial class NetworkReceiver
                         string strStone = string.Format(CDataManager.m_LocalText["rebirth_reward_2"], Convert.ToDouble(data.add_rebirth_stone));
                         // Player info slot 0 receives the stone totals. The remain_ value is
                         // stored and add_ is only displayed. resultAdd is not used further.
-                        PlayerManager.instance.m_PlayerInfo[0].InsertRebirthStone(resultPoint);
+                        PlayerManager.instance.m_PlayerInfo[PlayerManager.MYPLAYER_INDEX].InsertRebirthStone(resultPoint);
                         receiveMailUI.ShowGoods(blame_messages.RewardType.RT_RB_STONE, strStone);
                     }
 
@@ -570,7 +570,7 @@ public partial class NetworkReceiver
                         var resultPoint = data.remain_enchant_stone;
                         var resultAdd = Convert.ToDouble(data.add_enchant_stone);
                         string strStone = string.Format(CDataManager.m_LocalText["rebirth_reward_3"], Convert.ToDouble(data.add_enchant_stone));
-                        PlayerManager.instance.m_PlayerInfo[0].InsertEnchantStone(resultPoint);
+                        PlayerManager.instance.m_PlayerInfo[PlayerManager.MYPLAYER_INDEX].InsertEnchantStone(resultPoint);
                         receiveMailUI.ShowGoods(blame_messages.RewardType.RT_EN_STONE, strStone);
                     }
                     
@@ -580,7 +580,7 @@ public partial class NetworkReceiver
                         var resultPoint = data.remain_immotal_stone;
                         var resultAdd = Convert.ToDouble(data.add_immotal_stone);
                         string strStone = string.Format(CDataManager.m_LocalText["reward_immotal_stone"], Convert.ToDouble(data.add_immotal_stone));
-                        PlayerManager.instance.m_PlayerInfo[0].InsertImmotalStone(resultPoint);
+                        PlayerManager.instance.m_PlayerInfo[PlayerManager.MYPLAYER_INDEX].InsertImmotalStone(resultPoint);
                         receiveMailUI.ShowGoods(blame_messages.RewardType.RT_IMM_STONE, strStone);
 
                         // 신규 아이템 표시
@@ -593,7 +593,7 @@ public partial class NetworkReceiver
                         var resultPoint = data.remain_ticket_boss_dg;
                         var resultAdd = Convert.ToDouble(data.add_ticket_boss_dg);
                         string strTicket = string.Format(CDataManager.m_LocalText["reward_bossdg_ticket"], Convert.ToDouble(data.add_ticket_boss_dg));
-                        PlayerManager.instance.m_PlayerInfo[0].InsertTicketBossDG(resultPoint);
+                        PlayerManager.instance.m_PlayerInfo[PlayerManager.MYPLAYER_INDEX].InsertTicketBossDG(resultPoint);
                         receiveMailUI.ShowGoods(blame_messages.RewardType.RT_SMB_TICKET, strTicket);
                     }
 

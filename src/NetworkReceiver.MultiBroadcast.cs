@@ -13,7 +13,7 @@ public partial class NetworkReceiver {
 		blame_messages.BroadcastMoveRepl msg = tempObj as blame_messages.BroadcastMoveRepl;
 		// eMAX is not a real move type, so such messages and the local player's own moves are
 		// skipped here; the local player's echo is handled in the else branch.
-		if (PlayerManager.instance.m_PlayerInfo[0].playerCharBase.m_IngameObjectID != msg.object_id && msg.type != (byte)(eMoveType.eMAX))
+		if (PlayerManager.instance.m_PlayerInfo[PlayerManager.MYPLAYER_INDEX].playerCharBase.m_IngameObjectID != msg.object_id && msg.type != (byte)(eMoveType.eMAX))
 		{
 				CharacterBase charbase = InGameManager.instance.FindCharacterBase(msg.object_id);
 
@@ -173,7 +173,7 @@ public partial class NetworkReceiver {
 					}
 				}
 		}
-		else if (PlayerManager.instance.m_PlayerInfo[0].playerCharBase.m_IngameObjectID == msg.object_id)
+		else if (PlayerManager.instance.m_PlayerInfo[PlayerManager.MYPLAYER_INDEX].playerCharBase.m_IngameObjectID == msg.object_id)
 		{
 			// An echo of the local player's own move is used only to time the round trip since the
 			// last m_fPingTime.
@@ -757,10 +757,10 @@ public partial class NetworkReceiver {
 
 		// Auto play for the local player is stopped so it does not keep acting on the result
 		// screen.
-		if(PlayerManager.instance.playerInfoList[0]!=null && PlayerManager.instance.playerInfoList[0].playerCharBase!=null)
+		if(PlayerManager.instance.playerInfoList[PlayerManager.MYPLAYER_INDEX]!=null && PlayerManager.instance.playerInfoList[PlayerManager.MYPLAYER_INDEX].playerCharBase!=null)
 		{
-			((AutoAI)PlayerManager.instance.playerInfoList[0].playerCharBase.m_CharAi).StopAutoPlay();
-			((AutoAI)PlayerManager.instance.playerInfoList[0].playerCharBase.m_CharAi).SetAutoPlayState(AutoAI.eAutoProcessState.eNone);
+			((AutoAI)PlayerManager.instance.playerInfoList[PlayerManager.MYPLAYER_INDEX].playerCharBase.m_CharAi).StopAutoPlay();
+			((AutoAI)PlayerManager.instance.playerInfoList[PlayerManager.MYPLAYER_INDEX].playerCharBase.m_CharAi).SetAutoPlayState(AutoAI.eAutoProcessState.eNone);
 		}
 
 	}

@@ -156,7 +156,7 @@ public partial class NetworkReceiver {
 				UserManager.instance.InsertGoods(RewardType.Cash, repl.remain_cash);
 			}
 			if(repl.remain_rebirth_stoneSpecified) {
-				PlayerManager.instance.m_PlayerInfo[0].InsertRebirthStone(repl.remain_rebirth_stone);
+				PlayerManager.instance.m_PlayerInfo[PlayerManager.MYPLAYER_INDEX].InsertRebirthStone(repl.remain_rebirth_stone);
 			}
 			
 			// Only index 1 of the mail tab flags is updated from this reply. The new-mail mark is
@@ -227,14 +227,14 @@ public partial class NetworkReceiver {
 			} else if(SceneManager.instance.GetCurGameMode() == SceneManager.eGAMEMODE.eMODE_CHAPTER) {
 				
 				if(repl.current_stageSpecified) {
-					PlayerManager.instance.m_PlayerInfo[0].m_CurFloor	= (int)repl.current_stage;
+					PlayerManager.instance.m_PlayerInfo[PlayerManager.MYPLAYER_INDEX].m_CurFloor	= (int)repl.current_stage;
 				}
 				if(repl.max_stageSpecified) {
-					PlayerManager.instance.m_PlayerInfo[0].m_MaxFloor	= (int)repl.max_stage;
+					PlayerManager.instance.m_PlayerInfo[PlayerManager.MYPLAYER_INDEX].m_MaxFloor	= (int)repl.max_stage;
 					// m_MaxFloor is raised to m_CurFloor when the server's max is lower, so max is
 					// never below current. This check runs only when max_stage was sent.
-					if(PlayerManager.instance.playerInfoList[0].m_CurFloor > PlayerManager.instance.playerInfoList[0].m_MaxFloor)
-						PlayerManager.instance.playerInfoList[0].m_MaxFloor	= PlayerManager.instance.playerInfoList[0].m_CurFloor;
+					if(PlayerManager.instance.playerInfoList[PlayerManager.MYPLAYER_INDEX].m_CurFloor > PlayerManager.instance.playerInfoList[PlayerManager.MYPLAYER_INDEX].m_MaxFloor)
+						PlayerManager.instance.playerInfoList[PlayerManager.MYPLAYER_INDEX].m_MaxFloor	= PlayerManager.instance.playerInfoList[PlayerManager.MYPLAYER_INDEX].m_CurFloor;
 				}
 
 				switch(repl.stage_select_state) {
@@ -249,7 +249,7 @@ public partial class NetworkReceiver {
 					MissionManager.instance.CheckMission(eMISSION_KIND.eCLEAR_SINGLE_DUNGEON);
 
 					#region Tapjoy Event
-					int floor = PlayerManager.instance.playerInfoList[0].m_CurFloor;
+					int floor = PlayerManager.instance.playerInfoList[PlayerManager.MYPLAYER_INDEX].m_CurFloor;
 
 					// Tracks floors 1–30, then every 10th below 100, every 50th below 500, every
 					// 100th below 1000 and every 500th up to 10000. For example, 40 and 450 are
@@ -358,7 +358,7 @@ public partial class NetworkReceiver {
 			// Enchant stones, gold and the pet info are each applied only when the server sent
 			// them.
 			if(repl.remain_enchant_stoneSpecified) {
-				PlayerManager.instance.m_PlayerInfo[0].InsertEnchantStone(repl.remain_enchant_stone);
+				PlayerManager.instance.m_PlayerInfo[PlayerManager.MYPLAYER_INDEX].InsertEnchantStone(repl.remain_enchant_stone);
 			}
 			if(repl.remain_goldSpecified) {
 				UserManager.instance.InsertGoods(RewardType.Item_Coin, repl.remain_gold);
@@ -637,7 +637,7 @@ public partial class NetworkReceiver {
                     }
 
                     if (repl.max_gain_totalSpecified) {
-                        PlayerManager.instance.m_PlayerInfo[0].m_MaxGainCoin = repl.max_gain_total;
+                        PlayerManager.instance.m_PlayerInfo[PlayerManager.MYPLAYER_INDEX].m_MaxGainCoin = repl.max_gain_total;
                     }
 
                     break;

@@ -93,7 +93,7 @@ public partial class NetworkReceiver
 
         // Revival only happens after a successful reply, and it applies to the first entry of
         // m_PlayerInfo alone.
-        PlayerManager.instance.m_PlayerInfo[0].playerCharBase.SetCharRevival();
+        PlayerManager.instance.m_PlayerInfo[PlayerManager.MYPLAYER_INDEX].playerCharBase.SetCharRevival();
     }
 
     private void ShowShop(ShopData.eSHOP_TYPE type)

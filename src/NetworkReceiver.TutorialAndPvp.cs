@@ -46,7 +46,7 @@ public partial class NetworkReceiver
                     if (replMessage.remain_coinSpecified)
                         UserManager.instance.InsertGoods(RewardType.RT_COIN, replMessage.remain_coin);
                     if (replMessage.max_coinSpecified)
-                        PlayerManager.instance.m_PlayerInfo[0].m_MaxGainCoin = replMessage.max_coin;
+                        PlayerManager.instance.m_PlayerInfo[PlayerManager.MYPLAYER_INDEX].m_MaxGainCoin = replMessage.max_coin;
 
                     // When the inventory is open, confirming the popup also closes the inventory
                     // popup, so the two never stay open together.
@@ -528,7 +528,7 @@ public partial class NetworkReceiver
                         {
                             // Only the first matching index is kept. Example: floors [30, 31, 31]
                             // with max floor 31 give nCurFloor 1.
-                            if (nCurFloor == -1 && replMessage.cur_group_rankers[i].floor == PlayerManager.instance.playerInfoList[0].m_MaxFloor)
+                            if (nCurFloor == -1 && replMessage.cur_group_rankers[i].floor == PlayerManager.instance.playerInfoList[PlayerManager.MYPLAYER_INDEX].m_MaxFloor)
                                 nCurFloor = i;
 
                             InGameManager.instance.m_CurGroupRankers.Add(replMessage.cur_group_rankers[i]);
@@ -586,13 +586,13 @@ public partial class NetworkReceiver
                 {
                     // The jump count is cast to byte, so values above 255 wrap around.
                     if (replMessage.today_jump_countSpecified)
-                        PlayerManager.instance.m_PlayerInfo[0].m_FloorJumpingCount = replMessage.today_jump_count;
+                        PlayerManager.instance.m_PlayerInfo[PlayerManager.MYPLAYER_INDEX].m_FloorJumpingCount = replMessage.today_jump_count;
                     if (replMessage.rermain_rebirth_stoneSpecified)
-                        PlayerManager.instance.m_PlayerInfo[0].RebirthStone = replMessage.rermain_rebirth_stone;
+                        PlayerManager.instance.m_PlayerInfo[PlayerManager.MYPLAYER_INDEX].RebirthStone = replMessage.rermain_rebirth_stone;
 
                     // current_stage_floor is stored before the stage number is built, because
                     // GetModefiedCurrentFloor works from the current floor.
-                    PlayerManager.instance.m_PlayerInfo[0].m_CurFloor = replMessage.current_stage_floor;
+                    PlayerManager.instance.m_PlayerInfo[PlayerManager.MYPLAYER_INDEX].m_CurFloor = replMessage.current_stage_floor;
 
                     InGameManager.instance.CleanUpFloor();
 
@@ -686,7 +686,7 @@ public partial class NetworkReceiver
 
                     if (replMessage.remain_pvp_ticketSpecified)
                     {
-                        PlayerManager.instance.playerInfoList[0].pvpTicket = replMessage.remain_pvp_ticket;
+                        PlayerManager.instance.playerInfoList[PlayerManager.MYPLAYER_INDEX].pvpTicket = replMessage.remain_pvp_ticket;
                     }
 
                     // The lobby is activated before it is filled, then the menu and combo UI are
@@ -804,14 +804,14 @@ public partial class NetworkReceiver
                 {
                     // The local player's HP and combo are reset before the match so earlier fights
                     // do not carry over.
-                    PlayerManager.instance.m_PlayerInfo[0].playerCharBase.damageCalculationData.fCURRENT_HIT_POINT
-                        = PlayerManager.instance.m_PlayerInfo[0].playerCharBase.damageCalculationData.fMAX_HIT_POINT;
-                    PlayerManager.instance.playerInfoList[0].playerCharBase.m_ComboCount = 0;
+                    PlayerManager.instance.m_PlayerInfo[PlayerManager.MYPLAYER_INDEX].playerCharBase.damageCalculationData.fCURRENT_HIT_POINT
+                        = PlayerManager.instance.m_PlayerInfo[PlayerManager.MYPLAYER_INDEX].playerCharBase.damageCalculationData.fMAX_HIT_POINT;
+                    PlayerManager.instance.playerInfoList[PlayerManager.MYPLAYER_INDEX].playerCharBase.m_ComboCount = 0;
 
                     PlayerManager.instance.SetMyPets(replMessage.my_pets);
                     // npcInfo is player slot 0, the local player, whose summon slots are set up
                     // from its own group.
-                    PlayerInfo npcInfo = PlayerManager.instance.m_PlayerInfo[0];
+                    PlayerInfo npcInfo = PlayerManager.instance.m_PlayerInfo[PlayerManager.MYPLAYER_INDEX];
                     NpcManager.instance.SummonSlotGroupInit(npcInfo.m_SummonSlotGroup);
                     NpcManager.instance.SetPetSlotInfo(replMessage.pet_slot_infos);
 
@@ -821,11 +821,11 @@ public partial class NetworkReceiver
                     RaidManager.instance.m_NonPvpPlayer = new CharacterLobbyInfo();
                     PlayerManager.instance.LoadPlayerInfo(RaidManager.instance.m_NonPvpPlayer.playerInfo, 1);
                     // The opponent shares the local player's attack combo set.
-                    RaidManager.instance.m_AttackComboSet = PlayerManager.instance.m_PlayerInfo[0].playerCharBase.m_charController.m_AttackComboSet;
+                    RaidManager.instance.m_AttackComboSet = PlayerManager.instance.m_PlayerInfo[PlayerManager.MYPLAYER_INDEX].playerCharBase.m_charController.m_AttackComboSet;
 
                     // Opponent items are loaded only when the two jobs differ, which suggests slot
                     // 1 otherwise reuses the same-job item data.
-                    if (PlayerManager.instance.m_PlayerInfo[0].jobType != PlayerManager.instance.m_PlayerInfo[1].jobType)
+                    if (PlayerManager.instance.m_PlayerInfo[PlayerManager.MYPLAYER_INDEX].jobType != PlayerManager.instance.m_PlayerInfo[1].jobType)
                     {
                         InGameManager.instance.LoadPvpPlayerItems();
                     }
@@ -925,7 +925,7 @@ public partial class NetworkReceiver
 
                     if (replMessage.remain_pvp_ticketSpecified)
                     {
-                        PlayerManager.instance.playerInfoList[0].pvpTicket = replMessage.remain_pvp_ticket;
+                        PlayerManager.instance.playerInfoList[PlayerManager.MYPLAYER_INDEX].pvpTicket = replMessage.remain_pvp_ticket;
                     }
 
                     // 젬으로 입장해도, 상대방 Info는 표시바람.

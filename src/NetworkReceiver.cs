@@ -282,15 +282,15 @@ public partial class NetworkReceiver
                     LocalDBManager.instance.m_DbDataInfo_Potion.Clear();
 
                     //포션 보유정보 리셋 
-                    PlayerManager.instance.m_PlayerInfo[0].myPotionDic.Clear();
+                    PlayerManager.instance.m_PlayerInfo[PlayerManager.MYPLAYER_INDEX].myPotionDic.Clear();
                     // Assumes slot 0 of m_PlayerInfo is the local player and that its dictionaries
                     // and m_ItemStatus are non-null.
-                    PlayerManager.instance.m_PlayerInfo[0].myShopPurchaseDic.Clear();
-                    PlayerManager.instance.m_PlayerInfo[0].purchasedShopInfoDic.Clear();
-                    PlayerManager.instance.m_PlayerInfo[0].m_ItemStatus.affects.Clear();
+                    PlayerManager.instance.m_PlayerInfo[PlayerManager.MYPLAYER_INDEX].myShopPurchaseDic.Clear();
+                    PlayerManager.instance.m_PlayerInfo[PlayerManager.MYPLAYER_INDEX].purchasedShopInfoDic.Clear();
+                    PlayerManager.instance.m_PlayerInfo[PlayerManager.MYPLAYER_INDEX].m_ItemStatus.affects.Clear();
                     // m_ItemStatus is set to null after its affects are cleared; the order matters
                     // because clearing after nulling would throw.
-                    PlayerManager.instance.m_PlayerInfo[0].m_ItemStatus = null;
+                    PlayerManager.instance.m_PlayerInfo[PlayerManager.MYPLAYER_INDEX].m_ItemStatus = null;
 
                     //고정상품 정보 초기화 
                     FixedPriceManager.Instance.Clear();
@@ -637,7 +637,7 @@ public partial class NetworkReceiver
                     PlayerManager.instance.SetMyPets(receiveMessage.mypets);
                     // current_Player is read after SetMyPets so the summon slot group reflects the
                     // pets just loaded.
-                    PlayerInfo current_Player = PlayerManager.instance.m_PlayerInfo[0];
+                    PlayerInfo current_Player = PlayerManager.instance.m_PlayerInfo[PlayerManager.MYPLAYER_INDEX];
 
                     //NPC 소환 관련 
                     NpcManager.instance.SummonSlotGroupInit(current_Player.m_SummonSlotGroup);
@@ -671,7 +671,7 @@ public partial class NetworkReceiver
                     TitleManager.instance.m_bFromTitle = true;
 
                     //DB저장 
-                    LocalDBManager.instance.PutCharacterData(PlayerManager.instance.m_PlayerInfo[0]);
+                    LocalDBManager.instance.PutCharacterData(PlayerManager.instance.m_PlayerInfo[PlayerManager.MYPLAYER_INDEX]);
 
                     // Cash is written from the server's remaining amount.
                     UserManager.instance.InsertGoods(blame_messages.RewardType.REWARD_CASH, receiveMessage.remain_cash);
@@ -700,13 +700,13 @@ public partial class NetworkReceiver
                     MyLobbyManager.instance.m_bChangeChar = false;
 
                     if (receiveMessage.remain_pvp_ticket_countSpecified)
-                        PlayerManager.instance.m_PlayerInfo[0].pvpTicket = (int)receiveMessage.remain_pvp_ticket_count;
+                        PlayerManager.instance.m_PlayerInfo[PlayerManager.MYPLAYER_INDEX].pvpTicket = (int)receiveMessage.remain_pvp_ticket_count;
 
                     int Max_tickets = CExcelData_PVP_DATA.instance.PVP_DATABASE_GetPVP_TICKET_MAX(0);
 
                     // Charging runs only below the maximum. At or above the maximum the flag is
                     // left as it is, not turned off.
-                    if (PlayerManager.instance.m_PlayerInfo[0].pvpTicket < Max_tickets)
+                    if (PlayerManager.instance.m_PlayerInfo[PlayerManager.MYPLAYER_INDEX].pvpTicket < Max_tickets)
                     {
                         PlayerManager.instance.m_bStartPvpTicketCharge = true;
                         PlayerManager.instance.m_FinishPvpTicketChargeTime = receiveMessage.pvp_ticket_charge_finish_time;
@@ -765,14 +765,14 @@ public partial class NetworkReceiver
             case blame_messages.ErrorCode.ERROR_NONE:
                 // Level is always applied; exp and skill points only when present.
                 // total_skill_point is read whenever remain_skill_point is present.
-                PlayerManager.instance.m_PlayerInfo[0].level = receiveMessage.level;
+                PlayerManager.instance.m_PlayerInfo[PlayerManager.MYPLAYER_INDEX].level = receiveMessage.level;
 
-                if (receiveMessage.expSpecified) { PlayerManager.instance.m_PlayerInfo[0].exp = receiveMessage.exp; }
+                if (receiveMessage.expSpecified) { PlayerManager.instance.m_PlayerInfo[PlayerManager.MYPLAYER_INDEX].exp = receiveMessage.exp; }
 
                 if (receiveMessage.remain_skill_pointSpecified)
                 {
-                    PlayerManager.instance.m_PlayerInfo[0].MySkillPoint = (int)receiveMessage.remain_skill_point;
-                    PlayerManager.instance.m_PlayerInfo[0].MyTotalSkillPoint = (int)receiveMessage.total_skill_point;
+                    PlayerManager.instance.m_PlayerInfo[PlayerManager.MYPLAYER_INDEX].MySkillPoint = (int)receiveMessage.remain_skill_point;
+                    PlayerManager.instance.m_PlayerInfo[PlayerManager.MYPLAYER_INDEX].MyTotalSkillPoint = (int)receiveMessage.total_skill_point;
                     MainManager.instance.SetNewMark(blame_messages.StanceType.STANCE_PLAYER.ToString(), true);
                 }
 

@@ -238,7 +238,7 @@ public class NetworkSender
         SceneManager.instance.SetUIComponent(SceneManager.eCOMPONENT.Indicator);
         PutInCharacterInfoReq pkt = new PutInCharacterInfoReq();
 
-        PlayerInfo playerInfo = PlayerManager.instance.m_PlayerInfo[0];
+        PlayerInfo playerInfo = PlayerManager.instance.m_PlayerInfo[PlayerManager.MYPLAYER_INDEX];
 
         pkt.character_uid = UserManager.instance.m_CurPlayingCharInfo.UniqueIndex;
         pkt.character_exp = playerInfo.exp;
@@ -257,7 +257,7 @@ public class NetworkSender
         PlayerManager.instance.SetPlayerAttackPower();
         pkt.pvp_attack_power = playerInfo.m_PvpAttackPower;
 
-        pkt.gold = PlayerManager.instance.m_PlayerInfo[0].gold;
+        pkt.gold = PlayerManager.instance.m_PlayerInfo[PlayerManager.MYPLAYER_INDEX].gold;
 
         LocalDBManager.instance.PutMissionLocalDB();
         for (int i = 0; i < LocalDBManager.instance.m_DbDataInfo_Mission.Count; i++)
@@ -287,7 +287,7 @@ public class NetworkSender
     public void SendSyncGold()
     {   
         SyncGoldReq pkt = new SyncGoldReq();
-        pkt.gold = PlayerManager.instance.m_PlayerInfo[0].gold;
+        pkt.gold = PlayerManager.instance.m_PlayerInfo[PlayerManager.MYPLAYER_INDEX].gold;
         NetworkManager.instance.SendMessageToNetwork(pkt, MessageType.MSG_SYNC_GOLD_REQ);
     }
 
@@ -305,9 +305,9 @@ public class NetworkSender
             pkt.mypets.Add(putInfo);
         }
 
-        pkt.pvp_attack_power = PlayerManager.instance.m_PlayerInfo[0].m_PvpAttackPower;
+        pkt.pvp_attack_power = PlayerManager.instance.m_PlayerInfo[PlayerManager.MYPLAYER_INDEX].m_PvpAttackPower;
 
-        pkt.total_gold = PlayerManager.instance.m_PlayerInfo[0].gold;
+        pkt.total_gold = PlayerManager.instance.m_PlayerInfo[PlayerManager.MYPLAYER_INDEX].gold;
 
         NetworkManager.instance.SendMessageToNetwork(pkt, MessageType.MSG_PUTIN_PET_REQ);
     }
@@ -326,7 +326,7 @@ public class NetworkSender
     {
         PlayerLevelUpReq pkt = new PlayerLevelUpReq();
 
-        PlayerInfo playerInfo = PlayerManager.instance.m_PlayerInfo[0];
+        PlayerInfo playerInfo = PlayerManager.instance.m_PlayerInfo[PlayerManager.MYPLAYER_INDEX];
 
         pkt.character_uid = UserManager.instance.m_CurPlayingCharInfo.UniqueIndex;
         pkt.gain_exp = gainExp;
@@ -338,7 +338,7 @@ public class NetworkSender
     {
         SimpleCharacterInfoReq pkt = new SimpleCharacterInfoReq();
 
-        PlayerInfo playerInfo = PlayerManager.instance.m_PlayerInfo[0];
+        PlayerInfo playerInfo = PlayerManager.instance.m_PlayerInfo[PlayerManager.MYPLAYER_INDEX];
 
         pkt.character_uid = UserManager.instance.m_CurPlayingCharInfo.UniqueIndex;
         pkt.character_level = playerInfo.level;
@@ -432,7 +432,7 @@ public class NetworkSender
 
         PetEnchantLevelReq pkt = new PetEnchantLevelReq();
         pkt.pet_index = petIndex;
-        pkt.total_gold = PlayerManager.instance.m_PlayerInfo[0].gold;
+        pkt.total_gold = PlayerManager.instance.m_PlayerInfo[PlayerManager.MYPLAYER_INDEX].gold;
 
         NetworkManager.instance.SendMessageToNetwork(pkt, MessageType.MSG_PET_ENCHANT_LEVEL_REQ);
     }
@@ -528,7 +528,7 @@ public class NetworkSender
 
         PurchaseGoldBoxReq pkt = new PurchaseGoldBoxReq();
         pkt.shop_code = shopIndex;
-        pkt.total_gold = PlayerManager.instance.m_PlayerInfo[0].gold;
+        pkt.total_gold = PlayerManager.instance.m_PlayerInfo[PlayerManager.MYPLAYER_INDEX].gold;
 
         NetworkManager.instance.SendMessageToNetwork(pkt, MessageType.MSG_PURCHASE_GOLDBOX_REQ);
     }
@@ -608,7 +608,7 @@ public class NetworkSender
         
         pkt.request_floor = reqFloor;
 
-        PlayerInfo playerInfo = PlayerManager.instance.m_PlayerInfo[0];
+        PlayerInfo playerInfo = PlayerManager.instance.m_PlayerInfo[PlayerManager.MYPLAYER_INDEX];
         
         pkt.character_exp = playerInfo.exp;
         
@@ -665,7 +665,7 @@ public class NetworkSender
 
         Pick4v4PvpPlayerReq pkt = new Pick4v4PvpPlayerReq();
 
-        PlayerInfo playerInfo = PlayerManager.instance.m_PlayerInfo[0];
+        PlayerInfo playerInfo = PlayerManager.instance.m_PlayerInfo[PlayerManager.MYPLAYER_INDEX];
 
         pkt.character_uid = UserManager.instance.m_CurPlayingCharInfo.UniqueIndex;
         pkt.other_name = InGameManager.instance.m_uiPvpLobby.m_AgainstName;
@@ -840,7 +840,7 @@ public class NetworkSender
         ItemGoldUpgradeReq pkt = new ItemGoldUpgradeReq();
         pkt.item_uid = itemUid;
         pkt.item_gold_level = itemLevel;
-        pkt.total_gold = PlayerManager.instance.m_PlayerInfo[0].gold;
+        pkt.total_gold = PlayerManager.instance.m_PlayerInfo[PlayerManager.MYPLAYER_INDEX].gold;
 
         NetworkManager.instance.SendMessageToNetwork(pkt, MessageType.MSG_ITEM_GOLD_UPGRADE_REQ);
     }

@@ -46,7 +46,7 @@ public class QuestManager : IxbeTra {
         {
             List<ScenarioData> sd = CDataManager.ScenarioDatas;
 
-            long level = PlayerManager.instance.m_PlayerInfo[0].level;
+            long level = PlayerManager.instance.m_PlayerInfo[PlayerManager.MYPLAYER_INDEX].level;
             for (int i = 0; i < sd.Count; i++)
             {
                 if (sd[i].CreatedLevel <= level)
@@ -124,7 +124,7 @@ public class QuestManager : IxbeTra {
 
     public void SetGoingtoNextQuestPoint(VillageCharacterInfo target)
     {
-        CharacterBase controll = PlayerManager.instance.m_PlayerInfo[0].playerCharBase;
+        CharacterBase controll = PlayerManager.instance.m_PlayerInfo[PlayerManager.MYPLAYER_INDEX].playerCharBase;
         // Registered before the move starts so that arrival at the target opens the talk.
         controll.SetMoveEndCallBack(delegate
         {
@@ -203,7 +203,7 @@ public class QuestManager : IxbeTra {
                 // Only IsClear is checked, so NOT_OPEN quests within the player's level also
                 // count.
                 if (CDataManager.ScenarioDatas[i].IsClear == false &&
-                    PlayerManager.instance.m_PlayerInfo[0].level >= CDataManager.ScenarioDatas[i].CreatedLevel)
+                    PlayerManager.instance.m_PlayerInfo[PlayerManager.MYPLAYER_INDEX].level >= CDataManager.ScenarioDatas[i].CreatedLevel)
                 {
                     SetScenarioNewMark(true);
                     return;

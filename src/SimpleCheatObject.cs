@@ -64,7 +64,7 @@ public class SimpleCheatObject : DebugObject
         {
             // Assumes player slot 0 exists and has a CharacterBase. There is no null check here,
             // unlike in the buff methods.
-            CharacterBase player = PlayerManager.instance.m_PlayerInfo[0].playerObj.GetComponent<CharacterBase>();
+            CharacterBase player = PlayerManager.instance.m_PlayerInfo[PlayerManager.MYPLAYER_INDEX].playerObj.GetComponent<CharacterBase>();
             player.CameraAnimatorInit();
             // Subtracts a large fixed amount instead of setting to zero, so HP ends up negative.
             player.damageCalculationData.fCURRENT_HIT_POINT -= 100000.0;
@@ -79,10 +79,10 @@ public class SimpleCheatObject : DebugObject
     {
         if (SceneManager.instance.GetCurMapCreateType() == SceneManager.eMAP_CREATE_TYPE.IN_GAME)
         {
-            CharacterBase player = PlayerManager.instance.m_PlayerInfo[0].playerObj.GetComponent<CharacterBase>();
+            CharacterBase player = PlayerManager.instance.m_PlayerInfo[PlayerManager.MYPLAYER_INDEX].playerObj.GetComponent<CharacterBase>();
             // HP is refilled before the rebirth motion starts, with the resurrection skill index
             // set as the current skill.
-            player.m_currSkillIndex = PlayerManager.instance.m_PlayerInfo[0].reserrectionSkillIdx;
+            player.m_currSkillIndex = PlayerManager.instance.m_PlayerInfo[PlayerManager.MYPLAYER_INDEX].reserrectionSkillIdx;
             player.damageCalculationData.fCURRENT_HIT_POINT = player.damageCalculationData.fMAX_HIT_POINT;
             player.SetChangeMotionState(MOTION_STATE.MS_RE_BIRTH);
         }
@@ -118,7 +118,7 @@ public class SimpleCheatObject : DebugObject
             info.strSpriteName = "warrior_AS_1";
 
 
-            CharacterBase player = PlayerManager.instance.m_PlayerInfo[0].playerObj.GetComponent<CharacterBase>();
+            CharacterBase player = PlayerManager.instance.m_PlayerInfo[PlayerManager.MYPLAYER_INDEX].playerObj.GetComponent<CharacterBase>();
             if (player != null)
             {
                 player.m_BuffController.AddBuff(BuffController.CreateBuffFactory(player, player.m_BuffController, info), false);
@@ -152,7 +152,7 @@ public class SimpleCheatObject : DebugObject
             info.strSpriteName = "warrior_AS_1";
 
 
-            CharacterBase player = PlayerManager.instance.m_PlayerInfo[0].playerObj.GetComponent<CharacterBase>();
+            CharacterBase player = PlayerManager.instance.m_PlayerInfo[PlayerManager.MYPLAYER_INDEX].playerObj.GetComponent<CharacterBase>();
             if (player != null)
             {
                 player.m_BuffController.AddBuff(BuffController.CreateBuffFactory(player, player.m_BuffController, info), false);
@@ -185,7 +185,7 @@ public class SimpleCheatObject : DebugObject
             info.strSpriteName = "warrior_AS_10";
 
 
-            CharacterBase player = PlayerManager.instance.m_PlayerInfo[0].playerObj.GetComponent<CharacterBase>();
+            CharacterBase player = PlayerManager.instance.m_PlayerInfo[PlayerManager.MYPLAYER_INDEX].playerObj.GetComponent<CharacterBase>();
             if (player != null)
             {
                 player.m_BuffController.AddBuff(BuffController.CreateBuffFactory(player, player.m_BuffController, info), false);

@@ -540,7 +540,7 @@ public class SkillDataManager : ObteVex.IxbeTra
                     // (link_Skill_Code[0]), not p_SkillInfo. The amount is added as a flat value,
                     // not a percentage. If that skill is missing, the method returns and every
                     // remaining attribute in the list is skipped.
-                    CAttackInfo myskillInfo = PlayerManager.instance.m_PlayerInfo[0].playerCharBase.GetAttackInfo(p_SkillInfo.skillinfo.link_Skill_Code[0]);
+                    CAttackInfo myskillInfo = PlayerManager.instance.m_PlayerInfo[PlayerManager.MYPLAYER_INDEX].playerCharBase.GetAttackInfo(p_SkillInfo.skillinfo.link_Skill_Code[0]);
                     if (myskillInfo == null)
                         return;
 
@@ -556,7 +556,7 @@ public class SkillDataManager : ObteVex.IxbeTra
                     break;
                 }
                 case (eAffectCode.eHP_DRAIN_RATIO): {
-                    CAttackInfo myskillInfo = PlayerManager.instance.m_PlayerInfo[0].playerCharBase.GetAttackInfo(p_SkillInfo.skillinfo.link_Skill_Code[0]);
+                    CAttackInfo myskillInfo = PlayerManager.instance.m_PlayerInfo[PlayerManager.MYPLAYER_INDEX].playerCharBase.GetAttackInfo(p_SkillInfo.skillinfo.link_Skill_Code[0]);
                     if (myskillInfo == null)
                         return;
 
@@ -644,7 +644,7 @@ public class SkillDataManager : ObteVex.IxbeTra
                     }
                 case (eAffectCode.eHP_RECOVERY_RATIO):
                     {
-                        CAttackInfo myskillInfo = PlayerManager.instance.m_PlayerInfo[0].playerCharBase.GetAttackInfo(p_SkillInfo.skillinfo.link_Skill_Code[0]);
+                        CAttackInfo myskillInfo = PlayerManager.instance.m_PlayerInfo[PlayerManager.MYPLAYER_INDEX].playerCharBase.GetAttackInfo(p_SkillInfo.skillinfo.link_Skill_Code[0]);
                         // As in the upgrade path, a missing linked skill ends the whole reset, and
                         // the attributes after it are left untouched.
                         if (myskillInfo == null)
@@ -661,7 +661,7 @@ public class SkillDataManager : ObteVex.IxbeTra
                     }
                 case (eAffectCode.eHP_DRAIN_RATIO):
                     {
-                        CAttackInfo myskillInfo = PlayerManager.instance.m_PlayerInfo[0].playerCharBase.GetAttackInfo(p_SkillInfo.skillinfo.link_Skill_Code[0]);
+                        CAttackInfo myskillInfo = PlayerManager.instance.m_PlayerInfo[PlayerManager.MYPLAYER_INDEX].playerCharBase.GetAttackInfo(p_SkillInfo.skillinfo.link_Skill_Code[0]);
                         if (myskillInfo == null)
                             return;
 
@@ -945,7 +945,7 @@ public class SkillDataManager : ObteVex.IxbeTra
 
     public void SetSortCurrentSkillSlot( PlayerStanceInfo StanceInfo )
     {
-        PlayerInfo playerInfo = PlayerManager.instance.m_PlayerInfo[0];
+        PlayerInfo playerInfo = PlayerManager.instance.m_PlayerInfo[PlayerManager.MYPLAYER_INDEX];
         Dictionary< long, blame_messages.SkillInfo > slotSkillInfos = SortSkillBySlot(StanceInfo);
         // UI slots 0 to 3 take the skills with slot_no 1 to 4. A slot with no skill keeps its
         // previous value.

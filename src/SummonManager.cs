@@ -71,7 +71,7 @@ public sealed class SummonManager : ObteVex.IxbeTra
         /// </summary>
         public int GetSummonGroupEquipCount(int kGroupIndex)
         {
-            PlayerInfo kPlayerInfo = PlayerManager.instance.m_PlayerInfo[0];
+            PlayerInfo kPlayerInfo = PlayerManager.instance.m_PlayerInfo[PlayerManager.MYPLAYER_INDEX];
             List<SummonSlotData> kSlot = new List<SummonSlotData>();
             int nCalcCount = 0;
 
@@ -106,7 +106,7 @@ public sealed class SummonManager : ObteVex.IxbeTra
         /// </summary>
         public void GainSummonExp(double dGroupOneExp, double dGroupTwoExp)
         {
-            PlayerInfo kPlayerInfo = PlayerManager.instance.m_PlayerInfo[0];
+            PlayerInfo kPlayerInfo = PlayerManager.instance.m_PlayerInfo[PlayerManager.MYPLAYER_INDEX];
             UI_SummonInfo kSummonInfo = InGameManager.instance.m_uiSummon.m_SummonInfo;
             List<SummonSlotData> kSlot = new List<SummonSlotData>();
             // Cleared before the null checks so an early return never leaves stale level-up
@@ -360,7 +360,7 @@ public sealed class SummonManager : ObteVex.IxbeTra
         /// </summary>
         public void ConfirmSlotLevelUp(PetSlotLevelUpRepl kConfirmSlotLevelUp)
         {
-            PlayerInfo kPlayerInfo = PlayerManager.instance.m_PlayerInfo[0];
+            PlayerInfo kPlayerInfo = PlayerManager.instance.m_PlayerInfo[PlayerManager.MYPLAYER_INDEX];
             List<SummonSlotData> kList = new List<SummonSlotData>();
             UI_SummonInfo kSummonInfo = InGameManager.instance.m_uiSummon.m_SummonInfo;
 
@@ -411,7 +411,7 @@ public sealed class SummonManager : ObteVex.IxbeTra
             /// </summary>
             public int GetMySummonEquipSlotIndex(int summonIndex)
             {
-                PlayerInfo info = PlayerManager.instance.m_PlayerInfo[0];
+                PlayerInfo info = PlayerManager.instance.m_PlayerInfo[PlayerManager.MYPLAYER_INDEX];
                 List<SummonSlotData> kList = new List<SummonSlotData>();
 
                 if( info.m_SummonSlotGroup == null )
@@ -438,7 +438,7 @@ public sealed class SummonManager : ObteVex.IxbeTra
             /// </summary>
             public List<CharacterBase> GetEquipedPetCharacterBase()
             {
-                PlayerInfo info = PlayerManager.instance.m_PlayerInfo[0];
+                PlayerInfo info = PlayerManager.instance.m_PlayerInfo[PlayerManager.MYPLAYER_INDEX];
                 List<SummonSlotData> kList = new List<SummonSlotData>();
                 List<CharacterBase> kReturnList = new List<CharacterBase>();
 

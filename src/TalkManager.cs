@@ -87,7 +87,7 @@ public class TalkManager : IxbeTra
     public void TalkTo(VillageCharacterInfo target)
     {
         // Always measures from the first local player entry.
-        GameObject goPlayer = PlayerManager.instance.m_PlayerInfo[0].playerObj;
+        GameObject goPlayer = PlayerManager.instance.m_PlayerInfo[PlayerManager.MYPLAYER_INDEX].playerObj;
         // The target must be closer than 3 units. Out of range, nothing happens.
         if (IsInRange(goPlayer.transform, target.transform))
         {
@@ -181,7 +181,7 @@ public class TalkManager : IxbeTra
                 for (int i = 0; i < villageUserInfos.Count; i++)
                 {
                     // Skips the local player by name and users whose object is not spawned.
-                    if (villageUserInfos[userKeys[i]].m_VpInfo.strName.Equals(PlayerManager.instance.playerInfoList[0].strName))
+                    if (villageUserInfos[userKeys[i]].m_VpInfo.strName.Equals(PlayerManager.instance.playerInfoList[PlayerManager.MYPLAYER_INDEX].strName))
                         continue;
                     if (villageUserInfos[userKeys[i]].m_VpInfo.playerObj == null)
                         continue;

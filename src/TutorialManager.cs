@@ -190,7 +190,7 @@ public sealed class TutorialManager : IxbeTra
 				
 		// Tutorials are skipped only once the player has been reborn at least once and is above
 		// floor 1; both conditions have to hold.
-		if(PlayerManager.instance.playerInfoList[0].m_MaxRebirthTimes >= 1 && PlayerManager.instance.playerInfoList[0].m_CurFloor > 1)
+		if(PlayerManager.instance.playerInfoList[PlayerManager.MYPLAYER_INDEX].m_MaxRebirthTimes >= 1 && PlayerManager.instance.playerInfoList[PlayerManager.MYPLAYER_INDEX].m_CurFloor > 1)
 		{
 			bCheck = false;
 		}
@@ -222,7 +222,7 @@ public sealed class TutorialManager : IxbeTra
 			
 			// First run only: floor 1 resumes from the saved step, while later floors always start
 			// over at 0.
-			if(PlayerManager.instance.playerInfoList[0].m_MaxRebirthTimes == 0)		// 1회차 한정으로 상단에 this.m_TutoriaStep == 0 안줌
+			if(PlayerManager.instance.playerInfoList[PlayerManager.MYPLAYER_INDEX].m_MaxRebirthTimes == 0)		// 1회차 한정으로 상단에 this.m_TutoriaStep == 0 안줌
 				m_tutorial_1.SetChangeStep_1Floor(m_TutoriaStep);
 			break;
 
@@ -376,7 +376,7 @@ public sealed class TutorialManager : IxbeTra
 		{
 		case eTUTORIAL_FLOOR.eTUTORIAL_FLOOR_1:
 
-			if(PlayerManager.instance.playerInfoList[0].m_MaxRebirthTimes == 0)
+			if(PlayerManager.instance.playerInfoList[PlayerManager.MYPLAYER_INDEX].m_MaxRebirthTimes == 0)
 			{
 				if (m_TutoriaStep == 1)
 				{
@@ -467,7 +467,7 @@ public sealed class TutorialManager : IxbeTra
 		{
 		case eTUTORIAL_TYPE.BASICTUTORIAL:
 			SetTutoialGuideEffectButton(false, Vector3.zero);
-			Check_CompleteTutorial(PlayerManager.instance.playerInfoList[0].m_CurFloor);
+			Check_CompleteTutorial(PlayerManager.instance.playerInfoList[PlayerManager.MYPLAYER_INDEX].m_CurFloor);
 			break;
 		case eTUTORIAL_TYPE.SUMMONTUTORIAL:
 			SetTutoialGuideEffectButton(false, Vector3.zero);

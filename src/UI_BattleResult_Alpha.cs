@@ -12,7 +12,7 @@ public class UI_BattleResult_Alpha : BaseUIComponent
 	public void SetData(int nTime, int nExp, int nGold)
 	{
 		// Shows the first player's data only.
-		PlayerInfo Info = PlayerManager.instance.playerInfoList[0];
+		PlayerInfo Info = PlayerManager.instance.playerInfoList[PlayerManager.MYPLAYER_INDEX];
 
 		UILabel lbName = transform.Find("UI_ResultInfo/UI_CharacterInfo/Lb_Name").GetComponent<UILabel>();
 		string strName = Info.strName;
@@ -25,7 +25,7 @@ public class UI_BattleResult_Alpha : BaseUIComponent
 
 		long CurExp = Info.exp;
 		// Dividing by a float keeps the bar a fraction, e.g. 450 of 1000 gives 0.45.
-		float fMaxExp = PlayerManager.instance.GetFactorInfoMaxExp(PlayerManager.instance.m_PlayerInfo[0]);
+		float fMaxExp = PlayerManager.instance.GetFactorInfoMaxExp(PlayerManager.instance.m_PlayerInfo[PlayerManager.MYPLAYER_INDEX]);
 
 
 		slExp.value = CurExp / fMaxExp;

@@ -74,7 +74,7 @@ public class UI_Boss : BaseUIComponent {
 		
 		cameraManager.RollBackCameraMode();
 		// The camera is aimed at the first player's character, so slot 0 must be filled.
-		cameraManager.transform.LookAt( PlayerManager.instance.m_PlayerInfo[0].playerCharBase.transform.position );
+		cameraManager.transform.LookAt( PlayerManager.instance.m_PlayerInfo[PlayerManager.MYPLAYER_INDEX].playerCharBase.transform.position );
 		
 		gameObject.SetActive( false );
 	}

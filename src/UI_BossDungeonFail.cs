@@ -80,7 +80,7 @@ public class UI_BossDungeonFail : BaseUIComponent
     public void SetResultInfo()
     {
         int iBossLv = NpcManager.instance.m_SelectedBossDGLevel;
-        double TicketBossDG = PlayerManager.instance.m_PlayerInfo[0].TicketBossDG;
+        double TicketBossDG = PlayerManager.instance.m_PlayerInfo[PlayerManager.MYPLAYER_INDEX].TicketBossDG;
 
         m_MapData = MapManager.instance.GetMapDataByStageIndex(20001);
 

@@ -97,7 +97,7 @@ public class UI_BossDungeonLobby : BaseUIComponent
     public void SetBossDungeon()
     {
         // UI 구성
-        m_LbTicketInfo.text = UI_Menu.NumToUnitStr2(PlayerManager.instance.m_PlayerInfo[0].TicketBossDG);
+        m_LbTicketInfo.text = UI_Menu.NumToUnitStr2(PlayerManager.instance.m_PlayerInfo[PlayerManager.MYPLAYER_INDEX].TicketBossDG);
         // 보스 
         m_SpBoss.atlas  = ResourceManager.instance.GetAtlas("UI_IGCOMMON2_A");
         m_SpBoss.spriteName = "Boss_soulTaker";
@@ -245,7 +245,7 @@ public class UI_BossDungeonLobby : BaseUIComponent
     private void SetInfo()
     {
         // 보유 보스 던전 티켓 수
-        double TicketBossDG = PlayerManager.instance.m_PlayerInfo[0].TicketBossDG;
+        double TicketBossDG = PlayerManager.instance.m_PlayerInfo[PlayerManager.MYPLAYER_INDEX].TicketBossDG;
         // 필요 티켓 수
         int necessaryTicket = CDataManager.m_MapBossInfoDic[20001][m_SelectBossLevel - 1].m_Ticket;
 

@@ -339,7 +339,7 @@ public class UI_ChangeItemSocket : BaseUIComponent
         m_payCash = CDataManager.m_JewelSocketChangeDataDic[grade].price_Cash;
         m_lbPayCash.text = "0";
 
-        double count = PlayerManager.instance.m_PlayerInfo[0].EnchantStone;
+        double count = PlayerManager.instance.m_PlayerInfo[PlayerManager.MYPLAYER_INDEX].EnchantStone;
 
         // 첫 교체시 비용
         int price_Init = CDataManager.m_JewelSocketChangeDataDic[grade].price_Init;

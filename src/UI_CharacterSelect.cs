@@ -725,7 +725,7 @@ public class UI_CharacterSelect : BaseUIComponent
         // stopped before the create request goes out.
         if (m_Select_CharacterInfo != null && m_Select_CharacterInfo.playerInfo.strName.Equals(UserManager.instance.m_CurPlayingCharInfo.playerInfo.strName))
         {
-            PlayerManager.instance.m_PlayerInfo[0].playerCharBase.ComboStop();
+            PlayerManager.instance.m_PlayerInfo[PlayerManager.MYPLAYER_INDEX].playerCharBase.ComboStop();
             MyLobbyManager.instance.m_bChangeChar = true;
             NpcManager.instance.SetSummonAllStop(true);
             NpcManager.instance.InitSummonDatas();
@@ -817,7 +817,7 @@ public class UI_CharacterSelect : BaseUIComponent
                 // Switching to another character stops boss HP updates, the combo and summons, and
                 // marks the lobby as changing character before the select request is sent.
                 InGameManager.instance.m_uiBossHP.SetUpdateFlag(false);
-                PlayerManager.instance.m_PlayerInfo[0].playerCharBase.ComboStop();
+                PlayerManager.instance.m_PlayerInfo[PlayerManager.MYPLAYER_INDEX].playerCharBase.ComboStop();
                 MyLobbyManager.instance.m_bChangeChar = true;
                 NpcManager.instance.SetSummonAllStop(true);
                 NpcManager.instance.InitSummonDatas();

@@ -85,7 +85,7 @@ public class UI_CoinShopButton : BaseUIComponent
 		yield return new WaitForSecondsRealtime(_delay);
 		// Showing is held back while other offers or popups are up, the menu is hidden, the
 		// warp-in has not finished, or the player has no rebirths; it is checked every 0.1 s.
-		while (InGameManager.instance.m_uiFreeGiftButton.IsShowing || InGameManager.instance.m_bRisenPopup || !UI_Menu.IsActive || !InGameManager.instance.m_WarpInFinish || InGameManager.instance.m_uiGoldShopButton.IsShowing || PlayerManager.instance.playerInfoList[0].m_MaxRebirthTimes == 0u)
+		while (InGameManager.instance.m_uiFreeGiftButton.IsShowing || InGameManager.instance.m_bRisenPopup || !UI_Menu.IsActive || !InGameManager.instance.m_WarpInFinish || InGameManager.instance.m_uiGoldShopButton.IsShowing || PlayerManager.instance.playerInfoList[PlayerManager.MYPLAYER_INDEX].m_MaxRebirthTimes == 0u)
 		{
 			yield return new WaitForSecondsRealtime(0.1f);
 		}

@@ -99,7 +99,7 @@ public class UI_Combo : BaseUIComponent
 		this.m_goComboOptionTxt.text = AffectDatalist[0].text + bonusText;
 		this.m_goComboOptionTxt1.text = AffectDatalist[1].text + bonusText;
 		// The timeout always comes from stance 0 of the first player, not from ComboStanceInfo.
-		this.m_comboTime = PlayerManager.instance.GetPlayerStanceInfo(PlayerManager.instance.playerInfoList[0].playerCharBase, 0).m_nStanceComboDuration;
+		this.m_comboTime = PlayerManager.instance.GetPlayerStanceInfo(PlayerManager.instance.playerInfoList[PlayerManager.MYPLAYER_INDEX].playerCharBase, 0).m_nStanceComboDuration;
 	}
 
 	public void ResetCombo()

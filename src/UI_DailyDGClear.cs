@@ -31,7 +31,7 @@ public class UI_DailyDGClear : BaseUIComponent
 
 
         UILabel level = transform.FindChild("Panel/Lb_name").GetComponent<UILabel>();
-        level.text = PlayerManager.instance.m_PlayerInfo[0].strName;
+        level.text = PlayerManager.instance.m_PlayerInfo[PlayerManager.MYPLAYER_INDEX].strName;
 
         lbPlayTimeValue = transform.transform.FindChild("Panel/PlayInfo/Lb_PlayTimeValue").GetComponent<UILabel>();
         lbGainGoldValue = transform.transform.FindChild("Panel/PlayInfo/Lb_GainGoldValue").GetComponent<UILabel>();

@@ -14,7 +14,7 @@ public class UI_DayOfTheWeekFail : BaseUIComponent
 		SceneManager.instance.DeleteUIComponent(SceneManager.eCOMPONENT.DPad);
 		SceneManager.instance.DeleteUIComponent(SceneManager.eCOMPONENT.CameraViewChange);
 		UILabel nameLabel = base.transform.Find("Sp_Info/Sp_Name/Lb_Value").GetComponent<UILabel>();
-		PlayerInfo playerInfo = PlayerManager.instance.playerInfoList[0];
+		PlayerInfo playerInfo = PlayerManager.instance.playerInfoList[PlayerManager.MYPLAYER_INDEX];
 		string strName = playerInfo.strName;
 		long level = playerInfo.level;
 		nameLabel.text = string.Format("[FFB350]Lv {0}[-]  {1}", level, strName);

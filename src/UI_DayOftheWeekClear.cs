@@ -10,7 +10,7 @@ public class UI_DayOftheWeekClear : BaseUIComponent
 	public void Init(int nTime, ItemData material, long lMaterialNumber)
 	{
 		UILabel nameLabel = base.transform.Find("Sp_Info/Sp_Name/Lb_Value").GetComponent<UILabel>();
-		PlayerInfo playerInfo = PlayerManager.instance.playerInfoList[0];
+		PlayerInfo playerInfo = PlayerManager.instance.playerInfoList[PlayerManager.MYPLAYER_INDEX];
 		string strName = playerInfo.strName;
 		long level = playerInfo.level;
 		nameLabel.text = string.Format("[FFB350]Lv {0}[-]  {1}", level, strName);

@@ -66,7 +66,7 @@ public class UI_DungeonsLobby : BaseUIComponent
 		this.m_uiRebirthDGTicket = this.m_uiDailyDG.FindChild("UI_Ticket");
 		UILabel rebirthTitle = this.m_uiDailyDG.FindChild("Lb_Title").GetComponent<UILabel>();
 		// Title shows stored level plus one, so stored level 0 reads as Lv. 1.
-		rebirthTitle.text = rebirthTitle.text + "  Lv.  " + (PlayerManager.instance.m_PlayerInfo[0].m_RebirthDGLevel + 1);
+		rebirthTitle.text = rebirthTitle.text + "  Lv.  " + (PlayerManager.instance.m_PlayerInfo[PlayerManager.MYPLAYER_INDEX].m_RebirthDGLevel + 1);
 		for (int i = 0; i < this.m_LbReward.Length; i++)
 		{
 			this.m_LbReward[i] = this.m_uiRewardInfo.FindChild("Lb_Reward" + i).GetComponent<UILabel>();
@@ -82,7 +82,7 @@ public class UI_DungeonsLobby : BaseUIComponent
 		Transform enchantLobby = base.transform.FindChild("UI_EnchantDGLobby").transform;
 		this.m_uiEnchantDGTicket = enchantLobby.FindChild("UI_Ticket");
 		UILabel enchantTitle = enchantLobby.FindChild("Lb_Title").GetComponent<UILabel>();
-		enchantTitle.text = enchantTitle.text + "  Lv.  " + (PlayerManager.instance.m_PlayerInfo[0].m_EnchantDGLevel + 1);
+		enchantTitle.text = enchantTitle.text + "  Lv.  " + (PlayerManager.instance.m_PlayerInfo[PlayerManager.MYPLAYER_INDEX].m_EnchantDGLevel + 1);
 		this.btEnchantDungeonStart = enchantLobby.FindChild("Bt_Start").GetComponent<UIButton>();
 		EventDelegate.Set(this.btEnchantDungeonStart.onClick, delegate()
 		{
@@ -99,7 +99,7 @@ public class UI_DungeonsLobby : BaseUIComponent
 	/// </summary>
 	private void SetTicket()
 	{
-		PlayerInfo playerInfo = PlayerManager.instance.m_PlayerInfo[0];
+		PlayerInfo playerInfo = PlayerManager.instance.m_PlayerInfo[PlayerManager.MYPLAYER_INDEX];
 		// Ticket panel appears only after a first entry, so the first run is shown with no price.
 		if (!playerInfo.hasEnteredRebirthDG)
 		{
@@ -230,7 +230,7 @@ public class UI_DungeonsLobby : BaseUIComponent
 			if (i == 0)
 			{
 				string rewardFormat = CDataManager.dyStageIndexMapRewardInfoData[dgIndex][0].m_strDescription[i];
-				int level = PlayerManager.instance.m_PlayerInfo[0].m_RebirthDGLevel + 1;
+				int level = PlayerManager.instance.m_PlayerInfo[PlayerManager.MYPLAYER_INDEX].m_RebirthDGLevel + 1;
 				int nValue = CDataManager.dyStageIndexMapRewardInfoData[dgIndex][0].m_RewardValue[i];
 				// First reward grows 10% per level: base 1000 at stored level 4 gives 1000 × 1.5 =
 				// 1500; the int cast drops any fraction.
@@ -250,7 +250,7 @@ public class UI_DungeonsLobby : BaseUIComponent
 	{
 		// The enchant dungeon uses the last entry for stage 40001, scaled like the rebirth reward.
 		int index = CDataManager.dyStageIndexMapRewardInfoData[40001].Count - 1;
-		int level = PlayerManager.instance.m_PlayerInfo[0].m_EnchantDGLevel + 1;
+		int level = PlayerManager.instance.m_PlayerInfo[PlayerManager.MYPLAYER_INDEX].m_EnchantDGLevel + 1;
 		int nValue = CDataManager.dyStageIndexMapRewardInfoData[40001][index].m_RewardValue[0];
 		nValue = (int)(nValue * (1f + level * 0.1f));
 		string rewardFormat = CDataManager.dyStageIndexMapRewardInfoData[40001][index].m_strDescription[0];

@@ -80,7 +80,7 @@ public class UI_FreeGiftButton : BaseUIComponent
         m_fDelayStart -= Time.realtimeSinceStartup - m_fDelay;
         m_fDelay = Time.realtimeSinceStartup;
         // Below floor 11 the countdown is held at full, so the button never appears there.
-        if (PlayerManager.instance.playerInfoList[0].m_CurFloor < 11)
+        if (PlayerManager.instance.playerInfoList[PlayerManager.MYPLAYER_INDEX].m_CurFloor < 11)
         {
             m_fDelayStart = SHOW_DELAY_SEC_MIN;
         }

@@ -100,7 +100,7 @@ public class UI_GPGSButton : BaseUIComponent
 		Debug.LogError( "===== SendLeaderboard() ====" + "GPGSIds.leaderboard == " + GPGSIds.leaderboard );
 		// The leaderboard score is m_MaxFloor of the first player in the list; the board UI opens
 		// after the report returns, whatever its result.
-		PlayerInfo	info = PlayerManager.instance.playerInfoList[0];
+		PlayerInfo	info = PlayerManager.instance.playerInfoList[PlayerManager.MYPLAYER_INDEX];
 		CGPGS.ReportLeaderboard( GPGSIds.leaderboard, info.m_MaxFloor , delegate(bool b) {
 			SceneManager.instance.DeleteUIComponent( SceneManager.eCOMPONENT.Indicator );
 			CGPGS.ShowLeaderboardUI();

@@ -22,7 +22,7 @@ public class UI_GoldDungeonResult : BaseUIComponent
         // Resumes the game so the result screen is not frozen by a pause.
         InGameManager.instance.ResumeGame();
         UILabel lbName = transform.Find("Sp_Info/Sp_Name/Lb_Value").GetComponent<UILabel>();
-        PlayerInfo MyPlayer = PlayerManager.instance.playerInfoList[0];
+        PlayerInfo MyPlayer = PlayerManager.instance.playerInfoList[PlayerManager.MYPLAYER_INDEX];
         string nickName = MyPlayer.strName;
         long level = MyPlayer.level;
         lbName.text = string.Format("[FFB350]Lv {0}[-]  {1}", level, nickName);

@@ -68,8 +68,8 @@ public class UI_GoldShopButton : BaseUIComponent {
         while( InGameManager.instance.m_uiFreeGiftButton.IsShowing 
             || InGameManager.instance.m_bRisenPopup || !UI_Menu.IsActive 
             || !InGameManager.instance.m_WarpInFinish
-            || (PlayerManager.instance.playerInfoList[0].m_MaxRebirthTimes == 1 && PlayerManager.instance.playerInfoList[0].m_CurFloor < 2)
-            || PlayerManager.instance.playerInfoList[0].m_MaxRebirthTimes == 0){
+            || (PlayerManager.instance.playerInfoList[PlayerManager.MYPLAYER_INDEX].m_MaxRebirthTimes == 1 && PlayerManager.instance.playerInfoList[PlayerManager.MYPLAYER_INDEX].m_CurFloor < 2)
+            || PlayerManager.instance.playerInfoList[PlayerManager.MYPLAYER_INDEX].m_MaxRebirthTimes == 0){
             yield return new WaitForSecondsRealtime( 0.1f );
         }
 

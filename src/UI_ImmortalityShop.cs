@@ -47,14 +47,14 @@ public class UI_ImmortalityShop : BaseUIComponent {
     /// </summary>
     private double          ImmortalStone
     {
-        get { return m_kPlayerManager.m_PlayerInfo[0].ImmotalStone; }
-        set { m_kPlayerManager.m_PlayerInfo[0].ImmotalStone = value; }
+        get { return m_kPlayerManager.m_PlayerInfo[PlayerManager.MYPLAYER_INDEX].ImmotalStone; }
+        set { m_kPlayerManager.m_PlayerInfo[PlayerManager.MYPLAYER_INDEX].ImmotalStone = value; }
     }
 
     private double          TicketBossDG
     {
-        get { return m_kPlayerManager.m_PlayerInfo[0].TicketBossDG; }
-        set { m_kPlayerManager.m_PlayerInfo[0].TicketBossDG = value; }
+        get { return m_kPlayerManager.m_PlayerInfo[PlayerManager.MYPLAYER_INDEX].TicketBossDG; }
+        set { m_kPlayerManager.m_PlayerInfo[PlayerManager.MYPLAYER_INDEX].TicketBossDG = value; }
     }
 
 
@@ -186,7 +186,7 @@ public class UI_ImmortalityShop : BaseUIComponent {
             return ImmortalStone >= unCost;
         else
         {
-            int nBossDg = (int)PlayerManager.instance.m_PlayerInfo[0].TicketBossDG;
+            int nBossDg = (int)PlayerManager.instance.m_PlayerInfo[PlayerManager.MYPLAYER_INDEX].TicketBossDG;
             return nBossDg >= unCost;
         }
     }
@@ -338,7 +338,7 @@ public class UI_ImmortalityShop : BaseUIComponent {
 
         // The main menu is shown again only after the tutorial is done or the player is past floor
         // 10; otherwise it stays hidden.
-        if (TutorialManager.instance.m_CompleteTutoria == true || PlayerManager.instance.playerInfoList[0].m_CurFloor > 10)
+        if (TutorialManager.instance.m_CompleteTutoria == true || PlayerManager.instance.playerInfoList[PlayerManager.MYPLAYER_INDEX].m_CurFloor > 10)
         {
             m_kUIMenu.SetActiveGameObject(true);
         }

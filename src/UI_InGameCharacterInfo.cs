@@ -35,7 +35,7 @@ public class UI_InGameCharacterInfo : BaseUIComponent{
     public void Init(CharacterBase hero){
         m_hero = hero;
 
-        PlayerInfo playerInfo = PlayerManager.instance.m_PlayerInfo[0];
+        PlayerInfo playerInfo = PlayerManager.instance.m_PlayerInfo[PlayerManager.MYPLAYER_INDEX];
 
 
         m_sliderHP = transform.FindChild("Sl_HP").GetComponent<UISlider>();
@@ -154,8 +154,8 @@ public class UI_InGameCharacterInfo : BaseUIComponent{
 
     void SetEXP(){
         // The cast drops any fraction of exp before the ratio is taken.
-        long fCurExp = PlayerManager.instance.m_PlayerInfo[0].exp;
-        float fMaxExp = PlayerManager.instance.GetFactorInfoMaxExp(PlayerManager.instance.m_PlayerInfo[0]);
+        long fCurExp = PlayerManager.instance.m_PlayerInfo[PlayerManager.MYPLAYER_INDEX].exp;
+        float fMaxExp = PlayerManager.instance.GetFactorInfoMaxExp(PlayerManager.instance.m_PlayerInfo[PlayerManager.MYPLAYER_INDEX]);
         float fPer = fCurExp / fMaxExp;
         int Per = (int)(fPer * 100.0f);
 

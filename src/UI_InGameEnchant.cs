@@ -154,7 +154,7 @@ public class UI_InGameEnchant : BaseUIComponent {
 
         lRewardValue = CDataManager.dyStageIndexMapRewardInfoData[lRewardIndex][m_WaveClearCount].m_RewardValue[0];
 
-        int lDGEnchantLevel = PlayerManager.instance.m_PlayerInfo[0].m_EnchantDGLevel + 1;
+        int lDGEnchantLevel = PlayerManager.instance.m_PlayerInfo[PlayerManager.MYPLAYER_INDEX].m_EnchantDGLevel + 1;
 
         // For example, a base of 10 at dungeon level 4 gives a factor of 1.5 and a reward of 15.
         // The cast truncates, and the result is raised to at least 1.

@@ -173,9 +173,9 @@ public class UI_InGameEnemyCharacterInfo : BaseUIComponent
     //--------------------------------------------------------------------
     private void SetLevel()
     {
-        if (m_nCurLevel != PlayerManager.instance.m_PlayerInfo[0].level)
+        if (m_nCurLevel != PlayerManager.instance.m_PlayerInfo[PlayerManager.MYPLAYER_INDEX].level)
         {
-            m_nCurLevel = PlayerManager.instance.m_PlayerInfo[0].level;
+            m_nCurLevel = PlayerManager.instance.m_PlayerInfo[PlayerManager.MYPLAYER_INDEX].level;
             m_lbLevel.text = m_nCurLevel.ToString();
         }
     }

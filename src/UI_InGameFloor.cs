@@ -43,13 +43,13 @@ public class UI_InGameFloor : BaseUIComponent {
     {
         // On floor 1 there is no previous floor, so circle 0 holds the current floor and is the
         // one lit.
-        if (PlayerManager.instance.m_PlayerInfo[0].m_CurFloor == 1)
+        if (PlayerManager.instance.m_PlayerInfo[PlayerManager.MYPLAYER_INDEX].m_CurFloor == 1)
         {
 
 
             for (int i = 0; i < m_lbFloors.Length; ++i)
             {
-                m_lbFloors[i].text = (PlayerManager.instance.m_PlayerInfo[0].m_CurFloor + i).ToString();
+                m_lbFloors[i].text = (PlayerManager.instance.m_PlayerInfo[PlayerManager.MYPLAYER_INDEX].m_CurFloor + i).ToString();
             }
 
             
@@ -69,7 +69,7 @@ public class UI_InGameFloor : BaseUIComponent {
 
             // Circle 2 shows floor + 2 here, so it is a boss floor when floor + 2 is divisible by
             // 3.
-            if ((PlayerManager.instance.m_PlayerInfo[0].m_CurFloor + 2) % 3 == 0) {
+            if ((PlayerManager.instance.m_PlayerInfo[PlayerManager.MYPLAYER_INDEX].m_CurFloor + 2) % 3 == 0) {
                 m_spNextBossIcon.gameObject.SetActive(true);
             }
             else{
@@ -84,7 +84,7 @@ public class UI_InGameFloor : BaseUIComponent {
             // 5 shows 4, 5, 6, and 6 gets the boss icon.
             for (int i = 0; i < m_lbFloors.Length; ++i)
             {
-                m_lbFloors[i].text = (PlayerManager.instance.m_PlayerInfo[0].m_CurFloor - 1 + i).ToString();
+                m_lbFloors[i].text = (PlayerManager.instance.m_PlayerInfo[PlayerManager.MYPLAYER_INDEX].m_CurFloor - 1 + i).ToString();
             }
 
             m_sp1Circle.spriteName = "floor_off";
@@ -96,7 +96,7 @@ public class UI_InGameFloor : BaseUIComponent {
             m_1F.SetActive(false);
             m_sp1F_Eff.gameObject.SetActive(false);
 
-            if ((PlayerManager.instance.m_PlayerInfo[0].m_CurFloor + 1) % 3 == 0) {
+            if ((PlayerManager.instance.m_PlayerInfo[PlayerManager.MYPLAYER_INDEX].m_CurFloor + 1) % 3 == 0) {
                 m_spNextBossIcon.gameObject.SetActive(true);
             }
             else {
@@ -108,7 +108,7 @@ public class UI_InGameFloor : BaseUIComponent {
 
         // The current-boss icon sits on circle 1. On floor 1 that circle shows the next floor, yet
         // this still checks the current one.
-        if (PlayerManager.instance.m_PlayerInfo[0].m_CurFloor % 3 == 0)
+        if (PlayerManager.instance.m_PlayerInfo[PlayerManager.MYPLAYER_INDEX].m_CurFloor % 3 == 0)
         {
             m_spCurBossIcon.gameObject.SetActive(true);
 
@@ -121,11 +121,11 @@ public class UI_InGameFloor : BaseUIComponent {
 
 
         // The third label is hidden when the next floor is a boss floor, and also on floor 1.
-        if ((PlayerManager.instance.m_PlayerInfo[0].m_CurFloor + 1) % 3 == 0)
+        if ((PlayerManager.instance.m_PlayerInfo[PlayerManager.MYPLAYER_INDEX].m_CurFloor + 1) % 3 == 0)
         {
             m_lbFloors[2].gameObject.SetActive(false);
         }
-        else if (PlayerManager.instance.m_PlayerInfo[0].m_CurFloor == 1)
+        else if (PlayerManager.instance.m_PlayerInfo[PlayerManager.MYPLAYER_INDEX].m_CurFloor == 1)
         {
             m_lbFloors[2].gameObject.SetActive(false);
         }

@@ -72,9 +72,9 @@ public class UI_InGameFreeFightInfo : BaseUIComponent
     private void SetPlayerInfo()
     {
         UISprite sJobIcon = transform.Find("UserInfo/User0/Sp_Icon/Sp_Job").GetComponent<UISprite>();
-        sJobIcon.spriteName = PlayerManager.instance.playerInfoList[0].jobType.ToString();
+        sJobIcon.spriteName = PlayerManager.instance.playerInfoList[PlayerManager.MYPLAYER_INDEX].jobType.ToString();
         UILabel lbLevelValue = transform.Find("UserInfo/User0/Sp_Level/Label").GetComponent<UILabel>();
-        lbLevelValue.text = PlayerManager.instance.playerInfoList[0].level.ToString();
+        lbLevelValue.text = PlayerManager.instance.playerInfoList[PlayerManager.MYPLAYER_INDEX].level.ToString();
         m_lbScore = transform.Find("UserInfo/User0/Lb_ScoreValue").GetComponent<UILabel>();
         m_lbScore.text = "0점";
     }
@@ -199,7 +199,7 @@ public class UI_InGameFreeFightInfo : BaseUIComponent
         m_userInfoList.Add(userInfo);
 
         // This player is matched by name, so two players with the same name would be confused.
-        if (string.Equals(userInfo.m_strName, PlayerManager.instance.playerInfoList[0].strName) && 
+        if (string.Equals(userInfo.m_strName, PlayerManager.instance.playerInfoList[PlayerManager.MYPLAYER_INDEX].strName) && 
             m_userInfoList.Count > 1)
         {
             PutMyUserInfoOnFirst(m_userInfoList.Count - 1);

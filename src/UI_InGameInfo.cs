@@ -67,11 +67,11 @@ public class UI_InGameInfo : BaseUIComponent
                 SetBossButtonActive(true);
                 // Tutorial step 0 on floor 3 before any rebirth is completed when the boss button
                 // first appears; step 1 is completed by pressing it.
-                if (PlayerManager.instance.playerInfoList[0].m_CurFloor == 3 &&
-                    PlayerManager.instance.playerInfoList[0].m_MaxRebirthTimes == 0 &&
+                if (PlayerManager.instance.playerInfoList[PlayerManager.MYPLAYER_INDEX].m_CurFloor == 3 &&
+                    PlayerManager.instance.playerInfoList[PlayerManager.MYPLAYER_INDEX].m_MaxRebirthTimes == 0 &&
                    TutorialManager.instance.m_tutorial_1 != null && TutorialManager.instance.m_FoorStepInStep == 0)
                 {
-                    TutorialManager.instance.Check_CompleteTutorial(PlayerManager.instance.playerInfoList[0].m_CurFloor);
+                    TutorialManager.instance.Check_CompleteTutorial(PlayerManager.instance.playerInfoList[PlayerManager.MYPLAYER_INDEX].m_CurFloor);
                 }
 
                 if(m_tgCheckBox.value)
@@ -92,12 +92,12 @@ public class UI_InGameInfo : BaseUIComponent
     {
         EventTriggerManager.instance.CleanEventTrigger();
         InGameManager.instance.m_bFinishFloor = true;
-        ((AutoAI)PlayerManager.instance.m_PlayerInfo[0].playerCharBase.m_CharAi).m_ActionController.RemoveAllAction();
-        PlayerManager.instance.m_PlayerInfo[0].playerCharBase.m_EffectSkillManager.FX_BUFF(
-        PlayerManager.instance.m_PlayerInfo[0].playerCharBase,
-        PlayerManager.instance.m_PlayerInfo[0].WarpEffResInfo,
+        ((AutoAI)PlayerManager.instance.m_PlayerInfo[PlayerManager.MYPLAYER_INDEX].playerCharBase.m_CharAi).m_ActionController.RemoveAllAction();
+        PlayerManager.instance.m_PlayerInfo[PlayerManager.MYPLAYER_INDEX].playerCharBase.m_EffectSkillManager.FX_BUFF(
+        PlayerManager.instance.m_PlayerInfo[PlayerManager.MYPLAYER_INDEX].playerCharBase,
+        PlayerManager.instance.m_PlayerInfo[PlayerManager.MYPLAYER_INDEX].WarpEffResInfo,
         -1, true, false);
-        PlayerManager.instance.m_PlayerInfo[0].playerCharBase.SetChangeMotionState(MOTION_STATE.WARP_IN);
+        PlayerManager.instance.m_PlayerInfo[PlayerManager.MYPLAYER_INDEX].playerCharBase.SetChangeMotionState(MOTION_STATE.WARP_IN);
         NpcManager.instance.SetHeroNpcActionRemove();
         NpcManager.instance.SetAllNpcDie();
 
@@ -168,14 +168,14 @@ public class UI_InGameInfo : BaseUIComponent
     void ClickGoBoss()
     {
         // A dead player cannot call the boss, which also covers the delayed auto call.
-        if (PlayerManager.instance.m_PlayerInfo[0].playerCharBase.damageCalculationData.fCURRENT_HIT_POINT <= 0) return;
+        if (PlayerManager.instance.m_PlayerInfo[PlayerManager.MYPLAYER_INDEX].playerCharBase.damageCalculationData.fCURRENT_HIT_POINT <= 0) return;
 
         //보스 버튼 튜토리얼 공격 단계이면 tutorial complete
-        if (PlayerManager.instance.playerInfoList[0].m_CurFloor == 3 &&
-            PlayerManager.instance.playerInfoList[0].m_MaxRebirthTimes == 0 &&
+        if (PlayerManager.instance.playerInfoList[PlayerManager.MYPLAYER_INDEX].m_CurFloor == 3 &&
+            PlayerManager.instance.playerInfoList[PlayerManager.MYPLAYER_INDEX].m_MaxRebirthTimes == 0 &&
            TutorialManager.instance.m_tutorial_1 != null && TutorialManager.instance.m_FoorStepInStep == 1)
         {
-            TutorialManager.instance.Check_CompleteTutorial(PlayerManager.instance.playerInfoList[0].m_CurFloor);
+            TutorialManager.instance.Check_CompleteTutorial(PlayerManager.instance.playerInfoList[PlayerManager.MYPLAYER_INDEX].m_CurFloor);
         }
 
         EventTriggerManager.instance.TurnOnBossTriggerByButtonBoss();

@@ -61,8 +61,8 @@ public class UI_InGameLevelUpItems : BaseUIComponent
     //공격력, 방어력, 체력
     public void DisPlayItemStat()
     {
-        m_lbAtk.text = PlayerManager.instance.m_PlayerInfo[0].m_ItemStatus.attack.ToString();
-        m_lbDef.text = PlayerManager.instance.m_PlayerInfo[0].m_ItemStatus.fTOTAL_ITEM_DEFENSE.ToString();
-        m_lbHp.text = PlayerManager.instance.m_PlayerInfo[0].m_ItemStatus.hp.ToString();
+        m_lbAtk.text = PlayerManager.instance.m_PlayerInfo[PlayerManager.MYPLAYER_INDEX].m_ItemStatus.attack.ToString();
+        m_lbDef.text = PlayerManager.instance.m_PlayerInfo[PlayerManager.MYPLAYER_INDEX].m_ItemStatus.fTOTAL_ITEM_DEFENSE.ToString();
+        m_lbHp.text = PlayerManager.instance.m_PlayerInfo[PlayerManager.MYPLAYER_INDEX].m_ItemStatus.hp.ToString();
     }
 }

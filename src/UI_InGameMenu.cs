@@ -119,7 +119,7 @@ public class UI_InGameMenu : BaseUIComponent
 
         // Index 0 of m_PlayerInfo is the local player throughout this class. Daily dungeons unlock
         // at level 10; below that the block placeholder is shown in place of the button.
-        PlayerInfo myLocalPlayerInfo = PlayerManager.instance.m_PlayerInfo[0];
+        PlayerInfo myLocalPlayerInfo = PlayerManager.instance.m_PlayerInfo[PlayerManager.MYPLAYER_INDEX];
         if (myLocalPlayerInfo.level >= 10)
         {
             btDailyDGBlock.gameObject.SetActive(false);
@@ -181,7 +181,7 @@ public class UI_InGameMenu : BaseUIComponent
 
     public void Check_SetActiveDailyDG()
     {
-        PlayerInfo myLocalPlayerInfo = PlayerManager.instance.m_PlayerInfo[0];
+        PlayerInfo myLocalPlayerInfo = PlayerManager.instance.m_PlayerInfo[PlayerManager.MYPLAYER_INDEX];
 
         if (myLocalPlayerInfo.level >= 10)
         {
@@ -209,7 +209,7 @@ public class UI_InGameMenu : BaseUIComponent
         // stopped. The badge appears while the skill point count is above zero.
         while(true)
         {
-            Set_isNewMark_Skill(PlayerManager.instance.m_PlayerInfo[0].MySkillPoint > 0 ? true : false);
+            Set_isNewMark_Skill(PlayerManager.instance.m_PlayerInfo[PlayerManager.MYPLAYER_INDEX].MySkillPoint > 0 ? true : false);
             yield return new WaitForSecondsRealtime(0.1f);
         }
     }
@@ -306,7 +306,7 @@ public class UI_InGameMenu : BaseUIComponent
 
         // The cast assumes the local character's AI is an AutoAI. Any other type throws an
         // InvalidCastException here.
-        AutoAI ai = (AutoAI)PlayerManager.instance.m_PlayerInfo[0].playerCharBase.m_CharAi;
+        AutoAI ai = (AutoAI)PlayerManager.instance.m_PlayerInfo[PlayerManager.MYPLAYER_INDEX].playerCharBase.m_CharAi;
         ai.StopAutoPlay();
 
         // The floor is flagged as finished so the in-game flow stops treating the current floor as
@@ -358,11 +358,11 @@ public class UI_InGameMenu : BaseUIComponent
 
 		// The tutorial step is completed only on floor 5, for a player who has never reborn, and
 		// only at steps 1 or 3.
-		if (PlayerManager.instance.playerInfoList[0].m_CurFloor == 5 && PlayerManager.instance.playerInfoList[0].m_MaxRebirthTimes == 0)
+		if (PlayerManager.instance.playerInfoList[PlayerManager.MYPLAYER_INDEX].m_CurFloor == 5 && PlayerManager.instance.playerInfoList[PlayerManager.MYPLAYER_INDEX].m_MaxRebirthTimes == 0)
 		{
 			if (TutorialManager.instance.m_FoorStepInStep == 1 || TutorialManager.instance.m_FoorStepInStep == 3)
 			{
-				TutorialManager.instance.Check_CompleteTutorial(PlayerManager.instance.playerInfoList[0].m_CurFloor);
+				TutorialManager.instance.Check_CompleteTutorial(PlayerManager.instance.playerInfoList[PlayerManager.MYPLAYER_INDEX].m_CurFloor);
 			}
 		}
 	}
@@ -714,7 +714,7 @@ public class UI_InGameMenu : BaseUIComponent
     public void Set_isNewMark_ImmotalityShop()
     {
         // The shop badge appears once the player holds 100 or more ImmotalStone.
-        bool NewMark = PlayerManager.instance.m_PlayerInfo[0].ImmotalStone >= 100;
+        bool NewMark = PlayerManager.instance.m_PlayerInfo[PlayerManager.MYPLAYER_INDEX].ImmotalStone >= 100;
         m_kImmortalityShopNewMark.SetActive( NewMark );
     }
 }

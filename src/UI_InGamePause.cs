@@ -123,7 +123,7 @@ public class UI_InGamePause :BaseUIComponent
             int time = (int)InGameManager.instance.m_fGameDurationTime;
             packet.Init(time);
             // mainPlayer is fetched but not used afterwards.
-            CharacterBase mainPlayer = PlayerManager.instance.m_PlayerInfo[0].playerCharBase;
+            CharacterBase mainPlayer = PlayerManager.instance.m_PlayerInfo[PlayerManager.MYPLAYER_INDEX].playerCharBase;
 			NpcManager.instance.AllClearNPCHPbar();
         }
         else if (SceneManager.instance.GetCurGameMode() == SceneManager.eGAMEMODE.eMODE_TRIAL_DUNGEON)

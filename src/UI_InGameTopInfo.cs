@@ -37,18 +37,18 @@ public class UI_InGameTopInfo : BaseUIComponent
         switch (type)
         {
             case blame_messages.RewardType.REWARDTYPE_GOLD:
-                m_lbCurGold.text = UI_Menu.NumToUnitStr(PlayerManager.instance.m_PlayerInfo[0].gold);
+                m_lbCurGold.text = UI_Menu.NumToUnitStr(PlayerManager.instance.m_PlayerInfo[PlayerManager.MYPLAYER_INDEX].gold);
                 break;
 
             case blame_messages.RewardType.REWARDTYPE_SUMMON_EGG_3_STAR:
-                m_lbCurCoin.text = UI_Menu.NumToUnitStr(PlayerManager.instance.m_PlayerInfo[0].coin);
+                m_lbCurCoin.text = UI_Menu.NumToUnitStr(PlayerManager.instance.m_PlayerInfo[PlayerManager.MYPLAYER_INDEX].coin);
                 break;
 
             case blame_messages.RewardType.REWARDTYPE_CASH:
                 m_lbCurCash.text = UI_Menu.NumToUnitStr(UserManager.instance.cash);
                 break;
             case blame_messages.RewardType.REWARDTYPE_REBIRTH_STONE:
-                m_kRebirthStoneLabel.text = UI_Menu.NumToUnitStr(PlayerManager.instance.m_PlayerInfo[0].RebirthStone);
+                m_kRebirthStoneLabel.text = UI_Menu.NumToUnitStr(PlayerManager.instance.m_PlayerInfo[PlayerManager.MYPLAYER_INDEX].RebirthStone);
                 break;
         }
     }

@@ -517,13 +517,13 @@ public class UI_InventoryEquipments : MonoBehaviour
         // Move and attack speed include a combo bonus that is always read from the first player in
         // playerInfoList, not from the selected party slot's character. _ADD is assigned here but
         // never shown; only the percent sum is displayed.
-        temp = PlayerManager.instance.playerInfoList[0].playerCharBase.damageCalculationData.fCOMBOMOVE_SPEED;
+        temp = PlayerManager.instance.playerInfoList[PlayerManager.MYPLAYER_INDEX].playerCharBase.damageCalculationData.fCOMBOMOVE_SPEED;
         _ADD = _pdamage.fTOTAL_MOVESPEED_ADD;
         _RATIO = temp + _pdamage.fTOTAL_MOVESPEED_RATIO + _pdamage.dSUMMONATTRIBUTE_RUN_SPEED_RATIO;
         // This is the only row created with background set to true.
         m_DetailInfoTextLists.Add(new DetailInfoText(true, CDataManager.m_LocalText["addMoveSpeedPercent"], string.Empty, string.Format("{0:F2}%", _RATIO), titleColor));
 
-        temp = PlayerManager.instance.playerInfoList[0].playerCharBase.damageCalculationData.fCOMBOATTACK_SPEED;
+        temp = PlayerManager.instance.playerInfoList[PlayerManager.MYPLAYER_INDEX].playerCharBase.damageCalculationData.fCOMBOATTACK_SPEED;
         _ADD = _pdamage.fTOTAL_ATTACKSPEED_ADD;
         _RATIO = temp + _pdamage.fTOTAL_ATTACKSPEED_RATIO + _pdamage.dSUMMONATTRIBUTE_ATT_SPEED_RATIO;
         m_DetailInfoTextLists.Add(new DetailInfoText(false, CDataManager.m_LocalText["addAttackSpeedPercent"], string.Empty, string.Format("{0:F2}%", _RATIO), titleColor));

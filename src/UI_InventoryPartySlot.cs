@@ -157,7 +157,7 @@ public class UI_InventoryPartySlot : MonoBehaviour, IEquipmentAvailable
         ClearPartySlot();
 
         // MainPlayer
-        PlayerInfo mainPlayer = PlayerManager.instance.m_PlayerInfo[0];
+        PlayerInfo mainPlayer = PlayerManager.instance.m_PlayerInfo[PlayerManager.MYPLAYER_INDEX];
         m_dicPartySlot[nMainPlayerIndex].InsertCharacter(mainPlayer.playerCharBase);
 
         // Sub Pet

@@ -255,7 +255,7 @@ public class UI_Inventory_Content : MonoBehaviour
             // hold-to-upgrade coroutine is stopped and the press flag reset.
             if (itemData.m_eState == blame_messages.ItemStatus.LOCK)
             {
-                if (PlayerManager.instance.m_PlayerInfo[0].gold < levelUpPrice)
+                if (PlayerManager.instance.m_PlayerInfo[PlayerManager.MYPLAYER_INDEX].gold < levelUpPrice)
                 {
                     if (m_itemUpgrade_PressBool == true)
                     {

@@ -46,7 +46,7 @@ public class UI_JumpFloor : BaseUIComponent
 
     void Awake()
     {
-        m_PlayerInfo = PlayerManager.instance.m_PlayerInfo[0];
+        m_PlayerInfo = PlayerManager.instance.m_PlayerInfo[PlayerManager.MYPLAYER_INDEX];
         panalObj = transform.FindChild("Panel");
         gammaObj = transform.FindChild("Gamma").gameObject;
         m_uiCam = transform.parent.FindChild("Camera").GetComponent<Camera>();
@@ -362,7 +362,7 @@ public class UI_JumpFloor : BaseUIComponent
 
     public void Show(Action _onClose)
     {
-        PlayerInfo tempInfo = PlayerManager.instance.playerInfoList[0];
+        PlayerInfo tempInfo = PlayerManager.instance.playerInfoList[PlayerManager.MYPLAYER_INDEX];
 
         AttributeAffect jumpRatio = tempInfo.GetAttributeAffect(EAttributeAffect.JUMPFLOOR_MAXRATIO_ADD);
         float ratio = (float)jumpRatio.Value * 0.01f;

@@ -97,13 +97,13 @@ public class UI_Loading : BaseUIComponent
         }
         else
         {
-            if (PlayerManager.instance.playerInfoList[0].jobType == eCharacter.eWarrior)
+            if (PlayerManager.instance.playerInfoList[PlayerManager.MYPLAYER_INDEX].jobType == eCharacter.eWarrior)
             {
                 m_goBackground.SetActive(false);
                 m_goBackground_m.SetActive(false);
                 m_goBackground_w.SetActive(true);
             }
-            else if (PlayerManager.instance.playerInfoList[0].jobType == eCharacter.eWizard)
+            else if (PlayerManager.instance.playerInfoList[PlayerManager.MYPLAYER_INDEX].jobType == eCharacter.eWizard)
             {
                 m_goBackground.SetActive(false);
                 m_goBackground_m.SetActive(true);

@@ -58,10 +58,10 @@ public class UI_Lobby : BaseScene
 		StartCoroutineButtonTweenScale();
 
 		UILabel label = transform.Find("UI_CharacterInfo/Sp_Frame/Lb_Name").GetComponent<UILabel>();
-		label.text = PlayerManager.instance.m_PlayerInfo[0].strName;
+		label.text = PlayerManager.instance.m_PlayerInfo[PlayerManager.MYPLAYER_INDEX].strName;
 
 		UILabel levelLabel = transform.Find("UI_CharacterInfo/Sp_Frame/Lb_Level").GetComponent<UILabel>();
-		levelLabel.text = PlayerManager.instance.m_PlayerInfo[0].level.ToString();
+		levelLabel.text = PlayerManager.instance.m_PlayerInfo[PlayerManager.MYPLAYER_INDEX].level.ToString();
 	}
 
 	/// <summary>

@@ -127,7 +127,7 @@ public class UI_Menu : BaseUIComponent
     {
         m_Inst  = this;
         STATE   = eSTATE.NONE;
-        PlayerInfo playerInfo = PlayerManager.instance.playerInfoList[0];
+        PlayerInfo playerInfo = PlayerManager.instance.playerInfoList[PlayerManager.MYPLAYER_INDEX];
         MenuCamera = transform.FindChild ("MenuCamera").GetComponent<UnityEngine.Camera> ();
 
         //#panel
@@ -517,7 +517,7 @@ public class UI_Menu : BaseUIComponent
         userid = LocalDBManager.instance.m_kAccount.GetID();
         form.AddField("UserID", userid);
 
-        PlayerInfo pInfo = PlayerManager.instance.m_PlayerInfo[0];
+        PlayerInfo pInfo = PlayerManager.instance.m_PlayerInfo[PlayerManager.MYPLAYER_INDEX];
         form.AddField("NickName", pInfo.strName);
         form.AddField("MaxFloor", pInfo.m_MaxFloor);
         
@@ -1329,7 +1329,7 @@ public class UI_Menu : BaseUIComponent
     
     public static PlayerInfo GetCurrPlayerInfo()
     {
-        return PlayerManager.instance.m_PlayerInfo[0];
+        return PlayerManager.instance.m_PlayerInfo[PlayerManager.MYPLAYER_INDEX];
     }
 
 // Potion

@@ -69,7 +69,7 @@ public class UI_Mission_Bingo_Contents : MonoBehaviour
 			
 			uint tmp_reward_Index = 0;
 
-			switch(PlayerManager.instance.m_PlayerInfo[0].jobType)
+			switch(PlayerManager.instance.m_PlayerInfo[PlayerManager.MYPLAYER_INDEX].jobType)
 			{
 			case eCharacter.eWarrior: tmp_reward_Index = data.reward_Index_Warrior; break;
 			case eCharacter.eWizard: tmp_reward_Index = data.reward_Index_Magician; break;

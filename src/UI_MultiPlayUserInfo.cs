@@ -38,7 +38,7 @@ public class UI_MultiPlayUserInfo : BaseUIComponent
 			// The local player, at playerInfoList[0], is skipped by name, so only the others get
 			// slots.
 			if (PlayerManager.instance.m_PlayerInfo[i].strName != null &&
-				!PlayerManager.instance.playerInfoList[0].strName.Equals(PlayerManager.instance.m_PlayerInfo[i].strName))
+				!PlayerManager.instance.playerInfoList[PlayerManager.MYPLAYER_INDEX].strName.Equals(PlayerManager.instance.m_PlayerInfo[i].strName))
 			{
                 int playerIndex = PlayerManager.instance.GetPlayerIndexByName(PlayerManager.instance.m_PlayerInfo[i].strName);
 

@@ -306,7 +306,7 @@ public class UI_MyCharacterInfo : BaseUIComponent
 	{
 		m_clickEquipedItem = clickEquipedItem;
 
-		PlayerInfo myPlayerInfo = PlayerManager.instance.playerInfoList[0];
+		PlayerInfo myPlayerInfo = PlayerManager.instance.playerInfoList[PlayerManager.MYPLAYER_INDEX];
 
 		// init - Info
 		InitInfo(myPlayerInfo);

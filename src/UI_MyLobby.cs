@@ -326,11 +326,11 @@ public class UI_MyLobby : BaseScene
     {
         // Compares against the cached level so the labels are rewritten only when the level of
         // player slot 0 changes.
-        if (m_nCurLevel != PlayerManager.instance.m_PlayerInfo[0].level)
+        if (m_nCurLevel != PlayerManager.instance.m_PlayerInfo[PlayerManager.MYPLAYER_INDEX].level)
         {
-            m_nCurLevel = PlayerManager.instance.m_PlayerInfo[0].level;
+            m_nCurLevel = PlayerManager.instance.m_PlayerInfo[PlayerManager.MYPLAYER_INDEX].level;
 
-            string sName = PlayerManager.instance.m_PlayerInfo[0].strName;
+            string sName = PlayerManager.instance.m_PlayerInfo[PlayerManager.MYPLAYER_INDEX].strName;
 
             m_lbName.text = sName.ToString();
             m_lbLevelVal.text = m_nCurLevel.ToString();
@@ -410,7 +410,7 @@ public class UI_MyLobby : BaseScene
         // values.
         if (sceneState == SceneManager.eSCENE_STATE.Inventory)
         {
-            PlayerInfo pData = PlayerManager.instance.m_PlayerInfo[0];
+            PlayerInfo pData = PlayerManager.instance.m_PlayerInfo[PlayerManager.MYPLAYER_INDEX];
             ItemData wItem = pData.curEquipItems.m_dicItems[ItemData.eITEM_SUB_KIND.HAND_RIGHT];
 
             if(wItem != null)

@@ -51,7 +51,7 @@ public class UI_PopupRaidRebirth : BaseUIComponent
         if (!InGameManager.instance.m_bOffLine)
             NetworkManager.instance.networkSender.SendPcRevive(true);
         else
-            PlayerManager.instance.playerInfoList[0].playerCharBase.SetCharRevival();
+            PlayerManager.instance.playerInfoList[PlayerManager.MYPLAYER_INDEX].playerCharBase.SetCharRevival();
         SceneManager.instance.DeleteUIComponent(SceneManager.eCOMPONENT.PopupRaidRebirth);
     }
 

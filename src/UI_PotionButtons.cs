@@ -57,7 +57,7 @@ public class UI_PotionButtons : BaseUIComponent
         EventDelegate.Set(m_uiButtons[1].onClick, ClickAttack);
         EventDelegate.Set(m_uiButtons[2].onClick, ClickSpeed);
 
-        m_kPlayerInfo   = PlayerManager.instance.m_PlayerInfo[0];
+        m_kPlayerInfo   = PlayerManager.instance.m_PlayerInfo[PlayerManager.MYPLAYER_INDEX];
 
         m_kPotionCoolDownTimer = MainManager.instance.PotionCoolDownTimer;
 
@@ -120,7 +120,7 @@ public class UI_PotionButtons : BaseUIComponent
     #region auto
     public void AutoHpPotion()
     {
-        CharacterBase kCharacterBase = PlayerManager.instance.m_PlayerInfo[0].playerCharBase;
+        CharacterBase kCharacterBase = PlayerManager.instance.m_PlayerInfo[PlayerManager.MYPLAYER_INDEX].playerCharBase;
         DamageCalculationData kDamageData = kCharacterBase.damageCalculationData;
 
         if (false == IsInvoking(UPDATE_HPPOTION_METHOD))
@@ -507,7 +507,7 @@ public class UI_PotionButtons : BaseUIComponent
     {
         SkillDataInfo.EffectResInfo kEffectResInfo = SkillDataManager.instance.GetEffectResInfoByEffID((int)eEffectCode);
         
-        PlayerInfo kPlayerInfo = PlayerManager.instance.m_PlayerInfo[0];
+        PlayerInfo kPlayerInfo = PlayerManager.instance.m_PlayerInfo[PlayerManager.MYPLAYER_INDEX];
         CharacterBase kCharBase = kPlayerInfo.playerCharBase;
 
         EffectSkillManager kEffectSkillManager = kCharBase.m_EffectSkillManager;
@@ -911,7 +911,7 @@ public class UI_PotionButtons : BaseUIComponent
     public void AutoPotionActive(int nPotionCode)
     {
         PlayerManager kPM = PlayerManager.instance;
-        PlayerInfo kPlayerInfo = kPM.m_PlayerInfo[0];
+        PlayerInfo kPlayerInfo = kPM.m_PlayerInfo[PlayerManager.MYPLAYER_INDEX];
         PotionData kPotionData = kPlayerInfo.myPotionDic[nPotionCode];
 
         uint nPotionCount = kPotionData.PotionCount;

@@ -139,7 +139,7 @@ public class UI_PvpEnd : BaseUIComponent
 			MissionManager.instance.CheckMission(eMISSION_KIND.eLOSE_PVP);
 		}
 
-		m_lbName.text = PlayerManager.instance.m_PlayerInfo[0].strName;
+		m_lbName.text = PlayerManager.instance.m_PlayerInfo[PlayerManager.MYPLAYER_INDEX].strName;
 		m_lbRank.text = string.Format (CDataManager.m_LocalText["my_pvp_percentage"], serverMsg.my_rank, serverMsg.my_rank_percentage);
 		m_lbWinLose.text = string.Format (CDataManager.m_LocalText["rank_win_lose"], serverMsg.win_count, serverMsg.lose_count, serverMsg.draw_count);
 		m_lbWinPoint.text = string.Format ("{0}" + CDataManager.m_LocalText["point"], serverMsg.my_pvp_point);

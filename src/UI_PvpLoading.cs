@@ -83,10 +83,10 @@ public class UI_PvpLoading : BaseUIComponent
                 
                 // Matching is by name only, so two players with the same name would both be drawn
                 // on the local side and no countdown would start.
-                if (PlayerManager.instance.m_PlayerInfo[0].strName.Equals(RaidManager.instance.m_PartyMemberList[i].rMemInfo.strName) == true)
+                if (PlayerManager.instance.m_PlayerInfo[PlayerManager.MYPLAYER_INDEX].strName.Equals(RaidManager.instance.m_PartyMemberList[i].rMemInfo.strName) == true)
 				{
 					#region Character Full Info
-					PlayerInfo						myInfo					= PlayerManager.instance.m_PlayerInfo[0];
+					PlayerInfo						myInfo					= PlayerManager.instance.m_PlayerInfo[PlayerManager.MYPLAYER_INDEX];
 
 					m_lbMyLevelUserName.text								= myInfo.strName;
 

@@ -70,7 +70,7 @@ public class UI_PvpLobby : BaseUIComponent
 	{
 		// Only the local player's info at slot 0 is read here; the name is set once, the other
 		// labels wait for SetMyInfo.
-		PlayerInfo m_PlayerInfo = PlayerManager.instance.m_PlayerInfo[0];
+		PlayerInfo m_PlayerInfo = PlayerManager.instance.m_PlayerInfo[PlayerManager.MYPLAYER_INDEX];
 
 		m_UICam = GameObject.FindGameObjectWithTag("UICamera").GetComponent<Camera>();
 
@@ -178,7 +178,7 @@ public class UI_PvpLobby : BaseUIComponent
 
 	public void RefreshTicketCount()
 	{
-		lbTicketCount.text = PlayerManager.instance.m_PlayerInfo[0].pvpTicket.ToString();
+		lbTicketCount.text = PlayerManager.instance.m_PlayerInfo[PlayerManager.MYPLAYER_INDEX].pvpTicket.ToString();
 	}
 
 	public void RefreshMyRank(long rank)
@@ -192,10 +192,10 @@ public class UI_PvpLobby : BaseUIComponent
 	/// </summary>
 	public void SetMyInfo(long rank, long maxRank, long winCount, long loseCount, long drawCount, string againstName, long pvpScore)
 	{
-		double attackPower = PlayerManager.instance.m_PlayerInfo[0].m_PvpAttackPower;
+		double attackPower = PlayerManager.instance.m_PlayerInfo[PlayerManager.MYPLAYER_INDEX].m_PvpAttackPower;
 
 		m_AgainstName = againstName;
-		lbTicketCount.text = PlayerManager.instance.m_PlayerInfo[0].pvpTicket.ToString();
+		lbTicketCount.text = PlayerManager.instance.m_PlayerInfo[PlayerManager.MYPLAYER_INDEX].pvpTicket.ToString();
 		
 		if(rank > 0)
 		{
@@ -320,7 +320,7 @@ public class UI_PvpLobby : BaseUIComponent
 		List<SummonSlotData> data = new List<SummonSlotData>();
 		// Reads summon slot group 1. Each entry i fills pet slot i, so the group must not hold
 		// more than three entries.
-		PlayerManager.instance.m_PlayerInfo[0].m_SummonSlotGroup.TryGetValue(1, out data);
+		PlayerManager.instance.m_PlayerInfo[PlayerManager.MYPLAYER_INDEX].m_SummonSlotGroup.TryGetValue(1, out data);
 		
 		SummonData myPetData = null;
 		NpcInfo.NpcProp myPetProp = null;
@@ -469,7 +469,7 @@ public class UI_PvpLobby : BaseUIComponent
 
 			// Models are remapped to the ranker's job only when it differs from the local player's
 			// job.
-			if(PlayerManager.instance.m_PlayerInfo[0].jobType != k_PlayerInfo.jobType)
+			if(PlayerManager.instance.m_PlayerInfo[PlayerManager.MYPLAYER_INDEX].jobType != k_PlayerInfo.jobType)
 			{
 				foreach(var item in k_PlayerInfo.curEquipItems.m_dicItems)
 				{
@@ -609,7 +609,7 @@ public class UI_PvpLobby : BaseUIComponent
 	{
 		// A ticket starts matching straight away. Without one, the player is offered entry for
 		// gems, priced from PVP_TICKET_ADD(0).
-		if(PlayerManager.instance.m_PlayerInfo[0].pvpTicket > 0)
+		if(PlayerManager.instance.m_PlayerInfo[PlayerManager.MYPLAYER_INDEX].pvpTicket > 0)
 		{
 			m_uiMatching.SetActive(true);
 			// Turns off the Go button's collider so matchmaking can't be requested twice while the

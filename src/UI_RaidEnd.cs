@@ -176,7 +176,7 @@ public class UI_RaidEnd : BaseUIComponent
 
             // Marks the local player, taken as playerInfoList[0], by comparing names; another
             // player with the same name would also be marked.
-            if (PlayerManager.instance.playerInfoList[PlayerManager.instance.GetPlayerIndexByObjID(m_listRaidDamageInfo[i].m_nObjID)].strName.Equals(PlayerManager.instance.playerInfoList[0].strName))
+            if (PlayerManager.instance.playerInfoList[PlayerManager.instance.GetPlayerIndexByObjID(m_listRaidDamageInfo[i].m_nObjID)].strName.Equals(PlayerManager.instance.playerInfoList[PlayerManager.MYPLAYER_INDEX].strName))
             {
                 pmInfoUI[i].m_spMarking.gameObject.SetActive(true);
             }

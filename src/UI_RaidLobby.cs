@@ -79,7 +79,7 @@ public class UI_RaidLobby : BaseScene
 	{
 		// The local player is playerInfoList[0]; host controls appear only when that name equals
 		// the raid master name.
-		if (RaidManager.instance.m_MasterRaidName.Equals(PlayerManager.instance.playerInfoList[0].strName))
+		if (RaidManager.instance.m_MasterRaidName.Equals(PlayerManager.instance.playerInfoList[PlayerManager.MYPLAYER_INDEX].strName))
 		{
 			SetUtil(true);
 		}
@@ -106,7 +106,7 @@ public class UI_RaidLobby : BaseScene
 					Object.DestroyObject(m_RaidUserInfo[uIndex].m_goCharacter);
 				}
 
-				if( true == RaidManager.instance.m_PartyMemberList[iLoop].rMemInfo.strName.Equals(PlayerManager.instance.playerInfoList[0].strName) )
+				if( true == RaidManager.instance.m_PartyMemberList[iLoop].rMemInfo.strName.Equals(PlayerManager.instance.playerInfoList[PlayerManager.MYPLAYER_INDEX].strName) )
 				{
 					m_RaidUserInfo[uIndex].m_spBackGround.spriteName = "raid_party_me";
 				}

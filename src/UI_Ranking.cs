@@ -225,7 +225,7 @@ public class UI_Ranking : BaseUIComponent
 	/// </summary>
 	void InitContentMyGrade_Rank(GameObject _go, int _nWrapIndex, int _nRealIndex)
 	{
-		PlayerInfo info = PlayerManager.instance.m_PlayerInfo[0];
+		PlayerInfo info = PlayerManager.instance.m_PlayerInfo[PlayerManager.MYPLAYER_INDEX];
 		string myName = info.strName;
 		
 		UI_Ranking_Contents contents = _go.GetComponent<UI_Ranking_Contents>();

@@ -94,7 +94,7 @@ public class UI_Rebirth : BaseUIComponent
         // Player slot 0 is the local player; the condition text shows its rebirth floor as
         // captured when this runs.
         PlayerManager pm = PlayerManager.instance;
-        PlayerInfo pi = pm.playerInfoList[0];
+        PlayerInfo pi = pm.playerInfoList[PlayerManager.MYPLAYER_INDEX];
         Transform tf = null;
         Transform ctf = null;
         UIButton button = null;
@@ -167,7 +167,7 @@ public class UI_Rebirth : BaseUIComponent
 		
 		// At max level the gauge is shown full and no next-level exp lookup happens.
 		int nMaxLevel = CExcelData_RESTRICTION_DATA.instance.RESTRICTION_DATABASE_GetMAX_REBORN_LEVEL(0);
-        int nCurLevel = (int)PlayerManager.instance.m_PlayerInfo[0].m_RebirthLevel;
+        int nCurLevel = (int)PlayerManager.instance.m_PlayerInfo[PlayerManager.MYPLAYER_INDEX].m_RebirthLevel;
         this.m_LbRebirthLevel.text = nCurLevel.ToString();
         if (nCurLevel == nMaxLevel)
         {
@@ -176,7 +176,7 @@ public class UI_Rebirth : BaseUIComponent
         }
         else
         {
-            float fCurExp = PlayerManager.instance.m_PlayerInfo[0].m_RebirthExp;
+            float fCurExp = PlayerManager.instance.m_PlayerInfo[PlayerManager.MYPLAYER_INDEX].m_RebirthExp;
             // The exp table is indexed by current level, so it needs an entry for every level
             // below the max.
             float fMaxExp = CDataManager.m_LevelUpRebornDataList[nCurLevel].m_NextExp;
@@ -225,11 +225,11 @@ public class UI_Rebirth : BaseUIComponent
         #region 튜토리얼
         // Floor 16 with no earlier rebirth at tutorial step 2 completes that tutorial step on this
         // click.
-        if (PlayerManager.instance.playerInfoList[0].m_CurFloor == 16
-            && PlayerManager.instance.playerInfoList[0].m_MaxRebirthTimes == 0
+        if (PlayerManager.instance.playerInfoList[PlayerManager.MYPLAYER_INDEX].m_CurFloor == 16
+            && PlayerManager.instance.playerInfoList[PlayerManager.MYPLAYER_INDEX].m_MaxRebirthTimes == 0
             && TutorialManager.instance.m_FoorStepInStep == 2)
         {
-            TutorialManager.instance.Check_CompleteTutorial(PlayerManager.instance.playerInfoList[0].m_CurFloor);
+            TutorialManager.instance.Check_CompleteTutorial(PlayerManager.instance.playerInfoList[PlayerManager.MYPLAYER_INDEX].m_CurFloor);
         }
         #endregion
 
@@ -264,7 +264,7 @@ public class UI_Rebirth : BaseUIComponent
     public void SetRebitrhPopupObject()
     {
         PlayerManager pm = PlayerManager.instance;
-        PlayerInfo pi = pm.playerInfoList[0];
+        PlayerInfo pi = pm.playerInfoList[PlayerManager.MYPLAYER_INDEX];
         
         // Past the rebirth floor the plain button shows; below it, stone rebirth is offered only
         // when the stones cover the cost.

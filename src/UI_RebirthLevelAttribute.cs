@@ -84,7 +84,7 @@ public class UI_RebirthLevelAttribute : BaseUIComponent
 
 		SetActiveGameObject( true );
 
-		PlayerInfo kPlayerInfo = PlayerManager.instance.playerInfoList[0];
+		PlayerInfo kPlayerInfo = PlayerManager.instance.playerInfoList[PlayerManager.MYPLAYER_INDEX];
 		long nLevel = kPlayerInfo.m_RebirthLevel;
 		// Indexes the level-up list by the current rebirth level, so the list needs an entry for
 		// every level the player can reach.
@@ -206,7 +206,7 @@ public class UI_RebirthLevelAttribute_Content : MonoBehaviour
 		m_kValueLabel.text = string.Format( "{0}%", kLevelUpRebornData.m_AttributeValue );
 
 		// 플레이어의 창설 레벨
-		PlayerInfo		kPlayerInfo = PlayerManager.instance.playerInfoList[0];
+		PlayerInfo		kPlayerInfo = PlayerManager.instance.playerInfoList[PlayerManager.MYPLAYER_INDEX];
 		long			nRebirthLevel = kPlayerInfo.m_RebirthLevel;
 
 		// The block overlay covers rows the player has not reached yet.

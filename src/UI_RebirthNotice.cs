@@ -64,7 +64,7 @@ public class UI_RebirthNotice : BaseUIComponent
     /// </summary>
     public void SetNotice(blame_messages.RebirthRewardRepl message)
     {
-        PlayerInfo pm = PlayerManager.instance.m_PlayerInfo[0];
+        PlayerInfo pm = PlayerManager.instance.m_PlayerInfo[PlayerManager.MYPLAYER_INDEX];
 
         int nMaxLevel = CExcelData_RESTRICTION_DATA.instance.RESTRICTION_DATABASE_GetMAX_REBORN_LEVEL(0);
         float fCurExp = pm.m_RebirthExp;
@@ -109,7 +109,7 @@ public class UI_RebirthNotice : BaseUIComponent
     /// </summary>
     private void RebirthLevelAttribute()
     {
-        PlayerInfo pi = PlayerManager.instance.playerInfoList[0];
+        PlayerInfo pi = PlayerManager.instance.playerInfoList[PlayerManager.MYPLAYER_INDEX];
         Transform uiRootTf = this.transform.FindChild(OBJECT_PATH_UI_ATTRIBUTE);
 
         AttributeAffect infoObj = null;

@@ -152,7 +152,7 @@ public class UI_ResultBossDungeon : BaseUIComponent
 
 	public void SetResultInfo(List<DungeonRewardInfo> rewardInfos)
 	{
-		double ticketBossDG = PlayerManager.instance.m_PlayerInfo[0].TicketBossDG;
+		double ticketBossDG = PlayerManager.instance.m_PlayerInfo[PlayerManager.MYPLAYER_INDEX].TicketBossDG;
 		int selectedBossDGLevel = NpcManager.instance.m_SelectedBossDGLevel;
 		// Resets the countdown to 10 seconds; it begins only after the boss name fade ends.
 		this.m_bStartExitTimer = false;

@@ -57,12 +57,12 @@ public class UI_RisenPopup : BaseUIComponent
 		// The popup is removed before the revive packet is sent, so a second click cannot send it
 		// again through this component.
 		SceneManager.instance.DeleteUIComponent(SceneManager.eCOMPONENT.RisenPopup);
-		PlayerManager.instance.m_PlayerInfo[0].playerCharBase.SendRisenPkt();
+		PlayerManager.instance.m_PlayerInfo[PlayerManager.MYPLAYER_INDEX].playerCharBase.SendRisenPkt();
 	}
 
 	private void ClickNO()
 	{
 		SceneManager.instance.DeleteUIComponent(SceneManager.eCOMPONENT.RisenPopup);
-		PlayerManager.instance.m_PlayerInfo[0].playerCharBase.GoToPrevScene();
+		PlayerManager.instance.m_PlayerInfo[PlayerManager.MYPLAYER_INDEX].playerCharBase.GoToPrevScene();
 	}
 }

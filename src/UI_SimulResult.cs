@@ -58,7 +58,7 @@ public class UI_SimulResult : BaseUIComponent
         MainManager.instance.InitSimulationInfo();
 
         NpcManager.instance.SetSummonAllWork(false);
-        LocalDBManager.instance.PutCharacterData(PlayerManager.instance.playerInfoList[0]);
+        LocalDBManager.instance.PutCharacterData(PlayerManager.instance.playerInfoList[PlayerManager.MYPLAYER_INDEX]);
         SceneManager.instance.DeleteUIComponent(SceneManager.eCOMPONENT.SimulResult);
     }
     #endregion

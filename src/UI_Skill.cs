@@ -34,7 +34,7 @@ public class UI_Skill : BaseUIComponent
 		this.table_Skill = this.transform.Find("UI_Table").gameObject.AddComponent<KSTableUtil>();
 		this.m_contentsSkill = new List<UI_Skill_Slot>();
 
-		PlayerInfo info = PlayerManager.instance.m_PlayerInfo[0];
+		PlayerInfo info = PlayerManager.instance.m_PlayerInfo[PlayerManager.MYPLAYER_INDEX];
 		// Row count comes from the active skill ID array, so m_nOpenLevels must be at least as
 		// long or Refresh and InitContent index past it.
 		this.table_Skill.SetInit(InitContent, PlayerManager.instance.m_PlayerStanceData[(int)info.jobType][0].m_nActiveSkillID.Length);
@@ -55,7 +55,7 @@ public class UI_Skill : BaseUIComponent
 
 	public void Refresh()
 	{
-		PlayerInfo info = PlayerManager.instance.m_PlayerInfo[0];
+		PlayerInfo info = PlayerManager.instance.m_PlayerInfo[PlayerManager.MYPLAYER_INDEX];
 		for (int i = 0; i < this.m_contentsSkill.Count; i++) {
 			// m_contentsSkill grows in the table callback order, so index i is assumed to match
 			// open-level index i.
@@ -91,7 +91,7 @@ public class UI_Skill : BaseUIComponent
 					SetRemainMySkillPoint(receiveMessage.remain_skill_point, receiveMessage.total_skill_point);
 				}
 
-				PlayerInfo player = PlayerManager.instance.m_PlayerInfo[0];
+				PlayerInfo player = PlayerManager.instance.m_PlayerInfo[PlayerManager.MYPLAYER_INDEX];
 				for(int i = 0; i < player.curSkillSlots.Length; i++)
 				{
 					// curSkillSlots values index m_AttackInfos directly, so each slot value must
@@ -149,8 +149,8 @@ public class UI_Skill : BaseUIComponent
 	{
 		// Server counts are long; the casts keep only the low 32 bits if a value exceeds int
 		// range.
-		PlayerManager.instance.m_PlayerInfo[0].MySkillPoint = (int)RemainSkillPoint;
-		PlayerManager.instance.m_PlayerInfo[0].MyTotalSkillPoint = (int)TotalSkillPoint;
+		PlayerManager.instance.m_PlayerInfo[PlayerManager.MYPLAYER_INDEX].MySkillPoint = (int)RemainSkillPoint;
+		PlayerManager.instance.m_PlayerInfo[PlayerManager.MYPLAYER_INDEX].MyTotalSkillPoint = (int)TotalSkillPoint;
 	}
 
 	private void BeforeSetSkill(List<SkillInfo> skillInfos)
@@ -272,7 +272,7 @@ public class UI_Skill : BaseUIComponent
 
 	public void SetRemainPoint(StanceType eTab)
 	{
-		long skillp = PlayerManager.instance.m_PlayerInfo[0].MyTotalSkillPoint;
+		long skillp = PlayerManager.instance.m_PlayerInfo[PlayerManager.MYPLAYER_INDEX].MyTotalSkillPoint;
 		// Shown as "remain/total", e.g. 3 remaining of 10 gives "3/10".
 		this.m_lbSkillPoint.text = string.Format("{0}/{1}", GetRemainPoint(eTab), skillp);
 	}
@@ -302,7 +302,7 @@ public class UI_Skill : BaseUIComponent
 
 	private void InitInfo()
 	{
-		PlayerInfo info = PlayerManager.instance.m_PlayerInfo[0];
+		PlayerInfo info = PlayerManager.instance.m_PlayerInfo[PlayerManager.MYPLAYER_INDEX];
 		int nSkillId = PlayerManager.instance.m_PlayerStanceData[(int)info.jobType][0].m_nActiveSkillID[0];
 		SkillDataInfo.SkillInfo skillInfo = SkillDataManager.instance.Load(nSkillId).skillinfo;
 
@@ -335,7 +335,7 @@ public class UI_Skill : BaseUIComponent
 	{
 		UI_Skill_Slot content = go.GetComponent<UI_Skill_Slot>();
 
-		PlayerInfo info = PlayerManager.instance.m_PlayerInfo[0];
+		PlayerInfo info = PlayerManager.instance.m_PlayerInfo[PlayerManager.MYPLAYER_INDEX];
 		
 		// The table reuses row objects; a slot is added to m_contentsSkill only the first time, so
 		// the list holds each row once.
@@ -363,7 +363,7 @@ public class UI_Skill : BaseUIComponent
 
 	private void InitProperties()
 	{
-		PlayerInfo info = PlayerManager.instance.m_PlayerInfo[0];
+		PlayerInfo info = PlayerManager.instance.m_PlayerInfo[PlayerManager.MYPLAYER_INDEX];
 
 		this.m_properties = new UI_Skill_Property[4];
 
@@ -380,7 +380,7 @@ public class UI_Skill : BaseUIComponent
 		// Only the first stance has a point pool here; any other tab shows 0 remaining.
 		if(eTab == StanceType.PLAYER_STANCE1)
 		{
-			return PlayerManager.instance.m_PlayerInfo[0].MySkillPoint;
+			return PlayerManager.instance.m_PlayerInfo[PlayerManager.MYPLAYER_INDEX].MySkillPoint;
 		}
 		return 0;
 	}
@@ -453,7 +453,7 @@ public class UI_Skill : BaseUIComponent
 
 	public void InitAllSkillAttributeData(long remainSkillPoint, long TotalSkillPoint)
 	{
-		PlayerInfo player = PlayerManager.instance.m_PlayerInfo[0];
+		PlayerInfo player = PlayerManager.instance.m_PlayerInfo[PlayerManager.MYPLAYER_INDEX];
 		// Same 1-based to 0-based shift for the characteristic type.
 		CharacteristicType charT = (CharacteristicType)(player.m_eStanceType - 1);
 		PlayerStanceInfo stanceInfo = PlayerManager.instance.GetPlayerStanceInfo(player.playerCharBase, (int)(charT));
@@ -489,7 +489,7 @@ public class UI_Skill : BaseUIComponent
 
 	bool CheckCanUpSkillPoint(int skillCode)
 	{
-		PlayerInfo info = PlayerManager.instance.m_PlayerInfo[0];
+		PlayerInfo info = PlayerManager.instance.m_PlayerInfo[PlayerManager.MYPLAYER_INDEX];
 		PlayerStanceInfo stanceInfo =  PlayerManager.instance.m_PlayerStanceData[(int)info.jobType][0];
 		for(int i = 0; i < stanceInfo.m_nActiveSkillID.Length; i++)
 		{

@@ -59,7 +59,7 @@ public class UI_Skill_Equip : BaseUIComponent
 
 	public void Init(PlayerStanceInfo stanceInfo)
 	{
-		PlayerInfo info = PlayerManager.instance.m_PlayerInfo[0];
+		PlayerInfo info = PlayerManager.instance.m_PlayerInfo[PlayerManager.MYPLAYER_INDEX];
 
 		this.m_contentsSkill = new List<UI_Skill_Slot>();
 
@@ -80,7 +80,7 @@ public class UI_Skill_Equip : BaseUIComponent
 	{
 		UI_Skill_Slot content = go.GetComponent<UI_Skill_Slot>();
 
-		PlayerInfo info = PlayerManager.instance.m_PlayerInfo[0];
+		PlayerInfo info = PlayerManager.instance.m_PlayerInfo[PlayerManager.MYPLAYER_INDEX];
 		
 		if(content == null)
 		{
@@ -141,7 +141,7 @@ public class UI_Skill_Equip : BaseUIComponent
 		// 스킬 슬롯 셋팅
 		SkillDataManager.instance.SetSortCurrentSkillSlot (stanceInfo);
 		// 게임 버튼 스킬 아이콘 셋팅
-		CharacterBase player = PlayerManager.instance.m_PlayerInfo[0].playerCharBase;
+		CharacterBase player = PlayerManager.instance.m_PlayerInfo[PlayerManager.MYPLAYER_INDEX].playerCharBase;
 		PlayerManager.instance.m_inGameButtons.m_ButtonGroup.SetSkill(player, true);
 
 		for (int index = 0; index < m_contentsSkill.Count; index++) 

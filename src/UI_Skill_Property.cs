@@ -120,7 +120,7 @@ public class UI_Skill_Property : MonoBehaviour {
 
 	bool CanAddPoint()
 	{
-		if( PlayerManager.instance.m_PlayerInfo[0].MySkillPoint < 1 )
+		if( PlayerManager.instance.m_PlayerInfo[PlayerManager.MYPLAYER_INDEX].MySkillPoint < 1 )
 			return false;
 
 		return true;
@@ -162,15 +162,15 @@ public class UI_Skill_Property : MonoBehaviour {
 	public void AddPoint()
 	{
 		UI_Skill uiSkill			= (UI_Skill)SceneManager.instance.GetUIComponent(SceneManager.eCOMPONENT.Skill);
-		PlayerInfo playerInfo = PlayerManager.instance.m_PlayerInfo[0];
+		PlayerInfo playerInfo = PlayerManager.instance.m_PlayerInfo[PlayerManager.MYPLAYER_INDEX];
 		int _nOpenLevel;
 		// Tutorial step is completed on the first point spent while the tutorial is still open, on
 		// floor 5, with no rebirth yet and at inner step 3; it runs before the level and point
 		// checks, so a refused click still completes it.
 		if (!TutorialManager.instance.m_CompleteTutoria)
-			if (PlayerManager.instance.playerInfoList[0].m_CurFloor == 5 && PlayerManager.instance.playerInfoList[0].m_MaxRebirthTimes == 0)
+			if (PlayerManager.instance.playerInfoList[PlayerManager.MYPLAYER_INDEX].m_CurFloor == 5 && PlayerManager.instance.playerInfoList[PlayerManager.MYPLAYER_INDEX].m_MaxRebirthTimes == 0)
 				if (TutorialManager.instance.m_FoorStepInStep == 3)
-					TutorialManager.instance.Check_CompleteTutorial(PlayerManager.instance.playerInfoList[0].m_CurFloor);
+					TutorialManager.instance.Check_CompleteTutorial(PlayerManager.instance.playerInfoList[PlayerManager.MYPLAYER_INDEX].m_CurFloor);
 		// The index of the skill in m_contentsSkill is used as the index into the stance's open
 		// levels, so both lists must stay in the same order.
 		for (int i = 0; i < uiSkill.m_contentsSkill.Count; i++)
@@ -234,9 +234,9 @@ public class UI_Skill_Property : MonoBehaviour {
 
 		// Spent points leave the player's free pool; the character data is saved right after, so
 		// both changes persist together.
-		PlayerManager.instance.m_PlayerInfo[0].MySkillPoint -= nUsingCount;
+		PlayerManager.instance.m_PlayerInfo[PlayerManager.MYPLAYER_INDEX].MySkillPoint -= nUsingCount;
 
-		LocalDBManager.instance.PutCharacterData(PlayerManager.instance.playerInfoList[0]);
+		LocalDBManager.instance.PutCharacterData(PlayerManager.instance.playerInfoList[PlayerManager.MYPLAYER_INDEX]);
 
 		// 스킬포인트 세팅 및 레이어에 갱신한다..
 		uiSkill.SetRemainPoint(blame_messages.StanceType.NORMAL);
@@ -251,7 +251,7 @@ public class UI_Skill_Property : MonoBehaviour {
 	public void TakeAwayPoint()
 	{
 		UI_Skill uiSkill			= (UI_Skill)SceneManager.instance.GetUIComponent(SceneManager.eCOMPONENT.Skill);
-		PlayerInfo playerInfo = PlayerManager.instance.m_PlayerInfo[0];
+		PlayerInfo playerInfo = PlayerManager.instance.m_PlayerInfo[PlayerManager.MYPLAYER_INDEX];
 		int _nOpenLevel;
 		for (int i = 0; i < uiSkill.m_contentsSkill.Count; i++)
 		{
@@ -310,9 +310,9 @@ public class UI_Skill_Property : MonoBehaviour {
 		SetValue(lPoint);
 
 		// Refunds the point to the free pool, mirroring the subtraction in AddPoint.
-		PlayerManager.instance.m_PlayerInfo[0].MySkillPoint += nUsingCount;
+		PlayerManager.instance.m_PlayerInfo[PlayerManager.MYPLAYER_INDEX].MySkillPoint += nUsingCount;
 
-		LocalDBManager.instance.PutCharacterData(PlayerManager.instance.playerInfoList[0]);
+		LocalDBManager.instance.PutCharacterData(PlayerManager.instance.playerInfoList[PlayerManager.MYPLAYER_INDEX]);
 
 		// 스킬포인트 세팅 및 레이어에 갱신한다..
 		uiSkill.SetRemainPoint(blame_messages.StanceType.NORMAL);

@@ -68,7 +68,7 @@ public class UI_StageClear : BaseUIComponent {
 		m_LbMaxlvMsg = this.transform.FindChild("Panel/Exp/Lb_Msg").GetComponent<UILabel>();
 		m_LbMaxlvMsg.text = CDataManager.m_LocalText["player_maxlevel"];
 
-		if(PlayerManager.instance.playerInfoList[0].level >= PlayerManager.instance.playerInfoList[0].m_MaxLevel) {
+		if(PlayerManager.instance.playerInfoList[PlayerManager.MYPLAYER_INDEX].level >= PlayerManager.instance.playerInfoList[PlayerManager.MYPLAYER_INDEX].m_MaxLevel) {
 			m_LbMaxlvMsg.gameObject.SetActive(true);
 		}else{
 			m_LbMaxlvMsg.gameObject.SetActive(false);
@@ -145,7 +145,7 @@ public class UI_StageClear : BaseUIComponent {
 
 		m_RewardItem = rewardItem;
 
-		PlayerInfo playerInfo = PlayerManager.instance.playerInfoList[0];
+		PlayerInfo playerInfo = PlayerManager.instance.playerInfoList[PlayerManager.MYPLAYER_INDEX];
 		UILabel lbName 		= this.transform.Find ("Panel/Lb_name").GetComponent<UILabel> ();
 		lbName.text = string.Format ("{0}", playerInfo.strName);
 
@@ -375,10 +375,10 @@ public class UI_StageClear : BaseUIComponent {
 	/// empty.
 	/// </summary>
 	protected ItemData GetEquipedItem(ItemData itemData) {
-		Dictionary<ItemData.eITEM_SUB_KIND, ItemData> dic = PlayerManager.instance.m_PlayerInfo[0].curEquipItems.m_dicItems;
+		Dictionary<ItemData.eITEM_SUB_KIND, ItemData> dic = PlayerManager.instance.m_PlayerInfo[PlayerManager.MYPLAYER_INDEX].curEquipItems.m_dicItems;
 		
 		if(dic.ContainsKey(itemData.ItemSubKind)) {
-			return PlayerManager.instance.m_PlayerInfo[0].curEquipItems.m_dicItems[itemData.ItemSubKind];
+			return PlayerManager.instance.m_PlayerInfo[PlayerManager.MYPLAYER_INDEX].curEquipItems.m_dicItems[itemData.ItemSubKind];
 		}else{
 			return null;
 		}
@@ -409,12 +409,12 @@ public class UI_StageClear : BaseUIComponent {
 	private void Tutorialcomplete()
 	{
 		if(!TutorialManager.instance.m_CompleteTutoria
-		   && PlayerManager.instance.playerInfoList[0].m_CurFloor == 3
-		   && PlayerManager.instance.playerInfoList[0].m_MaxRebirthTimes == 0
+		   && PlayerManager.instance.playerInfoList[PlayerManager.MYPLAYER_INDEX].m_CurFloor == 3
+		   && PlayerManager.instance.playerInfoList[PlayerManager.MYPLAYER_INDEX].m_MaxRebirthTimes == 0
 		   && TutorialManager.instance.m_FoorStepInStep == 2
 		   )
 		{
-			TutorialManager.instance.Check_CompleteTutorial(PlayerManager.instance.playerInfoList[0].m_CurFloor);
+			TutorialManager.instance.Check_CompleteTutorial(PlayerManager.instance.playerInfoList[PlayerManager.MYPLAYER_INDEX].m_CurFloor);
 		}
 
 		return;

@@ -20,7 +20,7 @@ public class UI_StageFail : BaseUIComponent {
 
 		DamageUIManager.instance.RemoveDamageGroupPool ();
 
-		PlayerInfo playerInfo = PlayerManager.instance.playerInfoList[0];
+		PlayerInfo playerInfo = PlayerManager.instance.playerInfoList[PlayerManager.MYPLAYER_INDEX];
 		UILabel lbLevel 	= this.transform.Find ("UI_Infos/UI_Name/Lb_Value").GetComponent<UILabel> ();
 		lbLevel.text = string.Format ("{0}", playerInfo.level);
 

@@ -43,7 +43,7 @@ public class UI_StageMission : BaseUIComponent
 
         // Only warrior and wizard pick a reward index; any other job keeps 0 and shows entry 0 of
         // m_RandomBoxInfo.
-        switch (PlayerManager.instance.m_PlayerInfo[0].jobType)
+        switch (PlayerManager.instance.m_PlayerInfo[PlayerManager.MYPLAYER_INDEX].jobType)
         {
             case eCharacter.eWarrior:
                 grantedItemIdx = (int)m_CurStageMission.reward_Index_Warrior;

@@ -50,7 +50,7 @@ public class UI_StageMission_Contents : MonoBehaviour {
                     uint i_Idx = 0;
 
                     // Archer and other jobs keep index 0 and generate item 0.
-                    switch (PlayerManager.instance.m_PlayerInfo[0].jobType)
+                    switch (PlayerManager.instance.m_PlayerInfo[PlayerManager.MYPLAYER_INDEX].jobType)
                     {
                         case eCharacter.eWarrior:
                             i_Idx = mData.reward_Index_Warrior;
@@ -78,7 +78,7 @@ public class UI_StageMission_Contents : MonoBehaviour {
                     int r_Idx = 0;
                     
                     // Only warrior and wizard set r_Idx; other jobs show random box entry 0.
-                    switch (PlayerManager.instance.m_PlayerInfo[0].jobType)
+                    switch (PlayerManager.instance.m_PlayerInfo[PlayerManager.MYPLAYER_INDEX].jobType)
                     {
                         case eCharacter.eWarrior:
                             r_Idx = (int)mData.reward_Index_Warrior;

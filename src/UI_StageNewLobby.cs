@@ -41,7 +41,7 @@ public class UI_StageNewLobby : BaseScene
 
         // 버프아이템 설명 셋팅
         lbItemInfo = transform.Find("UI_MiniShop/Sp_MiniShopBar/Lb_BuffItemDescription").GetComponent<UILabel>();
-        m_PlayerInfo = PlayerManager.instance.m_PlayerInfo[0];
+        m_PlayerInfo = PlayerManager.instance.m_PlayerInfo[PlayerManager.MYPLAYER_INDEX];
         
         CharacterLobbyInfo _CurPlayingCharInfo = UserManager.instance.m_CurPlayingCharInfo;
         string curModeName = _CurPlayingCharInfo.gModeName[0];
@@ -221,7 +221,7 @@ public class UI_StageNewLobby : BaseScene
     {
         // Rewards depend on the job of the first player slot. Any job other than warrior or wizard
         // gets an empty list.
-        PlayerInfo pInfo = PlayerManager.instance.m_PlayerInfo[0];
+        PlayerInfo pInfo = PlayerManager.instance.m_PlayerInfo[PlayerManager.MYPLAYER_INDEX];
         RewardStageData rewardData = new RewardStageData(MapManager.instance.LastPlayMapData.StageIndex);
 
         List<ItemData> output = new List<ItemData>();

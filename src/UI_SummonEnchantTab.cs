@@ -187,7 +187,7 @@ public class UI_SummonEnchantTab : MelveLin
 
 	void SetEnchantGoldPrice( NpcInfo.NpcProp nSummonProp )
 	{
-		PlayerInfo nPlayerInfo = PlayerManager.instance.m_PlayerInfo[0];
+		PlayerInfo nPlayerInfo = PlayerManager.instance.m_PlayerInfo[PlayerManager.MYPLAYER_INDEX];
 		double nextEnchantGoldCost = HeroMedalLvUpFactorData.GetEnchantRequireGoldPrice(nSummonProp.Summon_EnchantLevel + 1);
 
 		NextEnchantGoldCost = nextEnchantGoldCost;
@@ -204,7 +204,7 @@ public class UI_SummonEnchantTab : MelveLin
 
 	void SetEnchantStonePrice( NpcInfo.NpcProp nSummonProp )
 	{
-		PlayerInfo nPlayerInfo = PlayerManager.instance.m_PlayerInfo[0];
+		PlayerInfo nPlayerInfo = PlayerManager.instance.m_PlayerInfo[PlayerManager.MYPLAYER_INDEX];
 		float nextEnchantStoneCost = HeroMedalLvUpFactorData.GetEnchantRequireStonePrice(nSummonProp.Summon_EnchantLevel + 1);
 
 		NextEnchantStoneCost = nextEnchantStoneCost;
@@ -240,7 +240,7 @@ public class UI_SummonEnchantTab : MelveLin
 	{
 		bool _check = false;
 
-		PlayerInfo nPlayerInfo = PlayerManager.instance.m_PlayerInfo[0];
+		PlayerInfo nPlayerInfo = PlayerManager.instance.m_PlayerInfo[PlayerManager.MYPLAYER_INDEX];
 
 		if (nPlayerInfo.gold >= NextEnchantGoldCost && nPlayerInfo.EnchantStone >= NextEnchantStoneCost &&
 			kSummonProp.Summon_EnchantLevel < kSummonProp.Summon_EnchantLevelMax)

@@ -50,7 +50,7 @@ public class UI_TrialDungeonClear : BaseUIComponent {
             m_Value = msg.wallet.value;
         }
 
-        PlayerInfo playerInfo = PlayerManager.instance.playerInfoList[0];
+        PlayerInfo playerInfo = PlayerManager.instance.playerInfoList[PlayerManager.MYPLAYER_INDEX];
         UILabel lbName = transform.Find("UI_Info/UI_Name/Lb_Value").GetComponent<UILabel>();
         lbName.text = string.Format("[ffb350]Lv {0} [-] [fff7bf] {1} [-]", playerInfo.level, playerInfo.strName);
 

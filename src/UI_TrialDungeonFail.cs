@@ -20,7 +20,7 @@ public class UI_TrialDungeonFail : BaseUIComponent {
         SceneManager.instance.DeleteUIComponent(SceneManager.eCOMPONENT.Combo);
         DamageUIManager.instance.RemoveDamageGroupPool();
 
-        PlayerInfo playerInfo = PlayerManager.instance.playerInfoList[0];
+        PlayerInfo playerInfo = PlayerManager.instance.playerInfoList[PlayerManager.MYPLAYER_INDEX];
         UILabel lbName = transform.Find("UI_Infos/UI_Name/Sp_Background/Lb_Value").GetComponent<UILabel>();
         lbName.text = string.Format("[ffb350]Lv {0} [-] [fff7bf] {1} [-]", playerInfo.level, playerInfo.strName);
 

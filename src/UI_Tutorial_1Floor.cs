@@ -538,13 +538,13 @@ public void SetChangeStep_1_1Floor(int StepIndex)
 		int nTalkGroup	= 0;
 		// Once the player has rebirthed, nTalkGroup stays 0, so group 0 must exist in
 		// DicTalkDatasByGroupIndex or the lookup below throws.
-		if(PlayerManager.instance.playerInfoList[0].m_MaxRebirthTimes == 0)
+		if(PlayerManager.instance.playerInfoList[PlayerManager.MYPLAYER_INDEX].m_MaxRebirthTimes == 0)
 		{
 			// The talk group reuses FLOOR1_SKILLPOINTPLUS_GUIDE_POS_X (10) as a per-floor stride:
 			// floor 2, step 0, sub-step 3 gives 2*10+0+3 = 23. Changing that guide position also
 			// shifts every talk lookup, and sub-steps of 10 or more would collide with the next
 			// floor.
-			nTalkGroup = (PlayerManager.instance.playerInfoList[0].m_CurFloor * FLOOR1_SKILLPOINTPLUS_GUIDE_POS_X) + StepIndex + TutorialManager.instance.m_FoorStepInStep;
+			nTalkGroup = (PlayerManager.instance.playerInfoList[PlayerManager.MYPLAYER_INDEX].m_CurFloor * FLOOR1_SKILLPOINTPLUS_GUIDE_POS_X) + StepIndex + TutorialManager.instance.m_FoorStepInStep;
 		}
 
 		// The callback runs when the dialogue closes and advances the sub-step for the current
@@ -552,11 +552,11 @@ public void SetChangeStep_1_1Floor(int StepIndex)
 		// ends.
 		uiTalk.Init(TalkManager.instance.DicTalkDatasByGroupIndex[(uint)nTalkGroup],delegate()
 		{
-			switch(PlayerManager.instance.playerInfoList[0].m_CurFloor)
+			switch(PlayerManager.instance.playerInfoList[PlayerManager.MYPLAYER_INDEX].m_CurFloor)
 			{
 				case 1:
 				{
-					if(PlayerManager.instance.playerInfoList[0].m_MaxRebirthTimes == 0)
+					if(PlayerManager.instance.playerInfoList[PlayerManager.MYPLAYER_INDEX].m_MaxRebirthTimes == 0)
 					{
 
 							// Only steps 0, 1 and 3 chain onward from a talk; step 2 advances
@@ -698,7 +698,7 @@ public void SetChangeStep_1_1Floor(int StepIndex)
 	{
 		// The kill target depends on the floor. If no case matches, m_CompleteFlag_Number stays 0
 		// after VariableInit, so the first check counts as complete.
-		int floorIndex = PlayerManager.instance.playerInfoList[0].m_CurFloor;
+		int floorIndex = PlayerManager.instance.playerInfoList[PlayerManager.MYPLAYER_INDEX].m_CurFloor;
 		switch( floorIndex ) 
 		{
 		case 1:
@@ -777,7 +777,7 @@ public void SetChangeStep_1_1Floor(int StepIndex)
 	}
 	public void SetTutorial_1Floor_Button(int idx)
 	{
-		int floorIndex = PlayerManager.instance.playerInfoList[0].m_CurFloor;
+		int floorIndex = PlayerManager.instance.playerInfoList[PlayerManager.MYPLAYER_INDEX].m_CurFloor;
 		switch( floorIndex ) 
 		{
 		case 2:
@@ -1039,7 +1039,7 @@ public void SetChangeStep_1_1Floor(int StepIndex)
 			TutorialManager.instance.m_TutorialFlag_Proc = true;
 			TutorialManager.instance.SetInGameProc_Pause(true);
 			
-			int floorIndex = PlayerManager.instance.playerInfoList[0].m_CurFloor;
+			int floorIndex = PlayerManager.instance.playerInfoList[PlayerManager.MYPLAYER_INDEX].m_CurFloor;
 			switch( floorIndex ) 
 			{
 				case 1:

@@ -25,7 +25,7 @@ public class UI_Village : BaseScene
 		m_sliderEXP = this.transform.Find("UI_CharacterInfo/Pb_Exp").GetComponent<UISlider>();
 		
 		UISprite	spCharacter	= this.transform.Find("UI_CharacterInfo/UI_Icon/Sp_Character").GetComponent<UISprite>();
-		spCharacter.spriteName = PlayerManager.instance.playerInfoList[0].jobType.ToString();
+		spCharacter.spriteName = PlayerManager.instance.playerInfoList[PlayerManager.MYPLAYER_INDEX].jobType.ToString();
 		
 		m_lbName = this.transform.Find("UI_CharacterInfo/UI_Name/Lb_Name").GetComponent<UILabel>();
 		
@@ -145,8 +145,8 @@ public class UI_Village : BaseScene
 	/// </summary>
 	void	SetEXP()
 	{
-		long nEXPPoint = PlayerManager.instance.m_PlayerInfo[0].exp;
-		float	fEXPMax = PlayerManager.instance.GetFactorInfoMaxExp(PlayerManager.instance.m_PlayerInfo[0]);
+		long nEXPPoint = PlayerManager.instance.m_PlayerInfo[PlayerManager.MYPLAYER_INDEX].exp;
+		float	fEXPMax = PlayerManager.instance.GetFactorInfoMaxExp(PlayerManager.instance.m_PlayerInfo[PlayerManager.MYPLAYER_INDEX]);
 		if (nEXPPoint != m_fCurEXP)
 		{
 			m_sliderEXP.value = nEXPPoint / fEXPMax;
@@ -159,7 +159,7 @@ public class UI_Village : BaseScene
 	/// </summary>
 	void SetLevel()
 	{
-		if (m_nCurLevel != PlayerManager.instance.m_PlayerInfo[0].level)
+		if (m_nCurLevel != PlayerManager.instance.m_PlayerInfo[PlayerManager.MYPLAYER_INDEX].level)
 		{
 			m_nCurLevel = PlayerManager.instance.m_PlayerInfo [0].level;
 			string	strName = PlayerManager.instance.m_PlayerInfo [0].strName;

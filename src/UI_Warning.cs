@@ -22,7 +22,7 @@ public class UI_Warning : BaseUIComponent
 		{
 			// The player reference is resolved lazily because it may not exist yet when Start
 			// runs.
-			m_Player = PlayerManager.instance.m_PlayerInfo[0].playerCharBase;
+			m_Player = PlayerManager.instance.m_PlayerInfo[PlayerManager.MYPLAYER_INDEX].playerCharBase;
 		}
 		else if( m_Player.m_CharState == CHAR_STATE.ALIVE && m_Effect != null )
 		{

@@ -105,10 +105,10 @@ public class UserManager : ObteVex.IxbeTra
                     // 골드는 받는 양만 쌓음.
                     MissionManager.instance.CheckMission_GainGold(value);
                 }
-                PlayerManager.instance.m_PlayerInfo[0].SetGoods(RewardType.REWARD_CURSEOR, value);
+                PlayerManager.instance.m_PlayerInfo[PlayerManager.MYPLAYER_INDEX].SetGoods(RewardType.REWARD_CURSEOR, value);
                 break;
             case RewardType.REWARD_GOLD:
-                PlayerManager.instance.m_PlayerInfo[0].SetGoods(RewardType.REWARD_GOLD, value);
+                PlayerManager.instance.m_PlayerInfo[PlayerManager.MYPLAYER_INDEX].SetGoods(RewardType.REWARD_GOLD, value);
                 break;
             case RewardType.REWARD_GEMS:
                 // Gems are held as a whole number, so any fraction is dropped.
@@ -124,8 +124,8 @@ public class UserManager : ObteVex.IxbeTra
 
     public void InsertGoods(RewardType rType, double value) {
         switch (rType) {
-            case RewardType.REWARD_CURSEOR:	PlayerManager.instance.m_PlayerInfo[0].InsertGoods(RewardType.REWARD_CURSEOR, value);	break;
-            case RewardType.REWARD_GOLD:	PlayerManager.instance.m_PlayerInfo[0].InsertGoods(RewardType.REWARD_GOLD, value);	    break;
+            case RewardType.REWARD_CURSEOR:	PlayerManager.instance.m_PlayerInfo[PlayerManager.MYPLAYER_INDEX].InsertGoods(RewardType.REWARD_CURSEOR, value);	break;
+            case RewardType.REWARD_GOLD:	PlayerManager.instance.m_PlayerInfo[PlayerManager.MYPLAYER_INDEX].InsertGoods(RewardType.REWARD_GOLD, value);	    break;
             // Gems are replaced rather than added here.
             case RewardType.REWARD_GEMS:	cash = (long)value;														                break;
 

@@ -158,7 +158,7 @@ namespace syraVex
           if (pReply.remain_enchant_stoneSpecified)
           {
             
-            PlayerManager.instance.m_PlayerInfo[0].InsertEnchantStone(pReply.remain_enchant_stone);
+            PlayerManager.instance.m_PlayerInfo[PlayerManager.MYPLAYER_INDEX].InsertEnchantStone(pReply.remain_enchant_stone);
           }
 
           PopupManager.instance.ShowPopupOneButton(CDataManager.m_LocalText["msg_init_itemsocket_count"],
@@ -284,7 +284,7 @@ namespace syraVex
 
             if (pReply.remain_ticket_countSpecified)
             {
-              PlayerManager.instance.m_PlayerInfo[0].InsertTicketBossDG(pReply.remain_ticket_count);
+              PlayerManager.instance.m_PlayerInfo[PlayerManager.MYPLAYER_INDEX].InsertTicketBossDG(pReply.remain_ticket_count);
             }
 
           }

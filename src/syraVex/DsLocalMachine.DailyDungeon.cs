@@ -310,25 +310,25 @@ namespace syraVex
 
 				if (true == reply.enter_count_rebirth_dungeonSpecified)
 				{
-					PlayerManager.instance.m_PlayerInfo[0].enterCountRebirthDG = (int)reply.enter_count_rebirth_dungeon;
-					PlayerManager.instance.m_PlayerInfo[0].m_RebirthDGLevel = reply.get_rebirthdglevel();
+					PlayerManager.instance.m_PlayerInfo[PlayerManager.MYPLAYER_INDEX].enterCountRebirthDG = (int)reply.enter_count_rebirth_dungeon;
+					PlayerManager.instance.m_PlayerInfo[PlayerManager.MYPLAYER_INDEX].m_RebirthDGLevel = reply.get_rebirthdglevel();
 				}
 
 				if (true == reply.has_entered_rebirth_dungeonSpecified)
 				{
-					PlayerManager.instance.m_PlayerInfo[0].hasEnteredRebirthDG = reply.has_entered_rebirth_dungeon;
+					PlayerManager.instance.m_PlayerInfo[PlayerManager.MYPLAYER_INDEX].hasEnteredRebirthDG = reply.has_entered_rebirth_dungeon;
 
 				}
 
 				if (true == reply.enter_count_enchant_dungeonSpecified)
 				{
-					PlayerManager.instance.m_PlayerInfo[0].enterCountEnchantDG = (int)reply.enter_count_enchant_dungeon;
-					PlayerManager.instance.m_PlayerInfo[0].m_EnchantDGLevel = reply.get_enchantdglevel();
+					PlayerManager.instance.m_PlayerInfo[PlayerManager.MYPLAYER_INDEX].enterCountEnchantDG = (int)reply.enter_count_enchant_dungeon;
+					PlayerManager.instance.m_PlayerInfo[PlayerManager.MYPLAYER_INDEX].m_EnchantDGLevel = reply.get_enchantdglevel();
 				}
 
 				if (true == reply.has_entered_enchant_dungeonSpecified)
 				{
-					PlayerManager.instance.m_PlayerInfo[0].hasEnteredEnchantDG = reply.has_entered_enchant_dungeon;
+					PlayerManager.instance.m_PlayerInfo[PlayerManager.MYPLAYER_INDEX].hasEnteredEnchantDG = reply.has_entered_enchant_dungeon;
 				}
 
 				if (true == reply.mailbox_tab_new_0Specified)

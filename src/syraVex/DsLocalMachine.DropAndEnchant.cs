@@ -182,7 +182,7 @@ namespace syraVex
 		{
 			int totalSlotRate = 0;
 
-			float plyaerCurrentFloor = PlayerManager.instance.m_PlayerInfo[0].m_CurFloor;
+			float plyaerCurrentFloor = PlayerManager.instance.m_PlayerInfo[PlayerManager.MYPLAYER_INDEX].m_CurFloor;
 			int nowFloorRate = 0;
 			int boxGradeRate = 240;
 			int maxUpRate = 40;

@@ -927,7 +927,7 @@ namespace syraVex {
                                     UserManager.instance.InsertGoods(RewardType.COIN, repl.remain_total);
 
                                 if(repl.max_gain_totalSpecified == true)
-                                    PlayerManager.instance.m_PlayerInfo[0].m_MaxGainCoin = repl.max_gain_total;
+                                    PlayerManager.instance.m_PlayerInfo[PlayerManager.MYPLAYER_INDEX].m_MaxGainCoin = repl.max_gain_total;
                                 break;
                         }
                     }
@@ -1054,14 +1054,14 @@ namespace syraVex {
 
                         if (repl.rebirthdg_enter_countSpecified == true)
                         {
-                            PlayerManager.instance.m_PlayerInfo[0].enterCountRebirthDG = (int)repl.rebirthdg_enter_count;
-                            PlayerManager.instance.m_PlayerInfo[0].hasEnteredRebirthDG = repl.has_entered_rebirth_dungeon;
+                            PlayerManager.instance.m_PlayerInfo[PlayerManager.MYPLAYER_INDEX].enterCountRebirthDG = (int)repl.rebirthdg_enter_count;
+                            PlayerManager.instance.m_PlayerInfo[PlayerManager.MYPLAYER_INDEX].hasEnteredRebirthDG = repl.has_entered_rebirth_dungeon;
                         }
 
                         if (repl.enchantdg_enter_countSpecified == true)
                         {
-                            PlayerManager.instance.m_PlayerInfo[0].enterCountEnchantDG = (int)repl.enchantdg_enter_count;
-                            PlayerManager.instance.m_PlayerInfo[0].hasEnteredEnchantDG = repl.has_entered_enchant_dungeon;
+                            PlayerManager.instance.m_PlayerInfo[PlayerManager.MYPLAYER_INDEX].enterCountEnchantDG = (int)repl.enchantdg_enter_count;
+                            PlayerManager.instance.m_PlayerInfo[PlayerManager.MYPLAYER_INDEX].hasEnteredEnchantDG = repl.has_entered_enchant_dungeon;
                         }
                     }
                     break;

@@ -258,7 +258,7 @@ namespace syraVex
 
 			kRequest.request_floor = reqFloor;
 
-			PlayerInfo pInfo = PlayerManager.instance.m_PlayerInfo[0];
+			PlayerInfo pInfo = PlayerManager.instance.m_PlayerInfo[PlayerManager.MYPLAYER_INDEX];
 			kRequest.character_exp = pInfo.exp;
 			kRequest.gold = pInfo.gold;
 			// Attack power is recomputed before m_PvpAttackPower is read, so the request carries
@@ -276,11 +276,11 @@ namespace syraVex
 						// The jump count and stones are overwritten only when the reply carries
 						// them. Otherwise the client keeps its current values.
 						if (kRepl.today_jump_countSpecified == true)
-							PlayerManager.instance.m_PlayerInfo[0].m_FloorJumpingCount = kRepl.today_jump_count;
+							PlayerManager.instance.m_PlayerInfo[PlayerManager.MYPLAYER_INDEX].m_FloorJumpingCount = kRepl.today_jump_count;
 
 						if (kRepl.rermain_rebirth_stoneSpecified == true)
-							PlayerManager.instance.m_PlayerInfo[0].RebirthStone = kRepl.rermain_rebirth_stone;
-						PlayerManager.instance.m_PlayerInfo[0].m_CurFloor = kRepl.current_stage_floor;
+							PlayerManager.instance.m_PlayerInfo[PlayerManager.MYPLAYER_INDEX].RebirthStone = kRepl.rermain_rebirth_stone;
+						PlayerManager.instance.m_PlayerInfo[PlayerManager.MYPLAYER_INDEX].m_CurFloor = kRepl.current_stage_floor;
 
 						// The current floor is torn down before the next stage data is built from
 						// the floor number just stored.

@@ -168,7 +168,7 @@ namespace syraVex
                             double nAddRebirthStone = pRepl.add_rebirth_stone;
                             string addRebirthStoneMsg = string.Format(CDataManager.m_LocalText["rebirth_reward_2"], nAddRebirthStone);
 
-                            PlayerManager.instance.m_PlayerInfo[0].InsertRebirthStone(nRebirthStone);
+                            PlayerManager.instance.m_PlayerInfo[PlayerManager.MYPLAYER_INDEX].InsertRebirthStone(nRebirthStone);
                             pUIReward.ShowGoods(RewardType.RebirthStone, addRebirthStoneMsg);
                         }
 
@@ -178,7 +178,7 @@ namespace syraVex
                             double nAddEnchantStone = pRepl.add_enchant_stone;
                             string addEnchantStoneMsg = string.Format(CDataManager.m_LocalText["rebirth_reward_3"], nAddEnchantStone);
 
-                            PlayerManager.instance.m_PlayerInfo[0].InsertEnchantStone(nEnchantStone);
+                            PlayerManager.instance.m_PlayerInfo[PlayerManager.MYPLAYER_INDEX].InsertEnchantStone(nEnchantStone);
                             pUIReward.ShowGoods(RewardType.EnchantStone, addEnchantStoneMsg);
                         }
 
@@ -188,7 +188,7 @@ namespace syraVex
                             double nAddImmotalStone = pRepl.add_immotal_stone;
                             string addImmotalStoneMsg = string.Format(CDataManager.m_LocalText["reward_immotal_stone"], nAddImmotalStone);
 
-                            PlayerManager.instance.m_PlayerInfo[0].InsertImmotalStone(nImmotalStone);
+                            PlayerManager.instance.m_PlayerInfo[PlayerManager.MYPLAYER_INDEX].InsertImmotalStone(nImmotalStone);
                             pUIReward.ShowGoods(RewardType.ImmotalStone, addImmotalStoneMsg);
 
                             // 상점 NEW
@@ -201,7 +201,7 @@ namespace syraVex
                             double nAddTicketBossDG = pRepl.add_ticket_boss_dg;
                             string addTicketBossDGMsg = string.Format(CDataManager.m_LocalText["reward_bossdg_ticket"], nAddTicketBossDG);
 
-                            PlayerManager.instance.m_PlayerInfo[0].InsertTicketBossDG(nTicketBossDG);
+                            PlayerManager.instance.m_PlayerInfo[PlayerManager.MYPLAYER_INDEX].InsertTicketBossDG(nTicketBossDG);
                             pUIReward.ShowGoods(RewardType.BossStageTicket, addTicketBossDGMsg);
                         }
 

@@ -448,7 +448,7 @@ namespace syraVex
 			reqInfo.pet_index = petIndex;
 			// The current gold from the player info is sent in, and it becomes the stored gold
 			// after the cost is paid.
-			reqInfo.total_gold = PlayerManager.instance.m_PlayerInfo[0].gold;
+			reqInfo.total_gold = PlayerManager.instance.m_PlayerInfo[PlayerManager.MYPLAYER_INDEX].gold;
 			replInfo = OnPetEnchantLevelUp(reqInfo);
 			
 			switch (replInfo.error_code)
@@ -457,7 +457,7 @@ namespace syraVex
 				{
 					if (replInfo.remain_enchant_stoneSpecified == true) 
 					{
-						PlayerManager.instance.m_PlayerInfo[0].InsertEnchantStone(replInfo.remain_enchant_stone);
+						PlayerManager.instance.m_PlayerInfo[PlayerManager.MYPLAYER_INDEX].InsertEnchantStone(replInfo.remain_enchant_stone);
 					}
 					if (replInfo.remain_goldSpecified == true) 
 					{
@@ -1042,7 +1042,7 @@ namespace syraVex
 			syraVex.JalvaLor.PlayerLevelUpReq reqInfo = new syraVex.JalvaLor.PlayerLevelUpReq();
 			syraVex.JalvaLor.PlayerLevelUpRepl replInfo = null;
 			
-			PlayerInfo myPlayer = PlayerManager.instance.m_PlayerInfo[0];
+			PlayerInfo myPlayer = PlayerManager.instance.m_PlayerInfo[PlayerManager.MYPLAYER_INDEX];
 			
 			reqInfo.character_uid = UserManager.instance.m_CurPlayingCharInfo.UniqueIndex;
 			
@@ -1054,17 +1054,17 @@ namespace syraVex
 			{
 			case blame_messages.ErrorCode.NO_ERROR:
 				{
-					PlayerManager.instance.m_PlayerInfo[0].level = replInfo.level;
+					PlayerManager.instance.m_PlayerInfo[PlayerManager.MYPLAYER_INDEX].level = replInfo.level;
 
 					if (replInfo.expSpecified == true) 
 					{
-						PlayerManager.instance.m_PlayerInfo[0].exp = replInfo.exp;
+						PlayerManager.instance.m_PlayerInfo[PlayerManager.MYPLAYER_INDEX].exp = replInfo.exp;
 					}	
 					
 					if (replInfo.remain_skill_pointSpecified == true)
 					{
-						PlayerManager.instance.m_PlayerInfo[0].MySkillPoint = (int) replInfo.remain_skill_point;
-						PlayerManager.instance.m_PlayerInfo[0].MyTotalSkillPoint = (int) replInfo.total_skill_point;
+						PlayerManager.instance.m_PlayerInfo[PlayerManager.MYPLAYER_INDEX].MySkillPoint = (int) replInfo.remain_skill_point;
+						PlayerManager.instance.m_PlayerInfo[PlayerManager.MYPLAYER_INDEX].MyTotalSkillPoint = (int) replInfo.total_skill_point;
 						
 						MainManager.instance.SetNewMark(blame_messages.StanceType.STANCE_TYPE_WARRIOR.ToString(), true);
 					}

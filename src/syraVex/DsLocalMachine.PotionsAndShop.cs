@@ -217,8 +217,8 @@ namespace syraVex
 
 						if( resp.p_skillpointSpecified )
 						{
-							PlayerManager.instance.m_PlayerInfo[0].MySkillPoint = (resp.p_skillpoint);
-							PlayerManager.instance.m_PlayerInfo[0].MyTotalSkillPoint = (int)(resp.total_skillpoint);
+							PlayerManager.instance.m_PlayerInfo[PlayerManager.MYPLAYER_INDEX].MySkillPoint = (resp.p_skillpoint);
+							PlayerManager.instance.m_PlayerInfo[PlayerManager.MYPLAYER_INDEX].MyTotalSkillPoint = (int)(resp.total_skillpoint);
 						}
 
 						if( resp.p_petcodeSpecified )
@@ -268,7 +268,7 @@ namespace syraVex
 						
 						if( resp.max_coinSpecified )
 						{
-							PlayerManager.instance.m_PlayerInfo[0].m_MaxGainCoin = resp.max_coin;
+							PlayerManager.instance.m_PlayerInfo[PlayerManager.MYPLAYER_INDEX].m_MaxGainCoin = resp.max_coin;
 						}
 						
 						UserManager.instance.InsertGoods( RewardType.R_CASH, resp.total_remain_cash );

@@ -17,7 +17,7 @@ namespace syraVex
             PutInCharacterInfoReq pRequest = new PutInCharacterInfoReq();
             PutInCharacterInfoRepl pRepl = null;
 
-            PlayerInfo playerInfo = PlayerManager.instance.m_PlayerInfo[0];
+            PlayerInfo playerInfo = PlayerManager.instance.m_PlayerInfo[PlayerManager.MYPLAYER_INDEX];
 
             pRequest.character_uid = UserManager.instance.m_CurPlayingCharInfo.UniqueIndex;
             pRequest.character_exp = playerInfo.exp;
@@ -37,7 +37,7 @@ namespace syraVex
 
             PlayerManager.instance.SetPlayerAttackPower();
             pRequest.pvp_attack_power = playerInfo.m_PvpAttackPower;
-            pRequest.gold = PlayerManager.instance.m_PlayerInfo[0].gold;
+            pRequest.gold = PlayerManager.instance.m_PlayerInfo[PlayerManager.MYPLAYER_INDEX].gold;
 
             pRepl = OnPutInCharacterInfo(pRequest);
 
@@ -58,16 +58,16 @@ namespace syraVex
                             // max floor is raised to match.
                             if (pRepl.current_stageSpecified)
                             {
-                                PlayerManager.instance.m_PlayerInfo[0].m_CurFloor = (int)pRepl.current_stage;
+                                PlayerManager.instance.m_PlayerInfo[PlayerManager.MYPLAYER_INDEX].m_CurFloor = (int)pRepl.current_stage;
                             }
 
                             if (pRepl.max_stageSpecified)
                             {
-                                PlayerManager.instance.m_PlayerInfo[0].m_MaxFloor = (int)pRepl.max_stage;
+                                PlayerManager.instance.m_PlayerInfo[PlayerManager.MYPLAYER_INDEX].m_MaxFloor = (int)pRepl.max_stage;
 
-                                if (PlayerManager.instance.playerInfoList[0].m_CurFloor > PlayerManager.instance.playerInfoList[0].m_MaxFloor)
+                                if (PlayerManager.instance.playerInfoList[PlayerManager.MYPLAYER_INDEX].m_CurFloor > PlayerManager.instance.playerInfoList[PlayerManager.MYPLAYER_INDEX].m_MaxFloor)
                                 {
-                                    PlayerManager.instance.playerInfoList[0].m_MaxFloor = PlayerManager.instance.playerInfoList[0].m_CurFloor;
+                                    PlayerManager.instance.playerInfoList[PlayerManager.MYPLAYER_INDEX].m_MaxFloor = PlayerManager.instance.playerInfoList[PlayerManager.MYPLAYER_INDEX].m_CurFloor;
                                 }
                             }
 
@@ -85,7 +85,7 @@ namespace syraVex
                                     MissionManager.instance.CheckMission(eMISSION_KIND.eCLEAR_SINGLE_DUNGEON);
 
                                     #region [TapJoy Track Event]
-                                    int curStage = PlayerManager.instance.playerInfoList[0].m_CurFloor;
+                                    int curStage = PlayerManager.instance.playerInfoList[PlayerManager.MYPLAYER_INDEX].m_CurFloor;
                                     // Stage clears are tracked for every stage 1 to 30, then at
                                     // thinning milestones: every 10 below 100, every 50 below 500,
                                     // every 100 below 1000, and every 500 up to 10000. Example:
@@ -302,8 +302,8 @@ namespace syraVex
                 pRequest.mypets.Add(petInfo);
             }
 
-            pRequest.pvp_attack_power = PlayerManager.instance.m_PlayerInfo[0].m_PvpAttackPower;
-            pRequest.total_gold = PlayerManager.instance.m_PlayerInfo[0].gold;
+            pRequest.pvp_attack_power = PlayerManager.instance.m_PlayerInfo[PlayerManager.MYPLAYER_INDEX].m_PvpAttackPower;
+            pRequest.total_gold = PlayerManager.instance.m_PlayerInfo[PlayerManager.MYPLAYER_INDEX].gold;
             pRepl = OnPutInPet(pRequest);
 
             string content = string.Empty;
@@ -385,7 +385,7 @@ namespace syraVex
 
                         if (pRepl.remain_rebirth_stoneSpecified)
                         {
-                            PlayerManager.instance.m_PlayerInfo[0].InsertRebirthStone(pRepl.remain_rebirth_stone);
+                            PlayerManager.instance.m_PlayerInfo[PlayerManager.MYPLAYER_INDEX].InsertRebirthStone(pRepl.remain_rebirth_stone);
                         }
 
                         InGameManager.instance.m_MailBoxTapNew[1] = pRepl.mailbox_tap_new_1;
@@ -777,7 +777,7 @@ namespace syraVex
                         PlayerManager.instance.SetMyShop(pRepl.myshop);
                         PlayerManager.instance.SetMyPets(pRepl.mypets);
 
-                        PlayerInfo playerInfo = PlayerManager.instance.m_PlayerInfo[0];
+                        PlayerInfo playerInfo = PlayerManager.instance.m_PlayerInfo[PlayerManager.MYPLAYER_INDEX];
 
                         NpcManager.instance.SummonSlotGroupInit(playerInfo.m_SummonSlotGroup);
                         NpcManager.instance.SetPetSlotInfo(pRepl.pet_slot_infos);
@@ -794,31 +794,31 @@ namespace syraVex
                         if (pRepl.can_enter_rebirth_dungeonSpecified)
                         {
                             InGameManager.instance.m_bEnterRebirthDGFree = pRepl.can_enter_rebirth_dungeon;
-                            PlayerManager.instance.m_PlayerInfo[0].hasEnteredRebirthDG = pRepl.can_enter_rebirth_dungeon;
+                            PlayerManager.instance.m_PlayerInfo[PlayerManager.MYPLAYER_INDEX].hasEnteredRebirthDG = pRepl.can_enter_rebirth_dungeon;
                         }
 
                         if (pRepl.enter_count_rebirth_dgSpecified)
                         {
                             InGameManager.instance.m_EnterCount_RebirthDG = (uint)pRepl.enter_count_rebirth_dg;
-                            PlayerManager.instance.m_PlayerInfo[0].enterCountRebirthDG = (int)pRepl.enter_count_rebirth_dg;
+                            PlayerManager.instance.m_PlayerInfo[PlayerManager.MYPLAYER_INDEX].enterCountRebirthDG = (int)pRepl.enter_count_rebirth_dg;
                         }
 
                         if (pRepl.can_enter_enchant_dungeonSpecified)
                         {
                             InGameManager.instance.m_bEnterEnchantDGFree = pRepl.can_enter_enchant_dungeon;
-                            PlayerManager.instance.m_PlayerInfo[0].hasEnteredEnchantDG = pRepl.can_enter_enchant_dungeon;
+                            PlayerManager.instance.m_PlayerInfo[PlayerManager.MYPLAYER_INDEX].hasEnteredEnchantDG = pRepl.can_enter_enchant_dungeon;
                         }
 
                         if (pRepl.enter_count_enchant_dgSpecified)
                         {
                             InGameManager.instance.m_EnterCount_EnchantDG = (uint)pRepl.enter_count_enchant_dg;
-                            PlayerManager.instance.m_PlayerInfo[0].enterCountEnchantDG = (int)pRepl.enter_count_enchant_dg;
+                            PlayerManager.instance.m_PlayerInfo[PlayerManager.MYPLAYER_INDEX].enterCountEnchantDG = (int)pRepl.enter_count_enchant_dg;
                         }
 
                         MainManager.instance.m_bCheckSimul = true;
                         TitleManager.instance.m_bFromTitle = true;
 
-                        LocalDBManager.instance.PutCharacterData(PlayerManager.instance.m_PlayerInfo[0]);
+                        LocalDBManager.instance.PutCharacterData(PlayerManager.instance.m_PlayerInfo[PlayerManager.MYPLAYER_INDEX]);
                         UserManager.instance.InsertGoods(RewardType.CASH, pRepl.remain_cash);
 
                         InGameItemManager.instance.m_bUseUniqueIDCount = false;
@@ -839,13 +839,13 @@ namespace syraVex
 
                         if (pRepl.remain_pvp_ticket_countSpecified)
                         {
-                            PlayerManager.instance.m_PlayerInfo[0].pvpTicket = (int)pRepl.remain_pvp_ticket_count;
+                            PlayerManager.instance.m_PlayerInfo[PlayerManager.MYPLAYER_INDEX].pvpTicket = (int)pRepl.remain_pvp_ticket_count;
                         }
 
                         // Ticket recharge starts only when the count is below the table maximum at
                         // index 0.
                         int pvpTicketMaximum = CExcelData_PVP_DATA.instance.PVP_DATABASE_GetPVP_TICKET_MAX(0);
-                        if (PlayerManager.instance.m_PlayerInfo[0].pvpTicket < pvpTicketMaximum)
+                        if (PlayerManager.instance.m_PlayerInfo[PlayerManager.MYPLAYER_INDEX].pvpTicket < pvpTicketMaximum)
                         {
                             PlayerManager.instance.m_bStartPvpTicketCharge = true;
                             PlayerManager.instance.m_FinishPvpTicketChargeTime = pRepl.pvp_ticket_charge_finish_time;

@@ -608,7 +608,7 @@ namespace syraVex
 			syraVex.JalvaLor.SimpleCharacterInfoReq pReq = new syraVex.JalvaLor.SimpleCharacterInfoReq ();
 			syraVex.JalvaLor.SimpleCharacterInfoRepl pRepl = null;
 			
-			PlayerInfo playerInfo = PlayerManager.instance.m_PlayerInfo[0];
+			PlayerInfo playerInfo = PlayerManager.instance.m_PlayerInfo[PlayerManager.MYPLAYER_INDEX];
 			
 			pReq.character_uid = UserManager.instance.m_CurPlayingCharInfo.UniqueIndex;
 			

@@ -35,7 +35,7 @@ namespace syraVex
 			syraVex.JalvaLor.SyncGoldRepl reply = null;
 
 			// request 정보 설정
-			request.gold = PlayerManager.instance.m_PlayerInfo[0].gold;
+			request.gold = PlayerManager.instance.m_PlayerInfo[PlayerManager.MYPLAYER_INDEX].gold;
 
 			// 요청 처리
 			reply = OnSyncGold(request);

@@ -593,7 +593,7 @@ namespace syraVex
 					{
 						// The ticket count is applied only when the reply marks remain_ticket as
 						// set.
-						PlayerManager.instance.m_PlayerInfo[0].InsertTicketBossDG(_repl.remain_ticket);
+						PlayerManager.instance.m_PlayerInfo[PlayerManager.MYPLAYER_INDEX].InsertTicketBossDG(_repl.remain_ticket);
 					}
 					InGameManager.instance.m_uiBossDGHP.SetHidePausePopup();
 					InGameManager.instance.m_uiBossDGResult.SetResultInfo(_repl.reward_infos);
