@@ -359,7 +359,7 @@ public string NPC_DATABASE_GetNOT_SHAPE_NAME(int nIndex) { return MEMORYTEXT_Get
     private int EXCELDATA_LoadFullFile(string pName, out byte[] ppData)
     {
         int nCount, nLength;
-        System.IO.Stream stream = new MemoryStream((((object)AssetBundleManager.instance.GetObjectInAssetbundle("Data/" + pName)) as UnityEngine.TextAsset).bytes);
+        System.IO.Stream stream = new MemoryStream((AssetBundleManager.instance.GetObjectInAssetbundle("Data/" + pName) as UnityEngine.TextAsset).bytes);
         ppData = null;
         nLength = (int)stream.Length;
         ppData = new byte[nLength];

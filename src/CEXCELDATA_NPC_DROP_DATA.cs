@@ -272,7 +272,7 @@ public byte NPC_DROP_DATABASE_GetNOT_NPC_TYPE(int nIndex) { return memFunc.MEM_R
         int nCount, nLength;
         // Reads the TextAsset at "Data/<name>". A missing asset throws instead of returning a
         // negative length.
-        System.IO.Stream stream = new MemoryStream((((object)AssetBundleManager.instance.GetObjectInAssetbundle("Data/" + pName)) as UnityEngine.TextAsset).bytes);
+        System.IO.Stream stream = new MemoryStream((AssetBundleManager.instance.GetObjectInAssetbundle("Data/" + pName) as UnityEngine.TextAsset).bytes);
         ppData = null;
         nLength = (int)stream.Length;
         ppData = new byte[nLength];
