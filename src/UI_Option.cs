@@ -28,7 +28,7 @@ public class UI_Option : BaseUIComponent
 	void Awake()
 	{
 		Transform tf = transform.FindChild("Panel");
-		Transform tf2 = tf;
+		Transform optionRow = tf;
 		m_TweenScale = UI_Menu.GetTweener<TweenScale>(tf);
 		tf.FindChild("Title").gameObject.AddComponent<UI_MenuTitle>().Set(CDataManager.m_LocalText["option_en"],CDataManager.m_LocalText["option"], true, true);
 		UIButton ButtonClose = tf.FindChild("Bt_Close").gameObject.GetComponent<UIButton>();
@@ -39,12 +39,12 @@ public class UI_Option : BaseUIComponent
 
 		//Option1
 
-		tf2 = tf.FindChild("Sp_Option1");
-		m_FxSndLevel= tf2.FindChild("SL_EffSound").gameObject.GetComponent<UISlider>();
+		optionRow = tf.FindChild("Sp_Option1");
+		m_FxSndLevel= optionRow.FindChild("SL_EffSound").gameObject.GetComponent<UISlider>();
 		m_FxSndLevel.value = MainManager.instance.m_FxVolume;
-		UIEventListener.Get(tf2.FindChild("SL_EffSound").gameObject).onDragEnd += new UIEventListener.VoidDelegate(OnSlideLevel);
-		UIEventListener.Get(tf2.FindChild("SL_EffSound").gameObject).onClick += new UIEventListener.VoidDelegate(OnSlideLevel);
-		m_tg_bFxMute= tf2.FindChild("Tg_EffSound").gameObject.GetComponent<UIToggle>();
+		UIEventListener.Get(optionRow.FindChild("SL_EffSound").gameObject).onDragEnd += new UIEventListener.VoidDelegate(OnSlideLevel);
+		UIEventListener.Get(optionRow.FindChild("SL_EffSound").gameObject).onClick += new UIEventListener.VoidDelegate(OnSlideLevel);
+		m_tg_bFxMute= optionRow.FindChild("Tg_EffSound").gameObject.GetComponent<UIToggle>();
 		// The mute toggle is checked for any state other than PLAYABLE.
 		m_tg_bFxMute.value = MainManager.instance.m_FxMuteState == eTOGGLESTATE.PLAYABLE ? false : true;
 		EventDelegate.Set(m_tg_bFxMute.onChange, () =>
@@ -54,12 +54,12 @@ public class UI_Option : BaseUIComponent
 
 
 
-		UIButton FxVolMinus = tf2.FindChild("SL_EffSound/Sp_Minus").gameObject.GetComponent<UIButton>();
+		UIButton FxVolMinus = optionRow.FindChild("SL_EffSound/Sp_Minus").gameObject.GetComponent<UIButton>();
 		EventDelegate.Set(FxVolMinus.onClick, () =>
 		{
 			ClickSetVolumeLevel(eOPTIONVALUE.OP_FX_VOL, 1);
 		});
-		UIButton FxVolPlus = tf2.FindChild("SL_EffSound/Sp_Plus").gameObject.GetComponent<UIButton>();
+		UIButton FxVolPlus = optionRow.FindChild("SL_EffSound/Sp_Plus").gameObject.GetComponent<UIButton>();
 		EventDelegate.Set(FxVolPlus.onClick, () =>
 		{
 			ClickSetVolumeLevel(eOPTIONVALUE.OP_FX_VOL, 2);
@@ -68,17 +68,17 @@ public class UI_Option : BaseUIComponent
 
 
 		//Lb
-		tf2.FindChild("SL_EffSound/Lb").GetComponent<UILabel>().text = CDataManager.m_LocalText["eff_sound"];
-		tf2.FindChild("Tg_EffSound/Lb").GetComponent<UILabel>().text = CDataManager.m_LocalText["mute"];
+		optionRow.FindChild("SL_EffSound/Lb").GetComponent<UILabel>().text = CDataManager.m_LocalText["eff_sound"];
+		optionRow.FindChild("Tg_EffSound/Lb").GetComponent<UILabel>().text = CDataManager.m_LocalText["mute"];
 
 		
 		//Option2
-		tf2 = tf.FindChild("Sp_Option2");
-		m_BgSndLevel = tf2.FindChild("SL_BgSound").gameObject.GetComponent<UISlider>();
+		optionRow = tf.FindChild("Sp_Option2");
+		m_BgSndLevel = optionRow.FindChild("SL_BgSound").gameObject.GetComponent<UISlider>();
 		m_BgSndLevel.value = MainManager.instance.m_MusicVolume;
-		UIEventListener.Get(tf2.FindChild("SL_BgSound").gameObject).onDragEnd += new UIEventListener.VoidDelegate(OnSlideLevel);
-		UIEventListener.Get(tf2.FindChild("SL_BgSound").gameObject).onClick += new UIEventListener.VoidDelegate(OnSlideLevel);
-		m_tg_bBgMute = tf2.FindChild("Tg_BgSound").gameObject.GetComponent<UIToggle>();
+		UIEventListener.Get(optionRow.FindChild("SL_BgSound").gameObject).onDragEnd += new UIEventListener.VoidDelegate(OnSlideLevel);
+		UIEventListener.Get(optionRow.FindChild("SL_BgSound").gameObject).onClick += new UIEventListener.VoidDelegate(OnSlideLevel);
+		m_tg_bBgMute = optionRow.FindChild("Tg_BgSound").gameObject.GetComponent<UIToggle>();
 		// For music, the check is different: the toggle is muted only when the state is NOTUSE.
 		if(MainManager.instance.m_MusicMuteState != eTOGGLESTATE.NOTUSE)m_tg_bBgMute.value=false;
 		else m_tg_bBgMute.value = true;
@@ -88,12 +88,12 @@ public class UI_Option : BaseUIComponent
 		});
 		
 		
-		UIButton BgVolMinus = tf2.FindChild("SL_BgSound/Sp_Minus").gameObject.GetComponent<UIButton>();
+		UIButton BgVolMinus = optionRow.FindChild("SL_BgSound/Sp_Minus").gameObject.GetComponent<UIButton>();
 		EventDelegate.Set(BgVolMinus.onClick, () =>
 		{
 			ClickSetVolumeLevel(eOPTIONVALUE.OP_BG_VOL, 1);
 		});
-		UIButton BgVolPlus = tf2.FindChild("SL_BgSound/Sp_Plus").gameObject.GetComponent<UIButton>();
+		UIButton BgVolPlus = optionRow.FindChild("SL_BgSound/Sp_Plus").gameObject.GetComponent<UIButton>();
 		EventDelegate.Set(BgVolPlus.onClick, () =>
 		{
 			ClickSetVolumeLevel(eOPTIONVALUE.OP_BG_VOL, 2);
@@ -102,80 +102,80 @@ public class UI_Option : BaseUIComponent
 		
 		
 		//Lb
-		tf2.FindChild("SL_BgSound/Lb").GetComponent<UILabel>().text = CDataManager.m_LocalText["bg_sound"];
-		tf2.FindChild("Tg_BgSound/Lb").GetComponent<UILabel>().text = CDataManager.m_LocalText["mute"];
+		optionRow.FindChild("SL_BgSound/Lb").GetComponent<UILabel>().text = CDataManager.m_LocalText["bg_sound"];
+		optionRow.FindChild("Tg_BgSound/Lb").GetComponent<UILabel>().text = CDataManager.m_LocalText["mute"];
 
 		//AnotherHpPer
-		tf2 = tf.FindChild("Sp_Option7");
-		m_HpAutoLevel= tf2.FindChild("SL_BgAutoHp").gameObject.GetComponent<UISlider>();
+		optionRow = tf.FindChild("Sp_Option7");
+		m_HpAutoLevel= optionRow.FindChild("SL_BgAutoHp").gameObject.GetComponent<UISlider>();
 		m_HpAutoLevel.value = MainManager.instance.m_AutoHpPer;
-		UIEventListener.Get(tf2.FindChild("SL_BgAutoHp").gameObject).onDragEnd += new UIEventListener.VoidDelegate(OnSlideLevel);
+		UIEventListener.Get(optionRow.FindChild("SL_BgAutoHp").gameObject).onDragEnd += new UIEventListener.VoidDelegate(OnSlideLevel);
 		// Only the auto-HP slider also saves on every drag step, so its percentage label updates
 		// live.
-		UIEventListener.Get(tf2.FindChild("SL_BgAutoHp").gameObject).onDrag += new UIEventListener.VectorDelegate(OnSlideDrag);
-		UIEventListener.Get(tf2.FindChild("SL_BgAutoHp").gameObject).onClick += new UIEventListener.VoidDelegate(OnSlideLevel);
+		UIEventListener.Get(optionRow.FindChild("SL_BgAutoHp").gameObject).onDrag += new UIEventListener.VectorDelegate(OnSlideDrag);
+		UIEventListener.Get(optionRow.FindChild("SL_BgAutoHp").gameObject).onClick += new UIEventListener.VoidDelegate(OnSlideLevel);
 
 
-		UIButton HpAutoVolMinus = tf2.FindChild("SL_BgAutoHp/Sp_Minus").gameObject.GetComponent<UIButton>();
+		UIButton HpAutoVolMinus = optionRow.FindChild("SL_BgAutoHp/Sp_Minus").gameObject.GetComponent<UIButton>();
 		EventDelegate.Set(HpAutoVolMinus.onClick, () =>
 		{
 			ClickSetAutoHpLevel(1);
 		});
-		UIButton HpAutoVolPlus = tf2.FindChild("SL_BgAutoHp/Sp_Plus").gameObject.GetComponent<UIButton>();
+		UIButton HpAutoVolPlus = optionRow.FindChild("SL_BgAutoHp/Sp_Plus").gameObject.GetComponent<UIButton>();
 		EventDelegate.Set(HpAutoVolPlus.onClick, () =>
 		{
 			ClickSetAutoHpLevel(2);
 		});
 		//Lb
-		tf2.FindChild("Lb_AutoHp").GetComponent<UILabel>().text = CDataManager.m_LocalText["AutoHp"];
-		m_lb_AutoHpPer= tf2.FindChild("SL_BgAutoHp/Lb_HpPer").GetComponent<UILabel>();
+		optionRow.FindChild("Lb_AutoHp").GetComponent<UILabel>().text = CDataManager.m_LocalText["AutoHp"];
+		m_lb_AutoHpPer= optionRow.FindChild("SL_BgAutoHp/Lb_HpPer").GetComponent<UILabel>();
 		// The slider value runs from 0 to 1, so 0.35 is shown as "35%".
 		m_lb_AutoHpPer.text = string.Format("{0:F0}%", MainManager.instance.m_AutoHpPer*100);
 
 		
 		//Option3
-		tf2 = tf.FindChild("Sp_Option3");
-		m_tg_NotiOn= tf2.FindChild("Tg_Switch").gameObject.GetComponent<UIToggle>();
+		optionRow = tf.FindChild("Sp_Option3");
+		m_tg_NotiOn= optionRow.FindChild("Tg_Switch").gameObject.GetComponent<UIToggle>();
 		m_tg_NotiOn.value = MainManager.instance.m_NoticeState == eTOGGLESTATE.PLAYABLE ? true : false;
 		EventDelegate.Set(m_tg_NotiOn.onChange, () =>
 		{
 			this.SetOptionTurnOn(m_tg_NotiOn, eOPTIONVALUE.OP_NOTICE,m_tg_NotiOn.value);
 		});
-		tf2.FindChild("Lb").GetComponent<UILabel>().text = CDataManager.m_LocalText["notice"];
+		optionRow.FindChild("Lb").GetComponent<UILabel>().text = CDataManager.m_LocalText["notice"];
 		
 		//tg_Extra 
-		tf2 = tf.FindChild("Sp_Option4");
-		m_tg_VibrationOn =tf2.FindChild("Tg_Switch").gameObject.GetComponent<UIToggle>();	
+		optionRow = tf.FindChild("Sp_Option4");
+		m_tg_VibrationOn =optionRow.FindChild("Tg_Switch").gameObject.GetComponent<UIToggle>();	
 		m_tg_VibrationOn.value = MainManager.instance.m_VibratioinState == eTOGGLESTATE.PLAYABLE ? true : false;
 		EventDelegate.Set(m_tg_VibrationOn.onChange, () =>
 		{
 			this.SetOptionTurnOn(m_tg_VibrationOn, eOPTIONVALUE.OP_VIBRATION,m_tg_VibrationOn.value);
 		});
-		tf2.FindChild("Lb").GetComponent<UILabel>().text = CDataManager.m_LocalText["vibration"];								
+		optionRow.FindChild("Lb").GetComponent<UILabel>().text = CDataManager.m_LocalText["vibration"];								
 		
-		tf2 = tf.FindChild("Sp_Option5");
-		m_tg_CameraShakingOn =tf2.FindChild("Tg_Switch").gameObject.GetComponent<UIToggle>();	
+		optionRow = tf.FindChild("Sp_Option5");
+		m_tg_CameraShakingOn =optionRow.FindChild("Tg_Switch").gameObject.GetComponent<UIToggle>();	
 		m_tg_CameraShakingOn.value = MainManager.instance.m_CameraShakingState == eTOGGLESTATE.PLAYABLE ? true : false;
 		EventDelegate.Set(m_tg_CameraShakingOn.onChange, () =>
 		{
 			this.SetOptionTurnOn(m_tg_CameraShakingOn, eOPTIONVALUE.OP_CAMERASHAKING,m_tg_CameraShakingOn.value);
 		});
-		tf2.FindChild("Lb").GetComponent<UILabel>().text = CDataManager.m_LocalText["camerashaking"];		
+		optionRow.FindChild("Lb").GetComponent<UILabel>().text = CDataManager.m_LocalText["camerashaking"];		
 
-		tf2 = tf.FindChild("Sp_Option6");
-		m_kLowEnergyMode = tf2.FindChild("Tg_Switch").gameObject.GetComponent<UIToggle>();	
+		optionRow = tf.FindChild("Sp_Option6");
+		m_kLowEnergyMode = optionRow.FindChild("Tg_Switch").gameObject.GetComponent<UIToggle>();	
 		m_kLowEnergyMode.value = MainManager.instance.m_eLowEnergyMode == eTOGGLESTATE.PLAYABLE ? true : false;
 		EventDelegate.Set(m_kLowEnergyMode.onChange, () =>
 		                  {
 			SetLowEnergyMode(m_kLowEnergyMode, eOPTIONVALUE.OP_LOWENERGY_MODE,m_kLowEnergyMode.value);
 		});
-		tf2.FindChild("Lb").GetComponent<UILabel>().text = CDataManager.m_LocalText["optionLowEnergyMode"];
+		optionRow.FindChild("Lb").GetComponent<UILabel>().text = CDataManager.m_LocalText["optionLowEnergyMode"];
 		
 		// 의견보내기
-		tf2 = tf.FindChild("Bt_Feedback");
-		UIButton btFeedback = tf2.GetComponent<UIButton>();
+		optionRow = tf.FindChild("Bt_Feedback");
+		UIButton btFeedback = optionRow.GetComponent<UIButton>();
 		EventDelegate.Set(btFeedback.onClick, UserManager.instance.ClickFeedback);
-		tf2.FindChild("Label").GetComponent<UILabel>().text = CDataManager.m_LocalText["feedback"];
+		optionRow.FindChild("Label").GetComponent<UILabel>().text = CDataManager.m_LocalText["feedback"];
 
 		// Starts hidden. Show() opens it and re-reads the saved values.
 		gameObject.SetActive(false);
@@ -354,10 +354,10 @@ public class UI_Option : BaseUIComponent
 	{
 		// Muted stores OFF and unmuted stores ON. While muted, the category volume is 0 but the
 		// slider value is kept, so it can be restored on unmute.
-		int nonoe = muteSW ? (int)eTOGGLESTATE.OFF : (int)eTOGGLESTATE.ON;
+		int muteState = muteSW ? (int)eTOGGLESTATE.OFF : (int)eTOGGLESTATE.ON;
 		if(obj.name.Equals("Tg_EffSound"))
 		{
-			MainManager.instance.SaveOptionData(eOPTIONVALUE.OP_FX_MUTE, nonoe);
+			MainManager.instance.SaveOptionData(eOPTIONVALUE.OP_FX_MUTE, muteState);
 			// These calls use the same audio category names as the sliders, "05_Effect" and
 			// "01_Music".
 			if(muteSW) AudioController.SetCategoryVolume("05_Effect", 0.0f);
@@ -365,7 +365,7 @@ public class UI_Option : BaseUIComponent
 		}			
 		else if(obj.name.Equals("Tg_BgSound"))
 		{
-			MainManager.instance.SaveOptionData(eOPTIONVALUE.OP_BG_MUTE, nonoe);
+			MainManager.instance.SaveOptionData(eOPTIONVALUE.OP_BG_MUTE, muteState);
 			if(muteSW) AudioController.SetCategoryVolume("01_Music", 0.0f);
 			else AudioController.SetCategoryVolume("01_Music", m_BgSndLevel.value);
 		}			
@@ -374,9 +374,9 @@ public class UI_Option : BaseUIComponent
 	
 	void SetOptionTurnOn(UIToggle tgObj, eOPTIONVALUE type, bool turnOn)
 	{
-		int no = turnOn ? (int)eTOGGLESTATE.ON : (int)eTOGGLESTATE.OFF;
+		int state = turnOn ? (int)eTOGGLESTATE.ON : (int)eTOGGLESTATE.OFF;
 
-		MainManager.instance.SaveOptionData(type, no);
+		MainManager.instance.SaveOptionData(type, state);
 		
 		UISprite spOff = tgObj.transform.FindChild("Sp_Off").GetComponent<UISprite>();
 		// The Sp_Off child sprite shows the off state, and it has to be kept in sync with the
