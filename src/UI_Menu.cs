@@ -454,9 +454,9 @@ public class UI_Menu : BaseUIComponent
         byte[]      compressedByte = null;
         using (MemoryStream output = new MemoryStream())
         {
-            using (Unity.IO.Compression.DeflateStream gzip = new Unity.IO.Compression.DeflateStream(output, Unity.IO.Compression.CompressionMode.Compress))
+            using (Unity.IO.Compression.DeflateStream deflate = new Unity.IO.Compression.DeflateStream(output, Unity.IO.Compression.CompressionMode.Compress))
             {
-                gzip.Write(bSaveData, 0, bSaveData.Length);
+                deflate.Write(bSaveData, 0, bSaveData.Length);
             }
             compressedByte = output.ToArray();
             UnityEngine.Debug.LogError("Deflate 압축 알고리즘을 사용하여 압축한 문자열 바이트: compressedByte.Length = " + compressedByte.Length);
@@ -1201,53 +1201,53 @@ public class UI_Menu : BaseUIComponent
         return 0;
     }
     
-    public static void  AddGoods (eDROP_TYPE _type, double _a)
+    public static void  AddGoods (eDROP_TYPE _type, double _amount)
     {
         switch (_type)
         {
         case eDROP_TYPE.GOLD:
         case eDROP_TYPE.GOLD_AD:
-            AddRewards (eMISSION_REWARD_TYPE.eGOLD,  0, _a);
+            AddRewards (eMISSION_REWARD_TYPE.eGOLD,  0, _amount);
             break;
         case eDROP_TYPE.COIN:
         case eDROP_TYPE.COIN_AD:
-            AddRewards (eMISSION_REWARD_TYPE.eAP,  0, _a);
+            AddRewards (eMISSION_REWARD_TYPE.eAP,  0, _amount);
             break;
         case eDROP_TYPE.CASH:
         case eDROP_TYPE.CASH_AD:
-            AddRewards (eMISSION_REWARD_TYPE.eCASH,  0, _a);
+            AddRewards (eMISSION_REWARD_TYPE.eCASH,  0, _amount);
             break;
         case eDROP_TYPE.POTION_HEAL:
-            AddRewards (eMISSION_REWARD_TYPE.ePOTION,  GetPotionID(PotionData.ePOTION_KIND.HEAL), _a);
+            AddRewards (eMISSION_REWARD_TYPE.ePOTION,  GetPotionID(PotionData.ePOTION_KIND.HEAL), _amount);
             break;
         case eDROP_TYPE.POTION_ATTACK:
-            AddRewards (eMISSION_REWARD_TYPE.ePOTION,   GetPotionID(PotionData.ePOTION_KIND.ATTACK), _a);
+            AddRewards (eMISSION_REWARD_TYPE.ePOTION,   GetPotionID(PotionData.ePOTION_KIND.ATTACK), _amount);
             break;
         case eDROP_TYPE.POTION_GAME_SPD:
-            AddRewards (eMISSION_REWARD_TYPE.ePOTION,   GetPotionID(PotionData.ePOTION_KIND.GAME_SPEED), _a);
+            AddRewards (eMISSION_REWARD_TYPE.ePOTION,   GetPotionID(PotionData.ePOTION_KIND.GAME_SPEED), _amount);
             break;
         }
     }
     
-    public static void  AddRewards (eMISSION_REWARD_TYPE _type, uint _index, double _a)
+    public static void  AddRewards (eMISSION_REWARD_TYPE _type, uint _index, double _amount)
     {
         switch (_type)
         {
         case eMISSION_REWARD_TYPE.eGOLD:
-            UserManager.instance.SetGoods(RewardType.GOLD, _a);
+            UserManager.instance.SetGoods(RewardType.GOLD, _amount);
             break;
         case eMISSION_REWARD_TYPE.eAP:
-            UserManager.instance.SetGoods(RewardType.COIN, _a);
+            UserManager.instance.SetGoods(RewardType.COIN, _amount);
             break;
         case eMISSION_REWARD_TYPE.eCASH:
-            UserManager.instance.SetGoods(RewardType.CASH, _a);
+            UserManager.instance.SetGoods(RewardType.CASH, _amount);
             break;
         case eMISSION_REWARD_TYPE.eITEM:
             break;
         case eMISSION_REWARD_TYPE.eGACHA:
             break;
         case eMISSION_REWARD_TYPE.ePOTION:
-            PlayerManager.instance.AddPotion((int)_index, (uint)_a);
+            PlayerManager.instance.AddPotion((int)_index, (uint)_amount);
             break;
         }
     }
@@ -1343,14 +1343,14 @@ public class UI_Menu : BaseUIComponent
     
     public static Dictionary<int, PotionData>    GetUserPotionData ()
     {
-        Dictionary<int, PotionData> sdic = GetCurrPlayerInfo().myPotionDic;
+        Dictionary<int, PotionData> potionDic = GetCurrPlayerInfo().myPotionDic;
         
-        if (sdic == null)
+        if (potionDic == null)
         {
-            sdic = new Dictionary<int, PotionData>();
+            potionDic = new Dictionary<int, PotionData>();
         }
         
-        return sdic;
+        return potionDic;
     }
 
     public static PotionData    GetUserPotionData(int _code)
@@ -1589,27 +1589,27 @@ public class UI_Menu : BaseUIComponent
     // SpellBook 효과값을 가져온다.
     public static float GetUserSpellBookEffValue(ShopData.eSTAT_TYPE _stat_type)
     {
-        float f = 0;
+        float effectValue = 0;
         
-        List<ShopData> List = GetUserShopData(ShopData.eNITEM_TYPE.STAT_ITEM);
-        for (int i = 0; i < List.Count; i++)
+        List<ShopData> statItems = GetUserShopData(ShopData.eNITEM_TYPE.STAT_ITEM);
+        for (int i = 0; i < statItems.Count; i++)
         {
-            if (List[i].StatType == _stat_type)
+            if (statItems[i].StatType == _stat_type)
             {
                 if (_stat_type == ShopData.eSTAT_TYPE.ATTACK_VALUE)
-                    f += (SpellBookLvUpFactorData.GetAttackRatio((int)List[i].Level, false));
+                    effectValue += (SpellBookLvUpFactorData.GetAttackRatio((int)statItems[i].Level, false));
                 else if (_stat_type == ShopData.eSTAT_TYPE.DEFENSE_VALUE)
-                    f += (SpellBookLvUpFactorData.GetDefenseRatio(List[i].Level, false));
+                    effectValue += (SpellBookLvUpFactorData.GetDefenseRatio(statItems[i].Level, false));
                 else if (_stat_type == ShopData.eSTAT_TYPE.RATE_GAINGOLD)
-                    f += (SpellBookLvUpFactorData.GetGoldBonus(List[i].Level, false));
+                    effectValue += (SpellBookLvUpFactorData.GetGoldBonus(statItems[i].Level, false));
                 else if (_stat_type == ShopData.eSTAT_TYPE.RATE_GAINCOIN)
-                    f += (SpellBookLvUpFactorData.GetMedalBonus(List[i].Level, false));
+                    effectValue += (SpellBookLvUpFactorData.GetMedalBonus(statItems[i].Level, false));
                 else if (_stat_type == ShopData.eSTAT_TYPE.HP_VALUE)
-                    f += (SpellBookLvUpFactorData.GetHPRatio(List[i].Level, false));
+                    effectValue += (SpellBookLvUpFactorData.GetHPRatio(statItems[i].Level, false));
             }
         }
         
-        return f;
+        return effectValue;
     }
 
 
@@ -1803,17 +1803,17 @@ public class UI_Menu : BaseUIComponent
     // 처음 접속시 클릭했을 때 가격이 가장 낮은것을 기본으로 띄운다
     public static long GetUserShopDataPriceMinStatItem()
     {
-        List<ShopData> output = GetUserShopData(ShopData.eNITEM_TYPE.STAT_ITEM);
+        List<ShopData> statItems = GetUserShopData(ShopData.eNITEM_TYPE.STAT_ITEM);
         long minPrice = 0;
-        if (output != null)
+        if (statItems != null)
         {
-            if (output.Count > 0)
+            if (statItems.Count > 0)
             {
-                long tmpPrice = UI_Shop.GetShopDataCost(output[0]);
+                long tmpPrice = UI_Shop.GetShopDataCost(statItems[0]);
                 minPrice = tmpPrice;
-                for (int i=1; i < output.Count; ++i)
+                for (int i=1; i < statItems.Count; ++i)
                 {
-                    tmpPrice = UI_Shop.GetShopDataCost(output[i]);
+                    tmpPrice = UI_Shop.GetShopDataCost(statItems[i]);
                     if (tmpPrice < minPrice)
                         minPrice = tmpPrice;
                 }
