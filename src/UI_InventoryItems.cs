@@ -535,17 +535,17 @@ public class UI_InventoryItems : BaseUIComponent {
     void InitSellButton(eOPTION[] eOptions) {
 
         m_BtSell = transform.Find("Bt_Sell").GetComponent<UIButton>();
-        UILabel m_BtSellLabel = transform.Find("Bt_Sell/Label").GetComponent<UILabel>();
+        UILabel sellLabel = transform.Find("Bt_Sell/Label").GetComponent<UILabel>();
 
         m_BtWholeSell = transform.Find("Bt_WholeSell").GetComponent<UIButton>();
         EventDelegate.Add(m_BtWholeSell.onClick, delegate {
             ClickWholeSell();
         });
-        m_BtSellLabel.text = CDataManager.m_LocalText["sell_select"]; // "판매선택";
+        sellLabel.text = CDataManager.m_LocalText["sell_select"]; // "판매선택";
 
         m_BtDetSell = transform.Find("Bt_DetSell").GetComponent<UIButton>();
-        UILabel m_BtDetSellLabel = transform.Find("Bt_DetSell/Label").GetComponent<UILabel>();
-        m_BtDetSellLabel.text = CDataManager.m_LocalText["sell"]; // "판매";
+        UILabel detSellLabel = transform.Find("Bt_DetSell/Label").GetComponent<UILabel>();
+        detSellLabel.text = CDataManager.m_LocalText["sell"]; // "판매";
   
 
         m_BtCancelSell = transform.Find("Bt_CancelSell").GetComponent<UIButton>();
@@ -927,9 +927,9 @@ public class UI_InventoryItems : BaseUIComponent {
         //선택한 아이템들 체크박스 초기화
         for (int i = 0; i < InventoryManager.instance.m_selectedItems.Count; i++) {
             for (int j = 0; j < contents.Count; j++) {
-                UI_Inventory_Content tmp = contents[j];
-                if (tmp.item == InventoryManager.instance.m_selectedItems[i]) {
-                    tmp.SetCheck(false);
+                UI_Inventory_Content slot = contents[j];
+                if (slot.item == InventoryManager.instance.m_selectedItems[i]) {
+                    slot.SetCheck(false);
                 }
             }
         }
