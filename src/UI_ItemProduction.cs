@@ -109,9 +109,9 @@ public class UI_ItemProduction : BaseUIComponent {
 
 		m_spGauge = trLeft.Find("UI_Info/UI_Gauge/Sp_Fore").GetComponent<UISprite>();
 
-		m_spIcon = new UISprite[ 3 ];
-		m_lbMatNames = new UILabel[ 3 ];
-		m_lbMatNums = new UILabel[ 3 ];
+		m_spIcon = new UISprite[ m_nMaterialCount ];
+		m_lbMatNames = new UILabel[ m_nMaterialCount ];
+		m_lbMatNums = new UILabel[ m_nMaterialCount ];
 
 		for(int i = 0; i < m_lbMatNames.Length; i++) {
 			m_spIcon[ i ] = trLeft.Find("UI_Info/UI_Material/UI_Mat" + i + "/Sp_Icon").GetComponent<UISprite>();
@@ -119,7 +119,7 @@ public class UI_ItemProduction : BaseUIComponent {
 			m_lbMatNums[ i ] = trLeft.Find("UI_Info/UI_Material/UI_Mat" + i + "/Lb_MaxValue").GetComponent< UILabel>();
 		}
 
-		m_spItemSlots = new UISprite[ 3 ];
+		m_spItemSlots = new UISprite[ m_nSocketCount ];
 		for(int i = 0; i < m_spItemSlots.Length; i++) {
 			m_spItemSlots[ i ] = m_goResultItem.transform.Find("UI_Socket/Sp_Slot" + i).GetComponent<UISprite>();
 			m_spItemSlots[ i ].gameObject.SetActive(false);
