@@ -402,7 +402,7 @@ public class UI_InventoryEquipments : MonoBehaviour
         ISummonAbilities summonAbilities = PlayerManager.instance.GetPlayerSummonAbilities();
         SummonAbilityData summonAbilityData = summonAbilities.GetSummonAbilityData();
 		
-		double _TOTAL_AD, _ADD, _RATIO, temp = 0;
+		double _TOTAL_AD, _ADD, _RATIO, statValue = 0;
         double SUMMON_ATTACK = 0, SUMMON_DEFENSE = 0, SUMMON_CRITICAL_RATE = 0, SUMMON_CRITICAL_POWER_RATIO = 0;
 
         // The list is rebuilt on every Init and Refresh. Its length and order must match the
@@ -432,33 +432,33 @@ public class UI_InventoryEquipments : MonoBehaviour
         _TOTAL_AD = _ADD * (1 + (_RATIO) * 0.01);
         m_DetailInfoTextLists.Add(new DetailInfoText(false, CDataManager.m_LocalText["TotalAttack"], string.Empty, UI_Menu.NumToUnitStr(_TOTAL_AD), titleColor));
 
-        temp = _pdamage.nCHAR_BASE_PHYSICAL_ATTACK;
-        m_DetailInfoTextLists.Add(new DetailInfoText(false, CDataManager.m_LocalText["CharacterBaseAttack"], string.Empty, UI_Menu.NumToUnitStr(temp), titleColor));
+        statValue = _pdamage.nCHAR_BASE_PHYSICAL_ATTACK;
+        m_DetailInfoTextLists.Add(new DetailInfoText(false, CDataManager.m_LocalText["CharacterBaseAttack"], string.Empty, UI_Menu.NumToUnitStr(statValue), titleColor));
 
-        temp = totalAttack;
-        m_DetailInfoTextLists.Add(new DetailInfoText(false, CDataManager.m_LocalText["weapon_attack"], string.Empty, UI_Menu.NumToUnitStr(temp), titleColor));
+        statValue = totalAttack;
+        m_DetailInfoTextLists.Add(new DetailInfoText(false, CDataManager.m_LocalText["weapon_attack"], string.Empty, UI_Menu.NumToUnitStr(statValue), titleColor));
 
-        temp = _pdamage.fINC_ATTACK;
-        m_DetailInfoTextLists.Add(new DetailInfoText(false, CDataManager.m_LocalText["rebirthShopAttack"], string.Empty, UI_Menu.NumToUnitStr(temp), titleColor));
+        statValue = _pdamage.fINC_ATTACK;
+        m_DetailInfoTextLists.Add(new DetailInfoText(false, CDataManager.m_LocalText["rebirthShopAttack"], string.Empty, UI_Menu.NumToUnitStr(statValue), titleColor));
 
-        temp = _RATIO;
-        m_DetailInfoTextLists.Add(new DetailInfoText(false, CDataManager.m_LocalText["addAttackPercent"], string.Empty, string.Format("{0:F0}%", UI_Menu.NumToUnitStr(temp)), titleColor));
+        statValue = _RATIO;
+        m_DetailInfoTextLists.Add(new DetailInfoText(false, CDataManager.m_LocalText["addAttackPercent"], string.Empty, string.Format("{0:F0}%", UI_Menu.NumToUnitStr(statValue)), titleColor));
 
         // Rows with empty strings act as spacer lines between the stat groups.
         m_DetailInfoTextLists.Add(new DetailInfoText(false, string.Empty, string.Empty, string.Empty, titleColor));
 
-        temp = _pdamage.fPVP_ATTACK_VALUE;
-        m_DetailInfoTextLists.Add(new DetailInfoText(false, CDataManager.m_LocalText["PVPAttackPercent"], string.Empty, string.Format("{0:F2}%", UI_Menu.NumToUnitStr(temp)), titleColor));
+        statValue = _pdamage.fPVP_ATTACK_VALUE;
+        m_DetailInfoTextLists.Add(new DetailInfoText(false, CDataManager.m_LocalText["PVPAttackPercent"], string.Empty, string.Format("{0:F2}%", UI_Menu.NumToUnitStr(statValue)), titleColor));
 
-        temp = _pdamage.fTOTAL_CRITICAL_RATE + _pdamage.dSUMMONATTRIBUTE_CRITICAL_RATE_RATIO + SUMMON_CRITICAL_RATE;
-        m_DetailInfoTextLists.Add(new DetailInfoText(false, CDataManager.m_LocalText["critical_rate"], string.Empty, string.Format("{0:F2}%", temp), titleColor));
+        statValue = _pdamage.fTOTAL_CRITICAL_RATE + _pdamage.dSUMMONATTRIBUTE_CRITICAL_RATE_RATIO + SUMMON_CRITICAL_RATE;
+        m_DetailInfoTextLists.Add(new DetailInfoText(false, CDataManager.m_LocalText["critical_rate"], string.Empty, string.Format("{0:F2}%", statValue), titleColor));
 
-        temp = _pdamage.fTOTAL_CRITICL_POWER_ADD;
-        m_DetailInfoTextLists.Add(new DetailInfoText(false, CDataManager.m_LocalText["critical_power"], string.Empty, string.Format("{0:F2}%", UI_Menu.NumToUnitStr(temp)), titleColor));
+        statValue = _pdamage.fTOTAL_CRITICL_POWER_ADD;
+        m_DetailInfoTextLists.Add(new DetailInfoText(false, CDataManager.m_LocalText["critical_power"], string.Empty, string.Format("{0:F2}%", UI_Menu.NumToUnitStr(statValue)), titleColor));
 
 
-        temp = _pdamage.fTOTAL_CRITICAL_POWER_RATIO + _pdamage.dSUMMONATTRIBUTE_CRITICAL_POWER_RATIO + SUMMON_CRITICAL_POWER_RATIO;
-        m_DetailInfoTextLists.Add(new DetailInfoText(false, CDataManager.m_LocalText["critical_powerRatio"], string.Empty, string.Format("{0:F2}%", UI_Menu.NumToUnitStr(temp)), titleColor));
+        statValue = _pdamage.fTOTAL_CRITICAL_POWER_RATIO + _pdamage.dSUMMONATTRIBUTE_CRITICAL_POWER_RATIO + SUMMON_CRITICAL_POWER_RATIO;
+        m_DetailInfoTextLists.Add(new DetailInfoText(false, CDataManager.m_LocalText["critical_powerRatio"], string.Empty, string.Format("{0:F2}%", UI_Menu.NumToUnitStr(statValue)), titleColor));
 
         m_DetailInfoTextLists.Add(new DetailInfoText(false, string.Empty, string.Empty, string.Empty, titleColor));
         m_DetailInfoTextLists.Add(new DetailInfoText(false, CDataManager.m_LocalText["defense"], string.Empty, CDataManager.m_LocalText["total"], backgroundColor));
@@ -470,17 +470,17 @@ public class UI_InventoryEquipments : MonoBehaviour
         _TOTAL_AD = _ADD * (1 + (_RATIO) * 0.01f);
         m_DetailInfoTextLists.Add(new DetailInfoText(false, CDataManager.m_LocalText["TotalDefense"], string.Empty, UI_Menu.NumToUnitStr(_TOTAL_AD), titleColor));
 
-        temp = _pdamage.nCHAR_BASE_PHYSICAL_DEFENSE;
-        m_DetailInfoTextLists.Add(new DetailInfoText(false, CDataManager.m_LocalText["CharacterBaseDefense"], string.Empty, UI_Menu.NumToUnitStr(temp), titleColor));
+        statValue = _pdamage.nCHAR_BASE_PHYSICAL_DEFENSE;
+        m_DetailInfoTextLists.Add(new DetailInfoText(false, CDataManager.m_LocalText["CharacterBaseDefense"], string.Empty, UI_Menu.NumToUnitStr(statValue), titleColor));
 
-        temp = totalDefence;
-        m_DetailInfoTextLists.Add(new DetailInfoText(false, CDataManager.m_LocalText["armor_defense"], string.Empty, UI_Menu.NumToUnitStr(temp), titleColor));
+        statValue = totalDefence;
+        m_DetailInfoTextLists.Add(new DetailInfoText(false, CDataManager.m_LocalText["armor_defense"], string.Empty, UI_Menu.NumToUnitStr(statValue), titleColor));
 
-        temp = _pdamage.fINC_DEFENSE;
-        m_DetailInfoTextLists.Add(new DetailInfoText(false, CDataManager.m_LocalText["rebirthShopDefense"], string.Empty, string.Format("{0:F2}", UI_Menu.NumToUnitStr(temp)), titleColor));
+        statValue = _pdamage.fINC_DEFENSE;
+        m_DetailInfoTextLists.Add(new DetailInfoText(false, CDataManager.m_LocalText["rebirthShopDefense"], string.Empty, string.Format("{0:F2}", UI_Menu.NumToUnitStr(statValue)), titleColor));
 
-        temp = _RATIO;
-        m_DetailInfoTextLists.Add(new DetailInfoText(false, CDataManager.m_LocalText["addDefensePercent"], string.Empty, string.Format("{0:F2}%", UI_Menu.NumToUnitStr(temp)), titleColor));
+        statValue = _RATIO;
+        m_DetailInfoTextLists.Add(new DetailInfoText(false, CDataManager.m_LocalText["addDefensePercent"], string.Empty, string.Format("{0:F2}%", UI_Menu.NumToUnitStr(statValue)), titleColor));
 
         m_DetailInfoTextLists.Add(new DetailInfoText(false, string.Empty, string.Empty, string.Empty, titleColor));
         m_DetailInfoTextLists.Add(new DetailInfoText(false, CDataManager.m_LocalText["status_hp"], string.Empty, CDataManager.m_LocalText["total"], backgroundColor));
@@ -489,59 +489,59 @@ public class UI_InventoryEquipments : MonoBehaviour
         _TOTAL_AD = _ADD * (1 + (_RATIO) * 0.01f);
         m_DetailInfoTextLists.Add(new DetailInfoText(false, CDataManager.m_LocalText["Total_Hp"], string.Empty, UI_Menu.NumToUnitStr(_TOTAL_AD), titleColor));
 
-        temp = _pdamage.nCHAR_BASE_PHYSICAL_HP;
-        m_DetailInfoTextLists.Add(new DetailInfoText(false, CDataManager.m_LocalText["BaseStatus_hp"], string.Empty, UI_Menu.NumToUnitStr(temp), titleColor));
+        statValue = _pdamage.nCHAR_BASE_PHYSICAL_HP;
+        m_DetailInfoTextLists.Add(new DetailInfoText(false, CDataManager.m_LocalText["BaseStatus_hp"], string.Empty, UI_Menu.NumToUnitStr(statValue), titleColor));
 
-        temp = totalHp + _pdamage.fPHYSICAL_MAXHP_UP_ADD;
-        m_DetailInfoTextLists.Add(new DetailInfoText(false, CDataManager.m_LocalText["ItemStatus_Hp"], string.Empty, UI_Menu.NumToUnitStr(temp), titleColor));
+        statValue = totalHp + _pdamage.fPHYSICAL_MAXHP_UP_ADD;
+        m_DetailInfoTextLists.Add(new DetailInfoText(false, CDataManager.m_LocalText["ItemStatus_Hp"], string.Empty, UI_Menu.NumToUnitStr(statValue), titleColor));
 
-        temp = _pdamage.fINC_HP;
-        m_DetailInfoTextLists.Add(new DetailInfoText(false, CDataManager.m_LocalText["rebirthShopHp"], string.Empty, string.Format("{0:F2}", UI_Menu.NumToUnitStr(temp)), titleColor));
+        statValue = _pdamage.fINC_HP;
+        m_DetailInfoTextLists.Add(new DetailInfoText(false, CDataManager.m_LocalText["rebirthShopHp"], string.Empty, string.Format("{0:F2}", UI_Menu.NumToUnitStr(statValue)), titleColor));
 
-        temp = _RATIO;
-        m_DetailInfoTextLists.Add(new DetailInfoText(false, CDataManager.m_LocalText["status_hp_Percent"], string.Empty, string.Format("{0:F2}%", UI_Menu.NumToUnitStr(temp)), titleColor));
-
-        m_DetailInfoTextLists.Add(new DetailInfoText(false, string.Empty, string.Empty, string.Empty, titleColor));
-
-        temp = _pdamage.fPVP_DEFENSE_VALUE;
-        m_DetailInfoTextLists.Add(new DetailInfoText(false, CDataManager.m_LocalText["PVPDefensePercent"], string.Empty, string.Format("{0:F2}%", UI_Menu.NumToUnitStr(temp)), titleColor));
-
-        temp = _pdamage.fTOTAL_DODGE + _pdamage.dSUMMONATTRIBUTE_DODGE_RATIO;
-        m_DetailInfoTextLists.Add(new DetailInfoText(false, CDataManager.m_LocalText["dodge_rate"], string.Empty, string.Format("{0:F2}%", temp), titleColor));
+        statValue = _RATIO;
+        m_DetailInfoTextLists.Add(new DetailInfoText(false, CDataManager.m_LocalText["status_hp_Percent"], string.Empty, string.Format("{0:F2}%", UI_Menu.NumToUnitStr(statValue)), titleColor));
 
         m_DetailInfoTextLists.Add(new DetailInfoText(false, string.Empty, string.Empty, string.Empty, titleColor));
 
-        temp = _pdamage.fTOTAL_DEBUFF_RESIST;
-        m_DetailInfoTextLists.Add(new DetailInfoText(false, CDataManager.m_LocalText["addResistPercent"], string.Empty, string.Format("{0:F2}%", temp), titleColor));
+        statValue = _pdamage.fPVP_DEFENSE_VALUE;
+        m_DetailInfoTextLists.Add(new DetailInfoText(false, CDataManager.m_LocalText["PVPDefensePercent"], string.Empty, string.Format("{0:F2}%", UI_Menu.NumToUnitStr(statValue)), titleColor));
+
+        statValue = _pdamage.fTOTAL_DODGE + _pdamage.dSUMMONATTRIBUTE_DODGE_RATIO;
+        m_DetailInfoTextLists.Add(new DetailInfoText(false, CDataManager.m_LocalText["dodge_rate"], string.Empty, string.Format("{0:F2}%", statValue), titleColor));
+
+        m_DetailInfoTextLists.Add(new DetailInfoText(false, string.Empty, string.Empty, string.Empty, titleColor));
+
+        statValue = _pdamage.fTOTAL_DEBUFF_RESIST;
+        m_DetailInfoTextLists.Add(new DetailInfoText(false, CDataManager.m_LocalText["addResistPercent"], string.Empty, string.Format("{0:F2}%", statValue), titleColor));
 
         // Move and attack speed include a combo bonus that is always read from the first player in
         // playerInfoList, not from the selected party slot's character. _ADD is assigned here but
         // never shown; only the percent sum is displayed.
-        temp = PlayerManager.instance.playerInfoList[PlayerManager.MYPLAYER_INDEX].playerCharBase.damageCalculationData.fCOMBOMOVE_SPEED;
+        statValue = PlayerManager.instance.playerInfoList[PlayerManager.MYPLAYER_INDEX].playerCharBase.damageCalculationData.fCOMBOMOVE_SPEED;
         _ADD = _pdamage.fTOTAL_MOVESPEED_ADD;
-        _RATIO = temp + _pdamage.fTOTAL_MOVESPEED_RATIO + _pdamage.dSUMMONATTRIBUTE_RUN_SPEED_RATIO;
+        _RATIO = statValue + _pdamage.fTOTAL_MOVESPEED_RATIO + _pdamage.dSUMMONATTRIBUTE_RUN_SPEED_RATIO;
         // This is the only row created with background set to true.
         m_DetailInfoTextLists.Add(new DetailInfoText(true, CDataManager.m_LocalText["addMoveSpeedPercent"], string.Empty, string.Format("{0:F2}%", _RATIO), titleColor));
 
-        temp = PlayerManager.instance.playerInfoList[PlayerManager.MYPLAYER_INDEX].playerCharBase.damageCalculationData.fCOMBOATTACK_SPEED;
+        statValue = PlayerManager.instance.playerInfoList[PlayerManager.MYPLAYER_INDEX].playerCharBase.damageCalculationData.fCOMBOATTACK_SPEED;
         _ADD = _pdamage.fTOTAL_ATTACKSPEED_ADD;
-        _RATIO = temp + _pdamage.fTOTAL_ATTACKSPEED_RATIO + _pdamage.dSUMMONATTRIBUTE_ATT_SPEED_RATIO;
+        _RATIO = statValue + _pdamage.fTOTAL_ATTACKSPEED_RATIO + _pdamage.dSUMMONATTRIBUTE_ATT_SPEED_RATIO;
         m_DetailInfoTextLists.Add(new DetailInfoText(false, CDataManager.m_LocalText["addAttackSpeedPercent"], string.Empty, string.Format("{0:F2}%", _RATIO), titleColor));
 
         m_DetailInfoTextLists.Add(new DetailInfoText(false, string.Empty, string.Empty, string.Empty, titleColor));
         if (cBase.m_CharacterType == eCharacter.eWarrior || cBase.m_CharacterType == eCharacter.eWizard)
         {
             m_DetailInfoTextLists.Add(new DetailInfoText(false, CDataManager.m_LocalText["summon_add_ability"], string.Empty, CDataManager.m_LocalText["total"], backgroundColor));
-            temp = UI_Menu.GetUserSpellBookEffValue(ShopData.eSTAT_TYPE.RATE_GAINCOIN);
+            statValue = UI_Menu.GetUserSpellBookEffValue(ShopData.eSTAT_TYPE.RATE_GAINCOIN);
             m_DetailInfoTextLists.Add(new DetailInfoText(false, CDataManager.m_LocalText["summon_add_attack"], string.Empty, string.Format("{0}%", SUMMON_ATTACK), titleColor));
 
-            temp = UI_Menu.GetUserSpellBookEffValue(ShopData.eSTAT_TYPE.RATE_GAINCOIN);
+            statValue = UI_Menu.GetUserSpellBookEffValue(ShopData.eSTAT_TYPE.RATE_GAINCOIN);
             m_DetailInfoTextLists.Add(new DetailInfoText(false, CDataManager.m_LocalText["summon_add_defense"], string.Empty, string.Format("{0}%", SUMMON_DEFENSE), titleColor));
 
-            temp = UI_Menu.GetUserSpellBookEffValue(ShopData.eSTAT_TYPE.RATE_GAINCOIN);
+            statValue = UI_Menu.GetUserSpellBookEffValue(ShopData.eSTAT_TYPE.RATE_GAINCOIN);
             m_DetailInfoTextLists.Add(new DetailInfoText(false, CDataManager.m_LocalText["summon_critical_rate"], string.Empty, string.Format("{0}%", SUMMON_CRITICAL_RATE), titleColor));
 
-            temp = UI_Menu.GetUserSpellBookEffValue(ShopData.eSTAT_TYPE.RATE_GAINCOIN);
+            statValue = UI_Menu.GetUserSpellBookEffValue(ShopData.eSTAT_TYPE.RATE_GAINCOIN);
             m_DetailInfoTextLists.Add(new DetailInfoText(false, CDataManager.m_LocalText["summon_critical_power"], string.Empty, string.Format("{0}%", SUMMON_CRITICAL_POWER_RATIO), titleColor));
         }
         
