@@ -158,11 +158,11 @@ public class UI_Inventory_EquipedSlot : MonoBehaviour {
 			// RARE gives "ico_grade_rare"; every grade needs a matching sprite.
 			spriteName = string.Format("ico_grade_{0}", item.Grade.ToString().ToLower());
 
-			UISprite kSpr = GetComponent<UISprite>();
-			UISprite kSpr2 = transform.FindChild("Sp_icon_slot_bg").GetComponent<UISprite>();
-			kSpr2.spriteName = spriteName;
-			kSpr.color = gradeColor;
-			kSpr2.color = new Color(1.0f, 1.0f, 1.0f); 
+			UISprite slotSprite = GetComponent<UISprite>();
+			UISprite bgSprite = transform.FindChild("Sp_icon_slot_bg").GetComponent<UISprite>();
+			bgSprite.spriteName = spriteName;
+			slotSprite.color = gradeColor;
+			bgSprite.color = new Color(1.0f, 1.0f, 1.0f); 
 		} else {
 			SetGradeColor( Color.white);
 		}
@@ -231,13 +231,13 @@ public class UI_Inventory_EquipedSlot : MonoBehaviour {
 
 	void SetGradeColor(Color kColor)
 	{
-		UISprite sp = transform.GetComponent< UISprite>();
-		UISprite sp2 = transform.FindChild("Sp_icon_slot_bg").GetComponent<UISprite>();
+		UISprite slotSprite = transform.GetComponent< UISprite>();
+		UISprite bgSprite = transform.FindChild("Sp_icon_slot_bg").GetComponent<UISprite>();
 		
-		sp.color = kColor;
+		slotSprite.color = kColor;
 		// The background gets the same colour at a fifth of its strength but stays fully opaque,
 		// e.g. white becomes dark grey.
-		sp2.color = kColor * 0.2f;
-		sp2.alpha = 1.0f;
+		bgSprite.color = kColor * 0.2f;
+		bgSprite.alpha = 1.0f;
 	}
 }
