@@ -228,10 +228,10 @@ public class UI_Mail_Content : MonoBehaviour {
 	/// </summary>
 	void SendToServer(MailBoxInfo mailInfo)
 	{
-		System.Collections.Generic.List<long> a = new System.Collections.Generic.List<long>();
-		a.Add(mailInfo.index);
+		System.Collections.Generic.List<long> mailIndexes = new System.Collections.Generic.List<long>();
+		mailIndexes.Add(mailInfo.index);
 		
-		NetworkManager.instance.networkSender.SendReceiveMailReq(a);
+		NetworkManager.instance.networkSender.SendReceiveMailReq(mailIndexes);
 		MainManager.instance.StartCoroutine(LocalDBManager.instance.SaveMailFileUpload());
 	}
 }
