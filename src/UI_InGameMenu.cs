@@ -6,7 +6,7 @@ public class UI_InGameMenu : BaseUIComponent
 {
     private const float MATCHINGTIME_FREQ = 0.3f;
 
-    float startTime = MATCHINGTIME_FREQ;
+    float timeToNextDot = MATCHINGTIME_FREQ;
 
     private GameObject m_uiLoading;
     private GameObject m_uiCancel;
@@ -157,7 +157,7 @@ public class UI_InGameMenu : BaseUIComponent
                 // The timer is reset to the full period instead of carrying over the overshoot, so
                 // each tick comes at least 0.3 seconds after the previous one, plus whatever part
                 // of a frame was left over.
-                startTime = MATCHINGTIME_FREQ;
+                timeToNextDot = MATCHINGTIME_FREQ;
                 for (int i = 0; i < m_effSprIdx; i++)
                 {
                     m_SpDot[i].gameObject.SetActive(true);
@@ -238,8 +238,8 @@ public class UI_InGameMenu : BaseUIComponent
     {
         // This counts down by Time.deltaTime, so it follows the time scale. While SlowTimeScale is
         // active, the dots advance more slowly in real time.
-        startTime -= Time.deltaTime;
-        if(startTime <= 0)
+        timeToNextDot -= Time.deltaTime;
+        if(timeToNextDot <= 0)
         {
             return true;
         }
@@ -645,7 +645,7 @@ public class UI_InGameMenu : BaseUIComponent
 
     public void Set_isNewMark_Event(bool _isNewMark)
     {
-        Set_isNewMark2(_isNewMark, m_btEvent_isNewMark, btEvent.GetComponent<TweenPosition>());
+        Set_isNewMark_EventButton(_isNewMark, m_btEvent_isNewMark, btEvent.GetComponent<TweenPosition>());
     }
 
     public bool CheckSummonGradeMark(NpcInfo.NpcProp SummonProp)
@@ -662,7 +662,7 @@ public class UI_InGameMenu : BaseUIComponent
         }
         return false;
     }
-    void Set_isNewMark2(bool _isNewMark, GameObject _goNewMark, TweenPosition _tweener)
+    void Set_isNewMark_EventButton(bool _isNewMark, GameObject _goNewMark, TweenPosition _tweener)
     {
         if (_goNewMark.activeSelf != _isNewMark)
             _goNewMark.SetActive(_isNewMark);
