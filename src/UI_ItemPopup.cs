@@ -312,8 +312,8 @@ public class UI_ItemPopup : UI_Inventory_ItemPopup {
                     int nIndex = i;
                     EventDelegate.Set(btn.onClick, new EventDelegate.Callback(() => { this.ClickUnequipJewel(itemdata, nIndex); }));
 
-                    UIButton btn2 = Enabled.transform.Find("Bt_ChangeJewel").GetComponent<UIButton>();
-                    EventDelegate.Set(btn2.onClick, new EventDelegate.Callback(() => { this.ClickOpenChangeJewelByPopup(nIndex); }));
+                    UIButton btChangeJewel = Enabled.transform.Find("Bt_ChangeJewel").GetComponent<UIButton>();
+                    EventDelegate.Set(btChangeJewel.onClick, new EventDelegate.Callback(() => { this.ClickOpenChangeJewelByPopup(nIndex); }));
                 }
             }
             else
