@@ -319,11 +319,11 @@ public class UI_MyCharacterItemInfo : UI_Inventory_ItemPopup
         // Upgrade
         UIButton btUpgrade      = tfButtons.FindChild("Bt_Upgrade").GetComponent<UIButton>();
         btUpgrade.gameObject.SetActive(false);
-        UISprite spItemGrade    = tfButtons.FindChild("Bt_Upgrade/Sp_icon_gold").GetComponent<UISprite>();
-        UILabel lbItemGrade     = tfButtons.FindChild("Bt_Upgrade/Lb_cost").GetComponent<UILabel>();
+        UISprite spCostIcon    = tfButtons.FindChild("Bt_Upgrade/Sp_icon_gold").GetComponent<UISprite>();
+        UILabel lbCost     = tfButtons.FindChild("Bt_Upgrade/Lb_cost").GetComponent<UILabel>();
 		// The cost text is filled in even though this button is hidden.
-		lbItemGrade.text = UI_Menu.NumToUnitStr(InGameItemManager.instance.GetLevelUpPrice(itemdata));
-        RepositionCost(spItemGrade, lbItemGrade);
+		lbCost.text = UI_Menu.NumToUnitStr(InGameItemManager.instance.GetLevelUpPrice(itemdata));
+        RepositionCost(spCostIcon, lbCost);
         
         // Sell
         UIButton btnSell        = tfButtons.FindChild("Bt_Sell").GetComponent<UIButton>();
@@ -331,21 +331,21 @@ public class UI_MyCharacterItemInfo : UI_Inventory_ItemPopup
        	    ClickSell(itemdata);
    	        Refresh();
         });
-		spItemGrade    = tfButtons.FindChild("Bt_Sell/Sp_icon_gold").GetComponent<UISprite>();
-		lbItemGrade    = tfButtons.FindChild("Bt_Sell/Lb_cost").GetComponent<UILabel>();
+		spCostIcon    = tfButtons.FindChild("Bt_Sell/Sp_icon_gold").GetComponent<UISprite>();
+		lbCost    = tfButtons.FindChild("Bt_Sell/Lb_cost").GetComponent<UILabel>();
 		// The sell price is written to both the sell button and the sell block, so either one
 		// shows the same value.
-		lbItemGrade.text = UI_Menu.NumToUnitStr(itemdata.PriceSell);
-        RepositionCost(spItemGrade, lbItemGrade);
+		lbCost.text = UI_Menu.NumToUnitStr(itemdata.PriceSell);
+        RepositionCost(spCostIcon, lbCost);
 
         btnSell.gameObject.SetActive(IsOption(eButtons, eBUTTON.SELL));
         btnSell.gameObject.SetActive(false);
         
         GameObject goSellBlock  = tfButtons.FindChild("Sp_Sell_Block").gameObject;
-        spItemGrade      = tfButtons.FindChild("Sp_Sell_Block/Sp_icon_gold").GetComponent<UISprite>();
-        lbItemGrade      = tfButtons.FindChild("Sp_Sell_Block/Lb_cost").GetComponent<UILabel>();
-        lbItemGrade.text = UI_Menu.NumToUnitStr(itemdata.PriceSell);
-        RepositionCost(spItemGrade, lbItemGrade);
+        spCostIcon      = tfButtons.FindChild("Sp_Sell_Block/Sp_icon_gold").GetComponent<UISprite>();
+        lbCost      = tfButtons.FindChild("Sp_Sell_Block/Lb_cost").GetComponent<UILabel>();
+        lbCost.text = UI_Menu.NumToUnitStr(itemdata.PriceSell);
+        RepositionCost(spCostIcon, lbCost);
 
         goSellBlock.SetActive(IsOption(eButtons, eBUTTON.SELL_BLOCK));
         goSellBlock.SetActive(false);
