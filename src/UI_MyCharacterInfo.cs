@@ -270,11 +270,11 @@ public class UI_MyCharacterInfo : BaseUIComponent
 		{
 			m_uiMyCharacterItemInfo.Init(item, buttons, UI_Inventory_ItemPopup.eCOMPARE.OFF, Refresh);
 
-			int subKind = (int)(item.ItemSubKind) - 1;
+			int slotIndex = (int)(item.ItemSubKind) - 1;
 
-			if (subKind >= 0 && subKind < m_slots.Count)
+			if (slotIndex >= 0 && slotIndex < m_slots.Count)
 			{
-				m_slots[subKind].RefreshItemByJewel(item);
+				m_slots[slotIndex].RefreshItemByJewel(item);
 			}
 		}
 	}
@@ -356,18 +356,18 @@ public class UI_MyCharacterInfo : BaseUIComponent
 		ItemData ring = playerInfo.curEquipItems.m_dicItems[ItemData.eITEM_SUB_KIND.RING];
 		ItemData earring = playerInfo.curEquipItems.m_dicItems[ItemData.eITEM_SUB_KIND.EARRING];
 
-		List<int> setItems = InventoryManager.instance.GetSetItemIndexs(playerInfo.curEquipItems);
+		List<int> setItemIndexes = InventoryManager.instance.GetSetItemIndexs(playerInfo.curEquipItems);
 
-		m_slots[0].Init(helmet, delegate() { clickEquipedItem(helmet); }, InventoryManager.instance.IsSet(setItems, helmet));
-		m_slots[1].Init(chest, delegate() { clickEquipedItem(chest); }, InventoryManager.instance.IsSet(setItems, chest));
-		m_slots[2].Init(gloves, delegate() { clickEquipedItem(gloves); }, InventoryManager.instance.IsSet(setItems, gloves));
-		m_slots[3].Init(pants, delegate() { clickEquipedItem(pants); }, InventoryManager.instance.IsSet(setItems, pants));
-		m_slots[4].Init(shoes, delegate() { clickEquipedItem(shoes); }, InventoryManager.instance.IsSet(setItems, shoes));
-		m_slots[5].Init(handRight, delegate() { clickEquipedItem(handRight); }, InventoryManager.instance.IsSet(setItems, handRight));
-		m_slots[6].Init(handLeft, delegate() { clickEquipedItem(handLeft); }, InventoryManager.instance.IsSet(setItems, handLeft));
-		m_slots[7].Init(necklace, delegate() { clickEquipedItem(necklace); }, InventoryManager.instance.IsSet(setItems, necklace));
-		m_slots[8].Init(ring, delegate() { clickEquipedItem(ring); }, InventoryManager.instance.IsSet(setItems, ring));
-		m_slots[9].Init(earring, delegate() { clickEquipedItem(earring); }, InventoryManager.instance.IsSet(setItems, earring));
+		m_slots[0].Init(helmet, delegate() { clickEquipedItem(helmet); }, InventoryManager.instance.IsSet(setItemIndexes, helmet));
+		m_slots[1].Init(chest, delegate() { clickEquipedItem(chest); }, InventoryManager.instance.IsSet(setItemIndexes, chest));
+		m_slots[2].Init(gloves, delegate() { clickEquipedItem(gloves); }, InventoryManager.instance.IsSet(setItemIndexes, gloves));
+		m_slots[3].Init(pants, delegate() { clickEquipedItem(pants); }, InventoryManager.instance.IsSet(setItemIndexes, pants));
+		m_slots[4].Init(shoes, delegate() { clickEquipedItem(shoes); }, InventoryManager.instance.IsSet(setItemIndexes, shoes));
+		m_slots[5].Init(handRight, delegate() { clickEquipedItem(handRight); }, InventoryManager.instance.IsSet(setItemIndexes, handRight));
+		m_slots[6].Init(handLeft, delegate() { clickEquipedItem(handLeft); }, InventoryManager.instance.IsSet(setItemIndexes, handLeft));
+		m_slots[7].Init(necklace, delegate() { clickEquipedItem(necklace); }, InventoryManager.instance.IsSet(setItemIndexes, necklace));
+		m_slots[8].Init(ring, delegate() { clickEquipedItem(ring); }, InventoryManager.instance.IsSet(setItemIndexes, ring));
+		m_slots[9].Init(earring, delegate() { clickEquipedItem(earring); }, InventoryManager.instance.IsSet(setItemIndexes, earring));
 	}
 
 	private void InitCharacter(GameObject goCharacter)
