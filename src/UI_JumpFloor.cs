@@ -106,9 +106,9 @@ public class UI_JumpFloor : BaseUIComponent
 
     private bool bHoldButtonByTime()
     {
-        long timeCurrent; 
-        timeCurrent = System.DateTime.Now.Ticks - m_PressingTime;
-        TimeSpan duration = new TimeSpan(timeCurrent);
+        long heldTicks; 
+        heldTicks = System.DateTime.Now.Ticks - m_PressingTime;
+        TimeSpan duration = new TimeSpan(heldTicks);
         // TimeSpan.Seconds is only the seconds component, from 0 to 59, not the total. A press
         // held for 60 seconds reads as 0 here, but by then the hold flag is already set.
         if(duration.Seconds >= BUTTON_HOLD_DELAY_TIME)
@@ -362,9 +362,9 @@ public class UI_JumpFloor : BaseUIComponent
 
     public void Show(Action _onClose)
     {
-        PlayerInfo tempInfo = PlayerManager.instance.playerInfoList[PlayerManager.MYPLAYER_INDEX];
+        PlayerInfo myPlayerInfo = PlayerManager.instance.playerInfoList[PlayerManager.MYPLAYER_INDEX];
 
-        AttributeAffect jumpRatio = tempInfo.GetAttributeAffect(EAttributeAffect.JUMPFLOOR_MAXRATIO_ADD);
+        AttributeAffect jumpRatio = myPlayerInfo.GetAttributeAffect(EAttributeAffect.JUMPFLOOR_MAXRATIO_ADD);
         float ratio = (float)jumpRatio.Value * 0.01f;
 
         // The highest reachable floor is 70% of the rebirth floor plus the attribute bonus, read
