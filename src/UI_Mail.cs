@@ -86,11 +86,11 @@ public class UI_Mail : BaseUIComponent {
 	/// </summary>
 	public void SetMailList(){
 
-		List<MailBoxInfo> m_infos = UserManager.instance.Mails;
+		List<MailBoxInfo> allMails = UserManager.instance.Mails;
 
-		m_mails_RBox = GetMailBoxes(eMAIL_TAB.RBOX, m_infos);
-		m_mails_Goods = GetMailBoxes(eMAIL_TAB.GOODS, m_infos);
-		m_mails_Etc = GetMailBoxes(eMAIL_TAB.ETC, m_infos);
+		m_mails_RBox = GetMailBoxes(eMAIL_TAB.RBOX, allMails);
+		m_mails_Goods = GetMailBoxes(eMAIL_TAB.GOODS, allMails);
+		m_mails_Etc = GetMailBoxes(eMAIL_TAB.ETC, allMails);
 
 		SortMailByNewOne(eMAIL_TAB.RBOX);
 		SortMailByNewOne(eMAIL_TAB.GOODS);
