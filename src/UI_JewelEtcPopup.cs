@@ -141,11 +141,11 @@ public class UI_JewelEtcPopup : UI_Inventory_ItemPopup
 
 	void InitStat( ItemData itemdata )
 	{
-		UILabel labelStatValue = transform.Find( "Sp_Stat/Lb_Stat" ).GetComponent< UILabel >();
-		UILabel labelStat = transform.Find( "Sp_Stat/Lb_Value" ).GetComponent< UILabel >();
+		UILabel labelStatName = transform.Find( "Sp_Stat/Lb_Stat" ).GetComponent< UILabel >();
+		UILabel labelStatValue = transform.Find( "Sp_Stat/Lb_Value" ).GetComponent< UILabel >();
 
 		// Gems and materials show their first random option as the single stat line.
-		InitOption( itemdata.m_randomOptions, 0, labelStatValue, labelStat );
+		InitOption( itemdata.m_randomOptions, 0, labelStatName, labelStatValue );
 	}
 
 	private void SetItemLockButton( ItemData kItemData )

@@ -156,8 +156,8 @@ public class UI_MultiPlayUserInfo : BaseUIComponent
 				float fUserHp = fUserCurHp / fUserMaxHp;
 				// HP is cut down to whole percent, for example 0.876 becomes 0.87 and shows "87%".
 				// A zero current HP always gives exactly 0.
-				int iTemp = (int)(fUserHp * 100);
-				fUserHp = (float)iTemp / 100;
+				int hpPercent = (int)(fUserHp * 100);
+				fUserHp = (float)hpPercent / 100;
 				
 				if(fUserCurHp == 0)
 				{
