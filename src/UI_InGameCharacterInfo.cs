@@ -67,7 +67,7 @@ public class UI_InGameCharacterInfo : BaseUIComponent{
         } else {
             m_spCharJobIco.gameObject.SetActive (false);
             m_lbLevel.gameObject.SetActive (true);
-            m_nCurRebirthLevel = PlayerManager.instance.m_PlayerInfo [0].m_RebirthLevel;
+            m_nCurRebirthLevel = PlayerManager.instance.m_PlayerInfo [PlayerManager.MYPLAYER_INDEX].m_RebirthLevel;
             StringBuilder sb = new StringBuilder ();
             sb = sb.Append(" 환생\nLv ").Append(m_nCurRebirthLevel.ToString());
             m_lbLevel.text = string.Format ("{0}", sb);
@@ -169,15 +169,15 @@ public class UI_InGameCharacterInfo : BaseUIComponent{
     void SetLevel(){
         // m_nCurLevel starts at 0, so the name label first shows with its level on the first
         // Update.
-        if (m_nCurLevel != PlayerManager.instance.m_PlayerInfo [0].level) {
-            m_nCurLevel = PlayerManager.instance.m_PlayerInfo [0].level;
+        if (m_nCurLevel != PlayerManager.instance.m_PlayerInfo [PlayerManager.MYPLAYER_INDEX].level) {
+            m_nCurLevel = PlayerManager.instance.m_PlayerInfo [PlayerManager.MYPLAYER_INDEX].level;
             StringBuilder sb = new StringBuilder ();
-            sb = sb.Append("Lv").Append (m_nCurLevel.ToString() + " ").Append (PlayerManager.instance.m_PlayerInfo [0].strName);
+            sb = sb.Append("Lv").Append (m_nCurLevel.ToString() + " ").Append (PlayerManager.instance.m_PlayerInfo [PlayerManager.MYPLAYER_INDEX].strName);
             m_lbUserName.text = string.Format ("{0}", sb);
         }
 
-        if (m_nCurRebirthLevel != PlayerManager.instance.m_PlayerInfo [0].m_RebirthLevel) {
-            m_nCurRebirthLevel = PlayerManager.instance.m_PlayerInfo [0].m_RebirthLevel;
+        if (m_nCurRebirthLevel != PlayerManager.instance.m_PlayerInfo [PlayerManager.MYPLAYER_INDEX].m_RebirthLevel) {
+            m_nCurRebirthLevel = PlayerManager.instance.m_PlayerInfo [PlayerManager.MYPLAYER_INDEX].m_RebirthLevel;
             StringBuilder sb = new StringBuilder ();
             // This wording differs from the one set in Init; it replaces that text once the
             // rebirth level changes.
