@@ -154,15 +154,15 @@ public class UI_InGameCharacterInfo : BaseUIComponent{
 
     void SetEXP(){
         // The cast drops any fraction of exp before the ratio is taken.
-        long fCurExp = PlayerManager.instance.m_PlayerInfo[PlayerManager.MYPLAYER_INDEX].exp;
+        long curExp = PlayerManager.instance.m_PlayerInfo[PlayerManager.MYPLAYER_INDEX].exp;
         float fMaxExp = PlayerManager.instance.GetFactorInfoMaxExp(PlayerManager.instance.m_PlayerInfo[PlayerManager.MYPLAYER_INDEX]);
-        float fPer = fCurExp / fMaxExp;
+        float fPer = curExp / fMaxExp;
         int Per = (int)(fPer * 100.0f);
 
         // The bar moves only when exp changes, so a change in max exp alone leaves it stale.
-        if(fCurExp != m_fCurEXP){
+        if(curExp != m_fCurEXP){
             m_sliderEXP.value = fPer;
-            m_fCurEXP = fCurExp;
+            m_fCurEXP = curExp;
         }
     }
 

@@ -170,9 +170,9 @@ public class UI_InGameEnchant : BaseUIComponent {
     
 
     private bool CheckNextWave(int kInGameNextWaveIndex) {
-        int lTemp = kInGameNextWaveIndex %2;
+        int lWaveParity = kInGameNextWaveIndex %2;
 
-        if (lTemp == 0) {
+        if (lWaveParity == 0) {
             return false;
         }
 

@@ -37,7 +37,7 @@ public class UI_InGameEnemyCharacterInfo : BaseUIComponent
         m_hero = hero;
         // The name and job come from player slot 1, while the HP comes from the hero that is
         // passed in.
-        PlayerInfo lTempPlayerInfo = PlayerManager.instance.m_PlayerInfo[1];
+        PlayerInfo enemyPlayerInfo = PlayerManager.instance.m_PlayerInfo[1];
 
         m_sliderHP = transform.FindChild("Sl_HP").GetComponent<UISlider>();
         m_TweenPos_HPUI = transform.FindChild("Sl_HP").GetComponent<TweenPosition>();
@@ -58,7 +58,7 @@ public class UI_InGameEnemyCharacterInfo : BaseUIComponent
         m_spCharJobIco = transform.FindChild("Sl_HP/Sp_CharJob").GetComponent<UISprite>();
         m_lbUserName = transform.Find("Sl_HP/Sl_CharName/Lb_UserName").GetComponent<UILabel>();
 
-        m_lbUserName.text = lTempPlayerInfo.strName;
+        m_lbUserName.text = enemyPlayerInfo.strName;
 
         HpBar = m_sliderHP.transform.FindChild("Sp_HPBar").GetComponent<UISprite>();
         HpBar.invert = true;
@@ -68,7 +68,7 @@ public class UI_InGameEnemyCharacterInfo : BaseUIComponent
 
         if (SceneManager.instance.GetCurGameMode() == SceneManager.eGAMEMODE.eNONSYNC_PVP) // 대전모드일때만
         {
-            m_spCharJobIco.spriteName = lTempPlayerInfo.jobType.ToString();
+            m_spCharJobIco.spriteName = enemyPlayerInfo.jobType.ToString();
             m_spCharJobIco.gameObject.SetActive(true);
             m_lbLevel.gameObject.SetActive(false);
         }
