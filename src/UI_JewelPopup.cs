@@ -58,9 +58,9 @@ public class UI_JewelPopup : UI_Inventory_ItemPopup
 
 	void InitStat( ItemData itemdata )
 	{
-		UILabel labelStatValue = transform.Find( "Sp_Stat/Lb_Stat" ).GetComponent< UILabel >();
-		UILabel labelStat = transform.Find( "Sp_Stat/Lb_Value" ).GetComponent< UILabel >();
-		InitStat( itemdata, labelStatValue, labelStat );
+		UILabel labelStatName = transform.Find( "Sp_Stat/Lb_Stat" ).GetComponent< UILabel >();
+		UILabel labelStatValue = transform.Find( "Sp_Stat/Lb_Value" ).GetComponent< UILabel >();
+		InitStat( itemdata, labelStatName, labelStatValue );
 	}
 
 	void InitExp( ItemData itemdata )
