@@ -67,16 +67,16 @@ public class UI_Mission_Bingo_Contents : MonoBehaviour
 			break;
 		case eMISSION_REWARD_TYPE.eITEM:
 			
-			uint tmp_reward_Index = 0;
+			uint classRewardIndex = 0;
 
 			switch(PlayerManager.instance.m_PlayerInfo[PlayerManager.MYPLAYER_INDEX].jobType)
 			{
-			case eCharacter.eWarrior: tmp_reward_Index = data.reward_Index_Warrior; break;
-			case eCharacter.eWizard: tmp_reward_Index = data.reward_Index_Magician; break;
+			case eCharacter.eWarrior: classRewardIndex = data.reward_Index_Warrior; break;
+			case eCharacter.eWizard: classRewardIndex = data.reward_Index_Magician; break;
 			case eCharacter.eArcher: break;
 			}
 
-			var item = ItemManager.instance.GenerateItem(tmp_reward_Index);
+			var item = ItemManager.instance.GenerateItem(classRewardIndex);
 			break;
 		}
 		
