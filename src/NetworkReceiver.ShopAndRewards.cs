@@ -482,14 +482,14 @@ public partial class NetworkReceiver
             {
                 // Each dungeon's entered flag is updated only together with its enter count, under
                 // the count's Specified flag.
-                PlayerManager.instance.m_PlayerInfo[0].enterCountRebirthDG = (int)receiveMessage.rebirthdg_enter_count;
-                PlayerManager.instance.m_PlayerInfo[0].hasEnteredRebirthDG = receiveMessage.has_entered_rebirth_dungeon;
+                PlayerManager.instance.m_PlayerInfo[PlayerManager.MYPLAYER_INDEX].enterCountRebirthDG = (int)receiveMessage.rebirthdg_enter_count;
+                PlayerManager.instance.m_PlayerInfo[PlayerManager.MYPLAYER_INDEX].hasEnteredRebirthDG = receiveMessage.has_entered_rebirth_dungeon;
             }
 
             if(receiveMessage.enchantdg_enter_countSpecified)
             {
-                PlayerManager.instance.m_PlayerInfo[0].enterCountEnchantDG = (int)receiveMessage.enchantdg_enter_count;
-                PlayerManager.instance.m_PlayerInfo[0].hasEnteredEnchantDG = receiveMessage.has_entered_enchant_dungeon;
+                PlayerManager.instance.m_PlayerInfo[PlayerManager.MYPLAYER_INDEX].enterCountEnchantDG = (int)receiveMessage.enchantdg_enter_count;
+                PlayerManager.instance.m_PlayerInfo[PlayerManager.MYPLAYER_INDEX].hasEnteredEnchantDG = receiveMessage.has_entered_enchant_dungeon;
             }
         }
 
