@@ -52,9 +52,9 @@ abstract public class AI : ObteVex.KSMono
     abstract public List<CharacterBase>     FindEnemyTarget(eTargetState p_TargetState);        //! @brief 적대적인 Npc 찾기
 
     abstract public bool                    CheckCurrentTargetHostile();        //! @brief 현재 타겟이 AI에게 적대적인지?
-    abstract public CharacterBase           SetAttackNearTarget(List<CharacterBase> listCharacterBase);
-    abstract public CharacterBase           SetRecoverySingleTarget(double kActionCondition_Value, List<CharacterBase> kListTarget);
-    abstract public CharacterBase           SetRecoveryPartyTarget(double kActionCondition_Value, List<CharacterBase> kListTarget);
+    abstract public CharacterBase           FindAttackNearTarget(List<CharacterBase> listCharacterBase);
+    abstract public CharacterBase           FindRecoverySingleTarget(double kActionCondition_Value, List<CharacterBase> kListTarget);
+    abstract public CharacterBase           FindRecoveryPartyTarget(double kActionCondition_Value, List<CharacterBase> kListTarget);
 
     abstract public void                    NewSkillCoolTimeSetting(int nSkillId);
 

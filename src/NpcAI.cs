@@ -1436,7 +1436,7 @@ public class NpcAI : AI
 	}
 
 	// Attack Near Target
-	public override CharacterBase SetAttackNearTarget( List<CharacterBase> kListTarget )
+	public override CharacterBase FindAttackNearTarget( List<CharacterBase> kListTarget )
 	{
 		int iTargetIndex = -1;
 		float fNearDistance = float.MaxValue;
@@ -1463,7 +1463,7 @@ public class NpcAI : AI
 	}
 
 	// Recovery Single Target
-	public override CharacterBase SetRecoverySingleTarget( double kActionCondition_Value, List<CharacterBase> kListTarget )
+	public override CharacterBase FindRecoverySingleTarget( double kActionCondition_Value, List<CharacterBase> kListTarget )
 	{
 		int iTargetIndex = -1;
 		double 최소HP_다 = kActionCondition_Value;
@@ -1508,7 +1508,7 @@ public class NpcAI : AI
 	}
 
 	// Recovery Party Target
-	public override CharacterBase SetRecoveryPartyTarget( double kActionCondition_Value, List<CharacterBase> kListTarget )
+	public override CharacterBase FindRecoveryPartyTarget( double kActionCondition_Value, List<CharacterBase> kListTarget )
 	{
 		int iTargetIndex = -1;
 		double 최소HP_다 = kActionCondition_Value;

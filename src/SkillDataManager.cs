@@ -958,7 +958,7 @@ public class SkillDataManager : ObteVex.IxbeTra
         }
     }
 
-    public List<CharacterBase> SetSkillTarget(SkillInfo kSkillInfo, CharacterBase myCharacter)
+    public List<CharacterBase> FindSkillTargets(SkillInfo kSkillInfo, CharacterBase myCharacter)
     {
         List<CharacterBase> MyTargetList = new List<CharacterBase>();
         List<CharacterBase> SkillTargetList = new List<CharacterBase>();
@@ -981,7 +981,7 @@ public class SkillDataManager : ObteVex.IxbeTra
                 break;
             }
             case (eSkillActiveType.eSINGLERECOVERY): { 
-                FirstTarget = myCharacter.m_CharAi.SetRecoverySingleTarget(kSkillInfo.target_ConditionValue, MyTargetList);
+                FirstTarget = myCharacter.m_CharAi.FindRecoverySingleTarget(kSkillInfo.target_ConditionValue, MyTargetList);
                 if (FirstTarget == null)
                     return SkillTargetList;
 
@@ -991,7 +991,7 @@ public class SkillDataManager : ObteVex.IxbeTra
             case (eSkillActiveType.ePARTYRECOVERY): {  
                 // The chosen target only acts as a gate. When it exists, the whole candidate list
                 // is returned.
-                FirstTarget = myCharacter.m_CharAi.SetRecoveryPartyTarget(kSkillInfo.target_ConditionValue, MyTargetList);
+                FirstTarget = myCharacter.m_CharAi.FindRecoveryPartyTarget(kSkillInfo.target_ConditionValue, MyTargetList);
                 if (FirstTarget == null)
                     return SkillTargetList;
 
@@ -1025,22 +1025,22 @@ public class SkillDataManager : ObteVex.IxbeTra
             }
             case (eTargetState.eHOSTILE): {  
                 FindEnemyList = myCharacter.m_CharAi.FindEnemyTarget(eTargetState.eHOSTILE);
-                // SetAttackNearTarget is called a second time below to get the value that gets
+                // FindAttackNearTarget is called a second time below to get the value that gets
                 // added.
-                AutoAttackTarget = myCharacter.m_CharAi.SetAttackNearTarget(FindEnemyList);
+                AutoAttackTarget = myCharacter.m_CharAi.FindAttackNearTarget(FindEnemyList);
                 if (AutoAttackTarget == null)
                     return MyTargetList;
 
-                MyTargetList.Add(myCharacter.m_CharAi.SetAttackNearTarget(FindEnemyList));
+                MyTargetList.Add(myCharacter.m_CharAi.FindAttackNearTarget(FindEnemyList));
                 break;
             }
             case (eTargetState.eNEARHOSTILE): {
                 FindEnemyList = myCharacter.m_CharAi.FindEnemyTarget(eTargetState.eHOSTILE);
-                AutoAttackTarget = myCharacter.m_CharAi.SetAttackNearTarget(FindEnemyList);
+                AutoAttackTarget = myCharacter.m_CharAi.FindAttackNearTarget(FindEnemyList);
                 if (AutoAttackTarget == null)
                     return MyTargetList;
 
-                MyTargetList.Add(myCharacter.m_CharAi.SetAttackNearTarget(FindEnemyList));
+                MyTargetList.Add(myCharacter.m_CharAi.FindAttackNearTarget(FindEnemyList));
                 break;
             }
             case (eTargetState.eFARHOSTILE): {  
@@ -1062,17 +1062,17 @@ public class SkillDataManager : ObteVex.IxbeTra
             }
             case (eTargetState.eHOSTILECURRENT): {
                 // With a hostile current target this branch adds nothing, so the caller gets an
-                // empty list and SetSkillTarget returns no targets.
+                // empty list and FindSkillTargets returns no targets.
                 if (myCharacter.m_CharAi.CheckCurrentTargetHostile())
                 {
                 }
                 else {
                     FindEnemyList = myCharacter.m_CharAi.FindEnemyTarget(eTargetState.eHOSTILE);
-                    AutoAttackTarget = myCharacter.m_CharAi.SetAttackNearTarget(FindEnemyList);
+                    AutoAttackTarget = myCharacter.m_CharAi.FindAttackNearTarget(FindEnemyList);
                     if (AutoAttackTarget == null)
                         return MyTargetList;
 
-                    MyTargetList.Add(myCharacter.m_CharAi.SetAttackNearTarget(FindEnemyList));
+                    MyTargetList.Add(myCharacter.m_CharAi.FindAttackNearTarget(FindEnemyList));
                 }
                 break;
             }
@@ -1087,18 +1087,18 @@ public class SkillDataManager : ObteVex.IxbeTra
         switch (kActuinGuideType)
         {
             case (NpcAction.eNPpcActionType.eNORMALATTACK): {
-                _FirstTarget = SetAttackTarGet(myCharacter, kListTarget);
+                _FirstTarget = FindAttackTarget(myCharacter, kListTarget);
                 break;
             }
             case (NpcAction.eNPpcActionType.eSINGLERECOVERY): {
-                _FirstTarget = SetRecoverySingleTarget(myCharacter, kActionCondition_Value, kListTarget);
+                _FirstTarget = FindRecoverySingleTarget(myCharacter, kActionCondition_Value, kListTarget);
                 break;
             }
         }
         return _FirstTarget;
     }
 
-    public CharacterBase SetAttackTarGet(CharacterBase myCharacter, List<CharacterBase> kListTarget)
+    public CharacterBase FindAttackTarget(CharacterBase myCharacter, List<CharacterBase> kListTarget)
     {
         int nearestTarget = -1;
         float NearDist = float.MaxValue;
@@ -1131,7 +1131,7 @@ public class SkillDataManager : ObteVex.IxbeTra
     /// percent. The HP check compares the target's HP percent with the condition percent.
     /// A taunted character never picks a target.
     /// </summary>
-    public CharacterBase SetRecoverySingleTarget(CharacterBase myCharacter, double kActionCondition_Value, List<CharacterBase> kListTarget)
+    public CharacterBase FindRecoverySingleTarget(CharacterBase myCharacter, double kActionCondition_Value, List<CharacterBase> kListTarget)
     {
         int weakestTarget = -1;
         double cAverageHp = kActionCondition_Value;

@@ -322,7 +322,7 @@ public class SummonAI_Pattern_Page
 
         if (m_HeroNpcAI != null)
         {
-            pTargetList = SkillDataManager.instance.SetSkillTarget(pSkillInfo, m_CharAi.GetCharacterBase());
+            pTargetList = SkillDataManager.instance.FindSkillTargets(pSkillInfo, m_CharAi.GetCharacterBase());
 
             for (int i = 0; i < pTargetList.Count; ++i)
             {
