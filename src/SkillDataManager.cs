@@ -1134,9 +1134,9 @@ public class SkillDataManager : ObteVex.IxbeTra
     public CharacterBase FindRecoverySingleTarget(CharacterBase myCharacter, double kActionCondition_Value, List<CharacterBase> kListTarget)
     {
         int weakestTarget = -1;
-        double cAverageHp = kActionCondition_Value;
+        double conditionHpPercent = kActionCondition_Value;
         // The starting value of 100 means a target at full HP is never picked.
-        double NearHp = (double)100f;
+        double lowestHpPercent = (double)100f;
         double CurrentTargetHp;
         if (myCharacter.m_TauntMove.m_bTaunt)
         {
@@ -1147,16 +1147,16 @@ public class SkillDataManager : ObteVex.IxbeTra
         {
             DamageCalculationData cDamagecal = kListTarget[iTarget].damageCalculationData;
 
-            double cCheckInt = cAverageHp;
+            double checkHpPercent = conditionHpPercent;
             if (kListTarget[iTarget].m_CharState == CHAR_STATE.ALIVE)
             {
                 CurrentTargetHp = (cDamagecal.fCURRENT_HIT_POINT / cDamagecal.fMAX_HIT_POINT) * (double)100f;
-                if (CurrentTargetHp > cCheckInt)
+                if (CurrentTargetHp > checkHpPercent)
                     continue;
 
-                if (NearHp > CurrentTargetHp)
+                if (lowestHpPercent > CurrentTargetHp)
                 {
-                    NearHp = CurrentTargetHp;
+                    lowestHpPercent = CurrentTargetHp;
                     weakestTarget = iTarget;
                 }
             }
