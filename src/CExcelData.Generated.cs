@@ -224,13 +224,13 @@ public class CExcelData_TOTAL_RANDOMBOX_DATA
     {
         // Text file layout: uint32 count, then 24-bit offsets. Entry i spans offset[i] up to
         // offset[i+1], in two-byte chars.
-        int n1 = 4 + (nIndex * 3);      // sBuffer Offset, 4Byte RecordCount = 4
-        int n2 = 4 + ((nIndex + 1) * 3);    
-        int n3 = 0;
+        int startEntryPos = 4 + (nIndex * 3);      // sBuffer Offset, 4Byte RecordCount = 4
+        int endEntryPos = 4 + ((nIndex + 1) * 3);    
+        int byteLength = 0;
         int i;
 
-        int offset1 = (int)memFunc.MEM_ReadUint24(pData, n1);
-        int offset2 = (int)memFunc.MEM_ReadUint24(pData, n2);
+        int offset1 = (int)memFunc.MEM_ReadUint24(pData, startEntryPos);
+        int offset2 = (int)memFunc.MEM_ReadUint24(pData, endEntryPos);
 
         // first text -> bom
         if (nIndex == 0)
@@ -239,9 +239,9 @@ public class CExcelData_TOTAL_RANDOMBOX_DATA
             offset1 += 2;
         }
 
-        n3 = offset2 - offset1;
+        byteLength = offset2 - offset1;
 
-        char[] szText = new char[n3 / 2];
+        char[] szText = new char[byteLength / 2];
         System.Buffer.BlockCopy(pData, offset1, szText, 0, szText.Length * 2);
 
         for (i = 0; i < szText.Length; i++)

@@ -224,25 +224,25 @@ public class CExcelData_ITEM_MAKE_DATA
 			return false;
 		}
 		byte[] source = this.EXCELDATA_pData;
-		int option = 0;
+		int offset = 0;
 		byte[] data_Buffer = source;
-		ushort sheetCount = this.memFunc.MEM_ReadUint16_S(data_Buffer, ref option);
+		ushort sheetCount = this.memFunc.MEM_ReadUint16_S(data_Buffer, ref offset);
 		if (nSheetIndex >= sheetCount)
 		{
 			return false;
 		}
-		this.memFunc.MEM_Skip_S(data_Buffer, ref option, nSheetIndex * 3);
-		uint sheetOffset = this.memFunc.MEM_ReadUint24_S(data_Buffer, ref option);
-		uint sheetSize = this.memFunc.MEM_ReadUint24_S(data_Buffer, ref option) - sheetOffset;
-		option = 0;
+		this.memFunc.MEM_Skip_S(data_Buffer, ref offset, nSheetIndex * 3);
+		uint sheetOffset = this.memFunc.MEM_ReadUint24_S(data_Buffer, ref offset);
+		uint sheetSize = this.memFunc.MEM_ReadUint24_S(data_Buffer, ref offset) - sheetOffset;
+		offset = 0;
 		// The header takes 2 + 3 * (sheetCount + 1) bytes. With one sheet that is 8, so sheet 0 at
 		// offset 0 begins at byte 8.
-		this.memFunc.MEM_Skip_S(data_Buffer, ref option, (int)(2 + 3 * (sheetCount + 1) + sheetOffset));
+		this.memFunc.MEM_Skip_S(data_Buffer, ref offset, (int)(2 + 3 * (sheetCount + 1) + sheetOffset));
 		// The record count is stored in 32 bits but kept in 16, so counts above 65535 wrap.
-		pRecordCount = (ushort)this.memFunc.MEM_ReadUint32_S(data_Buffer, ref option);
-		pRecordSize = this.memFunc.MEM_ReadUint16_S(data_Buffer, ref option);
+		pRecordCount = (ushort)this.memFunc.MEM_ReadUint32_S(data_Buffer, ref offset);
+		pRecordSize = this.memFunc.MEM_ReadUint16_S(data_Buffer, ref offset);
 		ppGameData = new byte[pRecordCount * pRecordSize];
-		Buffer.BlockCopy(data_Buffer, option, ppGameData, 0, pRecordCount * pRecordSize);
+		Buffer.BlockCopy(data_Buffer, offset, ppGameData, 0, pRecordCount * pRecordSize);
 		// The MAC is computed over the private copy, so CheckAllData can detect any later change
 		// to it in memory.
 		pMAC = this.memFunc.MakeMAC(ppGameData, pRecordCount * pRecordSize, this.byBitmask);
@@ -273,11 +273,11 @@ public class CExcelData_ITEM_MAKE_DATA
 	/// </summary>
 	private string EXCELDATA_GetMemoryText(byte[] pData, int nIndex)
 	{
-		int option = 4 + nIndex * 3;
-		int option2 = 4 + (nIndex + 1) * 3;
+		int startEntryPos = 4 + nIndex * 3;
+		int endEntryPos = 4 + (nIndex + 1) * 3;
 		int byteLength = 0;
-		int start = (int)this.memFunc.MEM_ReadUint24(pData, option);
-		int end = (int)this.memFunc.MEM_ReadUint24(pData, option2);
+		int start = (int)this.memFunc.MEM_ReadUint24(pData, startEntryPos);
+		int end = (int)this.memFunc.MEM_ReadUint24(pData, endEntryPos);
 		// The first entry skips its first 2 bytes.
 		if (nIndex == 0)
 		{
@@ -303,7 +303,7 @@ public class CExcelData_ITEM_MAKE_DATA
 	{
 		ppData = null;
 		int size = 0;
-		int option = 0;
+		int offset = 0;
 		byte[] pData = null;
 		size = this.EXCELDATA_LoadFullFile(pName, out pData);
 		if (size < 0)
@@ -312,8 +312,8 @@ public class CExcelData_ITEM_MAKE_DATA
 		}
 		ppData = new byte[size];
 		Buffer.BlockCopy(pData, 0, ppData, 0, size);
-		option = 0;
-		pRecordCount = (ushort)this.memFunc.MEM_ReadUint32_S(pData, ref option);
+		offset = 0;
+		pRecordCount = (ushort)this.memFunc.MEM_ReadUint32_S(pData, ref offset);
 		return true;
 	}
 
@@ -489,24 +489,24 @@ public class CExcelData_ITEM_MODEL_LIST
 			return false;
 		}
 		byte[] source = this.EXCELDATA_pData;
-		int option = 0;
+		int offset = 0;
 		byte[] data_Buffer = source;
-		ushort sheetCount = this.memFunc.MEM_ReadUint16_S(data_Buffer, ref option);
+		ushort sheetCount = this.memFunc.MEM_ReadUint16_S(data_Buffer, ref offset);
 		if (nSheetIndex >= sheetCount)
 		{
 			return false;
 		}
-		this.memFunc.MEM_Skip_S(data_Buffer, ref option, nSheetIndex * 3);
-		uint sheetOffset = this.memFunc.MEM_ReadUint24_S(data_Buffer, ref option);
-		uint sheetSize = this.memFunc.MEM_ReadUint24_S(data_Buffer, ref option) - sheetOffset;
-		option = 0;
+		this.memFunc.MEM_Skip_S(data_Buffer, ref offset, nSheetIndex * 3);
+		uint sheetOffset = this.memFunc.MEM_ReadUint24_S(data_Buffer, ref offset);
+		uint sheetSize = this.memFunc.MEM_ReadUint24_S(data_Buffer, ref offset) - sheetOffset;
+		offset = 0;
 		// The sheet body starts after 2 + 3 * (sheetCount + 1) header bytes plus the sheet's
 		// offset.
-		this.memFunc.MEM_Skip_S(data_Buffer, ref option, (int)(2 + 3 * (sheetCount + 1) + sheetOffset));
-		pRecordCount = (ushort)this.memFunc.MEM_ReadUint32_S(data_Buffer, ref option);
-		pRecordSize = this.memFunc.MEM_ReadUint16_S(data_Buffer, ref option);
+		this.memFunc.MEM_Skip_S(data_Buffer, ref offset, (int)(2 + 3 * (sheetCount + 1) + sheetOffset));
+		pRecordCount = (ushort)this.memFunc.MEM_ReadUint32_S(data_Buffer, ref offset);
+		pRecordSize = this.memFunc.MEM_ReadUint16_S(data_Buffer, ref offset);
 		ppGameData = new byte[pRecordCount * pRecordSize];
-		Buffer.BlockCopy(data_Buffer, option, ppGameData, 0, pRecordCount * pRecordSize);
+		Buffer.BlockCopy(data_Buffer, offset, ppGameData, 0, pRecordCount * pRecordSize);
 		pMAC = this.memFunc.MakeMAC(ppGameData, pRecordCount * pRecordSize, this.byBitmask);
 		return true;
 	}
@@ -527,11 +527,11 @@ public class CExcelData_ITEM_MODEL_LIST
 
 	private string EXCELDATA_GetMemoryText(byte[] pData, int nIndex)
 	{
-		int option = 4 + nIndex * 3;
-		int option2 = 4 + (nIndex + 1) * 3;
+		int startEntryPos = 4 + nIndex * 3;
+		int endEntryPos = 4 + (nIndex + 1) * 3;
 		int byteLength = 0;
-		int start = (int)this.memFunc.MEM_ReadUint24(pData, option);
-		int end = (int)this.memFunc.MEM_ReadUint24(pData, option2);
+		int start = (int)this.memFunc.MEM_ReadUint24(pData, startEntryPos);
+		int end = (int)this.memFunc.MEM_ReadUint24(pData, endEntryPos);
 		// The first text entry skips its first 2 bytes.
 		if (nIndex == 0)
 		{
@@ -554,7 +554,7 @@ public class CExcelData_ITEM_MODEL_LIST
 	{
 		ppData = null;
 		int size = 0;
-		int option = 0;
+		int offset = 0;
 		byte[] pData = null;
 		size = this.EXCELDATA_LoadFullFile(pName, out pData);
 		if (size < 0)
@@ -563,8 +563,8 @@ public class CExcelData_ITEM_MODEL_LIST
 		}
 		ppData = new byte[size];
 		Buffer.BlockCopy(pData, 0, ppData, 0, size);
-		option = 0;
-		pRecordCount = (ushort)this.memFunc.MEM_ReadUint32_S(pData, ref option);
+		offset = 0;
+		pRecordCount = (ushort)this.memFunc.MEM_ReadUint32_S(pData, ref offset);
 		return true;
 	}
 
@@ -759,23 +759,23 @@ public class CExcelData_ITEM_OPTION_DATA
 			return false;
 		}
 		byte[] source = this.EXCELDATA_pData;
-		int option = 0;
+		int offset = 0;
 		byte[] data_Buffer = source;
-		ushort sheetCount = this.memFunc.MEM_ReadUint16_S(data_Buffer, ref option);
+		ushort sheetCount = this.memFunc.MEM_ReadUint16_S(data_Buffer, ref offset);
 		if (nSheetIndex >= sheetCount)
 		{
 			return false;
 		}
-		this.memFunc.MEM_Skip_S(data_Buffer, ref option, nSheetIndex * 3);
-		uint sheetOffset = this.memFunc.MEM_ReadUint24_S(data_Buffer, ref option);
-		uint sheetSize = this.memFunc.MEM_ReadUint24_S(data_Buffer, ref option) - sheetOffset;
-		option = 0;
-		this.memFunc.MEM_Skip_S(data_Buffer, ref option, (int)(2 + 3 * (sheetCount + 1) + sheetOffset));
+		this.memFunc.MEM_Skip_S(data_Buffer, ref offset, nSheetIndex * 3);
+		uint sheetOffset = this.memFunc.MEM_ReadUint24_S(data_Buffer, ref offset);
+		uint sheetSize = this.memFunc.MEM_ReadUint24_S(data_Buffer, ref offset) - sheetOffset;
+		offset = 0;
+		this.memFunc.MEM_Skip_S(data_Buffer, ref offset, (int)(2 + 3 * (sheetCount + 1) + sheetOffset));
 		// The uint32 record count is truncated to ushort.
-		pRecordCount = (ushort)this.memFunc.MEM_ReadUint32_S(data_Buffer, ref option);
-		pRecordSize = this.memFunc.MEM_ReadUint16_S(data_Buffer, ref option);
+		pRecordCount = (ushort)this.memFunc.MEM_ReadUint32_S(data_Buffer, ref offset);
+		pRecordSize = this.memFunc.MEM_ReadUint16_S(data_Buffer, ref offset);
 		ppGameData = new byte[pRecordCount * pRecordSize];
-		Buffer.BlockCopy(data_Buffer, option, ppGameData, 0, pRecordCount * pRecordSize);
+		Buffer.BlockCopy(data_Buffer, offset, ppGameData, 0, pRecordCount * pRecordSize);
 		pMAC = this.memFunc.MakeMAC(ppGameData, pRecordCount * pRecordSize, this.byBitmask);
 		return true;
 	}
@@ -796,11 +796,11 @@ public class CExcelData_ITEM_OPTION_DATA
 
 	private string EXCELDATA_GetMemoryText(byte[] pData, int nIndex)
 	{
-		int option = 4 + nIndex * 3;
-		int option2 = 4 + (nIndex + 1) * 3;
+		int startEntryPos = 4 + nIndex * 3;
+		int endEntryPos = 4 + (nIndex + 1) * 3;
 		int byteLength = 0;
-		int start = (int)this.memFunc.MEM_ReadUint24(pData, option);
-		int end = (int)this.memFunc.MEM_ReadUint24(pData, option2);
+		int start = (int)this.memFunc.MEM_ReadUint24(pData, startEntryPos);
+		int end = (int)this.memFunc.MEM_ReadUint24(pData, endEntryPos);
 		// The first text entry skips its first 2 bytes.
 		if (nIndex == 0)
 		{
@@ -823,7 +823,7 @@ public class CExcelData_ITEM_OPTION_DATA
 	{
 		ppData = null;
 		int size = 0;
-		int option = 0;
+		int offset = 0;
 		byte[] pData = null;
 		size = this.EXCELDATA_LoadFullFile(pName, out pData);
 		if (size < 0)
@@ -832,8 +832,8 @@ public class CExcelData_ITEM_OPTION_DATA
 		}
 		ppData = new byte[size];
 		Buffer.BlockCopy(pData, 0, ppData, 0, size);
-		option = 0;
-		pRecordCount = (ushort)this.memFunc.MEM_ReadUint32_S(pData, ref option);
+		offset = 0;
+		pRecordCount = (ushort)this.memFunc.MEM_ReadUint32_S(pData, ref offset);
 		return true;
 	}
 

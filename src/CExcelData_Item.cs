@@ -946,13 +946,13 @@ public class CExcelData_Item
 	/// </summary>
 	private string EXCELDATA_GetMemoryText(byte[] pData, int nIndex)
 	{
-		int nSourceAddr, nDestAddr, nSize;
+		int startEntryPos, endEntryPos, nSize;
 
-		nSourceAddr = 4 + (nIndex * 3);
-		nDestAddr = 4 + ((nIndex + 1) * 3);
+		startEntryPos = 4 + (nIndex * 3);
+		endEntryPos = 4 + ((nIndex + 1) * 3);
 	
-		int nPosition = (int)memFunc.MEM_ReadUint24(pData, nSourceAddr);
-		int nPositionEnd = (int)memFunc.MEM_ReadUint24(pData, nDestAddr);
+		int nPosition = (int)memFunc.MEM_ReadUint24(pData, startEntryPos);
+		int nPositionEnd = (int)memFunc.MEM_ReadUint24(pData, endEntryPos);
 
 		// The first two bytes of entry 0 are skipped; other entries are read from their offset as
 		// stored.

@@ -482,15 +482,15 @@ private bool LoadGameData()
 	/// </summary>
 	private string EXCELDATA_GetMemoryText(byte[] pData, int nIndex)
 	{
-		int nATemp;
-		int nBTemp;
+		int startEntryPos;
+		int endEntryPos;
 		int nFinder=0;
 		
-		nATemp = 4 + (nIndex)*3;
-		nBTemp = 4 + (nIndex+1)*3;
+		startEntryPos = 4 + (nIndex)*3;
+		endEntryPos = 4 + (nIndex+1)*3;
 
-		int nOffset=(int)memFunc.MEM_ReadUint24(pData, nATemp);
-		int nOffset2=(int)memFunc.MEM_ReadUint24(pData, nBTemp);
+		int nOffset=(int)memFunc.MEM_ReadUint24(pData, startEntryPos);
+		int nOffset2=(int)memFunc.MEM_ReadUint24(pData, endEntryPos);
 		if (nIndex == 0) nOffset += 2;
 
 		int nSize = nOffset2 - nOffset;

@@ -423,11 +423,11 @@ public class CExcelData_SKILL_DATA_TABLE
     {
         // Text layout: a 4-byte count, then 3-byte start offsets. Entry n runs from offset n up to
         // offset n+1, so the file needs count + 1 offsets.
-        int pLastPos = 4 + nIndex * 3;
-        int pNextPos = 4 + (nIndex + 1) * 3;
+        int startEntryPos = 4 + nIndex * 3;
+        int endEntryPos = 4 + (nIndex + 1) * 3;
         int pTextLength = 0;
-        int pTextData = (int)memFunc.MEM_ReadUint24(pData, pLastPos);
-        int pNextTextData = (int)memFunc.MEM_ReadUint24(pData, pNextPos);
+        int pTextData = (int)memFunc.MEM_ReadUint24(pData, startEntryPos);
+        int pNextTextData = (int)memFunc.MEM_ReadUint24(pData, endEntryPos);
         pTextLength = pNextTextData - pTextData;
 
         char[] text = new char[pTextLength / 2];

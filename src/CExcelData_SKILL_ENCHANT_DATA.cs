@@ -240,12 +240,12 @@ public class CExcelData_SKILL_ENCHANT_DATA
     // 파일에서 읽고 저장해 놓은 버퍼를 파싱하는 함수.
     private string EXCELDATA_GetMemoryText(byte[] pData, int nIndex)
     {
-        int pLastPos = 4 + nIndex * 3;
-        int pNextPos = 4 + (nIndex + 1) * 3;
+        int startEntryPos = 4 + nIndex * 3;
+        int endEntryPos = 4 + (nIndex + 1) * 3;
         int pTextLength = 0;
         int nLineLength;
-        int pTextData = (int)memFunc.MEM_ReadUint24(pData, pLastPos);
-        int pNextTextData = (int)memFunc.MEM_ReadUint24(pData, pNextPos);
+        int pTextData = (int)memFunc.MEM_ReadUint24(pData, startEntryPos);
+        int pNextTextData = (int)memFunc.MEM_ReadUint24(pData, endEntryPos);
 
         if (nIndex == 0)
         {

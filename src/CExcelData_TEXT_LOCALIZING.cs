@@ -215,8 +215,8 @@ public class CExcelData_TEXT_LOCALIZING
     // Load index to string
     string EXCELDATA_GetMemoryText(byte[] pData, int nIndex)
     {
-        int strS=0;
-        int strE=0;
+        int startEntryPos=0;
+        int endEntryPos=0;
 
         int t = 0;
         int index = 0;
@@ -225,12 +225,12 @@ public class CExcelData_TEXT_LOCALIZING
 
         // The offset table starts after a 4-byte record count and has 3-byte entries. For nIndex
         // 2, the start is read at byte 10 and the end at byte 13.
-        strS = 4 + (nIndex * 3);
-        strE = 4 + ((nIndex+1) * 3);
+        startEntryPos = 4 + (nIndex * 3);
+        endEntryPos = 4 + ((nIndex+1) * 3);
 
         t = 0;
-        start = (int)memFunc.MEM_ReadUint24(pData, strS);
-        end = (int)memFunc.MEM_ReadUint24(pData, strE);
+        start = (int)memFunc.MEM_ReadUint24(pData, startEntryPos);
+        end = (int)memFunc.MEM_ReadUint24(pData, endEntryPos);
 
         // The first string skips 2 leading bytes that belong to the text data and not to the
         // string.

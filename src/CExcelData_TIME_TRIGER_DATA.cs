@@ -253,8 +253,8 @@ public class CExcelData_TIME_TRIGER_DATA
     // Load index to string
     string EXCELDATA_GetMemoryText(byte[] pData, int nIndex)
     {
-        int strS=0;
-        int strE=0;
+        int startEntryPos=0;
+        int endEntryPos=0;
 
         int t = 0;
         int index = 0;
@@ -263,12 +263,12 @@ public class CExcelData_TIME_TRIGER_DATA
 
         // The 3-byte offsets start after the 4-byte count. Entry n gives the start and entry n+1
         // gives the end. For n = 0, these are read at bytes 4 and 7.
-        strS = 4 + (nIndex * 3);
-        strE = 4 + ((nIndex+1) * 3);
+        startEntryPos = 4 + (nIndex * 3);
+        endEntryPos = 4 + ((nIndex+1) * 3);
 
         t = 0;
-        start = (int)memFunc.MEM_ReadUint24(pData, strS);
-        end = (int)memFunc.MEM_ReadUint24(pData, strE);
+        start = (int)memFunc.MEM_ReadUint24(pData, startEntryPos);
+        end = (int)memFunc.MEM_ReadUint24(pData, endEntryPos);
 
         // For the first string, 2 extra leading bytes are skipped.
         if (0 == nIndex)

@@ -206,8 +206,8 @@ public class CExcelData_TIP_LOADING
     // Load index to string
     string EXCELDATA_GetMemoryText(byte[] pData, int nIndex)
     {
-        int strS=0;
-        int strE=0;
+        int startEntryPos=0;
+        int endEntryPos=0;
 
         int t = 0;
         int index = 0;
@@ -216,12 +216,12 @@ public class CExcelData_TIP_LOADING
 
         // The offsets start after a 4-byte count and are 3 bytes each. For nIndex 1, they are read
         // at bytes 7 and 10.
-        strS = 4 + (nIndex * 3);
-        strE = 4 + ((nIndex+1) * 3);
+        startEntryPos = 4 + (nIndex * 3);
+        endEntryPos = 4 + ((nIndex+1) * 3);
 
         t = 0;
-        start = (int)memFunc.MEM_ReadUint24(pData, strS);
-        end = (int)memFunc.MEM_ReadUint24(pData, strE);
+        start = (int)memFunc.MEM_ReadUint24(pData, startEntryPos);
+        end = (int)memFunc.MEM_ReadUint24(pData, endEntryPos);
 
         // The first string skips 2 leading bytes.
         if (0 == nIndex)
