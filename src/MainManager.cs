@@ -1211,9 +1211,9 @@ public sealed class MainManager : KSMono
         if(PlayerPrefs.HasKey(strKey))
         {
             long lTime = DateTime.Now.Ticks;
-            long bTime = Int64.Parse(PlayerPrefs.GetString(strKey));
+            long bgTime = Int64.Parse(PlayerPrefs.GetString(strKey));
 
-            long resultTime = lTime - bTime;
+            long resultTime = lTime - bgTime;
             TimeSpan ts = new TimeSpan(resultTime);
 
             if( ts.TotalMinutes >= SIMULATION_START_MIN )
@@ -1239,9 +1239,9 @@ public sealed class MainManager : KSMono
         {
             Debug.Log("CheckDoingSimulation() 3");
             long lTime = DateTime.Now.Ticks;
-            long bTime = Int64.Parse( PlayerPrefs.GetString( strKey ) );
+            long bgTime = Int64.Parse( PlayerPrefs.GetString( strKey ) );
             Debug.Log("CheckDoingSimulation() 4");
-            long resultTime = lTime - bTime;
+            long resultTime = lTime - bgTime;
             TimeSpan ts = new TimeSpan(resultTime);
             Debug.Log("CheckDoingSimulation() 5");
             m_SimulTime = new TimeSpan(resultTime);
