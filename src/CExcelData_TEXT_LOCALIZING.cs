@@ -218,7 +218,7 @@ public class CExcelData_TEXT_LOCALIZING
         int startEntryPos=0;
         int endEntryPos=0;
 
-        int t = 0;
+        int byteLength = 0;
         int index = 0;
 
         int start = 0, end = 0;
@@ -228,7 +228,7 @@ public class CExcelData_TEXT_LOCALIZING
         startEntryPos = 4 + (nIndex * 3);
         endEntryPos = 4 + ((nIndex+1) * 3);
 
-        t = 0;
+        byteLength = 0;
         start = (int)memFunc.MEM_ReadUint24(pData, startEntryPos);
         end = (int)memFunc.MEM_ReadUint24(pData, endEntryPos);
 
@@ -237,11 +237,11 @@ public class CExcelData_TEXT_LOCALIZING
         if (0 == nIndex)
             start += 2;
 
-        t = end - start;
+        byteLength = end - start;
 
         char[] buffer;
         char[] DstString;
-        buffer = new char[t / 2];
+        buffer = new char[byteLength / 2];
 
         System.Buffer.BlockCopy (pData, start, buffer, 0, buffer.Length * 2);
 

@@ -225,8 +225,8 @@ public class CharacterLobbyInfo
             // bMiniShopBuy array, which is why writing through it changes the stored entry. Any
             // state that is not an exact "true" or "True" is stored as false. mode must already be
             // a key and idx must be within the array, or this throws.
-            MiniShopInfo c = mShopInfos[mode];
-            c.bMiniShopBuy[idx] = true;
+            MiniShopInfo shopInfo = mShopInfos[mode];
+            shopInfo.bMiniShopBuy[idx] = true;
         }
         else
         {
@@ -240,8 +240,8 @@ public class CharacterLobbyInfo
         {
             // Same pattern: the struct copy shares the stored array, so clearing it here also
             // clears the entry in mShopInfos.
-            MiniShopInfo c = mShopInfos[mode];
-            c.bMiniShopBuy[i] = false;
+            MiniShopInfo shopInfo = mShopInfos[mode];
+            shopInfo.bMiniShopBuy[i] = false;
         }
     }
 

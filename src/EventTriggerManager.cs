@@ -647,11 +647,11 @@ public class EventTriggerManager : ObteVex.IxbeTra
                     List<GameObject> checkers = areaChecker.Targets;
                     for (int i = 0; i < checkers.Count; ++i)
                     {
-                        GameObject temp = checkers[i];
+                        GameObject checkerObj = checkers[i];
 
-                        if (temp != null && temp.activeSelf == true)
+                        if (checkerObj != null && checkerObj.activeSelf == true)
                         {
-                            CharacterBase charTempObj = temp.GetComponent<CharacterBase>();
+                            CharacterBase charTempObj = checkerObj.GetComponent<CharacterBase>();
                             if (charTempObj != null && charTempObj.m_CharAi != null)
                             {
                                 charTempObj.BuffLinkSkill(OwnerCharObj, OwnerCharObj.GetAttackInfo(nSkillNum).skillinfo, 0, false, ref characterStatusIDs, ref nStatusNum);

@@ -14,11 +14,11 @@ public static class HeroMedalLvUpFactorData
 		CExcelData_LEVELUP_DATA kLevelUp = CExcelData_LEVELUP_DATA.instance;
 		if (mod < 0 || mod >= kLevelUp.LEVELUP_DATABASE_nRecordCount)
 			return 105;
-		int a = (int)Factor.NPC_FACTOR_DATABASE_GetPET_EXP_QUOT(0);
+		int expQuot = (int)Factor.NPC_FACTOR_DATABASE_GetPET_EXP_QUOT(0);
 		if (level > 1600)
-			a = (int)(a + (0.025f * ((int)((level - 1600) / 50))));
-		double temp = Mathf.Round(Mathf.Pow((int)((level - 1) / 50), a));
-		return (long)(Factor.NPC_FACTOR_DATABASE_GetPET_EXP_NORM(0) * temp + kLevelUp.LEVELUP_DATABASE_GetNEXT_EXP(mod));
+			expQuot = (int)(expQuot + (0.025f * ((int)((level - 1600) / 50))));
+		double blockPow = Mathf.Round(Mathf.Pow((int)((level - 1) / 50), expQuot));
+		return (long)(Factor.NPC_FACTOR_DATABASE_GetPET_EXP_NORM(0) * blockPow + kLevelUp.LEVELUP_DATABASE_GetNEXT_EXP(mod));
 	}
 
 	public static float GetEnchantUpAbilityAttack(float fNow, int nEnchantLevel, int nGrade)
@@ -57,8 +57,8 @@ public static class HeroMedalLvUpFactorData
 
 	public static double GetEnchantRequireGoldPrice(int nextLevel)
 	{
-		double temp = Mathf.Round(Mathf.Pow(nextLevel, Factor.NPC_FACTOR_DATABASE_GetPET_GOLD_QUOT(0)));
-		return Mathf.Round((float)(Factor.NPC_FACTOR_DATABASE_GetPET_GOLD_START(0) + Factor.NPC_FACTOR_DATABASE_GetPET_GOLD_NORM(0) * temp));
+		double levelPow = Mathf.Round(Mathf.Pow(nextLevel, Factor.NPC_FACTOR_DATABASE_GetPET_GOLD_QUOT(0)));
+		return Mathf.Round((float)(Factor.NPC_FACTOR_DATABASE_GetPET_GOLD_START(0) + Factor.NPC_FACTOR_DATABASE_GetPET_GOLD_NORM(0) * levelPow));
 	}
 
 	public static int GetEnchantRequireStonePrice(int nextLevel)

@@ -1237,13 +1237,13 @@ public class LocalDBManager : IxbeTra
 
     public bool IsCheckAccount(string _userid)
     {
-        bool b = false;
+        bool accountExists = false;
         string _Filestr = Application.persistentDataPath + "/Account_" + _userid + ".n3f";
         FileInfo _FileInfo = new FileInfo(_Filestr);
         if (_FileInfo.Exists == true)
         {
             Debug.LogError("_Filestr == " + _Filestr);
-            b = true;
+            accountExists = true;
             m_bIsAccount = true;
         }
         else
@@ -1253,11 +1253,11 @@ public class LocalDBManager : IxbeTra
             if (_FileInfo2.Exists == true)
             {
                 Debug.LogError("_Filestr2 == " + _Filestr2);
-                b = true;
+                accountExists = true;
                 m_bIsAccount = true;
             }
         }
-        return b;
+        return accountExists;
     }
     #endregion child builtin method
 
