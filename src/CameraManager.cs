@@ -463,9 +463,9 @@ public class CameraManager : MonoBehaviour
         {
             for (int j = 0; j < m_OcculudedObject[i].m_Renderer.materials.Length; j++)
             {
-                Color temp = m_OcculudedObject[i].m_Renderer.materials[j].GetColor("_DiffuseColor");
-                temp.a = Mathf.Lerp(temp.a, OCCLUDE_ALPHA, Time.deltaTime * 10.0f);     // 10.0f는 속도
-                m_OcculudedObject[i].m_Renderer.materials[j].SetColor("_DiffuseColor", temp);
+                Color color = m_OcculudedObject[i].m_Renderer.materials[j].GetColor("_DiffuseColor");
+                color.a = Mathf.Lerp(color.a, OCCLUDE_ALPHA, Time.deltaTime * 10.0f);     // 10.0f는 속도
+                m_OcculudedObject[i].m_Renderer.materials[j].SetColor("_DiffuseColor", color);
             }
         }
 
@@ -478,10 +478,10 @@ public class CameraManager : MonoBehaviour
             int complete = 0;
             for (int j = 0; j < m_RemoveOcculudedObject[i].m_Renderer.materials.Length; j++)
             {
-                Color temp = m_RemoveOcculudedObject[i].m_Renderer.materials[j].GetColor("_DiffuseColor");
-                temp.a = Mathf.Lerp(temp.a, 1.0f, Time.deltaTime * 6.0f);
-                m_RemoveOcculudedObject[i].m_Renderer.materials[j].SetColor("_DiffuseColor", temp);
-                if (temp.a >= 0.97f)
+                Color color = m_RemoveOcculudedObject[i].m_Renderer.materials[j].GetColor("_DiffuseColor");
+                color.a = Mathf.Lerp(color.a, 1.0f, Time.deltaTime * 6.0f);
+                m_RemoveOcculudedObject[i].m_Renderer.materials[j].SetColor("_DiffuseColor", color);
+                if (color.a >= 0.97f)
                 {
                     complete++;
                 }
@@ -630,8 +630,8 @@ public class CameraManager : MonoBehaviour
             {
                 MoveTypeChange( MOVE_TYPE.eNONE);
 
-                Vector3 temp = m_CenterPosObj.transform.position - m_v3MoveCameraPosition;
-                Vector3 newDir = temp.normalized;
+                Vector3 toCenter = m_CenterPosObj.transform.position - m_v3MoveCameraPosition;
+                Vector3 newDir = toCenter.normalized;
 
                 newDir.y = 0.0f;
                 m_qnCurrentRotation = Quaternion.LookRotation(newDir);
@@ -700,8 +700,8 @@ public class CameraManager : MonoBehaviour
             m_fDistance = Mathf.Lerp(m_fDistance, m_fDistanceBackup, m_fDistanceDamping * fDeltaTime);
             if (m_eCameraViewType == CAMERA_VIEW.eTARGETLOCK)
             {
-                Vector3 temp = m_CenterPosObj.transform.position - m_v3MoveCameraPosition;
-                Vector3 newDir = temp.normalized;
+                Vector3 toCenter = m_CenterPosObj.transform.position - m_v3MoveCameraPosition;
+                Vector3 newDir = toCenter.normalized;
                 newDir.y = 0.0f;
 
                 // If the center is straight above or below the character, the flattened direction
@@ -957,9 +957,9 @@ public class CameraManager : MonoBehaviour
                             mOldMaterials[m_OcculudedObject[m_OcculudedObject.Count - 1].m_Obj] = m_OcculudedObject[m_OcculudedObject.Count - 1].m_Renderer.sharedMaterials;
                             for (int k = 0; k < m_OcculudedObject[m_OcculudedObject.Count - 1].m_Renderer.materials.Length; k++)
                             {
-                                Color temp = m_OcculudedObject[m_OcculudedObject.Count - 1].m_Renderer.materials[k].GetColor("_DiffuseColor");
+                                Color color = m_OcculudedObject[m_OcculudedObject.Count - 1].m_Renderer.materials[k].GetColor("_DiffuseColor");
                                 m_OcculudedObject[m_OcculudedObject.Count - 1].m_Renderer.materials[k].shader = TransparencyShader;
-                                m_OcculudedObject[m_OcculudedObject.Count - 1].m_Renderer.materials[k].SetColor("_DiffuseColor", temp);
+                                m_OcculudedObject[m_OcculudedObject.Count - 1].m_Renderer.materials[k].SetColor("_DiffuseColor", color);
                             }
                         }
                         else if (m_OcculudedObject[m_OcculudedObject.Count - 1].m_Renderer.sharedMaterial.shader.name.Equals("Transparent/Cutout/Diffuse Double sided"))
@@ -967,9 +967,9 @@ public class CameraManager : MonoBehaviour
                             mOldMaterials[m_OcculudedObject[m_OcculudedObject.Count - 1].m_Obj] = m_OcculudedObject[m_OcculudedObject.Count - 1].m_Renderer.sharedMaterials;
                             for (int k = 0; k < m_OcculudedObject[m_OcculudedObject.Count - 1].m_Renderer.materials.Length; k++)
                             {
-                                Color temp = m_OcculudedObject[m_OcculudedObject.Count - 1].m_Renderer.materials[k].GetColor("_Color");
+                                Color color = m_OcculudedObject[m_OcculudedObject.Count - 1].m_Renderer.materials[k].GetColor("_Color");
                                 m_OcculudedObject[m_OcculudedObject.Count - 1].m_Renderer.materials[k].shader = TransparencyShader2;
-                                m_OcculudedObject[m_OcculudedObject.Count - 1].m_Renderer.materials[k].SetColor("_DiffuseColor", temp);
+                                m_OcculudedObject[m_OcculudedObject.Count - 1].m_Renderer.materials[k].SetColor("_DiffuseColor", color);
                             }
                         }
                         else if (m_OcculudedObject[m_OcculudedObject.Count - 1].m_Renderer.sharedMaterial.shader.name.Equals("Transparent/Cutout/Diffuse"))
@@ -977,9 +977,9 @@ public class CameraManager : MonoBehaviour
                             mOldMaterials[m_OcculudedObject[m_OcculudedObject.Count - 1].m_Obj] = m_OcculudedObject[m_OcculudedObject.Count - 1].m_Renderer.sharedMaterials;
                             for (int k = 0; k < m_OcculudedObject[m_OcculudedObject.Count - 1].m_Renderer.materials.Length; k++)
                             {
-                                Color temp = m_OcculudedObject[m_OcculudedObject.Count - 1].m_Renderer.materials[k].GetColor("_Color");
+                                Color color = m_OcculudedObject[m_OcculudedObject.Count - 1].m_Renderer.materials[k].GetColor("_Color");
                                 m_OcculudedObject[m_OcculudedObject.Count - 1].m_Renderer.materials[k].shader = TransparencyShader3;
-                                m_OcculudedObject[m_OcculudedObject.Count - 1].m_Renderer.materials[k].SetColor("_DiffuseColor", temp);
+                                m_OcculudedObject[m_OcculudedObject.Count - 1].m_Renderer.materials[k].SetColor("_DiffuseColor", color);
                             }
                         }
                     }
