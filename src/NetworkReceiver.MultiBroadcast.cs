@@ -640,7 +640,7 @@ public partial class NetworkReceiver {
 						charbase.m_SkillNetReturnData.m_Target = null;
 					}
 
-					// Extra reactions are only applied when the target's state is eDEAD_NORMAL.
+					// Extra reactions are only applied when the target's state is CHAR_STATE.DEATH.
 					if(destbase.m_CharState == CHAR_STATE.DEATH)
 					{
 						if(msg.affected_targets[i].extra_affected_code !=0)

@@ -1495,9 +1495,9 @@ public sealed class PlayerManager : IxbeTra
 		return m_PlayerInfo[MYPLAYER_INDEX];
 	}
 
-	public PlayerInfo GetMyPlayerInfo( int Character_charUniqID )
+	public PlayerInfo GetMyPlayerInfo( int playerIndex )
 	{
-		return m_PlayerInfo[Character_charUniqID];
+		return m_PlayerInfo[playerIndex];
 	}
 
 	public void SetCheckAuto(bool bCheckAuto)
