@@ -1117,11 +1117,11 @@ public sealed class MainManager : KSMono
         // baseline for every later comparison.
         totalTime = killCountArray[0];
 
-        List<CharacterBase> ItHaveToClear = SummonManager.instance.GetEquipedPetCharacterBase();
+        List<CharacterBase> equippedPets = SummonManager.instance.GetEquipedPetCharacterBase();
         int cnt = 1;
-        for (int i = 0; i < ItHaveToClear.Count; i++)
+        for (int i = 0; i < equippedPets.Count; i++)
         {
-            CharacterBase summonChar = ItHaveToClear[i];
+            CharacterBase summonChar = equippedPets[i];
             damage = DamageManager.instance.GetPhysicalDamage(summonChar, npc_temp, false);
             killCountArray[cnt] = npc_temp.damageCalculationData.fMAX_HIT_POINT / damage;
             if (killCountArray[cnt] < killCountArray[0])
@@ -1258,7 +1258,7 @@ public sealed class MainManager : KSMono
                 // 604800 seconds is 7 days, the cap on simulated offline time.
                 int maxRemainTime = 604800;
                 int stageAddedIndex = 0;
-                int npcKill = 0;
+                int stageIndex = 0;
 
                 int previousFloor = InGameManager.instance.GetModefiedCurrentFloor();
                 
@@ -1267,13 +1267,13 @@ public sealed class MainManager : KSMono
                 if( remainTime > maxRemainTime )
                     remainTime = maxRemainTime;
                 Debug.Log("CheckDoingSimulation() 14");
-                int step2 = previousFloor + stageAddedIndex;
+                int stageFloor = previousFloor + stageAddedIndex;
                 // Stage indexes are 10000 plus the floor. Example: floor 12 looks up stage 10012.
                 // The indexer throws if that stage is missing from DicMapDatasByStageIndex.
-                npcKill = 10000 + step2;
-                MapData mapData = MapManager.instance.DicMapDatasByStageIndex[npcKill];  // 게임데이터에 의한 시험검증용
+                stageIndex = 10000 + stageFloor;
+                MapData mapData = MapManager.instance.DicMapDatasByStageIndex[stageIndex];  // 게임데이터에 의한 시험검증용
                 
-                npcKillTime = GetSimulatedOneKillBattleTime(pInfo, npcKill);
+                npcKillTime = GetSimulatedOneKillBattleTime(pInfo, stageIndex);
                 // The time to clear one full stage is the kill time multiplied by the number of
                 // kills the stage requires.
                 player_battleTime = npcKillTime * mapData.KillCount;
