@@ -359,17 +359,17 @@ public sealed class PlayerManager : IxbeTra
 
         // A single placeholder GameObject fills all ten equipment slots. Destroying it through one
         // slot affects every slot.
-        GameObject HGO = new GameObject();
-        Copy_playerInfo.equipedItems.Add(ItemData.eITEM_SUB_KIND.CHEST, HGO);
-        Copy_playerInfo.equipedItems.Add(ItemData.eITEM_SUB_KIND.EARRING, HGO);
-        Copy_playerInfo.equipedItems.Add(ItemData.eITEM_SUB_KIND.GLOVES, HGO);
-        Copy_playerInfo.equipedItems.Add(ItemData.eITEM_SUB_KIND.HAND_LEFT, HGO);
-        Copy_playerInfo.equipedItems.Add(ItemData.eITEM_SUB_KIND.HAND_RIGHT, HGO);
-        Copy_playerInfo.equipedItems.Add(ItemData.eITEM_SUB_KIND.HELMET, HGO);
-        Copy_playerInfo.equipedItems.Add(ItemData.eITEM_SUB_KIND.NECKLACE, HGO);
-        Copy_playerInfo.equipedItems.Add(ItemData.eITEM_SUB_KIND.PANTS, HGO);
-        Copy_playerInfo.equipedItems.Add(ItemData.eITEM_SUB_KIND.RING, HGO);
-        Copy_playerInfo.equipedItems.Add(ItemData.eITEM_SUB_KIND.SHOES, HGO);
+        GameObject placeholderObj = new GameObject();
+        Copy_playerInfo.equipedItems.Add(ItemData.eITEM_SUB_KIND.CHEST, placeholderObj);
+        Copy_playerInfo.equipedItems.Add(ItemData.eITEM_SUB_KIND.EARRING, placeholderObj);
+        Copy_playerInfo.equipedItems.Add(ItemData.eITEM_SUB_KIND.GLOVES, placeholderObj);
+        Copy_playerInfo.equipedItems.Add(ItemData.eITEM_SUB_KIND.HAND_LEFT, placeholderObj);
+        Copy_playerInfo.equipedItems.Add(ItemData.eITEM_SUB_KIND.HAND_RIGHT, placeholderObj);
+        Copy_playerInfo.equipedItems.Add(ItemData.eITEM_SUB_KIND.HELMET, placeholderObj);
+        Copy_playerInfo.equipedItems.Add(ItemData.eITEM_SUB_KIND.NECKLACE, placeholderObj);
+        Copy_playerInfo.equipedItems.Add(ItemData.eITEM_SUB_KIND.PANTS, placeholderObj);
+        Copy_playerInfo.equipedItems.Add(ItemData.eITEM_SUB_KIND.RING, placeholderObj);
+        Copy_playerInfo.equipedItems.Add(ItemData.eITEM_SUB_KIND.SHOES, placeholderObj);
 
 		Copy_playerInfo.m_PvpInfo = info.m_PvpInfo;
 		Copy_playerInfo.m_MaxFloor = info.m_MaxFloor;
@@ -709,25 +709,25 @@ public sealed class PlayerManager : IxbeTra
     public FactorListInfo GetFactorInfo(PlayerInfo pInfo, int p_nLevel)
 	{
 		int MaxCharLevel = CExcelData_RESTRICTION_DATA.instance.RESTRICTION_DATABASE_GetCHAR_MAX_LV(0);
-		int tempLevel = p_nLevel;
-		FactorListInfo list = new FactorListInfo();
+		int cappedLevel = p_nLevel;
+		FactorListInfo factorInfo = new FactorListInfo();
 		// Attack, defense and HP come from the factor formulas and ignore the level cap. The rest
 		// are table lookups by the capped level.
-		list.m_nLV_ATTACK = (float)GetFactorInfoAttack(pInfo);
-		list.m_fLV_DEFENSE = (float)GetFactorInfoDefense(pInfo);
-		list.m_nLV_MAX_HP = (float)GetFactorInfoHp(pInfo);
+		factorInfo.m_nLV_ATTACK = (float)GetFactorInfoAttack(pInfo);
+		factorInfo.m_fLV_DEFENSE = (float)GetFactorInfoDefense(pInfo);
+		factorInfo.m_nLV_MAX_HP = (float)GetFactorInfoHp(pInfo);
 
 		// Levels above the restriction table's cap use the cap's row, because m_playerLevelupData
 		// only has keys 1 to CHARACTER_MAX_LEVEL.
-		if (tempLevel > MaxCharLevel)
-			tempLevel = MaxCharLevel;
-		list.m_fLV_CRITICAL_RATE = m_playerLevelupData[tempLevel].m_fLVCriticalRate;
-		list.m_fLV_CRITICAL_POWER = m_playerLevelupData[tempLevel].m_fLVCriticalPower;
-		list.m_fLV_ACCURACY = m_playerLevelupData[tempLevel].m_fLVAccuracy;
-		list.m_fLV_DODGE = m_playerLevelupData[tempLevel].m_fLVDodge;
-		list.m_fLV_DEBUFF_RESIST = m_playerLevelupData[tempLevel].m_fLVDebuffResist;
+		if (cappedLevel > MaxCharLevel)
+			cappedLevel = MaxCharLevel;
+		factorInfo.m_fLV_CRITICAL_RATE = m_playerLevelupData[cappedLevel].m_fLVCriticalRate;
+		factorInfo.m_fLV_CRITICAL_POWER = m_playerLevelupData[cappedLevel].m_fLVCriticalPower;
+		factorInfo.m_fLV_ACCURACY = m_playerLevelupData[cappedLevel].m_fLVAccuracy;
+		factorInfo.m_fLV_DODGE = m_playerLevelupData[cappedLevel].m_fLVDodge;
+		factorInfo.m_fLV_DEBUFF_RESIST = m_playerLevelupData[cappedLevel].m_fLVDebuffResist;
 
-		return list;
+		return factorInfo;
 	}
 
 	public double GetFactorInfoAttack(PlayerInfo kPlayerInfo)
@@ -1202,10 +1202,10 @@ public sealed class PlayerManager : IxbeTra
 
     public void SetMyShopPurchasedTime(List<blame_messages.ShopPurchasedInfo> myPShop)
     {
-        PlayerInfo TestInfo = m_PlayerInfo[MYPLAYER_INDEX];
-        if (TestInfo.purchasedShopInfoDic == null)
+        PlayerInfo myInfo = m_PlayerInfo[MYPLAYER_INDEX];
+        if (myInfo.purchasedShopInfoDic == null)
         {
-            TestInfo.purchasedShopInfoDic = new Dictionary<int, long>();
+            myInfo.purchasedShopInfoDic = new Dictionary<int, long>();
         }
 
         for (int i = 0; i < myPShop.Count; ++i)
@@ -1243,20 +1243,20 @@ public sealed class PlayerManager : IxbeTra
 	// 구매한 상품에 대한 시간 정보를 받아 딕셔너리에 추가한다.
 	public void SetMyShopPurchasedTime(int _code, long _purchase_time)
 	{
-		PlayerInfo TestInfo = m_PlayerInfo[MYPLAYER_INDEX];
-		if (TestInfo.purchasedShopInfoDic == null)
+		PlayerInfo myInfo = m_PlayerInfo[MYPLAYER_INDEX];
+		if (myInfo.purchasedShopInfoDic == null)
 		{
-			TestInfo.purchasedShopInfoDic = new Dictionary<int, long>();
+			myInfo.purchasedShopInfoDic = new Dictionary<int, long>();
 		}
 
 		// A later purchase time for the same code overwrites the earlier one.
-		if (TestInfo.purchasedShopInfoDic.ContainsKey(_code) == true)
+		if (myInfo.purchasedShopInfoDic.ContainsKey(_code) == true)
 		{
-			TestInfo.purchasedShopInfoDic[_code] = _purchase_time;
+			myInfo.purchasedShopInfoDic[_code] = _purchase_time;
 		}
 		else
 		{
-			TestInfo.purchasedShopInfoDic.Add(_code, _purchase_time);
+			myInfo.purchasedShopInfoDic.Add(_code, _purchase_time);
 		}
 	}
 
