@@ -72,21 +72,21 @@ public class UI_Achievement : BaseUIComponent
 
 	void InitContent( GameObject _go, int _nWrapIndex, int _nRealIndex )
 	{
-		UI_Achievement_Contents go = _go.GetComponent<UI_Achievement_Contents>();
-		if (go == null)
+		UI_Achievement_Contents content = _go.GetComponent<UI_Achievement_Contents>();
+		if (content == null)
 		{
-			go = _go.AddComponent<UI_Achievement_Contents>();
-			m_Contents.Add(go);
+			content = _go.AddComponent<UI_Achievement_Contents>();
+			m_Contents.Add(content);
 		}
 
 		// Rows past the end of the list get null so they can show as empty.
 		if ( _nRealIndex < m_DispMissions.Count )
 		{
-			go.Init( m_DispMissions[ _nRealIndex ] , _nRealIndex );
+			content.Init( m_DispMissions[ _nRealIndex ] , _nRealIndex );
 		}
 		else
 		{
-			go.Init( null , _nRealIndex );
+			content.Init( null , _nRealIndex );
 		}
 	}
 

@@ -308,20 +308,20 @@ public class UI_Mission : BaseUIComponent
 
 		dataList.Sort(GetSortedByState);
 
-		Dictionary<eMISSION_KIND, List<MissionData>> tet = new Dictionary<eMISSION_KIND, List<MissionData>>();
+		Dictionary<eMISSION_KIND, List<MissionData>> missionsByKind = new Dictionary<eMISSION_KIND, List<MissionData>>();
 
 		for (int i = 0, end = dataList.Count; i < end; ++i)
 		{
 			var data = dataList[i];
 			eMISSION_KIND kind = data.mission_Kind;
 
-			if (tet.ContainsKey(kind) == false) tet.Add(kind, new List<MissionData>());
-			tet[kind].Add(data);
+			if (missionsByKind.ContainsKey(kind) == false) missionsByKind.Add(kind, new List<MissionData>());
+			missionsByKind[kind].Add(data);
 		}
 
 		m_DispNormalMissions.Clear();
 
-		var iter = tet.GetEnumerator();
+		var iter = missionsByKind.GetEnumerator();
 		while (iter.MoveNext())
 		{
 			eMISSION_KIND kind = iter.Current.Key;
@@ -330,7 +330,7 @@ public class UI_Mission : BaseUIComponent
 			// If all are rewarded, shows the last one. For example, with kind A as [rewarded,
 			// clear, not clear], the clear one is shown.
 			bool bHaveNotCleared = false;
-			List<MissionData> orderedList = tet[kind];
+			List<MissionData> orderedList = missionsByKind[kind];
 			for (int i = 0, end = orderedList.Count; i < end; ++i)
 			{
 				if (orderedList[i].missionState != eMISSION_CLEAR_STATE.eHAVE_CLEARED)
