@@ -55,7 +55,7 @@ public class UI_PopupRaidRebirth : BaseUIComponent
         SceneManager.instance.DeleteUIComponent(SceneManager.eCOMPONENT.PopupRaidRebirth);
     }
 
-    Stack<SceneManager.eSCENE_STATE> SetSceneStack(SceneManager.eGAMEMODE gameMode)
+    Stack<SceneManager.eSCENE_STATE> GetSceneStack(SceneManager.eGAMEMODE gameMode)
     {
         Stack<SceneManager.eSCENE_STATE> rStack = new Stack<SceneManager.eSCENE_STATE>();
         rStack.Push(SceneManager.eSCENE_STATE.MyLobby);
