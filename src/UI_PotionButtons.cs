@@ -393,11 +393,11 @@ public class UI_PotionButtons : BaseUIComponent
         long now = DateTime.Now.Ticks;
         if (0 < pDate.StartTime)
         {
-            long endSeconds = pDate.ElapsedSecond;
+            long elapsedSeconds = pDate.ElapsedSecond;
 
-            if (endSeconds < coolTime)
+            if (elapsedSeconds < coolTime)
             {
-                _remain += coolTime - endSeconds;
+                _remain += coolTime - elapsedSeconds;
                 _cool += coolTime;
             }
         }
@@ -554,10 +554,10 @@ public class UI_PotionButtons : BaseUIComponent
             long lCoolTimeReal = (long)GetPotionData(_idx).PotionCoolTime;
             // Time.realtimeSinceStartup ignores Time.timeScale, so the speed potion's own time
             // scaling cannot stretch or shrink this countdown.
-            long lEndSeconds = (long)(Time.realtimeSinceStartup - fStartTime);
-            if (lEndSeconds < lCoolTimeReal)
+            long lElapsedSeconds = (long)(Time.realtimeSinceStartup - fStartTime);
+            if (lElapsedSeconds < lCoolTimeReal)
             {
-                lRemain += lCoolTimeReal - lEndSeconds;
+                lRemain += lCoolTimeReal - lElapsedSeconds;
                 lCool += lCoolTimeReal;
             }
             else
