@@ -23,20 +23,20 @@ public class UI_PvpFriendLayer : MonoBehaviour {
     //테이블 생성
     private void CreateTable(List<RankingInfo> rankingInfos, GameObject goContent)
     {
-        UITable AchieveTable = transform.Find("ScrollView/Table").GetComponent<UITable>();
+        UITable rankingTable = transform.Find("ScrollView/Table").GetComponent<UITable>();
         
         // Rows are added without clearing earlier ones, so each Init call appends more.
         for (int i = 0; i < rankingInfos.Count; ++i)
         {
             var Con = GameObject.Instantiate(goContent).AddComponent<UI_PvpLeagueLayer.Content>();
             Con.gameObject.SetActive(true);
-            Con.transform.parent = AchieveTable.transform;
+            Con.transform.parent = rankingTable.transform;
             // Position and scale are reset after parenting so the clone keeps no offset from the
             // template; Reposition then sets the final layout.
             Con.transform.localPosition = Vector3.zero;
             Con.transform.localScale = Vector3.one;
             Con.Init(rankingInfos[i]);
         }
-        AchieveTable.Reposition();
+        rankingTable.Reposition();
     }
 }

@@ -86,7 +86,7 @@ public class UI_PvpLeagueLayer : MonoBehaviour {
     //테이블 생성
     private void CreateTable(List<RankingInfo> rankingInfos, GameObject goContent)
     {
-        UITable AchieveTable = transform.Find("ScrollView/Table").GetComponent<UITable>();
+        UITable rankingTable = transform.Find("ScrollView/Table").GetComponent<UITable>();
         
         for (int i = 0; i < rankingInfos.Count; ++i)
         {
@@ -94,11 +94,11 @@ public class UI_PvpLeagueLayer : MonoBehaviour {
             // Init runs below.
             var Con = GameObject.Instantiate(goContent).AddComponent<Content>();
             Con.gameObject.SetActive(true);
-            Con.transform.parent = AchieveTable.transform;
+            Con.transform.parent = rankingTable.transform;
             Con.transform.localPosition = Vector3.zero;
             Con.transform.localScale = Vector3.one;
             Con.Init(rankingInfos[i]);
         }
-        AchieveTable.Reposition();
+        rankingTable.Reposition();
     }
 }
