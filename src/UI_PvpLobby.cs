@@ -70,7 +70,7 @@ public class UI_PvpLobby : BaseUIComponent
 	{
 		// Only the local player's info at slot 0 is read here; the name is set once, the other
 		// labels wait for SetMyInfo.
-		PlayerInfo m_PlayerInfo = PlayerManager.instance.m_PlayerInfo[PlayerManager.MYPLAYER_INDEX];
+		PlayerInfo myInfo = PlayerManager.instance.m_PlayerInfo[PlayerManager.MYPLAYER_INDEX];
 
 		m_UICam = GameObject.FindGameObjectWithTag("UICamera").GetComponent<Camera>();
 
@@ -109,7 +109,7 @@ public class UI_PvpLobby : BaseUIComponent
 		
 		// My Info
 		UILabel lbMyName = transform.FindChild("UI_MyInfo/Lb_MyName").GetComponent<UILabel>();
-		lbMyName.text = m_PlayerInfo.strName;
+		lbMyName.text = myInfo.strName;
 		
 		lbMyRank = transform.FindChild("UI_MyInfo/Lb_MyRank").GetComponent<UILabel>();
 		lbMyAttackPower = transform.FindChild("UI_MyInfo/Lb_MyAtkPower").GetComponent<UILabel>();
@@ -228,11 +228,11 @@ public class UI_PvpLobby : BaseUIComponent
 		// Example: 3 wins, 1 loss, 0 draws gives 3 / 4 = 0.75, shown as "75.00%".
 		if(winCount > 0)
 		{
-			float d_winCount = winCount;
-			float d_loseCount = loseCount;
-			float d_drawCount = drawCount;
-			float d_winRate = (float)(d_winCount / (d_winCount + d_loseCount + d_drawCount));
-			winRate = d_winRate * 100.0f;
+			float f_winCount = winCount;
+			float f_loseCount = loseCount;
+			float f_drawCount = drawCount;
+			float f_winRate = (float)(f_winCount / (f_winCount + f_loseCount + f_drawCount));
+			winRate = f_winRate * 100.0f;
 		}
 
 		if(winRate == 0)
@@ -327,12 +327,12 @@ public class UI_PvpLobby : BaseUIComponent
 		
 		for(int i = 0; i < data.Count; i++)
 		{
-			int indexSet = data[i].m_SlotSummonIndex;
+			int summonIndex = data[i].m_SlotSummonIndex;
 			// A negative index marks an empty slot.
-			if(indexSet >= 0)
+			if(summonIndex >= 0)
 			{
-				myPetData = NpcManager.instance.m_PlayerSummonList[indexSet];
-				myPetProp = NpcManager.instance.m_PlayerSummonProp[indexSet];
+				myPetData = NpcManager.instance.m_PlayerSummonList[summonIndex];
+				myPetProp = NpcManager.instance.m_PlayerSummonProp[summonIndex];
 				
 				petSprite[i].atlas = ResourceManager.instance.GetAtlas("UI_IGCOMMON_A");
 				petSprite[i].spriteName = myPetData.m_PlayerSummonIconName;
@@ -482,8 +482,8 @@ public class UI_PvpLobby : BaseUIComponent
 			
 			// The podium slot is the creation order, which matches idx only while the list is
 			// rebuilt from empty.
-			int plCnt = topRankersPlayerInfo.Count - 1;
-			GameObject objBody = CharacterFactory.CreateCharacter(topRankersPlayerInfo[plCnt], SceneManager.eMAP_CREATE_TYPE.UI);
+			int podiumSlot = topRankersPlayerInfo.Count - 1;
+			GameObject objBody = CharacterFactory.CreateCharacter(topRankersPlayerInfo[podiumSlot], SceneManager.eMAP_CREATE_TYPE.UI);
 			topRankersBody.Add(objBody);
 			topRankersBodyCbase[idx] = objBody.GetComponent<CharacterBase>();
 
@@ -492,7 +492,7 @@ public class UI_PvpLobby : BaseUIComponent
 
 			// Runs before ChangeLayersRecursively so the new model is already under
 			// m_uiTopRankerInfo when the layer changes.
-			SetTopRankersBodyTransform(plCnt, objBody);
+			SetTopRankersBodyTransform(podiumSlot, objBody);
 
 			UI_Menu.ChangeLayersRecursively(m_uiTopRankerInfo.transform, LayerMask.NameToLayer("UI"));
 		}
