@@ -30,7 +30,7 @@ public class UI_PvpReadyCountDown : BaseUIComponent
         {
             case SceneManager.eGAMEMODE.eNONSYNC_PVP:
                 {
-                    InGameManager.instance.m_uiPvpGameSpeedChange.GetPvpGameSpeed();
+                    InGameManager.instance.m_uiPvpGameSpeedChange.ApplyPvpGameSpeed();
                 }
                 break;
         }

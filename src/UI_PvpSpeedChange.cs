@@ -39,7 +39,7 @@ public class UI_PvpSpeedChange : BaseUIComponent
         });
     }
 
-    void SaveSetPvpSpeed()
+    void LoadSavedPvpSpeed()
     {
         m_TypeGameSpeed = (PVPMODEGAMESPEED)MainManager.instance.m_PvpSpeed;
     }
@@ -182,9 +182,9 @@ public class UI_PvpSpeedChange : BaseUIComponent
     }
     
     /// <summary>
-    /// Re-applies the current PvP speed; despite the name, it returns nothing.
+    /// Re-applies the current PvP speed.
     /// </summary>
-    public void GetPvpGameSpeed()
+    public void ApplyPvpGameSpeed()
     {
         PvpGameSpeedChange();
     }
