@@ -323,8 +323,8 @@ public class UI_PvpRanking : BaseUIComponent
                     SetActive(m_MyPvpRewardInfo, true);
                     // Gets the reward table key for the player's band; -1 means no band matched and
                     // only the "none" label is shown.
-                    int nMyRank = MyPvpRewordRanking();
-                    if (nMyRank < 0)
+                    int nRewardKey = MyPvpRewordRanking();
+                    if (nRewardKey < 0)
                     {
                         SetActive(m_MyPvpRewardInfo, false);
                         m_lbNone.gameObject.SetActive(true);
@@ -334,7 +334,7 @@ public class UI_PvpRanking : BaseUIComponent
                     {
                         m_lbNone.gameObject.SetActive(false);
                     }
-                    ArenaManager.PvPWeeklyRewardInfo RewordInfo = CDataManager.pvp_WeeklyRewardInfo[nMyRank];
+                    ArenaManager.PvPWeeklyRewardInfo RewordInfo = CDataManager.pvp_WeeklyRewardInfo[nRewardKey];
                     // Type 0 bands go by absolute rank and show the rank; other types go by
                     // percentile and show the percent cut to an integer, e.g. 4.9 gives "4%".
                     if (RewordInfo.RewardRank_Type == 0)
