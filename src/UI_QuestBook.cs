@@ -38,16 +38,16 @@ public class UI_QuestBook : BaseScene {
 
     void ClickDoQuest()
     {
-        Stack<SceneManager.eSCENE_STATE> s = new Stack<SceneManager.eSCENE_STATE>();
+        Stack<SceneManager.eSCENE_STATE> sceneStack = new Stack<SceneManager.eSCENE_STATE>();
         // Throws if no quest is selected or its stage is not in the map dictionary.
         MapData mapData = MapManager.instance.DicMapDatasByStageIndex[m_selectedScenarioData.ScenarioStage];
         MapManager.instance.LastPlayMapData = mapData;
         // The scene state is set before the stack is reset, so backing out returns to stage select
         // and then the lobby (stage select is pushed last, so it pops first).
         SceneManager.instance.SetSceneState(SceneManager.eSCENE_STATE.StageNewLobby);
-        s.Push(SceneManager.eSCENE_STATE.MyLobby);
-        s.Push(SceneManager.eSCENE_STATE.StageSelect);
-        SceneManager.instance.ResetSceneStack(s);
+        sceneStack.Push(SceneManager.eSCENE_STATE.MyLobby);
+        sceneStack.Push(SceneManager.eSCENE_STATE.StageSelect);
+        SceneManager.instance.ResetSceneStack(sceneStack);
     }
 
     void ClickCancel()

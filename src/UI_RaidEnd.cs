@@ -102,29 +102,29 @@ public class UI_RaidEnd : BaseUIComponent
 
     public void SetList(int nObjID,int nDamage)
     {
-        RaidDamageInfo  tempRaidDamageInfo = new RaidDamageInfo();
-        tempRaidDamageInfo.m_nObjID = nObjID;
-        tempRaidDamageInfo.m_nDamage = nDamage;
+        RaidDamageInfo  damageInfo = new RaidDamageInfo();
+        damageInfo.m_nObjID = nObjID;
+        damageInfo.m_nDamage = nDamage;
 
-        m_listRaidDamageInfo.Add(tempRaidDamageInfo);
+        m_listRaidDamageInfo.Add(damageInfo);
     }
     public void SetRewardItem(int p_iSlotIndex, ItemData p_ItemData, int p_iItemCount)
     {
-        Transform l_traTemp = m_goReward.transform.Find("UI_Item" + p_iSlotIndex);
-        if (l_traTemp != null)
+        Transform l_traSlot = m_goReward.transform.Find("UI_Item" + p_iSlotIndex);
+        if (l_traSlot != null)
         {
             // AddComponent adds a new slot component on every call, so filling the same slot twice
             // leaves two components.
-            UI_RaidItemSlot l_ItemSlot = l_traTemp.gameObject.AddComponent<UI_RaidItemSlot>();
+            UI_RaidItemSlot l_ItemSlot = l_traSlot.gameObject.AddComponent<UI_RaidItemSlot>();
             l_ItemSlot.InitItem(p_ItemData, p_iItemCount);
         }
     }
     public void SetRewardGold(int p_iSlotIndex, int p_iGold)
     {
-        Transform l_traTemp = m_goReward.transform.Find("UI_Item" + p_iSlotIndex);
-        if (l_traTemp != null)
+        Transform l_traSlot = m_goReward.transform.Find("UI_Item" + p_iSlotIndex);
+        if (l_traSlot != null)
         {
-            UI_RaidItemSlot l_ItemSlot = l_traTemp.gameObject.AddComponent<UI_RaidItemSlot>();
+            UI_RaidItemSlot l_ItemSlot = l_traSlot.gameObject.AddComponent<UI_RaidItemSlot>();
             l_ItemSlot.InitGold(p_iGold);
         }
     }
@@ -163,9 +163,9 @@ public class UI_RaidEnd : BaseUIComponent
         {
             // Sorts ascending and then reverses, so the highest damage is listed first.
             m_listRaidDamageInfo.Sort(
-                delegate (RaidDamageInfo tempInfo0, RaidDamageInfo tempInfo1)
+                delegate (RaidDamageInfo info0, RaidDamageInfo info1)
                 {
-                    return tempInfo0.m_nDamage.CompareTo(tempInfo1.m_nDamage);
+                    return info0.m_nDamage.CompareTo(info1.m_nDamage);
                 });
             m_listRaidDamageInfo.Reverse();
         }
@@ -250,14 +250,14 @@ public class UI_RaidEnd : BaseUIComponent
             if (RaidManager.instance.m_PartyMemberList[i].rMemInfo != null)
                 RaidManager.instance.m_PartyMemberList[i].rMemInfo.strName = null;
         }
-        Stack<SceneManager.eSCENE_STATE> s = new Stack<SceneManager.eSCENE_STATE>();
+        Stack<SceneManager.eSCENE_STATE> sceneStack = new Stack<SceneManager.eSCENE_STATE>();
         // MyLobby goes on the bottom; WorldMap is pushed on top only when the player is not going
         // to town, so it is the first scene shown.
-        s.Push(SceneManager.eSCENE_STATE.MyLobby);
+        sceneStack.Push(SceneManager.eSCENE_STATE.MyLobby);
         if (!p_bGotoTown)
-            s.Push(SceneManager.eSCENE_STATE.WorldMap);
+            sceneStack.Push(SceneManager.eSCENE_STATE.WorldMap);
 
-        SceneManager.instance.ResetSceneStack(s);
+        SceneManager.instance.ResetSceneStack(sceneStack);
 
         LoadingManager.instance.ChanageMainFlow(eMAIN_FLOW.eCONTENTS);
 
