@@ -99,8 +99,8 @@ public class UI_RaidInvite : BaseUIComponent
 						// Expired entries are removed.
 						if (fInviatedTime < 15f)
 						{
-							float fStartTime = 15f - fInviatedTime;
-							content.StartCoolTime(fStartTime);
+							float fRemainTime = 15f - fInviatedTime;
+							content.StartCoolTime(fRemainTime);
 						}
 						else
 						{

@@ -23,7 +23,7 @@ public class UI_RaidInviteContent : MonoBehaviour
 		UILabel _lbLv = transform.Find( "Lb_Lv" ).GetComponent<UILabel>();
 		_lbLv.text = "Lv " + p_iLV;
 		UISprite _spJob = transform.Find( "Sp_Job" ).GetComponent<UISprite>();
-		_spJob.spriteName = SetCharacterIcon(p_iClass);
+		_spJob.spriteName = GetCharacterIcon(p_iClass);
 
 		m_InviateBtn = transform.Find( "Bt_Friend" ).GetComponent<UIButton>();
 		m_BtnText = transform.Find( "Bt_Friend/Lb_Text" ).GetComponent<UILabel>();
@@ -35,7 +35,7 @@ public class UI_RaidInviteContent : MonoBehaviour
 		                                   });
     }
 
-	string SetCharacterIcon(int p_iClass)
+	string GetCharacterIcon(int p_iClass)
 	{
 		switch((CharacterClass)p_iClass)
 		{
@@ -82,14 +82,14 @@ public class UI_RaidInviteContent : MonoBehaviour
 	public void StartCoolTime(float p_fCoolTime)
 	{
 		m_fTime = p_fCoolTime;
-		StartCoroutine(BuffDamageProcess());
+		StartCoroutine(InviteCoolTimeProcess());
 	}
 	
 	/// <summary>
 	/// Counts down in whole-second steps; a cooldown of 2.5 shows "2초", then "1초", then stops after
 	/// three ticks, since 0.5 is still above zero.
 	/// </summary>
-	IEnumerator BuffDamageProcess()
+	IEnumerator InviteCoolTimeProcess()
 	{
 		m_InviateBtn.isEnabled = false;
 		while (m_fTime > 0)
