@@ -74,8 +74,8 @@ public class UI_Ranking : BaseUIComponent
 		// The panel scale is tweened from zero on Show.
 		m_TweenScale = UI_Menu.GetTweener<TweenScale>(_trPanel);
 
-		UIButton _UI =_trPanel.FindChild("Bt_Close").GetComponent<UIButton>();
-		EventDelegate.Set(_UI.onClick, ClickClose);
+		UIButton btClose =_trPanel.FindChild("Bt_Close").GetComponent<UIButton>();
+		EventDelegate.Set(btClose.onClick, ClickClose);
 
 		_tr = _trPanel.FindChild("Title");
 		m_titleGradeIco = _tr.FindChild("Sp_gradeIco").GetComponent<UISprite>();
