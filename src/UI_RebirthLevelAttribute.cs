@@ -88,11 +88,11 @@ public class UI_RebirthLevelAttribute : BaseUIComponent
 		long nLevel = kPlayerInfo.m_RebirthLevel;
 		// Indexes the level-up list by the current rebirth level, so the list needs an entry for
 		// every level the player can reach.
-		long nLevelUpReborn = CDataManager.m_LevelUpRebornDataList[ (int)nLevel ].m_NextExp;
+		long nNextExp = CDataManager.m_LevelUpRebornDataList[ (int)nLevel ].m_NextExp;
 
 		// Progress toward the next level as a percentage, e.g. 150 exp of 600 shows "3 (25.00%)".
 		// A zero m_NextExp gives a float infinity, not an exception.
-		m_kRLvLabel.text = string.Format( "{0} ({1:0.00}%)", nLevel, kPlayerInfo.m_RebirthExp * 100.0f / nLevelUpReborn );
+		m_kRLvLabel.text = string.Format( "{0} ({1:0.00}%)", nLevel, kPlayerInfo.m_RebirthExp * 100.0f / nNextExp );
 
 
 		Transform kTransform = this.transform.FindChild( OBJECT_PATH_UI_ATTRIBUTE );

@@ -64,13 +64,13 @@ public class UI_RebirthNotice : BaseUIComponent
     /// </summary>
     public void SetNotice(blame_messages.RebirthRewardRepl message)
     {
-        PlayerInfo pm = PlayerManager.instance.m_PlayerInfo[PlayerManager.MYPLAYER_INDEX];
+        PlayerInfo pi = PlayerManager.instance.m_PlayerInfo[PlayerManager.MYPLAYER_INDEX];
 
         int nMaxLevel = CExcelData_RESTRICTION_DATA.instance.RESTRICTION_DATABASE_GetMAX_REBORN_LEVEL(0);
-        float fCurExp = pm.m_RebirthExp;
+        float fCurExp = pi.m_RebirthExp;
         // Looked up before the max level check, so the exp table needs an entry at the max level
         // too.
-        float fMaxExp = CDataManager.m_LevelUpRebornDataList[(int)pm.m_RebirthLevel].m_NextExp;
+        float fMaxExp = CDataManager.m_LevelUpRebornDataList[(int)pi.m_RebirthLevel].m_NextExp;
 
         // The level up badge only shows when the server marks the flag as set and true; it is not
         // hidden here again.
@@ -79,8 +79,8 @@ public class UI_RebirthNotice : BaseUIComponent
             this.m_LevelUpObj.SetActive(true);
         }
 
-        m_LbRebirthLevel.text = pm.m_RebirthLevel.ToString();
-        if (pm.m_RebirthLevel == nMaxLevel)
+        m_LbRebirthLevel.text = pi.m_RebirthLevel.ToString();
+        if (pi.m_RebirthLevel == nMaxLevel)
         {
             this.m_SpExpGauge.fillAmount = 1.0f;
             this.m_LbRebirthExp.text = string.Format("[ Max ]");
