@@ -89,8 +89,7 @@ public class UI_ReceiveMail : BaseUIComponent
 
 	private string GetRewardIconName(RewardType type, uint _reward_idx)
 	{
-		RewardType rewardType = type;
-		switch (rewardType)
+		switch (type)
 		{
 		case RewardType.REWARD_GOLD:
 			return UI_Menu.GetRewardSpriteName(eMISSION_REWARD_TYPE.eGOLD, _reward_idx);
@@ -208,8 +207,7 @@ public class UI_ReceiveMail : BaseUIComponent
 		this.m_spGoodsIcon.transform.parent.gameObject.SetActive(false);
 		this.m_spGoodsIcon.gameObject.SetActive(false);
 		this.m_spPotionIcon.gameObject.SetActive(false);
-		eMISSION_REWARD_TYPE eMISSION_REWARD_TYPE = _reward_type;
-		switch (eMISSION_REWARD_TYPE)
+		switch (_reward_type)
 		{
 		case eMISSION_REWARD_TYPE.eGOLD:
 		case eMISSION_REWARD_TYPE.eAP:
