@@ -167,9 +167,9 @@ public class UI_StageClear : BaseUIComponent {
 		// added.
 		if(playerInfo.level >= playerInfo.m_MaxLevel) {
 			//환생가능 체킹
-			int tempNeedLevel = CExcelData_RESTRICTION_DATA.instance.RESTRICTION_DATABASE_GetMAX_REBORN_LEVEL(0);
+			int maxRebornLevel = CExcelData_RESTRICTION_DATA.instance.RESTRICTION_DATABASE_GetMAX_REBORN_LEVEL(0);
 			m_LbMaxlvMsg.text = CDataManager.m_LocalText["player_maxlevel"];
-			if(playerInfo.m_RebirthLevel < tempNeedLevel) {
+			if(playerInfo.m_RebirthLevel < maxRebornLevel) {
 				// This appends to the label text, which is reset to the max-level message just
 				// above on every Init.
 				m_LbMaxlvMsg.text = m_LbMaxlvMsg.text + "\n환생레벨을 올려주세요!";
