@@ -59,14 +59,14 @@ public class UI_StageNewLobby : BaseScene
             m_FxBtn[i] = this.transform.FindChild("UI_MiniShop/UI_BuffItem" + i + "/Tg_BuffItem/UI_Activate/Sp_Check/FX_UI_Button");
             // Copied per iteration so each onChange delegate keeps its own slot index instead of
             // the final loop value.
-            int nIndex2 = i;
+            int buffIndex = i;
 
             //최초 토글 체크 값 세팅.
-            tgBuffItem.value = _CurPlayingCharInfo.mShopInfos[curModeName].bMiniShopBuy[nIndex2];
+            tgBuffItem.value = _CurPlayingCharInfo.mShopInfos[curModeName].bMiniShopBuy[buffIndex];
 
             EventDelegate.Add(tgBuffItem.onChange, delegate()
             {
-                ChangeBuffItemInfo(nIndex2, lbItemInfo, tgBuffItem, tgBuffItem.value);
+                ChangeBuffItemInfo(buffIndex, lbItemInfo, tgBuffItem, tgBuffItem.value);
             });
             GameObject fx = tgBuffItem.transform.Find("UI_Activate/Sp_Check/FX_UI_Button").gameObject;
             if (tgBuffItem.value == true)
