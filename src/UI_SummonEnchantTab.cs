@@ -218,7 +218,7 @@ public class UI_SummonEnchantTab : MelveLin
 		}
 	}
 
-	public bool SetEnchantUpButtonOn(int kSummonIndex)
+	public bool IsEnchantUpButtonOn(int kSummonIndex)
 	{
 		NpcInfo.NpcProp targetSummonProp = null;
 		bool _buttonOn = false;

@@ -1684,7 +1684,7 @@ public class UI_SummonInfo : BaseUIComponent
         SetSummonShop_Active(true);
         SetButton(m_goEnchantUp, true);
 
-        if (m_UiEnchantTap.SetEnchantUpButtonOn(kSummonIndex))
+        if (m_UiEnchantTap.IsEnchantUpButtonOn(kSummonIndex))
         {
             SetButton(m_btEnchantUp_Block, false);
             SetButton(m_btEnchant_fx, true);            
