@@ -258,7 +258,7 @@ public class UI_PvpLobby : BaseUIComponent
 	public void SetMyCharacter()
 	{
 		if (pcObj == null) {
-			PlayerInfo k_PlayerInfo = PlayerManager.instance.m_PlayerInfo [0];
+			PlayerInfo k_PlayerInfo = PlayerManager.instance.m_PlayerInfo [PlayerManager.MYPLAYER_INDEX];
 		
 			// cameraObj is assigned only here, and the top-ranker models use it too, so this must
 			// run before SetTopRankers.

@@ -920,8 +920,8 @@ public class UI_Shop : BaseUIComponent
                     // TUTORIAL
                     if (TutorialManager.instance.m_CompleteTutoria == false)
                     {
-                        if (PlayerManager.instance.playerInfoList[0].m_CurFloor == 10 && PlayerManager.instance.playerInfoList[0].m_MaxRebirthTimes == 0 && TutorialManager.instance.m_FoorStepInStep == 1)
-                            TutorialManager.instance.Check_CompleteTutorial(PlayerManager.instance.playerInfoList[0].m_CurFloor);
+                        if (PlayerManager.instance.playerInfoList[PlayerManager.MYPLAYER_INDEX].m_CurFloor == 10 && PlayerManager.instance.playerInfoList[PlayerManager.MYPLAYER_INDEX].m_MaxRebirthTimes == 0 && TutorialManager.instance.m_FoorStepInStep == 1)
+                            TutorialManager.instance.Check_CompleteTutorial(PlayerManager.instance.playerInfoList[PlayerManager.MYPLAYER_INDEX].m_CurFloor);
                     }
 
                     QueryInventory();
@@ -950,7 +950,7 @@ public class UI_Shop : BaseUIComponent
                 else
                 {
                     bFromDeath = false;
-                    PlayerManager.instance.m_PlayerInfo[0].playerCharBase.ShowRisenPopup();
+                    PlayerManager.instance.m_PlayerInfo[PlayerManager.MYPLAYER_INDEX].playerCharBase.ShowRisenPopup();
                 }
 
             }, 0.2F);

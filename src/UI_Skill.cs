@@ -471,8 +471,8 @@ public class UI_Skill : BaseUIComponent
 		}
 
 		// Point totals are applied before Refresh so the label shows the new values.
-		PlayerManager.instance.m_PlayerInfo [0].MySkillPoint = (int)remainSkillPoint;
-		PlayerManager.instance.m_PlayerInfo [0].MyTotalSkillPoint = (int)TotalSkillPoint;
+		PlayerManager.instance.m_PlayerInfo [PlayerManager.MYPLAYER_INDEX].MySkillPoint = (int)remainSkillPoint;
+		PlayerManager.instance.m_PlayerInfo [PlayerManager.MYPLAYER_INDEX].MyTotalSkillPoint = (int)TotalSkillPoint;
 
 		this.Refresh ();
 		for(int i = 0; i < m_contentsSkill.Count; ++i)

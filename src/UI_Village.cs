@@ -161,8 +161,8 @@ public class UI_Village : BaseScene
 	{
 		if (m_nCurLevel != PlayerManager.instance.m_PlayerInfo[PlayerManager.MYPLAYER_INDEX].level)
 		{
-			m_nCurLevel = PlayerManager.instance.m_PlayerInfo [0].level;
-			string	strName = PlayerManager.instance.m_PlayerInfo [0].strName;
+			m_nCurLevel = PlayerManager.instance.m_PlayerInfo [PlayerManager.MYPLAYER_INDEX].level;
+			string	strName = PlayerManager.instance.m_PlayerInfo [PlayerManager.MYPLAYER_INDEX].strName;
 			m_lbName.text =  string.Format("[FFB350]LV {0}[-]   {1}", m_nCurLevel, strName);
 		}
 	}// SetLevel()
