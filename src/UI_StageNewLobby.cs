@@ -91,8 +91,8 @@ public class UI_StageNewLobby : BaseScene
             ClickSkill();
         });
 
-        UIButton goStart = transform.Find("UI_Buttons/Bt_Start").GetComponent<UIButton>();
-        EventDelegate.Set(goStart.onClick, delegate()
+        UIButton btStart = transform.Find("UI_Buttons/Bt_Start").GetComponent<UIButton>();
+        EventDelegate.Set(btStart.onClick, delegate()
         {
             ClickSinglePlayStart();
         });

@@ -19,7 +19,7 @@ public class UI_ToughenResultPopup : BaseUIComponent
         lbInfo_Before.text = InventoryManager.instance.GetItemStatValue(oldItem, oldItem.enchantLevel);
 
         GameObject goChangeValue = transform.Find("UI_ChangeValue").gameObject;
-        UILabel goInfo_After = transform.Find("UI_ChangeValue/Lb_Info_After").GetComponent<UILabel>();
+        UILabel lbInfo_After = transform.Find("UI_ChangeValue/Lb_Info_After").GetComponent<UILabel>();
         UISprite spArrow = transform.Find("UI_ChangeValue/Sp_Arrow").GetComponent<UISprite>();
 
         GameObject goChangeNone = transform.Find("UI_ChangeNone").gameObject;
@@ -28,7 +28,7 @@ public class UI_ToughenResultPopup : BaseUIComponent
         {
             goChangeValue.SetActive(true);
             goChangeNone.SetActive(false);
-            goInfo_After.text = InventoryManager.instance.GetItemStatValue(newItem, newItem.enchantLevel);
+            lbInfo_After.text = InventoryManager.instance.GetItemStatValue(newItem, newItem.enchantLevel);
         }
         else
         {
@@ -57,16 +57,16 @@ public class UI_ToughenResultPopup : BaseUIComponent
         });
 
         UILabel lbLevel = transform.Find("Lb_Level").GetComponent<UILabel>();
-        UILabel goMax = transform.Find("Lb_ToughenMax").GetComponent<UILabel>();
+        UILabel lbMax = transform.Find("Lb_ToughenMax").GetComponent<UILabel>();
         // At max level the MAX label replaces the level text.
         if (newItem.MaxLevel == newItem.enchantLevel)
         {
-            goMax.gameObject.SetActive(true);
+            lbMax.gameObject.SetActive(true);
             lbLevel.gameObject.SetActive(false);
         }
         else
         {
-            goMax.gameObject.SetActive(false);
+            lbMax.gameObject.SetActive(false);
             lbLevel.gameObject.SetActive(true);
             lbLevel.text = string.Format("강화  +{0}", newItem.enchantLevel); //텍스트
         }
