@@ -66,9 +66,9 @@ public class UI_TrialTowerLobby : BaseScene
         {
             // Each entry is cloned from the hidden sample, so the sample stays inactive and only
             // clones are switched on.
-            UI_TrialTowerContent vt = GameObject.Instantiate(goContentSample).AddComponent<UI_TrialTowerContent>();
-            vt.transform.parent = grid.transform;
-            vt.transform.localScale = Vector3.one;
+            UI_TrialTowerContent floorContent = GameObject.Instantiate(goContentSample).AddComponent<UI_TrialTowerContent>();
+            floorContent.transform.parent = grid.transform;
+            floorContent.transform.localScale = Vector3.one;
 
             int nFloor = i + 1;
             // Copied into a local so each click closure keeps its own index instead of the loop
@@ -76,14 +76,14 @@ public class UI_TrialTowerLobby : BaseScene
             int nContentIndex = i;
             // The entry for the next playable floor is flagged as current, and every floor below
             // it is flagged as already passed.
-            vt.Init(nFloor, nLastFloor == nFloor, nFloor < nLastFloor, () =>
+            floorContent.Init(nFloor, nLastFloor == nFloor, nFloor < nLastFloor, () =>
             {
                 ClickContent(tData[nContentIndex]);
             });
 
-            vt.gameObject.SetActive(true);
+            floorContent.gameObject.SetActive(true);
 
-            listChild.Add(vt.gameObject);
+            listChild.Add(floorContent.gameObject);
 
         }
 
