@@ -144,9 +144,9 @@ public class UI_InGamePause :BaseUIComponent
             else
             {
                 // Order matters: the scene stack is built from the current mode before the mode is
-                // reset to none, otherwise SetSceneStack would fall to its default of lobby only.
+                // reset to none, otherwise GetSceneStack would fall to its default of lobby only.
                 InGameManager.instance.CleanUpFloor(true);
-                SceneManager.instance.ResetSceneStack(SetSceneStack(SceneManager.instance.GetCurGameMode()));
+                SceneManager.instance.ResetSceneStack(GetSceneStack(SceneManager.instance.GetCurGameMode()));
                 EffectResourcesManager.instance.m_EffectResObj.Clear();
                 SceneManager.instance.SetCurGameMode(SceneManager.eGAMEMODE.eMODE_NONE);
                 CameraManager cameraManager = Camera.main.GetComponent<CameraManager>();
@@ -163,7 +163,7 @@ public class UI_InGamePause :BaseUIComponent
     /// Builds the scenes to return to, bottom first; the last push is the top, so chapter returns
     /// to StageSelect over MyLobby.
     /// </summary>
-    System.Collections.Generic.Stack<SceneManager.eSCENE_STATE> SetSceneStack(SceneManager.eGAMEMODE gameMode)
+    System.Collections.Generic.Stack<SceneManager.eSCENE_STATE> GetSceneStack(SceneManager.eGAMEMODE gameMode)
     {
         System.Collections.Generic.Stack<SceneManager.eSCENE_STATE> curSceneStack = new System.Collections.Generic.Stack<SceneManager.eSCENE_STATE>();
 
