@@ -130,8 +130,8 @@ public class UI_ChangeCharacter : BaseScene
 
 				// The old player object is destroyed and the player list emptied before the
 				// selection request is sent.
-				Destroy (PlayerManager.instance.m_PlayerInfo [0].playerObj);
-				PlayerManager.instance.m_PlayerInfo [0] = null;
+				Destroy (PlayerManager.instance.m_PlayerInfo [PlayerManager.MYPLAYER_INDEX].playerObj);
+				PlayerManager.instance.m_PlayerInfo [PlayerManager.MYPLAYER_INDEX] = null;
 				PlayerManager.instance.m_PlayerInfo.Clear ();
 
 				NetworkManager.instance.networkSender.SendSelectCharacterReq( UserManager.instance.m_CurPlayingCharInfo.UniqueIndex );

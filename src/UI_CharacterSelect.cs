@@ -134,7 +134,7 @@ public class UI_CharacterSelect : BaseUIComponent
 
         m_ClassInfo0 = m_tfUIPanel.FindChild("UI_Info/UI_Class0").gameObject;
         PlayerDataInfo pInfo = null;
-        pInfo = PlayerManager.instance.m_PlayerDataInfo[1];
+        pInfo = PlayerManager.instance.m_PlayerDataInfo[(int)CharacterClass.WARRIOR];
         trChild = m_tfUIPanel.FindChild("UI_Center/UI_Class0");
         m_goSelectClass0 = trChild.gameObject;
         trChild.FindChild("UI_Icon").gameObject.SetActive(m_bChangeChar);
@@ -157,7 +157,7 @@ public class UI_CharacterSelect : BaseUIComponent
         m_goCharacter1 = tf.FindChild("UI_Characters/UI_Rotation/UI_Class1/CS_Magician").gameObject;
 
         m_ClassInfo1 = m_tfUIPanel.FindChild("UI_Info/UI_Class1").gameObject;
-        pInfo = PlayerManager.instance.m_PlayerDataInfo[2];
+        pInfo = PlayerManager.instance.m_PlayerDataInfo[(int)CharacterClass.MAGICIAN];
         trChild = m_tfUIPanel.FindChild("UI_Center/UI_Class1");
         m_goSelectClass1 = trChild.gameObject;
         trChild.FindChild("UI_Icon").gameObject.SetActive(m_bChangeChar);

@@ -53,14 +53,14 @@ public class UI_CoinShopButton : BaseUIComponent
 				this.m_ShopDataLists.Add(shopData);
 			}
 		}
-		this.ResetTimer(480f);
+		this.ResetTimer(WAIT_SHOW_DELAY);
 	}
 
 	/// <summary>
 	/// If an earlier wait is still running, only its remainder is used; for example a 480 s wait
 	/// started 100 s ago restarts with 380 s, so toggling does not extend the wait.
 	/// </summary>
-	private void ResetTimer(float _delay = 480f)
+	private void ResetTimer(float _delay = WAIT_SHOW_DELAY)
 	{
 		if (this.m_fDelayStart > 0f && Time.realtimeSinceStartup - this.m_fDelayStart < this.m_fDelay)
 		{
@@ -101,7 +101,7 @@ public class UI_CoinShopButton : BaseUIComponent
 	private int GetRemainTime()
 	{
 		float elapsed = Time.realtimeSinceStartup - this.m_fShowStartTime;
-		return (int)(180f - elapsed);
+		return (int)(SHOW_DELAY - elapsed);
 	}
 
 	private IEnumerator UpdateCoolTime()
@@ -122,7 +122,7 @@ public class UI_CoinShopButton : BaseUIComponent
 			}
 			yield return new WaitForSecondsRealtime(0.5f);
 		}
-		this.ResetTimer(480f);
+		this.ResetTimer(WAIT_SHOW_DELAY);
 		yield break;
 	}
 
@@ -138,7 +138,7 @@ public class UI_CoinShopButton : BaseUIComponent
 		InGameManager.instance.m_uiGoldShopPopup.CoinPopupShow(this.m_ShopData, delegate
 		{
 			this.m_ShopData = null;
-			this.ResetTimer(480f);
+			this.ResetTimer(WAIT_SHOW_DELAY);
 		}, false);
 		int remainTime = this.GetRemainTime();
 		InGameManager.instance.m_uiGoldShopPopup.SetTextRemainTime(remainTime);
@@ -160,7 +160,7 @@ public class UI_CoinShopButton : BaseUIComponent
 			}
 			else
 			{
-				this.ResetTimer(480f);
+				this.ResetTimer(WAIT_SHOW_DELAY);
 			}
 		}
 	}

@@ -18,7 +18,7 @@ public class UI_DecompositionResultItem : BaseUIComponent
 		UILabel resultLabel = base.transform.FindChild("Panel/RewardPopup/Lb_Result").GetComponent<UILabel>();
 		Transform iconBox = null;
 		// Every box starts hidden; only the classes that get filled in are shown again.
-		for (int i = 0; i < 4f; i++)
+		for (int i = 0; i < UI_ICONBOX_MAX_COUNT; i++)
 		{
 			iconBox = base.transform.FindChild("Panel/RewardPopup/UI_IconBox" + i);
 			iconBox.gameObject.SetActive(false);
@@ -72,7 +72,7 @@ public class UI_DecompositionResultItem : BaseUIComponent
 		}
 		// Row width is boxes times box width plus one gap fewer than boxes; with 3 boxes of width
 		// 100 it is 3*100 + 2*26 = 352.
-		float rowWidth = this.m_dicResultInfo.Count * this.m_fImageWidth + (this.m_dicResultInfo.Count - 1) * 26f;
+		float rowWidth = this.m_dicResultInfo.Count * this.m_fImageWidth + (this.m_dicResultInfo.Count - 1) * IMAGE_GAP;
 		// The first centre sits half a row left of zero plus half a box, so the row is centred:
 		// -176 + 50 = -126.
 		float boxX = -(rowWidth * 0.5f) + this.m_fImageWidth * 0.5f;
@@ -86,7 +86,7 @@ public class UI_DecompositionResultItem : BaseUIComponent
 				resultInfo = this.m_dicResultInfo[shownClass];
 				resultInfo.SetPotisionX(boxX);
 				resultInfo.m_kResultObject.SetActive(true);
-				boxX += this.m_fImageWidth + 26f;
+				boxX += this.m_fImageWidth + IMAGE_GAP;
 			}
 		}
 	}
