@@ -37,8 +37,8 @@ public class UI_AutoSkillButton : MonoBehaviour
 		set
 		{
 			// Persisted as 1 or 0 because PlayerPrefs stores ints, not bools.
-			int i = (value == true) ? 1 : 0;
-			PlayerPrefs.SetInt(USE_AUTO_SKILL, i);
+			int storedValue = (value == true) ? 1 : 0;
+			PlayerPrefs.SetInt(USE_AUTO_SKILL, storedValue);
 		}
 	}
 

@@ -115,23 +115,23 @@ public class UI_BossDG_HP : BaseUIComponent {
 		
 		// Scale pulses vertically from 1 to 1.2 over 0.1 s, and the color fades to clear over 0.15
 		// s, on each hit.
-		Vector3 _reVec3 = new Vector3();
-		_reVec3.x = _reVec3.y = _reVec3.z = 1.0f;
-		m_TwnScale.from = _reVec3;
-		_reVec3.x = _reVec3.z = 1.0f;
-		_reVec3.y = 1.2f;
-		m_TwnScale.to = _reVec3;
+		Vector3 scale = new Vector3();
+		scale.x = scale.y = scale.z = 1.0f;
+		m_TwnScale.from = scale;
+		scale.x = scale.z = 1.0f;
+		scale.y = 1.2f;
+		m_TwnScale.to = scale;
 		m_TwnScale.duration = 0.1f;
 		m_TwnScale.ResetToBeginning();
 		m_TwnScale.PlayForward();
 
-		var reColor = new Color( 1.0f, 0.9f, 0.58f, 1.0f );
-		m_TwnColor.from = reColor;
-		reColor.r = 1;
-		reColor.g = 0.9f;
-		reColor.b = 0.58f;
-		reColor.a = 0;
-		m_TwnColor.to = reColor;
+		var gaugeColor = new Color( 1.0f, 0.9f, 0.58f, 1.0f );
+		m_TwnColor.from = gaugeColor;
+		gaugeColor.r = 1;
+		gaugeColor.g = 0.9f;
+		gaugeColor.b = 0.58f;
+		gaugeColor.a = 0;
+		m_TwnColor.to = gaugeColor;
 		m_TwnColor.duration = 0.15f;
 		m_TwnColor.ResetToBeginning();
 		m_TwnColor.PlayForward();

@@ -103,9 +103,9 @@ public class UI_BossDungeonFail : BaseUIComponent
         }
 
         MainManager main = MainManager.instance;
-        PotionCoolDownTimer pc = main.PotionCoolDownTimer;
+        PotionCoolDownTimer potionTimer = main.PotionCoolDownTimer;
         // Potion use is blocked while this screen is up.
-        pc.SetBlock(true);
+        potionTimer.SetBlock(true);
 
         // Sets the countdown that Update polls through CheckExitTimer; it must be set here because
         // the flag can turn on only after the fade that follows.

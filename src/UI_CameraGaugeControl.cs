@@ -173,35 +173,35 @@ public class UI_CameraGaugeControl : BaseUIComponent
 	/// Steps the stored value and clamps it to [m_fMin, m_fMax]. A step that would reach or pass a
 	/// limit lands exactly on that limit.
 	/// </summary>
-	void SetSliderByButton( CameraGauge cgTemp, float fSrcValue, bool bCheckIncrease )
+	void SetSliderByButton( CameraGauge gauge, float fSrcValue, bool bCheckIncrease )
 	{
 		if (bCheckIncrease) 
 		{
-			if( cgTemp.m_fValue +  fSrcValue < cgTemp.m_fMax)
+			if( gauge.m_fValue +  fSrcValue < gauge.m_fMax)
 			{
-				cgTemp.m_fValue 	+= fSrcValue;
+				gauge.m_fValue 	+= fSrcValue;
 			}
 			else
 			{
-				cgTemp.m_fValue 	= cgTemp.m_fMax;
+				gauge.m_fValue 	= gauge.m_fMax;
 			}
 		} 
 		else 
 		{
-			if( cgTemp.m_fValue -  fSrcValue > cgTemp.m_fMin)
+			if( gauge.m_fValue -  fSrcValue > gauge.m_fMin)
 			{
-				cgTemp.m_fValue 	-= fSrcValue;
+				gauge.m_fValue 	-= fSrcValue;
 			}
 			else
 			{
-				cgTemp.m_fValue 	= cgTemp.m_fMin;
+				gauge.m_fValue 	= gauge.m_fMin;
 			}
 		}
 
-		cgTemp.m_label.text 	= cgTemp.m_fValue.ToString();
+		gauge.m_label.text 	= gauge.m_fValue.ToString();
 		// Writes the slider back from the value, so the next LateUpdate maps it to the same number
 		// and leaves the label alone.
-		cgTemp.m_slider.value 	= (cgTemp.m_fValue - cgTemp.m_fMin) / (cgTemp.m_fMax - cgTemp.m_fMin);
+		gauge.m_slider.value 	= (gauge.m_fValue - gauge.m_fMin) / (gauge.m_fMax - gauge.m_fMin);
 
 		// Sends the camera at once rather than waiting for LateUpdate; m_CameraManager is not
 		// null-checked here.

@@ -170,11 +170,11 @@ public class UI_ChangeCharacter : BaseScene
 		
 		Transform trPosition	= transform.FindChild( "UI_FrontPanel/UI_CharacterPosition/Position" );
 		
-		Vector3 tmpPos	= trPosition.localPosition;
+		Vector3 anchorPosition	= trPosition.localPosition;
 		// Pushes the anchor to z = 600 before the model is attached, so the model's position
 		// (0,0,0) sits at that depth.
-		tmpPos.z		= 600f;
-		trPosition.localPosition 	= tmpPos;
+		anchorPosition.z		= 600f;
+		trPosition.localPosition 	= anchorPosition;
 		
 		m_goCharacter.transform.localScale	= Vector3.one * 0.7f;
 		m_goCharacter.transform.parent		= trPosition;

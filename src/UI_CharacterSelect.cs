@@ -227,10 +227,10 @@ public class UI_CharacterSelect : BaseUIComponent
         m_goPanelTitleText = m_tfUIPanel.FindChild("UI_Title_text").gameObject;
         m_goPanelSelect = m_tfUIPanel.FindChild("UI_Select").gameObject;
 
-        Transform  t  = m_tgClass1.transform.FindChild("ComingSoon" );
-        if ( t != null )
+        Transform  comingSoon  = m_tgClass1.transform.FindChild("ComingSoon" );
+        if ( comingSoon != null )
         {
-            t.gameObject.SetActive( false );
+            comingSoon.gameObject.SetActive( false );
         }
         #endregion
                 
@@ -407,16 +407,16 @@ public class UI_CharacterSelect : BaseUIComponent
 
             //카메라 이동
             m_TweenPositionBgCam.transform.localPosition = START_POS_BG_CAM;
-            EventDelegate.Callback ca = CBPos_BgCamDone;
-            UI_Menu.PlayTweenPosition(m_TweenPositionBgCam, m_TweenPositionBgCam.transform.localPosition, Vector3.zero, ca, 0.2f);
+            EventDelegate.Callback onBgCamDone = CBPos_BgCamDone;
+            UI_Menu.PlayTweenPosition(m_TweenPositionBgCam, m_TweenPositionBgCam.transform.localPosition, Vector3.zero, onBgCamDone, 0.2f);
 
             m_TweenPositionCharCam.transform.localPosition = START_POS_CHAR_CAM;
-            EventDelegate.Callback cb = CBPos_CharCamDone;
-            UI_Menu.PlayTweenPosition(m_TweenPositionCharCam, m_TweenPositionCharCam.transform.localPosition, Vector3.zero, cb, 0.2f);
+            EventDelegate.Callback onCharCamDone = CBPos_CharCamDone;
+            UI_Menu.PlayTweenPosition(m_TweenPositionCharCam, m_TweenPositionCharCam.transform.localPosition, Vector3.zero, onCharCamDone, 0.2f);
 
             m_TweenPositionUI.transform.localPosition = START_POS_UI;
-            EventDelegate.Callback cc = CBPos_UIDone;
-            UI_Menu.PlayTweenPosition(m_TweenPositionUI, m_TweenPositionUI.transform.localPosition, Vector3.zero, cc, 0.2f);
+            EventDelegate.Callback onUIDone = CBPos_UIDone;
+            UI_Menu.PlayTweenPosition(m_TweenPositionUI, m_TweenPositionUI.transform.localPosition, Vector3.zero, onUIDone, 0.2f);
 
         }
         else
@@ -450,15 +450,15 @@ public class UI_CharacterSelect : BaseUIComponent
             return;
         }
 
-        EventDelegate.Callback ca = () => { m_TweenPositionBgCam.transform.localPosition = START_POS_BG_CAM; };
-        UI_Menu.PlayTweenPosition(m_TweenPositionBgCam, m_TweenPositionBgCam.transform.localPosition, START_POS_BG_CAM, ca, 0.2f);
+        EventDelegate.Callback onBgCamDone = () => { m_TweenPositionBgCam.transform.localPosition = START_POS_BG_CAM; };
+        UI_Menu.PlayTweenPosition(m_TweenPositionBgCam, m_TweenPositionBgCam.transform.localPosition, START_POS_BG_CAM, onBgCamDone, 0.2f);
 
-        EventDelegate.Callback cb = () => { m_TweenPositionCharCam.transform.localPosition = START_POS_CHAR_CAM; };
-        UI_Menu.PlayTweenPosition(m_TweenPositionCharCam, m_TweenPositionCharCam.transform.localPosition, START_POS_CHAR_CAM, cb, 0.2f);
+        EventDelegate.Callback onCharCamDone = () => { m_TweenPositionCharCam.transform.localPosition = START_POS_CHAR_CAM; };
+        UI_Menu.PlayTweenPosition(m_TweenPositionCharCam, m_TweenPositionCharCam.transform.localPosition, START_POS_CHAR_CAM, onCharCamDone, 0.2f);
 
         // Only the UI tween deactivates the screen and calls _onFinish; the camera tweens just
         // reset position. All three run for 0.2 s.
-        EventDelegate.Callback cc = () =>
+        EventDelegate.Callback onUIDone = () =>
         {
             m_TweenPositionUI.transform.localPosition = START_POS_UI;
             this.gameObject.SetActive(false);
@@ -468,7 +468,7 @@ public class UI_CharacterSelect : BaseUIComponent
                 _onFinish();
             }
         };
-        UI_Menu.PlayTweenPosition(m_TweenPositionUI, m_TweenPositionUI.transform.localPosition, START_POS_UI, cc, 0.2f);
+        UI_Menu.PlayTweenPosition(m_TweenPositionUI, m_TweenPositionUI.transform.localPosition, START_POS_UI, onUIDone, 0.2f);
 
         // Loaded models are destroyed at once, while the slide-out tweens are still running.
         RemoveLoadedCharObj();

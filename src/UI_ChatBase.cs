@@ -14,8 +14,8 @@ public class UI_ChatBase : MonoBehaviour
 			ChatMessage chatMessage = LitJson.JsonMapper.ToObject<ChatMessage>(urlAtPosition);
 			if (chatMessage.Sender != PlayerManager.instance.GetMyPlayerInfo().strName)
 			{
-				UI_Chat_User uI_Chat_User = (UI_Chat_User)SceneManager.instance.SetUIComponent(SceneManager.eCOMPONENT.Chat_User);
-				uI_Chat_User.Init(chatMessage);
+				UI_Chat_User chatUserPopup = (UI_Chat_User)SceneManager.instance.SetUIComponent(SceneManager.eCOMPONENT.Chat_User);
+				chatUserPopup.Init(chatMessage);
 			}
 		}
 	}

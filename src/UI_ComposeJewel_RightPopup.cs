@@ -53,8 +53,8 @@ public class UI_ComposeJewel_RightPopup : UI_Inventory_ItemPopup
 	/// </summary>
 	private void ClickRegistration(ItemData itemData)
 	{
-		UI_Composition ui_Composition = (UI_Composition)SceneManager.instance.GetUIComponent(SceneManager.eCOMPONENT.Composition);
-		ui_Composition.Insert(itemData);
+		UI_Composition compositionWindow = (UI_Composition)SceneManager.instance.GetUIComponent(SceneManager.eCOMPONENT.Composition);
+		compositionWindow.Insert(itemData);
 		SceneManager.instance.DeleteUIComponent(SceneManager.eCOMPONENT.ComposeJewel_RightPopup);
 	}
 

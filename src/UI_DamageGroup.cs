@@ -144,8 +144,8 @@ public class UI_DamageGroup : MonoBehaviour
         }
         // The point is projected to the main camera's viewport and back out through the UI camera.
         // z is dropped so it lies on the UI plane.
-        Vector3 v = m_uiCamera.ViewportToWorldPoint(Camera.main.WorldToViewportPoint(m_OriginPosition + new Vector3(0, m_fHeight, 0)));
-        Vector3 vecNew = new Vector3(v.x, v.y, 0);
+        Vector3 uiPoint = m_uiCamera.ViewportToWorldPoint(Camera.main.WorldToViewportPoint(m_OriginPosition + new Vector3(0, m_fHeight, 0)));
+        Vector3 vecNew = new Vector3(uiPoint.x, uiPoint.y, 0);
 
         transform.position = vecNew;
     }

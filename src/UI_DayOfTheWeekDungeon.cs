@@ -63,7 +63,7 @@ public class UI_DayOfTheWeekDungeon : BaseScene
 		SceneManager.instance.SetUIComponent(SceneManager.eCOMPONENT.BackButton);
 		SceneManager.instance.SetUIComponent(SceneManager.eCOMPONENT.TopInfo);
 		UtilManager.instance.SetTicketPointUI(eTICKETPOINT_STATE.eVIEW_AP);
-		Transform transform = base.transform.FindChild("UI_Left/UI_DayOfTheWeekTab");
+		Transform panel = base.transform.FindChild("UI_Left/UI_DayOfTheWeekTab");
 		// One toggle per weekday; tab index i is cast straight to DayoftheWeek, so child
 		// Tg_Day0..Tg_Day6 must follow the enum order.
 		this.m_tgDayOfTheWeekList = new List<UIToggle>(7);
@@ -71,24 +71,24 @@ public class UI_DayOfTheWeekDungeon : BaseScene
 		{
 			stringBuilder.Remove(0, stringBuilder.Length);
 			stringBuilder.AppendFormat("Tg_Day{0}", i);
-			this.m_tgDayOfTheWeekList.Add(transform.FindChild(stringBuilder.ToString()).GetComponent<UIToggle>());
+			this.m_tgDayOfTheWeekList.Add(panel.FindChild(stringBuilder.ToString()).GetComponent<UIToggle>());
 			EventDelegate.Add(this.m_tgDayOfTheWeekList[i].onChange, new EventDelegate.Callback(this.DayOfTheWeekTabChange));
 		}
 		// Day tabs start with colliders off; they only take clicks after the change button enables
 		// them.
 		this.DayOfTheWeekTabToggleEnable(false);
-		this.m_spDayOfTheWeekEffect = transform.FindChild("Sp_Effect").GetComponent<UISprite>();
+		this.m_spDayOfTheWeekEffect = panel.FindChild("Sp_Effect").GetComponent<UISprite>();
 		this.m_spDayOfTheWeekEffect.gameObject.SetActive(false);
-		transform = base.transform.FindChild("UI_Left/UI_DayOftheWeekSelectDay");
-		this.m_lbSelectDay = transform.FindChild("UI_TabContents/Lb_SelectDay").GetComponent<UILabel>();
-		this.m_lbSelectFreePassCount = transform.FindChild("UI_TabContents/Lb_FreePassCountValue").GetComponent<UILabel>();
-		this.m_lbMyAttack = transform.FindChild("UI_TabContents/Lb_AttackValue").GetComponent<UILabel>();
-		this.m_lbMyHP = transform.FindChild("UI_TabContents/Lb_HPValue").GetComponent<UILabel>();
-		UILabel levelLabel = transform.FindChild("UI_TabContents/Sp_MyLevel/Lb_MyLevel").GetComponent<UILabel>();
+		panel = base.transform.FindChild("UI_Left/UI_DayOftheWeekSelectDay");
+		this.m_lbSelectDay = panel.FindChild("UI_TabContents/Lb_SelectDay").GetComponent<UILabel>();
+		this.m_lbSelectFreePassCount = panel.FindChild("UI_TabContents/Lb_FreePassCountValue").GetComponent<UILabel>();
+		this.m_lbMyAttack = panel.FindChild("UI_TabContents/Lb_AttackValue").GetComponent<UILabel>();
+		this.m_lbMyHP = panel.FindChild("UI_TabContents/Lb_HPValue").GetComponent<UILabel>();
+		UILabel levelLabel = panel.FindChild("UI_TabContents/Sp_MyLevel/Lb_MyLevel").GetComponent<UILabel>();
 		levelLabel.text = UserManager.instance.m_CurPlayingCharInfo.playerInfo.level.ToString();
-		this.m_OptAtkArr = transform.FindChild("UI_TabContents/Sp_AttackArr").GetComponent<UISprite>();
-		this.m_OptHPArr = transform.FindChild("UI_TabContents/Sp_HPArr").GetComponent<UISprite>();
-		this.m_btDayOfTheWeekChange = transform.FindChild("UI_TabContents/Bt_DayOfTheWeekChange").GetComponent<UIButton>();
+		this.m_OptAtkArr = panel.FindChild("UI_TabContents/Sp_AttackArr").GetComponent<UISprite>();
+		this.m_OptHPArr = panel.FindChild("UI_TabContents/Sp_HPArr").GetComponent<UISprite>();
+		this.m_btDayOfTheWeekChange = panel.FindChild("UI_TabContents/Bt_DayOfTheWeekChange").GetComponent<UIButton>();
 		EventDelegate.Add(this.m_btDayOfTheWeekChange.onClick, delegate
 		{
 			this.DayOfTheWeekChangeClick();
@@ -102,34 +102,34 @@ public class UI_DayOfTheWeekDungeon : BaseScene
 		{
 			stringBuilder.Remove(0, stringBuilder.Length);
 			stringBuilder.AppendFormat("UI_SelectDifficulty/UI_LevelOfDifficulty{0}/Lb_RecommendAttackValue", j);
-			this.m_lbLevelOfDifficultyAttackList.Add(transform.FindChild(stringBuilder.ToString()).GetComponent<UILabel>());
+			this.m_lbLevelOfDifficultyAttackList.Add(panel.FindChild(stringBuilder.ToString()).GetComponent<UILabel>());
 			stringBuilder.Remove(0, stringBuilder.Length);
 			stringBuilder.AppendFormat("UI_SelectDifficulty/UI_LevelOfDifficulty{0}/Lb_RecommendHPValue", j);
-			this.m_lbLevelOfDifficultyHPList.Add(transform.FindChild(stringBuilder.ToString()).GetComponent<UILabel>());
+			this.m_lbLevelOfDifficultyHPList.Add(panel.FindChild(stringBuilder.ToString()).GetComponent<UILabel>());
 			stringBuilder.Remove(0, stringBuilder.Length);
 			stringBuilder.AppendFormat("UI_SelectDifficulty/Tg_LevelOfDifficulty{0}", j);
-			this.m_tgLevelOfDifficultySelectList.Add(transform.FindChild(stringBuilder.ToString()).GetComponent<UIToggle>());
+			this.m_tgLevelOfDifficultySelectList.Add(panel.FindChild(stringBuilder.ToString()).GetComponent<UIToggle>());
 			EventDelegate.Add(this.m_tgLevelOfDifficultySelectList[j].onChange, new EventDelegate.Callback(this.LevelOfDifficultyTabChange));
 		}
-		transform = base.transform.FindChild("UI_Right");
-		this.m_lbStageName = transform.FindChild("Lb_StageName").GetComponent<UILabel>();
-		this.m_lbStageDescription = transform.FindChild("Lb_StageDescription").GetComponent<UILabel>();
-		this.m_lbBuffItemDescription = transform.FindChild("Lb_BuffItemDescription").GetComponent<UILabel>();
+		panel = base.transform.FindChild("UI_Right");
+		this.m_lbStageName = panel.FindChild("Lb_StageName").GetComponent<UILabel>();
+		this.m_lbStageDescription = panel.FindChild("Lb_StageDescription").GetComponent<UILabel>();
+		this.m_lbBuffItemDescription = panel.FindChild("Lb_BuffItemDescription").GetComponent<UILabel>();
 		this.m_lbBuffItemDescription.text = "버프아이템을 선택해 주세요.";
 		CharacterLobbyInfo cCharInfo = UserManager.instance.m_CurPlayingCharInfo;
 		// Index 2 of gModeName is the key for this mode's mini shop data; the same key is read in
 		// ClickStart to save it.
 		string key = cCharInfo.gModeName[2];
 		cCharInfo.LoadMiniShopBoughtData(key);
-		this.m_btBag = transform.FindChild("Bt_Bag").GetComponent<UIButton>();
+		this.m_btBag = panel.FindChild("Bt_Bag").GetComponent<UIButton>();
 		EventDelegate.Set(this.m_btBag.onClick, new EventDelegate.Callback(this.ClickInventory));
-		this.m_btSkill = transform.FindChild("Bt_Skill").GetComponent<UIButton>();
+		this.m_btSkill = panel.FindChild("Bt_Skill").GetComponent<UIButton>();
 		EventDelegate.Set(this.m_btSkill.onClick, new EventDelegate.Callback(this.ClickSkill));
-		this.m_btStart = transform.FindChild("Bt_Start").GetComponent<UIButton>();
+		this.m_btStart = panel.FindChild("Bt_Start").GetComponent<UIButton>();
 		EventDelegate.Set(this.m_btStart.onClick, new EventDelegate.Callback(this.ClickStart));
-		this.m_spClearReward = transform.FindChild("Sp_ClearReward").GetComponent<UISprite>();
+		this.m_spClearReward = panel.FindChild("Sp_ClearReward").GetComponent<UISprite>();
 		this.m_lbClearRewardValue = this.m_spClearReward.transform.FindChild("Lb_Value").GetComponent<UILabel>();
-		this.m_lbRewardValue = transform.FindChild("Lb_RewardValue").GetComponent<UILabel>();
+		this.m_lbRewardValue = panel.FindChild("Lb_RewardValue").GetComponent<UILabel>();
 		// The first visit shows today; later visits restore the last chosen weekday. The flag is
 		// set before DataSetting so the branch flips only once.
 		if (DayOfTheWeekDungeonManager.instance.bFirstDayOfTheWeek)
@@ -400,11 +400,11 @@ public class UI_DayOfTheWeekDungeon : BaseScene
 		{
 			if (!DayOfTheWeekDungeonManager.instance.bFreePassUse)
 			{
-				CharacterLobbyInfo m_CurPlayingCharInfo = UserManager.instance.m_CurPlayingCharInfo;
-				string key = m_CurPlayingCharInfo.gModeName[2];
+				CharacterLobbyInfo charInfo = UserManager.instance.m_CurPlayingCharInfo;
+				string key = charInfo.gModeName[2];
 				// Buff selections are saved only on the free entry; paid entries go through the
 				// popup callback, which does not save them.
-				m_CurPlayingCharInfo.SaveMiniShopBoughtData(key);
+				charInfo.SaveMiniShopBoughtData(key);
 				this.SendEnterDayDungeon();
 				return;
 			}

@@ -61,11 +61,11 @@ public class UI_Decomposition : BaseUIComponent
 		{
 			// The slot component is added here rather than found, so this relies on Awake running
 			// once per object.
-			UI_Inventory_EquipedSlot ui_Inventory_EquipedSlot = base.transform.Find("UI_Info/UI_Materials/UI_Slot" + i).gameObject.AddComponent<UI_Inventory_EquipedSlot>();
-			ui_Inventory_EquipedSlot.Init(null, null, UI_Inventory_EquipedSlot.eSET.NONE);
-			this.m_slots[i] = ui_Inventory_EquipedSlot;
+			UI_Inventory_EquipedSlot slot = base.transform.Find("UI_Info/UI_Materials/UI_Slot" + i).gameObject.AddComponent<UI_Inventory_EquipedSlot>();
+			slot.Init(null, null, UI_Inventory_EquipedSlot.eSET.NONE);
+			this.m_slots[i] = slot;
 			// Effect list index i matches slot index i; SetResult uses the same index for both.
-			this.m_goMaterialEffects.Add(ui_Inventory_EquipedSlot.transform.Find("UI_FX_04").gameObject);
+			this.m_goMaterialEffects.Add(slot.transform.Find("UI_FX_04").gameObject);
 			this.m_goMaterialEffects[i].SetActive(false);
 		}
 		this.m_goRunEffect = base.transform.Find("UI_FX_01").gameObject;
@@ -167,8 +167,8 @@ public class UI_Decomposition : BaseUIComponent
 	/// </summary>
 	private void ClickInvenItem(ItemData itemData)
 	{
-		UI_ItemPopup ui_ItemPopup = (UI_ItemPopup)SceneManager.instance.SetUIComponent(SceneManager.eCOMPONENT.ItemPopup);
-		ui_ItemPopup.Init(itemData, new UI_Inventory_ItemPopup.eBUTTON[]
+		UI_ItemPopup itemPopup = (UI_ItemPopup)SceneManager.instance.SetUIComponent(SceneManager.eCOMPONENT.ItemPopup);
+		itemPopup.Init(itemData, new UI_Inventory_ItemPopup.eBUTTON[]
 		{
 			UI_Inventory_ItemPopup.eBUTTON.REGIST_DECOMPOSITION
 		}, UI_Inventory_ItemPopup.eCOMPARE.OFF);

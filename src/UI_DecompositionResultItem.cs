@@ -52,10 +52,10 @@ public class UI_DecompositionResultItem : BaseUIComponent
 				// Slots are taken in order of first sight, so more distinct classes than the four
 				// IconBox children makes FindChild return null.
 				resultInfo.m_kResultObject = base.transform.FindChild("Panel/RewardPopup/UI_IconBox" + nextSlot).gameObject;
-				Transform transform = resultInfo.m_kResultObject.transform;
-				resultInfo.m_kIconSprite = transform.FindChild("Sp_IconBox/Sp_Icon").GetComponent<UISprite>();
-				resultInfo.m_kNameLabel = transform.FindChild("Sp_IconBox/Lb_Name").GetComponent<UILabel>();
-				resultInfo.m_kCountLabel = transform.FindChild("Sp_IconBox/Lb_Count").GetComponent<UILabel>();
+				Transform iconBoxTransform = resultInfo.m_kResultObject.transform;
+				resultInfo.m_kIconSprite = iconBoxTransform.FindChild("Sp_IconBox/Sp_Icon").GetComponent<UISprite>();
+				resultInfo.m_kNameLabel = iconBoxTransform.FindChild("Sp_IconBox/Lb_Name").GetComponent<UILabel>();
+				resultInfo.m_kCountLabel = iconBoxTransform.FindChild("Sp_IconBox/Lb_Count").GetComponent<UILabel>();
 				UISprite kIconSprite = resultInfo.m_kIconSprite;
 				kIconSprite.atlas = ResourceManager.instance.GetAtlas(itemData.AtlasName);
 				kIconSprite.spriteName = itemData.SpriteName;

@@ -92,12 +92,12 @@ public class UI_Decomposition_Content : MonoBehaviour
 		{
 			this.m_goSocket[i].SetActive(false);
 		}
-		for (uint num = 0u; num < itemData.SocketCount; num += 1u)
+		for (uint socketIndex = 0u; socketIndex < itemData.SocketCount; socketIndex += 1u)
 		{
-			this.m_goSocket[(int)num].SetActive(true);
+			this.m_goSocket[(int)socketIndex].SetActive(true);
 			// m_jewels must have at least SocketCount entries; a null entry means the socket is
 			// empty.
-			this.m_goJewel[(int)num].SetActive(itemData.m_jewels[(int)num] != null);
+			this.m_goJewel[(int)socketIndex].SetActive(itemData.m_jewels[(int)socketIndex] != null);
 		}
 		this.m_spGrade.spriteName = "img_info_rank_" + itemData.Grade.ToString().ToUpper();
 		this.m_spGrade.gameObject.SetActive(true);

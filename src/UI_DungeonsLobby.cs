@@ -165,11 +165,11 @@ public class UI_DungeonsLobby : BaseUIComponent
 			this.ClickDifficulty(this.m_LODToggle[3]);
 		});
 		// Restores the saved difficulty; the saved level must be 0 to 3 for this index.
-		UIToggle uitoggle = this.m_LODToggle[MainManager.instance.DailyEnchantDungeonSelectedLevel];
-		uitoggle.value = true;
+		UIToggle savedToggle = this.m_LODToggle[MainManager.instance.DailyEnchantDungeonSelectedLevel];
+		savedToggle.value = true;
 		// Called directly so reward text updates even when the toggle already held this value and
 		// no change event fires.
-		this.ClickDifficulty(uitoggle);
+		this.ClickDifficulty(savedToggle);
 		this.SetEnchantDGRewardText();
 	}
 

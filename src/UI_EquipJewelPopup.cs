@@ -30,7 +30,7 @@ public class UI_EquipJewelPopup : BaseUIComponent
 	public void Init(ItemData itemData, int nSlot)
 	{
 		GameObject table = base.transform.Find("UI_Table").gameObject;
-		KSTableUtil kstableUtil = table.AddComponent<KSTableUtil>();
+		KSTableUtil tableUtil = table.AddComponent<KSTableUtil>();
 		GameObject noneLabel = base.transform.FindChild("Lb_None").gameObject;
 		this.m_jewelInInventory = new List<ItemData>();
 		int subKind = 0;
@@ -62,7 +62,7 @@ public class UI_EquipJewelPopup : BaseUIComponent
 			noneLabel.SetActive(false);
 			okLock.SetActive(false);
 			okButton.gameObject.SetActive(true);
-			kstableUtil.SetInit(new UIWrapContent.OnInitializeItem(this.InitContent), this.m_jewelInInventory.Count);
+			tableUtil.SetInit(new UIWrapContent.OnInitializeItem(this.InitContent), this.m_jewelInInventory.Count);
 		}
 		else
 		{
@@ -80,28 +80,28 @@ public class UI_EquipJewelPopup : BaseUIComponent
 		for (int i = 0; i < 2; i++)
 		{
 			Transform cell = go.transform.Find("UI_Content" + i);
-			UI_EquipJewelPopup_Content ui_EquipJewelPopup_Content = cell.GetComponent<UI_EquipJewelPopup_Content>();
-			if (ui_EquipJewelPopup_Content == null)
+			UI_EquipJewelPopup_Content content = cell.GetComponent<UI_EquipJewelPopup_Content>();
+			if (content == null)
 			{
-				ui_EquipJewelPopup_Content = cell.gameObject.AddComponent<UI_EquipJewelPopup_Content>();
+				content = cell.gameObject.AddComponent<UI_EquipJewelPopup_Content>();
 				// Components are kept once per cell object; reused cells are not added again.
-				this.m_contents.Add(ui_EquipJewelPopup_Content);
+				this.m_contents.Add(content);
 			}
 			int jewelIndex = nRealIndex * 2 + i;
 			if (jewelIndex < this.m_jewelInInventory.Count)
 			{
 				ItemData jewel = this.m_jewelInInventory[jewelIndex];
-				ui_EquipJewelPopup_Content.Init(jewel, jewelIndex, delegate()
+				content.Init(jewel, jewelIndex, delegate()
 				{
-					this.ClickJewel(jewel, ui_EquipJewelPopup_Content);
+					this.ClickJewel(jewel, content);
 				});
-				ui_EquipJewelPopup_Content.gameObject.SetActive(true);
+				content.gameObject.SetActive(true);
 				// m_nSelectedIndex starts at 0, so the first jewel is checked before any tap.
-				ui_EquipJewelPopup_Content.SetCheck(jewelIndex == this.m_nSelectedIndex);
+				content.SetCheck(jewelIndex == this.m_nSelectedIndex);
 			}
 			else
 			{
-				ui_EquipJewelPopup_Content.gameObject.SetActive(false);
+				content.gameObject.SetActive(false);
 			}
 		}
 	}

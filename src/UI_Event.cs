@@ -117,10 +117,10 @@ public class UI_Event : BaseUIComponent
             int nDayIndex = nGropDayIndex + 1;
             Transform RunningAttendReward = m_RunningAttendReward.transform.FindChild("Go_AttendDayReward_" + nDayIndex);
 
-            RunningAttendReward_Contents m_RunningAttendReward_Contents = new RunningAttendReward_Contents();
-            m_RunningAttendReward_Contents.Initialize(RunningAttendReward);
-            m_RunningAttendReward_Contents.InitComponents(nDayIndex, false, null);
-            m_RunningAttendRewardContents.Add(m_RunningAttendReward_Contents);
+            RunningAttendReward_Contents contents = new RunningAttendReward_Contents();
+            contents.Initialize(RunningAttendReward);
+            contents.InitComponents(nDayIndex, false, null);
+            m_RunningAttendRewardContents.Add(contents);
         }
     }
     void Init_GetRunningAttendReward()
@@ -212,10 +212,10 @@ public class UI_Event : BaseUIComponent
             int nDay = nDayCount + 1;
             Transform MonthAttendReward = m_ADayAttendReward.transform.FindChild("Go_AttendDayReward_" + nDay).transform;
 
-            AdayAttendReward_Contents m_MonthAttendReward_Contents = new AdayAttendReward_Contents();
-            m_MonthAttendReward_Contents.Initialize(MonthAttendReward);
-            m_MonthAttendReward_Contents.InitComponents(nDay, false, null);
-            m_ADayAttendRewardContents.Add(m_MonthAttendReward_Contents);
+            AdayAttendReward_Contents contents = new AdayAttendReward_Contents();
+            contents.Initialize(MonthAttendReward);
+            contents.InitComponents(nDay, false, null);
+            m_ADayAttendRewardContents.Add(contents);
         }
     }
 

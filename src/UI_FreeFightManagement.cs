@@ -103,8 +103,8 @@ public class UI_FreeFightManagement : BaseScene
             m_nTime = ts.Seconds;
             // Example: a span of 1 day 2:03:04 shows Days as 1 and the rest padded to two digits,
             // 02, 03 and 04.
-            string Final = string.Format("초기화까지 남은시간 : {0}일 {1}시간 {2}분 {3}초", ts.Days, ts.Hours.ToString("00"), ts.Minutes.ToString("00"), ts.Seconds.ToString("00"));
-            m_lbRemainTime.text = Final;
+            string remainText = string.Format("초기화까지 남은시간 : {0}일 {1}시간 {2}분 {3}초", ts.Days, ts.Hours.ToString("00"), ts.Minutes.ToString("00"), ts.Seconds.ToString("00"));
+            m_lbRemainTime.text = remainText;
         }
     }
 

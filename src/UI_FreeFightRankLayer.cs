@@ -30,13 +30,13 @@ public class UI_FreeFightRankLayer : MonoBehaviour
         // An empty list leaves the table empty.
         for (int i = 0; i < rankingInfos.Count; ++i)
         {
-            var Con = GameObject.Instantiate(goContent).AddComponent<UI_PvpLeagueLayer.Content>();
-            Con.gameObject.SetActive(true);
+            var row = GameObject.Instantiate(goContent).AddComponent<UI_PvpLeagueLayer.Content>();
+            row.gameObject.SetActive(true);
             // localScale is reset after parenting so each row keeps unit scale under the table;
             // Reposition then lays the rows out.
-            Con.transform.parent = AchieveTable.transform;
-            Con.transform.localScale = Vector3.one;            
-            Con.Init(rankingInfos[i]);
+            row.transform.parent = AchieveTable.transform;
+            row.transform.localScale = Vector3.one;            
+            row.Init(rankingInfos[i]);
         }
         AchieveTable.Reposition();
     }

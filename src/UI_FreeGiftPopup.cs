@@ -80,8 +80,8 @@ public class UI_FreeGiftPopup : BaseUIComponent {
 
             // Hide before the ad plays so the popup is not left on screen under or after the ad.
             Hide();
-            SOLVITIX.AdsMgr.Instance.Show(m_eAdsType, delegate(bool b) {
-                if (b) {
+            SOLVITIX.AdsMgr.Instance.Show(m_eAdsType, delegate(bool bSuccess) {
+                if (bSuccess) {
                     // The reward request is sent only when the ad reports success, using the drop
                     // type and value stored by the last Show or ShowInit call.
                     NetworkManager.instance.networkSender.SendTakeFreeGiftReq(m_FreeGiftInfo);

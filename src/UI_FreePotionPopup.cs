@@ -108,12 +108,12 @@ public class UI_FreePotionPopup : UI_Shop {
             dropType = eDROP_TYPE.NONE;
         }
 
-        SOLVITIX.AdsMgr.Instance.Show(eAdsType, delegate(bool b) {
+        SOLVITIX.AdsMgr.Instance.Show(eAdsType, delegate(bool bSuccess) {
             // Hide runs whether or not the ad succeeded; the gift popup only opens on success,
             // taking over both callbacks.
             Hide();
 
-            if (b) {
+            if (bSuccess) {
                 InGameManager.instance.m_uiFreeGiftPopup.Show(UI_FreeGiftPopup.eTYPE.GET, dropType, 1, eAdsType,  m_onOK, m_onCancel);
 
                 if (m_ePotionKind == PotionData.ePOTION_KIND.ATTACK) {

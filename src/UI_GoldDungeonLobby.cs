@@ -62,15 +62,15 @@ public class UI_GoldDungeonLobby : BaseScene
 
 		for(int i = 0; i < 4; ++i)
 		{
-			UIToggle m_tgBuffItem = transform.Find ("UI_RightInfo/UI_BuffItemInfo/Slot" + i + "/Tg_Slot").GetComponent<UIToggle>();
+			UIToggle tgBuffItem = transform.Find ("UI_RightInfo/UI_BuffItemInfo/Slot" + i + "/Tg_Slot").GetComponent<UIToggle>();
 
 			// Copied per loop so each toggle's delegate keeps its own slot index.
 			int nIndex = i;
 
 			// Add, not Set: calling this again stacks another handler on each toggle.
-			EventDelegate.Add (m_tgBuffItem.onChange, delegate()
+			EventDelegate.Add (tgBuffItem.onChange, delegate()
 				{
-					ChangeBuffItemInfo(md, nIndex, lbItemInfo, m_tgBuffItem, m_tgBuffItem.value);
+					ChangeBuffItemInfo(md, nIndex, lbItemInfo, tgBuffItem, tgBuffItem.value);
 				});
 		}
 	}
