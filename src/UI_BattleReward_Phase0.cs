@@ -199,15 +199,15 @@ public class UI_BattleReward_Phase0 : MonoBehaviour {
 				m_slots[i].m_lbName.text	= item.ItemNameId;
 				
 				if( item.ItemKind == ItemData.eITEM_KIND.EQUIP ) {
-					float nUpgradeValue = ItemManager.instance.GetUpgradedValue( item, item.enchantLevel );
+					float fUpgradeValue = ItemManager.instance.GetUpgradedValue( item, item.enchantLevel );
 
 					switch( item.ItemSubKind ) {	
 						case ItemData.eITEM_SUB_KIND.HAND_LEFT : 
 						case ItemData.eITEM_SUB_KIND.HAND_RIGHT : {							
-							m_slots[i].m_lbValue.text = string.Format( "{0} ~ {1}", (int)( item.fITEM_FIX_ATTACK_MIN + nUpgradeValue ), (int)( item.fITEM_FIX_ATTACK_MAX + nUpgradeValue ) );
+							m_slots[i].m_lbValue.text = string.Format( "{0} ~ {1}", (int)( item.fITEM_FIX_ATTACK_MIN + fUpgradeValue ), (int)( item.fITEM_FIX_ATTACK_MAX + fUpgradeValue ) );
 						} break;
 						default : {
-							m_slots[i].m_lbValue.text = string.Format( "{0}", ( item.fITEM_FIX_MAX_HP + nUpgradeValue ) );
+							m_slots[i].m_lbValue.text = string.Format( "{0}", ( item.fITEM_FIX_MAX_HP + fUpgradeValue ) );
 						} break;
 					}
 				}
@@ -245,15 +245,15 @@ public class UI_BattleReward_Phase0 : MonoBehaviour {
 				m_slots[i].m_lbName.text		= m_rewardItems[nRandomIndex].ItemNameId;
 				
 				if( m_rewardItems[nRandomIndex].ItemKind == ItemData.eITEM_KIND.EQUIP ) {
-					float nUpgradeValue = ItemManager.instance.GetUpgradedValue( m_rewardItems[nRandomIndex], m_rewardItems[nRandomIndex].enchantLevel );
+					float fUpgradeValue = ItemManager.instance.GetUpgradedValue( m_rewardItems[nRandomIndex], m_rewardItems[nRandomIndex].enchantLevel );
 
 					switch( m_rewardItems[nRandomIndex].ItemSubKind ) {	
 						case ItemData.eITEM_SUB_KIND.HAND_LEFT : 
 						case ItemData.eITEM_SUB_KIND.HAND_RIGHT : {							
-							m_slots[i].m_lbValue.text = string.Format( "{0} ~ {1}", (int)( m_rewardItems[nRandomIndex].fITEM_FIX_ATTACK_MIN + nUpgradeValue ), (int)( m_rewardItems[nRandomIndex].fITEM_FIX_ATTACK_MAX + nUpgradeValue ) );
+							m_slots[i].m_lbValue.text = string.Format( "{0} ~ {1}", (int)( m_rewardItems[nRandomIndex].fITEM_FIX_ATTACK_MIN + fUpgradeValue ), (int)( m_rewardItems[nRandomIndex].fITEM_FIX_ATTACK_MAX + fUpgradeValue ) );
 						} break;
 						default : {
-							m_slots[i].m_lbValue.text = string.Format( "{0}", ( m_rewardItems[nRandomIndex].fITEM_FIX_MAX_HP + nUpgradeValue ) );
+							m_slots[i].m_lbValue.text = string.Format( "{0}", ( m_rewardItems[nRandomIndex].fITEM_FIX_MAX_HP + fUpgradeValue ) );
 						} break;
 					}
 				}

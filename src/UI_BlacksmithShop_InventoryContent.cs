@@ -78,7 +78,7 @@ public class UI_BlacksmithShop_InventoryContent : MonoBehaviour {
     }
 
     private void SetItemData(ItemData itemData, EventDelegate.Callback callBack) {
-        double iNeedGold = InGameItemManager.instance.GetLevelUpPrice(itemData);
+        double levelUpPrice = InGameItemManager.instance.GetLevelUpPrice(itemData);
         Color itemGradeColor = ItemManager.instance.GetColorOfGrade(itemData.Grade);
         m_spItem.atlas = ResourceManager.instance.GetAtlas(itemData.AtlasName);
         m_spItem.spriteName = itemData.SpriteName;
@@ -148,7 +148,7 @@ public class UI_BlacksmithShop_InventoryContent : MonoBehaviour {
             if(itemData.m_eState == blame_messages.ItemStatus.ENCHANT) {
                 // When gold drops below the level-up price during a held enchant, the repeat
                 // coroutine is stopped and the press flag cleared.
-                if(PlayerManager.instance.m_PlayerInfo[PlayerManager.MYPLAYER_INDEX].gold < iNeedGold) {
+                if(PlayerManager.instance.m_PlayerInfo[PlayerManager.MYPLAYER_INDEX].gold < levelUpPrice) {
                     //다른상황에서 비활성화를 할때
                     if(m_itemUpgrade_PressBool == true) {
                         base.StopAllCoroutines();
@@ -158,21 +158,21 @@ public class UI_BlacksmithShop_InventoryContent : MonoBehaviour {
             }
 
             // A grade not listed leaves the back sprite name empty.
-            string sprite_abil1 = string.Empty;
+            string gradeSpriteName = string.Empty;
             switch(itemData.Grade) {
-                case ItemData.eGRADE.IMMORTAL: sprite_abil1 = "ico_grade_immortal"; break;
-                case ItemData.eGRADE.MYTH: sprite_abil1 = "ico_grade_myth"; break;
-                case ItemData.eGRADE.LEGEND: sprite_abil1 = "ico_grade_legend"; break;
-                case ItemData.eGRADE.ANCIENT: sprite_abil1 = "ico_grade_ancient"; break;
-                case ItemData.eGRADE.HERO: sprite_abil1 = "ico_grade_hero"; break;
-                case ItemData.eGRADE.RARE: sprite_abil1 = "ico_grade_rare"; break;
-                case ItemData.eGRADE.PREMIUM: sprite_abil1 = "ico_grade_premium"; break;
-                case ItemData.eGRADE.NORMAL: sprite_abil1 = "ico_grade_normal"; break;
+                case ItemData.eGRADE.IMMORTAL: gradeSpriteName = "ico_grade_immortal"; break;
+                case ItemData.eGRADE.MYTH: gradeSpriteName = "ico_grade_myth"; break;
+                case ItemData.eGRADE.LEGEND: gradeSpriteName = "ico_grade_legend"; break;
+                case ItemData.eGRADE.ANCIENT: gradeSpriteName = "ico_grade_ancient"; break;
+                case ItemData.eGRADE.HERO: gradeSpriteName = "ico_grade_hero"; break;
+                case ItemData.eGRADE.RARE: gradeSpriteName = "ico_grade_rare"; break;
+                case ItemData.eGRADE.PREMIUM: gradeSpriteName = "ico_grade_premium"; break;
+                case ItemData.eGRADE.NORMAL: gradeSpriteName = "ico_grade_normal"; break;
             }
 
             m_kItemSlotButtonSprite.color = itemGradeColor;
             m_kItemSlotBackSprite.color = new Color(1f, 1f, 1f);
-            m_kItemSlotBackSprite.spriteName = sprite_abil1;
+            m_kItemSlotBackSprite.spriteName = gradeSpriteName;
         }
     }
     private void SetToughen(ItemData itemData, UILabel lbToughen) {

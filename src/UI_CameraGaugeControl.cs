@@ -56,49 +56,49 @@ public class UI_CameraGaugeControl : BaseUIComponent
 
 		// One button press moves a gauge by 0.02 in value units, which is 0.002 of a slider's
 		// 0..10 span.
-		float fSrcValue = 0.02f;
+		float fStep = 0.02f;
 		UIButton btIncrease = transform.Find ("Distance/Bt_Increase").GetComponent<UIButton> ();
 		EventDelegate.Set (btIncrease.onClick, () => 
 			{
-				SetSliderByButton( m_cgDistance, fSrcValue, true );
+				SetSliderByButton( m_cgDistance, fStep, true );
 			});
 		UIButton btDecrease = transform.Find ("Distance/Bt_Decrease").GetComponent<UIButton> ();
 		EventDelegate.Set (btDecrease.onClick, () => 
 			{
-				SetSliderByButton( m_cgDistance, fSrcValue, false );
+				SetSliderByButton( m_cgDistance, fStep, false );
 			});
 
 		btIncrease = transform.Find ("Height/Bt_Increase").GetComponent<UIButton> ();
 		EventDelegate.Set (btIncrease.onClick, () => 
 			{
-				SetSliderByButton( m_cgHeight, fSrcValue, true );
+				SetSliderByButton( m_cgHeight, fStep, true );
 			});
 		btDecrease = transform.Find ("Height/Bt_Decrease").GetComponent<UIButton> ();
 		EventDelegate.Set (btDecrease.onClick, () => 
 			{
-				SetSliderByButton( m_cgHeight, fSrcValue, false );
+				SetSliderByButton( m_cgHeight, fStep, false );
 			});
 
 		btIncrease = transform.Find ("Width/Bt_Increase").GetComponent<UIButton> ();
 		EventDelegate.Set (btIncrease.onClick, () => 
 			{
-				SetSliderByButton( m_cgWidth, fSrcValue, true );
+				SetSliderByButton( m_cgWidth, fStep, true );
 			});
 		btDecrease = transform.Find ("Width/Bt_Decrease").GetComponent<UIButton> ();
 		EventDelegate.Set (btDecrease.onClick, () => 
 			{
-				SetSliderByButton( m_cgWidth, fSrcValue, false );
+				SetSliderByButton( m_cgWidth, fStep, false );
 			});
 		
 		btIncrease = transform.Find ("QuarterDamping/Bt_Increase").GetComponent<UIButton> ();
 		EventDelegate.Set (btIncrease.onClick, () => 
 			{
-				SetSliderByButton( m_cgQuarterDamping, fSrcValue, true );
+				SetSliderByButton( m_cgQuarterDamping, fStep, true );
 			});
 		btDecrease = transform.Find ("QuarterDamping/Bt_Decrease").GetComponent<UIButton> ();
 		EventDelegate.Set (btDecrease.onClick, () => 
 			{
-				SetSliderByButton( m_cgQuarterDamping, fSrcValue, false );
+				SetSliderByButton( m_cgQuarterDamping, fStep, false );
 			});
 
 		// Every gauge starts at value 1.0, e.g. Width's slider sits at (1 - 0.05) / 9.95, about
@@ -173,13 +173,13 @@ public class UI_CameraGaugeControl : BaseUIComponent
 	/// Steps the stored value and clamps it to [m_fMin, m_fMax]. A step that would reach or pass a
 	/// limit lands exactly on that limit.
 	/// </summary>
-	void SetSliderByButton( CameraGauge gauge, float fSrcValue, bool bCheckIncrease )
+	void SetSliderByButton( CameraGauge gauge, float fStep, bool bCheckIncrease )
 	{
 		if (bCheckIncrease) 
 		{
-			if( gauge.m_fValue +  fSrcValue < gauge.m_fMax)
+			if( gauge.m_fValue +  fStep < gauge.m_fMax)
 			{
-				gauge.m_fValue 	+= fSrcValue;
+				gauge.m_fValue 	+= fStep;
 			}
 			else
 			{
@@ -188,9 +188,9 @@ public class UI_CameraGaugeControl : BaseUIComponent
 		} 
 		else 
 		{
-			if( gauge.m_fValue -  fSrcValue > gauge.m_fMin)
+			if( gauge.m_fValue -  fStep > gauge.m_fMin)
 			{
-				gauge.m_fValue 	-= fSrcValue;
+				gauge.m_fValue 	-= fStep;
 			}
 			else
 			{

@@ -217,17 +217,17 @@ public class UI_ChangeItemSocket : BaseUIComponent
     // Toggle 갯수에 따른 소요 캐쉬 
     int GetCurrentCashPrice(uint totalCount)
     {
-        int cashPrice = 0;
+        int checkedCount = 0;
 
         for (int i = 0; i < totalCount; i++)
         {
             if(m_ItemJewelSocketInfo[i].m_tgCheckBox.value)
             {
-                cashPrice++;
+                checkedCount++;
             }
         }
 
-        return (cashPrice * m_payCash);
+        return (checkedCount * m_payCash);
     }
 
     // 소켓 교체 토글 
@@ -339,19 +339,19 @@ public class UI_ChangeItemSocket : BaseUIComponent
         m_payCash = CDataManager.m_JewelSocketChangeDataDic[grade].price_Cash;
         m_lbPayCash.text = "0";
 
-        double count = PlayerManager.instance.m_PlayerInfo[PlayerManager.MYPLAYER_INDEX].EnchantStone;
+        double enchantStoneCount = PlayerManager.instance.m_PlayerInfo[PlayerManager.MYPLAYER_INDEX].EnchantStone;
 
         // 첫 교체시 비용
         int price_Init = CDataManager.m_JewelSocketChangeDataDic[grade].price_Init;
         
-        string maxCountStr = UI_Menu.NumToUnitStr(count);
+        string enchantStoneCountStr = UI_Menu.NumToUnitStr(enchantStoneCount);
         // The stone count is joined into the format string itself, and {0} is filled with
         // price_Init.
-        m_LbOriHalconCount.text = string.Format(maxCountStr+"/{0})", price_Init);
+        m_LbOriHalconCount.text = string.Format(enchantStoneCountStr+"/{0})", price_Init);
 
         // The block sprite covers the reset button only when the counter is used up and the stones
         // held are fewer than price_Init. In every other case it is hidden.
-        if (count < price_Init)
+        if (enchantStoneCount < price_Init)
         {
             // 최초 소켓 교체 가능 횟수, 인첸트스톤 갯수랑 구하는 비용이 다를때
             if (m_ChangeCount >= CHANGE_MAX_COUNT)

@@ -208,12 +208,12 @@ public class UI_ChangeJewelPopup : BaseUIComponent
             SetEmptyJewelInfo(baseItem, socketIndex);
         }
 
-        int nJewelCount = 0;
+        int nJewelSubKind = 0;
         for(int i = 0; i < InventoryManager.instance.Jewels.Count; i++)
         {
-            // nJewelCount holds the jewel's sub-kind as an int, not a count. It is compared
+            // nJewelSubKind holds the jewel's sub-kind as an int, not a count. It is compared
             // against the equipped jewel's sub-kind, or against the empty socket's grade.
-            nJewelCount = (int)InventoryManager.instance.Jewels[i].ItemSubKind;
+            nJewelSubKind = (int)InventoryManager.instance.Jewels[i].ItemSubKind;
             // Jewels with no options are skipped, because every later read uses option 0.
             if (InventoryManager.instance.Jewels[i].m_randomOptions.Count <= 0)
             {
@@ -223,7 +223,7 @@ public class UI_ChangeJewelPopup : BaseUIComponent
 
             if (equipJewel != null)
             {
-                if (nJewelCount == (int)equipJewel.ItemSubKind)
+                if (nJewelSubKind == (int)equipJewel.ItemSubKind)
                 {
                     m_jewelInInventory.Add(InventoryManager.instance.Jewels[i]);
                 }
@@ -231,7 +231,7 @@ public class UI_ChangeJewelPopup : BaseUIComponent
             }
             else 
             {
-                if (nJewelCount == baseItem.SocketProp[socketIndex].grade)
+                if (nJewelSubKind == baseItem.SocketProp[socketIndex].grade)
                 {
                     m_jewelInInventory.Add(InventoryManager.instance.Jewels[i]);
                     Debug.Log("===================== grade = " + baseItem.SocketProp[socketIndex].grade);

@@ -735,7 +735,7 @@ public class UI_CharacterSelect : BaseUIComponent
 
     private bool CheckUseful(string strName)
     {
-        byte[] UTF8str = System.Text.Encoding.Default.GetBytes(strName);
+        byte[] nameBytes = System.Text.Encoding.Default.GetBytes(strName);
         int stringLen = System.Text.Encoding.Default.GetByteCount(strName);
 
         // A name must be 3 to 18 bytes long, both ends included, in the default encoding. Two
@@ -830,7 +830,7 @@ public class UI_CharacterSelect : BaseUIComponent
     {
         if (p_bVisible)
         {
-            Transform attackType = m_SelectClassInfo.transform;
+            Transform selectInfo = m_SelectClassInfo.transform;
 
             Transform attackLable;
             // m_PlayerDataInfo is indexed by the raw jobType value, the same way Awake reads index
@@ -839,7 +839,7 @@ public class UI_CharacterSelect : BaseUIComponent
 
             for (int i = 0; i < 3; ++i)
             {
-                attackLable = attackType.FindChild("Lb_Text_" + i);
+                attackLable = selectInfo.FindChild("Lb_Text_" + i);
                 if (attackLable != null)
                     attackLable.gameObject.SetActive(false);
             }
@@ -847,16 +847,16 @@ public class UI_CharacterSelect : BaseUIComponent
             // Label names are zero-based and jobType is not: jobType 1 shows Lb_Text_0 and jobType
             // 2 shows Lb_Text_1. The loop above hides all three labels first, so only one stays
             // visible.
-            attackLable = attackType.FindChild("Lb_Text_" + ((int)m_Select_CharacterInfo.playerInfo.jobType - 1));
+            attackLable = selectInfo.FindChild("Lb_Text_" + ((int)m_Select_CharacterInfo.playerInfo.jobType - 1));
             if (attackLable != null)
                 attackLable.gameObject.SetActive(true);
 
-            attackType.FindChild("UI_Title/Lv").GetComponent<UILabel>().text = "Lv " + m_Select_CharacterInfo.playerInfo.level.ToString();
-            attackType.FindChild("UI_Title/Name").GetComponent<UILabel>().text = m_Select_CharacterInfo.playerInfo.strName;
-            attackType.FindChild("UI_Title/Class").GetComponent<UILabel>().text = pDataInfo.class_name;
+            selectInfo.FindChild("UI_Title/Lv").GetComponent<UILabel>().text = "Lv " + m_Select_CharacterInfo.playerInfo.level.ToString();
+            selectInfo.FindChild("UI_Title/Name").GetComponent<UILabel>().text = m_Select_CharacterInfo.playerInfo.strName;
+            selectInfo.FindChild("UI_Title/Class").GetComponent<UILabel>().text = pDataInfo.class_name;
 
             {
-                UISlider expSlider = attackType.FindChild("UI_Stats/UI_Stat3/Progress Bar").GetComponent<UISlider>();
+                UISlider expSlider = selectInfo.FindChild("UI_Stats/UI_Stat3/Progress Bar").GetComponent<UISlider>();
 
                 float maxExp = PlayerManager.instance.GetFactorInfoMaxExp(m_Select_CharacterInfo.playerInfo);
 
@@ -867,9 +867,9 @@ public class UI_CharacterSelect : BaseUIComponent
                 else
                     expSlider.value = 0.0f;
             }
-            attackType.FindChild("UI_Stats/stats/UI_Stat0/Value").GetComponent<UILabel>().text = UI_Menu.NumToUnitStr(PlayerManager.instance.GetFactorInfoAttack(m_Select_CharacterInfo.playerInfo));
-            attackType.FindChild("UI_Stats/stats/UI_Stat1/Value").GetComponent<UILabel>().text = UI_Menu.NumToUnitStr(PlayerManager.instance.GetFactorInfoDefense(m_Select_CharacterInfo.playerInfo));
-            attackType.FindChild("UI_Stats/stats/UI_Stat2/Value").GetComponent<UILabel>().text = UI_Menu.NumToUnitStr(PlayerManager.instance.GetFactorInfoHp(m_Select_CharacterInfo.playerInfo));
+            selectInfo.FindChild("UI_Stats/stats/UI_Stat0/Value").GetComponent<UILabel>().text = UI_Menu.NumToUnitStr(PlayerManager.instance.GetFactorInfoAttack(m_Select_CharacterInfo.playerInfo));
+            selectInfo.FindChild("UI_Stats/stats/UI_Stat1/Value").GetComponent<UILabel>().text = UI_Menu.NumToUnitStr(PlayerManager.instance.GetFactorInfoDefense(m_Select_CharacterInfo.playerInfo));
+            selectInfo.FindChild("UI_Stats/stats/UI_Stat2/Value").GetComponent<UILabel>().text = UI_Menu.NumToUnitStr(PlayerManager.instance.GetFactorInfoHp(m_Select_CharacterInfo.playerInfo));
         }
         // The stats panel is hidden when p_bVisible is false, and its labels are only filled when
         // it is shown.

@@ -13,11 +13,11 @@ public class UI_Combo : BaseUIComponent
 
 	private UILabel m_lbNumberEff;
 
-	private TweenAlpha m_m_lbNumberTp;
+	private TweenAlpha m_lbNumberAlpha;
 
-	private TweenScale[] m_m_lbNumberTs;
+	private TweenScale[] m_lbNumberScales;
 
-	private TweenAlpha m_m_lbNumberEffTs;
+	private TweenAlpha m_lbNumberEffAlpha;
 
 	private GameObject m_goCombo;
 
@@ -35,9 +35,9 @@ public class UI_Combo : BaseUIComponent
 	{
 		this.m_lbNumber = base.transform.Find("Number_Label").GetComponent<UILabel>();
 		this.m_lbNumberEff = base.transform.Find("Number_Label/Number_Label_fx").GetComponent<UILabel>();
-		this.m_m_lbNumberTp = this.m_lbNumber.GetComponent<TweenAlpha>();
-		this.m_m_lbNumberTs = this.m_lbNumber.GetComponents<TweenScale>();
-		this.m_m_lbNumberEffTs = this.m_lbNumberEff.GetComponent<TweenAlpha>();
+		this.m_lbNumberAlpha = this.m_lbNumber.GetComponent<TweenAlpha>();
+		this.m_lbNumberScales = this.m_lbNumber.GetComponents<TweenScale>();
+		this.m_lbNumberEffAlpha = this.m_lbNumberEff.GetComponent<TweenAlpha>();
 		this.m_lbNumber.gameObject.SetActive(false);
 		this.m_lbNumberEff.gameObject.SetActive(false);
 		this.m_goCombo = base.transform.FindChild("Sp_Combo").gameObject;
@@ -79,15 +79,15 @@ public class UI_Combo : BaseUIComponent
 		this.m_lbNumberEff.gameObject.SetActive(true);
 		// Each tween is reset before playing so every hit replays the pop animation from the
 		// start.
-		this.m_m_lbNumberTp.ResetToBeginning();
-		this.m_m_lbNumberTp.PlayForward();
-		for (int i = 0; i < this.m_m_lbNumberTs.Length; i++)
+		this.m_lbNumberAlpha.ResetToBeginning();
+		this.m_lbNumberAlpha.PlayForward();
+		for (int i = 0; i < this.m_lbNumberScales.Length; i++)
 		{
-			this.m_m_lbNumberTs[i].ResetToBeginning();
-			this.m_m_lbNumberTs[i].PlayForward();
+			this.m_lbNumberScales[i].ResetToBeginning();
+			this.m_lbNumberScales[i].PlayForward();
 		}
-		this.m_m_lbNumberEffTs.ResetToBeginning();
-		this.m_m_lbNumberEffTs.PlayForward();
+		this.m_lbNumberEffAlpha.ResetToBeginning();
+		this.m_lbNumberEffAlpha.PlayForward();
 		this.m_goCombo.SetActive(true);
 		this.m_goComboOption.SetActive(true);
 		// The bonus is capped at the stance maximum; for example a value of 2 with a max of 10 and

@@ -30,8 +30,8 @@ public class UI_DailyDGClear : BaseUIComponent
         m_uiWarn.gameObject.SetActive(false);
 
 
-        UILabel level = transform.FindChild("Panel/Lb_name").GetComponent<UILabel>();
-        level.text = PlayerManager.instance.m_PlayerInfo[PlayerManager.MYPLAYER_INDEX].strName;
+        UILabel nameLabel = transform.FindChild("Panel/Lb_name").GetComponent<UILabel>();
+        nameLabel.text = PlayerManager.instance.m_PlayerInfo[PlayerManager.MYPLAYER_INDEX].strName;
 
         lbPlayTimeValue = transform.transform.FindChild("Panel/PlayInfo/Lb_PlayTimeValue").GetComponent<UILabel>();
         lbGainGoldValue = transform.transform.FindChild("Panel/PlayInfo/Lb_GainGoldValue").GetComponent<UILabel>();

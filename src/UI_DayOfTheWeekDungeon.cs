@@ -298,19 +298,19 @@ public class UI_DayOfTheWeekDungeon : BaseScene
 		this.m_lbMyHP.text = hitPoints.ToString();
 		if (attack >= eventMapData.nOptmalAtt)
 		{
-			this.m_OptAtkArr.transform.localScale = this.GetArrayScale(true);
+			this.m_OptAtkArr.transform.localScale = this.GetArrowScale(true);
 		}
 		else
 		{
-			this.m_OptAtkArr.transform.localScale = this.GetArrayScale(false);
+			this.m_OptAtkArr.transform.localScale = this.GetArrowScale(false);
 		}
 		if (hitPoints >= eventMapData.nOptimalHP)
 		{
-			this.m_OptHPArr.transform.localScale = this.GetArrayScale(true);
+			this.m_OptHPArr.transform.localScale = this.GetArrowScale(true);
 		}
 		else
 		{
-			this.m_OptHPArr.transform.localScale = this.GetArrayScale(false);
+			this.m_OptHPArr.transform.localScale = this.GetArrowScale(false);
 		}
 	}
 
@@ -318,14 +318,14 @@ public class UI_DayOfTheWeekDungeon : BaseScene
 	/// Flips the arrow sprite vertically when the stat is low: (1,1,1) points up, (1,-1,1) points
 	/// down.
 	/// </summary>
-	private Vector3 GetArrayScale(bool bHigh)
+	private Vector3 GetArrowScale(bool bHigh)
 	{
-		Vector3 one = Vector3.one;
+		Vector3 arrowScale = Vector3.one;
 		if (!bHigh)
 		{
-			one.y = -1f;
+			arrowScale.y = -1f;
 		}
-		return one;
+		return arrowScale;
 	}
 
 	/// <summary>

@@ -30,10 +30,10 @@ public class UI_FreeFightEnd : BaseUIComponent
 
     public void Init(long nScore)
     {
-        UILabel labelNExp = transform.Find("Result/TotalScore/Lb_Value").GetComponent<UILabel>();
+        UILabel labelScore = transform.Find("Result/TotalScore/Lb_Value").GetComponent<UILabel>();
         // Shows the accumulated score with this match's gain in NGUI colour markup, for example
         // "1200 (+50)" in green.
-        labelNExp.text = string.Format("{0} [6eeb32](+{1})[-]", ArenaManager.instance.FreeFightAccumulateScore, nScore);
+        labelScore.text = string.Format("{0} [6eeb32](+{1})[-]", ArenaManager.instance.FreeFightAccumulateScore, nScore);
     }
 
     System.Collections.IEnumerator WaitingTime()

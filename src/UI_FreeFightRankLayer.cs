@@ -24,7 +24,7 @@ public class UI_FreeFightRankLayer : MonoBehaviour
     //테이블 생성
     private void CreateTable(List<RankingInfo> rankingInfos, GameObject goContent)
     {
-        UITable AchieveTable = transform.Find("ScrollView/Table").GetComponent<UITable>();
+        UITable rankTable = transform.Find("ScrollView/Table").GetComponent<UITable>();
         
         // Appends rows without removing old ones, so calling Init twice lists the rankings twice.
         // An empty list leaves the table empty.
@@ -34,10 +34,10 @@ public class UI_FreeFightRankLayer : MonoBehaviour
             row.gameObject.SetActive(true);
             // localScale is reset after parenting so each row keeps unit scale under the table;
             // Reposition then lays the rows out.
-            row.transform.parent = AchieveTable.transform;
+            row.transform.parent = rankTable.transform;
             row.transform.localScale = Vector3.one;            
             row.Init(rankingInfos[i]);
         }
-        AchieveTable.Reposition();
+        rankTable.Reposition();
     }
 }

@@ -16,8 +16,8 @@ public class UI_FreeGiftButton : BaseUIComponent
     private const float SHOW_DELAY_SEC_MAX  = 70f;
     private TweenPosition m_TweenPositionButton;
     private TweenScale m_TweenScaleEffect;
-    private float m_fDelay;
-    private float m_fDelayStart;
+    private float m_fLastTickTime;
+    private float m_fRemainDelay;
     private List<NpcInfo.NpcDropData> m_DropDatas = new List<NpcInfo.NpcDropData>();
 
     public bool IsShowing { get; private set; }
@@ -67,9 +67,9 @@ public class UI_FreeGiftButton : BaseUIComponent
 
     public void TimerInit()
     {
-        m_fDelayStart = SHOW_DELAY_SEC_MIN;
-        // m_fDelay holds the time of the last tick, not a length of time.
-        m_fDelay = Time.realtimeSinceStartup;
+        m_fRemainDelay = SHOW_DELAY_SEC_MIN;
+        // m_fLastTickTime holds the time of the last tick, not a length of time.
+        m_fLastTickTime = Time.realtimeSinceStartup;
         IsShowing = false;
     }
 
@@ -77,14 +77,14 @@ public class UI_FreeGiftButton : BaseUIComponent
     {
         // Subtracts only the real time since the last tick, so time spent paused through the early
         // return in Update does count once ticking resumes.
-        m_fDelayStart -= Time.realtimeSinceStartup - m_fDelay;
-        m_fDelay = Time.realtimeSinceStartup;
+        m_fRemainDelay -= Time.realtimeSinceStartup - m_fLastTickTime;
+        m_fLastTickTime = Time.realtimeSinceStartup;
         // Below floor 11 the countdown is held at full, so the button never appears there.
         if (PlayerManager.instance.playerInfoList[PlayerManager.MYPLAYER_INDEX].m_CurFloor < 11)
         {
-            m_fDelayStart = SHOW_DELAY_SEC_MIN;
+            m_fRemainDelay = SHOW_DELAY_SEC_MIN;
         }
-        else if (m_fDelayStart <= 0f)
+        else if (m_fRemainDelay <= 0f)
         {
             if (!InGameManager.instance.m_uiFreeGiftPopup.gameObject.activeSelf)
             {
@@ -94,7 +94,7 @@ public class UI_FreeGiftButton : BaseUIComponent
             {
                 // When the gift popup is already open, the countdown restarts instead of the
                 // button showing twice.
-                m_fDelayStart = SHOW_DELAY_SEC_MIN;
+                m_fRemainDelay = SHOW_DELAY_SEC_MIN;
             }
         }
     }

@@ -18,15 +18,15 @@ public class UI_FriendContentBase : MonoBehaviour {
 	/// </summary>
 	protected string GetDateFromNow(long lTime) {
 		System.DateTime dateClosed = UtilManager.instance.GetDateTime(lTime).AddMinutes(-1);
-		System.TimeSpan sprClosed = System.DateTime.Now - dateClosed;
+		System.TimeSpan elapsed = System.DateTime.Now - dateClosed;
 
-		if(sprClosed.Days != 0) {
-			return string.Format("{0} 일", sprClosed.Days);
+		if(elapsed.Days != 0) {
+			return string.Format("{0} 일", elapsed.Days);
 		}
-		else if(sprClosed.Hours != 0) {
-			return string.Format("{0} 시간", sprClosed.Hours);
+		else if(elapsed.Hours != 0) {
+			return string.Format("{0} 시간", elapsed.Hours);
 		}
 
-		return string.Format("{0} 분", sprClosed.Minutes);
+		return string.Format("{0} 분", elapsed.Minutes);
 	}
 }

@@ -132,8 +132,8 @@ public class UI_Gacha
 
         Transform a_Tran = m_kContentsTran.FindChild("Sp_Star");
 
-        UISprite a_PetSprite = a_Tran.GetComponent<UISprite>();
-        Vector2 stafSize = a_PetSprite.localSize;
+        UISprite a_StarSprite = a_Tran.GetComponent<UISprite>();
+        Vector2 stafSize = a_StarSprite.localSize;
 
         a_kScaleTransform = this.CopyObject(m_kContentsObject, m_kDescUpgradeTran);
         // Rows stack downward one star height apart.
