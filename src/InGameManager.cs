@@ -812,7 +812,7 @@ public class InGameManager : IxbeTra
         m_bOffLine = true;
     }
 
-    public bool SetCheckActiveEventNewMark()
+    public bool IsEventNewMarkActive()
     {
         return m_ResetEvent;
     }

@@ -310,7 +310,7 @@ public class UI_Event : BaseUIComponent
     {
         GameObjectActive(gameObject, false);
         // Refreshes the menu's new mark on the way out, so a reward claimed here clears it.
-        InGameManager.instance.m_uiIngameMenu.Set_isNewMark_Event(InGameManager.instance.SetCheckActiveEventNewMark());
+        InGameManager.instance.m_uiIngameMenu.Set_isNewMark_Event(InGameManager.instance.IsEventNewMarkActive());
 
         InGameManager.instance.SetHideUI(true);
     }
