@@ -344,7 +344,7 @@ public class InventoryManager : ObteVex.IxbeTra
     /// </summary>
     /// <param name="nUniqueID"></param>
     /// <returns></returns>
-    public ItemData GetInventoryItemUid(int nUniqueID)
+    public ItemData GetInventoryItemByUid(int nUniqueID)
     {
         for (int i = 0; i < m_inventoryItems.Count; i++)
         {

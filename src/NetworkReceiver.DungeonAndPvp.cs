@@ -547,7 +547,7 @@ public partial class NetworkReceiver
 					for (int i = 0; i < repl.remove_item_uids.Count; i++)
 					{
 						// The uids are cast from the message type to int before the lookup.
-						ItemData item = InventoryManager.instance.GetInventoryItemUid((int)repl.remove_item_uids[i]);
+						ItemData item = InventoryManager.instance.GetInventoryItemByUid((int)repl.remove_item_uids[i]);
 						InventoryManager.instance.InventoryItemRemove(item, 1);
 					}
 				}

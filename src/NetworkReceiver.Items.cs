@@ -696,7 +696,7 @@ public partial class NetworkReceiver
                         long uid = equipItemRepl.item_info.uid;
 
                         // The long uid is narrowed to int for the inventory lookup.
-                        ItemData item = InventoryManager.instance.GetInventoryItemUid((int)uid);
+                        ItemData item = InventoryManager.instance.GetInventoryItemByUid((int)uid);
 
                         // An owner of -1 leaves the item unequipped here.
                         if ((int)owner != -1)
@@ -920,7 +920,7 @@ public partial class NetworkReceiver
                         {
                             // The uid is narrowed from long to int for the inventory lookup, and
                             // each removed item has a count of 1 taken off.
-                            ItemData item = InventoryManager.instance.GetInventoryItemUid((int)dismantleItemRepl.removed_items_uid[i]);
+                            ItemData item = InventoryManager.instance.GetInventoryItemByUid((int)dismantleItemRepl.removed_items_uid[i]);
                             InventoryManager.instance.InventoryItemRemove(item, 1);
                         }
                     }

@@ -40,7 +40,7 @@ public partial class NetworkReceiver
         {
             for (int i = 0; i < msg.uids.Count; i++)
             {
-                ItemData usableItem = InventoryManager.instance.GetInventoryItemUid((int)msg.uids[i]);
+                ItemData usableItem = InventoryManager.instance.GetInventoryItemByUid((int)msg.uids[i]);
                 usableItem.itemIsNew = false;
             }
         }

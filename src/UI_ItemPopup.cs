@@ -526,7 +526,7 @@ public class UI_ItemPopup : UI_Inventory_ItemPopup {
     {
         // The uid is narrowed from long to int for the lookup, so a uid beyond the int range will
         // not match the right item.
-        var item = InventoryManager.instance.GetInventoryItemUid((int)itemUid);
+        var item = InventoryManager.instance.GetInventoryItemByUid((int)itemUid);
 
         // A locked item cannot be sold, so the sell block overlay follows the lock flag.
         m_SellBlockObj.SetActive( item.itemIsLock);

@@ -195,7 +195,7 @@ public class UI_JewelEtcPopup : UI_Inventory_ItemPopup
 	public void SetActiveSellBlock( long itemUid )
 	{
 		// The uid is narrowed to int for the lookup.
-		ItemData item = InventoryManager.instance.GetInventoryItemUid( (int)itemUid );
+		ItemData item = InventoryManager.instance.GetInventoryItemByUid( (int)itemUid );
 		m_SellBlockObj.SetActive( item.itemIsLock );
 	}
 

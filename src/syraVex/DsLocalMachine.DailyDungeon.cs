@@ -697,7 +697,7 @@ namespace syraVex
 				{
 					// Removes each item the reply names as dismantled from the client inventory,
 					// one at a time.
-					ItemData	itemData	= InventoryManager.instance.GetInventoryItemUid((int)reply.removed_items_uid[i]);
+					ItemData	itemData	= InventoryManager.instance.GetInventoryItemByUid((int)reply.removed_items_uid[i]);
 
 					InventoryManager.instance.InventoryItemRemove(itemData, 1);
 				}

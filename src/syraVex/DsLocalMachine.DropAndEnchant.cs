@@ -821,7 +821,7 @@ namespace syraVex
 					blame_messages.ItemOwner itemOwnerState = (blame_messages.ItemOwner)(int)replyMsg.item_info.owner;
 					long resultUid = replyMsg.item_info.uid;
 					
-					ItemData item = InventoryManager.instance.GetInventoryItemUid((int)resultUid);
+					ItemData item = InventoryManager.instance.GetInventoryItemByUid((int)resultUid);
 					
 					if( itemOwnerState != blame_messages.ItemOwner.OWNER_NULL )
 					{

@@ -196,7 +196,7 @@ namespace syraVex
 					{
 						for(int i=0; i<pRepl.remove_item_uids.Count; i++)
 						{
-							ItemData item = InventoryManager.instance.GetInventoryItemUid( (int)pRepl.remove_item_uids[i]);
+							ItemData item = InventoryManager.instance.GetInventoryItemByUid( (int)pRepl.remove_item_uids[i]);
 							InventoryManager.instance.InventoryItemRemove( item , 1);
 						}
 					}
