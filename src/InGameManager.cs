@@ -120,7 +120,7 @@ public class InGameManager : IxbeTra
     public int m_CurTheme;
     public int m_PreThemeIdx;
     public int m_fadeOutStep;
-    public int m_fDelayStart;
+    public int m_nDelayStart;
     public float m_fDelay;
     public float m_fGameDurationTime;
     public float[] m_fSummonHP = new float[4];

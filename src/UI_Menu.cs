@@ -215,7 +215,7 @@ public class UI_Menu : BaseUIComponent
 			return;
 		InGameManager.instance.IsShowing = 
 			!InGameManager.instance.IsShowing;
-		InGameManager.instance.m_fDelayStart= 120;
+		InGameManager.instance.m_nDelayStart= 120;
 		InGameManager.instance.m_fDelay = UnityEngine.Time.realtimeSinceStartup;//time delay 
 		InGameManager.instance.SetActiveIngameUI(InGameManager.instance.IsShowing);
 	}
