@@ -30,9 +30,9 @@ public class AdayAttendReward_Contents
 	UILabel m_LbEndRewardItemName 				= null;
 
 
-    public void Initialize(Transform tRansfrom)
+    public void Initialize(Transform kTransform)
     {
-        m_Transform                             = tRansfrom;
+        m_Transform                             = kTransform;
         m_GameObjectReward                      = m_Transform.gameObject;
     }
 	
@@ -75,11 +75,11 @@ public class AdayAttendReward_Contents
     /// aDayContent is the slot this one is laid over: when bGetRewardItem is set, this slot copies
     /// its width and world position.
     /// </summary>
-    public void SetRewardData(EventRewardData eVentRewardData, bool bRewardComplet, bool bGetRewardItem, AdayAttendReward_Contents aDayContent)
+    public void SetRewardData(EventRewardData eventRewardData, bool bRewardComplet, bool bGetRewardItem, AdayAttendReward_Contents aDayContent)
 	{
-        m_LbDay.text                            = string.Format("{0} {1}", eVentRewardData.Accrue_Day, CDataManager.m_LocalText["Day"]);
-		m_LbRewardItemInfo.text                 = string.Format("{0}", eVentRewardData.Reward_Quantity);
-		m_SpRewardItem.spriteName               = eVentRewardData.SpriteName;
+        m_LbDay.text                            = string.Format("{0} {1}", eventRewardData.Accrue_Day, CDataManager.m_LocalText["Day"]);
+		m_LbRewardItemInfo.text                 = string.Format("{0}", eventRewardData.Reward_Quantity);
+		m_SpRewardItem.spriteName               = eventRewardData.SpriteName;
 		
 		GameObjectActive(m_GameObjectComplete, bRewardComplet);
 
@@ -153,11 +153,11 @@ public class AdayAttendReward_Contents
 	/// <summary>
 	/// SetActive is only called when the state differs.
 	/// </summary>
-	private void GameObjectActive(GameObject gAmeObject, bool bActive)
+	private void GameObjectActive(GameObject goTarget, bool bActive)
 	{
-		if (gAmeObject.activeSelf != bActive)
+		if (goTarget.activeSelf != bActive)
 		{
-			gAmeObject.SetActive(bActive);
+			goTarget.SetActive(bActive);
 		}
 	}
 }

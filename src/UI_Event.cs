@@ -433,11 +433,11 @@ public class UI_Event : BaseUIComponent
     /// Calls SetActive only when the state actually changes, so enable and disable callbacks do not
     /// fire again.
     /// </summary>
-    public void GameObjectActive(GameObject gAmeObject, bool bActive)
+    public void GameObjectActive(GameObject goTarget, bool bActive)
     {
-        if (gAmeObject.activeSelf != bActive)
+        if (goTarget.activeSelf != bActive)
         {
-            gAmeObject.SetActive(bActive);
+            goTarget.SetActive(bActive);
         }
     }
 }

@@ -290,10 +290,10 @@ public class UI_InGameHotTime : BaseUIComponent {
 		}
 	}
 
-	void GameObjectActive(GameObject gAmeObject, bool bActive) 
+	void GameObjectActive(GameObject goTarget, bool bActive) 
 	{
 		// SetActive is skipped when the state already matches, to avoid redundant activation
 		// calls.
-		if (gAmeObject.activeSelf != bActive) gAmeObject.SetActive(bActive);
+		if (goTarget.activeSelf != bActive) goTarget.SetActive(bActive);
 	}
 }
