@@ -78,7 +78,7 @@ public class NpcAI : AI
 	private GameObject m_NextAggroChar;
 
 	// 평화상태에서의 적 탐색 범위.
-	private uint m_uiBattleSearchRange = 1000;
+	private uint m_uiPeaceSearchRange = 1000;
 
 	public CharacterBase m_CharBaseScr;
 	public CharacterBase m_EnemyBaseScr;
@@ -454,7 +454,7 @@ public class NpcAI : AI
 		}
 
 		m_NpcProp = NpcProp;
-		m_uiBattleSearchRange = m_NpcProp.Search_Range;
+		m_uiPeaceSearchRange = m_NpcProp.Search_Range;
 
 		// The first linked skill is the starting skill, so link_SkillCode must not be empty.
 		m_CharBaseScr.m_currSkillIndex = NpcProp.link_SkillCode[0];
@@ -1850,7 +1850,7 @@ public class NpcAI : AI
 			{
 				BattleEnd();
 				DisperseAllAggro();
-				m_NpcProp.Search_Range = m_uiBattleSearchRange;
+				m_NpcProp.Search_Range = m_uiPeaceSearchRange;
 			}
 		}
 	}
