@@ -39,7 +39,7 @@ public class BuffController
 
 	private List<BuffData> m_VisibleDeBuffDatas = new List<BuffData>();     // 현재 캐릭터에 설정된 화면 표시용 디버프
 	
-    private long[] m_BuffAffectData = new long[102];                        // 버프 적용 수치
+    private long[] m_BuffAffectData = new long[(int)eAffectCode.eMAX];                        // 버프 적용 수치
     private int[] m_CharDisable = new int[(int)eBuffCharDisable.eMAX];		// 캐릭터 캐릭터 잠굼
 
     public uint m_uiBuffIndexer;
@@ -659,7 +659,7 @@ public class BuffController
 				// Calculation-style effects have their tick timer cleared on any delete condition,
 				// even if they are not removed. eLOGOUT matches no case, so it only does this
 				// clearing.
-				if( m_BuffDatas[i].m_eBuffStyle == 0 )
+				if( m_BuffDatas[i].m_eBuffStyle == BuffData.BUFF_STYLE.BUFF_STYLE_CALCULATION )
 				{
 					m_BuffDatas[i].m_fTicTime = 0f;
 				}
@@ -1518,7 +1518,7 @@ public class BuffController
     {
         // A style of 0 is the calculation style. Any other non-reaction style is not returned to a
         // pool.
-        if (p_Buff.m_eBuffStyle == 0)
+        if (p_Buff.m_eBuffStyle == BuffData.BUFF_STYLE.BUFF_STYLE_CALCULATION)
             m_pBuffPoolCalculation.ObjectDelete((BuffData_Calculation)p_Buff);
         else if (p_Buff.m_eBuffStyle == BuffData.BUFF_STYLE.BUFF_STYLE_REACTION)
             m_pBuffPoolReAction.ObjectDelete((BuffData_ReAction)p_Buff);
@@ -1668,7 +1668,7 @@ public class BuffController
                 if (m_BuffDatas[i].m_bOnce == false && m_BuffDatas[i].m_fLifeTime > 0)
                 {
                     // 리엑션 버프 와 패시브 버프는 적용 시간을 버프 x Turn 에서 만 뺴서 적용 시간을 없앤다
-                    if (m_BuffDatas[i].m_eBuffStyle == 0 && m_BuffDatas[i].m_eSkillType == eSkillActiveType.ePASSIVE)
+                    if (m_BuffDatas[i].m_eBuffStyle == BuffData.BUFF_STYLE.BUFF_STYLE_CALCULATION && m_BuffDatas[i].m_eSkillType == eSkillActiveType.ePASSIVE)
                     {
 
                     }
