@@ -805,7 +805,7 @@ public class BuffController
 	/// <param name="p_Char"></param>
 	public void FindBuffs(eBuff_Trait p_eBuffTrait, out BuffData[] p_Buffs, CharacterBase p_Char = null)
 	{
-		List<BuffData> vec = new List<BuffData>();
+		List<BuffData> foundBuffs = new List<BuffData>();
 		
 		for(int i = 0; i < m_BuffDatas.Count;++i)
 		{
@@ -820,16 +820,16 @@ public class BuffController
 				// 같은 속성중 캐릭터까지 검색했을때 대상이 지정됐다면... 캐릭터검색
 				if(p_Char == null)
 				{
-					vec.Add(m_BuffDatas[i]);
+					foundBuffs.Add(m_BuffDatas[i]);
 				}
 				else if( p_Char == m_BuffDatas[i].m_SourceChar)
 				{
-					vec.Add(m_BuffDatas[i]);
+					foundBuffs.Add(m_BuffDatas[i]);
 				}
 			}
 		}
 		
-		p_Buffs = vec.ToArray();
+		p_Buffs = foundBuffs.ToArray();
 	}
 	
 	/// <summary>
@@ -1526,10 +1526,10 @@ public class BuffController
     #endregion
 
     //버프 종료시 실행 되는 함수
-    public void BuffEnd(BuffData m_Buff)
+    public void BuffEnd(BuffData p_Buff)
     {
-        if (m_Buff != null)
-            m_Buff.End();
+        if (p_Buff != null)
+            p_Buff.End();
     }
 
     public void AllBuffEnd()
