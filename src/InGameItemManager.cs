@@ -831,7 +831,7 @@ public class InGameItemManager : ObteVex.IxbeTra
 	{
 		long n64Level = level;
 		float rate = 0f;
-		float normGenerla = Attack_Norm_General;
+		float gradeNorm = Attack_Norm_General;
 
 		// Only the two hand slots have an attack rate. Any other sub kind keeps rate 0, so the
 		// result is just itemAtkVal.
@@ -849,25 +849,25 @@ public class InGameItemManager : ObteVex.IxbeTra
 		switch (itemGrade)
 		{
 			case ItemData.eGRADE.IMMORTAL:
-				normGenerla = Attack_Norm_Immortal;
+				gradeNorm = Attack_Norm_Immortal;
 				break;
 			case ItemData.eGRADE.MYTH:
-				normGenerla = Attack_Norm_Myth;
+				gradeNorm = Attack_Norm_Myth;
 				break;
 			case ItemData.eGRADE.LEGEND:
-				normGenerla = Attack_Norm_Legend;
+				gradeNorm = Attack_Norm_Legend;
 				break;
 			case ItemData.eGRADE.ANCIENT:
-				normGenerla = Attack_Norm_Ancient;
+				gradeNorm = Attack_Norm_Ancient;
 				break;
 			case ItemData.eGRADE.HERO:
-				normGenerla = Attack_Norm_Hero;
+				gradeNorm = Attack_Norm_Hero;
 				break;
 			case ItemData.eGRADE.RARE:
-				normGenerla = Attack_Norm_Rare;
+				gradeNorm = Attack_Norm_Rare;
 				break;
 			case ItemData.eGRADE.PREMIUM:
-				normGenerla = Attack_Norm_Premium;
+				gradeNorm = Attack_Norm_Premium;
 				break;
 		}
 
@@ -876,7 +876,7 @@ public class InGameItemManager : ObteVex.IxbeTra
 		calcFactor = UtilManager.instance.CalcPow(n64Level, Attack_Quot);
 
 		// 공격력 = (기본 공격력 + 등급계수 * 강화계수) * 무기파츠부위계수
-		float ReturnAttack = (Attack_Value + normGenerla * calcFactor) * rate + itemAtkVal;
+		float ReturnAttack = (Attack_Value + gradeNorm * calcFactor) * rate + itemAtkVal;
  
 		return ReturnAttack;
 	}
@@ -886,7 +886,7 @@ public class InGameItemManager : ObteVex.IxbeTra
 		long n64Level = level;
         float rate = 0f;
 
-        float normGen = Defense_Norm_General;
+        float gradeNorm = Defense_Norm_General;
 
 		// Only armour slots have a defense rate. Weapons keep rate 0 and get back itemDefVal
 		// unchanged.
@@ -912,25 +912,25 @@ public class InGameItemManager : ObteVex.IxbeTra
 		switch (itemGrade)
 		{
 			case ItemData.eGRADE.IMMORTAL:
-				normGen = Defense_Norm_Immortal;
+				gradeNorm = Defense_Norm_Immortal;
 				break;
 			case ItemData.eGRADE.MYTH:
-				normGen = Defense_Norm_Myth;
+				gradeNorm = Defense_Norm_Myth;
 				break;
 			case ItemData.eGRADE.LEGEND:
-				normGen = Defense_Norm_Legend;
+				gradeNorm = Defense_Norm_Legend;
 				break;
 			case ItemData.eGRADE.ANCIENT:
-				normGen = Defense_Norm_Ancient;
+				gradeNorm = Defense_Norm_Ancient;
 				break;
 			case ItemData.eGRADE.HERO:
-				normGen = Defense_Norm_Hero;
+				gradeNorm = Defense_Norm_Hero;
 				break;
 			case ItemData.eGRADE.RARE:
-				normGen = Defense_Norm_Rare;
+				gradeNorm = Defense_Norm_Rare;
 				break;
 			case ItemData.eGRADE.PREMIUM:
-				normGen = Defense_Norm_Premium;
+				gradeNorm = Defense_Norm_Premium;
 				break;
 		}
 
@@ -939,7 +939,7 @@ public class InGameItemManager : ObteVex.IxbeTra
 		calcFactor = UtilManager.instance.CalcPow(n64Level, Defense_Quot);
 
         // 방어력 = (기본 방어력 + 등급계수 * 강화계수) * 방어구 파츠부위 계수
-		return (Defense_Value + normGen * calcFactor) * rate + itemDefVal;
+		return (Defense_Value + gradeNorm * calcFactor) * rate + itemDefVal;
     }
     
 	public float GetLevelUp_HP(ItemData.eITEM_SUB_KIND itemSubKind, int level, float itemHPVal, ItemData.eGRADE itemGrade = ItemData.eGRADE.IMMORTAL)
@@ -947,7 +947,7 @@ public class InGameItemManager : ObteVex.IxbeTra
 		long n64Level = level;
         float rate = 0f;
 
-        float normGen = Hp_Norm_General;
+        float gradeNorm = Hp_Norm_General;
 
 		// Only armour slots have an HP rate. Weapons keep rate 0 and get back itemHPVal unchanged.
 		switch (itemSubKind)
@@ -972,25 +972,25 @@ public class InGameItemManager : ObteVex.IxbeTra
 		switch (itemGrade)
 		{
 			case ItemData.eGRADE.IMMORTAL:
-				normGen = Hp_Norm_Immortal;
+				gradeNorm = Hp_Norm_Immortal;
 				break;
 			case ItemData.eGRADE.MYTH:
-				normGen = Hp_Norm_Myth;
+				gradeNorm = Hp_Norm_Myth;
 				break;
 			case ItemData.eGRADE.LEGEND:
-				normGen = Hp_Norm_Legend;
+				gradeNorm = Hp_Norm_Legend;
 				break;
 			case ItemData.eGRADE.ANCIENT:
-				normGen = Hp_Norm_Ancient;
+				gradeNorm = Hp_Norm_Ancient;
 				break;
 			case ItemData.eGRADE.HERO:
-				normGen = Hp_Norm_Hero;
+				gradeNorm = Hp_Norm_Hero;
 				break;
 			case ItemData.eGRADE.RARE:
-				normGen = Hp_Norm_Rare;
+				gradeNorm = Hp_Norm_Rare;
 				break;
 			case ItemData.eGRADE.PREMIUM:
-				normGen = Hp_Norm_Premium;
+				gradeNorm = Hp_Norm_Premium;
 				break;
 		}
 
@@ -999,7 +999,7 @@ public class InGameItemManager : ObteVex.IxbeTra
 		calcFactor = UtilManager.instance.CalcPow(n64Level, HP_Quot);
 
 		// 체력 = (기본체력 + 등급계수 * 강화계수) * 방어구 파츠부위 계수
-		return (HP_Value + normGen * calcFactor) * rate + itemHPVal;
+		return (HP_Value + gradeNorm * calcFactor) * rate + itemHPVal;
     }
     
 	/// <summary>
