@@ -468,16 +468,16 @@ public class InGameItemManager : ObteVex.IxbeTra
         }
 
 		float laifuns;
-		float lv2;
-		float lv3;
+		float floorFactor;
+		float quarterValue;
 
 		laifuns = Mathf.Log10(val + player.m_CurFloor * player.m_CurFloor);
-		lv2 = UtilManager.instance.CalcPow((1f+player.m_CurFloor/30*0.05f), prefactor);
-		lv3 = val * 0.25f;
+		floorFactor = UtilManager.instance.CalcPow((1f+player.m_CurFloor/30*0.05f), prefactor);
+		quarterValue = val * 0.25f;
 
-		// Example: val 10 on floor 0 gives log10(10) = 1, lv3 = 2.5 and lv2 = CalcPow(1, 0.9).
-		// With buffFactor 1, the drop is (2.5 + 3) * lv2.
-		drop = (laifuns * lv3 + 3f) * lv2 * buffFactor;
+		// Example: val 10 on floor 0 gives log10(10) = 1, quarterValue = 2.5 and floorFactor = CalcPow(1, 0.9).
+		// With buffFactor 1, the drop is (2.5 + 3) * floorFactor.
+		drop = (laifuns * quarterValue + 3f) * floorFactor * buffFactor;
         return drop;
     }
 
