@@ -1354,11 +1354,11 @@ public class InGameItemManager : ObteVex.IxbeTra
                     isDirect = true;
                 }
 
-                int drop_id2 = CDataManager.m_NpcDropDataDic[drop_id][dropIdx].DropRewardGroupID;
+                int petDropId = CDataManager.m_NpcDropDataDic[drop_id][dropIdx].DropRewardGroupID;
                 if (isTranslator)
-                    drop_id2 = petIndex;
+                    petDropId = petIndex;
 
-                NetworkManager.instance.networkSender.SendDropItem(blame_messages.DropType.PET, drop_id2, isDirect);
+                NetworkManager.instance.networkSender.SendDropItem(blame_messages.DropType.PET, petDropId, isDirect);
                 break;
         }
     }
