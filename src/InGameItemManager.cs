@@ -876,9 +876,7 @@ public class InGameItemManager : ObteVex.IxbeTra
 		calcFactor = UtilManager.instance.CalcPow(n64Level, Attack_Quot);
 
 		// 공격력 = (기본 공격력 + 등급계수 * 강화계수) * 무기파츠부위계수
-		float ReturnAttack = (Attack_Value + gradeNorm * calcFactor) * rate + itemAtkVal;
- 
-		return ReturnAttack;
+		return (Attack_Value + gradeNorm * calcFactor) * rate + itemAtkVal;
 	}
     
 	public float GetLevelUp_Defense(ItemData.eITEM_SUB_KIND itemSubKind, int level, float itemDefVal, ItemData.eGRADE itemGrade = ItemData.eGRADE.IMMORTAL)
