@@ -135,22 +135,22 @@ public class NetworkSender
 
         {
             StatInfo statData = new StatInfo();
-            statData.type = 1;
+            statData.type = (long)StatType.kAttackMin;
             statData.value = InventoryManager.instance.inventoryItems[idx].itemAttackMinRatio;
             peritem.statInfo.Add(statData);
 
             statData = new StatInfo();
-            statData.type = 2;
+            statData.type = (long)StatType.kAttackMax;
             statData.value = InventoryManager.instance.inventoryItems[idx].itemAttackMaxRatio;
             peritem.statInfo.Add(statData);
 
             statData = new StatInfo();
-            statData.type = 4;
+            statData.type = (long)StatType.kHp;
             statData.value = InventoryManager.instance.inventoryItems[idx].itemMaxHPRatio;
             peritem.statInfo.Add(statData);
 
             statData = new StatInfo();
-            statData.type = 3;
+            statData.type = (long)StatType.kDefense;
             statData.value = InventoryManager.instance.inventoryItems[idx].itemDefenseRatio;
             peritem.statInfo.Add(statData);
         }
@@ -709,7 +709,7 @@ public class NetworkSender
             pkt.bteam_count.Add(InGameManager.instance.m_otherPartys[i]);
         }
 
-        pkt.pvp_player_name = PlayerManager.instance.m_PlayerInfo[1].strName;
+        pkt.pvp_player_name = PlayerManager.instance.m_PlayerInfo[PlayerManager.PVPPLAYER_INDEX].strName;
 
         NetworkManager.instance.SendMessageToNetwork(pkt, MessageType.MSG_RESULT_4V4_PVP_REQ);
     }
