@@ -120,15 +120,15 @@ public class NetworkSender
             {
                 if (InventoryManager.instance.inventoryItems[idx].m_jewels[JewelCnt] != null)
                 {
-                    JewelInfo serialize1_jewel = new JewelInfo();
-                    serialize1_jewel.socket = 0;
-                    serialize1_jewel.id = InventoryManager.instance.inventoryItems[idx].m_jewels[JewelCnt].ItemCode;
-                    serialize1_jewel.option = new StatInfo();
-                    serialize1_jewel.option.type = 0;
-                    serialize1_jewel.option.value = 0;
-                    serialize1_jewel.inputTime = 0;
+                    JewelInfo serialize_jewel = new JewelInfo();
+                    serialize_jewel.socket = 0;
+                    serialize_jewel.id = InventoryManager.instance.inventoryItems[idx].m_jewels[JewelCnt].ItemCode;
+                    serialize_jewel.option = new StatInfo();
+                    serialize_jewel.option.type = 0;
+                    serialize_jewel.option.value = 0;
+                    serialize_jewel.inputTime = 0;
 
-                    peritem.jewels.Add(serialize1_jewel);
+                    peritem.jewels.Add(serialize_jewel);
                 }
             }
         }
@@ -299,9 +299,9 @@ public class NetworkSender
 
         pkt.character_uid = UserManager.instance.m_CurPlayingCharInfo.UniqueIndex;
 
-        foreach (KeyValuePair<int, int> petInfo in InGameManager.instance.m_uiSummon.m_SummonInfo.m_PutSummonGoldLvUp)
+        foreach (KeyValuePair<int, int> goldLvUpPet in InGameManager.instance.m_uiSummon.m_SummonInfo.m_PutSummonGoldLvUp)
         {
-            PetInfo putInfo = GetMyPetInfoForSending(petInfo.Key);
+            PetInfo putInfo = GetMyPetInfoForSending(goldLvUpPet.Key);
             pkt.mypets.Add(putInfo);
         }
 
@@ -872,11 +872,11 @@ public class NetworkSender
         {
             if(pair.Value > 0)
             {
-                BaseMaterialInfo e = new BaseMaterialInfo();
-                e.item_index = pair.Key;
-                e.value = pair.Value;
+                BaseMaterialInfo materialInfo = new BaseMaterialInfo();
+                materialInfo.item_index = pair.Key;
+                materialInfo.value = pair.Value;
 
-                pkt.materials.Add(e);
+                pkt.materials.Add(materialInfo);
             }
         }
 
@@ -1045,25 +1045,25 @@ public class NetworkSender
             {
                 if (Targets[i] == null) continue;
 
-                AffectedTargetInfo e = new AffectedTargetInfo();
-                e.object_id = Targets[i].m_IngameObjectID;
-                e.current_pos = new Vec3();
-                e.new_pos = new Vec3();
+                AffectedTargetInfo targetInfo = new AffectedTargetInfo();
+                targetInfo.object_id = Targets[i].m_IngameObjectID;
+                targetInfo.current_pos = new Vec3();
+                targetInfo.new_pos = new Vec3();
 
-                e.current_pos.x = Targets[i].m_MyObj.transform.position.x;
-                e.current_pos.y = Targets[i].m_MyObj.transform.position.y;
-                e.current_pos.z = Targets[i].m_MyObj.transform.position.z;
+                targetInfo.current_pos.x = Targets[i].m_MyObj.transform.position.x;
+                targetInfo.current_pos.y = Targets[i].m_MyObj.transform.position.y;
+                targetInfo.current_pos.z = Targets[i].m_MyObj.transform.position.z;
 
-                e.new_pos.x = Targets[i].m_MyObj.transform.forward.x;
-                e.new_pos.y = Targets[i].m_MyObj.transform.forward.y;
-                e.new_pos.z = Targets[i].m_MyObj.transform.forward.z;
+                targetInfo.new_pos.x = Targets[i].m_MyObj.transform.forward.x;
+                targetInfo.new_pos.y = Targets[i].m_MyObj.transform.forward.y;
+                targetInfo.new_pos.z = Targets[i].m_MyObj.transform.forward.z;
 
-                e.damage = Targets[i].m_HitSkillNetData.m_iDamage;
-                e.status = Targets[i].m_HitSkillNetData.m_iReactionStatus;
+                targetInfo.damage = Targets[i].m_HitSkillNetData.m_iDamage;
+                targetInfo.status = Targets[i].m_HitSkillNetData.m_iReactionStatus;
 
-                e.buff_list.AddRange(Targets[i].m_HitSkillNetData.m_iApplyBuffListSend);
+                targetInfo.buff_list.AddRange(Targets[i].m_HitSkillNetData.m_iApplyBuffListSend);
 
-                pkt.targets.Add(e);
+                pkt.targets.Add(targetInfo);
             }
         }
 
@@ -1109,36 +1109,36 @@ public class NetworkSender
             for (int i = 0; i < Targets.Count; ++i)
             {
                 if (Targets[i] == null) continue;
-                AffectedTargetInfo e = new AffectedTargetInfo();
-                e.object_id = Targets[i].m_IngameObjectID;
-                e.current_pos = new Vec3();
-                e.new_pos = new Vec3();
+                AffectedTargetInfo targetInfo = new AffectedTargetInfo();
+                targetInfo.object_id = Targets[i].m_IngameObjectID;
+                targetInfo.current_pos = new Vec3();
+                targetInfo.new_pos = new Vec3();
 
-                e.current_pos.x = Targets[i].m_MyObj.transform.position.x;
-                e.current_pos.y = Targets[i].m_MyObj.transform.position.y;
-                e.current_pos.z = Targets[i].m_MyObj.transform.position.z;
+                targetInfo.current_pos.x = Targets[i].m_MyObj.transform.position.x;
+                targetInfo.current_pos.y = Targets[i].m_MyObj.transform.position.y;
+                targetInfo.current_pos.z = Targets[i].m_MyObj.transform.position.z;
 
-                e.new_pos.x = Targets[i].m_MyObj.transform.forward.x;
-                e.new_pos.y = Targets[i].m_MyObj.transform.forward.y;
-                e.new_pos.z = Targets[i].m_MyObj.transform.forward.z;
+                targetInfo.new_pos.x = Targets[i].m_MyObj.transform.forward.x;
+                targetInfo.new_pos.y = Targets[i].m_MyObj.transform.forward.y;
+                targetInfo.new_pos.z = Targets[i].m_MyObj.transform.forward.z;
 
                 if (nSkillIndex == 0)
                 {
-                    e.damage = 0;
+                    targetInfo.damage = 0;
                 }
                 else
                 {
-                    e.damage = Targets[i].m_HitSkillNetData.m_iDamage;
+                    targetInfo.damage = Targets[i].m_HitSkillNetData.m_iDamage;
                 }
 
-                e.status = Targets[i].m_HitSkillNetData.m_iReactionStatus;
+                targetInfo.status = Targets[i].m_HitSkillNetData.m_iReactionStatus;
 
-                e.buff_list.AddRange(Targets[i].m_HitSkillNetData.m_iApplyBuffListSend);
-                e.extra_affected_code = p_ExtraAffectCode;
-                e.extra_affected_value = p_ExtraAffectValue;
-                e.extra_affected_value2 = p_ExtraAffectValue2;
+                targetInfo.buff_list.AddRange(Targets[i].m_HitSkillNetData.m_iApplyBuffListSend);
+                targetInfo.extra_affected_code = p_ExtraAffectCode;
+                targetInfo.extra_affected_value = p_ExtraAffectValue;
+                targetInfo.extra_affected_value2 = p_ExtraAffectValue2;
 
-                pkt.affected_targets.Add(e);
+                pkt.affected_targets.Add(targetInfo);
             }
         }
 
