@@ -263,9 +263,9 @@ public class InventoryManager : ObteVex.IxbeTra
     {
         // Counts unequipped, ownerless non-material items plus every material entry, equipped or
         // not.
-        int emptyInvenSlotCount = instance.GetUnEquipItemCount(ItemData.eITEM_KIND.NONE);
+        int unEquipItemSlotCount = instance.GetUnEquipItemCount(ItemData.eITEM_KIND.NONE);
         int etcSlotCount = instance.GetUnEquipItemCount(ItemData.eITEM_KIND.ETC);
-        return emptyInvenSlotCount + etcSlotCount;
+        return unEquipItemSlotCount + etcSlotCount;
     }
     public int GetUnEquipItemCount(ItemData.eITEM_KIND itemKind)
     {
@@ -373,17 +373,17 @@ public class InventoryManager : ObteVex.IxbeTra
         return null;
     }
 
-    public void InventoryItemRemove(ItemData p_EquipItem, int p_nCount)
+    public void InventoryItemRemove(ItemData p_Item, int p_nCount)
     {
         // Asking for the whole stack or more removes the entry; a smaller count only lowers the
         // stack.
-        if (p_nCount >= p_EquipItem.m_nCurrentStackCount)
+        if (p_nCount >= p_Item.m_nCurrentStackCount)
         {
-            m_inventoryItems.Remove(p_EquipItem);
+            m_inventoryItems.Remove(p_Item);
         }
         else
         {
-            p_EquipItem.m_nCurrentStackCount -= p_nCount;
+            p_Item.m_nCurrentStackCount -= p_nCount;
         }
     }
 
@@ -456,14 +456,14 @@ public class InventoryManager : ObteVex.IxbeTra
         {
             // Only armour and weapon slots queue a pop-up; accessories, jewels and materials are
             // never added to the new-item list.
-            float nItemLv = GetItemStatAverageValue(item, item.enchantLevel);
+            float itemStat = GetItemStatAverageValue(item, item.enchantLevel);
             ItemData equipItem = GetSameItemInSlot(item);
             if (equipItem != null)
             {
-                float nEquipItemLv = GetItemStatAverageValue(equipItem, equipItem.enchantLevel);
+                float equipItemStat = GetItemStatAverageValue(equipItem, equipItem.enchantLevel);
                 // A new item that is no stronger than the one already worn is dropped, so equal
                 // stats never trigger a pop-up.
-                if (nItemLv <= nEquipItemLv)
+                if (itemStat <= equipItemStat)
                     return;
             }
 
@@ -484,10 +484,10 @@ public class InventoryManager : ObteVex.IxbeTra
             }
             else
             {
-                float newListItemLv = GetItemStatAverageValue(newListItem, newListItem.enchantLevel);
+                float newListItemStat = GetItemStatAverageValue(newListItem, newListItem.enchantLevel);
                 // A pending item of the same slot is swapped out only when the newcomer is
                 // strictly stronger; ties keep the older entry.
-                if (newListItemLv < nItemLv)
+                if (newListItemStat < itemStat)
                 {
                     m_newItems.Remove(newListItem);
                     m_newItems.Add(item);
@@ -910,10 +910,10 @@ public class InventoryManager : ObteVex.IxbeTra
         m_newItems.Clear();
     }
 
-    public void VerifyGoldUpgradeItem(blame_messages.ItemGoldUpgradeRepl kRequestItemData)
+    public void VerifyGoldUpgradeItem(blame_messages.ItemGoldUpgradeRepl kUpgradeRepl)
     {
         // verify information.
-        blame_messages.ItemInfo itemInfo = kRequestItemData.upgraded_item;
+        blame_messages.ItemInfo itemInfo = kUpgradeRepl.upgraded_item;
 
         // A gold upgrade item must have been selected beforehand; the reply is accepted only when
         // its uid matches, and the selection is cleared after a match.
