@@ -106,23 +106,23 @@ public class NetworkSender
         //No need To Make jewel or socket Information
         if (InventoryManager.instance.inventoryItems[idx].ItemKind != ItemData.eITEM_KIND.ETC)
         {
-            for (int SocketCnt = 0; SocketCnt < InventoryManager.instance.inventoryItems[idx].SocketProp.Count; SocketCnt++)
+            for (int socketIndex = 0; socketIndex < InventoryManager.instance.inventoryItems[idx].SocketProp.Count; socketIndex++)
             {
                 ItemSocketProperty serialize_socket = new ItemSocketProperty();
-                serialize_socket.socketIdx = (uint)SocketCnt;
-                serialize_socket.jewel_kind = (uint)InventoryManager.instance.inventoryItems[idx].SocketProp[SocketCnt].grade;
+                serialize_socket.socketIdx = (uint)socketIndex;
+                serialize_socket.jewel_kind = (uint)InventoryManager.instance.inventoryItems[idx].SocketProp[socketIndex].grade;
                 if (serialize_socket.jewel_kind != 0)
                 {
                     peritem.socket_prop.Add(serialize_socket);
                 }
             }
-            for (int JewelCnt = 0; JewelCnt < InventoryManager.instance.inventoryItems[idx].m_jewels.Length; JewelCnt++)
+            for (int jewelIndex = 0; jewelIndex < InventoryManager.instance.inventoryItems[idx].m_jewels.Length; jewelIndex++)
             {
-                if (InventoryManager.instance.inventoryItems[idx].m_jewels[JewelCnt] != null)
+                if (InventoryManager.instance.inventoryItems[idx].m_jewels[jewelIndex] != null)
                 {
                     JewelInfo serialize_jewel = new JewelInfo();
                     serialize_jewel.socket = 0;
-                    serialize_jewel.id = InventoryManager.instance.inventoryItems[idx].m_jewels[JewelCnt].ItemCode;
+                    serialize_jewel.id = InventoryManager.instance.inventoryItems[idx].m_jewels[jewelIndex].ItemCode;
                     serialize_jewel.option = new StatInfo();
                     serialize_jewel.option.type = 0;
                     serialize_jewel.option.value = 0;
