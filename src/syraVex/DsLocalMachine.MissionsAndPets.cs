@@ -179,7 +179,7 @@ namespace syraVex
 				int tensKey = decimalKey / 100;
 				// The last digit of the group key marks the kind of mission: 4 or 9 is repeatable,
 				// 1 is a one-time achievement; group 29 gives 9.
-				int tempOne = tensKey % 10;
+				int kindDigit = tensKey % 10;
 				
 				#region 이전에 받아온 미션 데이터가 없는 경우 세팅해준다.
 				// A group seen for the first time starts at step 1 with zero count, and the
@@ -201,7 +201,7 @@ namespace syraVex
 					PlayerMissions.TryGetValue(tensKey, out PlayerMission);
 					int unitKey = decimalKey % 100;
 					
-					if (tempOne == 4 || tempOne == 9) // 반복성 과제
+					if (kindDigit == 4 || kindDigit == 9) // 반복성 과제
 					{
 						// A repeatable group is only overwritten while its reward is still
 						// unclaimed, so a claimed step is not rewound by a later sync.
@@ -243,10 +243,10 @@ namespace syraVex
 			int decimalKey = (int)(kReq.missionIndex);
 			int tensKey = decimalKey / 100;
 			
-			// isTempOne is the kind digit of the group and tempOne is the group with that digit
+			// kindDigit is the kind digit of the group and groupWithoutKind is the group with that digit
 			// cleared: group 29 gives 9 and 20.
-			int isTempOne = tensKey % 10;
-			int tempOne = tensKey - isTempOne;
+			int kindDigit = tensKey % 10;
+			int groupWithoutKind = tensKey - kindDigit;
 			
 			#region 보상지급
 			//======================================================================
@@ -285,36 +285,36 @@ namespace syraVex
 			
 			
 			// 1) 조건 체크.
-			DsDataTable.MissionDataTable curShot = DsDataTable.GetMissionDataTable(decimalKey);
+			DsDataTable.MissionDataTable curMission = DsDataTable.GetMissionDataTable(decimalKey);
 			
-			if (curShot == null)
+			if (curMission == null)
 			{
 				ret.set_error_code(blame_messages.ErrorCode.NO_DATA);
 				return ret;
 			}
 
 			// 1-2) 다음 미션 데이터. 
-			DsDataTable.MissionDataTable myMission;
+			DsDataTable.MissionDataTable nextMission;
 			
-			int tempStep = 0;
+			int nextStep = 0;
 
 			// Repeatable missions either reset in place, or advance to the next row at decimalKey
 			// + 1; kinds other than 4, 9 and 1 change no mission state but still pay the reward
 			// below.
-			if (isTempOne == 4 || isTempOne == 9)
+			if (kindDigit == 4 || kindDigit == 9)
 			{
-				if (curShot.m_bMissionRepeat) 
+				if (curMission.m_bMissionRepeat) 
 				{
 					PlayerMission.SetCount(0);
 					PlayerMission.SetIsReward(false);
 				}
 				else
 				{
-					myMission = DsDataTable.GetMissionDataTable(decimalKey + 1);
+					nextMission = DsDataTable.GetMissionDataTable(decimalKey + 1);
 
 					// With no next row, this is the last step of the chain, so the mission is
 					// marked rewarded and stays claimed.
-					if (myMission == null) // 넥스트 미션 데이터 없으면 최종 미션이므로 리워드만 반환
+					if (nextMission == null) // 넥스트 미션 데이터 없으면 최종 미션이므로 리워드만 반환
 					{	
 						PlayerMission.SetIsReward(true);
 						ret.set_missionindex(decimalKey);
@@ -325,28 +325,28 @@ namespace syraVex
 						// For the group whose cleared value is 290 the count restarts from the
 						// character level instead of zero, so level progress is not lost between
 						// steps.
-						if(tempOne == 290) // 레벨 미션이면
+						if(groupWithoutKind == 290) // 레벨 미션이면
 						{	// 레벨 카운트 갱신
 							PlayerMission.SetCount(character.GetLevel());
 						}
 						else
 						{	
-							if(myMission.m_lInitType == 0) 
+							if(nextMission.m_lInitType == 0) 
 							{	// 이니셜 타입이 0이면(없으면) COUNT = 0
 								PlayerMission.SetCount(0);
 							}
 						}
 						
-						tempStep = PlayerMission.GetStep() + 1;
+						nextStep = PlayerMission.GetStep() + 1;
 						
 						// The step is capped at the next row's m_lCount: step 5 against a count of
 						// 4 stays at 4.
-						if (tempStep >= myMission.m_lCount) // 최대로 누적된 count를 넘지 않도록
+						if (nextStep >= nextMission.m_lCount) // 최대로 누적된 count를 넘지 않도록
 						{
-							tempStep = myMission.m_lCount;
+							nextStep = nextMission.m_lCount;
 						}
 						
-						PlayerMission.SetStep(tempStep);					
+						PlayerMission.SetStep(nextStep);					
 						PlayerMission.SetIsReward(false);
 
 						ret.set_missionindex(decimalKey + 1);
@@ -354,7 +354,7 @@ namespace syraVex
 					}				
 				}
 			}
-			else if(isTempOne == 1)
+			else if(kindDigit == 1)
 			{
 				// 도전과제는 다음 미션 없이 무조건 종료
 				PlayerMission.SetIsReward(true);
@@ -364,8 +364,8 @@ namespace syraVex
 			}
 
 			// 2) 조건이 부합되면 보상지급.
-			int myRewardType = curShot.m_lRewardType;
-			int myRewardValue = curShot.m_lRewardValue;
+			int myRewardType = curMission.m_lRewardType;
+			int myRewardValue = curMission.m_lRewardValue;
 			
 			switch (myRewardType)
 			{
@@ -389,7 +389,7 @@ namespace syraVex
 				
 			case 7: // 물약, 이전에 획득한 물약이면 예외처리.
 				{
-					int targetID = curShot.m_lRewardIndex1;
+					int targetID = curMission.m_lRewardIndex1;
 					// A new potion entry is created for a first reward; an existing one is topped
 					// up, and its timer is reset in both cases.
 					if (!PlayerPotions.ContainsKey(targetID))
@@ -602,8 +602,8 @@ namespace syraVex
 			
 			DsDataTable.NpcFactorDataTable npcFactor = DsDataTable.GetNpcFactorDataTable();
 			
-			double temp = Mathf.Round(Mathf.Pow(nextLevel, (float)npcFactor.m_PetGoldQuot));
-			cost = npcFactor.m_PetGoldStart + (npcFactor.m_PetGoldNorm * temp);
+			double levelPow = Mathf.Round(Mathf.Pow(nextLevel, (float)npcFactor.m_PetGoldQuot));
+			cost = npcFactor.m_PetGoldStart + (npcFactor.m_PetGoldNorm * levelPow);
 			cost = Mathf.Round((float)cost * 1.0f);
 			
 			return cost;
@@ -929,9 +929,9 @@ namespace syraVex
 					continue;
 				}
 				
-				int checker = anPetSlot.GetType();
+				int slotType = anPetSlot.GetType();
 				
-				if (checker == petSlotType)
+				if (slotType == petSlotType)
 				{
 					// DsCharacter 의 PetSlot만 강화가 된다.
 					if (petSlotIndex == 0)
@@ -1189,10 +1189,10 @@ namespace syraVex
 		double GetPetMaxExp(int level)
 		{
 			// Levels cycle through 50 table rows: level 51 reads row 1, level 120 reads row 20.
-			int mod = ((level - 1) % 50) + 1;
+			int levelRow = ((level - 1) % 50) + 1;
 			
 			DsDataTable.NpcFactorDataTable npcFactor = DsDataTable.GetNpcFactorDataTable();
-			DsDataTable.LevelUpDataTable curLevelupInfo = DsDataTable.GetLevelUpDataTable(DsDataTable.CalcDoubleKeyDataIndex(1, mod));
+			DsDataTable.LevelUpDataTable curLevelupInfo = DsDataTable.GetLevelUpDataTable(DsDataTable.CalcDoubleKeyDataIndex(1, levelRow));
 			
 			if (curLevelupInfo == null)
 			{
@@ -1200,24 +1200,24 @@ namespace syraVex
 				return 105;
 			}
 			
-			int divide = (level - 1) / 50;
-			int a = (int)(npcFactor.m_PetExpQuot);
+			int levelBlock = (level - 1) / 50;
+			int expQuot = (int)(npcFactor.m_PetExpQuot);
 			
 			if (level > 1600)
 			{
 				// Above level 1600 the exponent is meant to rise by 0.025 per 50 levels, but the
 				// int cast drops it until it reaches a whole number.
-				a = (int)(a + (0.025f * ((level - 1600) / 50)));
+				expQuot = (int)(expQuot + (0.025f * ((level - 1600) / 50)));
 			}
 			
-			// Block count raised to the exponent: level 120 has divide 2, so with quot 2 temp is
+			// Block count raised to the exponent: level 120 has levelBlock 2, so with quot 2 blockPow is
 			// 4.
-			double temp = Mathf.Round(Mathf.Pow(divide, a));
+			double blockPow = Mathf.Round(Mathf.Pow(levelBlock, expQuot));
 			
-			double other = curLevelupInfo.m_lNextExp;
+			double rowNextExp = curLevelupInfo.m_lNextExp;
 			
-			// Exp needed is norm * temp plus the table row's next exp.
-			return ((npcFactor.m_PetExpNorm * temp) + other);
+			// Exp needed is norm * blockPow plus the table row's next exp.
+			return ((npcFactor.m_PetExpNorm * blockPow) + rowNextExp);
 		}
 		#endregion
 		
