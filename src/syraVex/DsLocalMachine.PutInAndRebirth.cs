@@ -660,14 +660,14 @@ namespace syraVex
 
             // Exp is floor + coef × floor^quot, truncated to int. Example: with coef 2 and quot
             // 1.5, floor 100 gives 100 + 2 × 1000 = 2100.
-            var pv = Mathf.Pow(curFloor, (float)mfDT.m_StageReborn_ExpQuot);
-            return (int)(curFloor + mfDT.m_StageReborn_ExpCoef * pv);
+            var floorPow = Mathf.Pow(curFloor, (float)mfDT.m_StageReborn_ExpQuot);
+            return (int)(curFloor + mfDT.m_StageReborn_ExpCoef * floorPow);
         }
 
         private int GetCoinBonus(int coinStatLevel)
         {
             var dt = DsDataTable.GetShopFactorDataTable();
-            var legionC = dt.m_lMedalAddQuotValue;
+            var medalAddQuot = dt.m_lMedalAddQuotValue;
 
             // The medal bonus is value + norm × round(level^quot), rounded to an int percentage.
             var powValue = Mathf.Round(Mathf.Pow(coinStatLevel, (float)(dt.m_lCoinBQuot)));
@@ -688,8 +688,8 @@ namespace syraVex
         {
             var dt = DsDataTable.GetMapFactorDataTable();
 
-            float a = 0.8f;
-            float b = 0.2f;
+            float baseMultiplier = 0.8f;
+            float multiplierStep = 0.2f;
 
             // extraCoin uses integer division, so the multiplier (0.8 + 0.2 × extraCoin) steps up
             // once every 30 floors. Example: floors 1 to 29 give 0.8, and floors 30 to 59 give
@@ -697,8 +697,8 @@ namespace syraVex
             var powCoin = Mathf.Pow(curFloor, (float)dt.m_CoinQuot);
             var extraCoin = curFloor / 30;
 
-            double tempValue = (float)(dt.m_CoinValue + dt.m_CoinNorm * powCoin * (a + b * extraCoin));
-            var addValue = Mathf.Round((float)tempValue);
+            double rawCoin = (float)(dt.m_CoinValue + dt.m_CoinNorm * powCoin * (baseMultiplier + multiplierStep * extraCoin));
+            var addValue = Mathf.Round((float)rawCoin);
             // Each int cast truncates. The bonus percentage is applied first, then the fixed 1.5
             // multiplier.
             int resultCoin = (int)(addValue * (1 + gainRate_Coin * 0.01f));
