@@ -423,19 +423,19 @@ namespace syraVex
 				// 장착 재료 생성
 				SetDBAndMakeBaseMaterial(kItemMaterials, 10002, 1, resultMap);
 				
-				int getUUID = 0;
+				int materialUid = 0;
 				// resultMap maps each material uid to the amount added to it. Only those stacks
 				// are reported, each with its added amount.
 				foreach(var map in resultMap)
 				{
-					getUUID = map.Key;
+					materialUid = map.Key;
 					DsBaseMaterial kMaterial = null;
-					kItemMaterials.TryGetValue(getUUID, out kMaterial);
+					kItemMaterials.TryGetValue(materialUid, out kMaterial);
 					if(null == kMaterial)
 						continue;
 					
 					syraVex.JalvaLor.BaseMaterialInfo pBaseMaterialInfo = reply.add_materials();
-					MakeBaseMaterialInfo ( getUUID, pBaseMaterialInfo, kMaterial, map.Value );
+					MakeBaseMaterialInfo ( materialUid, pBaseMaterialInfo, kMaterial, map.Value );
 				}
 
 				// Gold is added to the stored value. Example: 250000 stored + 100000 = 350000.
@@ -487,7 +487,7 @@ namespace syraVex
 			int totalCount = 0;
 			int makeCount = 0;
 			
-			int getUUID = 0;
+			int materialUid = 0;
 			
 			// 이미 만들어진 아이템에 스택이 남았는지 확인 - UID 만 받아온다.
 			List<int> baseMaterialUid = GetInsertableBaseMaterialUid(pBaseMaterials, itemID, stackCount);
@@ -498,8 +498,8 @@ namespace syraVex
 			// 쓸만한 스택이 있다면 쓴다.
 			for(int ListIdx = 0; ListIdx < iListSize; ++ListIdx)
 			{
-				getUUID = baseMaterialUid[ListIdx];
-				pBaseMaterials.TryGetValue(getUUID, out kTmpMaterial);
+				materialUid = baseMaterialUid[ListIdx];
+				pBaseMaterials.TryGetValue(materialUid, out kTmpMaterial);
 				
 				if(null == kTmpMaterial) continue;
 				
@@ -529,7 +529,7 @@ namespace syraVex
 					kTmpMaterial.SetCount(totalCount);
 				}
 				
-				resultMap.Add(getUUID, makeCount);
+				resultMap.Add(materialUid, makeCount);
 				
 			}
 			
@@ -542,22 +542,22 @@ namespace syraVex
 				//직접 넣어줄 재료를 넣어준다.
 				DsBaseMaterial newMat = null;
 				// Split the rest into full stacks plus a remainder. Example: 200 with stackCount
-				// 99 gives i_div 2 and i_mod 2, so the loop runs 3 times and makes stacks of 99,
+				// 99 gives fullStackCount 2 and remainderCount 2, so the loop runs 3 times and makes stacks of 99,
 				// 99 and 2.
-				int i_div = getCount / stackCount;
-				int i_mod = getCount % stackCount;
+				int fullStackCount = getCount / stackCount;
+				int remainderCount = getCount % stackCount;
 				
 				// 직접 룸에 추가할 머티리얼 넣어주자.
-				for(int divint = i_div + 1, div_int = 0; div_int < divint; ++div_int)
+				for(int stacksToMake = fullStackCount + 1, stackNo = 0; stackNo < stacksToMake; ++stackNo)
 				{
-					// Reached once i_div has been counted down to zero and there is no remainder.
+					// Reached once fullStackCount has been counted down to zero and there is no remainder.
 					// Example: 198 with stackCount 99 makes two stacks of 99 and the third pass is
 					// skipped.
-					if((0 == i_div) && (0 == i_mod))
+					if((0 == fullStackCount) && (0 == remainderCount))
 						continue;
 					
 					// emptyUUID를 찾고 만든다
-					for(int i_break = pBaseMaterials.Count, allidx = 0; allidx <= i_break; ++allidx)
+					for(int uidLimit = pBaseMaterials.Count, allidx = 0; allidx <= uidLimit; ++allidx)
 					{
 						if( !(pBaseMaterials.ContainsKey(allidx)))
 						{
@@ -572,15 +572,15 @@ namespace syraVex
 					
 					// Full stacks are created first, and the remainder stack is always created
 					// last.
-					if(0 < i_div)
+					if(0 < fullStackCount)
 					{
 						makeCount = stackCount;
 						newMat.SetCount(makeCount);
-						--i_div;
+						--fullStackCount;
 					}
 					else
 					{
-						makeCount = i_mod;
+						makeCount = remainderCount;
 						newMat.SetCount(makeCount);
 					}
 					
@@ -737,11 +737,11 @@ namespace syraVex
 			
 			Dictionary<int, DsJewel> jewels = pItem.GetJewels();
 			int checkCount = 0;
-			int getUUID = 0;
+			int jewelUid = 0;
 			
 			foreach ( KeyValuePair<int, DsJewel> kValuePair in jewels )
 			{
-				getUUID = kValuePair.Key;
+				jewelUid = kValuePair.Key;
 				DsJewel kDsJewel = kValuePair.Value;
 				
 				// 장착 아이템이 없거나 슬랏 넘버가 맞지 않으면 패스
@@ -750,7 +750,7 @@ namespace syraVex
 				reply.set_slot(nSlot);
 				
 				// 찾은 해당 젬을 제거한다
-				jewels.Remove(getUUID);
+				jewels.Remove(jewelUid);
 				
 				// 젬 장착 갯수를 체크한다.
 				++checkCount;
