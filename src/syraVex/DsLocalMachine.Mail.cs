@@ -153,10 +153,10 @@ namespace syraVex
                             // pet reward.
                             InGameManager.instance.m_uiIngameMenu.Set_isUpMark_Pet(true, NpcManager.instance.m_PlayerSummonProp[nSummonIndex]);
 
-                            string nSummonName = NpcManager.instance.m_PlayerSummonList[nSummonIndex].m_PlayerSummonName
+                            string strSummonName = NpcManager.instance.m_PlayerSummonList[nSummonIndex].m_PlayerSummonName
                                                  + " " + CDataManager.m_LocalText["mail_info_msg_2"];
 
-                            pUIReward.ShowPetRandomBox((int)pRepl.pet_info.index, nSummonName, (int)pRepl.pet_star_count);
+                            pUIReward.ShowPetRandomBox((int)pRepl.pet_info.index, strSummonName, (int)pRepl.pet_star_count);
                         }
 
                         if (pRepl.add_rebirth_stoneSpecified)
@@ -312,12 +312,12 @@ namespace syraVex
             DsAccount pAccount = m_kSchema.Account_Fetch();
             DsCharacter pCurrentChar = pAccount.GetCharacter(pAccount.GetCurrentCharacter());
 
-            System.Collections.Generic.Dictionary<int, DsMailABox> mailboxTemp = pAccount.FetchMailABoxes();
+            System.Collections.Generic.Dictionary<int, DsMailABox> mailboxes = pAccount.FetchMailABoxes();
             System.Collections.Generic.List<int> listDel = new System.Collections.Generic.List<int>();
 
             // First pass: collect the keys of null entries, then remove them outside the
             // enumeration.
-            foreach (KeyValuePair<int, DsMailABox> info in mailboxTemp)
+            foreach (KeyValuePair<int, DsMailABox> info in mailboxes)
             {
                 var mailbox = info.Value;
                 if (mailbox == null)
@@ -327,13 +327,13 @@ namespace syraVex
             }
 
             foreach (var key in listDel)
-                mailboxTemp.Remove(key);
+                mailboxes.Remove(key);
 
 
             int nIndex = 0;
             listDel.Clear();
 
-            foreach (var mail in mailboxTemp)
+            foreach (var mail in mailboxes)
             {
                 nIndex = mail.Key;
                 DsMailABox pMailBox = mail.Value;
@@ -373,7 +373,7 @@ namespace syraVex
             // the account, so the removal persists only if a later save writes that same
             // dictionary.
             foreach (var key in listDel)
-                mailboxTemp.Remove(key);
+                mailboxes.Remove(key);
 
             pRepl.set_error_code(ErrorCode.ERROR_NONE);
             return pRepl;
@@ -422,9 +422,9 @@ namespace syraVex
             DsAccount pAccount = m_kSchema.Account_Fetch();
             DsCharacter pCurrentChar = pAccount.GetCharacter(pAccount.GetCurrentCharacter());
 
-            Dictionary<int, DsMailABox> mailboxTemp = pAccount.FetchMailABoxes();
+            Dictionary<int, DsMailABox> mailboxes = pAccount.FetchMailABoxes();
 
-            foreach (KeyValuePair<int, DsMailABox> mail in mailboxTemp)
+            foreach (KeyValuePair<int, DsMailABox> mail in mailboxes)
             {
                 var mailbox = mail.Value;
                 if (mailbox == null)
@@ -476,10 +476,10 @@ namespace syraVex
 
             syraVex.JalvaLor.ReceiveMailReq pReq = pRequest;
 
-            var mailboxTemp = pAccount.FetchMailABoxes();
-            var petTemp = pCurrentChar.FetchPets();
-            var itemTemp = pCurrentChar.FetchItems();
-            var baseMaterialTemp = pCurrentChar.FetchBaseMaterials();
+            var mailboxes = pAccount.FetchMailABoxes();
+            var pets = pCurrentChar.FetchPets();
+            var items = pCurrentChar.FetchItems();
+            var baseMaterials = pCurrentChar.FetchBaseMaterials();
 
             Dictionary<RewardType, int> lRewardType = new Dictionary<RewardType, int>();
             Dictionary<MissionType, Dictionary<int, int>> missionData = new Dictionary<MissionType, Dictionary<int, int>>();
@@ -487,7 +487,7 @@ namespace syraVex
             // Always computed, never read.
             int systemTime = (int)CurrentTime(0);
 
-            int nCount = mailboxTemp.Count;
+            int nCount = mailboxes.Count;
             if (nCount <= 0)
             {
                 pRepl.set_error_code(ErrorCode.USE_MAIL_INDEX_UNAVILABLE);
@@ -496,7 +496,7 @@ namespace syraVex
 
             foreach (long mailUId in pReq.mailuids)
             {
-                if (!mailboxTemp.ContainsKey((int)mailUId))
+                if (!mailboxes.ContainsKey((int)mailUId))
                 {
                     pRepl.set_error_code(ErrorCode.USE_MAIL_INDEX_UNAVILABLE);
                     return pRepl;
@@ -508,7 +508,7 @@ namespace syraVex
                 // Mail ids are stored as int keys, so uids above int range wrap around when cast.
                 int nMailId = (int)mailUId;
                 DsMailABox pMailList = null;
-                mailboxTemp.TryGetValue(nMailId, out pMailList);
+                mailboxes.TryGetValue(nMailId, out pMailList);
 
                 if (pMailList == null)
                 {
@@ -566,7 +566,7 @@ namespace syraVex
                     int nMaxInventorySlotCount = pCurrentChar.GetExtendInventorySlotCount();
                     // Slot check before any box is opened. The claim is refused once the count
                     // reaches the extended slot limit.
-                    int availableInvenCount = GetAvailableInvenSlotCount(pCurrentChar, itemTemp, nMaxInventorySlotCount);
+                    int availableInvenCount = GetAvailableInvenSlotCount(pCurrentChar, items, nMaxInventorySlotCount);
                     if (availableInvenCount >= nMaxInventorySlotCount)
                     {
                         pRepl.set_error_code(ErrorCode.CANT_ADD_INVENTORY);
@@ -622,7 +622,7 @@ namespace syraVex
                                     pRepl.set_error_code(ErrorCode.INVALID_TABLE_INDEX);
                                     return pRepl;
                                 }
-                                foreach (KeyValuePair<int, DsItem> info in itemTemp)
+                                foreach (KeyValuePair<int, DsItem> info in items)
                                 {
                                     var item = info.Value;
                                     if (item == null)
@@ -687,14 +687,14 @@ namespace syraVex
                         pSummonIndex = DsDataTable.GetPetRandomBoxReward(RandomBoxData.m_lItemTier);
                     }
 
-                    if (!petTemp.ContainsKey(pSummonIndex))
+                    if (!pets.ContainsKey(pSummonIndex))
                     {
                         var pPet = DsPet.Create();
 
                         // A new pet starts with a count equal to the row's grade. An owned pet
                         // adds the grade to its count and keeps all other fields.
                         SetPetDataBase(pPet, 1, 1, 0, 1, 0, false, -1, true, true, false, pSummonIndex, RandomBoxData.m_lItemGrade);
-                        petTemp.Add(pSummonIndex, pPet);
+                        pets.Add(pSummonIndex, pPet);
                         syraVex.JalvaLor.PetInfo pPetInfo = pRepl.mutable_pet_info();
                         MakePetInfo(pSummonIndex, pPetInfo, pPet);
 
@@ -703,7 +703,7 @@ namespace syraVex
                     else
                     {
                         DsPet pPetAdd = null;
-                        petTemp.TryGetValue(pSummonIndex, out pPetAdd);
+                        pets.TryGetValue(pSummonIndex, out pPetAdd);
 
                         SetPetDataBase(pPetAdd, pPetAdd.GetGrade(), pPetAdd.GetLevel(), pPetAdd.GetEnchantLevel(), pPetAdd.GetExpLevel(), pPetAdd.GetExp(), pPetAdd.GetIsEquip(), pPetAdd.GetEquipIndex(), pPetAdd.GetAcquire(), pPetAdd.GetIsAcquire(), pPetAdd.GetIsDie(), pPetAdd.GetContentIndex(),
                             (pPetAdd.GetCount() + RandomBoxData.m_lItemGrade));
@@ -762,18 +762,18 @@ namespace syraVex
                         return pRepl;
                     }
 
-                    Dictionary<int, int> missionTemp = new Dictionary<int, int>();
-                    // missionTemp is filled with material key to gained amount. Each entry that
+                    Dictionary<int, int> addedMaterials = new Dictionary<int, int>();
+                    // addedMaterials is filled with material key to gained amount. Each entry that
                     // exists in the inventory becomes one material in the reply.
-                    SetDBAndMakeBaseMaterial(baseMaterialTemp, nItemTableIndex, nItemChangeCount, missionTemp);
+                    SetDBAndMakeBaseMaterial(baseMaterials, nItemTableIndex, nItemChangeCount, addedMaterials);
 
                     int nKeyInven = 0;
-                    foreach (KeyValuePair<int, int> inven in missionTemp)
+                    foreach (KeyValuePair<int, int> inven in addedMaterials)
                     {
                         nKeyInven = inven.Key;
 
                         DsBaseMaterial pBaseMaterial = null;
-                        baseMaterialTemp.TryGetValue(nKeyInven, out pBaseMaterial);
+                        baseMaterials.TryGetValue(nKeyInven, out pBaseMaterial);
                         if (pBaseMaterial == null)
                             continue;
 
@@ -786,12 +786,12 @@ namespace syraVex
                 else if (eRewardType == RewardType.RewardTypeEquipment)
                 {
                     List<int> lItemIndex = new List<int>();
-                    if (ItemCreates(itemTemp, pMailList.GetValue(), blame_messages.ItemStatus.IS_INVEN, 1, lItemIndex, missionData) == false)
+                    if (ItemCreates(items, pMailList.GetValue(), blame_messages.ItemStatus.IS_INVEN, 1, lItemIndex, missionData) == false)
                     {
                         pRepl.set_error_code(ErrorCode.INVALID_TABLE_INDEX);
                         return pRepl;
                     }
-                    MakeItemInfo(lItemIndex[0], pRepl.mutable_getitem(), itemTemp[lItemIndex[0]]);
+                    MakeItemInfo(lItemIndex[0], pRepl.mutable_getitem(), items[lItemIndex[0]]);
                 }
             }
 
@@ -800,7 +800,7 @@ namespace syraVex
             {
                 pRepl.add_mailuids(mailUId);
                 int nMailId = (int)mailUId;
-                mailboxTemp.Remove(nMailId);
+                mailboxes.Remove(nMailId);
             }
 
             pRepl.set_error_code(ErrorCode.ERROR_NONE);
@@ -819,16 +819,16 @@ namespace syraVex
 
             int nMailId = (int)pReq.mailuid;
 
-            var mailboxTemp = pAccount.FetchMailABoxes();
+            var mailboxes = pAccount.FetchMailABoxes();
 
-            if (!mailboxTemp.ContainsKey(nMailId))
+            if (!mailboxes.ContainsKey(nMailId))
             {
                 pRepl.set_error_code(ErrorCode.USE_MAIL_INDEX_UNAVILABLE);
                 return pRepl;
             }
 
             DsMailABox pMailList = null;
-            mailboxTemp.TryGetValue(nMailId, out pMailList);
+            mailboxes.TryGetValue(nMailId, out pMailList);
 
             if (pMailList == null)
             {
@@ -846,7 +846,7 @@ namespace syraVex
                 return pRepl;
             }
             // Deletes the mail whether or not its reward was claimed.
-            mailboxTemp.Remove(nMailId);
+            mailboxes.Remove(nMailId);
 
             pRepl.set_mailuid(nMailId);
 
