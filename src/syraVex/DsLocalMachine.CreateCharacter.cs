@@ -70,7 +70,7 @@ namespace syraVex
         return pReply;
       }
 
-      List<int> test = new List<int>(); //로그용
+      List<int> beforeJewelKeys = new List<int>(); //로그용
       //변경
       int randJewelKey;
       List<int> subKind = DsDataTable.GetJewelSubkind();
@@ -85,7 +85,7 @@ namespace syraVex
         int changeBeforeJewelKey = 0;
         // A socket index the item does not have yet reads as 0 and is logged that way.
         socketProps.TryGetValue(socketIndex, out changeBeforeJewelKey);
-        test.Add(changeBeforeJewelKey);
+        beforeJewelKeys.Add(changeBeforeJewelKey);
 
         randJewelKey = RandomMinMax(begin, last);
 

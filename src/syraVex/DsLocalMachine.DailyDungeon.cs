@@ -500,8 +500,8 @@ namespace syraVex
 					pAccount.SetCash(lRemainCash);
 				}
 
-				int lEnterCountTemp = lEnterCount + 1;
-				pCharacter.SetEnterRebirthDGCount(lEnterCountTemp);
+				int newEnterCount = lEnterCount + 1;
+				pCharacter.SetEnterRebirthDGCount(newEnterCount);
 
 				pCharacter.SetEnteredDailyRebirthDGTime((int)CurrentTime());
 				pCharacter.SetHasEnteredDailyRebirthDG(true);
@@ -585,8 +585,8 @@ namespace syraVex
 					pAccount.SetCash(lRemainCash);
 				}
 
-				int lEnterCountTemp = lEnterCount + 1;
-				pCharacter.SetEnterEnchantDGCount(lEnterCountTemp);
+				int newEnterCount = lEnterCount + 1;
+				pCharacter.SetEnterEnchantDGCount(newEnterCount);
 
 				pCharacter.SetEnteredDailyEnchantDGTime((int)CurrentTime());
 				pCharacter.SetHasEnteredDailyEnchantDG(true);

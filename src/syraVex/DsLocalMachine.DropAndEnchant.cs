@@ -88,14 +88,14 @@ namespace syraVex
 					
 					if (item.GetStatus() == (int)blame_messages.ItemStatus.IS_EQUIP) 
 					{
-						DsDataTable.ItemDataTable temp = DsDataTable.GetItemDataTable((int)item.GetID());
-						if (temp == null) 
+						DsDataTable.ItemDataTable equippedItemData = DsDataTable.GetItemDataTable((int)item.GetID());
+						if (equippedItemData == null) 
 						{
 							kDropItemRepl.set_error_code(blame_messages.ErrorCode.E_ERROR_ABNORMAL);
 							return kDropItemRepl; 
 						}
 						
-						if (kItemTableData.m_lItemSubKind == temp.m_lItemSubKind)
+						if (kItemTableData.m_lItemSubKind == equippedItemData.m_lItemSubKind)
 						{
 							if(kItemTableData.m_lGrade == 0)
 							{
@@ -606,9 +606,9 @@ namespace syraVex
 			MakeItemInfo( uid, itemInfo, item );
 			
 			//Gold Count..
-			double rtnIGold=0;
-			rtnIGold = character.GetGold() - totalUsingGold;
-			character.SetGold(rtnIGold);
+			double remainGold=0;
+			remainGold = character.GetGold() - totalUsingGold;
+			character.SetGold(remainGold);
 			replyMsg.set_total_gold(character.GetGold());
 			
 			for( int i = 0; i < toRemoveUids.Count; i++ )

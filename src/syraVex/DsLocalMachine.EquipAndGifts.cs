@@ -612,11 +612,11 @@ namespace syraVex {
             int nCost = nCount * tableRestriction.m_IAddInvenCash;
 
             // 계속 동적으로 늘어야하나. 최대값 이상 젬이 걷히면 최대 젬까지만 걷히게.
-            int nipremaxCost = tableRestriction.m_lAddInvenCountLimit * tableRestriction.m_IAddInvenCash;
+            int nMaxCost = tableRestriction.m_lAddInvenCountLimit * tableRestriction.m_IAddInvenCash;
 
-            if (nCost >= nipremaxCost)
+            if (nCost >= nMaxCost)
             {
-                nCost = nipremaxCost;
+                nCost = nMaxCost;
             }
 
             // 값이 젬보다 높으면 슬나..

@@ -553,14 +553,14 @@ namespace syraVex
 
 					int lDayDungeonCount = 0;
 
-					int tempLevel = kCharacter.GetLevel();
+					int cappedLevel = kCharacter.GetLevel();
 					// The level is capped at the table's maximum before skill points are derived.
 					// At level 50 under the cap, the character gets 49 points and bought points
 					// are reset to 0.
-					if (tempLevel >= iCharMaxLV)
-						tempLevel = iCharMaxLV;
+					if (cappedLevel >= iCharMaxLV)
+						cappedLevel = iCharMaxLV;
 
-					int iSkill1_point = tempLevel - 1;
+					int iSkill1_point = cappedLevel - 1;
 
 					kCharacter.SetSkillPoint1(iSkill1_point);
 					kCharacter.SetBoughtSkillPoint(0);

@@ -66,18 +66,18 @@ namespace syraVex
 
         public bool CompareIndex(List<int> _list, int _CheckIndex)
         {
-            bool _Check = false;
+            bool notInList = false;
             for (int i = 0; i < _list.Count; i++)
             {
                 if (_CheckIndex != _list[i])
-                    _Check = true;
+                    notInList = true;
                 else
                 {
-                    _Check = false;
+                    notInList = false;
                     break;
                 }
             }
-            return _Check; 
+            return notInList; 
         }
         #endregion
 
@@ -751,17 +751,17 @@ namespace syraVex
 
 			int curLV = 0;
 			int chLV = 0;
-			foreach(KeyValuePair<int, DsDungeonBoss> x in bosses)
+			foreach(KeyValuePair<int, DsDungeonBoss> bossEntry in bosses)
 			{
-				DsDungeonBoss val = x.Value;
-				if(null == val)
+				DsDungeonBoss boss = bossEntry.Value;
+				if(null == boss)
 				{
 					continue;
 				}
 
-				if(x.Key == dungeonIndex)
+				if(bossEntry.Key == dungeonIndex)
 				{
-					curLV = val.GetLevel();
+					curLV = boss.GetLevel();
 					chLV = curLV + 1;
 					// The level advances only when the cleared level matches the stored one, so
 					// replaying a lower level gives rewards but no progress. It stops advancing at
@@ -770,10 +770,10 @@ namespace syraVex
 					{
 						if(bossLV < 20)
 						{
-							val.SetLevel(chLV);
+							boss.SetLevel(chLV);
 						}
 						DungeonBossInfo repl_boss = repl.mutable_boss_dungeon_info();
-						MakeDungeonBossInfo(repl_boss, dungeonIndex, val);
+						MakeDungeonBossInfo(repl_boss, dungeonIndex, boss);
 					}
 					break;
 				}
