@@ -345,12 +345,12 @@ public partial class NetworkReceiver {
 		Vector3 serverpos =  new Vector3(msg.pos.x,msg.pos.y,msg.pos.z);
 		Vector3 currentpos = charbase.m_MyObj.transform.position;
 		
-		float fTemp = (serverpos-currentpos).sqrMagnitude;
-		if(fTemp<0)
-			fTemp = -fTemp;
+		float sqrOffset = (serverpos-currentpos).sqrMagnitude;
+		if(sqrOffset<0)
+			sqrOffset = -sqrOffset;
 		
 		// 4 is squared: remote copies more than 2 units from the server position are moved there.
-		if(charbase.charUniqID != 0 && fTemp > 4f)
+		if(charbase.charUniqID != 0 && sqrOffset > 4f)
 			charbase.m_MyObj.transform.position = serverpos;
 		
 		// 0 번비트가 0이면 기본기, 1이면 연계기
@@ -525,11 +525,11 @@ public partial class NetworkReceiver {
 			if(charbase.charUniqID !=0)
 				charbase.LookAtY(charbase.transform.position+new Vector3(msg.new_pos.x,msg.new_pos.y,msg.new_pos.z));
 
-			float fTemp = (serverpos-pos).sqrMagnitude;
-			if(fTemp<0)
-				fTemp = -fTemp;
+			float sqrOffset = (serverpos-pos).sqrMagnitude;
+			if(sqrOffset<0)
+				sqrOffset = -sqrOffset;
 
-			if(charbase.charUniqID != 0 && fTemp > 4f)
+			if(charbase.charUniqID != 0 && sqrOffset > 4f)
 				charbase.m_MyObj.transform.position = serverpos;
 		}
 		
