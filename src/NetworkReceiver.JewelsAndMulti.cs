@@ -417,12 +417,12 @@ public partial class NetworkReceiver
             {
                 if (RaidManager.instance.m_DeletedMembers[i] != null)
                 {
-                    int deletedchar = PlayerManager.instance.GetPlayerIndexByName(RaidManager.instance.m_DeletedMembers[i]);
-                    if (deletedchar != -1)
+                    int deletedPlayerIndex = PlayerManager.instance.GetPlayerIndexByName(RaidManager.instance.m_DeletedMembers[i]);
+                    if (deletedPlayerIndex != -1)
                     {
-                        if (PlayerManager.instance.m_PlayerInfo[deletedchar].playerObj != null)
+                        if (PlayerManager.instance.m_PlayerInfo[deletedPlayerIndex].playerObj != null)
                         {
-                            PlayerManager.instance.m_PlayerInfo[deletedchar].playerObj.SetActive(false);
+                            PlayerManager.instance.m_PlayerInfo[deletedPlayerIndex].playerObj.SetActive(false);
                         }
                     }
                 }

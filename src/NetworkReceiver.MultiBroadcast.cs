@@ -232,8 +232,8 @@ public partial class NetworkReceiver {
 					// target.
 					if(p_Srcchar.charUniqID == 0 || p_Destchar.charUniqID == 0)
 					{
-						BuffData pTempData = BuffController.CreateBuffFactory(p_Srcchar, p_Destchar.m_BuffController, pLinkSkillInfo.skillinfo, i);
-						if(pTempData != null && pTempData.m_eBuffStyle == BuffData.BUFF_STYLE.BUFF_STYLE_REACTION)
+						BuffData linkBuff = BuffController.CreateBuffFactory(p_Srcchar, p_Destchar.m_BuffController, pLinkSkillInfo.skillinfo, i);
+						if(linkBuff != null && linkBuff.m_eBuffStyle == BuffData.BUFF_STYLE.BUFF_STYLE_REACTION)
 						{
 							// If a reaction is already running, the resist text is not shown.
 							if(p_Destchar.m_BuffController.FindFrontReActionBuff()==null)
@@ -406,13 +406,13 @@ public partial class NetworkReceiver {
 					if(msg.targets[h].status_effect == blame_messages.StatusEffect.GUARDBREAK)
 					{
 						
-						BuffData pTemp = null;
+						BuffData reactionBuff = null;
 						// Guard break adds a reaction buff; any CC still running on the target is
 						// cleared first so the new reaction can play.
-						pTemp = BuffController.CreateAttackReActionFactory(charbase, destbase.m_BuffController, eAffectCode.eGUARDBREAK, 0);
+						reactionBuff = BuffController.CreateAttackReActionFactory(charbase, destbase.m_BuffController, eAffectCode.eGUARDBREAK, 0);
 
 						
-						if(pTemp != null)
+						if(reactionBuff != null)
 						{
 							BuffData_ReAction pSpecialBuff = destbase.m_BuffController.FindFrontReActionBuff();
 							if (pSpecialBuff != null && (int)pSpecialBuff.m_iReActionType == (int)BuffData.eReActionType.CC) 
@@ -425,8 +425,8 @@ public partial class NetworkReceiver {
 								}
 							}
 							
-							pTemp.m_bDontprevent = true;
-							destbase.AddExtraBuff((int)msg.skill_code, pTemp, 0.0f);
+							reactionBuff.m_bDontprevent = true;
+							destbase.AddExtraBuff((int)msg.skill_code, reactionBuff, 0.0f);
 						}
 						
 					}
@@ -645,7 +645,7 @@ public partial class NetworkReceiver {
 					{
 						if(msg.affected_targets[i].extra_affected_code !=0)
 						{
-							BuffData pTemp = null;
+							BuffData reactionBuff = null;
 							switch((eAffectCode)(byte)msg.affected_targets[i].extra_affected_code)
 							{
 							case eAffectCode.ePUSHING:
@@ -655,23 +655,23 @@ public partial class NetworkReceiver {
 									// and the loop moves on to the next target.
 									if(destbase.charUniqID ==0)
 									{
-										pTemp = BuffController.CreateAttackReActionFactory(charbase, destbase.m_BuffController, eAffectCode.ePUSHING,0);
+										reactionBuff = BuffController.CreateAttackReActionFactory(charbase, destbase.m_BuffController, eAffectCode.ePUSHING,0);
 									}
 									else
 										continue;
 								}
 								break;
 							case eAffectCode.eSCREW:
-								pTemp = BuffController.CreateAttackReActionFactory(charbase, destbase.m_BuffController, eAffectCode.eSCREW ,0);
+								reactionBuff = BuffController.CreateAttackReActionFactory(charbase, destbase.m_BuffController, eAffectCode.eSCREW ,0);
 								break;
 							default:
-								pTemp = BuffController.CreateAttackReActionFactory(charbase, destbase.m_BuffController, (eAffectCode)(byte)msg.affected_targets[i].extra_affected_code,0);
+								reactionBuff = BuffController.CreateAttackReActionFactory(charbase, destbase.m_BuffController, (eAffectCode)(byte)msg.affected_targets[i].extra_affected_code,0);
 								break;
 							}
 
-							if(pTemp != null)
+							if(reactionBuff != null)
 							{
-								pTemp.m_AffectValue = msg.affected_targets[i].extra_affected_value;
+								reactionBuff.m_AffectValue = msg.affected_targets[i].extra_affected_value;
 
 								BuffData_ReAction pSpecialBuff = destbase.m_BuffController.FindFrontReActionBuff();
 								if (pSpecialBuff != null && (int)pSpecialBuff.m_iReActionType == (int)BuffData.eReActionType.CC) 
@@ -684,8 +684,8 @@ public partial class NetworkReceiver {
 									}
 								}
 
-								pTemp.m_bDontprevent = true;
-								destbase.AddExtraBuff(msg.skill_code, pTemp, msg.affected_targets[i].extra_affected_value2);
+								reactionBuff.m_bDontprevent = true;
+								destbase.AddExtraBuff(msg.skill_code, reactionBuff, msg.affected_targets[i].extra_affected_value2);
 							}
 
 						}
