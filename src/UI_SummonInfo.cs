@@ -569,7 +569,7 @@ public class UI_SummonInfo : BaseUIComponent
 
 
         // Nothing is selected yet, so this tap becomes the first selection, held in slot 0.
-        if (ChekSelectFocus(0))
+        if (IsSelectFocusEmpty(0))
         {
             //오브젝트 셋팅
             m_SelectSummonIndex = kSummonIndex;
@@ -838,7 +838,7 @@ public class UI_SummonInfo : BaseUIComponent
         
 
         // select focus셋팅
-        if (ChekSelectFocus(0))
+        if (IsSelectFocusEmpty(0))
         {
             // 소환수가 존재하지 않는 슬롯은 무시
             if (kSummonProp == null || !ChaeckSummonTeamSlot(kTabOption, kSummonProp, kSummonSlotGroup[kSlotIndex]))
@@ -938,7 +938,7 @@ public class UI_SummonInfo : BaseUIComponent
     /// <summary>
     /// 선택 포커스가 비어있는지?
     /// </summary>
-    bool ChekSelectFocus(int kSelectFocusStep)
+    bool IsSelectFocusEmpty(int kSelectFocusStep)
     {
         if (!m_SelectFocus[kSelectFocusStep].SummonSelectFocus)
         {
@@ -1342,9 +1342,9 @@ public class UI_SummonInfo : BaseUIComponent
     /// 조각개수 계산
     /// </summary>
     /// <param name="NextGrade_PieceCount"></param>
-    void SetGradeGage(int m_SelectSummonIndex, int NextGrade_PieceCount)
+    void SetGradeGage(int kSummonIndex, int NextGrade_PieceCount)
     {
-        if (NpcManager.instance.m_PlayerSummonProp[m_SelectSummonIndex].Summon_nCount >= NextGrade_PieceCount)
+        if (NpcManager.instance.m_PlayerSummonProp[kSummonIndex].Summon_nCount >= NextGrade_PieceCount)
         {
             m_slGradeGage.value = 1;
         }
@@ -1352,7 +1352,7 @@ public class UI_SummonInfo : BaseUIComponent
         {
             // Example: 3 pieces toward 10 fills the gauge to 0.3. A required count of 0 is caught
             // by the >= branch above and never divides.
-            m_slGradeGage.value = 1.0f / NextGrade_PieceCount * (NpcManager.instance.m_PlayerSummonProp[m_SelectSummonIndex].Summon_nCount);
+            m_slGradeGage.value = 1.0f / NextGrade_PieceCount * (NpcManager.instance.m_PlayerSummonProp[kSummonIndex].Summon_nCount);
         }
     }
 
@@ -1380,8 +1380,8 @@ public class UI_SummonInfo : BaseUIComponent
     
     string GetStatusText(float fSummonValue, float fAbillityValue, bool bAdd = false)
     {
-        float fDecimalPoint = Mathf.Floor(fSummonValue);       
-        double kUnitChange = fDecimalPoint;
+        float fFlooredValue = Mathf.Floor(fSummonValue);       
+        double kUnitChange = fFlooredValue;
         string kSummonValueText = string.Empty;
         string SummonValueText = string.Empty;
         
@@ -1389,22 +1389,22 @@ public class UI_SummonInfo : BaseUIComponent
         // 어빌리티가 0이면
         if (fAbillityValue == 0)
         {
-            fDecimalPoint = Mathf.Floor(fSummonValue);
-            SummonValueText = UI_Menu.NumToUnitStr(fDecimalPoint);
+            fFlooredValue = Mathf.Floor(fSummonValue);
+            SummonValueText = UI_Menu.NumToUnitStr(fFlooredValue);
         }else
         {
             // Additive stats (critical rate and power): base 5 and bonus 10 show 15 (+10%). Other
             // stats scale by percent: base 200 and bonus 10 show 220 (+10%).
             if(bAdd)
             {
-                fDecimalPoint = Mathf.Floor(fSummonValue + fAbillityValue);
+                fFlooredValue = Mathf.Floor(fSummonValue + fAbillityValue);
             }
             else
             {
-                fDecimalPoint = Mathf.Floor(fSummonValue * (1 + (fAbillityValue * 0.01f)));
+                fFlooredValue = Mathf.Floor(fSummonValue * (1 + (fAbillityValue * 0.01f)));
             }
             
-            kSummonValueText = UI_Menu.NumToUnitStr(fDecimalPoint);
+            kSummonValueText = UI_Menu.NumToUnitStr(fFlooredValue);
             SummonValueText = string.Format("{0} (+{1}%)", kSummonValueText, fAbillityValue);
         }
 
@@ -1412,11 +1412,11 @@ public class UI_SummonInfo : BaseUIComponent
     }
 
 
-    void GradeInfo(int m_SelectSummonIndex)
+    void GradeInfo(int kSummonIndex)
     {
         // Grade N lights the first N-1 bonus labels, because the labels are the bonuses for grades
         // two to five. Lit labels are tinted yellow-green; the rest stay grey.
-        switch (NpcManager.instance.m_PlayerSummonProp[m_SelectSummonIndex].Grade)
+        switch (NpcManager.instance.m_PlayerSummonProp[kSummonIndex].Grade)
         {
             case (int)eGRADE.eONE_STAR:
                 m_lbGradeProperty[0].color = new Color(0.5f, 0.5f, 0.5f);
@@ -1449,10 +1449,10 @@ public class UI_SummonInfo : BaseUIComponent
                 m_lbGradeProperty[3].color = new Color(0.85f, 1f, 0.45f);
                 break;
         }
-        m_lbGradeProperty[0].text = NpcManager.instance.m_PlayerSummonProp[m_SelectSummonIndex].Summon_TwoStartHis;
-        m_lbGradeProperty[1].text = NpcManager.instance.m_PlayerSummonProp[m_SelectSummonIndex].Summon_ThreeStartHis;
-        m_lbGradeProperty[2].text = NpcManager.instance.m_PlayerSummonProp[m_SelectSummonIndex].Summon_FourStartHis;
-        m_lbGradeProperty[3].text = NpcManager.instance.m_PlayerSummonProp[m_SelectSummonIndex].Summon_FiveStartHis;
+        m_lbGradeProperty[0].text = NpcManager.instance.m_PlayerSummonProp[kSummonIndex].Summon_TwoStartHis;
+        m_lbGradeProperty[1].text = NpcManager.instance.m_PlayerSummonProp[kSummonIndex].Summon_ThreeStartHis;
+        m_lbGradeProperty[2].text = NpcManager.instance.m_PlayerSummonProp[kSummonIndex].Summon_FourStartHis;
+        m_lbGradeProperty[3].text = NpcManager.instance.m_PlayerSummonProp[kSummonIndex].Summon_FiveStartHis;
     }
 
     #region SetActive
@@ -1517,14 +1517,14 @@ public class UI_SummonInfo : BaseUIComponent
 
         SetButton(m_GoSkillIcon, true);
 
-        List<int> tmpSkillInfo = new List<int>();
-        tmpSkillInfo = NewPatternSkillSetting(NpcManager.instance.m_PlayerSummonProp[k_SummonIndex]);
+        List<int> skillIds = new List<int>();
+        skillIds = NewPatternSkillSetting(NpcManager.instance.m_PlayerSummonProp[k_SummonIndex]);
 
         for (int i = 0; i < m_goSkillIcon.Length; i++)
         {
-            if (i < tmpSkillInfo.Count)
+            if (i < skillIds.Count)
             {
-                string skillIdText = tmpSkillInfo[i].ToString();
+                string skillIdText = skillIds[i].ToString();
                 int kStringLength = skillIdText.Length;
 
                 // Skill ids beginning with digit 9 get no icon.
@@ -1533,7 +1533,7 @@ public class UI_SummonInfo : BaseUIComponent
                     continue;
                 }
 
-                int kIconCode = CExcelData_SKILL_DATA.instance.SKILL_DATABASE_GetSKILL_ICON(SkillDataManager.instance.m_SkillCodeDic[tmpSkillInfo[i]]);
+                int kIconCode = CExcelData_SKILL_DATA.instance.SKILL_DATABASE_GetSKILL_ICON(SkillDataManager.instance.m_SkillCodeDic[skillIds[i]]);
                 // An icon code of 0 means the skill has no icon, and it is skipped.
                 if (kIconCode == 0)
                 {
@@ -1544,11 +1544,11 @@ public class UI_SummonInfo : BaseUIComponent
 
                 string kIconName = CExcelData_ICON_LIST.instance.ICON_LISTBASE_GetSPRITE_NAME(kGlobalIndex);
                 string kAtlasName = CExcelData_ICON_LIST.instance.ICON_LISTBASE_GetATLAS_NAME(kGlobalIndex);
-                string kSkillExplanation = CExcelData_SKILL_DATA.instance.SKILL_DATABASE_GetSKILL_HISTORY(SkillDataManager.instance.m_SkillCodeDic[tmpSkillInfo[i]]);
+                string kSkillExplanation = CExcelData_SKILL_DATA.instance.SKILL_DATABASE_GetSKILL_HISTORY(SkillDataManager.instance.m_SkillCodeDic[skillIds[i]]);
 
                 // Icons are packed from the left by kSkillIconIndex, so skipped skills leave no
                 // gaps. Leftover icons are hidden below.
-                m_uiSummonSkillIconList[kSkillIconIndex].Set_btSkillIconInit(tmpSkillInfo[i], kAtlasName, kIconName, kSkillExplanation);
+                m_uiSummonSkillIconList[kSkillIconIndex].Set_btSkillIconInit(skillIds[i], kAtlasName, kIconName, kSkillExplanation);
 
                 if (!m_uiSummonSkillIconList[kSkillIconIndex].go_SkillIcon.activeSelf)
                 {
@@ -1839,7 +1839,7 @@ public class UI_SummonInfo : BaseUIComponent
     /// Returns the first summon index found in any slot, in the dictionary's enumeration order. It
     /// returns -1 when every slot is empty.
     /// </summary>
-    int CheckEquipSlotGroupIndex(Dictionary<int, List<SummonSlotData>> h_SummonslotGroup)
+    int FindFirstEquipSummonIndex(Dictionary<int, List<SummonSlotData>> h_SummonslotGroup)
     {
         int Index = -1;
         foreach (KeyValuePair<int, List<SummonSlotData>> summonEquipSlotGroup in h_SummonslotGroup)
@@ -1866,7 +1866,7 @@ public class UI_SummonInfo : BaseUIComponent
 
         if (bActive)
         {
-            kSummonIndex = CheckEquipSlotGroupIndex(kSummonSlotGroup);
+            kSummonIndex = FindFirstEquipSummonIndex(kSummonSlotGroup);
             // With nothing in a slot, summon 0 is shown when the screen opens.
             if(kSummonIndex == -1)
             {
@@ -1980,7 +1980,7 @@ public class UI_SummonInfo : BaseUIComponent
         kProp = NpcManager.instance.m_PlayerSummonProp[kSummonIndex];
 
 
-        Vector3 kNameLength = new Vector3();
+        Vector3 kEnchantLevelPosition = new Vector3();
 
          setGradeStar(m_SelectSummonIndex);
 
@@ -1990,9 +1990,9 @@ public class UI_SummonInfo : BaseUIComponent
         // width, so it follows names of any length.
         m_lbSummonEnchantLevel.text = string.Format("  {0} {1}", CDataManager.m_LocalText["Plus"], kProp.Summon_EnchantLevel);
         //SummonNameLine : 이름 Width 값 가져옴.            
-        kNameLength = m_lbSummonName.transform.localPosition;
-        kNameLength.x += m_lbSummonName.width;
-        m_lbSummonEnchantLevel.transform.localPosition = kNameLength;
+        kEnchantLevelPosition = m_lbSummonName.transform.localPosition;
+        kEnchantLevelPosition.x += m_lbSummonName.width;
+        m_lbSummonEnchantLevel.transform.localPosition = kEnchantLevelPosition;
     }
 
     void setGradeStar(int SummonIndex)
@@ -2041,14 +2041,14 @@ public class UI_SummonInfo : BaseUIComponent
         // updated.
         NpcManager.instance.Set_SummonExpAbility(NpcManager.instance.m_PlayerSummonProp[SummonIndex]);
 
-        NpcInfo.NpcProp tmpProp = NpcManager.instance.m_PlayerSummonProp[SummonIndex];
+        NpcInfo.NpcProp summonProp = NpcManager.instance.m_PlayerSummonProp[SummonIndex];
 
-        SummonAbilityLinkSkill.ResetSummonAbillityLinkSkill(tmpProp);
+        SummonAbilityLinkSkill.ResetSummonAbillityLinkSkill(summonProp);
         for (int i=0; i< (int)eSUMMON_LINK_SKILL_TYPE.LINK_SKILL_MAX; ++i)
         {
-            SummonAbilityLinkSkill.SetSummonAbilityLinkSkill(tmpProp, null, i);
+            SummonAbilityLinkSkill.SetSummonAbilityLinkSkill(summonProp, null, i);
         }
-        SummonAbilityLinkSkill.SummonAbilityLinkSkillLevelSorting(tmpProp);
+        SummonAbilityLinkSkill.SummonAbilityLinkSkillLevelSorting(summonProp);
 
         // 별 아이콘
         SetActiveStarIcon(NpcManager.instance.m_PlayerSummonProp[m_SelectSummonIndex], true, true,
@@ -2068,7 +2068,7 @@ public class UI_SummonInfo : BaseUIComponent
                 summonAbilitys.SummonGradeUp(NpcManager.instance.m_PlayerSummonProp[m_SelectSummonIndex],
                    NpcManager.instance.m_PlayerSummonObjs[i].damageCalculationData);
 
-                SummonManager.instance.LoadHeroNewPatternSkillIdDataLode(tmpProp);
+                SummonManager.instance.LoadHeroNewPatternSkillIdDataLode(summonProp);
 
                 EffectSkillManager a_EffectSkillManager = NpcManager.instance.m_PlayerSummonObjs[i].m_MyObj.gameObject.GetComponent<EffectSkillManager>();
                 // Attack infos are cleared before they are rebuilt, so skills from the old grade
@@ -2088,7 +2088,7 @@ public class UI_SummonInfo : BaseUIComponent
         // is expected to be the one on screen.
         SummonPopupRefresh(SummonIndex);
 
-        CheckTeamSlotGradeUpRefresh(tmpProp);
+        CheckTeamSlotGradeUpRefresh(summonProp);
     }
 
     void SetGradeUpSkillLode(NpcInfo.NpcProp a_SummonProp, CharacterBase a_CharacterBase)
@@ -2551,7 +2551,7 @@ public class UI_SummonInfo : BaseUIComponent
         }
 
         AI myAi = m_CharacterBase.m_CharAi;
-        NpcInfo.NpcProp m_PlayerSummonProp = myAi.GetNpcProp();
+        NpcInfo.NpcProp summonProp = myAi.GetNpcProp();
 
         // Abilities are re-equipped for both newly loaded and refreshed objects.
         NpcManager.instance.AddPartyAbilities(m_CharacterBase, 0);
