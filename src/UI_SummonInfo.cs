@@ -2093,7 +2093,7 @@ public class UI_SummonInfo : BaseUIComponent
 
     void SetGradeUpSkillLode(NpcInfo.NpcProp a_SummonProp, CharacterBase a_CharacterBase)
     {
-        if (a_SummonProp.Grade == 5)
+        if (a_SummonProp.Grade == (int)eGRADE.eFIVE_STAR)
         {
             a_CharacterBase.SetGradeUpSkillLode();
         }
@@ -2322,7 +2322,7 @@ public class UI_SummonInfo : BaseUIComponent
         {
             // Group 1 is the main group. A summon that already had an equipment container gets its
             // party effect re-applied when it enters the main group.
-            if (NpcManager.instance.m_TeamSlotGroupIndex == 1)
+            if (NpcManager.instance.m_TeamSlotGroupIndex == (int)blame_messages.PetSlotType.MAIN)
             {
                 InGameItemManager.instance.AddPartyAffect(NpcManager.instance.m_TeamSlotSummonIndex);
             }
@@ -2337,7 +2337,7 @@ public class UI_SummonInfo : BaseUIComponent
 
                 // Group 2 is treated as the reserve group here. A first-time item status for a
                 // reserve summon removes its party effect.
-                if(curProp.Summon_EquipSlotGroupIndex == 2)
+                if(curProp.Summon_EquipSlotGroupIndex == (int)blame_messages.PetSlotType.SLAVE)
                 {
                     InGameItemManager.instance.RemovePartyAffect(NpcManager.instance.m_TeamSlotSummonIndex);
                 }
@@ -2351,7 +2351,7 @@ public class UI_SummonInfo : BaseUIComponent
         SetSummonLoadCheck(kSummonSlotGroup[NpcManager.instance.m_TeamSlotIndex].m_SlotSummonIndex, NpcManager.instance.m_TeamSlotGroupIndex);
 
         // Only main-group slots (group 1) have an in-game slot icon to update.
-        if (NpcManager.instance.m_TeamSlotGroupIndex == 1)
+        if (NpcManager.instance.m_TeamSlotGroupIndex == (int)blame_messages.PetSlotType.MAIN)
         {
             InGameManager.instance.UiSetEquipSummon(curProp, NpcManager.instance.m_TeamSlotIndex);
         }
@@ -2400,7 +2400,7 @@ public class UI_SummonInfo : BaseUIComponent
                 
                 // Only main-group (group 1) summons have an in-game slot icon and a party effect
                 // to remove.
-                if (NpcManager.instance.m_TeamSlotGroupIndex == 1)
+                if (NpcManager.instance.m_TeamSlotGroupIndex == (int)blame_messages.PetSlotType.MAIN)
                 {
                     InGameManager.instance.m_uiIngameSummonInfo.SummonSlotInit(NpcManager.instance.m_TeamSlotIndex);
                     //슬롯에서 제거 한 FX 클라이언트에서 제거
@@ -2436,7 +2436,7 @@ public class UI_SummonInfo : BaseUIComponent
                 int kObjIndex = NpcManager.instance.m_PlayerSummonProp[m_SelectFocus[i].SummonIndex].Summon_EquipObjIndex;
                 // Group 1 is the main group. Its in-game slot icon is cleared before the new
                 // occupant is drawn.
-                if (m_SelectFocus[i].SummonTeamSlotGroupIndex == 1)
+                if (m_SelectFocus[i].SummonTeamSlotGroupIndex == (int)blame_messages.PetSlotType.MAIN)
                 {                    
                     //슬롯 이미지 출력
                     InGameManager.instance.m_uiIngameSummonInfo.SummonSlotInit(m_SelectFocus[i].SummonSlotIndex);
@@ -2460,7 +2460,7 @@ public class UI_SummonInfo : BaseUIComponent
 
             // A summon is shown and revived on the field only when its new slot is in the main
             // group. A reserve summon keeps only its abilities, which are re-added below.
-            if (m_SelectFocus[1].SummonTeamSlotGroupIndex == 1)
+            if (m_SelectFocus[1].SummonTeamSlotGroupIndex == (int)blame_messages.PetSlotType.MAIN)
             {
                 //소환수 Equip Slot image 교체
                 //소환수 화면에 활성화
@@ -2484,7 +2484,7 @@ public class UI_SummonInfo : BaseUIComponent
             NpcManager.instance.m_PlayerSummonProp[kSummonIndex_1].Summon_EquipIndex = m_SelectFocus[0].SummonSlotIndex;
             NpcManager.instance.m_PlayerSummonProp[kSummonIndex_1].Summon_EquipSlotGroupIndex = m_SelectFocus[0].SummonTeamSlotGroupIndex;
 
-            if (m_SelectFocus[0].SummonTeamSlotGroupIndex == 1)
+            if (m_SelectFocus[0].SummonTeamSlotGroupIndex == (int)blame_messages.PetSlotType.MAIN)
             {
                 //소환수 Equip Slot image 교체
                 //소환수 화면에 활성화
