@@ -109,8 +109,7 @@ public class UI_Tutorial_1Floor : BaseUIComponent
 		// VariableInit resets the kill counters and completion flags on every step change, so a
 		// kill target set by an earlier step does not carry over.
 		VariableInit();
-		int floorIndex = StepIndex;
-		switch ((floorIndex))
+		switch ((StepIndex))
 		{
 		case 0:
 			this.SetTutoiale_1Floor_Lavel_0();
@@ -143,8 +142,7 @@ public class UI_Tutorial_1Floor : BaseUIComponent
 	public void SetChangeStep_2Floor(int StepIndex)
 	{
 		VariableInit();
-		int floorIndex = StepIndex;
-		switch (floorIndex)
+		switch (StepIndex)
 		{
 		case 0:
 			// Talk sub-steps pause play first, so nothing moves while the dialogue is open.
@@ -202,9 +200,8 @@ public class UI_Tutorial_1Floor : BaseUIComponent
 	{
 		VariableInit();
 		
-		int floorIndex = StepIndex;
 
-		switch( floorIndex ) 
+		switch( StepIndex ) 
 		{
 			case 0:
 				if (TutorialManager.instance.m_FoorStepInStep == 0)
@@ -238,8 +235,7 @@ public class UI_Tutorial_1Floor : BaseUIComponent
 	{
 		VariableInit();
 		
-		int floorIndex = StepIndex;
-		switch( floorIndex ) 
+		switch( StepIndex ) 
 		{
 		case 0:
 			if (TutorialManager.instance.m_FoorStepInStep == 0)
@@ -294,8 +290,7 @@ public class UI_Tutorial_1Floor : BaseUIComponent
 	{
 		VariableInit();
 		
-		int floorIndex = StepIndex;
-		switch( floorIndex ) 
+		switch( StepIndex ) 
 		{
 		case 0:
 			if (TutorialManager.instance.m_FoorStepInStep == 0)
@@ -336,8 +331,7 @@ public class UI_Tutorial_1Floor : BaseUIComponent
 	{
 		VariableInit();
 		
-		int floorIndex = StepIndex;
-		switch( floorIndex ) 
+		switch( StepIndex ) 
 		{
 		case 0:
 			if (TutorialManager.instance.m_FoorStepInStep == 0)
@@ -379,8 +373,7 @@ public void SetChangeStep_1_1Floor(int StepIndex)
 	{
 		VariableInit();
 	
-		int floorIndex = StepIndex;
-		switch( floorIndex ) 
+		switch( StepIndex ) 
 		{
 		case 0:
 			if (TutorialManager.instance.m_FoorStepInStep == 0)
@@ -430,8 +423,7 @@ public void SetChangeStep_1_1Floor(int StepIndex)
 	{
 		VariableInit();
 	
-		int floorIndex = StepIndex;
-		switch( floorIndex ) 
+		switch( StepIndex ) 
 		{
 		case 0:
 			if (TutorialManager.instance.m_FoorStepInStep == 0)
@@ -470,8 +462,7 @@ public void SetChangeStep_1_1Floor(int StepIndex)
 	{
 		VariableInit();
 	
-		int floorIndex = StepIndex;
-		switch( floorIndex ) 
+		switch( StepIndex ) 
 		{
 		case 0:
 			if (TutorialManager.instance.m_FoorStepInStep == 0)
