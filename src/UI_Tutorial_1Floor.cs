@@ -810,11 +810,11 @@ public void SetChangeStep_1_1Floor(int StepIndex)
 			}
 			else if(TutorialManager.instance.m_FoorStepInStep == 6)
 			{
-				GameObject obj=TutorialManager.instance.m_uiInventoryitems.transform.Find("Sp_BgBack").gameObject;
+				GameObject goBgBack=TutorialManager.instance.m_uiInventoryitems.transform.Find("Sp_BgBack").gameObject;
 				// Sp_BgBack is switched off and on again. Transform.Find returns null if the child
 				// name changes, so the following gameObject access would throw.
-				obj.SetActive(false);
-				obj.SetActive ( true );
+				goBgBack.SetActive(false);
+				goBgBack.SetActive ( true );
 				
 				Transform transf = TutorialManager.instance.m_uiInventoryitems.transform.Find("Sp_Background").transform;
 				TutorialManager.instance.m_Tuto_Effect_Obj.transform.parent = transf.parent;
