@@ -586,10 +586,10 @@ public class UI_Toughen : BaseUIComponent
 	
 	private void ClickPromotion( ItemData itemData, ItemData promotionStone )
 	{
-		int nPriceNum = ItemManager.instance.GetNeedPromotionStoneNumber( itemData );
+		int nNecessaryStone = ItemManager.instance.GetNeedPromotionStoneNumber( itemData );
 		// The null check guards against owning no stone at all. The count must be at least the
 		// required number before the request is sent.
-		if( promotionStone != null && nPriceNum <= promotionStone.m_nCurrentStackCount ) {
+		if( promotionStone != null && nNecessaryStone <= promotionStone.m_nCurrentStackCount ) {
 			NetworkManager.instance.networkSender.SendAdvanceItem( itemData.m_lServerUniqueId, promotionStone.m_lServerUniqueId );
 		} else {
 			PopupManager.instance.ShowPopupOneButton( "승급석이 부족합니다.", CDataManager.m_LocalText["ok"], null );

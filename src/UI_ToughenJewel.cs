@@ -133,10 +133,10 @@ public class UI_ToughenJewel : BaseUIComponent
         m_goInfo.SetActive(true);
         m_lbName.text = itemData.ItemNameId;
         {
-            uint llstepExp = ItemManager.instance.GetExp(itemData);
+            uint nStepExp = ItemManager.instance.GetExp(itemData);
             // Fill is current exp over the exp for this step; a step exp of zero shows a full bar
             // instead of dividing by zero.
-            m_slExp.value = (llstepExp != 0) ? (itemData.m_fExp / llstepExp) : 1f;
+            m_slExp.value = (nStepExp != 0) ? (itemData.m_fExp / nStepExp) : 1f;
         }
         SetToughenText(m_selectedItem, m_lbToughen, m_goToughenMax, itemData.enchantLevel);
         // Assumes the jewel has at least one random option; an empty list throws here.
@@ -168,10 +168,10 @@ public class UI_ToughenJewel : BaseUIComponent
         yield return new WaitForSeconds(0.3f);
         m_goHighlightEffect.SetActive(false);
         yield return new WaitForSeconds(4f);
-        UI_ToughenResultPopup _component = (UI_ToughenResultPopup)SceneManager.instance.SetUIComponent(SceneManager.eCOMPONENT.ToughenResultPopup);
+        UI_ToughenResultPopup resultPopup = (UI_ToughenResultPopup)SceneManager.instance.SetUIComponent(SceneManager.eCOMPONENT.ToughenResultPopup);
         // The result popup gets the item before the upgrade, so it must run before Init replaces
         // m_selectedItem.
-        _component.Init(m_selectedItem, toughenedItem, bAddExp);
+        resultPopup.Init(m_selectedItem, toughenedItem, bAddExp);
         Init(toughenedItem);
         SceneManager.instance.DeleteUIComponent(SceneManager.eCOMPONENT.TransparencyBlock);
     }
@@ -384,13 +384,13 @@ public class UI_ToughenJewel : BaseUIComponent
 
         MaterialNextDataInfo nextMaterialInfo = new MaterialNextDataInfo(itemData, arItemData);
 
-        List<int> m_olsMaterialItemDBIndex = new List<int>();
+        List<int> materialServerIds = new List<int>();
         for (int i = 0; i < arItemData.Count; i++)
         {
             // Server ids are narrowed to int for the request list.
-            m_olsMaterialItemDBIndex.Add((int)arItemData[i].m_lServerUniqueId);
+            materialServerIds.Add((int)arItemData[i].m_lServerUniqueId);
         }
-        NetworkManager.instance.networkSender.SendUpgradeItem(itemData.m_lServerUniqueId, m_olsMaterialItemDBIndex, (int)nextMaterialInfo.price);
+        NetworkManager.instance.networkSender.SendUpgradeItem(itemData.m_lServerUniqueId, materialServerIds, (int)nextMaterialInfo.price);
     }
     /// <summary>
     /// Emptying a slot puts its item at the front of the list before the table is rebuilt.

@@ -54,8 +54,8 @@ public class UI_ToughenJewel_RightPopup : UI_Inventory_ItemPopup
 
         // Assumes the upgrade screen is open; its Init resets the materials and table for this
         // jewel.
-        UI_ToughenJewel _jewel = (UI_ToughenJewel)SceneManager.instance.GetUIComponent(SceneManager.eCOMPONENT.ToughenJewel);
-        _jewel.Init(itemData);
+        UI_ToughenJewel toughenJewel = (UI_ToughenJewel)SceneManager.instance.GetUIComponent(SceneManager.eCOMPONENT.ToughenJewel);
+        toughenJewel.Init(itemData);
         // The popup closes only after the screen has taken the item.
         SceneManager.instance.DeleteUIComponent(SceneManager.eCOMPONENT.ToughenJewel_RightPopup);
     }

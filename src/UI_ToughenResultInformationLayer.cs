@@ -106,7 +106,7 @@ public class UI_ToughenResultInformationLayer : BaseUIComponent
     /// </summary>
     void InitContents(GameObject go, int nWrapIndex, int nRealIndex)
     {
-        UILabel lbName = go.transform.Find("Label").GetComponent<UILabel>();
+        UILabel lbOption = go.transform.Find("Label").GetComponent<UILabel>();
         string strOption = string.Empty;
 
         // The item option header is written only when at least one option exists.
@@ -141,6 +141,6 @@ public class UI_ToughenResultInformationLayer : BaseUIComponent
                 }
             }
         }
-        lbName.text = strOption;
+        lbOption.text = strOption;
     }
 }

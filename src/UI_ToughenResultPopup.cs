@@ -39,9 +39,9 @@ public class UI_ToughenResultPopup : BaseUIComponent
         // 레벨업되면 변하는 스탯에 대한 값
         UISlider progressbar = transform.Find("Progress Bar").GetComponent<UISlider>();
 
-        uint llstepExp = ItemManager.instance.GetExp(newItem);
+        uint nStepExp = ItemManager.instance.GetExp(newItem);
         // Step exp of zero is shown as a full bar, and therefore as 100%.
-        progressbar.value = llstepExp != 0 ? (float)(newItem.m_fExp / llstepExp) : 1f;
+        progressbar.value = nStepExp != 0 ? (float)(newItem.m_fExp / nStepExp) : 1f;
 
         UILabel lbExpVal = transform.Find("Lb_LvVal").GetComponent<UILabel>();
         // Truncated, not rounded, so 0.999 shows as 99%.
