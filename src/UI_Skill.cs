@@ -272,9 +272,9 @@ public class UI_Skill : BaseUIComponent
 
 	public void SetRemainPoint(StanceType eTab)
 	{
-		long skillp = PlayerManager.instance.m_PlayerInfo[PlayerManager.MYPLAYER_INDEX].MyTotalSkillPoint;
+		long totalSkillPoint = PlayerManager.instance.m_PlayerInfo[PlayerManager.MYPLAYER_INDEX].MyTotalSkillPoint;
 		// Shown as "remain/total", e.g. 3 remaining of 10 gives "3/10".
-		this.m_lbSkillPoint.text = string.Format("{0}/{1}", GetRemainPoint(eTab), skillp);
+		this.m_lbSkillPoint.text = string.Format("{0}/{1}", GetRemainPoint(eTab), totalSkillPoint);
 	}
 
 	public void SetProperty(int nSkillId, UI_Skill_Property clickedProperty)
@@ -369,8 +369,8 @@ public class UI_Skill : BaseUIComponent
 
 		for(int i = 0; i < this.m_properties.Length; ++i)
 		{
-			UI_Skill_Property skillPropertyEXP = this.transform.Find("Sp_Stats/Tg_Stat" + i).gameObject.AddComponent<UI_Skill_Property>();
-			this.m_properties[i] = skillPropertyEXP;
+			UI_Skill_Property skillProperty = this.transform.Find("Sp_Stats/Tg_Stat" + i).gameObject.AddComponent<UI_Skill_Property>();
+			this.m_properties[i] = skillProperty;
 			this.m_properties[i].initSlot(PlayerManager.instance.m_PlayerStanceData[(int)info.jobType][0].m_nActiveSkillID[0],i+1);
 		}
 	}
@@ -455,8 +455,8 @@ public class UI_Skill : BaseUIComponent
 	{
 		PlayerInfo player = PlayerManager.instance.m_PlayerInfo[PlayerManager.MYPLAYER_INDEX];
 		// Same 1-based to 0-based shift for the characteristic type.
-		CharacteristicType charT = (CharacteristicType)(player.m_eStanceType - 1);
-		PlayerStanceInfo stanceInfo = PlayerManager.instance.GetPlayerStanceInfo(player.playerCharBase, (int)(charT));
+		CharacteristicType characteristicType = (CharacteristicType)(player.m_eStanceType - 1);
+		PlayerStanceInfo stanceInfo = PlayerManager.instance.GetPlayerStanceInfo(player.playerCharBase, (int)(characteristicType));
 
 		Dictionary<long, SkillInfo> currentSkills =  SkillDataManager.instance.SortSkillBySlot(stanceInfo);
 		foreach(SkillInfo skill in currentSkills.Values)
