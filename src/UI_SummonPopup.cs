@@ -18,9 +18,9 @@ public class UI_SummonPopup : BaseUIComponent
     /// The icon-name parameter shadows the field of the same name, so m_skillIconName is never
     /// assigned here.
     /// </summary>
-    public void Set_btSkillIconInit(int skillIndex, string m_skillIconName , string skillExplanation)
+    public void Set_btSkillIconInit(int skillCode, string m_skillIconName , string skillExplanation)
     {
-        m_skillCode = skillIndex;
+        m_skillCode = skillCode;
 
         m_skillExplanation = skillExplanation;
         

@@ -23,9 +23,9 @@ public class UI_SummonSkillIcon : BaseUIComponent
     /// InitSkillIcon must run first, since go_SkillIcon is used here. The atlas loads from
     /// Resources under "UI/Atlas/".
     /// </summary>
-    public void Set_btSkillIconInit(int skillIndex, string skillIconAtlasName, string skillIconName , string skillExplanation )
+    public void Set_btSkillIconInit(int skillCode, string skillIconAtlasName, string skillIconName , string skillExplanation )
     {
-        m_skillCode = skillIndex;
+        m_skillCode = skillCode;
 
         m_skillIconName = skillIconName;
 
