@@ -187,16 +187,16 @@ public class UI_SummonEnchantTab : MelveLin
 
 	void SetEnchantGoldPrice( NpcInfo.NpcProp nSummonProp )
 	{
-		PlayerInfo nPlayerInfo = PlayerManager.instance.m_PlayerInfo[PlayerManager.MYPLAYER_INDEX];
+		PlayerInfo playerInfo = PlayerManager.instance.m_PlayerInfo[PlayerManager.MYPLAYER_INDEX];
 		double nextEnchantGoldCost = HeroMedalLvUpFactorData.GetEnchantRequireGoldPrice(nSummonProp.Summon_EnchantLevel + 1);
 
 		NextEnchantGoldCost = nextEnchantGoldCost;
 
-		m_LbRequireGoldCost.text = string.Format("{0} / {1}", UI_Menu.NumToUnitStr(nextEnchantGoldCost), UI_Menu.NumToUnitStr(nPlayerInfo.gold));
+		m_LbRequireGoldCost.text = string.Format("{0} / {1}", UI_Menu.NumToUnitStr(nextEnchantGoldCost), UI_Menu.NumToUnitStr(playerInfo.gold));
 		m_LbRequireGoldCost.color = new Color32(255, 255, 255, 255);
 		// The cost turns grey when the player's gold falls short; white is set first because
 		// labels are reused.
-		if (nPlayerInfo.gold < NextEnchantGoldCost)
+		if (playerInfo.gold < NextEnchantGoldCost)
 		{
 			m_LbRequireGoldCost.color = new Color32(98, 98, 98, 255);
 		}
@@ -204,15 +204,15 @@ public class UI_SummonEnchantTab : MelveLin
 
 	void SetEnchantStonePrice( NpcInfo.NpcProp nSummonProp )
 	{
-		PlayerInfo nPlayerInfo = PlayerManager.instance.m_PlayerInfo[PlayerManager.MYPLAYER_INDEX];
+		PlayerInfo playerInfo = PlayerManager.instance.m_PlayerInfo[PlayerManager.MYPLAYER_INDEX];
 		float nextEnchantStoneCost = HeroMedalLvUpFactorData.GetEnchantRequireStonePrice(nSummonProp.Summon_EnchantLevel + 1);
 
 		NextEnchantStoneCost = nextEnchantStoneCost;
 
 		// Stone amounts are printed as raw numbers, not shortened with NumToUnitStr as gold is.
-		m_LbRequireStoneCost.text = string.Format("{0} / {1}", (nextEnchantStoneCost), (nPlayerInfo.EnchantStone));
+		m_LbRequireStoneCost.text = string.Format("{0} / {1}", (nextEnchantStoneCost), (playerInfo.EnchantStone));
 		m_LbRequireStoneCost.color = new Color32(255, 255, 255, 255);
-		if (nPlayerInfo.EnchantStone < NextEnchantStoneCost)
+		if (playerInfo.EnchantStone < NextEnchantStoneCost)
 		{
 			m_LbRequireStoneCost.color = new Color32(98, 98, 98, 255);
 		}
@@ -240,9 +240,9 @@ public class UI_SummonEnchantTab : MelveLin
 	{
 		bool _check = false;
 
-		PlayerInfo nPlayerInfo = PlayerManager.instance.m_PlayerInfo[PlayerManager.MYPLAYER_INDEX];
+		PlayerInfo playerInfo = PlayerManager.instance.m_PlayerInfo[PlayerManager.MYPLAYER_INDEX];
 
-		if (nPlayerInfo.gold >= NextEnchantGoldCost && nPlayerInfo.EnchantStone >= NextEnchantStoneCost &&
+		if (playerInfo.gold >= NextEnchantGoldCost && playerInfo.EnchantStone >= NextEnchantStoneCost &&
 			kSummonProp.Summon_EnchantLevel < kSummonProp.Summon_EnchantLevelMax)
 		{
 			_check = true;
