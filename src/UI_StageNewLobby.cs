@@ -105,8 +105,8 @@ public class UI_StageNewLobby : BaseScene
         // it on.
         PlayerManager.instance.m_bAutoPlay_SKill = false;
 
-        UILabel lbAttackain = transform.Find("UI_Difficulty/Lb_rcAtk_Value").GetComponent<UILabel>();
-        lbAttackain.text = GetAttackText();
+        UILabel lbAttackValue = transform.Find("UI_Difficulty/Lb_rcAtk_Value").GetComponent<UILabel>();
+        lbAttackValue.text = GetAttackText();
         UILabel lbDefenseVlaue = transform.Find("UI_Difficulty/Lb_rcDef_Value").GetComponent<UILabel>();
         lbDefenseVlaue.text = GetDefenseText();
 
@@ -527,8 +527,8 @@ public class UI_StageNewLobby : BaseScene
         UISlider slProgress = transform.Find("UI_ClearReward/Sl_ClearReward_GaugeBg").GetComponent<UISlider>();
         slProgress.value = nCount / 5f;
 
-        UILabel lbMax = transform.Find("UI_ClearReward/Lb_Progress").GetComponent<UILabel>();
-        lbMax.text = string.Format("{0}/5", nCount);
+        UILabel lbProgress = transform.Find("UI_ClearReward/Lb_Progress").GetComponent<UILabel>();
+        lbProgress.text = string.Format("{0}/5", nCount);
 
         GameObject goBlock = transform.Find("UI_ClearReward/Btn_ClearReward/Sp_Block").gameObject;
         goBlock.SetActive(nCount < 5);
