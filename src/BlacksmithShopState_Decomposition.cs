@@ -122,7 +122,7 @@ public class BlacksmithShopState_Decomposition : BlacksmithShopState
     protected override void OnState()
     {
 
-
+        m_SelectedItem = null;
         SetActive(EBlacksmithShopObject.SP_DECOMPOSITION_ITEM, false);
         SetActive(EBlacksmithShopObject.BT_DECOMPOSITION,     true);
         SetActive(EBlacksmithShopObject.SP_DECOMPOSITION, true);

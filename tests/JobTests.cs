@@ -138,6 +138,23 @@ public class JobTests
         Assert.Contains(Smith + "UI_Enchant/UI_Result/Lb_Text", output);  // success or failure is the game's roll
     }
 
+    // An item chosen for decomposition and left by the back button is not chosen when the screen opens again: Decompose
+    // then sends nothing and the item stays.
+    [Fact]
+    public void BlacksmithDecomposesNothingAfterTheScreenIsLeftAndOpenedAgain()
+    {
+        const string Smith = "UIRoot/Camera/UI_BlacksmithShop/";
+        string output = Play("resmelter",
+            "click " + Lobby + "UI_Buttons/UI_Left/Bt_Smithy", "frames 10",
+            "click " + Smith + "UI_MainMenu/Bt_Menu_Decomposition", "frames 10",
+            "click " + Smith + "UI_Blacksmith_Equipments/UI_Blacksmith_InventoryItems/UI_Table/ScrollView/Grid/Row0/UI_Inventory_Content0/Bt_Background", "frames 10",
+            "click " + Smith + "UI_Decomposition/UI_Title/Bt_Back", "frames 10",
+            "click " + Smith + "UI_MainMenu/Bt_Menu_Decomposition", "frames 10",
+            "click " + Smith + "UI_Decomposition/UI_Decomposition_Menu/Bt_Decomposition", "frames 40", "show");
+        Assert.DoesNotContain("UI_Result/UI_Materials/UI_Slot/Lb_MatName", output);
+        Assert.Contains("Row0/UI_Inventory_Content0/UI_ItemInfo/Bt_Lock", output);
+    }
+
     // An etc item that is not an orichalcon (the sign-up mail's Enchant Stone) in the bag: the enchant screen counts the
     // orichalcons beside it, and the enchant is sent with the orichalcon used.
     [Fact]
