@@ -33,7 +33,7 @@ public class BlacksmithShopState_Decomposition : BlacksmithShopState
     private Dictionary<EOrichalconClass, GainableSlot> m_dicGainableSlot;
 
     /// <summary>
-    /// Seconds of real time between starting the effect and revealing the result fields.
+    /// Seconds of real time between the result's arrival and revealing the result fields.
     /// </summary>
     const float CONST_WAIT_TIME = 1.0f;
 
@@ -254,8 +254,8 @@ public class BlacksmithShopState_Decomposition : BlacksmithShopState
     }
 
     /// <summary>
-    /// Fills the result fields but keeps them hidden; ShowResultItem reveals them after the effect
-    /// delay.
+    /// Fills the result fields but keeps them hidden; ShowResultItem, started here, reveals them after
+    /// the effect delay.
     /// </summary>
     protected override void OnSetSetDecompositionResult(ItemData baseMat)
     {
@@ -277,6 +277,10 @@ public class BlacksmithShopState_Decomposition : BlacksmithShopState
         m_kResultObject.SetActive(true);
 
         SetActive( EBlacksmithShopObject.SP_DECOMPOSITION, true);
+
+        // Runs on MainManager because this state is not a MonoBehaviour and cannot run coroutines
+        // itself.
+        MainManager.instance.StartCoroutine(ShowResultItem());
     }
 
     private void ShowResultItemInfo()
@@ -343,9 +347,6 @@ public class BlacksmithShopState_Decomposition : BlacksmithShopState
 
         m_DecompEffects.Play();
 
-        // Runs on MainManager because this state is not a MonoBehaviour and cannot run coroutines
-        // itself.
-        MainManager.instance.StartCoroutine(ShowResultItem());
         Debug.Log("분해하기 m_SelectedItem = " + m_SelectedItem.ItemNameId);
     }
 
