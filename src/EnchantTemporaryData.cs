@@ -15,11 +15,10 @@ public class EnchantTemporaryData
             return EUseOrichalconResult.NOT_ENOUGH_GOLD;
         }
 
-        // Once the rate hits 100, further use is refused. The code reports this case as
-        // NOT_ENOUGH_ORICHALCON.
+        // Once the rate hits 100, further use is refused.
         if (EchantRateValue >= ENCHANT_MAX_RATE)
         {
-            return EUseOrichalconResult.NOT_ENOUGH_ORICHALCON;
+            return EUseOrichalconResult.MAX_ENCHANT_RATE;
         }
 
         return EUseOrichalconResult.ENCHANT_POSSIBLE;
