@@ -240,9 +240,8 @@ public class BlacksmithShopEnchant : System.IDisposable
 
     public bool IsEnableEnchant()
     {
-        // Despite the name, this returns true when the item is already at or above its maximum
-        // level.
-        return m_kCurrentItem.EnchantLv >= m_kCurrentItem.EnchantMaxLv;
+        // True while the item is below its maximum level.
+        return m_kCurrentItem.EnchantLv < m_kCurrentItem.EnchantMaxLv;
     }
 
     public EUseOrichalconResult UseOrichalcon(EOrichalconClass eClass)
