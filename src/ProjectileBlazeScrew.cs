@@ -130,8 +130,8 @@ public class ProjectileBlazeScrew : ObteVex.KSMono
 	        }
 		}
 
-        // Cleanup runs once, on the frame after EndAction sets the flag; if the destroy delay has
-        // not run out by then, the flag is still cleared and this block does not run again.
+        // Cleanup runs once, on the first frame from EndAction on by which the destroy delay has
+        // run out; the flag is cleared only then.
         if (m_bEndActionStart)
         {
             m_DestroyTime -= Time.deltaTime;
@@ -151,8 +151,8 @@ public class ProjectileBlazeScrew : ObteVex.KSMono
 						m_charObject.m_EffectSkillManager.m_PlayingEffObjs.RemoveAt (i);
 					}
 				}
+				m_bEndActionStart = false;
 			}
-            m_bEndActionStart = false;
         }
 
 	}
