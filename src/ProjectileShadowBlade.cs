@@ -139,8 +139,8 @@ public class ProjectileShadowBlade : ObteVex.KSMono
 						}
 					}
 				}
+				m_bEndActionStart = false;
 			}
-			m_bEndActionStart = false;
 		}
 	}
 	
