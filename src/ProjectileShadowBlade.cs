@@ -59,7 +59,7 @@ public class ProjectileShadowBlade : ObteVex.KSMono
 		//스킬상태
 		m_fTotalPlayTime = skillInfo.buff_Time[0];		//전체 시간
 		m_fIntervalTimeTime = skillInfo.buff_Time[1];		//간격 시간
-		// Kept so the total time can be restored after each hit.
+		// A copy of the total time; the hits do not restore the total timer from it.
 		m_prevTotalTime   = skillInfo.buff_Time[0];		//임시
 		
 		//충돌 생성 방향확인
@@ -97,10 +97,6 @@ public class ProjectileShadowBlade : ObteVex.KSMono
 				{
 					m_fPlayTime = m_fIntervalTimeTime;
 					Deal(m_skillInfo);   //히트(데미지)
-					// The total timer restarts after every hit. The blade therefore ends only once
-					// a full total time passes without a hit, which needs an interval longer than
-					// buff_Time[0].
-					m_fTotalPlayTime = m_prevTotalTime;
 				}
 				
 			}
