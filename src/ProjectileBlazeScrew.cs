@@ -363,11 +363,12 @@ public class ProjectileBlazeScrew : ObteVex.KSMono
 							NetworkManager.instance.networkSender.SendPcActiveSkillReq(m_charObject.m_IngameObjectID, m_skillInfo.skill_Code,  false, m_charObject.m_MyObj.transform.position, m_charObject.m_MyObj.transform.forward, this.transform.position , dicDragedChar, 0, (int)eAffectCode.eSCREW, (int)(m_targetPosition.x * 1000), (int)(m_targetPosition.z * 1000) );
 
 						}
-
-						// Sent once for each living target, carrying the list built so far, so one
-						// tick can send several requests.
-						NetworkManager.instance.networkSender.SendPcActiveSkillReq(m_charObject.m_IngameObjectID, p_SkillInfo.skill_Code,  false, m_charObject.m_MyObj.transform.position, m_charObject.m_MyObj.transform.forward, this.transform.position , dicDragedChar, 0, (int)eAffectCode.eNONE );
 					}
+
+					// Sent once for the tick, carrying every living target in range, and not at
+					// all when none is left.
+					if(dicDragedChar.Count > 0)
+						NetworkManager.instance.networkSender.SendPcActiveSkillReq(m_charObject.m_IngameObjectID, p_SkillInfo.skill_Code,  false, m_charObject.m_MyObj.transform.position, m_charObject.m_MyObj.transform.forward, this.transform.position , dicDragedChar, 0, (int)eAffectCode.eNONE );
 				}
 			}
 		}
