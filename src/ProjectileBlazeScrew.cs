@@ -309,7 +309,7 @@ public class ProjectileBlazeScrew : ObteVex.KSMono
 		}
 		else if(!InGameManager.instance.m_bOffLine &&  m_charObject.charUniqID == 0)
 		{
-			// Holds every living target hit this tick, for the server requests below.
+			// Holds every living target hit this tick, for the hit request below.
 			List<CharacterBase> dicDragedChar = new List<CharacterBase>();
 			
 			// Called before the null check below, so a missing SkillSender fails here first.
@@ -358,9 +358,10 @@ public class ProjectileBlazeScrew : ObteVex.KSMono
 								if( ( UnityEngine.Random.Range( 0, 101 ) <= buffResist ) || targetsInRange[i].m_CharAi.GetNpcProp().Npc_Type == eNPC_TYPE.eDESTROYABLE_OBJ) continue;
 							}
 
-							// The centre is sent as integers in thousandths of a unit, e.g. x =
-							// 12.3456 is sent as 12345.
-							NetworkManager.instance.networkSender.SendPcActiveSkillReq(m_charObject.m_IngameObjectID, m_skillInfo.skill_Code,  false, m_charObject.m_MyObj.transform.position, m_charObject.m_MyObj.transform.forward, this.transform.position , dicDragedChar, 0, (int)eAffectCode.eSCREW, (int)(m_targetPosition.x * 1000), (int)(m_targetPosition.z * 1000) );
+							// The screw is sent for this newly caught target alone. The centre is
+							// sent as integers in thousandths of a unit, e.g. x = 12.3456 is sent
+							// as 12345.
+							NetworkManager.instance.networkSender.SendPcActiveSkillReq(m_charObject.m_IngameObjectID, m_skillInfo.skill_Code,  false, m_charObject.m_MyObj.transform.position, m_charObject.m_MyObj.transform.forward, this.transform.position , new List<CharacterBase>() { targetsInRange[i] }, 0, (int)eAffectCode.eSCREW, (int)(m_targetPosition.x * 1000), (int)(m_targetPosition.z * 1000) );
 
 						}
 					}
