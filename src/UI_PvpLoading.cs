@@ -187,7 +187,7 @@ public class UI_PvpLoading : BaseUIComponent
 					}
 
 					// The totals are cast to uint for display, so a fraction is dropped, e.g. 98.7
-					// becomes "98". HP is shown as the item total alone, with no level HP added.
+					// becomes "98". HP is shown as level HP plus the item total.
 					float							totalAttack				= calStateInfo_Attack + calItemInfo_Attack;
 					float							totalDefense				= calStateInfo_Defense + calItemInfo_Defense;
 
@@ -197,7 +197,7 @@ public class UI_PvpLoading : BaseUIComponent
 					lbOtherDef.text											= CDataManager.m_LocalText["status_defense"];
 					lbOtherDefValue.text									= ((uint)totalDefense).ToString();
 					lbOtherHp.text											= CDataManager.m_LocalText["status_hp"];
-					lbOtherHpValue.text										= calItemInfo_HP.ToString();
+					lbOtherHpValue.text										= (otherStateInfo.m_nLV_MAX_HP + calItemInfo_HP).ToString();
 					lbOtherScore.text										= CDataManager.m_LocalText["pvp_score"];
 					lbOtherScoreValue.text									= RaidManager.instance.m_PartyMemberList[i].pvpScore.ToString();
 					m_lbOtherAccumulateScore.gameObject.SetActive(true);
