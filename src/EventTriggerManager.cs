@@ -537,11 +537,11 @@ public class EventTriggerManager : ObteVex.IxbeTra
                                     for (int k = 0; k < anims.Length; ++k)
                                     {
                                         anims[k].SetTrigger("StateB");
+                                    }
 
-                                        if (monsterCode != 0)
-                                        {
-                                            QuestManager.instance.SetScenarioCurCountByNpcCode(monsterCode);
-                                        }
+                                    if (monsterCode != 0)
+                                    {
+                                        QuestManager.instance.SetScenarioCurCountByNpcCode(monsterCode);
                                     }
                                 }
                             }
