@@ -320,6 +320,17 @@ public class JobTests
         Assert.Contains("UI_Mail/UI_Table2/ScrollView/Grid/Item_0/Lb_Info \"Received 500 Gold\"", output);
     }
 
+    // The lobby's attendance screen opens on the day's number from 1 (the lobby's Attendance button passes the stored
+    // count); no reply of the local server sets that count, so the screen is opened here as the lobby opens it.
+    // The last day of the four-week table is in the fourth week.
+    [Fact]
+    public void AttendanceScreenShowsTheLastDayOfAWeekInThatWeek()
+    {
+        var screen = (UnityEngine.GameObject)UnityEngine.Object.Instantiate(UnityEngine.Resources.Load("UI/Prefabs/UI_AttendNew"));
+        screen.GetComponent<UI_AttendNew>().Init(28);
+        Assert.Equal("4", screen.transform.Find("week_lable/num_weekIdx").GetComponent<UILabel>().text);
+    }
+
     [Fact]
     public void MailIsReceivedIntoTheAccount()
     {
