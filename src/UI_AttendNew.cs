@@ -178,11 +178,10 @@ public class UI_AttendNew : BaseScene {
 
 		// The reward day count is the day's number from 1 and splits into a week and a day within
 		// it. For example, 10 gives week 1 and day 3, so today is the third card (slot 2) and
-		// slots 0 and 1 are shown claimed, and 28 gives week 3. On a multiple of 7 the day is 0,
-		// no slot in the week matches today, and m_TodayIdx keeps its previous value.
+		// slots 0 and 1 are shown claimed, and 28 gives week 3 and day 7, the last card.
 		m_WeekIdx = (int) ((curRewardDay - 1) / 7);
 		m_CurWeekIdx 	= m_WeekIdx;
-		m_DayPerWeekIdx = (int) (curRewardDay % 7);
+		m_DayPerWeekIdx = (int) ((curRewardDay - 1) % 7) + 1;
 		m_DayIdx		= (int)curRewardDay;
 
 		m_lbWeekIdx		= this.transform.FindChild( "week_lable/num_weekIdx" ).GetComponent<UILabel>();

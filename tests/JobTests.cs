@@ -322,13 +322,19 @@ public class JobTests
 
     // The lobby's attendance screen opens on the day's number from 1 (the lobby's Attendance button passes the stored
     // count); no reply of the local server sets that count, so the screen is opened here as the lobby opens it.
-    // The last day of the four-week table is in the fourth week.
+    // Day 7 is today's card (the seventh, shown in the detail) of the first week, and the last day of the four-week
+    // table is in the fourth week.
     [Fact]
     public void AttendanceScreenShowsTheLastDayOfAWeekInThatWeek()
     {
-        var screen = (UnityEngine.GameObject)UnityEngine.Object.Instantiate(UnityEngine.Resources.Load("UI/Prefabs/UI_AttendNew"));
-        screen.GetComponent<UI_AttendNew>().Init(28);
-        Assert.Equal("4", screen.transform.Find("week_lable/num_weekIdx").GetComponent<UILabel>().text);
+        foreach (var (day, week) in new[] { (7, "1"), (28, "4") })
+        {
+            var screen = (UnityEngine.GameObject)UnityEngine.Object.Instantiate(UnityEngine.Resources.Load("UI/Prefabs/UI_AttendNew"));
+            screen.GetComponent<UI_AttendNew>().Init(day);
+            Assert.Equal(week, screen.transform.Find("week_lable/num_weekIdx").GetComponent<UILabel>().text);
+            Assert.Equal("7", screen.transform.Find("receive_item_slot/banner/count").GetComponent<UILabel>().text);
+            Assert.Equal("Day " + day + " reward", screen.transform.Find("receive_item_slot/item_info/info_itemDetail").GetComponent<UILabel>().text);
+        }
     }
 
     [Fact]
