@@ -142,6 +142,9 @@ public class UI_MyLobby : BaseScene
         UISprite sp = transform.Find("UI_Buttons/UI_Right/Bt_Quest/Sp_New").GetComponent<UISprite>();
         sp.gameObject.SetActive(QuestManager.instance.m_bNewScenario);
 
+        // The talk button, shown or hidden by SetTalkActive.
+        m_btTalk = transform.Find("UI_Buttons/Bt_Talk").GetComponent<UIButton>();
+
         // slide menu off
         m_sLeftTP = transform.FindChild("Tg_SideButtons/UI_Left").GetComponent<TweenPosition>();
         m_sLeftTP.enabled = false;
@@ -225,7 +228,6 @@ public class UI_MyLobby : BaseScene
 
     public void SetTalkActive(bool bActive)
     {
-        // m_btTalk is never assigned in this class, so this call needs it set from elsewhere.
         m_btTalk.gameObject.SetActive(bActive);
     }
 
