@@ -27,8 +27,8 @@ public class CharacterRuleTests
         Assert.True(File.Exists(Path.Combine(Application.persistentDataPath, "Account_tester.n3f")));
     }
 
-    // A level-up needs the level's whole exp (100 at level 1) in one request: short of it the reply says so and nothing
-    // changes; with it the level rises by one, exp restarts at 0 and one skill point is earned.
+    // A level-up needs the level's whole exp (100 at level 1): short of it the reply says so and the exp gained is kept;
+    // once the exp reaches it the level rises by one, exp restarts at 0 and one skill point is earned.
     [Fact]
     public void LevellingUpNeedsTheLevelsExpAndGivesASkillPoint()
     {
@@ -36,8 +36,9 @@ public class CharacterRuleTests
         var shortOf = s.Call<PlayerLevelUpRepl>("OnPlayerLevelUp", new R.PlayerLevelUpReq { character_uid = 1, gain_exp = 99 });
         Assert.Equal(ErrorCode.MAX_LEVEL, shortOf.error_code);
         Assert.Equal(1, s.Hero.GetLevel());
+        Assert.Equal(99, s.Hero.GetExp());
 
-        var up = s.Call<PlayerLevelUpRepl>("OnPlayerLevelUp", new R.PlayerLevelUpReq { character_uid = 1, gain_exp = 100 });
+        var up = s.Call<PlayerLevelUpRepl>("OnPlayerLevelUp", new R.PlayerLevelUpReq { character_uid = 1, gain_exp = 1 });
         Assert.Equal(2, up.level);
         Assert.Equal(2, s.Hero.GetLevel());
         Assert.Equal(0, s.Hero.GetExp());

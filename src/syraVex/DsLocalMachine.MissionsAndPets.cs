@@ -1170,8 +1170,9 @@ namespace syraVex
 			}
 			else
 			{
-				// Not enough exp is reported as MAX_LEVEL, and the added exp is not stored, so it
-				// must all arrive in one request.
+				// Not enough exp is reported as MAX_LEVEL; the added exp is stored, so the next
+				// request adds to it.
+				character.SetExp(exp);
 				ret.set_error_code(blame_messages.ErrorCode.MAX_LEVEL);
 				return ret;
 			}
