@@ -323,9 +323,7 @@ public partial class NetworkReceiver
     public void ReceiveFinishFlatRateShopItem(string strMessageType, object body)
     {
         funapi.network.fun_message.FunMessage FunMessage = body as funapi.network.fun_message.FunMessage;
-        // The message type passed here is the raid-invite type, not a flat-rate type. Any change
-        // to how GetMessage matches types affects this handler.
-        System.Object message = Fun.FunapiMessage.GetMessage(FunMessage, (Fun.MessageType)MessageType.blame_InviteRaidRepl);
+        System.Object message = Fun.FunapiMessage.GetMessage(FunMessage, Fun.MessageType.finish_flat_rate_shop_item);
         if (null == message)
             return;
 
