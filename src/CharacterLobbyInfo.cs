@@ -600,7 +600,7 @@ public class CharacterLobbyInfo
 
         playerInfo.m_GainGold = characterInfo.gaingold;
         playerInfo.m_MaxGainGold = characterInfo.max_gaingold;
-        playerInfo.m_GainCoin = characterInfo.coin;
+        playerInfo.m_GainCoin = characterInfo.gaincoin;
         playerInfo.m_MaxGainCoin = characterInfo.max_gaincoin;
 
         playerInfo.m_MyPvpScore = characterInfo.pvp_score;
