@@ -16,17 +16,16 @@ public class UI_TestInfo : MonoBehaviour {
             m_lbText = ObteVex.KSUIManager.CreateUI("UI/Prefabs/" + "UI_TestInfo").transform.FindChild("Label").GetComponent<UILabel>();
     }
     /// <summary>
-    /// Text is only set when the label is created here; if Awake already made it, the text is never
-    /// filled.
+    /// Creates the label if Awake has not, and fills its text every frame.
     /// </summary>
     void Update()
     {
         if (m_lbText == null)
         {
             m_lbText = ObteVex.KSUIManager.CreateUI("UI/Prefabs/" + "UI_TestInfo").transform.FindChild("Label").GetComponent<UILabel>();
-            m_strVersion = PlayerPrefs.GetString("Version");
-            SetText(NetworkManager.instance.ServerIp, m_strLocal, m_strVersion);
         }
+        m_strVersion = PlayerPrefs.GetString("Version");
+        SetText(NetworkManager.instance.ServerIp, m_strLocal, m_strVersion);
     }
 
     private void SetText(string strServer, string strLocal, string strVersion)
