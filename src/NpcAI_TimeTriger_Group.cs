@@ -61,12 +61,14 @@ public class NpcAI_TimeTriger_Group  {
 			}
             break;
         case PDT_END_CONDITION.ePDT_ENDCONDITION_HP:            
-			if ( m_NpcTimeTrigerGroupDatas[_Group].m_NpcTimeTrigerTableData.Condition_Value>=30 ) {
+			// Condition_Value is a percentage of the NPC's max HP; 30 with max 1000 starts the
+			// group at 300 HP or less.
+			if ( m_CharAi.GetCharacterBase().damageCalculationData.fCURRENT_HIT_POINT > m_CharAi.GetCharacterBase().damageCalculationData.fMAX_HIT_POINT * ( m_NpcTimeTrigerGroupDatas[_Group].m_NpcTimeTrigerTableData.Condition_Value / 100.0f ) ) {
 				_State = TIME_TRIGER_TARGET_STATE.eTIME_TARGET_STAND;
 			}
-			// This assignment runs whatever the value is, so the HP condition always returns
-			// START.
-			_State = TIME_TRIGER_TARGET_STATE.eTIME_TARGET_START;
+			else {
+				_State = TIME_TRIGER_TARGET_STATE.eTIME_TARGET_START;
+			}
 			break;
 		case PDT_END_CONDITION.ePDT_ENDCONDITION_SUMMON_NPC:
 			_State = TIME_TRIGER_TARGET_STATE.eTIME_TARGET_STAND;

@@ -42,4 +42,25 @@ public class CombatTests
         Assert.Contains("UI_BossHP/Slider/Lb_BossNameFrame/Lb_BossName \"Goblin King\"", output);
         Assert.Contains("UI_StageFail/UI_Infos/UI_Exp/Lb_Value \"+40\"", output);  // two goblins and a slime before the King
     }
+
+    // A monster's time-trigger group started by HP (Condition_Value 30: a percentage of its max HP) waits while the
+    // monster is above 30% of its HP and starts once it is down to it.
+    [Fact]
+    public void AnHpTimeTriggerGroupStartsOnlyOnceTheMonsterIsDownToItsShare()
+    {
+        var obj = new UnityEngine.GameObject("Npc");
+        var npc = obj.AddComponent<CharacterBase>();
+        var ai = obj.AddComponent<NpcAI>();
+        ai.m_CharBaseScr = npc;
+        npc.damageCalculationData = new DamageCalculationData(npc) { fMAX_HIT_POINT = 1000, fCURRENT_HIT_POINT = 1000 };
+        var row = new NpcAI_TimeTrigerInfo.TimeTriger_TableData { Group_Index = 1, Triger_ConDition = (uint)PDT_END_CONDITION.ePDT_ENDCONDITION_HP, Condition_Value = 30, Action_Type = new int[0] };
+        var data = new NpcAI_TimeTrigerInfo.NpcAITimeTrigerData(ai);
+        data.Init(row);
+        var group = new NpcAI_TimeTriger_Group(ai, 1);
+        group.AddTimeTrigerDataIndex(1, data);
+
+        Assert.NotEqual(TIME_TRIGER_TARGET_STATE.eTIME_TARGET_START, group.CheckTimeTirgerStartCondition());
+        npc.damageCalculationData.fCURRENT_HIT_POINT = 300;
+        Assert.Equal(TIME_TRIGER_TARGET_STATE.eTIME_TARGET_START, group.CheckTimeTirgerStartCondition());
+    }
 }
