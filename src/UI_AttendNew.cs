@@ -605,11 +605,11 @@ public class UI_AttendNew : BaseScene {
 				break;
 		}
 
-		SetAttendState( eATTENDUI_STATE.SELECT );
-		
 		SetCurAttendPage( m_uiStart, m_CurWeekIdx );
 		SetCurAttendPage( m_uiIdle, m_CurWeekIdx );
 		SetCurAttendPage( m_uiSelect, m_CurWeekIdx );
+
+		SetAttendState( eATTENDUI_STATE.SELECT );
 		SetWeekIndexer( m_CurWeekIdx );
 	}
 
