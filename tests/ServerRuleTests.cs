@@ -403,6 +403,18 @@ public class StageRuleTests
         Assert.Equal(2, rebirth.max_stage);
     }
 
+    // Late play passes the int range: the stage save keeps the gained-gold tally and closing the summons keeps the
+    // gold total whole.
+    [Fact]
+    public void SavesKeepGoldBeyondTheIntRange()
+    {
+        LocalServer s = LocalServer.Playing();
+        s.Call<PutInCharacterInfoRepl>("OnPutInCharacterInfo", new R.PutInCharacterInfoReq { character_uid = 1, pi_gaingold = 3e9 });
+        Assert.Equal(3e9, s.Hero.GetGainGold());
+        s.Call<PutInPetRepl>("OnPutInPet", new R.PutInPetReq { character_uid = 1, total_gold = 3e9 });
+        Assert.Equal(3e9, s.Hero.GetGold());
+    }
+
     // Clearing a stage with a reward group gives its boss tickets (stage 1: one); an unknown stage is refused.
     [Fact]
     public void ClearingAStageGivesItsBossTickets()

@@ -163,7 +163,7 @@ namespace syraVex
             int pTotalPlaytime = (int)request.pi_total_playtime;
             int pKillmonster = (int)request.pi_killmonster;
             int pTotalKillmonster = (int)request.pi_total_killmonster;
-            int pGainGold = (int)request.pi_gaingold;
+            double pGainGold = request.pi_gaingold;
             double pMaxGainGold = request.pi_max_gaingold;
             double pvpAttackPower = request.pvp_attack_power;
             double gold = request.gold;
@@ -327,8 +327,8 @@ namespace syraVex
 
             var request = pRequest;
             int characterUID = (int)request.character_uid;
-            // Gold is truncated to int here. A value of 0 or less leaves stored gold unchanged.
-            int totalGold = (int)request.total_gold;
+            // A gold value of 0 or less leaves stored gold unchanged.
+            double totalGold = request.total_gold;
             double pvpAttackPower = request.pvp_attack_power;
 
             Dictionary<int, DsPet> pets = character.FetchPets();
