@@ -403,8 +403,8 @@ public class StageRuleTests
         Assert.Equal(2, rebirth.max_stage);
     }
 
-    // Late play passes the int range: the stage save keeps the gained-gold tally and closing the summons keeps the
-    // gold total whole.
+    // Late play passes the int range: the stage save and the character info keep the gained-gold tally and closing the
+    // summons keeps the gold total whole.
     [Fact]
     public void SavesKeepGoldBeyondTheIntRange()
     {
@@ -413,6 +413,8 @@ public class StageRuleTests
         Assert.Equal(3e9, s.Hero.GetGainGold());
         s.Call<PutInPetRepl>("OnPutInPet", new R.PutInPetReq { character_uid = 1, total_gold = 3e9 });
         Assert.Equal(3e9, s.Hero.GetGold());
+        s.Call<R.SimpleCharacterInfoRepl>("OnSimpleCharacterInfo", new R.SimpleCharacterInfoReq { character_uid = 1, pi_gaingold = 4e9 });
+        Assert.Equal(4e9, s.Hero.GetGainGold());
     }
 
     // Clearing a stage with a reward group gives its boss tickets (stage 1: one); an unknown stage is refused.

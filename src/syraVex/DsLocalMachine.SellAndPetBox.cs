@@ -700,7 +700,7 @@ namespace syraVex
 			int nPiTotalPlayTime		= (int)pkReq.pi_total_playtime;
 			int nPiKill					= (int)pkReq.pi_killmonster;
 			int nPiTotalKill			= (int)pkReq.pi_total_killmonster;
-			int nPiGain					= (int)pkReq.pi_gaingold;
+			double dPiGain				= pkReq.pi_gaingold;
 			double dPiMaxGain			= pkReq.pi_max_gaingold;
 
 			double totalGold			= pkReq.total_gold;
@@ -720,7 +720,7 @@ namespace syraVex
 			
 			pkCharacter.SetGold(totalGold);
 			
-			pkCharacter.SetGainGold(nPiGain);
+			pkCharacter.SetGainGold(dPiGain);
 			pkCharacter.SetMaxGainGold(dPiMaxGain);
 			
 			
