@@ -236,6 +236,32 @@ public class AttendanceAndMailRuleTests
         var empty = s.Call<ReceiveMailRepl>("OnReceiveMail", new R.ReceiveMailReq { mailuids = { key } });
         Assert.Equal(ErrorCode.USE_MAIL_INDEX_UNAVILABLE, empty.error_code);
     }
+
+    static int Mail(LocalServer s, RewardType type, int value)
+    {
+        DsMailABox mail = DsMailABox.Create();
+        mail.SetRewardType((int)type);
+        mail.SetValue(value);
+        int key = 100 + s.Account.FetchMailABoxes().Count;
+        s.Account.FetchMailABoxes().Add(key, mail);
+        return key;
+    }
+
+    // Gems, then two boss chests with one free slot in the bag: the second chest finds the bag full and the whole
+    // claim is refused; the gems and the first chest's item are not given and all three mails stay.
+    [Fact]
+    public void AClaimRefusedAtALaterMailGivesNothingAndKeepsItsMails()
+    {
+        LocalServer s = LocalServer.Playing();
+        s.Hero.SetExtendInventorySlotCount(1);
+        long cash = s.Account.GetCash();
+        int items = s.Hero.FetchItems().Count;
+        var refused = s.Call<ReceiveMailRepl>("OnReceiveMail", new R.ReceiveMailReq { mailuids = { Mail(s, RewardType.Cash, 100), Mail(s, RewardType.Normalbox, 1), Mail(s, RewardType.Normalbox, 1) } });
+        Assert.Equal(ErrorCode.CANT_ADD_INVENTORY, refused.error_code);
+        Assert.Equal(cash, s.Account.GetCash());
+        Assert.Equal(items, s.Hero.FetchItems().Count);
+        Assert.Equal(3, s.Account.FetchMailABoxes().Count(m => m.Key >= 100));
+    }
 }
 
 public class ItemRuleTests

@@ -465,7 +465,7 @@ namespace syraVex
         /// <summary>
         /// Claims each requested mail, applies its reward to the account or current character, then
         /// removes all requested mails and saves. An unknown uid is rejected with an error before
-        /// any reward is applied.
+        /// any reward is applied; a mail refused later puts the account back as it was before the claim.
         /// </summary>
         private syraVex.JalvaLor.ReceiveMailRepl OnReceiveMail(syraVex.JalvaLor.ReceiveMailReq pRequest)
         {
@@ -503,6 +503,10 @@ namespace syraVex
                 }
             }
 
+            // The account as it was before any reward. A mail refused in this loop puts it back, so no
+            // reward of the request is kept while its mails stay.
+            byte[] bAccountBefore = LocalDBManager.instance.ClassToByteArray(pAccount);
+
             foreach (long mailUId in pReq.mailuids)
             {
                 // Mail ids are stored as int keys, so uids above int range wrap around when cast.
@@ -513,6 +517,7 @@ namespace syraVex
                 if (pMailList == null)
                 {
                     pRepl.set_error_code(ErrorCode.NULL_MAIL_BOX);
+                    LocalDBManager.instance.SaveAccount(m_kSchema.Account = LocalDBManager.instance.ByteArrayToClass(bAccountBefore));
                     return pRepl;
                 }
 
@@ -570,6 +575,7 @@ namespace syraVex
                     if (availableInvenCount >= nMaxInventorySlotCount)
                     {
                         pRepl.set_error_code(ErrorCode.CANT_ADD_INVENTORY);
+                        LocalDBManager.instance.SaveAccount(m_kSchema.Account = LocalDBManager.instance.ByteArrayToClass(bAccountBefore));
                         return pRepl;
                     }
 
@@ -597,6 +603,7 @@ namespace syraVex
                             if (bOut == false)
                             {
                                 pRepl.set_error_code(ErrorCode.INVALID_TABLE_INDEX);
+                                LocalDBManager.instance.SaveAccount(m_kSchema.Account = LocalDBManager.instance.ByteArrayToClass(bAccountBefore));
                                 return pRepl;
                             }
                             DsItem pAddItem = null;
@@ -620,6 +627,7 @@ namespace syraVex
                                 if (pDstItem == null)
                                 {
                                     pRepl.set_error_code(ErrorCode.INVALID_TABLE_INDEX);
+                                    LocalDBManager.instance.SaveAccount(m_kSchema.Account = LocalDBManager.instance.ByteArrayToClass(bAccountBefore));
                                     return pRepl;
                                 }
                                 foreach (KeyValuePair<int, DsItem> info in items)
@@ -628,6 +636,7 @@ namespace syraVex
                                     if (item == null)
                                     {
                                         pRepl.set_error_code(ErrorCode.NULL_MAIL_BOX);
+                                        LocalDBManager.instance.SaveAccount(m_kSchema.Account = LocalDBManager.instance.ByteArrayToClass(bAccountBefore));
                                         return pRepl;
                                     }
 
@@ -637,6 +646,7 @@ namespace syraVex
                                         if (pSrcItem == null)
                                         {
                                             pRepl.set_error_code(ErrorCode.INVALID_TABLE_INDEX);
+                                            LocalDBManager.instance.SaveAccount(m_kSchema.Account = LocalDBManager.instance.ByteArrayToClass(bAccountBefore));
                                             return pRepl;
                                         }
 
@@ -668,6 +678,7 @@ namespace syraVex
                     if (nRealDataIndex == -1)
                     {
                         pRepl.set_error_code(ErrorCode.ITEM_INDEX_ERROR);
+                        LocalDBManager.instance.SaveAccount(m_kSchema.Account = LocalDBManager.instance.ByteArrayToClass(bAccountBefore));
                         return pRepl;
                     }
 
@@ -759,6 +770,7 @@ namespace syraVex
                     if (pDataTable == null)
                     {
                         pRepl.set_error_code(ErrorCode.TABLE_INDEX_ERROR);
+                        LocalDBManager.instance.SaveAccount(m_kSchema.Account = LocalDBManager.instance.ByteArrayToClass(bAccountBefore));
                         return pRepl;
                     }
 
@@ -789,6 +801,7 @@ namespace syraVex
                     if (ItemCreates(items, pMailList.GetValue(), blame_messages.ItemStatus.IS_INVEN, 1, lItemIndex, missionData) == false)
                     {
                         pRepl.set_error_code(ErrorCode.INVALID_TABLE_INDEX);
+                        LocalDBManager.instance.SaveAccount(m_kSchema.Account = LocalDBManager.instance.ByteArrayToClass(bAccountBefore));
                         return pRepl;
                     }
                     MakeItemInfo(lItemIndex[0], pRepl.mutable_getitem(), items[lItemIndex[0]]);
