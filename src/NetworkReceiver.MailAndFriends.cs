@@ -465,9 +465,9 @@ public partial class NetworkReceiver
                     }
 
                     // 장비
-                    if (data.getitem != null)
+                    for (int i = 0; i < data.getitem.Count; ++i)
                     {
-                        ItemData newItem = NetworkManager.instance.ParseItemInfo(data.getitem);
+                        ItemData newItem = NetworkManager.instance.ParseItemInfo(data.getitem[i]);
                         // Mail items are inserted with true, while cheat items use false.
                         InventoryManager.instance.InsertItemToInventory(newItem, true);
                         string strItem = newItem.ItemNameId;
@@ -501,13 +501,13 @@ public partial class NetworkReceiver
                     }
 
                     //Pet 
-                    if (data.pet_info != null)
+                    for (int i = 0; i < data.pet_info.Count; ++i)
                     {
                         // The server's pet index is used directly as the position in
                         // m_PlayerSummonList, m_PlayerSummonProp and the summon UI contents. All
                         // three must be indexed the same way.
-                        var petIdx = (int)data.pet_info.index;
-                        var petCount = (int)data.pet_info.count;
+                        var petIdx = (int)data.pet_info[i].index;
+                        var petCount = (int)data.pet_info[i].count;
 
                         // A summon that was acquired before only gets its count refreshed and its
                         // new flags set. The else branch handles the first acquisition, which also
@@ -549,7 +549,7 @@ public partial class NetworkReceiver
                         string strPetName = NpcManager.instance.m_PlayerSummonList[petIdx].m_PlayerSummonName + " " + CDataManager.m_LocalText["mail_info_msg_2"];
                         // The star count comes from the reply; the pet name comes from the local
                         // summon list.
-                        receiveMailUI.ShowPetRandomBox((int)data.pet_info.index, strPetName, (int)data.pet_star_count);
+                        receiveMailUI.ShowPetRandomBox((int)data.pet_info[i].index, strPetName, (int)data.pet_star_count);
                     }
 
                     // 환생석

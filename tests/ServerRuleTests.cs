@@ -262,6 +262,19 @@ public class AttendanceAndMailRuleTests
         Assert.Equal(items, s.Hero.FetchItems().Count);
         Assert.Equal(3, s.Account.FetchMailABoxes().Count(m => m.Key >= 100));
     }
+
+    // Two boss chests and two summon eggs taken at once: the reply lists both chests' items and both eggs' summons, so
+    // the game puts every one of them in its bag and summon list, not only the last of each.
+    [Fact]
+    public void AClaimOfSeveralBoxesRepliesEveryItemAndSummon()
+    {
+        LocalServer s = LocalServer.Playing();
+        var got = s.Call<ReceiveMailRepl>("OnReceiveMail", new R.ReceiveMailReq { mailuids = { Mail(s, RewardType.Normalbox, 1), Mail(s, RewardType.Normalbox, 1), Mail(s, RewardType.PetBox, 4), Mail(s, RewardType.PetBox, 4) } });
+        Assert.Equal(2, got.getitem.Count);
+        Assert.All(got.getitem, item => Assert.True(s.Hero.FetchItems().ContainsKey((int)item.uid)));
+        Assert.NotEqual(got.getitem[0].uid, got.getitem[1].uid);
+        Assert.Equal(2, got.pet_info.Count);
+    }
 }
 
 public class ItemRuleTests

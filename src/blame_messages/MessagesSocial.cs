@@ -102,9 +102,9 @@ namespace blame_messages
 		public double add_ticket_boss_dg { get { return _add_ticket_boss_dg; } set { _add_ticket_boss_dg = value; add_ticket_boss_dgSpecified = true; } }
 		public ErrorCode error_code;
 		public List<BaseMaterialInfo> get_material = new List<BaseMaterialInfo>();
-		public ItemInfo getitem;
+		public List<ItemInfo> getitem = new List<ItemInfo>();
 		public List<long> mailuids = new List<long>();
-		public PetInfo pet_info;
+		public List<PetInfo> pet_info = new List<PetInfo>();
 		public long pet_star_count;
 		long _remain_cash; public bool remain_cashSpecified;
 		public long remain_cash { get { return _remain_cash; } set { _remain_cash = value; remain_cashSpecified = true; } }

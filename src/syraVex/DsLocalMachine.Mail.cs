@@ -71,12 +71,11 @@ namespace syraVex
                             pUIReward.ShowGoods(RewardType.Coin, addCoinMsg);
                         }
 
-                        if (pRepl.getitem != null)
+                        for (int i = 0; i < pRepl.getitem.Count; i++)
                         {
-                            // Only one item per reply is handled: getitem is a single field set
-                            // through mutable_getitem, so a later box in the same claim replaces
-                            // an earlier one.
-                            ItemData pItemInfo = NetworkManager.instance.ParseItemInfo(pRepl.getitem);
+                            // Every item of the claim (one for each box or equipment mail) goes into
+                            // the inventory; the reward popup is left showing the last one.
+                            ItemData pItemInfo = NetworkManager.instance.ParseItemInfo(pRepl.getitem[i]);
 
                             InventoryManager.instance.InsertItemToInventory(pItemInfo, true);
 
@@ -114,13 +113,13 @@ namespace syraVex
                             // 인벤토리 NEW
                             InGameManager.instance.m_uiIngameMenu.Set_isNewMark_Inven(true);
                         }
-                        if (pRepl.pet_info != null)
+                        for (int i = 0; i < pRepl.pet_info.Count; i++)
                         {
                             // The pet index from the reply is used directly as a position in
                             // m_PlayerSummonList and m_PlayerSummonProp. An index outside those
                             // lists throws here.
-                            int nSummonIndex = (int)(pRepl.pet_info.index);
-                            int nSummonCount = (int)(pRepl.pet_info.count);
+                            int nSummonIndex = (int)(pRepl.pet_info[i].index);
+                            int nSummonCount = (int)(pRepl.pet_info[i].count);
 
                             // A pet already owned only gets its count and the isAcquire flag
                             // refreshed. A first acquisition also sets Acquire, updates the summon
@@ -156,7 +155,7 @@ namespace syraVex
                             string strSummonName = NpcManager.instance.m_PlayerSummonList[nSummonIndex].m_PlayerSummonName
                                                  + " " + CDataManager.m_LocalText["mail_info_msg_2"];
 
-                            pUIReward.ShowPetRandomBox((int)pRepl.pet_info.index, strSummonName, (int)pRepl.pet_star_count);
+                            pUIReward.ShowPetRandomBox((int)pRepl.pet_info[i].index, strSummonName, (int)pRepl.pet_star_count);
                         }
 
                         if (pRepl.add_rebirth_stoneSpecified)
@@ -661,7 +660,7 @@ namespace syraVex
                                 }
                             }
 
-                            syraVex.JalvaLor.ItemInfo pItemInfo = pRepl.mutable_getitem();
+                            syraVex.JalvaLor.ItemInfo pItemInfo = pRepl.add_getitem();
                             MakeItemInfo(lItemIndex[0], pItemInfo, pAddItem);
                             break;
                         }
@@ -706,7 +705,7 @@ namespace syraVex
                         // adds the grade to its count and keeps all other fields.
                         SetPetDataBase(pPet, 1, 1, 0, 1, 0, false, -1, true, true, false, pSummonIndex, RandomBoxData.m_lItemGrade);
                         pets.Add(pSummonIndex, pPet);
-                        syraVex.JalvaLor.PetInfo pPetInfo = pRepl.mutable_pet_info();
+                        syraVex.JalvaLor.PetInfo pPetInfo = pRepl.add_pet_info();
                         MakePetInfo(pSummonIndex, pPetInfo, pPet);
 
                         nPetCount = pPet.GetCount();
@@ -718,7 +717,7 @@ namespace syraVex
 
                         SetPetDataBase(pPetAdd, pPetAdd.GetGrade(), pPetAdd.GetLevel(), pPetAdd.GetEnchantLevel(), pPetAdd.GetExpLevel(), pPetAdd.GetExp(), pPetAdd.GetIsEquip(), pPetAdd.GetEquipIndex(), pPetAdd.GetAcquire(), pPetAdd.GetIsAcquire(), pPetAdd.GetIsDie(), pPetAdd.GetContentIndex(),
                             (pPetAdd.GetCount() + RandomBoxData.m_lItemGrade));
-                        syraVex.JalvaLor.PetInfo pPetInfo2 = pRepl.mutable_pet_info();
+                        syraVex.JalvaLor.PetInfo pPetInfo2 = pRepl.add_pet_info();
                         MakePetInfo(pSummonIndex, pPetInfo2, pPetAdd);
 
                         nPetCount = pPetAdd.GetCount();
@@ -804,7 +803,7 @@ namespace syraVex
                         LocalDBManager.instance.SaveAccount(m_kSchema.Account = LocalDBManager.instance.ByteArrayToClass(bAccountBefore));
                         return pRepl;
                     }
-                    MakeItemInfo(lItemIndex[0], pRepl.mutable_getitem(), items[lItemIndex[0]]);
+                    MakeItemInfo(lItemIndex[0], pRepl.add_getitem(), items[lItemIndex[0]]);
                 }
             }
 

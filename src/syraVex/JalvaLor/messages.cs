@@ -826,23 +826,23 @@ namespace syraVex.JalvaLor
 		}
 
 		/// <summary>
-		/// getitem and pet_info are each replaced on every call, so call once and fill the returned
-		/// object.
+		/// getitem and pet_info each get one more entry on every call, one for each item or pet the
+		/// claim gives.
 		/// </summary>
-		public ItemInfo mutable_getitem()
+		public ItemInfo add_getitem()
 		{
 			ItemInfo itemInfo = new ItemInfo();
 
-			this.getitem = itemInfo;
+			base.getitem.Add(itemInfo);
 
 			return itemInfo;
 		}
 
-		public PetInfo mutable_pet_info()
+		public PetInfo add_pet_info()
 		{
 			PetInfo petInfo = new PetInfo();
 
-			this.pet_info = petInfo;
+			base.pet_info.Add(petInfo);
 
 			return petInfo;
 		}
