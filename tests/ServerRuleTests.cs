@@ -275,6 +275,18 @@ public class AttendanceAndMailRuleTests
         Assert.NotEqual(got.getitem[0].uid, got.getitem[1].uid);
         Assert.Equal(2, got.pet_info.Count);
     }
+
+    // Two gold mails taken at once: the reply's added gold is both mails' gold, which the game adds to its own gold (and
+    // later sends back as the character's gold), so the first mail's gold is not lost.
+    [Fact]
+    public void AClaimOfSeveralGoldMailsRepliesAllTheirGold()
+    {
+        LocalServer s = LocalServer.Playing();
+        double gold = s.Hero.GetGold();
+        var got = s.Call<ReceiveMailRepl>("OnReceiveMail", new R.ReceiveMailReq { mailuids = { Mail(s, RewardType.Gold, 500), Mail(s, RewardType.Gold, 1000) } });
+        Assert.Equal(1500, got.add_gold);
+        Assert.Equal(gold + 1500, s.Hero.GetGold());
+    }
 }
 
 public class ItemRuleTests

@@ -555,11 +555,11 @@ namespace syraVex
                 }
                 else if (eRewardType == RewardType.Gold)
                 {
-                    // No remaining gold is put in the reply; only add_gold is set, and the client
-                    // relies on that.
+                    // No remaining gold is put in the reply; only add_gold is set, summed over the
+                    // gold mails of the claim, and the client relies on that.
                     pCurrentChar.SetGold(pCurrentChar.GetGold() + pMailList.GetValue());
 
-                    pRepl.set_add_gold(pMailList.GetValue());
+                    pRepl.set_add_gold(pRepl.add_gold + pMailList.GetValue());
                 }
                 else if (eRewardType == RewardType.Normalbox
                     || eRewardType == RewardType.Rarebox
