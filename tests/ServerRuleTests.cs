@@ -263,27 +263,18 @@ public class AttendanceAndMailRuleTests
         Assert.Equal(3, s.Account.FetchMailABoxes().Count(m => m.Key >= 100));
     }
 
-    // Two boss chests and two summon eggs taken at once: the reply lists both chests' items and both eggs' summons, so
-    // the game puts every one of them in its bag and summon list, not only the last of each.
+    // Two boss chests, two summon eggs and two gold mails taken at once: the reply lists both chests' items and both
+    // eggs' summons and adds up both mails' gold, so the game gets every reward, not only the last of each.
     [Fact]
-    public void AClaimOfSeveralBoxesRepliesEveryItemAndSummon()
+    public void AClaimOfSeveralMailsRepliesEveryReward()
     {
         LocalServer s = LocalServer.Playing();
-        var got = s.Call<ReceiveMailRepl>("OnReceiveMail", new R.ReceiveMailReq { mailuids = { Mail(s, RewardType.Normalbox, 1), Mail(s, RewardType.Normalbox, 1), Mail(s, RewardType.PetBox, 4), Mail(s, RewardType.PetBox, 4) } });
+        double gold = s.Hero.GetGold();
+        var got = s.Call<ReceiveMailRepl>("OnReceiveMail", new R.ReceiveMailReq { mailuids = { Mail(s, RewardType.Normalbox, 1), Mail(s, RewardType.Normalbox, 1), Mail(s, RewardType.PetBox, 4), Mail(s, RewardType.PetBox, 4), Mail(s, RewardType.Gold, 500), Mail(s, RewardType.Gold, 1000) } });
         Assert.Equal(2, got.getitem.Count);
         Assert.All(got.getitem, item => Assert.True(s.Hero.FetchItems().ContainsKey((int)item.uid)));
         Assert.NotEqual(got.getitem[0].uid, got.getitem[1].uid);
         Assert.Equal(2, got.pet_info.Count);
-    }
-
-    // Two gold mails taken at once: the reply's added gold is both mails' gold, which the game adds to its own gold (and
-    // later sends back as the character's gold), so the first mail's gold is not lost.
-    [Fact]
-    public void AClaimOfSeveralGoldMailsRepliesAllTheirGold()
-    {
-        LocalServer s = LocalServer.Playing();
-        double gold = s.Hero.GetGold();
-        var got = s.Call<ReceiveMailRepl>("OnReceiveMail", new R.ReceiveMailReq { mailuids = { Mail(s, RewardType.Gold, 500), Mail(s, RewardType.Gold, 1000) } });
         Assert.Equal(1500, got.add_gold);
         Assert.Equal(gold + 1500, s.Hero.GetGold());
     }
