@@ -516,7 +516,7 @@ namespace syraVex
                 if (pMailList == null)
                 {
                     pRepl.set_error_code(ErrorCode.NULL_MAIL_BOX);
-                    LocalDBManager.instance.SaveAccount(m_kSchema.Account = LocalDBManager.instance.ByteArrayToClass(bAccountBefore));
+                    PutAccountBack(bAccountBefore);
                     return pRepl;
                 }
 
@@ -574,7 +574,7 @@ namespace syraVex
                     if (availableInvenCount >= nMaxInventorySlotCount)
                     {
                         pRepl.set_error_code(ErrorCode.CANT_ADD_INVENTORY);
-                        LocalDBManager.instance.SaveAccount(m_kSchema.Account = LocalDBManager.instance.ByteArrayToClass(bAccountBefore));
+                        PutAccountBack(bAccountBefore);
                         return pRepl;
                     }
 
@@ -602,7 +602,7 @@ namespace syraVex
                             if (bOut == false)
                             {
                                 pRepl.set_error_code(ErrorCode.INVALID_TABLE_INDEX);
-                                LocalDBManager.instance.SaveAccount(m_kSchema.Account = LocalDBManager.instance.ByteArrayToClass(bAccountBefore));
+                                PutAccountBack(bAccountBefore);
                                 return pRepl;
                             }
                             DsItem pAddItem = null;
@@ -626,7 +626,7 @@ namespace syraVex
                                 if (pDstItem == null)
                                 {
                                     pRepl.set_error_code(ErrorCode.INVALID_TABLE_INDEX);
-                                    LocalDBManager.instance.SaveAccount(m_kSchema.Account = LocalDBManager.instance.ByteArrayToClass(bAccountBefore));
+                                    PutAccountBack(bAccountBefore);
                                     return pRepl;
                                 }
                                 foreach (KeyValuePair<int, DsItem> info in items)
@@ -635,7 +635,7 @@ namespace syraVex
                                     if (item == null)
                                     {
                                         pRepl.set_error_code(ErrorCode.NULL_MAIL_BOX);
-                                        LocalDBManager.instance.SaveAccount(m_kSchema.Account = LocalDBManager.instance.ByteArrayToClass(bAccountBefore));
+                                        PutAccountBack(bAccountBefore);
                                         return pRepl;
                                     }
 
@@ -645,7 +645,7 @@ namespace syraVex
                                         if (pSrcItem == null)
                                         {
                                             pRepl.set_error_code(ErrorCode.INVALID_TABLE_INDEX);
-                                            LocalDBManager.instance.SaveAccount(m_kSchema.Account = LocalDBManager.instance.ByteArrayToClass(bAccountBefore));
+                                            PutAccountBack(bAccountBefore);
                                             return pRepl;
                                         }
 
@@ -677,7 +677,7 @@ namespace syraVex
                     if (nRealDataIndex == -1)
                     {
                         pRepl.set_error_code(ErrorCode.ITEM_INDEX_ERROR);
-                        LocalDBManager.instance.SaveAccount(m_kSchema.Account = LocalDBManager.instance.ByteArrayToClass(bAccountBefore));
+                        PutAccountBack(bAccountBefore);
                         return pRepl;
                     }
 
@@ -769,7 +769,7 @@ namespace syraVex
                     if (pDataTable == null)
                     {
                         pRepl.set_error_code(ErrorCode.TABLE_INDEX_ERROR);
-                        LocalDBManager.instance.SaveAccount(m_kSchema.Account = LocalDBManager.instance.ByteArrayToClass(bAccountBefore));
+                        PutAccountBack(bAccountBefore);
                         return pRepl;
                     }
 
@@ -800,7 +800,7 @@ namespace syraVex
                     if (ItemCreates(items, pMailList.GetValue(), blame_messages.ItemStatus.IS_INVEN, 1, lItemIndex, missionData) == false)
                     {
                         pRepl.set_error_code(ErrorCode.INVALID_TABLE_INDEX);
-                        LocalDBManager.instance.SaveAccount(m_kSchema.Account = LocalDBManager.instance.ByteArrayToClass(bAccountBefore));
+                        PutAccountBack(bAccountBefore);
                         return pRepl;
                     }
                     MakeItemInfo(lItemIndex[0], pRepl.add_getitem(), items[lItemIndex[0]]);
@@ -818,6 +818,16 @@ namespace syraVex
             pRepl.set_error_code(ErrorCode.ERROR_NONE);
             LocalDBManager.instance.SaveAccount(pAccount);
             return pRepl;
+        }
+
+        /// <summary>
+        /// Puts back the account serialized before a refused claim, as this machine's account and, saved, as
+        /// LocalDBManager's, as the login does with a loaded account.
+        /// </summary>
+        private void PutAccountBack(byte[] bAccountBefore)
+        {
+            m_kSchema.Account = LocalDBManager.instance.ByteArrayToClass(bAccountBefore);
+            LocalDBManager.instance.SaveAccount(m_kSchema.Account);
         }
 
         private syraVex.JalvaLor.DeleteMailRepl OnDeleteMail(syraVex.JalvaLor.DeleteMailReq pRequest)
